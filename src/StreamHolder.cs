@@ -1,0 +1,7 @@
+/// <summary>
+/// Holds a single streamCutter reference.
+/// </summary>
+public class StreamHolder
+{
+	public streamCutter stream;
+}
