@@ -1,0 +1,2 @@
+// Stands in for the SDK plug-ins: placeholder.
+namespace Plugins { }
