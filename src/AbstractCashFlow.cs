@@ -3,7 +3,6 @@ using System;
 using Prime31;
 using System.Collections.Generic;
 using System.Collections;
-using GameStruct;
 
 
 public abstract class AbstractCashFlow : MonoBehaviour, IMobileCashFlow

@@ -6,9 +6,9 @@ using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Text;
 using LanmeLor.Memory;
-using MiniJSON;
+using Json = MiniJSON.Json;
 using Prime31;
-using PrivoZoAPI;
+using static PrivoZoAPI;
 using UnityEngine;
 
 /// <summary>

@@ -1412,7 +1412,7 @@ public class BeginerManage : IGameReStart
                 {
                     return false;
                 }
-                if(Main.UIManager.CurOpenUI_ID != (int)EGameUI.DragonAltar)
+                if(Main.UIManager.CurOpenUI_ID != (int)UI_NUM.UI_DSKILL)
                 {
                     return false;
                 }
@@ -1473,7 +1473,7 @@ public class BeginerManage : IGameReStart
                 {
                     return false;
                 }
-                if (Main.GameStatus != EGameStatus.Main || Main.UIManager.CurOpenUI_ID != (int)EGameUI.MainCityUpgrade)
+                if (Main.GameStatus != EGameStatus.Main || Main.UIManager.CurOpenUI_ID != (int)UI_NUM.UI_LVUP_DETAIL)
                 {
                     return false;
                 }
@@ -1728,16 +1728,16 @@ public class BeginerManage : IGameReStart
     /// </summary>
     public void UiOpenCheck(int uiNum)
     {
-        switch ((EGameUI)uiNum)
+        switch ((UI_NUM)uiNum)
         {
-            case EGameUI.Task:
+            case UI_NUM.UI_TASK:
                 // Steps behind STEP_99 are skipped once the tutorial has been skipped.
                 if (Main.BeginerManager.BeginerCheck((ushort)BeginerStepIDType.STEP_99) && this.BeginerCheck((ushort)BeginerStepIDType.STEP_98))
                 {
                     this.BeginerDo((ushort)BeginerStepIDType.STEP_98);
                 }
                 break;
-            case EGameUI.Troop:
+            case UI_NUM.UI_TROOP:
                 if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_14))
                 {
                     this.BeginerFinish((ushort)BeginerStepIDType.STEP_14);
@@ -1775,7 +1775,7 @@ public class BeginerManage : IGameReStart
                     }
                 }
                 break;
-            case EGameUI.Technology:
+            case UI_NUM.UI_TECHNOLOGY:
                 if (Main.BeginerManager.BeginerCheck((ushort)BeginerStepIDType.STEP_99) && this.BeginerCheck((ushort)BeginerStepIDType.STEP_11))
                 {
                     this.BeginerFinish((ushort)BeginerStepIDType.STEP_11);
@@ -1796,7 +1796,7 @@ public class BeginerManage : IGameReStart
                     }
                 }
                 break;
-            case EGameUI.LvupDetail:
+            case UI_NUM.UI_LVUP_DETAIL:
                 if (Main.BeginerManager.BeginerCheck((ushort)BeginerStepIDType.STEP_99))
                 {
                     if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_9))
@@ -1819,7 +1819,7 @@ public class BeginerManage : IGameReStart
                     this.BeginerDo((ushort)BeginerStepIDType.STEP_37);
                 }
                 break;
-            case EGameUI.Mail:
+            case UI_NUM.UI_MAILBOX:
                 if (UI_MailBox.CurrentTab == UI_MailBox.TabTypes.Alliance)
                 {
                     if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_54))
@@ -1844,7 +1844,7 @@ public class BeginerManage : IGameReStart
                     }
                 }
                 break;
-            case EGameUI.Equipment:
+            case UI_NUM.UI_EQUIPMENT:
                 if (Main.BeginerManager.BeginerCheck((ushort)BeginerStepIDType.STEP_59))
                 {
                     Main.BeginerManager.BeginerFinish((ushort)BeginerStepIDType.STEP_59);
@@ -1854,7 +1854,7 @@ public class BeginerManage : IGameReStart
                     this.BeginerDo((ushort)BeginerStepIDType.STEP_60);
                 }
                 break;
-            case EGameUI.General:
+            case UI_NUM.UI_GENERAL:
                 if (Main.UIManager.UIGeneral != null && Main.BeginerManager.BeginerCheck((ushort)BeginerStepIDType.STEP_113))
                 {
                     // The general window is switched to its main tab first so the entry STEP_113
@@ -1863,7 +1863,7 @@ public class BeginerManage : IGameReStart
                     Main.BeginerManager.BeginerDo((ushort)BeginerStepIDType.STEP_113, true);
                 }
                 break;
-            case EGameUI.GeneralCommon:
+            case UI_NUM.UI_GENERAL_COMMON:
                 switch (UI_GeneralCommon.GetCurrentContentType)
                 {
                     case UI_GeneralCommon.EContentType.Mixture:
@@ -1884,7 +1884,7 @@ public class BeginerManage : IGameReStart
                     Main.BeginerManager.BeginerDo((ushort)BeginerStepIDType.STEP_122, true);
                 }
                 break;
-            case EGameUI.DragonAltar:
+            case UI_NUM.UI_DSKILL:
                 if (Main.BeginerManager.BeginerCheck((ushort)BeginerStepIDType.STEP_99))
                 {
                     if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_11))
@@ -1899,7 +1899,7 @@ public class BeginerManage : IGameReStart
                     {
                         // The guide dialog is closed before STEP_112 so the button it highlights
                         // is not covered.
-                        Main.UIManager.CloseGameUI(EGameUI.Beginer);
+                        Main.UIManager.CloseGameUI((int)UI_NUM.UI_BEIGINER);
                         this.BeginerDo((ushort)BeginerStepIDType.STEP_112, true);
                     }
                     else if (Main.BeginerManager.BeginerCheck((ushort)BeginerStepIDType.STEP_61))
@@ -1928,14 +1928,14 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_1:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Name, (ushort)BeginerStepIDType.STEP_1);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                     Main.UIManager.UIMenuList.ReSetMainList();
                 }
                 break;
             case BeginerStepIDType.STEP_2:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_2);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                     Main.SaveData.FlagS.SetFlag_Infinity(262, true);
                     Main.NetManage.SendMsg_009_004(262);
                 }
@@ -1943,8 +1943,8 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_3:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_3);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
-                    Main.UIManager.ShowGameUI(EGameUI.MenuList, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_MENU_LIST, true);
                     Main.UIManager.UIMenuList.DoMove();
                     GameObject gameObject = Main.UIManager.UIMenuList.GetItem(1, 0);
                     if (gameObject == null)
@@ -1964,15 +1964,15 @@ public class BeginerManage : IGameReStart
                     // viewed.
                     Main.TableManager.GetBeginerReplay.ReplayVersion = 100;
                 }
-                Main.UIManager.CloseGameUI(EGameUI.Mail);
-                Main.UIManager.CloseGameUI(EGameUI.Replay);
-                Main.UIManager.CloseGameUI(EGameUI.ReplayNPC);
+                Main.UIManager.CloseGameUI((int)UI_NUM.UI_MAILBOX);
+                Main.UIManager.CloseGameUI((int)UI_NUM.UI_REPLAY_COUNT);
+                Main.UIManager.CloseGameUI((int)UI_NUM.UI_PLAY_AGAIN);
                 Main.MainSceneManager.ClearMainMode();
                 Main.FightDataManager.ViewCity(FightDataManage.Kind.Replay, Main.TableManager.GetBeginerReplay, FightDataManage.ExitKind.None);
                 break;
             case BeginerStepIDType.STEP_100:
                 {
-                    Main.UIManager.ShowGameUI(EGameUI.MenuList, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_MENU_LIST, true);
                     Main.UIManager.UIMenuList.ReSetMainList();
 
                     GameObject gameObject = Main.UIManager.UIMenuList.GetItem(1, 0);
@@ -1986,7 +1986,7 @@ public class BeginerManage : IGameReStart
                 break;
             case BeginerStepIDType.STEP_4:
                 {
-                    Main.UIManager.ShowGameUI(EGameUI.BattleSelect, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BATTLE_SELECT, true);
                     Vector3 targetPosition = GlobalFunction.WorldLocalPostion_To_CameraLocalPostion(new Vector3(80f, 0f, -10f));
                     GameObject gameObject = Main.UIManager.UIBattleSelect.Btn_BattleStart.gameObject;
                     this.Light = Main.RenderManager.ShowUILightObject(81, 0, gameObject, gameObject.transform.position + targetPosition, gameObject.transform.position + targetPosition, 0);
@@ -1995,13 +1995,13 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_74:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_74);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                 }
                 break;
             case BeginerStepIDType.STEP_75:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_75);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
 
                     GameObject gameObject = Main.UIManager.UIMenuList.GetItem(12, 0);
                     if (gameObject == null)
@@ -2015,7 +2015,7 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_5:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Troop, (ushort)BeginerStepIDType.STEP_5);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
 
                     GameObject gameObject = Main.UIManager.UIMenuList.GetItem(4, 0);
                     // Falls back through menu items 4, 14, 23 and 42 until one exists.
@@ -2043,13 +2043,13 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_6:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_6);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                 }
                 break;
             case BeginerStepIDType.STEP_7:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_7);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
 
                     Vector3 targetPosition = Vector3.zero;
                     foreach (BattleUnit battleUnit in Main.SceneManager.DefancerList.Values)
@@ -2087,7 +2087,7 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_10:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_10);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
 
                     Vector3 targetPosition = GlobalFunction.WorldLocalPostion_To_CameraLocalPostion(new Vector3(-10f, 0f, -10f));
                     GameObject gameObject = Main.UIManager.UIHint.Btn_Finish.gameObject;
@@ -2097,8 +2097,8 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_11:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_11);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
-                    Main.UIManager.ShowGameUI(EGameUI.MenuList, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_MENU_LIST, true);
                     Main.UIManager.UIMenuList.ReSetMainList();
 
                     GameObject gameObject = Main.UIManager.UIMenuList.GetItem(12, 0);
@@ -2131,8 +2131,8 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_14:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_14);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
-                    Main.UIManager.ShowGameUI(EGameUI.MenuList, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_MENU_LIST, true);
                     Main.UIManager.UIMenuList.DoMove();
 
                     GameObject gameObject = Main.UIManager.UIMenuList.GetItem(2, 0);
@@ -2184,7 +2184,7 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_18:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_18);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
 
                     GameObject gameObject = Main.UIManager.UIMissionDetail.GetMissionObj(6);
                     if (gameObject == null)
@@ -2207,7 +2207,7 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_19:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_19);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
 
                     Vector3 targetPosition = Vector3.zero;
                     foreach (BattleUnit battleUnit in Main.SceneManager.DefancerList.Values)
@@ -2226,8 +2226,8 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_21:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_21);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
-                    Main.UIManager.ShowGameUI(EGameUI.MenuList, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_MENU_LIST, true);
                     Main.UIManager.UIMenuList.DoMove();
                     GameObject gameObject = Main.UIManager.UIMenuList.GetItem(0, 0);
                     if (gameObject == null)
@@ -2241,7 +2241,7 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_22:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_22);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
 
                     Vector3 targetPosition = GlobalFunction.GetBuildViewPosition((byte)10, (byte)2, 1);
                     this.Light = Main.RenderManager.ShowLightObject(62, 0, targetPosition, targetPosition);
@@ -2270,7 +2270,7 @@ public class BeginerManage : IGameReStart
                 {
                     Main.UIManager.UIEndBuilding.CloseRecycleButton();
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Build, (ushort)BeginerStepIDType.STEP_25);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
 
                     GameObject gameObject = Main.UIManager.UIMenuList.GetItem(107, 0);
                     if (gameObject == null)
@@ -2330,7 +2330,7 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_28:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_28);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
 
                     GameObject gameObject = Main.UIManager.UIHint.GOTroopAssign;
                     if (gameObject == null)
@@ -2363,7 +2363,7 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_30:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_30);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
 
                     GameObject gameObject = Main.UIManager.UIMissionDetail.Btn_PVP.gameObject;
                     if (gameObject == null)
@@ -2397,13 +2397,13 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_35:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_35);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                 }
                 break;
             case BeginerStepIDType.STEP_36:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Quant, (ushort)BeginerStepIDType.STEP_36);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
 
                     GameObject gameObject = Main.UIManager.UIMain.Lbl_Open_TroopAtk.cachedTransform.parent.gameObject;
                     if (gameObject == null)
@@ -2433,13 +2433,13 @@ public class BeginerManage : IGameReStart
                     {
                         Main.BeginerManager.BeginerFinish((ushort)BeginerStepIDType.STEP_38, true);
                     }
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                 }
                 break;
             case BeginerStepIDType.STEP_39:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_39);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
 
                     GameObject gameObject = Main.UIManager.UIBattleTime.Slider_ColdDown.gameObject;
                     if (gameObject == null)
@@ -2456,7 +2456,7 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_40:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_40);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
 
                     GameObject gameObject = Main.UIManager.UIBattleTime.Slider_ColdDown.gameObject;
                     if (gameObject == null)
@@ -2472,7 +2472,7 @@ public class BeginerManage : IGameReStart
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.IconAndTalk, (ushort)BeginerStepIDType.STEP_41);
                     Main.UIManager.UIEndBuilding.RefreshRecycle();
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
 
                     GlobalFunction.SetSprite(Main.UIManager.UIBeginer.Sprite_InfoIcon, "BTN_015", string.Empty);
                     Main.UIManager.UIBeginer.Sprite_InfoIcon.MakePixelPerfect();
@@ -2481,7 +2481,7 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_43:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.IconAndTalk, (ushort)BeginerStepIDType.STEP_43);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
 
                     GlobalFunction.SetSprite(Main.UIManager.UIBeginer.Sprite_InfoIcon, "P036", string.Empty);
                     Main.UIManager.UIBeginer.Sprite_InfoIcon.MakePixelPerfect();
@@ -2509,7 +2509,7 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_45:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_45);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                 }
                 break;
             case BeginerStepIDType.STEP_46:
@@ -2526,7 +2526,7 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_47:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_47);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
 
                     Main.UIManager.UITechnology.ChangeToTroopPage();
                     GameObject gameObject = Main.UIManager.UITechnology.Btn_BuildAnchor.gameObject;
@@ -2541,7 +2541,7 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_48:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_48);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                     if (Main.UIManager.UIMailBox == null)
                     {
                         return;
@@ -2561,13 +2561,13 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_49:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_49);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                 }
                 break;
             case BeginerStepIDType.STEP_50:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_50);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
 
                     GameObject gameObject = Main.UIManager.UIHint.Btn_B.gameObject;
                     if (gameObject == null)
@@ -2581,13 +2581,13 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_51:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Alliance2, (ushort)BeginerStepIDType.STEP_51);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                 }
                 break;
             case BeginerStepIDType.STEP_52:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_52);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
 
                     GameObject gameObject = Main.UIManager.UIMissionDetail.Btn_Back.gameObject;
                     if (gameObject == null)
@@ -2601,7 +2601,7 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_53:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_53);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                     if (!Main.SaveData.FlagS.GetFlag_Infinity(98))
                     {
                         // The request is sent only while flag 98 is unset and the first alliance
@@ -2699,7 +2699,7 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_61:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_61);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                 }
                 break;
             case BeginerStepIDType.STEP_62:
@@ -2707,7 +2707,7 @@ public class BeginerManage : IGameReStart
                     this.Light = null;
                     Main.UIManager.UIMenuList.Panel_Clip_Draggable.enabled = true;
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Explore, (ushort)BeginerStepIDType.STEP_62);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                 }
                 break;
             case BeginerStepIDType.STEP_63:
@@ -2721,7 +2721,7 @@ public class BeginerManage : IGameReStart
                     this.Light = Main.RenderManager.ShowUILightObject(81, 0, gameObject, gameObject.transform.position + targetPosition, gameObject.transform.position + targetPosition, 0);
 
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_63);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                 }
                 break;
             case BeginerStepIDType.STEP_64:
@@ -2735,7 +2735,7 @@ public class BeginerManage : IGameReStart
                     this.Light = Main.RenderManager.ShowUILightObject(61, 0, gameObject, gameObject.transform.position + targetPosition, gameObject.transform.position + targetPosition, 0);
 
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_64);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                 }
                 break;
             case BeginerStepIDType.STEP_66:
@@ -2784,7 +2784,7 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_69:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_69);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
 
                     Vector3 targetPosition = Vector3.zero;
                     foreach (BattleUnit battleUnit in Main.SceneManager.DefancerList.Values)
@@ -2809,27 +2809,27 @@ public class BeginerManage : IGameReStart
                 {
                     this.Light = null;
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_72);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                 }
                 break;
             case BeginerStepIDType.STEP_76:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_76);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                 }
                 break;
             case BeginerStepIDType.STEP_77:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.AntiTroop, (ushort)BeginerStepIDType.STEP_77);
                     UI_Beginer.SetAntiTroopPic(2, 6, true, true);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                     Main.UIManager.UIMenuList.ReSetBattleList();
                 }
                 break;
             case BeginerStepIDType.STEP_78:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_78);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
 
                     GameObject gameObject = Main.UIManager.UIMenuList.GetItem(2, 0);
                     if (gameObject == null)
@@ -2854,14 +2854,14 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_80:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_80);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                 }
                 break;
             case BeginerStepIDType.STEP_81:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.UseSkill, (ushort)BeginerStepIDType.STEP_81);
                     UI_Beginer.SetSkillPic();
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
 
                     GameObject gameObject = Main.UIManager.UIMenuList.GetItem(GlobalFunction.GetDragonSkillID(), 1);
                     if (gameObject == null)
@@ -2904,13 +2904,13 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_84:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_84);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                 }
                 break;
             case BeginerStepIDType.STEP_85:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_85);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
 
                     GameObject gameObject = Main.UIManager.UIMenuList.GetItem(17, 4);
                     if (gameObject == null)
@@ -2924,13 +2924,13 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_86:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_86);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                 }
                 break;
             case BeginerStepIDType.STEP_87:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_87);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                 }
                 break;
             case BeginerStepIDType.STEP_88:
@@ -2947,20 +2947,20 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_89:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_89);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                 }
                 break;
             case BeginerStepIDType.STEP_90:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.AntiTroop, (ushort)BeginerStepIDType.STEP_90);
                     UI_Beginer.SetAntiTroopPic(27, 110, true, false);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                 }
                 break;
             case BeginerStepIDType.STEP_91:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_91);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
 
                     GameObject gameObject = Main.UIManager.UIMenuList.GetItem(27, 0);
                     if (gameObject == null)
@@ -2974,7 +2974,7 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_92:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_92);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                 }
                 break;
             case BeginerStepIDType.STEP_93:
@@ -2991,13 +2991,13 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_94:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_94);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                 }
                 break;
             case BeginerStepIDType.STEP_95:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.MessageBox2, (ushort)BeginerStepIDType.STEP_95);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                 }
                 break;
             case BeginerStepIDType.STEP_96:
@@ -3014,7 +3014,7 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_97:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_97);
-                    Main.UIManager.ShowGameUI(EGameUI.MenuList, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_MENU_LIST, true);
                     Main.UIManager.UIMenuList.DoMove();
 
                     GameObject gameObject = Main.UIManager.UIMenuList.GetItem(5, 0);
@@ -3054,31 +3054,31 @@ public class BeginerManage : IGameReStart
                 break;
             case BeginerStepIDType.STEP_109:
                 {
-                    Main.UIManager.ShowGameUI(EGameUI.Mail, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAILBOX, true);
                     Main.UIManager.UIMailBox.Tab_OnClick(4);
                 }
                 break;
             case BeginerStepIDType.STEP_110:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.MessageBox2, (ushort)BeginerStepIDType.STEP_110);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                 }
                 break;
             case BeginerStepIDType.STEP_111:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_111);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                     IsShowTalk84 = true;
                     if (Main.MainSceneManager.SelectBuilding != null)
                     {
                         Main.MainSceneManager.SelectBuilding.isHightLight = false;
                     }
-                    Main.UIManager.CloseGameUI(EGameUI.BuildInfo);
+                    Main.UIManager.CloseGameUI((int)UI_NUM.UI_HINT);
                     Main.MainSceneManager.SelectBuilding = null;
-                    Main.UIManager.CloseGameUI(EGameUI.Technology);
-                    Main.UIManager.CloseGameUI(EGameUI.DragonInfo);
-                    Main.UIManager.CloseGameUI(EGameUI.HeroProfile);
-                    Main.UIManager.CloseGameUI(EGameUI.Rank);
+                    Main.UIManager.CloseGameUI((int)UI_NUM.UI_TECHNOLOGY);
+                    Main.UIManager.CloseGameUI((int)UI_NUM.UI_DSKILL);
+                    Main.UIManager.CloseGameUI((int)UI_NUM.UI_GENERAL_DETAIL);
+                    Main.UIManager.CloseGameUI((int)UI_NUM.UI_RANK);
                     if (Main.UIManager.UIMenuList == null)
                     {
                         return;
@@ -3110,7 +3110,7 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_113:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_113);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                     if (Main.UIManager.UIGeneral == null)
                     {
                         return;
@@ -3136,7 +3136,7 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_114:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_114);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                     if (Main.UIManager.UIGeneral == null)
                     {
                         return;
@@ -3154,7 +3154,7 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_115:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_115);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                     IsShowTalk86 = false;
                     GameObject gameObject = Main.UIManager.UIGeneral.GetGeneralLeaderContent(1).root;
                     if (gameObject == null)
@@ -3168,7 +3168,7 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_116:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_116);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                     IsShowTalk88 = true;
                     if (Main.UIManager.UIGeneral == null)
                     {
@@ -3186,7 +3186,7 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_117:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_117);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                 }
                 break;
             case BeginerStepIDType.STEP_118:
@@ -3213,7 +3213,7 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_119:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_119);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                 }
                 break;
             case BeginerStepIDType.STEP_121:
@@ -3279,7 +3279,7 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_125:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_125);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
 
                     if (Main.UIManager.UIMenuList == null)
                     {
@@ -3293,7 +3293,7 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_126:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_126);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                     IsShowTalk92 = true;
 
                 }
@@ -3302,7 +3302,7 @@ public class BeginerManage : IGameReStart
                 {
                     Main.SaveData.GeneralBag.Sort(true);
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_127);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                     GameObject gameObject = null;
                     bool Founded = false;
                     // Highlights the first sorted general that has a menu item; if none does,
@@ -3335,7 +3335,7 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_132:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                 }
                 break;
             case BeginerStepIDType.STEP_133:
@@ -3357,7 +3357,7 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_134:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_134);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                     if (Main.UIManager.UIGeneralCommon == null)
                     {
                         return;
@@ -3374,7 +3374,7 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_136:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_136);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                 }
                 break;
             case BeginerStepIDType.STEP_137:
@@ -3433,7 +3433,7 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_140:
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, (ushort)BeginerStepIDType.STEP_140);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                 }
                 break;
             case BeginerStepIDType.STEP_141:
@@ -3495,7 +3495,7 @@ public class BeginerManage : IGameReStart
     {
         // Every finish closes the guide dialog and destroys the main highlight before any
         // step-specific work, even for steps with no case below. Light2 is not cleared here.
-        Main.UIManager.CloseGameUI(EGameUI.Beginer);
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_BEIGINER);
         this.Light = null;
         switch ((BeginerStepIDType)Step)
         {
@@ -3602,7 +3602,7 @@ public class BeginerManage : IGameReStart
                 // open.
                 if (Main.UIManager.UIMailBox.Opened)
                 {
-                    Main.UIManager.CloseGameUI(EGameUI.Mail);
+                    Main.UIManager.CloseGameUI((int)UI_NUM.UI_MAILBOX);
                 }
                 Main.SaveData.FlagS.SetFlag_Infinity(238, true);
                 Main.NetManage.SendMsg_009_004(238);
@@ -4243,73 +4243,73 @@ public class BeginerManage : IGameReStart
         if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_2))
         {
             this.BeginerDo((ushort)BeginerStepIDType.STEP_2, true);
-            Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+            Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
         }
         else if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_1))
         {
             this.BeginerDo((ushort)BeginerStepIDType.STEP_1, true);
-            Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+            Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
         }
         else if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_99))
         {
             if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_3))
             {
                 this.BeginerDo((ushort)BeginerStepIDType.STEP_3, true);
-                Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
             }
             else if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_101))
             {
                 // STEP_101, STEP_102 and STEP_103 all lead back to STEP_100, which highlights the
                 // same menu item; the mission-field steps then continue from MissionFieldCheck.
                 this.BeginerDo((ushort)BeginerStepIDType.STEP_100, true);
-                Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
             }
             else if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_102))
             {
                 this.BeginerDo((ushort)BeginerStepIDType.STEP_100, true);
-                Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
             }
             else if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_103))
             {
                 this.BeginerDo((ushort)BeginerStepIDType.STEP_100, true);
-                Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
             }
             else if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_110))
             {
                 if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_7))
                 {
                     this.BeginerDo((ushort)BeginerStepIDType.STEP_7, true);
-                    Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
                 }
                 else if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_21))
                 {
                     this.BeginerDo((ushort)BeginerStepIDType.STEP_21, true);
-                    Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
                 }
                 else if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_11))
                 {
                     this.BeginerDo((ushort)BeginerStepIDType.STEP_11);
-                    Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
                 }
                 else if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_14))
                 {
                     this.BeginerDo((ushort)BeginerStepIDType.STEP_14);
-                    Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
                 }
                 else if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_95))
                 {
                     this.BeginerDo((ushort)BeginerStepIDType.STEP_95);
-                    Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
                 }
                 else if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_111))
                 {
                     this.BeginerDo((ushort)BeginerStepIDType.STEP_111, true);
-                    Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
                 }
                 else if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_97) && Main.SaveData.FlagS.GetFlag_Infinity(238) == false)
                 {
                     this.BeginerDo((ushort)BeginerStepIDType.STEP_109, true);
-                    Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
                 }
             }
             else if (Main.SaveData.Beginer.Pass((ushort)BeginerStepIDType.STEP_1) &&
@@ -4317,24 +4317,24 @@ public class BeginerManage : IGameReStart
                      !Main.SaveData.Beginer.Pass((ushort)BeginerStepIDType.STEP_48))
             {//當設備轉換時，若Step2與48未完成，則跑前面
                 this.BeginerDo((ushort)BeginerStepIDType.STEP_51, false);
-                Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
             }
             else if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_111))
             {
                 this.BeginerDo((ushort)BeginerStepIDType.STEP_111, true);
-                Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
             }
             else if (Main.BeginerManager.BeginerCheck((ushort)BeginerStepIDType.STEP_141))
             {
                 Main.BeginerManager.BeginerDo((ushort)BeginerStepIDType.STEP_141);
-                Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
             }
             else if(this.BeginerCheck((ushort)BeginerStepIDType.STEP_110) == false && 
                 !string.IsNullOrEmpty(UI_PvP_LoseMessage.findNewRevengePlayerName()))
             {
                 UI_PvP_LoseMessage.GetPvPMessagefirst = true;
                 UI_PvP_LoseMessage.RevengePlayerName = UI_PvP_LoseMessage.findNewRevengePlayerName();
-                Main.UIManager.ShowGameUI(EGameUI.PvP_LoseMessage, true);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_PVP_LOSE_MESSAGE, true);
                 Main.SceneManager.Change_to_MainCity_in_Broken();
             }
             else
@@ -4347,7 +4347,7 @@ public class BeginerManage : IGameReStart
                     !Main.UIManager.UITechnology.TempShowAchiveMessage)
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.FeedBack);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                     if (Main.UIManager.UIMailShop != null)
                     {
                         Main.UIManager.UIMailShop.OpenCheck();
@@ -4362,7 +4362,7 @@ public class BeginerManage : IGameReStart
                         !CheckBeginnerLightExist() &&
                         !this.AlreadyShowPAID)
                 {
-                    Main.UIManager.ShowGameUI(EGameUI.PushMode, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_PaidGift, true);
                     this.AlreadyShowPAID = true;
                 }
                 else
@@ -4379,7 +4379,7 @@ public class BeginerManage : IGameReStart
         {
             UI_PvP_LoseMessage.GetPvPMessagefirst = true;
             UI_PvP_LoseMessage.RevengePlayerName = UI_PvP_LoseMessage.findNewRevengePlayerName();
-            Main.UIManager.ShowGameUI(EGameUI.PvP_LoseMessage, true);
+            Main.UIManager.ShowGameUI((int)UI_NUM.UI_PVP_LOSE_MESSAGE, true);
             Main.SceneManager.Change_to_MainCity_in_Broken();
         }
         else
@@ -4389,7 +4389,7 @@ public class BeginerManage : IGameReStart
                 if (this.BattleWinCount >= Main.TableManager.GetParm(109).N1)
                 {
                     UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.FeedBack);
-                    Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                     if (Main.UIManager.UIMailShop != null)
                     {
                         Main.UIManager.UIMailShop.OpenCheck();
@@ -4422,46 +4422,46 @@ public class BeginerManage : IGameReStart
             if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_22))
             {
                 this.BeginerDo((ushort)BeginerStepIDType.STEP_22, true);
-                Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
             }
             else if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_23))
             {
                 this.BeginerDo((ushort)BeginerStepIDType.STEP_23);
-                Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
             }
             else if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_24))
             {
                 this.BeginerDo((ushort)BeginerStepIDType.STEP_24);
-                Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
             }
             else if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_25, true))
             {
                 this.BeginerDo((ushort)BeginerStepIDType.STEP_25);
-                Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
             }
             else if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_26))
             {
                 this.BeginerDo((ushort)BeginerStepIDType.STEP_26);
-                Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
             }
             else if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_36))
             {
                 this.BeginerDo((ushort)BeginerStepIDType.STEP_36);
-                Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
             }
             else if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_41))
             {
                 this.BeginerDo((ushort)BeginerStepIDType.STEP_41);
-                Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
             }
             else if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_27))
             {
                 this.BeginerDo((ushort)BeginerStepIDType.STEP_27);
-                Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
             }
             else
             {
-                Main.UIManager.CloseGameUI(EGameUI.Beginer);
+                Main.UIManager.CloseGameUI((int)UI_NUM.UI_BEIGINER);
             }
         }
     }
@@ -4483,7 +4483,7 @@ public class BeginerManage : IGameReStart
                 this.IsBeginStep77Finish = false;
                 this.IsBeginStep78Finish = false;
                 this.BeginerDo((ushort)BeginerStepIDType.STEP_106);
-                Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
             }
             else if (!this.BeginerCheck((ushort)BeginerStepIDType.STEP_101) && this.BeginerCheck((ushort)BeginerStepIDType.STEP_102))
             {
@@ -4491,42 +4491,42 @@ public class BeginerManage : IGameReStart
                 this.IsBeginStep81Finish = false;
                 this.IsBeginStep82Finish = false;
                 this.BeginerDo((ushort)BeginerStepIDType.STEP_79);
-                Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
             }
             else if (!this.BeginerCheck((ushort)BeginerStepIDType.STEP_102) && this.BeginerCheck((ushort)BeginerStepIDType.STEP_103))
             {
                 this.BeginerDo((ushort)BeginerStepIDType.STEP_83);
-                Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
             }
             else if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_87) && BeginerCheck((ushort)BeginerStepIDType.STEP_38))
             {
                 this.BeginerDo((ushort)BeginerStepIDType.STEP_87, true);
-                Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
             }
             else if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_18))
             {
                 this.BeginerDo((ushort)BeginerStepIDType.STEP_18);
-                Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
             }
             else if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_30))
             {
                 this.BeginerDo((ushort)BeginerStepIDType.STEP_30);
-                Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
             }
         }
         else if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_18))
         {
             this.BeginerDo((ushort)BeginerStepIDType.STEP_18);
-            Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+            Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
         }
         else if (this.BeginerCheck((ushort)BeginerStepIDType.STEP_30))
         {
             this.BeginerDo((ushort)BeginerStepIDType.STEP_30);
-            Main.UIManager.ShowGameUI(EGameUI.MainBtn, true);
+            Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
         }
         else
         {
-            Main.UIManager.CloseGameUI(EGameUI.Beginer);
+            Main.UIManager.CloseGameUI((int)UI_NUM.UI_BEIGINER);
         }
     }
 
@@ -4833,7 +4833,7 @@ public class BeginerManage : IGameReStart
                 if (buildUnit.TableData.ID == 101 && this.BeginerCheck((ushort)BeginerStepIDType.STEP_70))
                 {
                     this.BeginerFinish((ushort)BeginerStepIDType.STEP_69);
-                    Main.UIManager.ShowGameUI(EGameUI.BuildInfo, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_HINT, true);
                     this.BeginerDo((ushort)BeginerStepIDType.STEP_70, true);
                 }
                 return true;
@@ -5377,83 +5377,83 @@ public class BeginerManage : IGameReStart
         // pair below matches no case and nothing is shown.
         this.isLock = isLock;
         this._NowDoStep = Step;
-        switch ((TechID_Ref)missionId) {
-            case TechID_Ref.EnemyOne_ReadyBoom:
+        switch (missionId) {
+            case 112:
                 switch ((BeginerStepIDType)Step) {
                     case BeginerStepIDType.Education1Step1:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);
                         UI_Beginer.SetInfoStringId(485);
-                        Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                        Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                         break;
                     case BeginerStepIDType.Education1Step2:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);
                         UI_Beginer.SetInfoStringId(486);
-                        Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                        Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                         break;
                 } break;
-            case TechID_Ref.EnemyOne_CriMerry:
+            case 113:
              switch ((BeginerStepIDType)Step) {
                     case BeginerStepIDType.Education1Step1:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);
                         UI_Beginer.SetInfoStringId(487);
-                        Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                        Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                         break;
                     case BeginerStepIDType.Education1Step2:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);
                         UI_Beginer.SetInfoStringId(488);
-                        Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                        Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                         break;
              } break;
-            case TechID_Ref.EnemyOne_CallMoreMerry:
+            case 114:
              switch ((BeginerStepIDType)Step) {
                     case BeginerStepIDType.Education1Step1:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);
                         UI_Beginer.SetInfoStringId(489);
-                        Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                        Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                         break;
                     case BeginerStepIDType.Education1Step2:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);
                         UI_Beginer.SetInfoStringId(490);
-                        Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                        Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                         break;
              } break;
-            case TechID_Ref.EnemyOne_TotalBEBOboom1:
+            case 115:
              switch ((BeginerStepIDType)Step) {
                     case BeginerStepIDType.Education1Step1:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);
                         UI_Beginer.SetInfoStringId(491);
-                        Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                        Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                         break;
                     case BeginerStepIDType.Education1Step2:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);
                         UI_Beginer.SetInfoStringId(492);
-                        Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                        Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                         break;
              } break;
-            case TechID_Ref.EnemyTwo_Crialive:
+            case 116:
                 switch ((BeginerStepIDType)Step) {
                     case BeginerStepIDType.Education1Step1:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);
                         UI_Beginer.SetInfoStringId(493);
-                        Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                        Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                         break;
                     case BeginerStepIDType.Education1Step2:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);
                         UI_Beginer.SetInfoStringId(494);
-                        Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                        Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                         break;
                 } break;
-            case TechID_Ref.EnemyTwo_TotalBEBOboom1:
+            case 117:
                 switch ((BeginerStepIDType)Step) {
                     case BeginerStepIDType.Education1Step1:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);
                         UI_Beginer.SetInfoStringId(495);
-                        Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                        Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                         break;
                     case BeginerStepIDType.Education1Step2:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);
                         UI_Beginer.SetInfoStringId(496);
-                        Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                        Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                         break;
                     case BeginerStepIDType.Education2Step1:
                         // The Education2Step1 steps only run once per flag: the bit is checked,
@@ -5464,30 +5464,30 @@ public class BeginerManage : IGameReStart
                         Main.UIManager.UIMenuList.ReSetBattleList();
                         break;
                 } break;
-            case TechID_Ref.EnemyThree_TotalBEBOboom2:
+            case 118:
                 switch ((BeginerStepIDType)Step) {
                     case BeginerStepIDType.Education1Step1:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);
                         UI_Beginer.SetInfoStringId(497);
-                        Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                        Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                         break;
                     case BeginerStepIDType.Education1Step2:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);
                         UI_Beginer.SetInfoStringId(498);
-                        Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                        Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                         break;
                 } break;
-            case TechID_Ref.EnemyTwo_TotalBEBOboom2:
+            case 119:
                 switch ((BeginerStepIDType)Step) {
                     case BeginerStepIDType.Education1Step1:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);
                         UI_Beginer.SetInfoStringId(499);
-                        Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                        Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                         break;
                     case BeginerStepIDType.Education1Step2:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);
                         UI_Beginer.SetInfoStringId(500);
-                        Main.UIManager.ShowGameUI(EGameUI.Beginer, true);
+                        Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                         break;
                     case BeginerStepIDType.Education2Step1:
                         if (this.CheckFightEducationDone(Step, missionId)) { return; }

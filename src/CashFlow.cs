@@ -1,6 +1,4 @@
 using UnityEngine;
-using Prime31;
-using GameStruct;
 
 public class CashFlow
 {

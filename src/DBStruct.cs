@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using LanmeLor.UnityComponent;
 using LanmeLor.Memory;
 public class RDBBuild_LvUp: IByteArraySerialize
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Runtime.ConstrainedExecution; 
 using UnityEngine;
 using LanmeLor.Memory;
-using LanmeLor.CoroutineDispatcher;
 
 
 /// <summary>
@@ -772,7 +771,7 @@ public class rEquipmentInfo : IByteArraySerialize
         {
             NewEquipNums[Main.TableManager.GetItemData(EquipID).Parm2]++;
             Main.SaveData.FlagS.SetFlag_Infinity(1100 + iConIndex, true);
-            Main.SaveData.FlagS.SetFlag_Temporary((UInt16)(OtherStaticFlagTemporary.ST_Getting_1st_Equip));
+            Main.SaveData.FlagS.SetFlag_Temporary((UInt16)(20032));
         }
 
         return true;

@@ -2,10 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using MiniJSON;
+using Json = MiniJSON.Json;
 using Facebook;
 using Prime31;
-using PrivoZoAPI;
+using static PrivoZoAPI;
 
 /// <summary>
 /// Utile - 金流程式(創建訂單)

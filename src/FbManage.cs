@@ -787,10 +787,10 @@ public class FbManage : IGameReStart, SocialInterface
             else
             {
                 //Share Success
-                if (Main.SaveData.FlagS.GetFlag_Infinity((int)FlagVal.INGAME_FIRSTSHAREPOST) == true) { }
+                if (Main.SaveData.FlagS.GetFlag_Infinity(405) == true) { }
                 else 
                 {
-                    Main.SaveData.FlagS.SetFlag_Infinity((int)FlagVal.INGAME_FIRSTSHAREPOST, true);
+                    Main.SaveData.FlagS.SetFlag_Infinity(405, true);
                     Main.NetManage.SendMsg_015_002();
                 }
             }
@@ -996,7 +996,7 @@ public class FbManage : IGameReStart, SocialInterface
         if (string.IsNullOrEmpty(response.Text) || !string.IsNullOrEmpty(response.Error))
         {
             Debug.Log("[FbManage]取得邀請好友:失敗");
-            Main.UIManager.CloseGameUI((byte)GameUI.UIInvite);
+            Main.UIManager.CloseGameUI((byte)UI_NUM.UI_INVITE);
             return;
         }
 
@@ -1150,7 +1150,7 @@ public class FbManage : IGameReStart, SocialInterface
 
         if (Main.UIManager.UIBeginer != null)
         {
-            Main.UIManager.ShowGameUI(GameUI.UIInviteAccept, true);
+            Main.UIManager.ShowGameUI((int)UI_NUM.UI_INVITE, true);
             Main.UIManager.UIBeginer.NextWhoInvitedPerson();
         }
 
@@ -1213,10 +1213,10 @@ public class FbManage : IGameReStart, SocialInterface
     {
         switch (sourceUI)
         {
-            case (int)GameUI.UIAchievement:
+            case (int)UI_NUM.UI_ACHIEVEMENT:
                 PostWithAchMsg((string)parms[0], (string)parms[1]);
                 break;
-            case (int)GameUI.UIPvPBattleResult:
+            case (int)UI_NUM.UI_BATTLE_COUNT:
                 PostWithBattleCount((int)parms[0], (int)parms[1], (int)parms[2]);
                 break;
         }

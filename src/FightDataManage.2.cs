@@ -1,8 +1,5 @@
 using System;
 using System.Linq;
-using P31RestKit;
-using FullInspector;
-using FullSerializer;
 using SystemDateTime = System.DateTime;
 using UnityEngine;
 

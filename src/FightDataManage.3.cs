@@ -11,7 +11,7 @@ public partial class FightDataManage : IGameReStart
     /// </summary>
     public IEnumerator ViewCityCoroutine(Kind BattleKind, object O)
     {
-        Main.UIManager.ShowGameUI(UIType.GameScene, true, false);
+        Main.UIManager.ShowGameUI(104, true, false);
         // Yields one frame after the first ShowGameUI so the game scene can come up before battle
         // data is cleared and reloaded.
         yield return 0;
@@ -23,7 +23,7 @@ public partial class FightDataManage : IGameReStart
         ClearTempBattleData();
 
         Main.SoundManager.PlayBattleBGM();
-        Main.UIManager.ShowGameUI(UIType.GameScene, true, false);
+        Main.UIManager.ShowGameUI(104, true, false);
 
         _BattleKind = BattleKind; //記著目前的戰鬥型態
 
@@ -103,10 +103,10 @@ public partial class FightDataManage : IGameReStart
                 LoadBattleCityData(Atmp);
                 break;
             case Kind.Challenge:
-                Main.UIManager.CloseGameUI(UIType.MissionDetail);
-                Main.UIManager.CloseGameUI(UIType.MessageBoxGetItem);
-                Main.UIManager.CloseGameUI(UIType.MenuL2);
-                Main.UIManager.CloseGameUI(UIType.PlayerPvPInfo);
+                Main.UIManager.CloseGameUI((int)UI_NUM.UI_MISSION_DETAIL);
+                Main.UIManager.CloseGameUI((int)UI_NUM.UI_MESSAGE_BOX);
+                Main.UIManager.CloseGameUI(105);
+                Main.UIManager.CloseGameUI(106);
                 Main.MainSceneManager.ClearMainMode();
                 RNet_Pvpinfo Ctmp = (RNet_Pvpinfo)O;
                 _NowID = Ctmp.Info.UserID;
@@ -125,7 +125,7 @@ public partial class FightDataManage : IGameReStart
                 LoadBattleCityData(guild_pvp);
                 break;
             case Kind.BattleSelf:
-                Main.UIManager.CloseGameUI(UIType.PlayerPvPInfo);
+                Main.UIManager.CloseGameUI(106);
                 RNet_Pvpinfo BattleSelf = (RNet_Pvpinfo)O;
                 _NowID = BattleSelf.Info.UserID;
                 _NowBattleRandomSeed = BattleSelf.BattleSeed;
@@ -134,7 +134,7 @@ public partial class FightDataManage : IGameReStart
                 LoadBattleCityData(BattleSelf);
                 break;
             case Kind.GuildStroyBattle:
-                Main.UIManager.CloseGameUI(UIType.GuildList);
+                Main.UIManager.CloseGameUI((int)UI_NUM.UI_ALLIANCE);
                 // Reuses the tmp variable declared in the PVP case; switch sections share one
                 // scope in C#.
                 tmp = (RNet_Pvpinfo)O;
@@ -154,11 +154,11 @@ public partial class FightDataManage : IGameReStart
                 LoadBattleCityData(MissionObj1.lastWinId);
                 break;
             case Kind.Trojanwar:
-                Main.UIManager.CloseGameUI(UIType.Gacha);
-                Main.UIManager.CloseGameUI(UIType.MissionDetail);
-                Main.UIManager.CloseGameUI(UIType.MessageBoxGetItem);
-                Main.UIManager.CloseGameUI(UIType.MenuL2);
-                Main.UIManager.CloseGameUI(UIType.PlayerPvPInfo);
+                Main.UIManager.CloseGameUI((int)UI_NUM.UI_FUDAI);
+                Main.UIManager.CloseGameUI((int)UI_NUM.UI_MISSION_DETAIL);
+                Main.UIManager.CloseGameUI((int)UI_NUM.UI_MESSAGE_BOX);
+                Main.UIManager.CloseGameUI(105);
+                Main.UIManager.CloseGameUI(106);
                 Main.MainSceneManager.ClearMainMode();
                 // Trojan war skips LoadBattleCityData and ShowBattleCity; ShowTrojanWar handles
                 // its own UI and start.
@@ -654,8 +654,8 @@ public partial class FightDataManage : IGameReStart
         // UIMissionDetail exists for later use.
         if (Main.UIManager.UIMissionDetail == null)
         {
-            Main.UIManager.ShowGameUI(UIType.MissionDetail, true, false);
-            Main.UIManager.CloseGameUI(UIType.MissionDetail);
+            Main.UIManager.ShowGameUI((int)UI_NUM.UI_MISSION_DETAIL, true, false);
+            Main.UIManager.CloseGameUI((int)UI_NUM.UI_MISSION_DETAIL);
         }
         RDBPvpUser Defender = new RDBPvpUser();
         Defender.UserID = -1;
@@ -716,11 +716,11 @@ public partial class FightDataManage : IGameReStart
             UI_MenuList.SetUIStyle(0);
         }
 
-        Main.UIManager.ShowGameUI(UIType.MenuL1, true, false);
+        Main.UIManager.ShowGameUI((int)UI_NUM.UI_MENU_LIST, true, false);
         Main.UIManager.UIBattleTime.ModeTrojanWar(Attacker, Defender);
-        Main.UIManager.ShowGameUI(UIType.BattleInfo, true, false);
-        Main.UIManager.ShowGameUI(UIType.BattleUI1, true, false);
-        Main.UIManager.CloseGameUI(UIType.BattleBuff);
+        Main.UIManager.ShowGameUI((int)UI_NUM.UI_BATTLE_INFO, true, false);
+        Main.UIManager.ShowGameUI(103, true, false);
+        Main.UIManager.CloseGameUI(101);
 
         Main.SceneManager.ShowBattleCity(0/*GroundType*/);
         // The cache is filled before StartBattle, because the Trojanwar buff branch reads these
@@ -803,28 +803,28 @@ public partial class FightDataManage : IGameReStart
             UI_BattleInfo.SetBattleInfo(Attacker, Defender, false, canGetResData);
         }
 
-        Main.UIManager.ShowGameUI(UIType.BattleTime, true, false);
-        Main.UIManager.ShowGameUI(UIType.BattleSelect, true, false);
+        Main.UIManager.ShowGameUI((int)UI_NUM.UI_BATTLE_TIME, true, false);
+        Main.UIManager.ShowGameUI((int)UI_NUM.UI_BATTLE_SELECT, true, false);
 
         // Ambush replays open MenuL1 and then close it at once, which creates the menu without
         // showing it.
         if (BeginerAmbushReplay == 1)
         {
-            Main.UIManager.ShowGameUI(UIType.MenuL1, true, false);
-            Main.UIManager.CloseGameUI(UIType.MenuL1);
+            Main.UIManager.ShowGameUI((int)UI_NUM.UI_MENU_LIST, true, false);
+            Main.UIManager.CloseGameUI((int)UI_NUM.UI_MENU_LIST);
         }
         else
         {
-            Main.UIManager.ShowGameUI(UIType.MenuL1, true, false);
+            Main.UIManager.ShowGameUI((int)UI_NUM.UI_MENU_LIST, true, false);
         }
-        Main.UIManager.ShowGameUI(UIType.BattleInfo, true, false);
-        Main.UIManager.ShowGameUI(UIType.BattleUI1, true, false);
-        Main.UIManager.CloseGameUI(UIType.BattleBuff);
+        Main.UIManager.ShowGameUI((int)UI_NUM.UI_BATTLE_INFO, true, false);
+        Main.UIManager.ShowGameUI(103, true, false);
+        Main.UIManager.CloseGameUI(101);
 
         //因為戰鬥重播時看不到，對話會有問題，暫時隱藏戰場快捷鈕
         if (_BattleKind != Kind.Replay && _BattleKind != Kind.GuildStroyBattle)
         {
-            Main.UIManager.ShowGameUI(UIType.BattleQuick, true, false);
+            Main.UIManager.ShowGameUI(102, true, false);
         }
 
         UI_BattleTime.SetUIStyle(0);
@@ -858,21 +858,21 @@ public partial class FightDataManage : IGameReStart
             // step.
             if (Main.BeginerManager.BeginerCheck(99))
             {
-                if (Main.BeginerManager.BeginerCheck(BeginnerManager.Status.BeginerCheck1))
+                if (Main.BeginerManager.BeginerCheck(330))
                 {
-                    Main.BeginerManager.BeginerDo(BeginnerManager.Status.BeginerCheck1, false);
+                    Main.BeginerManager.BeginerDo(330, false);
                 }
-                else if (Main.BeginerManager.BeginerCheck(BeginnerManager.Status.BeginerCheck2))
+                else if (Main.BeginerManager.BeginerCheck(331))
                 {
-                    Main.BeginerManager.BeginerDo(BeginnerManager.Status.BeginerCheck1, false);
+                    Main.BeginerManager.BeginerDo(330, false);
                 }
-                else if (Main.BeginerManager.BeginerCheck(BeginnerManager.Status.BeginerSiegeEx))
+                else if (Main.BeginerManager.BeginerCheck(332))
                 {
-                    Main.BeginerManager.BeginerDo(BeginnerManager.Status.BeginerCheck1, false);
+                    Main.BeginerManager.BeginerDo(330, false);
                 }
-                else if (Main.BeginerManager.BeginerCheck(BeginnerManager.Status.BeginerCheck3))
+                else if (Main.BeginerManager.BeginerCheck(333))
                 {
-                    Main.BeginerManager.BeginerDo(BeginnerManager.Status.BeginerCheck1, false);
+                    Main.BeginerManager.BeginerDo(330, false);
                 }
             }
         }

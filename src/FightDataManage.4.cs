@@ -329,7 +329,7 @@ public partial class FightDataManage : IGameReStart
             {
                 Main.UIManager.UIBattleTime.Set_VS_Name(_Replay.Def.GameName, _Replay.Atk.GameName, false);
             }
-			Main.UIManager.CloseGameUI(UIID.UI_BattleMutual);
+			Main.UIManager.CloseGameUI((int)UI_NUM.UI_BATTLE_MUTUAL);
         }
         else if (_BattleKind == Kind.Education)
         {
@@ -341,12 +341,12 @@ public partial class FightDataManage : IGameReStart
                 _SendTroopNumber = TroJan_StartBattle;
             }
 
-            Main.UIManager.CloseGameUI(UIID.UI_BattleMutual);
+            Main.UIManager.CloseGameUI((int)UI_NUM.UI_BATTLE_MUTUAL);
         }
         else if (_BattleKind == Kind.Trojanwar)
         {
             UI_BattleTime.SetUIStyle(3);
-            Main.UIManager.CloseGameUI(UIID.UI_BattleMutual);
+            Main.UIManager.CloseGameUI((int)UI_NUM.UI_BATTLE_MUTUAL);
         }
         else
         {
@@ -355,7 +355,7 @@ public partial class FightDataManage : IGameReStart
 
             if (Main.SaveData.FlagS.GetFlag_Infinity(237))
             {
-                Main.UIManager.ShowGameUI(UIID.UI_BattleMutual,true, false);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_BATTLE_MUTUAL,true, false);
                 Main.UIManager.UISkillLaunch.SetSkillSlot();
             }
         }
@@ -384,28 +384,28 @@ public partial class FightDataManage : IGameReStart
         MagicNode.Count = 0;
         MagicNode.TroopID = 0;
 
-        Main.UIManager.CloseGameUI(UIID.UI_DragonPowerGet);
-        Main.UIManager.CloseGameUI(UIID.UI_BattleVsKind);
+        Main.UIManager.CloseGameUI(95);
+        Main.UIManager.CloseGameUI(94);
 
         // Opening a UI and then closing it right away makes sure the UI exists while leaving it
         // hidden during the beginner ambush replay.
         if (BeginerAmbushReplay == 1)
         {
             //關閉Menu
-            Main.UIManager.ShowGameUI(UIID.UI_BattleMenu, true, false);
-            Main.UIManager.CloseGameUI(UIID.UI_BattleMenu);
+            Main.UIManager.ShowGameUI((int)UI_NUM.UI_BATTLE_TIME, true, false);
+            Main.UIManager.CloseGameUI((int)UI_NUM.UI_BATTLE_TIME);
         }
         else
         {
-            Main.UIManager.ShowGameUI(UIID.UI_BattleMenu, true, false);
+            Main.UIManager.ShowGameUI((int)UI_NUM.UI_BATTLE_TIME, true, false);
         }
 
         if (_BattleKind == Kind.Trojanwar)
         {
             //關閉Menu
-            Main.UIManager.CloseGameUI(UIID.UI_BattleMenu);
+            Main.UIManager.CloseGameUI((int)UI_NUM.UI_BATTLE_TIME);
             //關閉Mutual
-            Main.UIManager.CloseGameUI(UIID.UI_BattleMutual);
+            Main.UIManager.CloseGameUI((int)UI_NUM.UI_BATTLE_MUTUAL);
 
         }
         if (_BattleKind == Kind.Replay)
@@ -413,12 +413,12 @@ public partial class FightDataManage : IGameReStart
             if (BeginerAmbushReplay == 1)
             {
                 //關閉Menu
-                Main.UIManager.ShowGameUI(UIID.UI_PlayAgain, true, false);
-                Main.UIManager.CloseGameUI(UIID.UI_PlayAgain);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_PLAY_AGAIN, true, false);
+                Main.UIManager.CloseGameUI((int)UI_NUM.UI_PLAY_AGAIN);
             }
             else
             {
-                Main.UIManager.ShowGameUI(UIID.UI_PlayAgain, true, false);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_PLAY_AGAIN, true, false);
                 Main.UIManager.UIPlayAgain.SetSpeedStyle();
             }
         }    
@@ -506,12 +506,12 @@ public partial class FightDataManage : IGameReStart
     //戰鬥結束
     public void FinishBattle(bool IsWin)
     {
-        Main.UIManager.CloseGameUI(UIID.UI_Bag);
-        Main.UIManager.CloseGameUI(UIID.UI_SkillLaunch);
-        Main.UIManager.CloseGameUI(UIID.UI_ReplayMenu);
-        Main.UIManager.CloseGameUI(UIID.UI_BattleVsKind);
-        Main.UIManager.CloseGameUI(UIID.UI_BattleMenu);
-		Main.UIManager.CloseGameUI(UIID.UI_BattleMutual);
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_BATTLE_SELECT);
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_SKILL_LAUNCH);
+        Main.UIManager.CloseGameUI(99);
+        Main.UIManager.CloseGameUI(94);
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_BATTLE_TIME);
+		Main.UIManager.CloseGameUI((int)UI_NUM.UI_BATTLE_MUTUAL);
 
         _ShowCount = 0;
         // Switching to `BattleFinish` before the rest of the cleanup ensures the per-frame flow
@@ -639,7 +639,7 @@ public partial class FightDataManage : IGameReStart
             // viewer and not to the recorded battle.
             UI_BattleCount.SetCountData(_TempFightResult, Reward, _Replay.Max_TroopAttack);
         }
-        Main.UIManager.ShowGameUI(UIID.UI_BattleCount, true, false);
+        Main.UIManager.ShowGameUI((int)UI_NUM.UI_BATTLE_COUNT, true, false);
         UI_BattleCount.SetCountResultUI(_TempFightResult.Win);
 
         //斬邪劍
@@ -676,7 +676,7 @@ public partial class FightDataManage : IGameReStart
 
         UI_BattleCount.SetGuildCountData(_TempFightResult, Reward, GuildCountData);
 
-        Main.UIManager.ShowGameUI(UIID.UI_BattleCount, true, false);
+        Main.UIManager.ShowGameUI((int)UI_NUM.UI_BATTLE_COUNT, true, false);
     }
 
     public void ShowGuildReplayCount(RNet_GuildStoryReplaySerial vCountData)
@@ -692,7 +692,7 @@ public partial class FightDataManage : IGameReStart
 
         UI_BattleCount.SetGuildReplayCountData(vCountData);
 
-        Main.UIManager.ShowGameUI(UIID.UI_BattleCount, true, false);
+        Main.UIManager.ShowGameUI((int)UI_NUM.UI_BATTLE_COUNT, true, false);
     }
 
     public void MakeBestFightResult()
@@ -719,23 +719,23 @@ public partial class FightDataManage : IGameReStart
 
         if (BeginerAmbushReplay == 1)
         {
-            Main.UIManager.ShowGameUI(UIID.UI_ReplayShareButton, true, false);
-            Main.UIManager.CloseGameUI(UIID.UI_ReplayShareButton);
+            Main.UIManager.ShowGameUI(100, true, false);
+            Main.UIManager.CloseGameUI(100);
         }
         else
         {
-            Main.UIManager.ShowGameUI(UIID.UI_ReplayShareButton, true, false);
+            Main.UIManager.ShowGameUI(100, true, false);
         }
 
         if (BeginerAmbushReplay == 1)
         {
-            Main.UIManager.ShowGameUI(UIID.UI_PlayAgain, true, false);
-            Main.UIManager.CloseGameUI(UIID.UI_PlayAgain);
+            Main.UIManager.ShowGameUI((int)UI_NUM.UI_PLAY_AGAIN, true, false);
+            Main.UIManager.CloseGameUI((int)UI_NUM.UI_PLAY_AGAIN);
             Main.UIManager.UIPlayAgain.SetPlayAgainStyle();
         }
         else
         {
-            Main.UIManager.ShowGameUI(UIID.UI_PlayAgain, true, false);
+            Main.UIManager.ShowGameUI((int)UI_NUM.UI_PLAY_AGAIN, true, false);
             Main.UIManager.UIPlayAgain.SetPlayAgainStyle();
             GlobalFunction.SetActiveCarefully(Main.UIManager.UIPlayAgain.Btn_PlayAgain_Delegate.gameObject, true);
         }
@@ -761,22 +761,22 @@ public partial class FightDataManage : IGameReStart
         
         bool IsWin = _IsBattleWin;
         ClearBattleData();
-        Main.UIManager.CloseGameUI(UIID.UI_Bag);
-        Main.UIManager.CloseGameUI(UIID.UI_SkillLaunch);
-        Main.UIManager.CloseGameUI(UIID.UI_ReplayMenu);
-        Main.UIManager.CloseGameUI(UIID.UI_ReplayCount);
-        Main.UIManager.CloseGameUI(UIID.UI_BattleCount);
-        Main.UIManager.CloseGameUI(UIID.UI_BattleVsKind);
-        Main.UIManager.CloseGameUI(UIID.UI_DragonPowerGet);
-        Main.UIManager.CloseGameUI(UIID.UI_BattleMenu);
-        Main.UIManager.CloseGameUI(UIID.UI_ReplayShareButton);
-        Main.UIManager.CloseGameUI(UIID.UI_PlayAgain);
-        Main.UIManager.CloseGameUI(UIID.UI_GuildWarWatch);
-        Main.UIManager.CloseGameUI(UIID.UI_ReplayCountGuildStory);
-        Main.UIManager.CloseGameUI(UIID.UI_BattleMessage);
-		Main.UIManager.CloseGameUI(UIID.UI_BattleMutual);
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_BATTLE_SELECT);
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_SKILL_LAUNCH);
+        Main.UIManager.CloseGameUI(99);
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_REPLAY_COUNT);
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_BATTLE_COUNT);
+        Main.UIManager.CloseGameUI(94);
+        Main.UIManager.CloseGameUI(95);
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_BATTLE_TIME);
+        Main.UIManager.CloseGameUI(100);
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_PLAY_AGAIN);
+        Main.UIManager.CloseGameUI(97);
+        Main.UIManager.CloseGameUI(98);
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_BATTLE_MESSAGE);
+		Main.UIManager.CloseGameUI((int)UI_NUM.UI_BATTLE_MUTUAL);
 
-        Main.UIManager.ShowGameUI(UIID.UI_Footer, true, false);
+        Main.UIManager.ShowGameUI(96, true, false);
         
         
         

@@ -157,7 +157,7 @@ public partial class FightDataManage : IGameReStart
         this.MagicNode.TroopID = (ushort)0;
         if (Main.UIManager != null && (Object)Main.UIManager.UIBattleMutual != (Object)null)
         {
-            Main.UIManager.UIBattleMutual.SHOP_Sprite_bbDelegate.Tag = (object)0;
+            Main.UIManager.UIBattleMutual.SHOP_Sprite_bbDelegate.Tag = (int)0;
             Main.UIManager.UIBattleMutual.PlayBuffInfo((BuffNPCData)null);
         }
         this._Target_HeroID = (byte)0;
@@ -420,7 +420,7 @@ public partial class FightDataManage : IGameReStart
             byte era = GlobalFunction.Int_To_Byte(dataInfo.ArmyType == (byte)30 ? 5 : 0);
             GlobalFunction.ComboTalkByLegend(dataInfo, era);
         }
-        Main.SceneManager.AddNPCUnit_Atk(NPCID, (int)Main.SceneManager.StartPos.X, (int)Main.SceneManager.StartPos.Y, (GeneralSpace)null);
+        Main.SceneManager.AddNPCUnit_Atk(NPCID, (int)Main.SceneManager.StartPos.X, (int)Main.SceneManager.StartPos.Y, (RDBGeneralSpace)null);
         // The cost can take the pool below zero, so it is clamped to 0 and deploys stay locked
         // until BattleColdDown refills a point.
         if (this._ColdDown <= 0)

@@ -334,14 +334,14 @@ public partial class FightDataManage : IGameReStart
                             // into the attacker level table.
                             byte CurrentTroopLv = _AttackerTroopLv[TempNPCUnit.Data.ID];
                             Main.UIManager.UIUnitInfo.SetUI(TempNPCUnit, CurrentTroopLv, TempEqiAID, TempEqiBID);
-                            Main.UIManager.ShowGameUI(UIManage.GameStatus.TroopInformation, true, false);
+                            Main.UIManager.ShowGameUI((int)UI_NUM.UI_UNIT_INFO, true, false);
                             return;
                         }
                         else if (i == _AtkPvpEqiInfoAy.Length - 1)
                         {
                             byte CurrentTroopLv = _AttackerTroopLv[TempNPCUnit.Data.ID];
                             Main.UIManager.UIUnitInfo.SetUI(TempNPCUnit, CurrentTroopLv, TempEqiAID, TempEqiBID);
-                            Main.UIManager.ShowGameUI(UIManage.GameStatus.TroopInformation, true, false);
+                            Main.UIManager.ShowGameUI((int)UI_NUM.UI_UNIT_INFO, true, false);
                             return;
                         }
                     }
@@ -375,14 +375,14 @@ public partial class FightDataManage : IGameReStart
 
                             byte CurrentTroopLv = _DefenceTroopLv[TempNPCUnit.Data.ID];
                             Main.UIManager.UIUnitInfo.SetUI(TempNPCUnit, CurrentTroopLv, TempEqiAID, TempEqiBID);
-                            Main.UIManager.ShowGameUI(UIManage.GameStatus.TroopInformation, true, false);
+                            Main.UIManager.ShowGameUI((int)UI_NUM.UI_UNIT_INFO, true, false);
                             return;
                         }
                         else if (i == _DefPvpEqiInfoAy.Length - 1)
                         {
                             byte CurrentTroopLv = _DefenceTroopLv[TempNPCUnit.Data.ID];
                             Main.UIManager.UIUnitInfo.SetUI(TempNPCUnit, CurrentTroopLv, TempEqiAID, TempEqiBID);
-                            Main.UIManager.ShowGameUI(UIManage.GameStatus.TroopInformation, true, false);
+                            Main.UIManager.ShowGameUI((int)UI_NUM.UI_UNIT_INFO, true, false);
                             return;
                         }
                     }

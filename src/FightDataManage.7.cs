@@ -2,24 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using SP_OPCodes;
-using SP_OPCode_Server;
-using SP_RuleCodes;
-using SP_ConstCodes;
-using SP_ItemCodes;
-using SP_Tables;
-using SP_StructCodes;
-using SP_hero4_config;
 using System.Collections.Generic;
-using SP_ItemCodes.EQUIPBODYS;
-using SP_ItemCodes.BAGS;
-using SP_ItemCodes.BANKS;
-using SP_FightCodes;
-using SP_ItemCodes.EQUIPS;
-using Hero4_20131204Alpha;
-using SP_MonsterCodes;
-using Newtonsoft.Json;
-using HeadFlagType = AgentGirlFlags.Types.FlagType;
 
 //ALL FIGHT DATA
 public partial class FightDataManage : IGameReStart

@@ -1086,7 +1086,7 @@ public static partial class GlobalFunction
             CashFlowManage.BuyMyCardItem(ntd, product);
         }
 
-		public static void PuPuAPI_Purcahse(PuPuAPI.PuPuPurchase purchase)
+		public static void PuPuAPI_Purcahse(PrivoZoAPI.PrivoZoPurchase purchase)
 		{
 		}
 
@@ -1137,8 +1137,8 @@ public static partial class GlobalFunction
             // string chosen above unchanged.
             switch(GLOBALCONST.STORE_PLATFORM)
             {
-                case StorePlatform.KorGoogle:
-                case StorePlatform.KorApple:
+                case StoreKind.GOOGLE_ONLY:
+                case StoreKind.APPLE_ONLY:
                     {
 						string temp = result;
 						// Inserts a thousands separator every three digits from the right,

@@ -2,11 +2,8 @@ using System;
 
 using System.Collections.Generic;
 
-using Constant;
-using PuPuAPI;
 using UnityEngine;
 
-using Base;
 
 public static partial class GlobalFunction
 {
@@ -20,17 +17,17 @@ public static partial class GlobalFunction
     {
         switch (GLOBALCONST.STORE_PLATFORM)
         {
-            case PayStorePlatform.Solnotix_N_Store:
+            case StoreKind.NSTORE_ONLY:
                 return GLOBALCONST.N_STORE_PRODUCT_IDS[index];
-            case PayStorePlatform.Solnotix_T_Store:
+            case StoreKind.TSTORE_ONLY:
                 return GLOBALCONST.T_STORE_PRODUCT_IDS[index];
-            case PayStorePlatform.Mobile_APP_Store:
+            case StoreKind.APPLE_ONLY:
                 return GlobalFunction.GetRealProductID(GLOBALCONST.APPLE_PRODUCT_IDS[index]);
-            case PayStorePlatform.Mobile_GOOGLE:
+            case StoreKind.GOOGLE_ONLY:
                 return GlobalFunction.GetRealProductID(GLOBALCONST.GOOGLE_PRODUCT_IDS[index]);
-            case PayStorePlatform.Internal_Testing:
+            case StoreKind.ALL_STORE_EXCEPT_KOREAN:
                 return GlobalFunction.GetRealProductID(GLOBALCONST.GOOGLE_PRODUCT_IDS[index]);
-            case PayStorePlatform.Mycard_FB:
+            case StoreKind.FACEBOOK_ONLY:
                 return GLOBALCONST.FB_STORE_PRODUCT_IDS[index];
             default:
                 Debug.Log("[GetKRProductID] unknown STORE_PLATFORM");
@@ -46,7 +43,7 @@ public static partial class GlobalFunction
         List<String> cashlist = new List<String>();
         foreach (KeyValuePair<byte, SaleProductData> item in Main.TableManager.SaleProductDataTable)
         {
-            if (item.Value.Kind != (byte)PayType.IAP && item.Value.Kind != (byte)PayType.NormalProduct)
+            if (item.Value.Kind != (byte)1 && item.Value.Kind != (byte)17)
                 continue;
             cashlist.Add(GlobalFunction.GetRealProductID(item.Value.ProductID));
         }
@@ -77,7 +74,7 @@ public static partial class GlobalFunction
         List<String> cashlist = new List<String>();
         foreach (KeyValuePair<byte, SaleProductData> item in Main.TableManager.SaleProductDataTable)
         {
-            if (item.Value.Kind != (byte)PayType.IAP && item.Value.Kind != (byte)PayType.NormalProduct)
+            if (item.Value.Kind != (byte)1 && item.Value.Kind != (byte)17)
                 continue;
             cashlist.Add(GlobalFunction.GetRealProductID(item.Value.ProductID));
         }
@@ -103,7 +100,7 @@ public static partial class GlobalFunction
         CashFlowManage.LinkNaverEvent(WebServiceResult, null);
         CashFlowManage.LinkFacebookEvent(WebServiceResult, null);
         // PuPu purchase result event handle
-        CashFlowManage.LinkPuPuGameEvent(PuPuAPI_Purcahse);
+        CashFlowManage.LinkPrivoZoGameEvent(PuPuAPI_Purcahse);
 
         {
             byte Real_User = 1;  // 0:FB User,1:Account User
@@ -147,10 +144,10 @@ public static partial class GlobalFunction
             switch (DI.ArmyType)
             {
                 // Build
-                case (byte)BuilType.TOWER: Final += Main.TableManager.GetLevelData(10).towergold; break;
-                case (byte)BuilType.SMALLCAMP: Final += Main.TableManager.GetLevelData(10).smallgold; break;
-                case (byte)BuilType.MIDCAMP: Final += Main.TableManager.GetLevelData(10).midgold; break;
-                case (byte)BuilType.BIGCAMP: Final += Main.TableManager.GetLevelData(10).biggold; break;
+                case (byte)22: Final += Main.TableManager.GetLevelData(10).towergold; break;
+                case (byte)19: Final += Main.TableManager.GetLevelData(10).smallgold; break;
+                case (byte)20: Final += Main.TableManager.GetLevelData(10).midgold; break;
+                case (byte)21: Final += Main.TableManager.GetLevelData(10).biggold; break;
                 default:
                     return Final;
             }
@@ -174,10 +171,10 @@ public static partial class GlobalFunction
             switch (DI.ArmyType)
             {
                 // Build
-                case (byte)BuilType.TOWER: Final += Main.TableManager.GetLevelData(level).towergold; break;
-                case (byte)BuilType.SMALLCAMP: Final += Main.TableManager.GetLevelData(level).smallgold; break;
-                case (byte)BuilType.MIDCAMP: Final += Main.TableManager.GetLevelData(level).midgold; break;
-                case (byte)BuilType.BIGCAMP: Final += Main.TableManager.GetLevelData(level).biggold; break;
+                case (byte)22: Final += Main.TableManager.GetLevelData(level).towergold; break;
+                case (byte)19: Final += Main.TableManager.GetLevelData(level).smallgold; break;
+                case (byte)20: Final += Main.TableManager.GetLevelData(level).midgold; break;
+                case (byte)21: Final += Main.TableManager.GetLevelData(level).biggold; break;
                 default:
                     return Final;
             }
@@ -261,31 +258,31 @@ public static partial class GlobalFunction
 
         switch (info.ArmyType)
         {
-            case (byte)ArmyType.SMALL_CAMP:
+            case (byte)19:
                 if (ldNew.smallcamp > ldPrev.smallcamp)
                 {
                     return true;
                 }
                 break;
-            case (byte)ArmyType.MIDDLE_CAMP:
+            case (byte)20:
                 if (ldNew.midcamp > ldPrev.midcamp)
                 {
                     return true;
                 }
                 break;
-            case (byte)ArmyType.BIG_CAMP:
+            case (byte)21:
                 if (ldNew.bigcamp > ldPrev.bigcamp)
                 {
                     return true;
                 }
                 break;
-            case (byte)ArmyType.FOOD_WAREHOUSE:
+            case (byte)15:
                 if (ldNew.farmystore > ldPrev.farmystore)
                 {
                     return true;
                 }
                 break;
-            case (byte)ArmyType.STONE_WAREHOUSE:
+            case (byte)14:
                 if (ldNew.sarmystore > ldPrev.sarmystore)
                 {
                     return true;
@@ -307,12 +304,12 @@ public static partial class GlobalFunction
     {
         if (Main.SaveData.DrogenLv >= 2 && Main.GameStatus == EGameStatus.Build)
         {
-            int iIndex = Main.SaveData.FlagS.FindFlagT_Idx((ushort)EVENT_ID.PersonalFinance);
+            int iIndex = Main.SaveData.FlagS.FindFlagT_Idx((ushort)20042);
             RDBFlagTmpType FlagT = new RDBFlagTmpType();
 
             if (!Main.SaveData.FlagS.GetFlag_Temporary(iIndex, out FlagT, false))
             {
-                FlagT.EvntID = Int_To_Ushort((ushort)EVENT_ID.PersonalFinance);
+                FlagT.EvntID = Int_To_Ushort((ushort)20042);
                 FlagT.EvntStatus = 0;
             }
 
@@ -321,10 +318,10 @@ public static partial class GlobalFunction
                 FlagT.EvntStatus++;
                 Main.SaveData.FlagS.SetFlag_Temporary(FlagT);
 
-                Main.RenderManager.ShowLightObject((ushort)CreateParticleType.Coin, 1, GlobalFunction.Get_UIMain_Position((byte)EMainUIUpdate_Method.Gold), bu.Position,
+                Main.RenderManager.ShowLightObject((ushort)150, 1, GlobalFunction.Get_UIMain_Position((byte)3), bu.Position,
                 () =>
                 {
-                    GlobalFunction.Play_UIMain_Animation((byte)EMainUIUpdate_Method.Gold);
+                    GlobalFunction.Play_UIMain_Animation((byte)3);
                     Main.BuildingManager.Plus_Gold += 1;
                     ReFreshMainUI(false);
                 });
@@ -333,26 +330,26 @@ public static partial class GlobalFunction
         DataInfo Info = bu.TableData;
         switch (Info.ArmyType)
         {
-            case (byte)ArmyType.BIG_CAMP:
-            case (byte)ArmyType.MIDDLE_CAMP:
-            case (byte)ArmyType.SMALL_CAMP:
+            case (byte)21:
+            case (byte)20:
+            case (byte)19:
             
-            Main.RenderManager.ShowLightObject((ushort)CreateParticleType.Coin, 1, GlobalFunction.Get_UIMain_Position((byte)EMainUIUpdate_Method.TroopAtk), bu.Position,
+            Main.RenderManager.ShowLightObject((ushort)150, 1, GlobalFunction.Get_UIMain_Position((byte)4), bu.Position,
                 () =>
                 {
-                    Play_UIMain_Animation((byte)EMainUIUpdate_Method.TroopAtk);
+                    Play_UIMain_Animation((byte)4);
                     ReFreshMainUI(false);
 					if (on_AtTarget != null)
 						on_AtTarget();
                 });
                 return true;
-            case (byte)ArmyType.FOOD_WAREHOUSE:
-            case (byte)ArmyType.STONE_WAREHOUSE:
+            case (byte)15:
+            case (byte)14:
 				
-                Main.RenderManager.ShowLightObject((ushort)CreateParticleType.Coin, 1, GlobalFunction.Get_UIMain_Position((byte)EMainUIUpdate_Method.TroopCamp), bu.Position,
+                Main.RenderManager.ShowLightObject((ushort)150, 1, GlobalFunction.Get_UIMain_Position((byte)5), bu.Position,
                 () =>
                 {
-                    Play_UIMain_Animation((byte)EMainUIUpdate_Method.TroopCamp);
+                    Play_UIMain_Animation((byte)5);
                     ReFreshMainUI(false);
 					if (on_AtTarget != null)
 						on_AtTarget();
@@ -795,28 +792,28 @@ public static partial class GlobalFunction
         ItemData tItem = Main.TableManager.GetItemData(ItemID);
         switch (tItem.Species)
         {
-            case (byte)ItemType.Equip:
+            case (byte)12:
                 iItemNums = Main.SaveData.Equipment.GetEquipNumsByID(tItem.ID);
                 break;
-            case (byte)ItemType.Item2:
+            case (byte)14:
                 iItemNums = Main.SaveData.ItemS2.Quant[tItem.ID - 200 + 1];
                 break;
-            case (byte)ItemType.Food:
+            case (byte)1:
                 iItemNums = Main.SaveData.Food;
                 break;
-            case (byte)ItemType.Stone:
+            case (byte)2:
                 iItemNums = Main.SaveData.Stone;
                 break;
-            case (byte)ItemType.Gold:
+            case (byte)3:
                 iItemNums = Main.SaveData.Gold;
                 break;
-            case (byte)ItemType.Soilder:
+            case (byte)8:
                 int t = tItem.ID;
                 if (t > 500)
                     t -= 500;
                 iItemNums = Main.SaveData.TroopS.Quant[t];
                 break;
-            case (byte)ItemType.General:
+            case (byte)17:
                 for (int i = 0; i < Main.SaveData.GeneralBag.GeneralS.Length; i++)
                 {
                     if (Main.SaveData.GeneralBag.GeneralS[i].ID == ItemID)
@@ -825,8 +822,8 @@ public static partial class GlobalFunction
                     }
                 }
                 break;
-            case (byte)ItemType.Coin:
-                if (tItem.Parm3 == (byte)CoinType.Copper)
+            case (byte)11:
+                if (tItem.Parm3 == (byte)2)
                 {
                     iItemNums = Main.SaveData.CoinBag.CoinS[tItem.Parm2].CopperCoin;
                 }

@@ -1,9 +1,7 @@
 using UnityEngine;
-using DorneLix.Tool;
 using System;
 using System.IO;
 
-using RDBSpace;
 
 public static partial class GlobalFunction
 {
@@ -182,21 +180,21 @@ public static partial class GlobalFunction
     public static int CalcResCost(ushort ItemID, int Count)
     {/*計算指定道具要花幾個資源*/
         int resCost = 0;
-        switch ((ITEM)ItemID)
+        switch (ItemID)
         {
-            case ITEM.ITEM1:
-            case ITEM.ITEM2:
+            case 1:
+            case 2:
                 resCost = Count;
                 break;
-            case ITEM.ITEM5:
+            case 5:
                 // ITEM5 and ITEM6 are percentages of the storage cap. Example: Count 10 with
                 // MaxFood 5000 costs 500. The result is cut toward zero, and unknown items cost 0.
                 resCost = (int)(Main.SaveData.MaxFood * ((float)Count / 100));
                 break;
-            case ITEM.ITEM6:
+            case 6:
                 resCost = (int)(Main.SaveData.MaxStone * ((float)Count / 100));
                 break;
-            case ITEM.ITEM3:
+            case 3:
                 resCost = Count;
                 break;
             default:
@@ -262,7 +260,7 @@ public static partial class GlobalFunction
         byte tARMY_TYPE = Main.TableManager.GetDataInfo(aTroopID).ArmyType;
 
         //====增加第九類
-        if ((aTroopID) >= (byte)TECH_TREE_TAB_03._03_36)
+        if ((aTroopID) >= (byte)36)
         {
             tARMY_TYPE = (byte)GLOBALCONST.ARMY_TYPE.ARMY_09;
         }
@@ -429,7 +427,7 @@ public static partial class GlobalFunction
     {
         // Each skill family is a contiguous enum range, so these checks depend on the SKILL enum
         // order staying the same.
-        if (SkillID >= (ushort)SKILL.파괴 && SkillID <= (ushort)SKILL.공격4)
+        if (SkillID >= (ushort)1 && SkillID <= (ushort)299)
         {
             return true;
         }
@@ -439,8 +437,8 @@ public static partial class GlobalFunction
     public static bool CheckIsCoinSkill(ushort SkillID)
     {
         if (
-            (SkillID >= (ushort)SKILL.건국코인 && SkillID <= (ushort)SKILL.스타테고스)
-            || (SkillID >= (ushort)SKILL.COIN_광산생산력0 && SkillID <= (ushort)SKILL.COIN_후퇴유닛비용도리)
+            (SkillID >= (ushort)400 && SkillID <= (ushort)449)
+            || (SkillID >= (ushort)450 && SkillID <= (ushort)499)
             )
         {
             return true;
@@ -450,7 +448,7 @@ public static partial class GlobalFunction
     }
     public static bool CheckIsGuildSkill(ushort SkillID)
     {
-        if (SkillID >= (ushort)SKILL.GUILD_마을건설 && SkillID <= (ushort)SKILL.GUILD_하선이득량도리)
+        if (SkillID >= (ushort)300 && SkillID <= (ushort)399)
         {
             return true;
         }
@@ -460,16 +458,16 @@ public static partial class GlobalFunction
 
     public static bool CheckTechEducation(int techID)
     {
-        switch ((TECH_TREE_TAB_03)techID)
+        switch (techID)
         {
-            case TECH_TREE_TAB_03._03_01: //遠盾
-            case TECH_TREE_TAB_03._03_06: //軽甲
-            case TECH_TREE_TAB_03._03_11: //連弩
-            case TECH_TREE_TAB_03._03_16: //弓騎
-            case TECH_TREE_TAB_03._03_21: //精弓
-            case TECH_TREE_TAB_03._03_26: //重盾
-            case TECH_TREE_TAB_03._03_31: //重装
-            case TECH_TREE_TAB_03._03_36: //邪騎
+            case 1: //遠盾
+            case 6: //軽甲
+            case 11: //連弩
+            case 16: //弓騎
+            case 21: //精弓
+            case 26: //重盾
+            case 31: //重装
+            case 36: //邪騎
                 {
                     return true;
                 }
@@ -480,16 +478,16 @@ public static partial class GlobalFunction
 
     public static bool CheckTechEducationMission(int missionID)
     {
-        switch ((MISSIONTEST)missionID)
+        switch (missionID)
         {
-            case MISSIONTEST.TECH_EDU_1: //遠盾
-            case MISSIONTEST.TECH_EDU_2: //重盾
-            case MISSIONTEST.TECH_EDU_3: //軽甲
-            case MISSIONTEST.TECH_EDU_4: //連弩
-            case MISSIONTEST.TECH_EDU_5: //弓騎
-            case MISSIONTEST.TECH_EDU_6: //重装
-            case MISSIONTEST.TECH_EDU_7: //精弓
-            case MISSIONTEST.TECH_EDU_8: //邪騎
+            case 112: //遠盾
+            case 113: //重盾
+            case 114: //軽甲
+            case 115: //連弩
+            case 116: //弓騎
+            case 117: //重装
+            case 118: //精弓
+            case 119: //邪騎
                 {
                     return true;
                 }
@@ -504,24 +502,24 @@ public static partial class GlobalFunction
     /// </summary>
     public static byte GetTechEducationMissionID(int techID)
     {
-        switch ((TECH_TREE_TAB_03)techID)
+        switch (techID)
         {
-            case TECH_TREE_TAB_03._03_01: //遠盾
-                return (byte)MISSIONTEST.TECH_EDU_1;
-            case TECH_TREE_TAB_03._03_06: //軽甲
-                return (byte)MISSIONTEST.TECH_EDU_3;
-            case TECH_TREE_TAB_03._03_11: //連弩
-                return (byte)MISSIONTEST.TECH_EDU_4;
-            case TECH_TREE_TAB_03._03_16: //弓騎
-                return (byte)MISSIONTEST.TECH_EDU_5;
-            case TECH_TREE_TAB_03._03_21: //精弓
-                return (byte)MISSIONTEST.TECH_EDU_7;
-            case TECH_TREE_TAB_03._03_26: //重盾
-                return (byte)MISSIONTEST.TECH_EDU_2;
-            case TECH_TREE_TAB_03._03_31: //重装
-                return (byte)MISSIONTEST.TECH_EDU_6;
-            case TECH_TREE_TAB_03._03_36: //邪騎
-                return (byte)MISSIONTEST.TECH_EDU_8;
+            case 1: //遠盾
+                return (byte)112;
+            case 6: //軽甲
+                return (byte)114;
+            case 11: //連弩
+                return (byte)115;
+            case 16: //弓騎
+                return (byte)116;
+            case 21: //精弓
+                return (byte)118;
+            case 26: //重盾
+                return (byte)113;
+            case 31: //重装
+                return (byte)117;
+            case 36: //邪騎
+                return (byte)119;
         }
 
         return 0;
@@ -529,24 +527,24 @@ public static partial class GlobalFunction
 
     public static byte GetEducationNPCID(int missionID)
     {
-        switch ((MISSIONTEST)missionID)
+        switch (missionID)
         {
-            case MISSIONTEST.TECH_EDU_1: //遠盾
-                return (byte)SOLDIER_NPC.假新兵1;
-            case MISSIONTEST.TECH_EDU_3: //軽甲
-                return (byte)SOLDIER_NPC.강습기병인_강서혼;
-            case MISSIONTEST.TECH_EDU_4: //連弩
-                return (byte)SOLDIER_NPC.투창병_이안;
-            case MISSIONTEST.TECH_EDU_5: //弓騎
-                return (byte)SOLDIER_NPC.궁기병_강학찬;
-            case MISSIONTEST.TECH_EDU_7: //精弓
-                return (byte)SOLDIER_NPC.장궁병_조의결;
-            case MISSIONTEST.TECH_EDU_2: //重盾
-                return (byte)SOLDIER_NPC.정풍토호_강원;
-            case MISSIONTEST.TECH_EDU_6: //重装
-                return (byte)SOLDIER_NPC.예비다크기병_강지훈;
-            case MISSIONTEST.TECH_EDU_8: //邪騎
-                return (byte)SOLDIER_NPC.정풍창기병_문우진;
+            case 112: //遠盾
+                return (byte)1;
+            case 114: //軽甲
+                return (byte)6;
+            case 115: //連弩
+                return (byte)11;
+            case 116: //弓騎
+                return (byte)16;
+            case 118: //精弓
+                return (byte)21;
+            case 113: //重盾
+                return (byte)26;
+            case 117: //重装
+                return (byte)31;
+            case 119: //邪騎
+                return (byte)36;
         }
 
         return 0;
@@ -554,24 +552,24 @@ public static partial class GlobalFunction
 
     public static int GetTechEducationFlag(int techID)
     {
-        switch ((TECH_TREE_TAB_03)techID)
+        switch (techID)
         {
-            case TECH_TREE_TAB_03._03_01: //遠盾
-                return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_01;
-            case TECH_TREE_TAB_03._03_06: //軽甲
-                return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_03;
-            case TECH_TREE_TAB_03._03_11: //連弩
-                return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_04;
-            case TECH_TREE_TAB_03._03_16: //弓騎
-                return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_05;
-            case TECH_TREE_TAB_03._03_21: //精弓
-                return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_07;
-            case TECH_TREE_TAB_03._03_26: //重盾
-                return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_02;
-            case TECH_TREE_TAB_03._03_31: //重装
-                return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_06;
-            case TECH_TREE_TAB_03._03_36: //邪騎
-                return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_08;
+            case 1: //遠盾
+                return 20034;
+            case 6: //軽甲
+                return 20036;
+            case 11: //連弩
+                return 20037;
+            case 16: //弓騎
+                return 20038;
+            case 21: //精弓
+                return 20040;
+            case 26: //重盾
+                return 20035;
+            case 31: //重装
+                return 20039;
+            case 36: //邪騎
+                return 20041;
         }
 
         // -1 means the tech has no tutorial flag; 0 means no mission or no NPC.
@@ -585,13 +583,13 @@ public static partial class GlobalFunction
     {
         // This list is a subset of CheckTechEducation: _03_01, _03_06 and _03_26 have tutorial
         // missions but are not required here.
-        switch ((TECH_TREE_TAB_03)techID)
+        switch (techID)
         {
-            case TECH_TREE_TAB_03._03_11: //連弩
-            case TECH_TREE_TAB_03._03_16: //弓騎
-            case TECH_TREE_TAB_03._03_21: //精弓
-            case TECH_TREE_TAB_03._03_31: //重装
-            case TECH_TREE_TAB_03._03_36: //邪騎
+            case 11: //連弩
+            case 16: //弓騎
+            case 21: //精弓
+            case 31: //重装
+            case 36: //邪騎
                 {
                     return true;
                 }
@@ -662,15 +660,15 @@ public static partial class GlobalFunction
         {
             switch (eData.GeneralClass)
             {
-                case (byte)GENERAL_CLASS_LEVEL.Iron:
-                case (byte)GENERAL_CLASS_LEVEL.Bronze:
-                case (byte)GENERAL_CLASS_LEVEL.Silver:
+                case (byte)1:
+                case (byte)2:
+                case (byte)3:
                     classIcon.cachedTransform.localScale = new Vector3(85, 55, 1);
                     break;
-                case (byte)GENERAL_CLASS_LEVEL.Golden:
+                case (byte)4:
                     classIcon.cachedTransform.localScale = new Vector3(85, 55, 1);
                     break;
-                case (byte)GENERAL_CLASS_LEVEL.Hero:
+                case (byte)5:
                     classIcon.cachedTransform.localScale = new Vector3(52, 45, 1);
                     break;
             }
@@ -683,7 +681,7 @@ public static partial class GlobalFunction
     {
         // Heroes always show Max. A level above the cap in parameter row 76 N1 is logged and shown
         // as Max in red.
-        if (classLevel == (byte)GENERAL_CLASS_LEVEL.Hero)
+        if (classLevel == (byte)5)
         {
             label.text = string.Format("Lv{0}" + awokenText, "Max");
             if (colorChange) label.color = GLOBALCONST.MAX_GENERAL_LV_COLOR;
@@ -721,7 +719,7 @@ public static partial class GlobalFunction
         byte npcId = eData.NpcID;
         int techId = npcId % 5;
 
-        if (techId < (byte)NPC_TECH_ID.TECH_ID_1 || techId > (byte)NPC_TECH_ID.TECH_ID_3 || eData.GeneralClass >= (byte)GENERAL_CLASS_LEVEL.Silver)
+        if (techId < (byte)1 || techId > (byte)3 || eData.GeneralClass >= (byte)3)
         {
             if (icon1 != null) SetActiveCarefully(icon1.cachedGameObject, false);
             if (icon2 != null) SetActiveCarefully(icon2.cachedGameObject, false);
@@ -748,14 +746,14 @@ public static partial class GlobalFunction
         // and P013.
         switch (techId)
         {
-            case (byte)NPC_TECH_ID.TECH_ID_1:
-            case (byte)NPC_TECH_ID.TECH_ID_3:
+            case (byte)1:
+            case (byte)3:
                 {
                     upgradeNpcId1 = npcId + 1;
                     upgradeNpcId2 = npcId + 2;
                 }
                 break;
-            case (byte)NPC_TECH_ID.TECH_ID_2:
+            case (byte)2:
                 {
                     upgradeNpcId1 = npcId + 2;
                     upgradeNpcId2 = npcId + 3;
@@ -800,15 +798,15 @@ public static partial class GlobalFunction
     {
         switch (level)
         {
-            case (byte)GENERAL_CLASS_LEVEL.Iron:
+            case (byte)1:
                 return "ICON_027";
-            case (byte)GENERAL_CLASS_LEVEL.Bronze:
+            case (byte)2:
                 return "ICON_026";
-            case (byte)GENERAL_CLASS_LEVEL.Silver:
+            case (byte)3:
                 return "ICON_025";
-            case (byte)GENERAL_CLASS_LEVEL.Golden:
+            case (byte)4:
                 return "ICON_025";
-            case (byte)GENERAL_CLASS_LEVEL.Hero:
+            case (byte)5:
                 return "ICON_008";
             default:
                 return string.Empty;
@@ -1087,13 +1085,13 @@ public static partial class GlobalFunction
         switch (classType)
         {
             case 1:
-                return (byte)TROOP_CLASS_LEVEL.Silver;
+                return (byte)3;
             case 2:
             case 3:
-                return (byte)TROOP_CLASS_LEVEL.Bronze;
+                return (byte)2;
             case 0:
             case 4:
-                return (byte)TROOP_CLASS_LEVEL.Iron;
+                return (byte)1;
         }
 
         return 0;

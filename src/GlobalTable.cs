@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections;
-using LanmeLor.DataSystem;
 using System.Collections.Generic;
 using LanmeLor.Download;
 using System.Reflection;

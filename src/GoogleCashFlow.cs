@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using PrivoZoAPI;
+using static PrivoZoAPI;
 using Prime31;
 using UnityEngine;
 

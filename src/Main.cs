@@ -1,6 +1,5 @@
 using LanmeLor.Download;
 using LanmeLor.SocketTool;
-using I2.Loc;
 using Marketing.InMobi;
 using System;
 using System.Collections;

@@ -187,20 +187,20 @@ public class MissionManage : IGameReStart, IProgress
 	{
 		// The loading UI is shown first, and the yield lets it render before the heavier work
 		// starts.
-		Main.UIManager.ShowGameUI (UIFactory.UIID.Loading, true, false);
+		Main.UIManager.ShowGameUI ((int)UI_NUM.UI_LOADING, true, false);
 		yield return 0;
 
 		Main.TroopManager.CheckTrainingAndUpgrade ();
 
 		Main.GameStatus = EGameStatus.Field;
 
-		Main.UIManager.ShowGameUI (UIFactory.UIID.Loading, true, false);
+		Main.UIManager.ShowGameUI ((int)UI_NUM.UI_LOADING, true, false);
 		//主城UI
-		Main.UIManager.CloseGameUI (UIFactory.UIID.MainCity);
+		Main.UIManager.CloseGameUI ((int)UI_NUM.UI_MAIN);
 		//副本選擇UI
-		Main.UIManager.CloseGameUI (UIFactory.UIID.MissionType);
+		Main.UIManager.CloseGameUI ((int)UI_NUM.UI_MENU_LIST);
 
-		Main.UIManager.CloseGameUI (UIFactory.UIID.Top);
+		Main.UIManager.CloseGameUI (92);
 	
 		
 
@@ -208,13 +208,13 @@ public class MissionManage : IGameReStart, IProgress
 		Main.SceneManager.LoadMainCity ();
 
 		//判斷是不是因為出現戰鬥結束提示視窗 是的話執行返回事件停止執行副本關卡
-		if (Main.UIManager.UIBattleFinishHint != null && Main.UIManager.UIBattleFinishHint.CurCloseMode != UIMissionFinishHint.CloseMode.Victory)
+		if (Main.UIManager.UIBattleFinishHint != null && Main.UIManager.UIBattleFinishHint.CurCloseMode != UI_BattleFinishHint.CloseMode.Victory)
 		{
 			Main.UIManager.UIMissionDetail.DoEventBackWork ();
 		}
 		else
 		{
-			Main.UIManager.ShowGameUI (UIFactory.UIID.MissionDetail, true, false);
+			Main.UIManager.ShowGameUI ((int)UI_NUM.UI_MISSION_DETAIL, true, false);
 
 			Main.BeginerManager.MissionFieldCheck ();
 			
@@ -258,7 +258,7 @@ public class MissionManage : IGameReStart, IProgress
 		Main.GameStatus = EGameStatus.None;
 		
 		Main.SceneManager.ClearCityData ();
-		Main.UIManager.CloseGameUI (UIFactory.UIID.MissionDetail);
+		Main.UIManager.CloseGameUI ((int)UI_NUM.UI_MISSION_DETAIL);
 		Main.MainSceneManager.ClearMainMode ();
 	}
 
@@ -269,25 +269,25 @@ public class MissionManage : IGameReStart, IProgress
 	
 	public IEnumerator LoadGuildStoryFieldCoroutine ()
 	{
-		Main.UIManager.ShowGameUI (UIFactory.UIID.Loading, true, false);
+		Main.UIManager.ShowGameUI ((int)UI_NUM.UI_LOADING, true, false);
 		yield return 0;
 		
 		Main.TroopManager.CheckTrainingAndUpgrade ();
 		
 		Main.GameStatus = EGameStatus.Field;
 		
-		Main.UIManager.ShowGameUI (UIFactory.UIID.Loading, true, false);
-		Main.UIManager.CloseGameUI (UIFactory.UIID.Top);
+		Main.UIManager.ShowGameUI ((int)UI_NUM.UI_LOADING, true, false);
+		Main.UIManager.CloseGameUI (92);
 		// Resets UI animation and clears the main mode before the city loads for the guild story.
 		Main.UIManager.ResetUIAniamtion();
 		//工會大廳UI
-		Main.UIManager.CloseGameUI (UIFactory.UIID.GuildTop);
+		Main.UIManager.CloseGameUI (93);
 		Main.MainSceneManager.ClearMainMode();
 		
 		Main.SoundManager.PlayMainBGM ();
 		Main.SceneManager.LoadMainCity ();
 		
-		Main.UIManager.ShowGameUI (UIFactory.UIID.GuildStory, true, false);
+		Main.UIManager.ShowGameUI ((int)UI_NUM.UI_ALLIANCESTORY, true, false);
 	}
 
 	/// <summary>
@@ -298,7 +298,7 @@ public class MissionManage : IGameReStart, IProgress
 		Main.GameStatus = EGameStatus.None;
 		
 		Main.SceneManager.ClearCityData ();
-		Main.UIManager.CloseGameUI (UIFactory.UIID.GuildStory);
+		Main.UIManager.CloseGameUI ((int)UI_NUM.UI_ALLIANCESTORY);
 		Main.MainSceneManager.ClearMainMode ();
 		
 	}

@@ -4,7 +4,6 @@ using LanmeLor.Memory;
 
 using UnityEngine;
 
-using RDBMap = RDB_Map;
 
 public partial class NetManage : MobileNetBase, IGameReStart
 {

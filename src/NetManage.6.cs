@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using LanmeLor;
 using LanmeLor.Memory;
-using IFacebook;
 
 
 public partial class NetManage : MobileNetBase, IGameReStart {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using LanmeLor.Memory;
-using MBaaS;
 
 //------------------------------------------------------------------------------
 // NetManage
@@ -57,7 +56,7 @@ public partial class NetManage : MobileNetBase, IGameReStart {
             GlobalFunction.RefreshTroop();
             GlobalFunction.ReFreshMainUI(false);
 
-            Main.SoundManager.PlaySound(EGameSound_List.EGAMESOUND_SOLDIER_START1);
+            Main.SoundManager.PlaySound(130);
 
         } catch (System.Exception e) {
             AddDebugLog("[Error][Troop 7-1]" + e.ToString());
@@ -240,7 +239,7 @@ public partial class NetManage : MobileNetBase, IGameReStart {
                 GlobalFunction.RefreshMenulistLight();
 
                 GlobalFunction.ReFreshMainUI(false);
-                Main.SoundManager.PlaySound(EGameSound_List.EGAMESOUND_GENERAL_GOLD1);
+                Main.SoundManager.PlaySound(131);
 
                 // Each diamond spend is counted, then 4-8 is sent once local state is updated.
                 AddDiamondCostTimes();
@@ -300,7 +299,7 @@ public partial class NetManage : MobileNetBase, IGameReStart {
                 GlobalFunction.RefreshTroop();
                 GlobalFunction.ReFreshMainUI(false);
 
-                Main.SoundManager.PlaySound(EGameSound_List.EGAMESOUND_GENERAL_GOLD1);
+                Main.SoundManager.PlaySound(131);
 
                 // The diamond spend counter increments only when the server reports a value of 1
                 // for the diamond flag.
@@ -310,9 +309,9 @@ public partial class NetManage : MobileNetBase, IGameReStart {
 
                 // Until the first troop upgrade mission has passed, a successful upgrade completes
                 // both troop tutorial talks.
-                if (!Main.SaveData.Beginer.Pass((int)FixedMission.TroopSLv001)) {
-                    Main.BeginerManager.BeginerFinish((int)BeginnerTalk.Troop001, new object[] { });
-                    Main.BeginerManager.BeginerFinish((int)BeginnerTalk.Troop002, new object[] { });
+                if (!Main.SaveData.Beginer.Pass(31)) {
+                    Main.BeginerManager.BeginerFinish(307, new object[] { });
+                    Main.BeginerManager.BeginerFinish(308, new object[] { });
                 }
 
                 Main.NetManage.SendMsg_004_008();
@@ -545,9 +544,9 @@ public partial class NetManage : MobileNetBase, IGameReStart {
             re_TmpFlag.EvntStatus = EvntStatus;
             Main.SaveData.FlagS.SetFlag_Temporary(re_TmpFlag);
 
-            Main.RenderManager.ShowUILightObject(RES_UI_LIGHTOBJ.LO_EXOPLOIT, 1, GlobalFunction.UI_Root, GlobalFunction.UI_Root.transform.position, GlobalFunction.UI_Root.transform.position);
+            Main.RenderManager.ShowUILightObject(149, 1, GlobalFunction.UI_Root, GlobalFunction.UI_Root.transform.position, GlobalFunction.UI_Root.transform.position);
 
-            Main.SoundManager.PlaySound(EGameSound_List.EGAMESOUND_TECH_START1);
+            Main.SoundManager.PlaySound(132);
 
             // TalkNum has to be read to keep the buffer aligned, even though this handler does not
             // use it.
@@ -560,11 +559,11 @@ public partial class NetManage : MobileNetBase, IGameReStart {
 
             // Tech_2 is finished only while its check still holds, so repeating this reply does
             // not finish it twice.
-            if (Main.BeginerManager.BeginerCheck((int)BeginnerTalk.Tech_2)) {
-                Main.BeginerManager.BeginerFinish((int)BeginnerTalk.Tech_2);
+            if (Main.BeginerManager.BeginerCheck(305)) {
+                Main.BeginerManager.BeginerFinish(305);
             }
-            if (Main.BeginerManager.BeginerCheck((int)BeginnerTalk.EducationUnlock) && Main.BeginerManager.BeginerCheck((int)BeginnerTalk.Tech_5_17)) {
-                Main.BeginerManager.BeginerDo((int)BeginnerTalk.Tech_5_17);
+            if (Main.BeginerManager.BeginerCheck(304) && Main.BeginerManager.BeginerCheck(306)) {
+                Main.BeginerManager.BeginerDo(306);
             }
 
             if (isDiamondUpgrade == (byte)1) {
@@ -616,9 +615,9 @@ public partial class NetManage : MobileNetBase, IGameReStart {
             re_TmpFlag.EvntStatus = EvntStatus;
             Main.SaveData.FlagS.SetFlag_Temporary(re_TmpFlag);
 
-            Main.RenderManager.ShowUILightObject(RES_UI_LIGHTOBJ.LO_EXOPLOIT, 1, GlobalFunction.UI_Root, GlobalFunction.UI_Root.transform.position, GlobalFunction.UI_Root.transform.position);
+            Main.RenderManager.ShowUILightObject(149, 1, GlobalFunction.UI_Root, GlobalFunction.UI_Root.transform.position, GlobalFunction.UI_Root.transform.position);
 
-            Main.SoundManager.PlaySound(EGameSound_List.EGAMESOUND_TECH_START1);
+            Main.SoundManager.PlaySound(132);
 
             int TalkNum = msg.ReadUShort();
             Main.SaveData.Gold = msg.ReadInt();
@@ -654,8 +653,8 @@ public partial class NetManage : MobileNetBase, IGameReStart {
             }
             // Both tech tree forms are closed and the main mode and city data are cleared before
             // ViewCity, so the education battle starts from an empty scene.
-            Main.UIManager.CloseGameUI(UIManager.FormList.UITechnologyTreeG);
-            Main.UIManager.CloseGameUI(UIManager.FormList.UITechnologyTreeL);
+            Main.UIManager.CloseGameUI((int)UI_NUM.UI_TECHNOLOGY);
+            Main.UIManager.CloseGameUI((int)UI_NUM.UI_TECHNOLOGY);
 
             Main.UIManager.UIBattleSelect.MissionID = MissionID;
             Main.GameStatus = EGameStatus.None;
@@ -736,7 +735,7 @@ public partial class NetManage : MobileNetBase, IGameReStart {
             // A successful permanent flag update triggers 4-8 to resync.
             Main.NetManage.SendMsg_004_008();
 
-            if (Main.SaveData.FlagS.GetFlag_Infinity((int)FlagKindInfinity.MobileAd_查看CMC新聞區塊)) {
+            if (Main.SaveData.FlagS.GetFlag_Infinity(402)) {
                 GlobalFunction.RefreshMenulistLight();
             }
 

@@ -1,5 +1,4 @@
 using System;
-using LanmeLor;
 using LanmeLor.Memory;
 using Debug = UnityEngine.Debug;
 using Object = UnityEngine.Object;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using LanmeLor;
 using LanmeLor.Memory;
 using Debug = UnityEngine.Debug;
 

@@ -38,9 +38,9 @@ public partial class NetManage : MobileNetBase, IGameReStart
             Main.UIManager.UIMailBox.TabUnitTable(UI_MailBox.TabTypes.Alliance);
 
             //---
-            if (Main.BeginerManager.BeginerCheck(BeginerHandlingKind.Alliance_Donate))
+            if (Main.BeginerManager.BeginerCheck(323))
             {
-                Main.BeginerManager.BeginerDo(BeginerHandlingKind.Alliance_Donate, true);
+                Main.BeginerManager.BeginerDo(323, true);
             }
             // Only member 40 clears the helper point flag and asks for the alliance info again.
             // The reply, RcvMsg_014_023, replaces the whole Mail save data.
@@ -53,7 +53,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)CHANNELID.CHANNEL_MAIL, (byte)NetMsg.msg_ch14.mail_cont, ret, msg);
+            NetFailResult((byte)14, (byte)15, ret, msg);
         }
     }
 
@@ -72,9 +72,9 @@ public partial class NetManage : MobileNetBase, IGameReStart
 
             // Item 701 is granted once, only the first time research is used. Setting the flag
             // first keeps any later reply from granting it again.
-            if (Main.SaveData.FlagS.GetFlag_Infinity((ushort)InfinityFlag_Typed.past_UsedResearch) == false)
+            if (Main.SaveData.FlagS.GetFlag_Infinity((ushort)403) == false)
             {
-                Main.SaveData.FlagS.SetFlag_Infinity((ushort)InfinityFlag_Typed.past_UsedResearch, true);
+                Main.SaveData.FlagS.SetFlag_Infinity((ushort)403, true);
                 GlobalFunction.AddCommItem(701, 1);
             }
             Main.UIManager.UIMailBox.TabUnitTable(UI_MailBox.TabTypes.Research);
@@ -104,7 +104,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)CHANNELID.CHANNEL_MAIL, (byte)NetMsg.msg_ch14.mail_plzplzplz, ret, msg);
+            NetFailResult((byte)14, (byte)16, ret, msg);
         }
     }
 
@@ -122,13 +122,13 @@ public partial class NetManage : MobileNetBase, IGameReStart
 
             if (Main.UIManager.UIMailBox != null)
             {
-                if (Main.BeginerManager.BeginerCheck(BeginerHandlingKind.Alliance_Preview))
+                if (Main.BeginerManager.BeginerCheck(324))
                 {
-                    Main.BeginerManager.BeginerFinish(BeginerHandlingKind.Alliance_Preview);
+                    Main.BeginerManager.BeginerFinish(324);
                 }
-                if (Main.BeginerManager.BeginerCheck(BeginerHandlingKind.Change_Research))
+                if (Main.BeginerManager.BeginerCheck(325))
                 {
-                    Main.BeginerManager.BeginerDo(BeginerHandlingKind.Change_Research, true);
+                    Main.BeginerManager.BeginerDo(325, true);
                 }
                 Main.UIManager.UIMailBox.UpdateResources();
             }
@@ -138,7 +138,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)CHANNELID.CHANNEL_MAIL, 17, ret, msg);
+            NetFailResult((byte)14, 17, ret, msg);
         }
     }
 
@@ -165,13 +165,13 @@ public partial class NetManage : MobileNetBase, IGameReStart
             // Touch input is unlocked and the game status is set back to Main on both the success
             // path and the code 100 path.
             Main.ContralManager.IsLockTouch = false;
-            if (Main.BeginerManager.BeginerCheck(BeginerHandlingKind.Alliance_Donate))
+            if (Main.BeginerManager.BeginerCheck(323))
             {
                 Main.BeginerManager.IsLock = BeginerManage.CLock.UNLOCK;
-                Main.BeginerManager.BeginerFinish(BeginerHandlingKind.Alliance_Donate);
+                Main.BeginerManager.BeginerFinish(323);
             }
             //---
-            Main.RenderManager.ShowLightObject((ushort)100, (byte)(GameDefine.ECameraType.UI), Main.UIManager.UIMailBox.gameObject.transform.position + new Vector3(0, 0, -0.1f), Main.UIManager.UIMailBox.gameObject.transform.position + new Vector3(0, 0, -0.1f), null, Main.UIManager.UIMailBox.gameObject);
+            Main.RenderManager.ShowLightObject((ushort)100, (byte)(1), Main.UIManager.UIMailBox.gameObject.transform.position + new Vector3(0, 0, -0.1f), Main.UIManager.UIMailBox.gameObject.transform.position + new Vector3(0, 0, -0.1f), null, Main.UIManager.UIMailBox.gameObject);
 
             GameObject ItemInfoObj = new GameObject();
             // This name must match the GameObject.Find lookup in OnClose, or the effect object is
@@ -180,7 +180,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
             ItemInfoObj.transform.parent = Main.UIManager.UIMailBox.transform;
             ItemInfoObj.transform.localPosition = new Vector3(0f, 0f, -100f);
             ItemInfoObj.transform.localScale = Vector3.one;
-            ItemInfoObj.layer = (int)GameDefine.ELayer.UI;
+            ItemInfoObj.layer = 5;
             MergeGainItem itemStory = new MergeGainItem(ItemInfoObj, IDTemp);
             // The gain effect is parented under the mailbox and placed at z -100, so it draws in
             // front of the mailbox on the UI layer.
@@ -203,7 +203,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                         // The next screen, UI 18, opens only while tutorial step 46 is not passed
                         // and the research-used flag is set.
                         if (Main.SaveData.Beginer.Pass(46) == false
-                            && Main.SaveData.FlagS.GetFlag_Infinity((ushort)InfinityFlag_Typed.past_UsedResearch) == true)
+                            && Main.SaveData.FlagS.GetFlag_Infinity((ushort)403) == true)
                         {
                             Main.UIManager.ShowGameUI((byte)(ushort)18);
                         }
@@ -243,7 +243,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)CHANNELID.CHANNEL_MAIL, (byte)NetMsg.msg_ch14.mail_result, ret, msg);
+            NetFailResult((byte)14, (byte)18, ret, msg);
         }
     }
 
@@ -270,7 +270,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)CHANNELID.CHANNEL_MAIL, (byte)NetMsg.msg_ch14.mail_seven, ret, msg);
+            NetFailResult((byte)14, (byte)19, ret, msg);
         }
     }
 
@@ -294,14 +294,14 @@ public partial class NetManage : MobileNetBase, IGameReStart
                     // Flag 536 is set whenever a surrender is accepted.
                     Main.SaveData.FlagS.SetFlag_Infinity(536, true);
                     //---
-                    if (Main.SaveData.FlagS.GetFlag_Infinity((ushort)InfinityFlag_Typed.past_SubdueADB) == false)
+                    if (Main.SaveData.FlagS.GetFlag_Infinity((ushort)404) == false)
                     {
                         // The slider is filled only while past_SubdueADB is unset. Claiming the
                         // reward in kind 2 sets that flag.
                         Main.UIManager.UIMailBox.Sld_ADB.sliderValue = 1.0f;
                     }
                     Main.UIManager.UIMailBox.RefreshADB();
-                    Main.UIManager.UIMailBox.ResetPnl_AD_TalkRender((byte)EADBTalkIdx.subdued);                  
+                    Main.UIManager.UIMailBox.ResetPnl_AD_TalkRender((byte)1);                  
                     break;
                 case 2://領取招降
                     RNet_StruggleReward tmpStruggleReward = new RNet_StruggleReward();
@@ -326,14 +326,14 @@ public partial class NetManage : MobileNetBase, IGameReStart
                     FlagTmp.EvntID = 10022;
                     FlagTmp.EvntStatus = 0;
                     Main.SaveData.FlagS.SetFlag_Temporary(FlagTmp);
-                    Main.SaveData.FlagS.SetFlag_Infinity((ushort)InfinityFlag_Typed.past_SubdueADB, true);
+                    Main.SaveData.FlagS.SetFlag_Infinity((ushort)404, true);
                     Main.UIManager.UIMailBox.RefreshADB();
                     break;
             }
         }
         else
         {
-            NetFailResult((byte)CHANNELID.CHANNEL_MAIL, (byte)NetMsg.msg_ch14.mail_surrender, ret, msg);
+            NetFailResult((byte)14, (byte)20, ret, msg);
         }
     }
 
@@ -376,7 +376,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)CHANNELID.CHANNEL_MAIL, (byte)NetMsg.msg_ch14.msg_fight, ret, msg);
+            NetFailResult((byte)14, (byte)21, ret, msg);
         }
     }
 
@@ -418,7 +418,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)CHANNELID.CHANNEL_MAIL, (byte)NetMsg.msg_ch14.msg_getmp, ret, msg);
+            NetFailResult((byte)14, (byte)22, ret, msg);
         }
     }
 
@@ -441,7 +441,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)CHANNELID.CHANNEL_MAIL, (byte)NetMsg.msg_ch14.msg_getfrend, ret, msg);
+            NetFailResult((byte)14, (byte)23, ret, msg);
         }
     }
 
@@ -472,7 +472,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                             ErrorString = CONSTSTRING.UI_MAILBOX_ALLIANCE_INVIATION_ALLREADY;
                             break;
             case (byte)0://成功
-                            Main.UIManager.CloseGameUI((byte)UI_Number.UI_ALLIANCE_MAIN);
+                            Main.UIManager.CloseGameUI((byte)UI_NUM.UI_ALLIANCE);
                             // If the chat panel is closed, it is opened and bSend13_1 is set so
                             // 013_001 goes out later. If the panel is open, 013_001 is sent at
                             // once.
@@ -491,7 +491,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                             // bSend014_024 is cleared on every failure path, here and below. It
                             // stays set on success.
                             bSend014_024 = false;
-                            NetFailResult((byte)CHANNELID.CHANNEL_MAIL, (byte)NetMsg.msg_ch14.mail_makejoin, ret, msg);
+                            NetFailResult((byte)14, (byte)24, ret, msg);
                             break;
         }
         // Codes 101, 102, 104 and 106 get a message box. The default branch leaves the string
@@ -520,7 +520,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)CHANNELID.CHANNEL_SOCIAL, (byte)NetMsg.msg_ch15.InvitationCon_Tg, ret, msg);
+            NetFailResult((byte)15, (byte)1, ret, msg);
         }
     }
 
@@ -536,7 +536,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)CHANNELID.CHANNEL_SOCIAL, (byte)NetMsg.msg_ch15.InvitationCon_ID, ret, msg);
+            NetFailResult((byte)15, (byte)2, ret, msg);
         }
     }
 
@@ -577,7 +577,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)CHANNELID.CHANNEL_SOCIAL, (byte)NetMsg.msg_ch15.InvitationCon_Tt, ret, msg);
+            NetFailResult((byte)15, (byte)3, ret, msg);
         }
     }
 
@@ -599,7 +599,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)CHANNELID.CHANNEL_SOCIAL, (byte)NetMsg.msg_ch15.msg_getmp2, ret, msg);
+            NetFailResult((byte)15, (byte)4, ret, msg);
         }
     }
 
@@ -646,7 +646,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 GlobalFunction.MessageBox("信件", string.Format("收禮已達每日上限({0}個)", 100));
                 break;
             default:
-                NetFailResult((byte)CHANNELID.CHANNEL_SOCIAL, (byte)NetMsg.msg_ch15.msg_recv, ret, msg);
+                NetFailResult((byte)15, (byte)5, ret, msg);
                 break;
         }
     }
@@ -676,7 +676,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 Main.UIManager.UIKakao.UpdateContent();
                 break;
             default:
-                NetFailResult((byte)CHANNELID.CHANNEL_SOCIAL, (byte)NetMsg.msg_ch15.msg_send, ret, msg);
+                NetFailResult((byte)15, (byte)6, ret, msg);
                 break;
         }
     }
@@ -764,11 +764,11 @@ public partial class NetManage : MobileNetBase, IGameReStart
             // reward box is dismissed, and only while that step is active.
             GlobalFunction.MessageBox(_StruggleReward.TreasureS, true, delegate()
                                 {
-                                    if (Main.BeginerManager.BeginerCheck(BeginerHandlingKind.GachaEnd))
+                                    if (Main.BeginerManager.BeginerCheck(326))
                                     {
                                         Main.UIManager.ResetUIAniamtion();
-                                        Main.UIManager.CloseGameUI((byte)UI_Number.UI_GACHA);
-                                        Main.BeginerManager.BeginerDo(BeginerHandlingKind.GachaEnd, true);
+                                        Main.UIManager.CloseGameUI((byte)UI_NUM.UI_FUDAI);
+                                        Main.BeginerManager.BeginerDo(326, true);
                                     }
                                 }, MsgBox_TreasureTypes.Get);
 
@@ -785,7 +785,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)CHANNELID.CHANNEL_OPENING, (byte)NetMsg.msg_ch16.msg_open, ret, msg);
+            NetFailResult((byte)16, (byte)1, ret, msg);
         }
     }
 }

@@ -1,19 +1,9 @@
 using System;
-using LanmeLor;
-using LanmeLor.CGResources;
 using LanmeLor.Memory;
-using LanmeLor.Actions;
-using LanmeLor.ConvertTool;
-using LanmeLor.UI;
 using LanmeLor.SocketTool;
 using UnityEngine;
-using ConvertCoordinate;
-using Newtonsoft.Json;
 #if DEBUG_NetMessage
-using UnityEditor;
-using MobileMessage.Editor;
 #else
-using MobileMessage;
 #endif
 
 

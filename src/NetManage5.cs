@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
-using FirePanda.Newtonsoft.Json;
 using LanmeLor.Memory;
-using UnityEngine.UI;
-using P31RestKit;
 
 /// <summary>
 /// 接收到Server回傳Msg的Process Function
@@ -98,17 +95,17 @@ public partial class NetManage : MobileNetBase, IGameReStart
             }
             else if (Main.UIManager.UIOnlineStore.CurSelectProduct.ID == 21)
             {   //購買第一座升級格
-                Main.SaveData.FlagS.SetFlag_Infinity((byte)NewUserStorageFlagId.BuyTechCourse1, true);
+                Main.SaveData.FlagS.SetFlag_Infinity((byte)66, true);
                 GlobalFunction.ReFreshMainUI(false);
             }
             else if (Main.UIManager.UIOnlineStore.CurSelectProduct.ID == 22)
             {   //購買第二座升級格
-                Main.SaveData.FlagS.SetFlag_Infinity((byte)NewUserStorageFlagId.BuyTechCourse2, true);
+                Main.SaveData.FlagS.SetFlag_Infinity((byte)67, true);
                 GlobalFunction.ReFreshMainUI(false);
             }
             else if (Main.UIManager.UIOnlineStore.CurSelectProduct.ID == 23)
             {   //購買第三座升級格
-                Main.SaveData.FlagS.SetFlag_Infinity((byte)NewUserStorageFlagId.BuyTechCourse3, true);
+                Main.SaveData.FlagS.SetFlag_Infinity((byte)68, true);
                 GlobalFunction.ReFreshMainUI(false);
             }
             else if (Main.UIManager.UIOnlineStore.CurSelectProduct.ID == 45)
@@ -125,15 +122,15 @@ public partial class NetManage : MobileNetBase, IGameReStart
             switch (Main.UIManager.UIOnlineStore.CurSelectProduct.ID)
             {
                 case 24:
-                    Main.SaveData.FlagS.SetFlag_Infinity((byte)NewUserStorageFlagId.BuyTroopTrainCourse4ID, true);
+                    Main.SaveData.FlagS.SetFlag_Infinity((byte)69, true);
                     isBuyTroopProduct = true;
                     break;
                 case 25:
-                    Main.SaveData.FlagS.SetFlag_Infinity((byte)NewUserStorageFlagId.BuyTroopTrainCourse5ID, true);
+                    Main.SaveData.FlagS.SetFlag_Infinity((byte)70, true);
                     isBuyTroopProduct = true;
                     break;
                 case 26:
-                    Main.SaveData.FlagS.SetFlag_Infinity((byte)NewUserStorageFlagId.BuyTroopTrainCourse6ID, true);
+                    Main.SaveData.FlagS.SetFlag_Infinity((byte)71, true);
                     isBuyTroopProduct = true;
 
                     // The page switch only happens when product 26 has a table price of zero. A
@@ -153,19 +150,19 @@ public partial class NetManage : MobileNetBase, IGameReStart
                     GoogleAnalytics.instance.LogEvent("Event", "消耗鑽石", "介面消費", "第二產兵頁", OnlineStore.Inst.GetPriceByID(Main.TableManager.CurrentSaleResourceData, 26));
                     break;
                 case 27:
-                    Main.SaveData.FlagS.SetFlag_Infinity((byte)NewUserStorageFlagId.BuyTroopTrainCourse7ID, true);
+                    Main.SaveData.FlagS.SetFlag_Infinity((byte)72, true);
                     isBuyTroopProduct = true;
                     break;
                 case 28:
-                    Main.SaveData.FlagS.SetFlag_Infinity((byte)NewUserStorageFlagId.BuyTroopTrainCourse8ID, true);
+                    Main.SaveData.FlagS.SetFlag_Infinity((byte)73, true);
                     isBuyTroopProduct = true;
                     break;
                 case 29:
-                    Main.SaveData.FlagS.SetFlag_Infinity((byte)NewUserStorageFlagId.BuyTroopTrainCourse9ID, true);
+                    Main.SaveData.FlagS.SetFlag_Infinity((byte)74, true);
                     isBuyTroopProduct = true;
                     break;
                 case 30:
-                    Main.SaveData.FlagS.SetFlag_Infinity((byte)NewUserStorageFlagId.BuyTroopTrainCourse10ID, true);
+                    Main.SaveData.FlagS.SetFlag_Infinity((byte)75, true);
                     isBuyTroopProduct = true;
                     break;
                 default:
@@ -625,10 +622,10 @@ public partial class NetManage : MobileNetBase, IGameReStart
 
                 // This first-diamond flag is set once. FirstGet marks that the reward screen still
                 // needs to show it.
-                if (Main.SaveData.FlagS.GetFlag_Infinity((byte)FlagID.FirstGetDiamond) == false)
+                if (Main.SaveData.FlagS.GetFlag_Infinity((byte)201) == false)
                 {
                     Main.SaveData.Mail.Alliance.FirstGet = true;
-                    Main.SaveData.FlagS.SetFlag_Infinity((byte)FlagID.FirstGetDiamond, true);
+                    Main.SaveData.FlagS.SetFlag_Infinity((byte)201, true);
                 }
 
                 // The master ID, icon, Facebook ID and master name follow the gold value in this
@@ -640,7 +637,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 Main.SaveData.Mail.Alliance.Deserialize_MasterName(msg);
                 // Players who have finished the first intro get an in-place mailbox refresh.
                 // Players still in the tutorial have it closed and advanced instead.
-                if (Main.SaveData.Beginer.Pass(BeginnerTutorial.FirstShowIntro))
+                if (Main.SaveData.Beginer.Pass(1))
                 {
                     if (Main.UIManager.UIMailBox != null && Main.UIManager.UIMailBox.Opened)
                     {
@@ -652,7 +649,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 else
                 {
                     Main.UIManager.CloseGameUI(26);
-                    Main.BeginerManager.BeginerFinish(BeginnerTutorial.FirstFBFriendIntro);
+                    Main.BeginerManager.BeginerFinish(309);
                 }
                 string a = CONSTSTRING.UI_MB_UNTITLED;
                 string b = CONSTSTRING.UI_MAILBOX_ALLIANCE_INVIATION_SUCCESS;
@@ -679,10 +676,10 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 }
                 Main.SaveData.Gold = _gold;
 
-                if (Main.SaveData.FlagS.GetFlag_Infinity((byte)FlagID.FirstGetDiamond) == false)
+                if (Main.SaveData.FlagS.GetFlag_Infinity((byte)201) == false)
                 {
                     Main.SaveData.Mail.Alliance.FirstGet = true;
-                    Main.SaveData.FlagS.SetFlag_Infinity((byte)FlagID.FirstGetDiamond, true);
+                    Main.SaveData.FlagS.SetFlag_Infinity((byte)201, true);
                 }
                 if (Main.UIManager.UIMailBox != null)
                 {
@@ -695,19 +692,19 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 string Msg = string.Empty;
                 switch (_Cres)
                 {
-                    case (byte)ServerMsg.Cres_UNexistIvitationMessage:
+                    case (byte)1:
                         Msg = "無效的邀請碼";
                         break;
 
-                    case (byte)ServerMsg.Cres_AllianceMasterFull:
+                    case (byte)2:
                         Msg = "對方聯盟成員已滿";
                         break;
 
-                    case (byte)ServerMsg.Cres_BlockForbidJoinIvitation:
+                    case (byte)3:
 						Msg = "你不可加入此人";
                         break;
 
-                    case (byte)ServerMsg.Cres_AlreadyJoinForbidden:
+                    case (byte)4:
                         Msg = CONSTSTRING.UI_MAILBOX_ALLIANCE_INVIATION_FAIL;
                         break;
 
@@ -728,7 +725,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                     {
                         if (Main.UIManager.UIBeginer != null)
                         {
-                            Main.BeginerManager.BeginerFinish(BeginnerTutorial.FirstFBFriendIntro);
+                            Main.BeginerManager.BeginerFinish(309);
                         }
                     };
                     GlobalFunction.MessageBox(a, b, act);
@@ -737,29 +734,29 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 Main.UIManager.UIBeginer.Lbl_btn_Submit2.text = "提交";
             }
         }
-        else if(_Res == (byte)ServerMsg.Cres_UNexistIvitationMessage ||
-                _Res == (byte)ServerMsg.Cres_AllianceMasterFull || 
-                _Res == (byte)ServerMsg.Cres_BlockForbidJoinIvitation ||
-                _Res == (byte)ServerMsg.Cres_AlreadyJoinForbidden)
+        else if(_Res == (byte)1 ||
+                _Res == (byte)2 || 
+                _Res == (byte)3 ||
+                _Res == (byte)4)
         {
             // The same four refusal codes can also arrive as the top-level result, without a gold
             // payload. They are mapped to the same texts as the second code.
             string error = string.Empty;
             switch (_Res)
             {
-                case (byte)ServerMsg.Cres_UNexistIvitationMessage:
+                case (byte)1:
                     error = "無效的邀請碼";
                     break;
 
-                case (byte)ServerMsg.Cres_AllianceMasterFull:
+                case (byte)2:
                     error = "對方聯盟成員已滿";
                     break;
 
-                case (byte)ServerMsg.Cres_BlockForbidJoinIvitation:
+                case (byte)3:
                     error = "你不可加入此人";
                     break;
 
-                case (byte)ServerMsg.Cres_AlreadyJoinForbidden:
+                case (byte)4:
                     error = CONSTSTRING.UI_MAILBOX_ALLIANCE_INVIATION_FAIL;
                     break;
             }
@@ -776,9 +773,9 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 {
                     if (Main.UIManager.UIBeginer != null)
                     {
-                        Main.BeginerManager.BeginerFinish(BeginnerTutorial.FirstFBFriendIntro);
-                        if (Main.BeginerManager.BeginerCheck(BeginnerTutorial.GuildPanelFinish))       //起始副本過關後
-                            Main.BeginerManager.BeginerDo(BeginnerTutorial.GuildPanelFinish, true);
+                        Main.BeginerManager.BeginerFinish(309);
+                        if (Main.BeginerManager.BeginerCheck(311))       //起始副本過關後
+                            Main.BeginerManager.BeginerDo(311, true);
                     }
                 };
 
@@ -1010,9 +1007,9 @@ public partial class NetManage : MobileNetBase, IGameReStart
         {
             // The first alliance battle sets a permanent flag and refreshes the red marks only
             // once.
-            if (Main.SaveData.FlagS.GetFlag_Infinity((byte)FlagID.FirstJoinAllianceWar) == false)
+            if (Main.SaveData.FlagS.GetFlag_Infinity((byte)202) == false)
             {
-                Main.SaveData.FlagS.SetFlag_Infinity((byte)FlagID.FirstJoinAllianceWar, true);
+                Main.SaveData.FlagS.SetFlag_Infinity((byte)202, true);
                 Main.UIManager.UIMailShop.UpdateRedMark();
                 Main.UIManager.UIMailBox.UpdateTabMark();
             }

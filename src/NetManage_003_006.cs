@@ -2,10 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using LanmeLor.Memory;
-using NetProtocol;
-using Facebook.MiniJSON;
-using FireBase;
-using GoogleAnalyticsV4;
 
 public partial class NetManage : MobileNetBase, IGameReStart
 {
@@ -17,7 +13,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
     {
         byte result = msg.ReadByte();
 
-        if (result == (byte)NetResultCategory.Succese)
+        if (result == (byte)0)
         {
             // Cleared before any reads so the fight is no longer treated as in progress, even if a
             // later step throws.
@@ -69,8 +65,8 @@ public partial class NetManage : MobileNetBase, IGameReStart
             // visible, since later lines use it without a null check.
             if (Main.UIManager.UIMissionDetail == null)
             {
-                Main.UIManager.ShowGameUI(UI_ENUM.MissionDetail, true);
-                Main.UIManager.CloseGameUI(UI_ENUM.MissionDetail);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_MISSION_DETAIL, true);
+                Main.UIManager.CloseGameUI((int)UI_NUM.UI_MISSION_DETAIL);
 
                 // Only runs when the screen had to be built here.
                 Main.UIManager.UIMissionDetail.StruggleLimitTreasureMap();
@@ -116,7 +112,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
             _generalReward.Deserialize(msg);
 
             //開啟寶箱 增幅加倍效果延續
-            if (StruggleRewardData.Kind == (byte)FightResultKind.Treasure)
+            if (StruggleRewardData.Kind == (byte)1)
             {
                 // Only treasure-kind results get the saved chest type stamped on each entry.
                 if (StruggleRewardData.TreasureS != null && StruggleRewardData.TreasureS.Length != 0)
@@ -220,9 +216,9 @@ public partial class NetManage : MobileNetBase, IGameReStart
             if (_reward.TreasureS != null && _reward.TreasureS.Length != 0)
             {
                 // Only the first treasure entry decides the beginner step.
-                if (_reward.TreasureS[0].Kind == (byte)FightResultKind.Treasure && Main.BeginerManager.BeginerCheck(BeginnerEvent.PVPTreasure))
+                if (_reward.TreasureS[0].Kind == (byte)1 && Main.BeginerManager.BeginerCheck(303))
                 {
-                    Main.BeginerManager.BeginerFinish(BeginnerEvent.PVPTreasure);
+                    Main.BeginerManager.BeginerFinish(303);
                 }
             }
 
@@ -233,7 +229,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
             // flagged as revenged.
             if (Main.FightDataManager.battleRecordIndex != int.MinValue)
             {
-                if (Main.FightDataManager.battleRecordType == (byte)BattleRecordType.defense)
+                if (Main.FightDataManager.battleRecordType == (byte)1)
                 {
                     Main.SaveData.Mail.RevengeRecord[Main.FightDataManager.battleRecordIndex].IsRevenge = true;
                 }
@@ -311,7 +307,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
             {
                 AchieveData achieveData = Main.TableManager.GetAchieveData(j);
 
-                if (achieveData.Kind != (byte)AchievementKind.ArenaPK)
+                if (achieveData.Kind != (byte)90)
                     continue;
 
                 //代表成就達成
@@ -323,7 +319,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 }
             }
 
-            if (_reward.ItemID == (ushort)Items.ReduceBuildTimeHalfHour)
+            if (_reward.ItemID == (ushort)9)
             {
                 //黑科技
                 SceneManage.Instance.UpdatableBuildCheck();
@@ -333,7 +329,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)MsgMainType.Pvp, (byte)ToServer_PVP.PvpFight, result, msg);
+            NetFailResult((byte)3, (byte)6, result, msg);
         }
     }
 }

@@ -1,9 +1,5 @@
 using UnityEngine;
 using LanmeLor.Memory;
-using NetProtocol;
-using Facebook.MiniJSON;
-using FireBase;
-using GoogleAnalyticsV4;
 
 public partial class NetManage : MobileNetBase, IGameReStart
 {
@@ -15,7 +11,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
     {
         byte result = msg.ReadByte();
 
-        if (result == (byte)NetResultCategory.Succese)
+        if (result == (byte)0)
         {
             // Set before the protection check, so it stays Retry even when the target is shielded
             // or online and no fight starts.
@@ -24,7 +20,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
             byte killProtection = msg.ReadByte();
             System.DateTime coldDownRetryTime;
 
-            if (killProtection == (byte)PVP_KillProtection.ShieldMember)
+            if (killProtection == (byte)1)
             {
                 // Only a shielded target carries a cooldown time in the message.
                 coldDownRetryTime = msg.ReadDateTime();
@@ -36,7 +32,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
 
                 GlobalFunction.MessageBox(CONSTSTRING.UI_MAILBOX_MESSAGE, CONSTSTRING.UI_MAILBOX_TARGET_SHIELD);
             }
-            else if (killProtection == (byte)PVP_KillProtection.OnlineMember)
+            else if (killProtection == (byte)2)
             {
                 GlobalFunction.MessageBox(CONSTSTRING.UI_MAILBOX_MESSAGE, CONSTSTRING.UI_MAILBOX_TARGET_ONLINE);
             }
@@ -49,14 +45,14 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 // Food is taken from the reply so the city view shows the server value.
                 Main.SaveData.Food = info.NowFood;
 
-                Main.UIManager.CloseGameUI(UI_ENUM.MissionDetail);
+                Main.UIManager.CloseGameUI((int)UI_NUM.UI_MISSION_DETAIL);
 
                 Main.FightDataManager.ViewCity(FightDataManage.Kind.PVP, info);
             }
         }
         else
         {
-            NetFailResult((byte)MsgMainType.Pvp, (byte)ToServer_PVP.PvpRetry, result, msg);
+            NetFailResult((byte)3, (byte)7, result, msg);
         }
     }
 }

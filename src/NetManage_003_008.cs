@@ -1,9 +1,5 @@
 using UnityEngine;
 using LanmeLor.Memory;
-using NetProtocol;
-using Facebook.MiniJSON;
-using FireBase;
-using GoogleAnalyticsV4;
 
 public partial class NetManage : MobileNetBase, IGameReStart
 {
@@ -13,7 +9,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
     private void RcvMsg_003_008(ByteArrayBuffer msg)
     {
         byte result = msg.ReadByte();
-        if (result == (byte)NetResultCategory.Succese)
+        if (result == (byte)0)
         {
             RDBReplay info = new RDBReplay();
             info.Deserialize(msg);
@@ -27,9 +23,9 @@ public partial class NetManage : MobileNetBase, IGameReStart
 
             // The mail, marquee and equipment screens and the main mode are cleared before the
             // replay city is shown.
-            Main.UIManager.CloseGameUI(UI_ENUM.MailBox);
-            Main.UIManager.CloseGameUI(UI_ENUM.Marquee);
-            Main.UIManager.CloseGameUI(UI_ENUM.EquipmentList);
+            Main.UIManager.CloseGameUI((int)UI_NUM.UI_MAILBOX);
+            Main.UIManager.CloseGameUI(82);
+            Main.UIManager.CloseGameUI((int)UI_NUM.UI_EQUIPMENT);
             Main.MainSceneManager.ClearMainMode();
 
             Main.FightDataManager.ViewCity(FightDataManage.Kind.Replay, info);
@@ -40,7 +36,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)MsgMainType.Pvp, (byte)ToServer_PVP.InterceptReplay, result, msg);
+            NetFailResult((byte)3, (byte)8, result, msg);
         }
 
     }

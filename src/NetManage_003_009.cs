@@ -1,9 +1,5 @@
 using UnityEngine;
 using LanmeLor.Memory;
-using NetProtocol;
-using Facebook.MiniJSON;
-using FireBase;
-using GoogleAnalyticsV4;
 
 public partial class NetManage : MobileNetBase, IGameReStart
 {
@@ -15,7 +11,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
     {
         byte result = msg.ReadByte();
 
-        if (result == (byte)NetResultCategory.Succese)
+        if (result == (byte)0)
         {
             Main.FightDataManager.PvpStatus = FightDataManage.PvpKind.Revenge;
 
@@ -25,7 +21,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
 
             System.DateTime coldDownRetryTime;
 
-            if (killProtection == (byte)PVP_KillProtection.ShieldMember)
+            if (killProtection == (byte)1)
             {
                 coldDownRetryTime = msg.ReadDateTime();
 
@@ -36,7 +32,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 }
                 GlobalFunction.MessageBox(CONSTSTRING.UI_MAILBOX_MESSAGE, CONSTSTRING.UI_MAILBOX_TARGET_SHIELD);
             }
-            else if (killProtection == (byte)PVP_KillProtection.OnlineMember)
+            else if (killProtection == (byte)2)
             {
                 GlobalFunction.MessageBox(CONSTSTRING.UI_MAILBOX_MESSAGE, CONSTSTRING.UI_MAILBOX_TARGET_ONLINE);
             }
@@ -46,7 +42,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 info.clear();
                 info.Deserialize(msg);
 
-                Main.UIManager.CloseGameUI(UI_ENUM.MailBox);
+                Main.UIManager.CloseGameUI((int)UI_NUM.UI_MAILBOX);
                 Main.MainSceneManager.ClearMainMode();
 
                 Main.FightDataManager.ViewCity(FightDataManage.Kind.PVP, info);
@@ -54,7 +50,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)MsgMainType.Pvp, (byte)ToServer_PVP.PvpFightRevenge, result, msg);
+            NetFailResult((byte)3, (byte)9, result, msg);
         }
     }
 }

@@ -1,9 +1,5 @@
 using UnityEngine;
 using LanmeLor.Memory;
-using NetProtocol;
-using Facebook.MiniJSON;
-using FireBase;
-using GoogleAnalyticsV4;
 
 public partial class NetManage : MobileNetBase, IGameReStart
 {
@@ -17,18 +13,18 @@ public partial class NetManage : MobileNetBase, IGameReStart
     {
         byte result = msg.ReadByte();
 
-        if (result == (byte)NetResultCategory.Succese)
+        if (result == (byte)0)
         {
             byte subMsgID = msg.ReadByte();
             switch (subMsgID)
             {
-                case (byte)SubMsgID.Misc_Retrieve:
+                case (byte)1:
 
                     // Only the retrieve kind is stored; no screen refresh happens here.
                     Main.UIManager.UIRetrieve.RetrieveKind = msg.ReadByte();
 
                     break;
-                case (byte)SubMsgID.Misc_RetrieveAction:
+                case (byte)2:
 
                     Main.UIManager.UIRetrieve.GoldRefund = msg.ReadInt();
                     Main.UIManager.UIRetrieve.FoodRefund = msg.ReadInt();
@@ -42,7 +38,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)MsgMainType.Pvp, (byte)ToServer_PVP.Misc_Retrieve, result, msg);
+            NetFailResult((byte)3, (byte)11, result, msg);
         }
     }
 }

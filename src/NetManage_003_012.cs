@@ -1,9 +1,5 @@
 using UnityEngine;
 using LanmeLor.Memory;
-using NetProtocol;
-using Facebook.MiniJSON;
-using FireBase;
-using GoogleAnalyticsV4;
 
 public partial class NetManage : MobileNetBase, IGameReStart
 {
@@ -15,7 +11,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
     {
         byte result = msg.ReadByte();
 
-        if (result == (byte)NetResultCategory.Succese)
+        if (result == (byte)0)
         {
             byte subMsgID = msg.ReadByte();
             switch (subMsgID)
@@ -29,7 +25,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                     byte FailKind = msg.ReadByte();
                     // With no failure, only the two reward choices are shown and no fight data is
                     // read.
-                    if (FailKind == (byte)Challenge_FailKind.None)
+                    if (FailKind == (byte)0)
                     {
                         //set reward
                         ushort ID_1 = msg.ReadUShort();
@@ -42,12 +38,12 @@ public partial class NetManage : MobileNetBase, IGameReStart
                         int Num = msg.ReadInt();
 
                         Main.UIManager.UIChallenge.SetRewardIcon(ID_1, ID_2);
-                        Main.UIManager.ShowGameUI(UI_ENUM.CageChoice, true);
+                        Main.UIManager.ShowGameUI(81, true);
                     }
                     else
                     {
                         //set info
-                        RParm _MCP = Main.TableManager.GetParm((int)ParmIndex.MILESTONE_COMPLETE_PART);
+                        RParm _MCP = Main.TableManager.GetParm(7);
 
                         // Item_Num is the new stock of the consumed item for the chosen option.
                         byte Item_Num = msg.ReadByte();
@@ -115,7 +111,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)MsgMainType.Pvp, (byte)ToServer_PVP.Misc_Challenge, result, msg);
+            NetFailResult((byte)3, (byte)12, result, msg);
         }
     }
 }

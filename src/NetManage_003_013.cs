@@ -2,10 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using LanmeLor.Memory;
-using NetProtocol;
-using Facebook.MiniJSON;
-using FireBase;
-using GoogleAnalyticsV4;
 
 public partial class NetManage : MobileNetBase, IGameReStart
 {
@@ -19,7 +15,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
     {
         byte result = msg.ReadByte();
 
-        if (result == (byte)NetResultCategory.Succese)
+        if (result == (byte)0)
         {
                     // Cleared at the start so a failed read later does not leave the challenge
                     // marked as active.
@@ -58,8 +54,8 @@ public partial class NetManage : MobileNetBase, IGameReStart
                     // but only kind 2 uses it here.
                     if (Main.UIManager.UIMissionDetail == null)
                     {
-                        Main.UIManager.ShowGameUI(UI_ENUM.MissionDetail, true);
-                        Main.UIManager.CloseGameUI(UI_ENUM.MissionDetail);
+                        Main.UIManager.ShowGameUI((int)UI_NUM.UI_MISSION_DETAIL, true);
+                        Main.UIManager.CloseGameUI((int)UI_NUM.UI_MISSION_DETAIL);
                     }
 
                     //奪寶獎勵
@@ -184,17 +180,17 @@ public partial class NetManage : MobileNetBase, IGameReStart
                     // as revenged.
                     switch (Main.FightDataManager.ChallengeFrom)
                     {
-                        case (byte)Challenge_FromKind.Rank:
+                        case (byte)1:
                             Main.FightDataManager.ShowBattleCount(_rewardData);
                             break;
-                        case (byte)Challenge_FromKind.Attack:
+                        case (byte)0:
                             Main.FightDataManager.ShowBattleCount(_rewardData);
                             
                             Main.SaveData.FakeBattleMailCount += 1;
                             Main.UIManager.UIMailShop.UpdateRedMark();
                             if (Main.FightDataManager.battleRecordIndex != int.MinValue)
                             {
-                                if (Main.FightDataManager.battleRecordType == (byte)BattleRecordType.defense)
+                                if (Main.FightDataManager.battleRecordType == (byte)1)
                                 {
                                     Main.SaveData.Mail.RevengeRecord[Main.FightDataManager.battleRecordIndex].IsRevenge = true;
                                 }
@@ -212,7 +208,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                         {
                             // For a rank challenge the target's cached score is reduced by the
                             // points the player gained, and the list is resorted.
-                            if (Main.UIManager.UIChallenge.from == (byte)Challenge_FromKind.Rank)
+                            if (Main.UIManager.UIChallenge.from == (byte)1)
                             {
                                 for (int i = 0; i < Main.MainSceneManager.VisitCityPlayerData.Length; i++)
                                 {
@@ -300,7 +296,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                     {
                         AchieveData achieveData = Main.TableManager.GetAchieveData(i);
 
-                        if (achieveData.Kind != (byte)AchievementKind.ArenaPK)
+                        if (achieveData.Kind != (byte)90)
                             continue;
 
                         //代表成就達成
@@ -314,7 +310,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
 
                     // Compares the item id narrowed to a byte, unlike the PVP handler, which
                     // compares the full id.
-                    if (GlobalFunction.Ushort_To_Byte(_reward.ItemID) == (ushort)Items.ReduceBuildTimeHalfHour)
+                    if (GlobalFunction.Ushort_To_Byte(_reward.ItemID) == (ushort)9)
                     {
                         //黑科技
                         SceneManage.Instance.UpdatableBuildCheck();
@@ -322,7 +318,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)MsgMainType.Pvp, (byte)ToServer_PVP.Misc_ChallengeResult, result, msg);
+            NetFailResult((byte)3, (byte)13, result, msg);
         }
     }
 }

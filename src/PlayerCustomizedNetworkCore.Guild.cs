@@ -2,12 +2,8 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-using LanmeLor;
 using LanmeLor.Memory;
-using LanmeLor.Effect;
 
-using P31RestKit.Config;
-using Kyub.Extensions;
 
 public partial class NetManage : MobileNetBase, IGameReStart
 {
@@ -45,9 +41,9 @@ public partial class NetManage : MobileNetBase, IGameReStart
 
                         // The equipment-compound tutorial step is finished only while it is still
                         // pending.
-                        if (Main.BeginerManager.BeginerCheck((uint)Enum_BeginerIndex.EquipCompound))
+                        if (Main.BeginerManager.BeginerCheck(300))
                         {
-                            Main.BeginerManager.BeginerFinish((uint)Enum_BeginerIndex.EquipCompound);
+                            Main.BeginerManager.BeginerFinish(300);
                         }
 
 
@@ -97,7 +93,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                         // The message box is closed only if it exists and is open. The operation
                         // may have left it up as a lock during the request.
                         if (Main.UIManager.UIMessageBox != null && Main.UIManager.UIMessageBox.Opened) // because there will be lock action.
-                            Main.UIManager.CloseGameUI(Enum_UI.MessageBox);
+                            Main.UIManager.CloseGameUI((int)UI_NUM.UI_MESSAGE_BOX);
 
                         Main.RenderManager.ShowUILightObject(69, 1, Main.UIManager.UIGeneral.gameObject,
                                Main.UIManager.UIGeneral.gameObject.transform.position, Main.UIManager.UIGeneral.gameObject.transform.position);
@@ -181,8 +177,8 @@ public partial class NetManage : MobileNetBase, IGameReStart
                         Main.SaveData.GeneralBag.AddGeneral(g, (int)index);
                         Main.SaveData.GeneralBag.DecGeneral(1, MaterialsIdx);
 
-                        Main.UIManager.CloseGameUI(Enum_UI.MessageBox);
-                        Main.UIManager.CloseGameUI(Enum_UI.EquipmentMerger);
+                        Main.UIManager.CloseGameUI((int)UI_NUM.UI_MESSAGE_BOX);
+                        Main.UIManager.CloseGameUI((int)UI_NUM.UI_MERGE);
 
                         Main.RenderManager.ShowLightObject(100, 1, Main.UIManager.UIGeneral.gameObject.transform.position + new Vector3(0, 0, -0.1f),
                                Main.UIManager.UIGeneral.gameObject.transform.position + new Vector3(0, 0, -0.1f), null, Main.UIManager.UIGeneral.gameObject);
@@ -205,9 +201,9 @@ public partial class NetManage : MobileNetBase, IGameReStart
                         Main.SaveData.Stone = msg.ReadInt();
                         Main.SaveData.Gold = msg.ReadInt();
 
-                        if (Main.BeginerManager.BeginerCheck((uint)Enum_BeginerIndex.EquipCompound))
+                        if (Main.BeginerManager.BeginerCheck(300))
                         {
-                            Main.BeginerManager.BeginerFinish((uint)Enum_BeginerIndex.EquipCompound);
+                            Main.BeginerManager.BeginerFinish(300);
                         }
 
                         Main.UIManager.UIGeneral.CurMixtureAni.Init();
@@ -238,9 +234,9 @@ public partial class NetManage : MobileNetBase, IGameReStart
                         bool toShow = false;
                         // When WarriorActionIntroduce3 is pending, LoadingFinish is marked done,
                         // and toShow carries that result into the effect callback.
-                        if (Main.BeginerManager.BeginerCheck((uint)Enum_BeginerIndex.WarriorActionIntroduce3))
+                        if (Main.BeginerManager.BeginerCheck(302))
                         {
-                            Main.BeginerManager.BeginerFinish((uint)Enum_BeginerIndex.LoadingFinish);
+                            Main.BeginerManager.BeginerFinish(301);
                             toShow = true;
                         }
 
@@ -248,8 +244,8 @@ public partial class NetManage : MobileNetBase, IGameReStart
                         Main.SaveData.GeneralBag.AddGeneral(g, (int)index);
                         Main.SaveData.GeneralBag.DecGeneral(1, MaterialsIdx);
 
-                        Main.UIManager.CloseGameUI(Enum_UI.MessageBox);
-                        Main.UIManager.CloseGameUI(Enum_UI.EquipmentMerger);
+                        Main.UIManager.CloseGameUI((int)UI_NUM.UI_MESSAGE_BOX);
+                        Main.UIManager.CloseGameUI((int)UI_NUM.UI_MERGE);
 
                         Main.RenderManager.ShowLightObject(100, 1, Main.UIManager.UIGeneral.gameObject.transform.position + new Vector3(0, 0, -0.1f),
                                Main.UIManager.UIGeneral.gameObject.transform.position + new Vector3(0, 0, -0.1f), () => { RcvMsg_016_002_CallBack(toShow); }, Main.UIManager.UIGeneral.gameObject);				
@@ -269,7 +265,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         else
         {
             // On failure, the rest of the message is passed to the shared failure handler.
-            NetFailResult((int)Protocol.Equipment, (int)EquipmentMsg.EquipmentOpResult, type2, msg);
+            NetFailResult(16, 2, type2, msg);
         }
     }
 
@@ -281,7 +277,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
     {
         byte result = msg.ReadByte();
 
-        if (result == (byte)Error.OK)
+        if (result == (byte)0)
         {
 
             ushort[] generalIdx = new ushort[5];
@@ -320,7 +316,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((int)Protocol.Equipment, (int)EquipmentMsg.AssignGeneralOpResult, result, msg);
+            NetFailResult(16, 3, result, msg);
         }
     }
 
@@ -332,7 +328,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
     {
         byte result = msg.ReadByte();
 
-        if (result == (byte)Error.OK)
+        if (result == (byte)0)
         {
             byte status = msg.ReadByte();
             byte workTimes = 0;
@@ -360,7 +356,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                     Main.SaveData.Gold -= Main.TableManager.GetParm(74).N4 * (Mathf.Abs(workTimes - Main.SaveData.GeneralBag.Morale));                    
                     Main.UIManager.UIGeneral.UpdateContent();
 
-                    this.RunDelegate((int)Protocol.Equipment, (int)EquipmentMsg.AddMoralByCurrencyNoteResult);
+                    this.RunDelegate(16, 4);
                     break;
             }
 
@@ -369,7 +365,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((int)Protocol.Equipment, (int)EquipmentMsg.AddMoralByCurrencyNoteResult, result, msg);
+            NetFailResult(16, 4, result, msg);
         }
     }
 
@@ -387,7 +383,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
 
         switch (result)
         {
-            case (byte)Error.OK:
+            case (byte)0:
 
                 RNet_NowResources n = new RNet_NowResources();
                 n.Deserialize(msg);
@@ -426,7 +422,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
             // runs only for codes it does not handle.
             default:
                 if (!RcvResult_017(result))
-                    NetFailResult((int)Protocol.Guild, (int)GuildMsg.CreateGuildResult, result, msg);
+                    NetFailResult(17, 1, result, msg);
                 break;
         }        
     }
@@ -441,7 +437,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 // The new name is read to consume it from the buffer, but it is not stored here.
                 Name = msg.ReadStringByByte();
  
-                this.RunDelegate((int)Protocol.Guild, (int)GuildMsg.AlterGuildNameResult);
+                this.RunDelegate(17, 2);
                 break;
             case 1:
                 SendMsg_017_012();
@@ -456,7 +452,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
 
             default:
                 if (!RcvResult_017(result))
-                    NetFailResult((int)Protocol.Guild, (int)GuildMsg.AlterGuildNameResult, result, msg);
+                    NetFailResult(17, 2, result, msg);
                 break;
         }       
     }
@@ -488,7 +484,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 break;
             default:
                 if (!RcvResult_017(result))
-                    NetFailResult((int)Protocol.Guild, (int)GuildMsg.SearchGuildResult, result, msg);
+                    NetFailResult(17, 3, result, msg);
                 break;
         }
     }
@@ -516,7 +512,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 break;
             default:
                 if (!RcvResult_017(result))
-                    NetFailResult((int)Protocol.Guild, (int)GuildMsg.JoinGuildResult, result, msg);
+                    NetFailResult(17, 4, result, msg);
                 break;
         }      
     }
@@ -525,7 +521,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
     {
         byte result = msg.ReadByte();
 
-        if (result == (byte)Error.OK)
+        if (result == (byte)0)
         {
             // The message is read only to consume it from the buffer.
             string leaveMsg = msg.ReadStringByUShort();
@@ -533,7 +529,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         else
         {   
             if (!RcvResult_017(result))
-                NetFailResult((int)Protocol.Guild, (int)GuildMsg.LeaveGuildResult, result, msg);
+                NetFailResult(17, 5, result, msg);
         }
     }
 
@@ -541,14 +537,14 @@ public partial class NetManage : MobileNetBase, IGameReStart
     {
         byte result = msg.ReadByte();
 
-        if (result == (byte)Error.OK)
+        if (result == (byte)0)
         {
             Main.UIManager.UIGuildInfo.Act_RecMsg_017_006();
         }
         else
         {
             if (!RcvResult_017(result))
-                NetFailResult((int)Protocol.Guild, (int)GuildMsg.ManageGuildResult, result, msg);
+                NetFailResult(17, 6, result, msg);
         }
     }
 
@@ -556,7 +552,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
     {
         byte result = msg.ReadByte();
 
-        if (result == (byte)Error.OK)
+        if (result == (byte)0)
         {
             // The gold value is consumed from the buffer but not applied to save data.
             int nowGold = msg.ReadInt();
@@ -566,7 +562,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         else
         {
             if (!RcvResult_017(result))
-                NetFailResult((int)Protocol.Guild, (int)GuildMsg.SendGoldToPresidentResult, result, msg);
+                NetFailResult(17, 7, result, msg);
         }            
     }
 
@@ -574,7 +570,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
     {
         byte result = msg.ReadByte();
 
-        if (result == (byte)Error.OK)
+        if (result == (byte)0)
         {
             //主畫面有新郵件的貼圖
             byte kind = msg.ReadByte();
@@ -583,10 +579,10 @@ public partial class NetManage : MobileNetBase, IGameReStart
             Main.UIManager.UIMenuList.RefreshNewMail();
             Main.UIManager.UIGuildInfo.RefreshResourceBar();
         }
-        else if (result == (byte)Error.CanJoinGuildTarget)
+        else if (result == (byte)161)
         {
             // 彈跳訊息
-            Main.UIManager.ShowGameUI(Enum_UI.MessageBox, true, false);
+            Main.UIManager.ShowGameUI((int)UI_NUM.UI_MESSAGE_BOX, true, false);
             GlobalFunction.MessageBox("公會", "對方有公會.", true);
 
             SendMsg_017_012();
@@ -594,7 +590,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         else
         {   
             if (!RcvResult_017(result))
-                NetFailResult((int)Protocol.Guild, (int)GuildMsg.InviteGuildResult, result, msg);
+                NetFailResult(17, 8, result, msg);
         }
     }
 
@@ -602,14 +598,14 @@ public partial class NetManage : MobileNetBase, IGameReStart
     {
         byte result = msg.ReadByte();
 
-        if (result == (byte)Error.OK)
+        if (result == (byte)0)
         {
             string kickMsg = msg.ReadStringByUShort();
         }
         else
         {
             if (!RcvResult_017(result))
-                NetFailResult((int)Protocol.Guild, (int)GuildMsg.JoinOrKickGuildResult, result, msg);
+                NetFailResult(17, 9, result, msg);
         }
     }
 
@@ -636,7 +632,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 break;
             default:
                 if (!RcvResult_017(result))
-                    NetFailResult((int)Protocol.Guild, (int)GuildMsg.GetGlobalGuildMsgResult, result, msg);
+                    NetFailResult(17, 10, result, msg);
                 break;
         }
     }
@@ -654,16 +650,16 @@ public partial class NetManage : MobileNetBase, IGameReStart
                     msgs.Deserialize(msg);
                     g.Add(msgs);
                 }
-                this.RunDelegate((int)Protocol.Guild, (int)GuildMsg.GetGuildMsgResult, g);
+                this.RunDelegate(17, 11, g);
                 break;
             // "No guild" and "no message" are passed to the delegate as the result code instead of
             // a list.
             case 1:    // no guild
             case 2:    // no message.
-                this.RunDelegate((int)Protocol.Guild, (int)GuildMsg.GetGuildMsgResult, result);
+                this.RunDelegate(17, 11, result);
                 break;
             default:
-                NetFailResult((int)Protocol.Guild, (int)GuildMsg.GetGuildMsgResult, result, msg);
+                NetFailResult(17, 11, result, msg);
                 break;
         }
     }
@@ -680,19 +676,19 @@ public partial class NetManage : MobileNetBase, IGameReStart
 
             Main.SaveData.GuildInfo = guildInfo;
 
-            this.RunDelegate((int)Protocol.Guild, (int)GuildMsg.GetGuildInfoResult, guildInfo);
+            this.RunDelegate(17, 12, guildInfo);
             // Returning here skips the error branches below.
             return;
         }
         else if (result == 1)
         {
             // 彈跳訊息
-            this.RunDelegate((int)Protocol.Guild, (int)GuildMsg.GetGuildInfoResult);
+            this.RunDelegate(17, 12);
         }
         else
         {
             if (!RcvResult_017(result))
-                NetFailResult((int)Protocol.Guild, (int)GuildMsg.GetGuildInfoResult, result, msg);
+                NetFailResult(17, 12, result, msg);
         }
     }
 
@@ -718,7 +714,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         else
         {
             if (!RcvResult_017(result))
-                NetFailResult((int)Protocol.Guild, (int)GuildMsg.ReadyToGuildBattleResult, result, msg);
+                NetFailResult(17, 13, result, msg);
         }
     }
 
@@ -745,7 +741,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         {
 
             if (!RcvResult_017(result))
-                NetFailResult((int)Protocol.Guild, (int)GuildMsg.GetGuildInfoResult, result, msg);
+                NetFailResult(17, 12, result, msg);
         }
     }
 
@@ -760,7 +756,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((int)Protocol.Guild, (int)GuildMsg.GetGuildInfoByGlobalChatResult, result, msg);
+            NetFailResult(17, 15, result, msg);
         }
     }
 
@@ -789,7 +785,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
     {
         byte result = msg.ReadByte();
 
-        if (result == (byte)Error.OK)
+        if (result == (byte)0)
         {
             int count = msg.ReadUShort();
             RDBSkillInfo[] active = new RDBSkillInfo[count];
@@ -847,7 +843,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 MainSceneManager.kindRefresh = (int)MainSceneManager.RefreshKind.None;
             }
 
-            this.RunDelegate((int)Protocol.Guild, (int)GuildMsg.GetGuildAllSkillInfoResult, passive);
+            this.RunDelegate(17, 17, passive);
         }
     }
 
@@ -857,7 +853,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
 
         switch (result)
         {
-            case (byte)Error.OK:
+            case (byte)0:
                 {
                     // Reply fields arrive in this order: cooldown, skill index, skill info, the
                     // player's contribution, then dragon soul.
@@ -885,12 +881,12 @@ public partial class NetManage : MobileNetBase, IGameReStart
 
                     Main.SaveData.GuildInfo.Base.UpdateSkillInfo(SkillIdx, skillInfo);
 
-                    this.RunDelegate((int)Protocol.Guild, (int)GuildMsg.LevelUpGuildSkillResult, (ushort)SkillIdx);
+                    this.RunDelegate(17, 18, (ushort)SkillIdx);
                     break;
                 }
             // On Over, only the remaining dragon soul follows, and the upgrade is reported as
             // failed for lack of dragon soul.
-            case (byte)Error.Over:
+            case (byte)162:
                 {
                     Main.SaveData.DragonSoul = msg.ReadUShort();
                     GlobalFunction.MessageBox("公會技能升級失敗", "龍魂不足", () => { }, () => { });
@@ -904,7 +900,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
     void RcvMsg_017_019(ByteArrayBuffer msg)
     {
         byte result = msg.ReadByte();
-        if (result == (byte)Error.OK)
+        if (result == (byte)0)
         {
             if (msg.ReadBool())
             {
@@ -976,7 +972,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
 
                 break;
             case 2:
-                GlobalFunction.MessageBox("公會活動訊息", "金礦不足", () => { }, (ushort)Error.OK);
+                GlobalFunction.MessageBox("公會活動訊息", "金礦不足", () => { }, (ushort)0);
                 break;
             default:
 
@@ -1005,7 +1001,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
             GlobalFunction.MessageBox(rewardData.TreasureS, false, true, false, () =>
             {
                 Main.UIManager.UIGuildInfo.RefreshResourceBar();
-                RunDelegate((int)Protocol.Guild, (int)GuildMsg.GuildActDragonCandyChangeResult);
+                RunDelegate(17, 31);
             }, "恭喜獲得其他會員分享的龍魂");
         }
     }
@@ -1069,7 +1065,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((int)Protocol.Guild, (int)GuildMsg.GetGuildBossResult, code, msg);
+            NetFailResult(17, 32, code, msg);
         }
     }
     void RcvMsg_017_033(ByteArrayBuffer msg)
@@ -1083,11 +1079,11 @@ public partial class NetManage : MobileNetBase, IGameReStart
 
             // A replay with no version, 0 or less, is treated as the V100 format.
             if (replay.ReplayVersion <= 0)
-                replay.ReplayVersion = NGUICommon.REPLAY_VERSION_V100;
+                replay.ReplayVersion = 100;
 
-            Main.UIManager.CloseGameUI(Enum_UI.CardDetail);
-            Main.UIManager.CloseGameUI(Enum_UI.GuildStory);
-            Main.UIManager.CloseGameUI(Enum_UI.GuildStoryGuide);
+            Main.UIManager.CloseGameUI((int)UI_NUM.UI_GENERAL_DETAIL);
+            Main.UIManager.CloseGameUI((int)UI_NUM.UI_ALLIANCESTORY);
+            Main.UIManager.CloseGameUI(89);
             Main.MissionManager.ClearGuildStoryField();
 
             Main.FightDataManager.ViewCity(FightDataManage.Kind.Replay, replay, FightDataManage.ExitKind.GuildStroyBattle);
@@ -1099,7 +1095,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((int)Protocol.Guild, (int)GuildMsg.GetGuildStoryReplayInfoResult, code, msg);
+            NetFailResult(17, 33, code, msg);
         }
     }
     #endregion

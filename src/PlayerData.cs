@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using FirePanda.Newtonsoft.Json;
 
 using LanmeLor.Memory;
 
@@ -574,13 +573,13 @@ public class PlayerData : IMobileNetInfo, IGameReStart
         // three flags unset, only indices 0 and 1 are searched.
         int _MAX = _Save.Map.LvUpInfoS.Length;
 
-        if (!Main.SaveData.FlagS.GetFlag_Infinity((int)FLAGSINFINITY.HorusComplete))
+        if (!Main.SaveData.FlagS.GetFlag_Infinity(66))
             _MAX--;
 
-        if (!Main.SaveData.FlagS.GetFlag_Infinity((int)FLAGSINFINITY.ArmsComplete))
+        if (!Main.SaveData.FlagS.GetFlag_Infinity(67))
             _MAX--;
 
-        if (!Main.SaveData.FlagS.GetFlag_Infinity((int)FLAGSINFINITY.StoneComplete))
+        if (!Main.SaveData.FlagS.GetFlag_Infinity(68))
             _MAX--;
 
         for (int i = 0; i < _MAX; i++)
@@ -881,7 +880,7 @@ public class PlayerData : IMobileNetInfo, IGameReStart
                         Stone += ResearchItem.Num[i];
                         break;
 
-                    case (Byte)enumItemCategory.ITEM:
+                    case (Byte)9:
                         // Item counts are bytes. The sum is compared as an int, so a total of 255
                         // or more is stored as 255 instead of wrapping.
                         if (ItemS.Quant[UI_MailBox.GetResearchItemId] + ResearchItem.Num[i].Int_To_Byte() < 255)
@@ -894,7 +893,7 @@ public class PlayerData : IMobileNetInfo, IGameReStart
                         }
                         break;
 
-                    case (Byte)enumItemCategory.TROOP:
+                    case (Byte)8:
                         // Troop ids above 500 are shifted down by 500 into the troop table range.
                         // This changes the static id itself.
                         if (UI_MailBox.GetResearchItemId > 500)
@@ -905,7 +904,7 @@ public class PlayerData : IMobileNetInfo, IGameReStart
                         TroopS.AddTroopQuant(UI_MailBox.GetResearchItemId, ResearchItem.Num[i].Int_To_Byte());
                         break;
 
-                    case (Byte)enumItemCategory.EQUIPMENT:
+                    case (Byte)12:
                         Equipment.AddEquipment((UInt16)UI_MailBox.GetResearchItemId, ((UInt16)ResearchItem.Num[i]).Ushort_To_Byte());
                         break;
 
@@ -937,8 +936,8 @@ public class PlayerData : IMobileNetInfo, IGameReStart
             ItemData data = Main.TableManager.GetItemData(Reward.TreasureS[i].ID);
             switch (data.Species)
             {
-                case (byte)enumItemCategory.ITEM://道具
-                case (byte)enumItemCategory.CHRISTMAS_TOOLS:
+                case (byte)9://道具
+                case (byte)13:
 
                     if (ItemS.Quant[Reward.TreasureS[i].ID] + Reward.TreasureS[i].Num.Int_To_Byte() < 255)
                     {
@@ -951,25 +950,25 @@ public class PlayerData : IMobileNetInfo, IGameReStart
 
                     break;
 
-                case (byte)enumItemCategory.TROOP://兵營
+                case (byte)8://兵營
                     // The troop slot comes from the item's Parm1, not from the item id.
                     this.TroopS.Quant[Main.TableManager.GetItemData(Reward.TreasureS[i].ID).Parm1] += Reward.TreasureS[i].Num.Int_To_Byte();
                     break;
 
-                case (byte)enumItemCategory.EQUIPMENT:
+                case (byte)12:
                     this.Equipment.AddEquipment(Reward.TreasureS[i].ID, (Reward.TreasureS[i].Num).Int_To_Byte());
                     break;
 
-                case (byte)enumItemCategory.ITEM2://道具二 傳奇守衛的相關素材
+                case (byte)14://道具二 傳奇守衛的相關素材
                     ItemS2.AddItem(Reward.TreasureS[i].ID, (Reward.TreasureS[i].Num).Int_To_Byte());
                     break;
 
-                case (byte)enumItemCategory.GENERAL_ITEM://抽卡券
+                case (byte)17://抽卡券
                     // Each entry adds exactly one general, whatever its Num is.
                     GeneralBag.AddGeneral(Reward.TreasureS[i].ID, 0, 1, 0);
                     break;
 
-                case (byte)enumItemCategory.COMMODITY://商品
+                case (byte)18://商品
                     GlobalFunction.AddCommItem(Reward.TreasureS[i].ID, Reward.TreasureS[i].Num, false);
                     break;
             }
@@ -1034,19 +1033,19 @@ public class PlayerData : IMobileNetInfo, IGameReStart
 
                     switch (itemdata.Species)
                     {
-                        case (byte)enumItemCategory.EQUIPMENT:
+                        case (byte)12:
                             this.Equipment.AddEquipment(Reward.TreasureS[i].ID, (Reward.TreasureS[i].Num).Int_To_Byte());
                             break;
-                        case (byte)enumItemCategory.ITEM2:
+                        case (byte)14:
                             ItemS2.AddItem(Reward.TreasureS[i].ID, (Reward.TreasureS[i].Num).Int_To_Byte());
                             break;
-                        case (byte)enumItemCategory.TROOP:
+                        case (byte)8:
                             TroopS.AddTroopQuant(Reward.TreasureS[i].ID - 500, (Reward.TreasureS[i].Num).Int_To_Byte());
                             break;
-                        case (byte)enumItemCategory.GENERAL_ITEM://抽卡券
+                        case (byte)17://抽卡券
                             GeneralBag.AddGeneral(Reward.TreasureS[i].ID, 0, 1, 0);
                             break;
-                        case (byte)enumItemCategory.COMMODITY://傭兵令
+                        case (byte)18://傭兵令
                             GlobalFunction.AddCommItem(Reward.TreasureS[i].ID, Reward.TreasureS[i].Num, false);
                             
                             break;
@@ -1372,15 +1371,15 @@ public class PlayerData : IMobileNetInfo, IGameReStart
         // This sort reorders the bag's own sorted view. The top three become front, middle and
         // back. A legion-class general is skipped, which leaves that position unset.
         mGeneralBag.Sort(ESortType.Trojan);
-        if (mGeneralBag.SortGeneralS[0].HasGeneral && mGeneralBag.SortGeneralS[0].ClassLevel != (int)GeneralClassData.ERecordRole.LEGION)
+        if (mGeneralBag.SortGeneralS[0].HasGeneral && mGeneralBag.SortGeneralS[0].ClassLevel != 6)
         {
             back.Front.GeneralSId = (ushort)mGeneralBag.SortGeneralS[0].ServerIndex;
         }
-        if (mGeneralBag.SortGeneralS[1].HasGeneral && mGeneralBag.SortGeneralS[1].ClassLevel != (int)GeneralClassData.ERecordRole.LEGION)
+        if (mGeneralBag.SortGeneralS[1].HasGeneral && mGeneralBag.SortGeneralS[1].ClassLevel != 6)
         {
             back.Middle.GeneralSId = (ushort)mGeneralBag.SortGeneralS[1].ServerIndex;
         }
-        if (mGeneralBag.SortGeneralS[2].HasGeneral && mGeneralBag.SortGeneralS[2].ClassLevel != (int)GeneralClassData.ERecordRole.LEGION)
+        if (mGeneralBag.SortGeneralS[2].HasGeneral && mGeneralBag.SortGeneralS[2].ClassLevel != 6)
         {
             back.Back.GeneralSId = (ushort)mGeneralBag.SortGeneralS[2].ServerIndex;
         }

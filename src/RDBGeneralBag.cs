@@ -35,9 +35,9 @@ public class RDBGeneralBag : IByteArraySerialize
 	{	
 		// A zero entry in AtkGeneral or DefGeneral means the position is unassigned, because index
 		// 0 is never a valid general slot.
-		AtkGeneral = new ushort[Define.AtkGeneralMaxNum];
+		AtkGeneral = new ushort[5];
 		DefGeneral = 0;
-		GeneralS = new RDBGeneralSpace[(int)Define.GeneralMaxNum];
+		GeneralS = new RDBGeneralSpace[101];
 		for(int i = 0; i<GeneralS.Length; i++)
 		{
 			GeneralS[i] = new RDBGeneralSpace(i);
@@ -75,7 +75,7 @@ public class RDBGeneralBag : IByteArraySerialize
 	{
 		get
 		{
-			for (int i = 1; i < Define.GeneralMaxNum; i++)
+			for (int i = 1; i < 101; i++)
 			{
 				if (this.HasGeneral(i))
 				{
@@ -89,7 +89,7 @@ public class RDBGeneralBag : IByteArraySerialize
 	{
 		get
 		{
-			for (int i = 1; i < Define.GeneralMaxNum; i++)
+			for (int i = 1; i < 101; i++)
 			{
 				if (this.HasCanFightGeneral(i))
 				{
@@ -105,7 +105,7 @@ public class RDBGeneralBag : IByteArraySerialize
         get
         {
             int num = 0;
-            for (int i = 1; i < Define.GeneralMaxNum; i++)
+            for (int i = 1; i < 101; i++)
             {
                 if (this.HasCanFightGeneral(i) == true)
                 {
@@ -136,7 +136,7 @@ public class RDBGeneralBag : IByteArraySerialize
 	
 	public RDBGeneralSpace GetDefGeneral()
 	{
-		if (DefGeneral <= 0 || DefGeneral >= Define.GeneralMaxNum)
+		if (DefGeneral <= 0 || DefGeneral >= 101)
 		{
 			return null;
 		}
@@ -145,7 +145,7 @@ public class RDBGeneralBag : IByteArraySerialize
 	
 	public bool HasGeneral(int serverIndex)
 	{
-		if (serverIndex <= 0 || serverIndex >= Define.GeneralMaxNum)
+		if (serverIndex <= 0 || serverIndex >= 101)
 		{
 			return false;
 		}
@@ -154,7 +154,7 @@ public class RDBGeneralBag : IByteArraySerialize
 	
 	public bool HasCanFightGeneral(int serverIndex)
 	{
-		if (serverIndex <= 0 || serverIndex >= Define.GeneralMaxNum)
+		if (serverIndex <= 0 || serverIndex >= 101)
 		{
 			return false;
 		}
@@ -836,7 +836,7 @@ public class RDBGeneralBag : IByteArraySerialize
 	/// </summary>
 	public bool IsAttacking(int serverIndex)
 	{
-		for (int i = 0; i < Define.AtkGeneralMaxNum; i++)
+		for (int i = 0; i < 5; i++)
 		{
 			if (serverIndex == AtkGeneral[i])
 			{
@@ -1147,7 +1147,7 @@ public class RDBGeneralBag : IByteArraySerialize
 	/// </summary>
 	public bool ChkIdx(ushort idx, bool bSkipZeroIdx = false)
 	{
-		if (idx >= Define.GeneralMaxNum)
+		if (idx >= 101)
 		{
 			return false;
 		}

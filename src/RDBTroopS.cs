@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using LanmeLor;
 using LanmeLor.Memory;
 
 /// <summary>
@@ -293,7 +292,7 @@ public class RDBTroopS : IByteArraySerialize
             // Attack cap is clamped to parameter row 1's N2. The clamp also applies when Clone and
             // Deserialize assign through this setter.
             int _iValue = value;
-            ParmData _data = Main.TableManager.GetParm(1);
+            RParm _data = Main.TableManager.GetParm(1);
             if (_iValue >= _data.N2)
             {
                 _iValue = _data.N2;

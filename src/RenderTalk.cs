@@ -1,8 +1,4 @@
 using UnityEngine;
-using GameStruct;
-using GameFunction;
-using GameFlow;
-using GameManager;
 
 public class RenderTalk : ObjectInterface, RenderInterface
 {
@@ -148,13 +144,13 @@ public class RenderTalk : ObjectInterface, RenderInterface
             // created, so the lines below can use them.
             if (Main.UIManager.UIEndBuilding == null)
             {
-                Main.UIManager.ShowGameUI(GAMEUI.building_exit, true, false);
-                Main.UIManager.CloseGameUI(GAMEUI.building_exit);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_END_BUILDING, true, false);
+                Main.UIManager.CloseGameUI((int)UI_NUM.UI_END_BUILDING);
             }
             if (Main.UIManager.UIMode == null)
             {
-                Main.UIManager.ShowGameUI(GAMEUI.building_mode, true, false);
-                Main.UIManager.CloseGameUI(GAMEUI.building_mode);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_Mode, true, false);
+                Main.UIManager.CloseGameUI((int)UI_NUM.UI_Mode);
             }
             if(type == TalkType.roadLegel)
                 Main.UIManager.UIEndBuilding.bRoadLegal = !val;
@@ -573,31 +569,31 @@ public class RenderTalk : ObjectInterface, RenderInterface
             case TalkType.soldierCity:
                 switch (armyType)
                 {
-                    case (byte)SoldierType.Knight:
+                    case (byte)1:
                         SArea = Main.TableManager.GetParm(202).N3;
                         TArea = Main.TableManager.GetParm(202).N4;
                         break;
-                    case (byte)SoldierType.Archer_Melee:
+                    case (byte)2:
                         SArea = Main.TableManager.GetParm(203).N1;
                         TArea = Main.TableManager.GetParm(203).N2;
                         break;
-                    case (byte)SoldierType.Archer_Long:
+                    case (byte)3:
                         SArea = Main.TableManager.GetParm(203).N3;
                         TArea = Main.TableManager.GetParm(203).N4;
                         break;
-                    case (byte)SoldierType.Dragon_Melee:
+                    case (byte)4:
                         SArea = Main.TableManager.GetParm(204).N1;
                         TArea = Main.TableManager.GetParm(204).N2;
                         break;
-                    case (byte)SoldierType.Dragon_Long:
+                    case (byte)5:
                         SArea = Main.TableManager.GetParm(204).N3;
                         TArea = Main.TableManager.GetParm(204).N4;
                         break;
-                    case (byte)SoldierType.Siege_Melee:
+                    case (byte)6:
                         SArea = Main.TableManager.GetParm(205).N1;
                         TArea = Main.TableManager.GetParm(205).N2;
                         break;
-                    case (byte)SoldierType.Siege_Long:
+                    case (byte)7:
                         SArea = Main.TableManager.GetParm(205).N3;
                         TArea = Main.TableManager.GetParm(205).N4;
                         break;

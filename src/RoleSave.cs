@@ -537,7 +537,7 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
     {
         // An empty slot holds the null item ID. Most table-based properties below return 0 or
         // empty for it.
-        get { return ID != (UInt16)E_ItemID.IMPTYPEID_NULL; }
+        get { return ID != (UInt16)0; }
     }
 
     public Boolean HasSkill
@@ -547,7 +547,7 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
             if (!HasGeneral) return false;
             for (int i = 0; i < SkillS.Length; i++)
             {
-                if (SkillS[i] != (UInt16)E_GeneralSkillID.IMP_GENERAL_NULL)
+                if (SkillS[i] != (UInt16)0)
                     return true;
             }
             return false;
@@ -564,7 +564,7 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
             if (!HasGeneral) return Result;
             for (int i = 0; i < SkillS.Length; i++)
             {
-                if (SkillS[i] == (UInt16)E_GeneralSkillID.IMP_GENERAL_NULL) continue;
+                if (SkillS[i] == (UInt16)0) continue;
                 Result++;
             }
             return Result;
@@ -582,7 +582,7 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
             for (int i = 0; i < LearnSkillBuffAy.Length; i++)
             {
                 // Counts only filled learn slots; empty slots in between are skipped.
-                if (LearnSkillBuffAy[i].SkillID == (UInt16)E_GeneralSkillID.IMP_GENERAL_NULL) continue;
+                if (LearnSkillBuffAy[i].SkillID == (UInt16)0) continue;
                 cnt++;
             }
             return cnt;
@@ -622,14 +622,14 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
             // Only the first and second ranks have an evolution cost. Any other rank gives 0.
             switch (ClassLevel)
             {
-                case (byte)GeneralRank.FIRSTRANK:
+                case (byte)1:
                     {
-                        RParm DefParam = Main.TableManager.GetParm((int)DefaultParmID.PID_BUILD_PERSONS);
+                        RParm DefParam = Main.TableManager.GetParm(31);
                         return DefParam.N2;
                     }
-                case (byte)GeneralRank.SECRANK:
+                case (byte)2:
                     {
-                        return Main.TableManager.GetParm((int)DefaultParmID.PID_BUILD_PERSONS).N4;
+                        return Main.TableManager.GetParm(31).N4;
                     }
                 default:
                     return 0;
@@ -648,14 +648,14 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
             // check for those.
             switch (ClassLevel)
             {
-                case (byte)GeneralRank.FIRSTRANK:
+                case (byte)1:
                     {
-                        RParm DefParam = Main.TableManager.GetParm((int)DefaultParmID.PID_BUILD_PERSONS);
+                        RParm DefParam = Main.TableManager.GetParm(31);
                         return DefParam.N1;
                     }
-                case (byte)GeneralRank.SECRANK:
+                case (byte)2:
                     {
-                        return Main.TableManager.GetParm((int)DefaultParmID.PID_BUILD_PERSONS).N3;
+                        return Main.TableManager.GetParm(31).N3;
                     }
                 default:
                     return 0;
@@ -672,7 +672,7 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
         {
             if (Lv < EvolutionNeedLv) return false;
             // Third rank and above never evolve, even when the level requirement is 0.
-            if (ClassLevel >= (byte)GeneralRank.THIRDRANK) return false;
+            if (ClassLevel >= (byte)3) return false;
             return true;
         }
     }
@@ -684,9 +684,9 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
     {
         get
         {
-            if (ClassLevel >= (byte)GeneralRank.THIRDRANK) return false;
+            if (ClassLevel >= (byte)3) return false;
             // The minimum level for skill learning comes from a shared parameter row.
-            if(Lv < Main.TableManager.GetParm((int)DefaultParmID.PID_BUILD_MONEY).N2) return false;
+            if(Lv < Main.TableManager.GetParm(32).N2) return false;
             return true;
         }
     }
@@ -837,15 +837,15 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
             GeneralData Data = ReadTable();
             switch (Data.GeneralClass)
             {
-                case (byte)GeneralRank.FIRSTRANK:
+                case (byte)1:
                     {
                         return next.FirstClassExp - Exp;
                     }
-                case (byte)GeneralRank.SECRANK:
+                case (byte)2:
                     {
                         return next.SecClassExp - Exp;
                     }
-                case (byte)GeneralRank.THIRDRANK:
+                case (byte)3:
                     {
                         return next.ThirdClassExp - Exp;
                     }
@@ -884,22 +884,22 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
                 GeneralData Data = ReadTable();
                 switch (Data.GeneralClass)
                 {
-                    case (byte)GeneralRank.FIRSTRANK:
+                    case (byte)1:
                         {
                             TackleExp += MeExp.FirstClassExp;
                             break;
                         }
-                    case (byte)GeneralRank.SECRANK:
+                    case (byte)2:
                         {
                             TackleExp += MeExp.SecClassExp;
                             break;
                         }
-                    case (byte)GeneralRank.THIRDRANK:
+                    case (byte)3:
                         {
                             TackleExp += MeExp.ThirdClassExp;
                             break;
                         }
-                    case (byte)GeneralRank.FOURTHRANK:
+                    case (byte)4:
                         {
                             TackleExp += MeExp.FourthClassExp;
                             break;
@@ -907,13 +907,13 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
                     default:{
                         // Unknown ranks add a fixed parameter value per level instead of a table
                         // cost.
-                        TackleExp += (ushort)(Main.TableManager.GetParm((int)DefaultParmID.PID_MAX_HP).N3);
+                        TackleExp += (ushort)(Main.TableManager.GetParm(33).N3);
                         break;
                     }
                 }
             }
-            if (ReadTable().GeneralClass != (byte)GeneralRank.MAXRANK)
-                return (Int32)(TackleExp * Main.TableManager.GetParm((int)DefaultParmID.PID_BUILD_THICK_GOLD).N3 / 100f);
+            if (ReadTable().GeneralClass != (byte)5)
+                return (Int32)(TackleExp * Main.TableManager.GetParm(34).N3 / 100f);
             else return TackleExp;
         }
     }
@@ -922,8 +922,8 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
     {
         get {
             // Max-rank generals are capped at level 1.
-            if(ClassLevel == (byte)GeneralRank.MAXRANK) return 1;
-            return Main.TableManager.GetParm((int)DefaultParmID.PID_BUILD_BIG_DARKSTONE).N1; 
+            if(ClassLevel == (byte)5) return 1;
+            return Main.TableManager.GetParm(43).N1; 
         }
     }
 
@@ -952,32 +952,32 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
             // Ranks not listed keep a base of 0 and get only the level and skill bonuses.
             switch (ClassLevel)
             {
-                case (byte)GeneralRank.FIRSTRANK:
+                case (byte)1:
                     {
-                        RParm DefParam = Main.TableManager.GetParm((int)DefaultParmID.PID_BUILD_DARKSTONE);
+                        RParm DefParam = Main.TableManager.GetParm(44);
                         InitialValue = DefParam.N1;
                         break;
                     }
-                case (byte)GeneralRank.SECRANK:
+                case (byte)2:
                     {
-                        RParm DefParam = Main.TableManager.GetParm((int)DefaultParmID.PID_BUILD_DARKSTONE);
+                        RParm DefParam = Main.TableManager.GetParm(44);
                         InitialValue = DefParam.N2;
                         break;
                     }
-                case (byte)GeneralRank.THIRDRANK:
+                case (byte)3:
                     {
-                        RParm DefParam = Main.TableManager.GetParm((int)DefaultParmID.PID_BUILD_DARKSTONE);
+                        RParm DefParam = Main.TableManager.GetParm(44);
                         InitialValue = DefParam.N3;
                         break;
                     }
-                case (byte)GeneralRank.FOURTHRANK:
+                case (byte)4:
                     {
-                        RParm DefParam = Main.TableManager.GetParm((int)DefaultParmID.PID_BUILD_DARKSTONE);
+                        RParm DefParam = Main.TableManager.GetParm(44);
                         InitialValue = DefParam.N4;
                         break;
                     }
             }
-            return InitialValue + Lv * Main.TableManager.GetParm((int)DefaultParmID.PID_BUILD_LORD).N1 + SkillNum * Main.TableManager.GetParm((int)DefaultParmID.PID_BUILD_LORD).N2;
+            return InitialValue + Lv * Main.TableManager.GetParm(45).N1 + SkillNum * Main.TableManager.GetParm(45).N2;
         }
     }
 
@@ -990,7 +990,7 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
         get
         {
             // Any status other than NORMAL, such as newly obtained, skips the prompt.
-            if (Main.SaveData.GeneralBag.GetGeneralStatus((ushort)ServerIndex) != E_General_Status.NORMAL) return true;
+            if (Main.SaveData.GeneralBag.GetGeneralStatus((ushort)ServerIndex) != EGeneralStatus.Rest) return true;
             if (ServerIndex == Main.SaveData.GeneralBag.FunctionSelectIdx) return true;
             return false;
         }
@@ -1004,7 +1004,7 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
     {
         // Returns the first empty learn slot, or -1 when all ten are filled.
         for (int i = 0; i < LearnSkillBuffAy.Length; i++)
-            if (LearnSkillBuffAy[i].SkillID == (UInt16)E_GeneralSkillID.IMP_GENERAL_NULL)
+            if (LearnSkillBuffAy[i].SkillID == (UInt16)0)
                 return i;
         return -1;
 
@@ -1031,22 +1031,22 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
                 GeneralExpData MeExp = Main.TableManager.GetGeneralExpData((byte)(j + 1));
                 switch (ClassLevel)
                 {
-                    case (byte)GeneralRank.FIRSTRANK:
+                    case (byte)1:
                         {
                             needExp = MeExp.FirstClassExp;                            
                             break;
                         }
-                    case (byte)GeneralRank.SECRANK:
+                    case (byte)2:
                         {
                             needExp = MeExp.SecClassExp;                            
                             break;
                         }
-                    case (byte)GeneralRank.THIRDRANK:
+                    case (byte)3:
                         {
                             needExp = MeExp.ThirdClassExp;                            
                             break;
                         }
-                    case (byte)GeneralRank.FOURTHRANK:
+                    case (byte)4:
                         {
                             needExp = MeExp.FourthClassExp;                            
                             break;

@@ -758,11 +758,11 @@ public class SceneManage : IGameReStart, IProgress
         // ArmyType: 8 is dragon, 1 to 7 the listed classes, and Flag has its own class.
         switch (Main.FightDataManager.ReplayVersion)
         {
-            case (ushort)FightVersion.Beginner:
-            case (ushort)FightVersion.Old:
+            case (ushort)101:
+            case (ushort)100:
                 tempNPCUnit = new NPCUnit();
                 break;
-            case (ushort)FightVersion.Normal:
+            case (ushort)102:
             default:
                 tempInfo = Main.TableManager.GetDataInfo(NPCID);
                 if (tempInfo.ArmyType == 8)
@@ -781,7 +781,7 @@ public class SceneManage : IGameReStart, IProgress
                     tempNPCUnit = new NPCUnit_WORKER();
                 else if (tempInfo.ArmyType == 7)
                     tempNPCUnit = new NPCUnit_BOMBER();
-                else if (tempInfo.ArmyType == (int)EArmyType.Flag)
+                else if (tempInfo.ArmyType == 31)
                     tempNPCUnit = new NPCUnit_FLAG();
                 else
                     tempNPCUnit = new NPCUnit();
@@ -799,7 +799,7 @@ public class SceneManage : IGameReStart, IProgress
         // replay they are shown red instead.
         switch (NPCID)
         {
-            case (byte)EHeroDragon.hero1://教主
+            case (byte)72://教主
                 tempNPCUnit.RCObject.SetDragon(true);
                 tempNPCUnit.Color = DragonColor_Gold;
                 tempNPCUnit.SetFootLight(100f);
@@ -810,7 +810,7 @@ public class SceneManage : IGameReStart, IProgress
 
                 break;
 
-            case (byte)EHeroDragon.hero2://圖騰
+            case (byte)73://圖騰
                 tempNPCUnit.RCObject.SetDragon(true);
                 tempNPCUnit.Color = DragonColor_Silver;
                 tempNPCUnit.SetFootLight(100f);
@@ -821,7 +821,7 @@ public class SceneManage : IGameReStart, IProgress
 
                 break;
 
-            case (byte)EHeroDragon.hero3://神祭
+            case (byte)74://神祭
                 tempNPCUnit.RCObject.SetDragon(true);
                 tempNPCUnit.Color = DragonColor_Black;
                 tempNPCUnit.SetFootLight(100f);
@@ -836,7 +836,7 @@ public class SceneManage : IGameReStart, IProgress
                 // Ordinary attackers are red only in a replay recorded from the defender's side,
                 // and blue otherwise.
                 if (Main.FightDataManager.BattleKind == FightDataManage.Kind.Replay &&
-                    Main.FightDataManager.battleRecordType == (int)JsonAtkDef.defender)
+                    Main.FightDataManager.battleRecordType == 1)
                     tempNPCUnit.Color = Color_Red;
 
                 break;
@@ -845,7 +845,7 @@ public class SceneManage : IGameReStart, IProgress
         if (Main.FightDataManager.BattleKind != FightDataManage.Kind.Replay)
         {
             // Speech bubbles are only set up outside replays and never for the three hero dragons.
-            if (NPCID != (byte)EHeroDragon.hero1 && NPCID != (byte)EHeroDragon.hero2 && NPCID != (byte)EHeroDragon.hero3)
+            if (NPCID != (byte)72 && NPCID != (byte)73 && NPCID != (byte)74)
             {
                 tempNPCUnit.TalkObject.InitTalk(0, 0, RenderTalk.TalkType.soldierAtk);
                 tempNPCUnit.TalkObject.SetTalk(RenderTalk.TalkType.soldierAtk, Main.TableManager.GetDataInfo(NPCID).ArmyType);
@@ -898,11 +898,11 @@ public class SceneManage : IGameReStart, IProgress
 
         switch (Main.FightDataManager.ReplayVersion)
         {
-            case (ushort)FightVersion.Beginner:
-            case (ushort)FightVersion.Old:
+            case (ushort)101:
+            case (ushort)100:
                 tempNPCUnit = new NPCUnit();
                 break;
-            case (ushort)FightVersion.Normal:
+            case (ushort)102:
             default:
                 tempInfo = Main.TableManager.GetDataInfo(NPCID);
                 if (tempInfo.ArmyType == 8)
@@ -921,7 +921,7 @@ public class SceneManage : IGameReStart, IProgress
                     tempNPCUnit = new NPCUnit_WORKER();
                 else if (tempInfo.ArmyType == 7)
                     tempNPCUnit = new NPCUnit_BOMBER();
-                else if (tempInfo.ArmyType == (int)EArmyType.Flag)
+                else if (tempInfo.ArmyType == 31)
                     tempNPCUnit = new NPCUnit_FLAG();
                 else
                     tempNPCUnit = new NPCUnit();
@@ -980,16 +980,16 @@ public class SceneManage : IGameReStart, IProgress
         var tempSoldier = Main.TableManager.GetDataInfo(NPCID);
 
         // Troops of a PowerPodium start hidden. Only a dragon-type hero there becomes the boss.
-        if (tempMotherBuild.ArmyType == (int)EArmyType.PowerPodium)
+        if (tempMotherBuild.ArmyType == 33)
         {
             tempNPCUnit.Viewable = false;
 
-            if (tempSoldier.Kind == (int)EDataKind.Kind_Hero && tempSoldier.ArmyType == (int)EArmyType.Dragon)
+            if (tempSoldier.Kind == 3 && tempSoldier.ArmyType == 8)
             {
                 tempNPCUnit.IsBoss = true;
             }
         }
-        else if (tempMotherBuild.ArmyType == (int)EArmyType.Castle)
+        else if (tempMotherBuild.ArmyType == 32)
         {
             // In the home city the castle troop takes the player's defending general. In battle it
             // uses the live PvP general, or falls back to the general stored with a replay.
@@ -1011,7 +1011,7 @@ public class SceneManage : IGameReStart, IProgress
                     // replays, so here tempBool stays false.
                     if (Main.FightDataManager.BattleKind == FightDataManage.Kind.Replay &&
                     Main.FightDataManager.battleRecordIndex != int.MinValue &&
-                    Main.FightDataManager.battleRecordType == (int)JsonAtkDef.defender)
+                    Main.FightDataManager.battleRecordType == 1)
                         tempBool = true;
 
                     tempNPCUnit.SetGeneral(tempDB, tempBool);
@@ -1022,7 +1022,7 @@ public class SceneManage : IGameReStart, IProgress
                     bool tempBool = false;
                     if (Main.FightDataManager.BattleKind == FightDataManage.Kind.Replay &&
                         Main.FightDataManager.battleRecordIndex != int.MinValue &&
-                        Main.FightDataManager.battleRecordType == (int)JsonAtkDef.defender)
+                        Main.FightDataManager.battleRecordType == 1)
                         tempBool = true;
 
                     tempNPCUnit.SetGeneral(tempDB, tempBool);
@@ -1042,7 +1042,7 @@ public class SceneManage : IGameReStart, IProgress
         {
             tempNPCUnit.Viewable = true;
             // Castle troops keep red in the home city, and all other defenders there turn blue.
-            if (tempMotherBuild.ArmyType != (int)EArmyType.Castle)
+            if (tempMotherBuild.ArmyType != 32)
                 tempNPCUnit.Color = Color_Blue;
 
             tempNPCUnit.TalkObject.InitTalk(0, 0, RenderTalk.TalkType.soldierCity);
@@ -1050,9 +1050,9 @@ public class SceneManage : IGameReStart, IProgress
         }
         else if (Main.GameStatus == EGameStatus.Battle)
         {
-            if (tempMotherBuild.ArmyType != (int)EArmyType.PowerPodium &&
-               tempSoldier.Kind != (int)EDataKind.Kind_Hero &&
-               tempSoldier.ArmyType != (int)EArmyType.Dragon &&
+            if (tempMotherBuild.ArmyType != 33 &&
+               tempSoldier.Kind != 3 &&
+               tempSoldier.ArmyType != 8 &&
                Main.FightDataManager.BattleKind != FightDataManage.Kind.Replay)
             {
                 tempNPCUnit.TalkObject.InitTalk(0, 0, RenderTalk.TalkType.soldierDef);
@@ -1063,13 +1063,13 @@ public class SceneManage : IGameReStart, IProgress
             // the defender's side they are blue instead.
             if (Main.FightDataManager.BattleKind == FightDataManage.Kind.Alliance)
             {
-                if (tempMotherBuild.ArmyType != (int)EArmyType.Castle)
+                if (tempMotherBuild.ArmyType != 32)
                     tempNPCUnit.Color = Color_Green;
             }
             else if (Main.FightDataManager.BattleKind == FightDataManage.Kind.Replay && 
                 Main.FightDataManager.battleRecordIndex != int.MinValue && 
-                Main.FightDataManager.battleRecordType == (int)JsonAtkDef.defender &&
-                tempMotherBuild.ArmyType != (int)EArmyType.Castle)
+                Main.FightDataManager.battleRecordType == 1 &&
+                tempMotherBuild.ArmyType != 32)
             {
                 tempNPCUnit.Color = Color_Blue;
             }
@@ -1079,13 +1079,13 @@ public class SceneManage : IGameReStart, IProgress
             // alliance and replay colours above.
             switch (tempbd.ID)
             {
-                case (ushort)EHeroDragon.hero1:
+                case 72:
                     tempNPCUnit.Color = Main.SceneManager.GetDragonColor(tempNPCUnit.Data.ID);
                     break;
-                case (ushort)EHeroDragon.hero2:
+                case 73:
                     tempNPCUnit.Color = Main.SceneManager.GetDragonColor(tempNPCUnit.Data.ID);
                     break;
-                case (ushort)EHeroDragon.hero3:
+                case 74:
                     tempNPCUnit.Color = Main.SceneManager.GetDragonColor(tempNPCUnit.Data.ID);
                     break;
             }
@@ -1112,11 +1112,11 @@ public class SceneManage : IGameReStart, IProgress
 
         switch (Main.FightDataManager.ReplayVersion)
         {
-            case (ushort)FightVersion.Beginner:
-            case (ushort)FightVersion.Old:
+            case (ushort)101:
+            case (ushort)100:
                 tempNPCUnit = new NPCUnit();
                 break;
-            case (ushort)FightVersion.Normal:
+            case (ushort)102:
             default:
                 tempInfo = Main.TableManager.GetDataInfo(tempGeneral.NpcID);
                 if (tempInfo.ArmyType == 8)
@@ -1135,7 +1135,7 @@ public class SceneManage : IGameReStart, IProgress
                     tempNPCUnit = new NPCUnit_WORKER();
                 else if (tempInfo.ArmyType == 7)
                     tempNPCUnit = new NPCUnit_BOMBER();
-                else if (tempInfo.ArmyType == (int)EArmyType.Flag)
+                else if (tempInfo.ArmyType == 31)
                     tempNPCUnit = new NPCUnit_FLAG();
                 else
                     tempNPCUnit = new NPCUnit();
@@ -1193,11 +1193,11 @@ public class SceneManage : IGameReStart, IProgress
 
         switch (Main.FightDataManager.ReplayVersion)
         {
-            case (ushort)FightVersion.Beginner:
-            case (ushort)FightVersion.Old:
+            case (ushort)101:
+            case (ushort)100:
                 tempNPCUnit = new NPCUnit();
                 break;
-            case (ushort)FightVersion.Normal:
+            case (ushort)102:
             default:
                 tempInfo = Main.TableManager.GetDataInfo(NPCID);
                 if (tempInfo.ArmyType == 8)
@@ -1216,7 +1216,7 @@ public class SceneManage : IGameReStart, IProgress
                     tempNPCUnit = new NPCUnit_WORKER();
                 else if (tempInfo.ArmyType == 7)
                     tempNPCUnit = new NPCUnit_BOMBER();
-                else if (tempInfo.ArmyType == (int)EArmyType.Flag)
+                else if (tempInfo.ArmyType == 31)
                     tempNPCUnit = new NPCUnit_FLAG();
                 else
                     tempNPCUnit = new NPCUnit();
@@ -1329,7 +1329,7 @@ public class SceneManage : IGameReStart, IProgress
 
                         // In a replay viewed from the defender's side the boss is shown blue,
                         // whatever style colour was set above.
-                        if (Main.FightDataManager.battleRecordType == (int)JsonAtkDef.defender)
+                        if (Main.FightDataManager.battleRecordType == 1)
                             tempNPCUnit.Color = Color_Blue;
                     }
                     break;
@@ -1382,11 +1382,11 @@ public class SceneManage : IGameReStart, IProgress
 
         switch (Main.FightDataManager.ReplayVersion)
         {
-            case (ushort)FightVersion.Beginner:
-            case (ushort)FightVersion.Old:
+            case (ushort)101:
+            case (ushort)100:
                 tempNPCUnit = new NPCUnit();
                 break;
-            case (ushort)FightVersion.Normal:
+            case (ushort)102:
             default:
                 DataInfo tempInfo = Main.TableManager.GetDataInfo(NPCID);
                 if (tempInfo.ArmyType == 8)
@@ -1405,7 +1405,7 @@ public class SceneManage : IGameReStart, IProgress
                     tempNPCUnit = new NPCUnit_WORKER();
                 else if (tempInfo.ArmyType == 7)
                     tempNPCUnit = new NPCUnit_BOMBER();
-                else if (tempInfo.ArmyType == (int)EArmyType.Flag)
+                else if (tempInfo.ArmyType == 31)
                     tempNPCUnit = new NPCUnit_FLAG();
                 else
                     tempNPCUnit = new NPCUnit();
@@ -1428,7 +1428,7 @@ public class SceneManage : IGameReStart, IProgress
                 break;
             case FightDataManage.Kind.Replay:
                 if (Main.FightDataManager.battleRecordIndex != int.MinValue &&
-                    Main.FightDataManager.battleRecordType == (int)JsonAtkDef.defender)
+                    Main.FightDataManager.battleRecordType == 1)
                     tempNPCUnit.Color = Color_Blue;
                 break;
         }
@@ -1472,7 +1472,7 @@ public class SceneManage : IGameReStart, IProgress
         if (Main.GameStatus == EGameStatus.Battle || Main.GameStatus == EGameStatus.Main)
         {
             // In Battle and Main a PowerPodium becomes the destination point and is hidden.
-            if (the_DataInfo.ArmyType == (int)EArmyType.PowerPodium)
+            if (the_DataInfo.ArmyType == 33)
             {
                 _EndPoint.X = x;
                 _EndPoint.Y = y;
@@ -1482,7 +1482,7 @@ public class SceneManage : IGameReStart, IProgress
 
         }
         // Traps are hidden only during battle, so the home city still shows them.
-        if (Main.GameStatus == EGameStatus.Battle && the_DataInfo.ArmyType == (int)EArmyType.Traps)
+        if (Main.GameStatus == EGameStatus.Battle && the_DataInfo.ArmyType == 34)
         {
             tempBuild.Viewable = false;
         }
@@ -1671,7 +1671,7 @@ public class SceneManage : IGameReStart, IProgress
                 {
                     case 0:
                         Main.RenderManager.ShowLightObject(
-                            (ushort)BuildLight.构图_房屋破损1,
+                            (ushort)141,
                             0,
                             GlobalFunction.GetRandomViewPosition((byte)(x + i), (byte)(y + j)),
                             GlobalFunction.GetRandomViewPosition((byte)(x + i), (byte)(y + j)), 
@@ -1679,7 +1679,7 @@ public class SceneManage : IGameReStart, IProgress
                         break;
                     case 1:
                         Main.RenderManager.ShowLightObject(
-                            (ushort)BuildLight.构图_房屋破损2,
+                            (ushort)142,
                             0,
                             GlobalFunction.GetRandomViewPosition((byte)(x + i), (byte)(y + j)),
                             GlobalFunction.GetRandomViewPosition((byte)(x + i), (byte)(y + j)), 
@@ -1722,12 +1722,12 @@ public class SceneManage : IGameReStart, IProgress
                 switch (GlobalFunction.BattleRandom(0, 4))
                 {
                     case 0:
-                        tempRenderLight.Add(Main.RenderManager.ShowLightObject((ushort)BuildLight.构图_房屋破损1, 0, 
+                        tempRenderLight.Add(Main.RenderManager.ShowLightObject((ushort)141, 0, 
                             GlobalFunction.GetRandomViewPosition((byte)(x + i), (byte)(y + j)), 
                             GlobalFunction.GetRandomViewPosition((byte)(x + i), (byte)(y + j)), 0));
                         break;
                     case 1:
-                        tempRenderLight.Add(Main.RenderManager.ShowLightObject((ushort)BuildLight.构图_房屋破损2,0,
+                        tempRenderLight.Add(Main.RenderManager.ShowLightObject((ushort)142,0,
                             GlobalFunction.GetRandomViewPosition((byte)(x + i), (byte)(y + j)),
                             GlobalFunction.GetRandomViewPosition((byte)(x + i), (byte)(y + j)), 0));
                         break;
@@ -1774,30 +1774,30 @@ public class SceneManage : IGameReStart, IProgress
 
         // Food and Stone buildings show a collect bubble in the home city and a legality bubble in
         // Build mode. A PowerPodium gets a ground light in the home city.
-        if (the_DataInfo.ArmyType == (int)EArmyType.Food)
+        if (the_DataInfo.ArmyType == 15)
         {
             if (Main.GameStatus == EGameStatus.Main)
                 tempBuild.TalkObject.InitTalk(24, 9, RenderTalk.TalkType.collectFood);
             else if (Main.GameStatus == EGameStatus.Build)
                 tempBuild.TalkObject.InitTalk(24, 9, RenderTalk.TalkType.buildLegel);
         }
-        else if (the_DataInfo.ArmyType == (int)EArmyType.Stone)
+        else if (the_DataInfo.ArmyType == 14)
         {
             if (Main.GameStatus == EGameStatus.Main)
                 tempBuild.TalkObject.InitTalk(24, 9, RenderTalk.TalkType.collectGold);
             else if (Main.GameStatus == EGameStatus.Build)
                 tempBuild.TalkObject.InitTalk(24, 9, RenderTalk.TalkType.buildLegel);
         }
-        else if (the_DataInfo.ArmyType == (int)EArmyType.PowerPodium)
+        else if (the_DataInfo.ArmyType == 33)
         {
             if (Main.GameStatus == EGameStatus.Main)
-                Main.RenderManager.ShowGroundLightObject((ushort)BuildLight.基础_升级建筑, 0, tempBuild.Position, tempBuild.Position, 0);
+                Main.RenderManager.ShowGroundLightObject((ushort)140, 0, tempBuild.Position, tempBuild.Position, 0);
         }
         else if (the_DataInfo.BuildPos == (byte)1 && Main.GameStatus == EGameStatus.Build)
             tempBuild.TalkObject.InitTalk(24, 9, RenderTalk.TalkType.buildLegel);
 
         // The castle's UnitID is remembered so GetCastle can find it directly.
-        if (ID == (byte)EBuildingType.Castle)
+        if (ID == (byte)101)
         {
             _CastleUnitID = tempBuild.UnitID;
         }
@@ -1859,7 +1859,7 @@ public class SceneManage : IGameReStart, IProgress
         BuildEditUnit bu = this.GetBuildUnitBySerial(serial);
         Vector3 pos = GlobalFunction.GetBuildViewPosition(bu.Data.X, bu.Data.Y, bu.TableData.BuildSize);
         pos = new Vector3(pos.x, pos.y, -bu.TableData.ObjectHeight);
-        WaitBuildLightList.Add(serial, Main.RenderManager.ShowLightObject((ushort)BuildLight.调试_等待建造, 0, pos, pos, 0));
+        WaitBuildLightList.Add(serial, Main.RenderManager.ShowLightObject((ushort)144, 0, pos, pos, 0));
     }
 
     private void AddBuffBuildLight(int serial)
@@ -1877,7 +1877,7 @@ public class SceneManage : IGameReStart, IProgress
 
         Vector3 pos = GlobalFunction.GetBuildViewPosition(bu.Data.X, bu.Data.Y, bu.TableData.BuildSize);
         pos = new Vector3(pos.x, pos.y, -bu.TableData.ObjectHeight);
-        BuffBuildLightList.Add(serial, Main.RenderManager.ShowLightObject((ushort)BuildLight.特效_建造加速等中, 0, pos, pos, 0));
+        BuffBuildLightList.Add(serial, Main.RenderManager.ShowLightObject((ushort)143, 0, pos, pos, 0));
     }
 
     /// <summary>
@@ -2126,7 +2126,7 @@ public class SceneManage : IGameReStart, IProgress
             return;
         if (castle.ServerIndex < 0 || castle.ServerIndex >= Main.SaveData.Map.BuildS.Length)
             return;
-        if (castle.TableData.ID != (byte)EBuildingType.Castle)
+        if (castle.TableData.ID != (byte)101)
             return;
 
         RDBGeneralSpace general = Main.SaveData.GetGeneral(serverIdx);
@@ -2144,9 +2144,9 @@ public class SceneManage : IGameReStart, IProgress
         }
 
         DataInfo npcInfo = Main.TableManager.GetDataInfo(generalData.NpcID);
-        if (npcInfo.Kind != (int)EDataKind.Kind_General && npcInfo.Kind != (int)EDataKind.Kind_None)
+        if (npcInfo.Kind != 2 && npcInfo.Kind != 0)
             return;
-        if (npcInfo.ArmyType == (int)EArmyType.Flag)
+        if (npcInfo.ArmyType == 31)
             return;
 
         for (int i = 0; i < castle.TableData.TroopNumOfBuild; i++)
@@ -2517,7 +2517,7 @@ public class SceneManage : IGameReStart, IProgress
 
 
         //加入起始點
-        StartFlag = Main.RenderManager.ShowGroundLightObject((ushort)WorldItemLight.構圖_集結箭頭, 0, GlobalFunction.GetSceneViewPosition(STARTPOS_X, -1, 1), GlobalFunction.GetSceneViewPosition(STARTPOS_X, -1, 1), 0);
+        StartFlag = Main.RenderManager.ShowGroundLightObject((ushort)145, 0, GlobalFunction.GetSceneViewPosition(STARTPOS_X, -1, 1), GlobalFunction.GetSceneViewPosition(STARTPOS_X, -1, 1), 0);
     }
 
     /// <summary>
@@ -2534,7 +2534,7 @@ public class SceneManage : IGameReStart, IProgress
                 // Road fix pieces are placed for every tile, even ones that are later skipped for
                 // scenery.
                 byte FixKind = CheckRoadFixKind(ref _Map.RoadS, i, j);
-                if (FixKind != (byte)RoadFixKind.None)
+                if (FixKind != (byte)0)
                     AddRoadFixUnit(FixKind, i, j);
 
                 // Road tiles and tiles taken by a building get no trees.
@@ -2543,7 +2543,7 @@ public class SceneManage : IGameReStart, IProgress
                 if (_RoutingTable[i, j].BlockBuildID != 0)
                     continue;
 
-                if (FixKind == (byte)RoadFixKind.None)
+                if (FixKind == (byte)0)
                 {
                     // The thresholds are cumulative bands: up to 5 gives 200, up to 35 gives 202,
                     // up to 65 gives 203, up to 70 gives 201, up to 72 the animated 205, and up to
@@ -2578,7 +2578,7 @@ public class SceneManage : IGameReStart, IProgress
                 {
                     // Partially enclosed tiles draw from a smaller range with their own bands, and
                     // fully enclosed tiles always get 208.
-                    if (FixKind != (byte)RoadFixKind.Full)
+                    if (FixKind != (byte)12)
                     {
                         int rand = GlobalFunction.CityRandom(0, 30);
                         if (rand <= 2)
@@ -2644,7 +2644,7 @@ public class SceneManage : IGameReStart, IProgress
             DataInfo bldInfo = Main.TableManager.GetDataInfo(Build.ID);
 
             // With bHideDragon set, traps and podiums are placed but kept hidden.
-            if (bHideDragon && (bldInfo.ArmyType == (byte)EArmyType.Traps || bldInfo.ArmyType == (byte)EArmyType.PowerPodium))
+            if (bHideDragon && (bldInfo.ArmyType == (byte)34 || bldInfo.ArmyType == (byte)33))
                 beu.Viewable = false;
         }
         Main.BuildingManager.CheckRoadConnect();
@@ -2710,7 +2710,7 @@ public class SceneManage : IGameReStart, IProgress
 
             // The podium hero 71 is added unless its edit unit exists and is hidden. It is also
             // added when no edit unit is found.
-            if (tempData.ArmyType == (int)EArmyType.PowerPodium)
+            if (tempData.ArmyType == 33)
             {
                 BuildEditUnit BuildingObject = GetBuildUnitBySerial(_Map.BuildS[i].Serial);
                 if (BuildingObject != null)
@@ -2727,11 +2727,11 @@ public class SceneManage : IGameReStart, IProgress
             }
 
             //假如戰鬥時發現是PVE，請在地圖炸彈號搭與至少一支兵
-            if (Main.GameStatus == EGameStatus.Battle && Main.FightDataManager.ReplayVersion >= (ushort)FightVersion.StealNestTroop)
+            if (Main.GameStatus == EGameStatus.Battle && Main.FightDataManager.ReplayVersion >= (ushort)103)
             {
-                if (_Map.BuildS[i].ID == (byte)EBuildingType.Stealnest1 ||
-                    _Map.BuildS[i].ID == (byte)EBuildingType.Stealnest2 ||
-                    _Map.BuildS[i].ID == (byte)EBuildingType.Stealnest3)
+                if (_Map.BuildS[i].ID == (byte)251 ||
+                    _Map.BuildS[i].ID == (byte)252 ||
+                    _Map.BuildS[i].ID == (byte)253)
                 {
                     DataInfo Tempa = Main.TableManager.GetDataInfo(_Map.BuildS[i].ID);
                     for (int u = 0; u < Tempa.TroopNumOfBuild; u++)
@@ -2846,14 +2846,14 @@ public class SceneManage : IGameReStart, IProgress
             int StoneCondition = GlobalFunction.GetLvUpStone(Build.ID, Build.LV);
             int CrystalCondition = GlobalFunction.GetLvUpCrystal(Build.ID, Build.LV);
             ushort discount;
-            if (GlobalFunction.CheckHaveEvent((byte)EventKind.BuildingCostDown, out discount))
-                StoneCondition = (int)Math.Ceiling(StoneCondition * Main.Event_Info[(byte)EventKind.BuildingCostDown].Discount[discount]);
+            if (GlobalFunction.CheckHaveEvent((byte)6, out discount))
+                StoneCondition = (int)Math.Ceiling(StoneCondition * Main.Event_Info[(byte)6].Discount[discount]);
 
             // A building is blocked if it lacks stone, dragon level or crystals, is already
             // waiting, is at max level, or is already upgrading. Its icon is then removed.
             if (StoneCondition > Main.SaveData.Stone ||
                 DrgonLVCondition > LVUPDRAGON ||
-                CrystalCondition > Main.SaveData.ItemS.Quant[(byte)ItemExKind.crystal] ||
+                CrystalCondition > Main.SaveData.ItemS.Quant[(byte)1] ||
                 WaitBuildLightList.ContainsKey(Build.Serial) == true ||
                 Build.IsLvMax == true ||
                 IsInLevelUps(Build.Serial) == true)
@@ -3026,9 +3026,9 @@ public class SceneManage : IGameReStart, IProgress
         switch (ActType)
         {
             // Knight and walking moves read KnightWeight. All other action types read DepthWeight.
-            case CGDefine.ActionType.Knight_Go:
+            case 3:
                 return _RoutingTable[BlockX, BlockY].KnightWeight;
-            case CGDefine.ActionType.Walk_Go://移動中
+            case 2://移動中
                 return _RoutingTable[BlockX, BlockY].KnightWeight;
             default:
                 return _RoutingTable[BlockX, BlockY].DepthWeight;
@@ -3264,7 +3264,7 @@ public class SceneManage : IGameReStart, IProgress
 
     byte CheckRoadFixKind(ref RDBRoadS Roads, byte x, byte y)
     {
-        byte RetValue = (byte)RoadFixKind.None;
+        byte RetValue = (byte)0;
 
         if (x < 0)
             return RetValue;
@@ -3297,83 +3297,83 @@ public class SceneManage : IGameReStart, IProgress
         {
             //檢查實體道路，如果為實體道路之實體包裹
             if (LU && LL && LR && RD)
-                RetValue = (byte)RoadFixKind.Full;//12
+                RetValue = (byte)12;//12
 
             //檢查如果是單面封蓋
             else if (RD && LL && LR)
-                RetValue = (byte)RoadFixKind.BLock_RD;//15
+                RetValue = (byte)15;//15
 
             else if (LU && LL && LR)
-                RetValue = (byte)RoadFixKind.BLock_LU;//20
+                RetValue = (byte)20;//20
 
             else if (RD && LU && LL)
-                RetValue = (byte)RoadFixKind.BLock_LR;//17
+                RetValue = (byte)17;//17
 
             else if (RD && LU && LR)
-                RetValue = (byte)RoadFixKind.BLock_LL;//18
+                RetValue = (byte)18;//18
 
 
             //檢查實體道路之轉角
             else if (LU && RD)
-                RetValue = (byte)RoadFixKind.Line_LU_RD;//23
+                RetValue = (byte)23;//23
 
             else if (LL && LR)
-                RetValue = (byte)RoadFixKind.Line_LL_LR;//22
+                RetValue = (byte)22;//22
 
             else if (RD && LL)
-                RetValue = (byte)RoadFixKind.Arc_LL_RD;//11
+                RetValue = (byte)11;//11
 
             else if (RD && LR)
-                RetValue = (byte)RoadFixKind.Arc_LR_RD;//14
+                RetValue = (byte)14;//14
 
             //檢查實體道路，雙面轉方向
             else if (LU && LL)
-                RetValue = (byte)RoadFixKind.Arc_LL_LU;//24
+                RetValue = (byte)24;//24
 
             else if (LU && LR)
-                RetValue = (byte)RoadFixKind.Arc_LR_LU;//19
+                RetValue = (byte)19;//19
 
             //檢查實體道路，單面轉方向
             else if (LU)
-                RetValue = (byte)RoadFixKind.End_LU;//21
+                RetValue = (byte)21;//21
 
             else if (LL)
-                RetValue = (byte)RoadFixKind.End_LL;//25
+                RetValue = (byte)25;//25
 
             else if (LR)
-                RetValue = (byte)RoadFixKind.End_LR;//16
+                RetValue = (byte)16;//16
 
 
             else if (RD)
-                RetValue = (byte)RoadFixKind.End_RD;//13
+                RetValue = (byte)13;//13
         }
         else
         {
             //檢查空地的牆線
             if (!RD && !LL && !LR && LU)
-                RetValue = (byte)EdgeFixKindType.Up;//上牆
+                RetValue = (byte)26;//上牆
 
             else if (!LU && !LL && !LR && RD)
-                RetValue = (byte)EdgeFixKindType.Down;//下牆
+                RetValue = (byte)27;//下牆
 
             else if (!RD && !LU && !LL && LR)
-                RetValue = (byte)EdgeFixKindType.Right;//右牆
+                RetValue = (byte)28;//右牆
 
             else if (!RD && !LU && !LR && LL)
-                RetValue = (byte)EdgeFixKindType.Left;//左牆
+                RetValue = (byte)29;//左牆
 
             //檢查水管
             else if (!RD && !LL && LU && LR)
-                RetValue = (byte)EdgeFixKindType.Pipeline_Horizontal;//橫水管
+                RetValue = (byte)30;//橫水管
 
             else if (!RD && !LR && LU && LL)
-                RetValue = (byte)EdgeFixKindType.Pipeline_Vertical;//直水管
+                RetValue = (byte)31;//直水管
 
             else if (!LU && !LL && RD && LR)
-                RetValue = (byte)EdgeFixKindType.Pipeline_Horizontal_Down;//橫水管
+                RetValue = (byte)32;//橫水管
 
             else if (!LU && !LR && RD && LL)
-                RetValue = (byte)EdgeFixKindType.Pipeline_Vertical_Down;//直水管
+                RetValue = (byte)33;//直水管
 
             //檢查邊緣，避免剩餘地板出現一些不明的水管
             else
@@ -3398,24 +3398,24 @@ public class SceneManage : IGameReStart, IProgress
                 // A left-right pair on the y = 0 border gives the bottom edge, and on any other
                 // border the left edge.
                 if (y == 0)//下牆
-                    FixKind = (byte)EdgeFixKindType.Edge_Down;
+                    FixKind = (byte)37;
                 else//左牆
-                    FixKind = (byte)EdgeFixKindType.Edge_Left;
+                    FixKind = (byte)35;
             }
             else if (Check_Up && !Check_Left && !Check_Right && Check_Down)
             {
                 if (x == 0)//右牆
-                    FixKind = (byte)EdgeFixKindType.Edge_Right;
+                    FixKind = (byte)36;
                 else //上牆
-                    FixKind = (byte)EdgeFixKindType.Edge_Up;
+                    FixKind = (byte)34;
             }
             //橫水管
             else if (Check_Up && Check_Left && Check_Right && !Check_Down)
-                FixKind = (byte)EdgeFixKindType.Edge_Down;
+                FixKind = (byte)37;
             else if (Check_Up && !Check_Left && Check_Right && Check_Down)
-                FixKind = (byte)EdgeFixKindType.Edge_Right;
+                FixKind = (byte)36;
             else if (Check_Up && Check_Left && !Check_Right && Check_Down)
-                FixKind = (byte)EdgeFixKindType.Edge_Up;
+                FixKind = (byte)34;
             //中水管
             else if (!Check_Up)
             {
@@ -3425,7 +3425,7 @@ public class SceneManage : IGameReStart, IProgress
                     {
                         if (Check_Down)
                         {//上水管
-                            FixKind = (byte)EdgeFixKindType.Edge_Left;
+                            FixKind = (byte)35;
                         }
                     }
                 }
@@ -3467,13 +3467,13 @@ public class SceneManage : IGameReStart, IProgress
             {
                 if (Main.GameStatus == EGameStatus.Battle || Main.GameStatus == EGameStatus.Main)
                 {
-                    if (ArmyType == (byte)EArmyType.Traps)
+                    if (ArmyType == (byte)34)
                         _RoutingTable[MapPos.X + i, MapPos.Y + j].BlockTrapID = UnitID;
                     else
                     {
                         // A PowerPodium returns on its very first cell without marking anything,
                         // so in Battle and Main it never occupies the routing table.
-                        if (ArmyType == (byte)EArmyType.PowerPodium)
+                        if (ArmyType == (byte)33)
                         {
                             return true;
                         }

@@ -257,7 +257,7 @@ public class Shell_Member
     {//剔除
         if (Main.UIManager.UIGuildInfo.IamTheBoss)
         {
-            Main.UIManager.ShowGameUI(GAMEUI.MessageBox, true, false);
+            Main.UIManager.ShowGameUI((int)UI_NUM.UI_MESSAGE_BOX, true, false);
             Main.UIManager.UIMessageBox.Setup("公會訊息"
                 , string.Format("是否要剔除 {0}?", Lbl_M_O_Name.text)
                 , delegate
@@ -300,7 +300,7 @@ public class Shell_Member
         GlobalFunction.MessageBox("公會", Main.TableManager.GetMailData(532).message
             , delegate
             {
-                Main.UIManager.CloseGameUI(GAMEUI.FRDPublicInfo);
+                Main.UIManager.CloseGameUI(83);
                 Main.NetManage.SendMsg_017_013(mData.MemberId);
                 return;
             }
@@ -353,7 +353,7 @@ public class Shell_Member
 
     private void Act_Btn_Research(GameObject sender)
     {
-        Main.UIManager.ShowGameUI(GAMEUI.MessageBox, true, false);
+        Main.UIManager.ShowGameUI((int)UI_NUM.UI_MESSAGE_BOX, true, false);
         // Captured before the dialog opens, so the confirm sends the ID of the row that was
         // clicked.
         string joinResearchID = mData.MemberId.ToString();
@@ -363,7 +363,7 @@ public class Shell_Member
         GlobalFunction.MessageBox(CONSTSTRING.UI_MAILBOX_ALLIANCE_LEVY, vContent
         , delegate
         {
-            GlobalFunction.SetMsgAction(GAMEUI.MessageBox, SMessageActionType.AllianceMember_Invite);
+            GlobalFunction.SetMsgAction(14, 24);
             Main.NetManage.Rcv014002_OpenMsgBox = true;
             // Set before sending so the member tab refreshes when the reply arrives.
             Main.NetManage.ActionAfterRcv = delegate(object obj)

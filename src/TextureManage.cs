@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using LanmeLor.Memory;
-using LanmeLor.Tools;
 using LanmeLor.Download;
 
 /// <summary>

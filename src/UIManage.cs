@@ -3,9 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System;
-using LanmeLor;
-using LanmeLor.Base;
-using NorteVia.Net;
 
 
 /// <summary>

@@ -124,7 +124,7 @@ public class UI_AchievementMessage : UIBase
 		
 		// The light effect is placed 0.1 in front of the panel on z so it draws over the window.
 		Main.RenderManager.ShowUI_TOP2D_LightObject(63, 1, gameObject, gameObject.transform.position + new Vector3(0f, 0f, -0.1f), gameObject.transform.position + new Vector3(0f, 0f, -0.1f), 0);
-		Main.SoundManager.PlaySound(SoundManager.eSound.UI_Open);
+		Main.SoundManager.PlaySound(17);
 	}
 
 	public override void Open(UIButtonPlayAnimation AniPlayer)
@@ -134,7 +134,7 @@ public class UI_AchievementMessage : UIBase
 		SetCommunityUI();
 		
 		Main.RenderManager.ShowUI_TOP2D_LightObject(63, 1, gameObject, gameObject.transform.position + new Vector3(0f, 0f, -0.1f), gameObject.transform.position + new Vector3(0f, 0f, -0.1f), 0);
-		Main.SoundManager.PlaySound(SoundManager.eSound.UI_Open);
+		Main.SoundManager.PlaySound(17);
 	}
 		/// <summary>
 		/// Returns false when the explore panel or a message box is open, so the achievement list
@@ -171,7 +171,7 @@ public class UI_AchievementMessage : UIBase
 		}
 
 		if(CheckGuildUI()){
-			Main.UIManager.ShowGameUI(EGameUI.UIAchievement,true,false);
+			Main.UIManager.ShowGameUI((int)UI_NUM.UI_ACHIEVEMENT,true,false);
 			Set_AchievementUI_Amount();
 		}
 	}
@@ -221,7 +221,7 @@ public class UI_AchievementMessage : UIBase
 	public void OnOKClick()
 	{
 		Close();
-		Main.ISocial.IPost(eSocialPostType.Achievement, Lbl_Message_Title.text, Lbl_Message_Description.text);
+		Main.ISocial.IPost((int)UI_NUM.UI_ACHIEVEMENT, Lbl_Message_Title.text, Lbl_Message_Description.text);
 		MainSceneManager.onShow  = true;
 		Btn_FBShare.gameObject.SetActive(false);
 	}

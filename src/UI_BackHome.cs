@@ -151,8 +151,8 @@ public class UI_BackHome : UIBase
 		if (Main.GameStatus == EGameStatus.VisitCity)
 		{
 			Main.MainSceneManager.ClearMainMode();
-			Main.UIManager.CloseGameUI(EGameUI.UIMain);
-			Main.UIManager.CloseGameUI(EGameUI.UIRank);
+			Main.UIManager.CloseGameUI((int)UI_NUM.UI_MAIN);
+			Main.UIManager.CloseGameUI((int)UI_NUM.UI_RANK);
 			Main.MainSceneManager.MainMode();
 		}
 	}
@@ -195,10 +195,10 @@ public class UI_BackHome : UIBase
 			// Kakao visits return to the Kakao friend list; every other source opens the main
 			// ranking.
 			case MainSceneManager.EnumVisitByUI.Kakao:
-				Main.UIManager.ShowGameUI(EGameUI.UIKakaoList, true, false);
+				Main.UIManager.ShowGameUI((int)UI_NUM.UI_KAKAO, true, false);
 				break;
 			default:
-				Main.UIManager.ShowGameUI(EGameUI.UIMainRank, true, false);
+				Main.UIManager.ShowGameUI((int)UI_NUM.UI_RANK, true, false);
 				break;
 		}
 	}

@@ -10,7 +10,8 @@ public sealed class UI_BattleFinishHint : UIBase
 	{
 		None,
 		BuildBarracks,
-		UpgradeTroop
+		UpgradeTroop,
+		Victory
 	}
 
 	public UISprite Sprite_BG;
@@ -231,7 +232,7 @@ public sealed class UI_BattleFinishHint : UIBase
 			base.Close(AniPlayer);
 		}
 		// Unregisters the panel with the UI manager in both branches.
-		Main.UIManager.CloseGameUI(GameUI.Map_BattleFinishHint);
+		Main.UIManager.CloseGameUI((int)UI_NUM.UI_BATTLE_FINISH_HINT);
 	}
 
 	public override void WhenAnimationFinish(UI_AnimationStatus status)
@@ -239,13 +240,13 @@ public sealed class UI_BattleFinishHint : UIBase
 		base.WhenAnimationFinish(status);
 		// Runs only after the open or close animation ends, so the tutorial check sees the panel
 		// settled.
-		Main.BeginerManager.UiOpenCheck(GuideUI.BattleFinishHint);
+		Main.BeginerManager.UiOpenCheck((int)UI_NUM.UI_BATTLE_FINISH_HINT);
 	}
 
 	private void OnCloseClick(object sender, object e)
 	{
 		// Closes the BuildTech UI, not this panel, then resumes the battle-end sequence.
-		Main.UIManager.CloseGameUI(GameUI.BuildTech);
+		Main.UIManager.CloseGameUI((int)UI_NUM.UI_TECHNOLOGY);
 		UI_BattleCount.PeformFinishCountDelegate();
 	}
 

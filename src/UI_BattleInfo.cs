@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using P31RestKit;
 
 /// <summary>
 /// Panel shown before a fight that fills both sides' names, ranks, dragon levels, food and stone,

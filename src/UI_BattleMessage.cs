@@ -94,7 +94,7 @@ public class UI_BattleMessage : UIBase {
 							Main.UIManager.UIBeginer.FakeCameraFadOutSprite.SetActiveRecursively(true);
 						}
 						
-						Main.UIManager.ShowGameUI( GameObjectType.UI_Beginer,true );
+						Main.UIManager.ShowGameUI( (int)UI_NUM.UI_BEIGINER,true );
 						Destroy(Main.FadeCamera);
 					};				
 			}

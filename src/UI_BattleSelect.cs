@@ -243,7 +243,7 @@ public class UI_BattleSelect : UIBase
         {
             Btn_BattleStart.gameObject.SetActive(true);
 
-            RParm mRParm = Main.TableManager.GetParm((byte)ParameterDataBase.ParmId.ParmId_PVERepeatStoneRate);
+            RParm mRParm = Main.TableManager.GetParm((byte)4);
 
             // Repeat cost is a share of the player's stone capacity, with N1 read as parts per ten
             // thousand and rounded up. For example, MaxStone 5000 and N1 250 give 5000 * 250 /
@@ -275,7 +275,7 @@ public class UI_BattleSelect : UIBase
             return;
         }
 
-        if (mItemData.Species == (byte)ITEM_SPECIES.ITEM_SPECIES_EQUIPMENT)
+        if (mItemData.Species == (byte)12)
         {
             Sprite_RepeatBattleIcon.gameObject.SetActive(true);
             Sprite_BG1.gameObject.SetActive(true);
@@ -302,7 +302,7 @@ public class UI_BattleSelect : UIBase
                     break;
             }
         }
-        else if (mItemData.Species == (byte)ITEM_SPECIES.ITEM_SPECIES_EVO_STONE)
+        else if (mItemData.Species == (byte)13)
         {
             Sprite_RepeatBattleIcon.gameObject.SetActive(true);
             Sprite_BG1.gameObject.SetActive(true);
@@ -343,7 +343,7 @@ public class UI_BattleSelect : UIBase
             ushort SubIndex;
 
             if (GlobalFunction.CheckHaveEvent(
-                    (byte)Nsc.GameEvent.EventFoodDiscount, 
+                    (byte)12, 
                     out SubIndex) == true)
             {
                 // The food cost is scaled by the event discount factor and rounded up. For
@@ -351,7 +351,7 @@ public class UI_BattleSelect : UIBase
                 PvpFood = (int)Math.Ceiling(
                           PvpFood *
                           Main.Event_Info
-                          [(byte)Nsc.GameEvent.EventFoodDiscount].Discount[SubIndex]);
+                          [(byte)12].Discount[SubIndex]);
             }
 
             Lbl_Find_Next_Food.text = PvpFood.ToString();
@@ -384,13 +384,13 @@ public class UI_BattleSelect : UIBase
             ushort SubIndex;
 
             if (GlobalFunction.CheckHaveEvent(
-                    (byte)Nsc.GameEvent.EventFoodDiscount,
+                    (byte)12,
                     out SubIndex) == true)
             {
                 PvpFood = (int)Math.Ceiling(
                           PvpFood *
                           Main.Event_Info
-                          [(byte)Nsc.GameEvent.EventFoodDiscount].Discount[SubIndex]);
+                          [(byte)12].Discount[SubIndex]);
             }
 
             Lbl_Find_Next_Food.text = PvpFood.ToString();
@@ -491,13 +491,13 @@ public class UI_BattleSelect : UIBase
         // 1 to 3 in the accident step and for tech education missions. Every other case turns the
         // battle tab on.
         if (Main.BeginerManager.BeginerCheck(
-                (int)ManagementCore.BeginerManage.BeginnerStep.openbattle))
+                334))
         {
             if (Main.FightDataManager.BattleKind == FightDataManage.Kind.homeambush &&
                 Main.FightDataManager.GetMissionID() >= 1 &&
                 Main.FightDataManager.GetMissionID() <= 3 &&
                 Main.BeginerManager.BeginerCheck(
-                    (int)ManagementCore.BeginerManage.BeginnerStep.openaccident))
+                    335))
             {
             }
             else if (GlobalFunction.CheckTechEducationMission(

@@ -2093,10 +2093,10 @@ public class UI_Beginer : UIBase
 				Main.BeginerManager.BeginerDo(72, true);
                 break;
             case (ushort)64:
-                Main.UIManager.CloseGameUI((int)GameUI.UIBeginner);
+                Main.UIManager.CloseGameUI((int)UI_NUM.UI_BEIGINER);
                 break;
             case (ushort)69:
-                Main.UIManager.CloseGameUI((int)GameUI.UIBeginner);
+                Main.UIManager.CloseGameUI((int)UI_NUM.UI_BEIGINER);
                 break;
 			case (ushort)72:
 				Main.BeginerManager.UIBeginerClickFinish(72);
@@ -2144,7 +2144,7 @@ public class UI_Beginer : UIBase
 				break;
 
 			case (ushort)92:
-                Main.UIManager.CloseGameUI((int)GameUI.UIBeginner);//gameui 26
+                Main.UIManager.CloseGameUI((int)UI_NUM.UI_BEIGINER);//gameui 26
 				Main.BeginerManager.UIBeginerClickFinish(92);
 				Main.BeginerManager.BeginerDo(93, true);
 				break;
@@ -2155,7 +2155,7 @@ public class UI_Beginer : UIBase
 				break;
 
 			case (ushort)95:
-                Main.UIManager.CloseGameUI((int)GameUI.UIBeginner);//gameui 26
+                Main.UIManager.CloseGameUI((int)UI_NUM.UI_BEIGINER);//gameui 26
 				Main.BeginerManager.UIBeginerClickFinish(95);
 				Main.BeginerManager.BeginerDo(109, true);
 			break;
@@ -2190,7 +2190,7 @@ public class UI_Beginer : UIBase
                 }
                 else
                 {
-                    Main.UIManager.CloseGameUI((int)GameUI.UIBeginner);//gameui 26
+                    Main.UIManager.CloseGameUI((int)UI_NUM.UI_BEIGINER);//gameui 26
                     Main.BeginerManager.UIBeginerClickFinish(_NowStep);
                     Main.BeginerManager.UIBeginerClickCheck();
                 }
@@ -2198,7 +2198,7 @@ public class UI_Beginer : UIBase
             case (ushort)117:
                 if (Main.UIManager.UIGeneral != null)
                 {
-                    Main.UIManager.CloseGameUI((int)GameUI.UIBeginner);
+                    Main.UIManager.CloseGameUI((int)UI_NUM.UI_BEIGINER);
                     if (Main.BeginerManager.BeginerCheck(118, Main.UIManager.UIGeneral.GetSelectedGeneralContentView))
                     {
                         Main.BeginerManager.BeginerDo(118, true, Main.UIManager.UIGeneral.GetSelectedGeneralContentView);
@@ -2226,7 +2226,7 @@ public class UI_Beginer : UIBase
                 }
                 break;
             case (ushort)136:
-                Main.UIManager.CloseGameUI((int)GameUI.UIBeginner);//gameui 26
+                Main.UIManager.CloseGameUI((int)UI_NUM.UI_BEIGINER);//gameui 26
 				Main.BeginerManager.BeginerDo(137, true);
                 break;
             case (ushort)200://完成戰鬥教學
@@ -2235,7 +2235,7 @@ public class UI_Beginer : UIBase
             // Unlisted steps close the dialog, finish the step and let the manager pick what comes
             // next.
             default:
-                Main.UIManager.CloseGameUI((int)GameUI.UIBeginner);//gameui 26
+                Main.UIManager.CloseGameUI((int)UI_NUM.UI_BEIGINER);//gameui 26
                 Main.BeginerManager.UIBeginerClickFinish(_NowStep);
                 Main.BeginerManager.UIBeginerClickCheck();
                 break;
@@ -2249,7 +2249,7 @@ public class UI_Beginer : UIBase
 		if (_NowStep == 51) {
 
             Main.ISocial.IRelease_WhoInviteFriendData();
-			Main.UIManager.CloseGameUI ((int)GameUI.UIBeginner);
+			Main.UIManager.CloseGameUI ((int)UI_NUM.UI_BEIGINER);
 			Main.BeginerManager.BeginerFinish (51);
 
 			//導師教學
@@ -2319,7 +2319,7 @@ public class UI_Beginer : UIBase
 
         if (_Obj.Tag == 0)
         {
-            Main.UIManager.CloseGameUI((int)GameUI.UIBeginner);
+            Main.UIManager.CloseGameUI((int)UI_NUM.UI_BEIGINER);
 
             // Each choice reports to the server once. Its flag is set before the send (62 for
             // close, 61 for later, 49 for rate), so repeats stay local.
@@ -2330,14 +2330,14 @@ public class UI_Beginer : UIBase
             }
 
             if (Main.SaveData.FlagS.GetFlag_Infinity(61) == true)
-                Main.UIManager.ShowGameUI((int)GameUI.UIFunction, true);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_MENU_LIST, true);
         }
         else if (_Obj.Tag == 1)
         {
             if (Main.SaveData.FlagS.GetFlag_Infinity(61) == true)
-                Main.UIManager.ShowGameUI((int)GameUI.UIFunction, true);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_MENU_LIST, true);
 
-            Main.UIManager.CloseGameUI((int)GameUI.UIBeginner);
+            Main.UIManager.CloseGameUI((int)UI_NUM.UI_BEIGINER);
             if (Main.UIManager.UIMailShop != null)
             {
                 Main.UIManager.UIMailShop.Btn_FeedBack.gameObject.SetActive(false);
@@ -2360,9 +2360,9 @@ public class UI_Beginer : UIBase
             Main.WebviewManage.OpenFeedBackShop();
 
             if (Main.SaveData.FlagS.GetFlag_Infinity(61) == true)
-                Main.UIManager.ShowGameUI((int)GameUI.UIFunction, true);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_MENU_LIST, true);
 
-            Main.UIManager.CloseGameUI((int)GameUI.UIBeginner);
+            Main.UIManager.CloseGameUI((int)UI_NUM.UI_BEIGINER);
             if (Main.UIManager.UIMailShop != null)
             {
                 Main.UIManager.UIMailShop.Btn_FeedBack.gameObject.SetActive(false);
@@ -2391,7 +2391,7 @@ public class UI_Beginer : UIBase
     {
         if (_NowStep == (ushort)73)
         {
-            Main.UIManager.CloseGameUI((int)GameUI.UIBeginner);
+            Main.UIManager.CloseGameUI((int)UI_NUM.UI_BEIGINER);
             Main.BeginerManager.UIBeginerClickFinish(_NowStep);
             Main.BeginerManager.UIBeginerClickCheck();
         }
@@ -2404,7 +2404,7 @@ public class UI_Beginer : UIBase
         if (_NowStep == 73)
         {
             Main.BeginerManager.IsLock = BeginerManage.CLock.UnLock;
-            Main.UIManager.CloseGameUI((int)GameUI.UIBeginner);
+            Main.UIManager.CloseGameUI((int)UI_NUM.UI_BEIGINER);
             //玩家選擇不完成劇降設定第一關 劇情完成 並將到更城
             for (int i = 1; i <= 5; i++)
             {
@@ -2413,7 +2413,7 @@ public class UI_Beginer : UIBase
             Main.BeginerManager.UIBeginerClickFinish(_NowStep);
             Main.BeginerManager.UIBeginerClickFinish(99);
 
-            Main.UIManager.ShowGameUI((int)GameUI.MainScene, true);
+            Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true);
             Main.UIManager.UIMenuList.DoMove();
             Main.BeginerManager.MainSceneCheck();
 
@@ -2421,7 +2421,7 @@ public class UI_Beginer : UIBase
             // check message.
             Main.SaveData.DrogenLv = 2;
 			Main.UIManager.UIMain.Refresh(false);
-            Main.UIManager.CurOpenUI_ID = (int)GameUI.City;
+            Main.UIManager.CurOpenUI_ID = (int)UI_NUM.UI_MAIN;
 
             Main.NetManage.SendMsg_009_005();//打開時檢查一次
 

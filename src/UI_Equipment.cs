@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using CipherPlus;
 
 public class UI_Equipment : UIBase
 {
@@ -461,7 +460,7 @@ public class UI_Equipment : UIBase
 
     private void OnCloseClick(object sender, System.Object e)
     {
-        Main.UIManager.CloseGameUI((int)UIPanelKind.Equipment);
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_EQUIPMENT);
     }
 
     public override void Close(UIButtonPlayAnimation AniPlayer)
@@ -554,15 +553,15 @@ public class UI_Equipment : UIBase
         switch (status)
         {
             case UI_AnimationStatus.Open:
-                Main.BeginerManager.UiOpenCheck((int)UIPanelKind.Equipment);
+                Main.BeginerManager.UiOpenCheck((int)UI_NUM.UI_EQUIPMENT);
                 break;
             case UI_AnimationStatus.Close:
                 // If the equipment tutorial step is still pending at close, it is completed along
                 // with the unit level-up step, and the server is notified.
-                if (Main.BeginerManager.BeginerCheck((int)eGameStep.Equipment))
+                if (Main.BeginerManager.BeginerCheck(336))
                 {
-                    Main.BeginerManager.BeginerFinish((int)eGameStep.UnitLvUp);
-                    Main.BeginerManager.BeginerFinish((int)eGameStep.Equipment);
+                    Main.BeginerManager.BeginerFinish(337);
+                    Main.BeginerManager.BeginerFinish(336);
                     Main.NetManage.SendMsg_009_003();
                 }
                 break;
@@ -806,7 +805,7 @@ public class UI_Equipment : UIBase
 
                 //還要檢查tag有沒有超出界線
 
-                if (index >= (int)Equipment_Tag.byAtt)
+                if (index >= 24)
                 {
                     continue;
                 }
@@ -906,7 +905,7 @@ public class UI_Equipment : UIBase
 
 
          //判斷有沒有攻擊能力加成，如果沒有，就不顯示，有的話，就顯示
-                if (attrs[(int)Equipment_Tag.byAtt] <= 0)
+                if (attrs[24] <= 0)
                 {
                     Lbl_DmgPlus.gameObject.SetActive(false);
                 }
@@ -915,13 +914,13 @@ public class UI_Equipment : UIBase
                     Lbl_DmgPlus.gameObject.SetActive(true);
                     // Whole numbers show without a decimal. For example, 12 shows as "傷害 + 12%",
                     // while 12.5 gives 5 from the modulo test and shows as "傷害 + 12.5%".
-                    if ((attrs[(int)Equipment_Tag.byAtt] * 10f % 10f) == 0f)
+                    if ((attrs[24] * 10f % 10f) == 0f)
                 {
-                    Lbl_DmgPlus.text = string.Format("傷害 + {0}%", (int)attrs[(int)Equipment_Tag.byAtt]);
+                    Lbl_DmgPlus.text = string.Format("傷害 + {0}%", (int)attrs[24]);
                 }
                 else
                 {
-                    Lbl_DmgPlus.text = string.Format("傷害 + {0:0.0}%", attrs[(int)Equipment_Tag.byAtt]);
+                    Lbl_DmgPlus.text = string.Format("傷害 + {0:0.0}%", attrs[24]);
                 }
                     }
 
@@ -1121,7 +1120,7 @@ public class UI_Equipment : UIBase
         //清空狀態
         TroopIconList.Clear();
         //不顯示野蠻人部隊
-        for(byte i = (byte)eArmyID.HG_Captain ; i <= (byte)eArmyID.SA_HellShadow; i ++)
+        for(byte i = (byte)1 ; i <= (byte)40; i ++)
         {
             RaceKind = GetTroopKind(i);
 
@@ -1363,21 +1362,21 @@ public class UI_Equipment : UIBase
             // Owner 0 means unequipped.
             if (indextroop == 0)
             {
-                Change_eEquipmentStatus = (byte)eEquipmentStatus.TROOP_NONE;
+                Change_eEquipmentStatus = (byte)0;
             }
             else if (indextroop == CurEquipTroopID)
             {
-                Change_eEquipmentStatus = (byte)eEquipmentStatus.TROOP_CURRENT;
+                Change_eEquipmentStatus = (byte)1;
             }
             else if (!Main.SaveData.Tech_Tree.Opened(indextroop) 
                 && Main.SaveData.TroopS.Quant[indextroop] == 0)
             {
-                Change_eEquipmentStatus = (byte)eEquipmentStatus.TROOP_NONE;
+                Change_eEquipmentStatus = (byte)0;
             
             }
             else
             {
-                Change_eEquipmentStatus = (byte)eEquipmentStatus.TROOP_OTHER;
+                Change_eEquipmentStatus = (byte)2;
             }
 
 
@@ -1391,7 +1390,7 @@ public class UI_Equipment : UIBase
 
              
 
-                case (byte)eEquipmentStatus.TROOP_NONE:
+                case (byte)0:
                     //換狀態後隱藏
                     tmpCell.cellBtnEquipTroop.gameObject.SetActive(false);
                     tmpCell.cellBtnSideCheck.gameObject.SetActive(false);
@@ -1401,7 +1400,7 @@ public class UI_Equipment : UIBase
                     tmpCell.cellButtonBG.transform.localScale = cellBtnScale_Set;
                     GlobalFunction.SetSprite(tmpCell.cellButtonBG, cellBtnSprite_Set, string.Empty);
                     break;
-                case (byte)eEquipmentStatus.TROOP_CURRENT:
+                case (byte)1:
                     //換狀態後
                     tmpCell.cellBtnEquipTroop.gameObject.SetActive(false);
                     tmpCell.cellBtnSideCheck.gameObject.SetActive(true);
@@ -1416,7 +1415,7 @@ public class UI_Equipment : UIBase
                     break;
 
 
-                case (byte)eEquipmentStatus.TROOP_OTHER:
+                case (byte)2:
                     
                     //數量
                     tmpCell.itemNumber.text = (Main.SaveData.Equipment.ItemAy[ItemID - 701].Quant - 1).ToString();
@@ -1515,15 +1514,15 @@ public class UI_Equipment : UIBase
             // Pressing any equip button also completes the equipment and unit level-up tutorial
             // steps and notifies the server. The same completion happens when the screen finishes
             // closing.
-            if (Main.BeginerManager.BeginerCheck((int)eGameStep.Equipment))
+            if (Main.BeginerManager.BeginerCheck(336))
             {
-                Main.BeginerManager.BeginerFinish((int)eGameStep.UnitLvUp);
-                Main.BeginerManager.BeginerFinish((int)eGameStep.Equipment);
+                Main.BeginerManager.BeginerFinish(337);
+                Main.BeginerManager.BeginerFinish(336);
                 Main.NetManage.SendMsg_009_003();
             }
-            if (!Main.SaveData.Beginer.Pass((int)eMainTask.goto_armory))
+            if (!Main.SaveData.Beginer.Pass(22))
             {
-                Main.SaveData.Beginer.SetPass((int)eMainTask.goto_armory);
+                Main.SaveData.Beginer.SetPass(22);
             }
             if (EquipBtnClick != null)
             {

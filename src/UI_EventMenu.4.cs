@@ -1,12 +1,5 @@
 using UnityEngine;
 using System;
-using WelbeTec.Http;
-using DeviceInfo;
-using WelbeTec.RestKit;
-using WelbeTec.Data;
-using WelbeTec.UnityUtility;
-using WelbeTec.UnityUtility.Procedure;
-using FacebookManager;
 
 public partial class UI_EventMenu : UIBase
 {

@@ -217,7 +217,7 @@ public partial class UI_EventMenu : UIBase
             case EventUnitTypes.Tab2:
                 this.Lbl_Tab2.color = Tab_LabelDefalt_Color;
                 this.Tab2_Guild.gameObject.SetActive(true);
-                Main.UIManager.ShowGameUI(UIManager.EGameUi.UI57_GuildTop, true, false);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_ALLIANCE, true, false);
                 // This runs only after the guild UI finishes opening, because it needs
                 // Main.UIManager.UIGuildInfo to exist. It then jumps to tab 4 and the epic event
                 // view.
@@ -248,9 +248,9 @@ public partial class UI_EventMenu : UIBase
                 this.Lbl_NoAvailableEventHint.cachedGameObject.SetActive(false);
                 GlobalFunction.SetSprite(Sprite_Tab4_BG, "BTN_003_N", string.Empty);
                 Sprite_Tab4_BG.depth = tabBtnInitDepth + 1;
-                // Error means no ranked sub-tab has been chosen yet, so the Trojan view is the
+                // None means no ranked sub-tab has been chosen yet, so the Trojan view is the
                 // default. Otherwise the last sub-tab is restored.
-                if (CurrentTrojanTab == ETrojanTab.Error)
+                if (CurrentTrojanTab == ETrojanTab.None)
                 {
                     ChangeTroajnTab(ETrojanTab.Trojan);
                 }
@@ -684,7 +684,7 @@ public partial class UI_EventMenu : UIBase
     public void OnCloseClick(object sender, object e)
     {
         //清掉關閉按鈕遲滯的道具動畫
-        Main.UIManager.ClearResChgObjList((int)UIManager.EGameUi.UI39_GloriousBattle, false);
+        Main.UIManager.ClearResChgObjList((int)UI_NUM.UI_EVENT_MENU, false);
 
         if (sender == null)
         {
@@ -695,7 +695,7 @@ public partial class UI_EventMenu : UIBase
         {
             return;
         }
-        Main.UIManager.CloseGameUI(UIManager.EGameUi.UI39_GloriousBattle);
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_EVENT_MENU);
 
 
         // for 還原
@@ -721,11 +721,11 @@ public partial class UI_EventMenu : UIBase
         // Shop 能用前要先初始化
         if (Main.UIManager.UIOnlineStore == null)
         {
-            Main.UIManager.ShowGameUI(UIManager.EGameUi.UI13_OnlineStore, true, false);
-            Main.UIManager.CloseGameUI(UIManager.EGameUi.UI13_OnlineStore);
+            Main.UIManager.ShowGameUI((int)UI_NUM.UI_ONLINESTORE, true, false);
+            Main.UIManager.CloseGameUI((int)UI_NUM.UI_ONLINESTORE);
         }
         Main.UIManager.UIOnlineStore.CurSelectProduct.ItemID = GlobalFunction.Int_To_Ushort(btn.Tag);
-        Main.UIManager.ShowGameUI(UIManager.EGameUi.UI37_ItemDetail, true, false);
+        Main.UIManager.ShowGameUI((int)UI_NUM.UI_FUDAI, true, false);
     }
 
     public void OnRetryClick(object sender, object e)
@@ -762,7 +762,7 @@ public partial class UI_EventMenu : UIBase
         {
             return;
         }
-        Main.UIManager.ShowGameUI(UIManager.EGameUi.UI42_RankingMenu, true, false);
+        Main.UIManager.ShowGameUI((int)UI_NUM.UI_EventRank, true, false);
     }
 
     public void OnChallengerClick(object sender, object e)
@@ -835,7 +835,7 @@ public partial class UI_EventMenu : UIBase
         // message box provides a button for dealing with it.
         if (Main.SaveData.GeneralBag.IsOverflow)
         {
-            Main.UIManager.ShowGameUI(UIManager.EGameUi.UI14_MessageBox, true, false);
+            Main.UIManager.ShowGameUI((int)UI_NUM.UI_MESSAGE_BOX, true, false);
             Main.UIManager.UIMessageBox.SetupGeneralBtn();
             return;
         }

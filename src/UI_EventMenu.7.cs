@@ -46,13 +46,13 @@ public partial class UI_EventMenu : UIBase {
 	void OnClick_General(object sender, object e)
 	{
 		openToTrojan = true;
-        Main.UIManager.ShowGameUI(RUIType.UIAwardGeneralInfoUsing, true, false);
+        Main.UIManager.ShowGameUI(84, true, false);
 	}
 
 	void OnClick_Troop(object sender, object e)
 	{
 		openToTrojan = true;
-        Main.UIManager.ShowGameUI(RUIType.UIInstance_Team, true, false);
+        Main.UIManager.ShowGameUI(85, true, false);
 	}
 
 	void Refresh_TrojanWarList()
@@ -396,7 +396,7 @@ public partial class UI_EventMenu : UIBase {
                 }
 
             }
-            else if (CellBtnKind == TrojanFightKind.Clear)
+            else if (CellBtnKind == TrojanFightKind.Timing)
             {
 
                 GlobalFunction.MessageBox(UI_MessageBox.BoostKind.YESNO, CONSTSTRING.SYSTEM_MESSEAGE, CONSTSTRING.UI_EVENTMENU_TROJAN_CLEAR_WAIT, Main.TableManager.GetParm(90).N2.ToString(), delegate
@@ -417,9 +417,9 @@ public partial class UI_EventMenu : UIBase {
 		
         public void ReSetFightBtn()
         {
-            // CountDown is handled before the early return below because its label text must be
+            // Timing is handled before the early return below because its label text must be
             // refreshed on every call, even when the cell is already in that state.
-            if (ui.TFBtnKind == TrojanFightKind.CountDown)
+            if (ui.TFBtnKind == TrojanFightKind.Timing)
             {
                 Label_T_Fight.text = GlobalFunction.DateTimeToTimeGapString5(GlobalFunction.ServerDateTime, GlobalFunction.Double_To_DateTime(Main.SaveData.Trojan.Battle.NextBattleTime));
                 if (ui.TFBtnKind != CellBtnKind)

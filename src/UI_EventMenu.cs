@@ -47,20 +47,6 @@ public partial class UI_EventMenu : UIBase
     private const float CHECKTIME = 1f;
     #endregion
 
-    /// <summary>
-    /// Has five members, numbered 0 to 4, which matches EVENT_FIGHT_REWARDCOUNT. A member's value
-    /// can therefore serve as an index into the Fight_ reward arrays. Adding a member breaks that
-    /// match unless the constant grows with it.
-    /// </summary>
-    public enum EventFightRewardTypes
-    {
-        Meribat = 0,
-        AT02,
-        BattleGlory,
-        CampSeal,
-        King,
-    }
-
     public UILabel Lbl_Title;
     public UISprite Sprite_title;
 
@@ -738,15 +724,6 @@ public partial class UI_EventMenu : UIBase
     #endregion
 
     #region ETrojanTab
-    /// <summary>
-    /// Trojan is 0, so it is the value a new field starts with when nothing else is set.
-    /// </summary>
-    enum ETrojanTab
-    {
-        Trojan = 0,
-        Team,
-    }
-
 
     /// <summary>
     /// Private but serialized, so Unity stores it and shows it in the inspector. A stored value
@@ -771,18 +748,6 @@ public partial class UI_EventMenu : UIBase
     #endregion
 
     #region ETrojanTitle
-
-    /// <summary>
-    /// Max, Second and Third are numbered 0 to 2, matching the three-entry TAward_ arrays.
-    /// Trojanwar is 3, which falls outside those arrays.
-    /// </summary>
-    enum ETrojanTitle
-    {
-        Max = 0,
-        Second,
-        Third,
-        Trojanwar
-    }
 
     private ETrojanTitle CurrentTrojanTitle;
 
@@ -812,13 +777,6 @@ public partial class UI_EventMenu : UIBase
 
 
     //TFBtnKind是當前按鈕類別
-    enum TrojanFightKind
-    {
-        Normal,
-        Free,
-        FreeAndCost,
-        Cost
-    }
     /// <summary>
     /// Which of the four TrojanFightKind states the fight button is showing.
     /// </summary>

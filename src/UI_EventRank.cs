@@ -1,8 +1,3 @@
-using Mk;
-using Mk.Data;
-using Mk.Enum;
-using Mk.Unity;
-using P31;
 using System.Collections.Generic;
 using UnityEngine;
 using System;

@@ -1021,7 +1021,7 @@ public class UI_Explore : UIBase
             ItemData iData = Main.TableManager.GetItemData( GlobalFunction.Int_To_Ushort(row[i + 1]) );
             switch (iData.Species)
             {    
-            case ItemSpecies.Equipment:
+            case 12:
                 found = true;
                 Sprite_A_EQBGC[i].cachedGameObject.SetActive(true);
                 Sprite_A_EQBGC_F[i].cachedGameObject.SetActive(false);
@@ -1032,7 +1032,7 @@ public class UI_Explore : UIBase
                 Sprite_A_EQBG[i].cachedTransform.localScale = new Vector3( Sprite_A_EQBG[i].cachedTransform.localScale.x * 0.647f, Sprite_A_EQBG[i].cachedTransform.localScale.y * 0.647f, 1f);
                 GlobalFunction.SetEqiStarAndBG(iData.ID, Sprite_A_Star01[i], Sprite_A_Star02[i], Sprite_A_Star03[i], Sprite_A_Icon[i], Sprite_A_EQBG[i]);
                 break;
-            case ItemSpecies.Debris:
+            case 14:
                 found = true;
                 Sprite_A_EQBGC[i].cachedGameObject.SetActive(false);
                 Sprite_A_EQBGC_F[i].cachedGameObject.SetActive(true);
@@ -1594,8 +1594,8 @@ public class UI_Explore : UIBase
             if (isSetDir)
             {
                 byte setDir = GlobalFunction.GetFortDir(finishPos, startPos);
-                RCObjectAry[i].SetAction((byte)UnitAction.Run, setDir,
-                                          (byte)UnitDimType.A1);
+                RCObjectAry[i].SetAction((byte)2, setDir,
+                                          (byte)1);
             }
             else
             {
@@ -1637,8 +1637,8 @@ public class UI_Explore : UIBase
         for (int i = 0; i < RCObjectAry.Length; i++)
         {
             byte setDir = GlobalFunction.GetFortDir(finishPos, startPos);
-            RCObjectAry[i].SetAction( (byte)UnitAction.Idle, setDir,
-                (byte)UnitDimType.A1);
+            RCObjectAry[i].SetAction( (byte)0, setDir,
+                (byte)1);
         }
     }
     #endregion
@@ -2368,14 +2368,14 @@ public class UI_Explore : UIBase
         ItemData iData =
             Main.TableManager.GetItemData(GlobalFunction.Int_To_Ushort(hit.Tag));
         GlobalFunction.SetActiveCarefully(Empty_SBI_Icon,
-            iData.Species == ItemSpecies.Equipment);
+            iData.Species == 12);
         GlobalFunction.SetActiveCarefully(Empty_EQInfo,
-            iData.Species == ItemSpecies.Equipment);
+            iData.Species == 12);
         GlobalFunction.SetActiveCarefully(Lbl_SBI_EQInfo.cachedGameObject,
-            iData.Species != ItemSpecies.Equipment);
+            iData.Species != 12);
         // The name moves left for non-equipment items, which have no icon beside it.
         Lbl_SBI_Name.cachedTransform.localPosition =
-            iData.Species != ItemSpecies.Equipment
+            iData.Species != 12
             ? DEFAULT_SBI_NAME_LOCALPOS + DIFF_SBI_NAME_LOCALPOS
             : DEFAULT_SBI_NAME_LOCALPOS;
         // 決定顯示方式
@@ -2383,7 +2383,7 @@ public class UI_Explore : UIBase
                                        Sprite_SBI_Star1, Sprite_SBI_Star2,
                                        Sprite_SBI_Star3, Sprite_SBI_Icon,
                                        Sprite_SBI_IconBG);
-        if (iData.Species == ItemSpecies.Equipment)
+        if (iData.Species == 12)
         {
             GlobalFunction.SetSprite_and_Value_For_Equipment(iData, Lbl_SBI_Name,
                                                              Sprite_SBI_PlusAT1,
@@ -2396,14 +2396,14 @@ public class UI_Explore : UIBase
                                                              Lbl_SBI_PlusAT2,
                                                              Lbl_SBI_Desr);
         }
-        else if (iData.Species == ItemSpecies.Debris)
+        else if (iData.Species == 14)
         {
             GlobalFunction.SetSprite_and_Value_For_Debris(iData, Lbl_SBI_Name, 
                                                           null, null,
                                                           null,
                                                           null, null);
         }
-        if (iData.Species == ItemSpecies.Debris)
+        if (iData.Species == 14)
         {
             Lbl_SBI_EQInfo.text = GlobalFunction.TirmTrailingSpace(iData.Description);
         }

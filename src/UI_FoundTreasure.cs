@@ -23,7 +23,7 @@ public class UI_FoundTreasure : UIBase {
 			if(_Instance == null) {
 				// Showing the screen through the manager is what makes the instance available, so
 				// the first access opens the screen.
-				Main.UIManager.ShowGameUI(Main.UIKind.FoundTreasure);
+				Main.UIManager.ShowGameUI((int)UI_NUM.UI_FOUND_TREASURE);
 				_Instance = Main.UIManager.UIFoundTreasure;
 			}
 			return _Instance;
@@ -84,7 +84,7 @@ public class UI_FoundTreasure : UIBase {
 	private void Update() {
 		// When another screen takes over, this one hides at once and still reports completion to
 		// the caller.
-		if (Main.UIManager.CurOpenUI_ID !=  Main.UIKind.FoundTreasure)
+		if (Main.UIManager.CurOpenUI_ID !=  (int)UI_NUM.UI_FOUND_TREASURE)
 		{
 			CurrentOrder = AnimationOrderName.Wait;
 			this.gameObject.SetActive(false);

@@ -298,7 +298,7 @@ public class UI_Fudai : UIBase
     /// </summary>
     public void OnCloseClick(object sender, object e)
     {
-        Main.UIManager.CloseGameUI((int)EGameUI.Fudai);
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_FUDAI);
     }
 
     #region 
@@ -400,7 +400,7 @@ public class UI_Fudai : UIBase
         LoadData();
 
         //開啟福袋時，清除福袋介面的ResChgObjList保留物件
-        Main.UIManager.ClearResChgObjList((int)EGameUI.Fudai, true);
+        Main.UIManager.ClearResChgObjList((int)UI_NUM.UI_FUDAI, true);
     }
 
     /// <summary>
@@ -423,7 +423,7 @@ public class UI_Fudai : UIBase
         AryItemID = null;
         AryItemnum = null;
         //關閉福袋時，清除福袋介面的ResChgObjList保留物件
-        Main.UIManager.ClearResChgObjList((int)EGameUI.Fudai, false);
+        Main.UIManager.ClearResChgObjList((int)UI_NUM.UI_FUDAI, false);
     }
 
     /// <summary>
@@ -735,8 +735,8 @@ public class UI_Fudai : UIBase
         // UIOnlineStore reference exists before its selection is cleared below.
         if (Main.UIManager.UIOnlineStore == null)
         {
-            Main.UIManager.ShowGameUI((int)EGameUI.OnlineStore, true, false);
-            Main.UIManager.CloseGameUI((int)EGameUI.OnlineStore);
+            Main.UIManager.ShowGameUI((int)UI_NUM.UI_ONLINESTORE, true, false);
+            Main.UIManager.CloseGameUI((int)UI_NUM.UI_ONLINESTORE);
         }
         // The selection is cleared so this window does not describe the store product.
         Main.UIManager.UIOnlineStore.CurSelectProduct.ItemID = 0;

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using GameParameters;
-using DataTable;
 
 public sealed partial class UI_General : UIBase { private void RefreshContent(EContentType type)
 {

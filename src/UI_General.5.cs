@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using IFactionLibrary;
-using Newtonsoft.Json;
 
 public sealed partial class UI_General : UIBase
 {

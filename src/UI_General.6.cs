@@ -1,6 +1,4 @@
 using System;
-using Jewel.Model;
-using Map.Data.TargetType;
 using UnityEngine;
 
 public sealed partial class UI_General : UIBase
@@ -32,19 +30,6 @@ public sealed partial class UI_General : UIBase
 
         MixtureBase,
         MixtureMaterial,
-    }
-
-    public enum EMaterialKind
-    {
-        Sell = 0,
-        Upgrade,
-    }
-
-    public enum ESelectStatus
-    {
-        Unselected = 0,
-        Empty,
-        General,
     }
 
     public enum ETabType

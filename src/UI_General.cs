@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using IceHunter;
-using P31RestKit;
-using FirePanda.Json;
 
 public sealed partial class UI_General : UIBase
 {
@@ -476,17 +473,6 @@ public sealed partial class UI_General : UIBase
 	public UILabel Label_Mixture_Material5_LV;
 	#endregion
 	#endregion
-
-	/// <summary>
-	/// Order matters if these values are stored or compared as integers; MainInfo is the hero
-	/// detail tab.
-	/// </summary>
-	public enum ETabType
-	{
-		Mixture,
-		Upgrade,
-		MainInfo
-	}
 
 	/// <summary>
 	/// MAX_COUNT marks the number of kinds and is not a real kind; GetMaterialsCost returns 0 for

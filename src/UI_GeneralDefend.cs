@@ -250,9 +250,9 @@ public class UI_GeneralDefend : UIBase
 
         // The defence tutorial is marked finished the first time this screen opens while it is
         // still pending.
-        if (Main.BeginerManager.BeginerCheck(Beginer.TUTORIAL_DEFENCE))
+        if (Main.BeginerManager.BeginerCheck(329))
         {
-            Main.BeginerManager.BeginerFinish(Beginer.TUTORIAL_DEFENCE);
+            Main.BeginerManager.BeginerFinish(329);
         }
 	}
 
@@ -295,17 +295,17 @@ public class UI_GeneralDefend : UIBase
 		// commander.
 		switch (gData.GeneralClass)
 		{
-		case (int)GeneralPower.Power_C:
+		case 1:
 			GlobalFunction.SetSprite(Sprite_Class, "ICON_027", string.Empty);
 			break;
-		case (int)GeneralPower.Power_B:
+		case 2:
 			GlobalFunction.SetSprite(Sprite_Class, "ICON_026", string.Empty);
 			break;
-		case (int)GeneralPower.Power_A:
-		case (int)GeneralPower.Power_EX:
+		case 3:
+		case 4:
 			GlobalFunction.SetSprite(Sprite_Class, "ICON_025", string.Empty);
 			break;
-		case (int)GeneralPower.Power_S:
+		case 5:
 			GlobalFunction.SetSprite(Sprite_Class, "ICON_008", string.Empty);
 			break;
 		}
@@ -523,7 +523,7 @@ public class UI_GeneralDefend : UIBase
 
 	public void OnClick_Back(object Sender, object e)
 	{
-		Main.UIManager.CloseGameUI(EUI_ID.UI_GeneralDefend);
+		Main.UIManager.CloseGameUI((int)UI_NUM.UI_GENERAL_DEFEND);
 	}
 
 	/// <summary>

@@ -249,7 +249,7 @@ public class UI_GeneralDetail : UIBase {
     }
 
     public void OnClick_Event_Back(object Sender, object e) {
-        Main.UIManager.CloseGameUI(eUIDefine.UI_GeneralDetail);
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_GENERAL_DETAIL);
     }
 
     public void SetGeneralDetail(int ItemID) {

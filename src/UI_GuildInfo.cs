@@ -1512,7 +1512,7 @@ public class UI_GuildInfo : UIBase
         Main.MainSceneManager.LockDrag = true;
         // The resource-change list is registered while the screen is open and cleared again in
         // Close with false.
-        Main.UIManager.ClearResChgObjList((ushort)UIManager.SYSTEM_UI.UIGuildInfo, true);
+        Main.UIManager.ClearResChgObjList((ushort)UI_NUM.UI_ALLIANCE, true);
         RefreshRedMail();
     }
 
@@ -1538,7 +1538,7 @@ public class UI_GuildInfo : UIBase
     public override void Close(UIButtonPlayAnimation AniPlayer)
     {
         Main.MainSceneManager.LockDrag = false;
-        Main.UIManager.ClearResChgObjList((ushort)UIManager.SYSTEM_UI.UIGuildInfo, false);
+        Main.UIManager.ClearResChgObjList((ushort)UI_NUM.UI_ALLIANCE, false);
         base.Close(AniPlayer);
         // The process is reset after base.Close. The reset hides the open activity sub-panel and
         // clears _CurrentProcess, but it keeps the last content panel.
@@ -1624,7 +1624,7 @@ public class UI_GuildInfo : UIBase
         // shown.
         if (List_SelectGuild.Count == 0)
         {
-            Main.UIManager.ShowGameUI((ushort)UIManager.SYSTEM_UI.UIMessageBox, true);
+            Main.UIManager.ShowGameUI((ushort)UI_NUM.UI_MESSAGE_BOX, true);
             Main.UIManager.UIMessageBox.Setup("公會訊息", "查無此公會", delegate { });
         }
         DataSelectGuildS = vDataS.ToArray();
@@ -1817,7 +1817,7 @@ public class UI_GuildInfo : UIBase
 
         // The response handler is registered through SetMsgAction and ActionAfterRcv before the
         // request is sent, so the reply for this control id runs the closure below.
-        GlobalFunction.SetMsgAction((byte)ePACKET_ID.UPSERVER_CTRL, (byte)eUPSERVER_CTRL.Guild);
+        GlobalFunction.SetMsgAction((byte)17, (byte)17);
         Main.NetManage.ActionAfterRcv = (object obj) =>
         {
             RDBSkillInfo[] SkillArray;
@@ -2066,7 +2066,7 @@ public class UI_GuildInfo : UIBase
 
     private void Event_UI_Close(GameObject sender)
     {
-        Main.UIManager.CloseGameUI((ushort)UIManager.SYSTEM_UI.UIGuildInfo);
+        Main.UIManager.CloseGameUI((ushort)UI_NUM.UI_ALLIANCE);
     }
 
     private void Event_SkillInfo_Close(GameObject sender)
@@ -2420,7 +2420,7 @@ public class UI_GuildInfo : UIBase
         // removed.
         if (DragonAct != 0) Btn_Alchemy_Full.onClick = null;
 
-        GlobalFunction.SetMsgAction((byte)ePACKET_ID.UPSERVER_CTRL, (byte)eUPSERVER_CTRL.f17_GUILD_ALCHEMY);
+        GlobalFunction.SetMsgAction((byte)17, (byte)31);
         // The reply redraws the whole panel by calling this method again.
         Main.NetManage.ActionAfterRcv = (object vObj) =>
         {
@@ -2448,7 +2448,7 @@ public class UI_GuildInfo : UIBase
                 // Step 0 sends only the name check. The reply moves the flow to step 1, and the
                 // confirm button then needs an intro of at least 10 characters.
                 if (Input_C_Name.text == string.Empty) return;
-                GlobalFunction.SetMsgAction((byte)ePACKET_ID.UPSERVER_CTRL, (byte)eUPSERVER_CTRL.f17_GUILD_NAME_CHECK);
+                GlobalFunction.SetMsgAction((byte)17, (byte)2);
                 Main.NetManage.ActionAfterRcv = (object vObj) =>
                 {
                     CreateGuildProcess = 1;
@@ -2469,7 +2469,7 @@ public class UI_GuildInfo : UIBase
                 // itself through CreateGuild_By_Money.
                 if (ChkCreateGuildCondition())
                 {
-                    GlobalFunction.SetMsgAction((byte)ePACKET_ID.UPSERVER_CTRL, (byte)eUPSERVER_CTRL.f17_GUILD_CREATE);
+                    GlobalFunction.SetMsgAction((byte)17, (byte)1);
                     Main.NetManage.ActionAfterRcv = (object vObj) =>
                     {
                         // The reply carries the new guild record. Storing it before CheckGuild
@@ -2477,7 +2477,7 @@ public class UI_GuildInfo : UIBase
                         Main.SaveData.GuildInfo = (RNet_GuildInfo)vObj;
                         CheckGuild();
                     };
-                    Main.NetManage.SendMsg_017_001(createGuild, (byte)eGuildResultCode.SucceedCrtCaption);
+                    Main.NetManage.SendMsg_017_001(createGuild, (byte)1);
                 }
                 break;
         }
@@ -2499,7 +2499,7 @@ public class UI_GuildInfo : UIBase
 
         if (Main.SaveData.Lv < ReqLv) //等級不足提示
         {
-            Main.UIManager.ShowGameUI((ushort)UIManager.SYSTEM_UI.UIMessageBox, true);
+            Main.UIManager.ShowGameUI((ushort)UI_NUM.UI_MESSAGE_BOX, true);
             Main.UIManager.UIMessageBox.Setup("建立公會", "等級不足", delegate { });
             return false;
         }
@@ -2516,7 +2516,7 @@ public class UI_GuildInfo : UIBase
         }
         if (Main.SaveData.Gold < mGold)//異元消耗不足 並提示
         {
-            Main.UIManager.ShowGameUI((ushort)UIManager.SYSTEM_UI.UIMessageBox, true);
+            Main.UIManager.ShowGameUI((ushort)UI_NUM.UI_MESSAGE_BOX, true);
             Main.UIManager.UIMessageBox.Setup("建立公會", "鑽石不足", delegate { });
             return false;
         }
@@ -2563,7 +2563,7 @@ public class UI_GuildInfo : UIBase
         string vName = Input_C_Name.text;
         string vIntro = Lbl_C_Intro.text.ToString();
         var createGuild = new RNet_CreateGuild { Name = vName, Introduction = vIntro };
-        Main.NetManage.SendMsg_017_001(createGuild, (byte)eGuildResultCode.SucceedCrtCurrency);
+        Main.NetManage.SendMsg_017_001(createGuild, (byte)2);
     }
 
     private void Event_Btn_Ann_Confirm(GameObject sender)
@@ -2692,7 +2692,7 @@ public class UI_GuildInfo : UIBase
         {
             // Resetting to page 0 makes the reply rebuild the whole list instead of merging.
             MessageNo = 0;
-            GlobalFunction.SetMsgAction((byte)ePACKET_ID.UPSERVER_CTRL, (byte)eUPSERVER_CTRL.f17_GUILD_CHAT);
+            GlobalFunction.SetMsgAction((byte)17, (byte)11);
             Main.NetManage.ActionAfterRcv = (object vObj) =>
             {
                 if (vObj is List<RNet_GuildMessage>)
@@ -2706,7 +2706,7 @@ public class UI_GuildInfo : UIBase
                     // the local guild and returns to the create flow; any other code shows the
                     // wait notice.
                     byte cudef = (byte)vObj;
-                    if (cudef == (byte)eGuildResultCode.KickSelf)// 被踢掉
+                    if (cudef == (byte)163)// 被踢掉
                     {
                         Main.SaveData.GuildInfo = default(RNet_GuildInfo);
                         CheckGuild();
@@ -2716,7 +2716,7 @@ public class UI_GuildInfo : UIBase
                     }
                     else
                     {
-                        Main.UIManager.ShowGameUI((ushort)UIManager.SYSTEM_UI.UIMessageBox, true);
+                        Main.UIManager.ShowGameUI((ushort)UI_NUM.UI_MESSAGE_BOX, true);
                         Main.UIManager.UIMessageBox.Setup("公會訊息", string.Format("請等候{0}秒再留言", (int)((LastMsgTime + 30 - Time.fixedTime))), delegate { });
                     }
                 }
@@ -2731,7 +2731,7 @@ public class UI_GuildInfo : UIBase
         }
         else
         {
-            Main.UIManager.ShowGameUI((ushort)UIManager.SYSTEM_UI.UIMessageBox, true);
+            Main.UIManager.ShowGameUI((ushort)UI_NUM.UI_MESSAGE_BOX, true);
             Main.UIManager.UIMessageBox.Setup("公會訊息", string.Format("請等候{0}秒再留言", (int)((LastMsgTime + 30 - Time.fixedTime))), delegate { });
         }
     }
@@ -2885,7 +2885,7 @@ public class UI_GuildInfo : UIBase
 
     public void Act_RecMsg_017_011()
     {
-        Main.UIManager.ShowGameUI((ushort)UIManager.SYSTEM_UI.UIMessageBox, true);
+        Main.UIManager.ShowGameUI((ushort)UI_NUM.UI_MESSAGE_BOX, true);
         Main.UIManager.UIMessageBox.Setup("公會訊息", string.Format("請等候{0}秒再留言", (int)((LastMsgTime + 30 - Time.fixedTime))), delegate { });
     }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using RDBManager;
 
 public class UI_GuildRank 
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using IxneLix;
 using System;
 
 public class UI_GuildStory : UIBase
@@ -1363,7 +1362,7 @@ public class UI_GuildStory : UIBase
         FreshNormalTreasure();
         FreshChallengeTreasure();
         // The skill shortcut button is hidden while this beginner lock check returns true.
-        if (Main.BeginerManager.BeginerCheck((ushort)BeginerOpenLockType.SKILLSHOTCUT))
+        if (Main.BeginerManager.BeginerCheck((ushort)328))
         {
             Btn_SkillLaunch_Delegate.gameObject.SetActive(false);
         }
@@ -1694,7 +1693,7 @@ public class UI_GuildStory : UIBase
     {
         // The story screen is closed before any check, so every early return below leaves it
         // closed.
-        Main.UIManager.CloseGameUI(UI.S_GUILDSTORY);
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_ALLIANCESTORY);
         UIButtonDelegate tDelegate = Sender as UIButtonDelegate;
         if (tDelegate == null)
         {
@@ -1802,7 +1801,7 @@ public class UI_GuildStory : UIBase
 
     void OnClick_ReplayEvent(object Sender, object e)
     {
-        Main.UIManager.CloseGameUI(UI.S_GUILDSTORY);
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_ALLIANCESTORY);
         UIButtonDelegate tDelegate = Sender as UIButtonDelegate;
         if (tDelegate == null)
         {
@@ -1820,7 +1819,7 @@ public class UI_GuildStory : UIBase
 
     void OnClose_Event(object Sender, object e)
     {
-        Main.UIManager.CloseGameUI(UI.S_GUILDSTORY);
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_ALLIANCESTORY);
         UIButtonDelegate tDelegate = Sender as UIButtonDelegate;
         if (tDelegate == null)
         {
@@ -1897,7 +1896,7 @@ public class UI_GuildStory : UIBase
 
     void OnClick_Gold_Treasure(object Sender, object e)
     {
-        Main.UIManager.CloseGameUI(UI.S_GUILDSTORY);
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_ALLIANCESTORY);
         UIButtonDelegate tDelegate = Sender as UIButtonDelegate;
         if (tDelegate == null)
         {
@@ -1909,7 +1908,7 @@ public class UI_GuildStory : UIBase
         }
         if (Main.SaveData.GeneralBag.IsOverflow)
         {
-            Main.UIManager.ShowGameUI(UI.S_GUILDSTORY, true);
+            Main.UIManager.ShowGameUI((int)UI_NUM.UI_ALLIANCESTORY, true);
             Main.UIManager.UIMessageBox.SetupGeneralBtn();
             return;
         }
@@ -1918,7 +1917,7 @@ public class UI_GuildStory : UIBase
 
     void OnClick_Normal_Treasure(object Sender, object e)
     {
-        Main.UIManager.CloseGameUI(UI.S_GUILDSTORY);
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_ALLIANCESTORY);
         UIButtonDelegate tDelegate = Sender as UIButtonDelegate;
         if (tDelegate == null)
         {
@@ -1930,7 +1929,7 @@ public class UI_GuildStory : UIBase
         }
         if (Main.SaveData.GeneralBag.IsOverflow)
         {
-            Main.UIManager.ShowGameUI(UI.S_GUILDSTORY, true);
+            Main.UIManager.ShowGameUI((int)UI_NUM.UI_ALLIANCESTORY, true);
             Main.UIManager.UIMessageBox.SetupGeneralBtn();
             return;
         }
@@ -2145,11 +2144,11 @@ public class UI_GuildStory : UIBase
         {
             Main.MissionManager.ClearGuildStoryField();
             Main.MainSceneManager.MainMode();
-            if (Main.BeginerManager.BeginerCheck((ushort)BeginerOpenLockType.GUILD, false))
+            if (Main.BeginerManager.BeginerCheck((ushort)327, false))
             {
                 return;
             }
-            Main.UIManager.ShowGameUI(UI.S_GUILD, true);
+            Main.UIManager.ShowGameUI((int)UI_NUM.UI_ALLIANCE, true);
             GlobalFunction.SetMsgAction(17, 12);
             Main.NetManage.ActionAfterRcv = delegate (object obj)
             {
@@ -2157,7 +2156,7 @@ public class UI_GuildStory : UIBase
                 Main.UIManager.UIGuildInfo._NowActivityID = 1;
                 Main.UIManager.UIGuildInfo.UpdateLeftSprite(1);
                 Main.UIManager.UIGuildInfo.InitPnl_Activity(2);
-                Main.UIManager.ShowGameUI(UI.S_GUILD, true);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_ALLIANCE, true);
             };
         }
     }
@@ -2472,7 +2471,7 @@ public class UI_GuildStory : UIBase
     void OnClick_Open_TreasureBox(object Sender, object e)
     {
         //關掉活動的UI
-        Main.UIManager.CloseGameUI(UI.S_GUILDSTORY);
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_ALLIANCESTORY);
         UIButtonDelegate tDelegate = Sender as UIButtonDelegate;
         if (tDelegate == null)
         {
@@ -3199,8 +3198,8 @@ public class UI_GuildStory : UIBase
 
     public void ShowTroop(object Sender, object e)
     {
-        Main.UIManager.CloseGameUI(UI.S_GUILDSTORY);
-        Main.UIManager.ShowGameUI(UI.S_BARRACK, true);
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_ALLIANCESTORY);
+        Main.UIManager.ShowGameUI((int)UI_NUM.UI_TROOP, true);
     }
     #endregion
 }

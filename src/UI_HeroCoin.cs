@@ -554,13 +554,13 @@ public partial class UI_HeroCoin : UIBase
         UIEventListener.Get(Btn_Basic_Back.gameObject).onClick =
             (UnityEngine.GameObject sender) =>
             {
-                Main.UIManager.CloseGameUI(GameUIName.UI_HeroCoin);
+                Main.UIManager.CloseGameUI((int)UI_NUM.UI_HEROCOIN);
             };
         //【基本界面】-背景-關閉界面
         UIEventListener.Get(Sprite_Background_0.gameObject).onClick =
             (UnityEngine.GameObject sender) =>
             {
-                Main.UIManager.CloseGameUI(GameUIName.UI_HeroCoin);
+                Main.UIManager.CloseGameUI((int)UI_NUM.UI_HEROCOIN);
             };
 
         //【下畫面】：英雄技能按鈕

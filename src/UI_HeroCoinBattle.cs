@@ -490,7 +490,7 @@ public class UI_HeroCoinBattle : UIBase
         {
             ActAferAll();
             _Transform.localPosition = Pos_Init;
-            Main.UIManager.CloseGameUI(UI_Enum.HeroCoin_Battle);
+            Main.UIManager.CloseGameUI((int)UI_NUM.UI_HEROCOINBATTLE);
             return;
         }
         switch (_NowProcess)
@@ -509,7 +509,7 @@ public class UI_HeroCoinBattle : UIBase
                     light.UIUnit.cachedTransform.localPosition = new Vector3(0.1f, 0.37f);
                 }
                 else if (_NowFrame == 10)
-                    Main.SoundManager.PlaySound(SC.UI地下地牢_出場與送出角色);
+                    Main.SoundManager.PlaySound(138);
                 break;
             case AnimationProcessList.GetHero_HeroBounce:
                 // After the bounce, the panel tweens from the center off to the right over 1
@@ -524,7 +524,7 @@ public class UI_HeroCoinBattle : UIBase
                     _TweenTransform.duration = 1f;
                     _TweenTransform.Play(true);
 
-                    Main.SoundManager.PlaySound(SC.UI地下地牢_出場與送出角色);
+                    Main.SoundManager.PlaySound(138);
                 }
                 else if (_NowFrame == 1)
                     _Ani_HeroPhoto.Play();
@@ -544,7 +544,7 @@ public class UI_HeroCoinBattle : UIBase
                     _Ani_HeroPhoto.Play();
                 }
                 else if(_NowFrame== 10)
-                    Main.SoundManager.PlaySound(SC.UI地下地牢_出場與送出角色);
+                    Main.SoundManager.PlaySound(138);
                 break;
             case AnimationProcessList.HeroIntensify_HeroBounce:
                 if (_NowFrame == Max_Frame_InstensifyHero_HeroBounce)
@@ -564,7 +564,7 @@ public class UI_HeroCoinBattle : UIBase
                         Main.SaveData.CoinBag.CoinS[_TarCoin].AddExp(GainExpRate);
                     _LeftExp -= addnum;
                     Slider_GE.sliderValue= Main.SaveData.CoinBag.CoinS[_TarCoin].IntensifyProcess;
-                    Main.SoundManager.PlaySound(SC.UI硬幣_扣硬幣_強化英雄);
+                    Main.SoundManager.PlaySound(139);
                     // AddExp returning less than the step size is read as the coin crossing a
                     // level boundary. For example, with a step of 5, a return of 2 means only 2
                     // exp fit before the level-up.
@@ -606,7 +606,7 @@ public class UI_HeroCoinBattle : UIBase
                         tween.duration= 0.5f;
                         tween.Play(true);
 
-                        Main.SoundManager.PlaySound(SC.UI_出現粉紅色提示);
+                        Main.SoundManager.PlaySound(137);
                     }
                     else
                         lightGE.LocalPosition= new Vector3(20f + 600f * Slider_GE.sliderValue, 165f, -10f);
@@ -623,7 +623,7 @@ public class UI_HeroCoinBattle : UIBase
                     _TweenTransform.duration = 1f;
                     _TweenTransform.Play(true);
 
-                    Main.SoundManager.PlaySound(SC.UI地下地牢_出場與送出角色);
+                    Main.SoundManager.PlaySound(138);
                 }
                 break;
             case AnimationProcessList.HeroIntensify_LvUp:
@@ -651,7 +651,7 @@ public class UI_HeroCoinBattle : UIBase
                     _NowProcess = AnimationProcessList.HeroCast_HeroBounce;
                 }
                 else if (_NowFrame == 10)
-                    Main.SoundManager.PlaySound(SC.UI地下地牢_出場與送出角色);
+                    Main.SoundManager.PlaySound(138);
                 break;
             case AnimationProcessList.HeroCast_HeroBounce:
                 if (_NowFrame == Max_Frame_HeroCast_HeroBounce)
@@ -667,7 +667,7 @@ public class UI_HeroCoinBattle : UIBase
                     // clears the action, so ShutDown does not run it a second time.
                     ActAferAll();
 
-                    Main.SoundManager.PlaySound(SC.UI地下地牢_出場與送出角色);
+                    Main.SoundManager.PlaySound(138);
                 }
                 else if (_NowFrame == 1)
                     _Ani_HeroPhoto.Play();

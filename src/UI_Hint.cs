@@ -536,8 +536,8 @@ public class UI_Hint : UIBase
             LvUpPassSecond = Mathf.Max( LvUpTotalSecond - LvUpNeedSecond, 0 );
             int num = GlobalFunction.SecondToMoney( LvUpNeedSecond );
             ushort idx;
-            if ( GlobalFunction.CheckHaveEvent( EVENT_TYPE.FLASH_BUILDING, out idx ) )
-                num = (int)Math.Ceiling( num * Main.Event_Info[ (int)EVENT_TYPE.FLASH_BUILDING ].Discount[ idx ] );
+            if ( GlobalFunction.CheckHaveEvent( 10, out idx ) )
+                num = (int)Math.Ceiling( num * Main.Event_Info[ 10 ].Discount[ idx ] );
             Lbl_Money.text = string.Format( "{0}", num );
 
             if ( Main.SaveData.Gold < num )
@@ -924,7 +924,7 @@ public class UI_Hint : UIBase
             return;
         // The road is recorded as current before the recycle button is wired to it.
         currentUnitID = UnitID;
-        Main.UIManager.ShowGameUI( EUI.UI_EndBuilding, true, false );
+        Main.UIManager.ShowGameUI( (int)UI_NUM.UI_END_BUILDING, true, false );
         Main.UIManager.UIEndBuilding.OpenRecycleButton( RecycleRoadClick );
     }
 
@@ -939,12 +939,12 @@ public class UI_Hint : UIBase
         Buttons.transform.localPosition = new Vector3( Buttons.transform.localPosition.x, 55f, Buttons.transform.localPosition.z );
         Lbl_Level.text = string.Format( CONSTSTRING.UI_HINT_LV, 1 );
         Lbl_Name.text = Main.TableManager.GetDataInfo( (byte)UnitID ).ComponentName;
-        Set<HintSet> HintSets = getHintType( (byte)UnitID );
+        HashSet<HintSet> HintSets = getHintType( (byte)UnitID );
         // Creates the detail screen if needed, then closes it at once, so it exists to receive
         // basic info without being shown.
         if ( Main.UIManager.UILvupDetail == null )
         {
-            Main.UIManager.ShowGameUI( EUI.UI_LvUp_Detail, false, false );
+            Main.UIManager.ShowGameUI( (int)UI_NUM.UI_LVUP_DETAIL, false, false );
             Main.UIManager.UILvupDetail.Close();
         }
         Main.UIManager.UILvupDetail.SetBuildBasicInfo( UnitID, HintSets );
@@ -961,7 +961,7 @@ public class UI_Hint : UIBase
         Btn_General.gameObject.SetActive( false );
         if ( Main.UIManager.UIHint != null && !Main.UIManager.UIHint.Opened )
         {
-            Main.UIManager.ShowGameUI( EUI.UI_Hint, true, false );
+            Main.UIManager.ShowGameUI( (int)UI_NUM.UI_HINT, true, false );
         }
     }
 
@@ -998,7 +998,7 @@ public class UI_Hint : UIBase
         Lbl_Level.text = string.Format( CONSTSTRING.UI_HINT_LV, BE.Data.Lv );
         Lbl_Name.text = string.Empty;
         DataInfo ms = BE.TableData;
-        Set<HintSet> HintSets = getHintType( ms.ID );
+        HashSet<HintSet> HintSets = getHintType( ms.ID );
 
         bool iTimer = false;
         bool iTroop = false;
@@ -1022,13 +1022,13 @@ public class UI_Hint : UIBase
                     LvUpTotalSecond = GlobalFunction.GetLvUpMinute( bd.ID, BE.Data.Lv ) * 60;
 
                     ushort idx;
-                    if ( GlobalFunction.CheckHaveEvent( EVENT_TYPE.SHORTEN_TIME, out idx ) )
+                    if ( GlobalFunction.CheckHaveEvent( 5, out idx ) )
                     {
                         // The shorten-time event scales the total duration, and the ceiling rounds
                         // up to a whole second. For example, 3600 s × 0.8 gives 2880. The same
                         // Discount value is shown as a percent, so 0.8 shows "80%".
-                        LvUpTotalSecond = (int)Math.Ceiling( LvUpTotalSecond * Main.Event_Info[ (int)EVENT_TYPE.SHORTEN_TIME ].Discount[ idx ] );
-                        int Discout = (int)( 100 * Main.Event_Info[ (int)EVENT_TYPE.SHORTEN_TIME ].Discount[ (int)idx ] );
+                        LvUpTotalSecond = (int)Math.Ceiling( LvUpTotalSecond * Main.Event_Info[ 5 ].Discount[ idx ] );
+                        int Discout = (int)( 100 * Main.Event_Info[ 5 ].Discount[ (int)idx ] );
                         string tDiscout = string.Format( "{0}%", Discout ) + "縮短時間";
                         Lbl_Timer_Buff.text = tDiscout;
                         Slider_Timer_Buff.gameObject.SetActive( true );
@@ -1044,8 +1044,8 @@ public class UI_Hint : UIBase
                     // multiplies it and rounds up, so a price never drops below the discounted
                     // fraction. For example, 101 × 0.5 gives 51.
                     int num = GlobalFunction.SecondToMoney( LvUpNeedSecond );
-                    if ( GlobalFunction.CheckHaveEvent( EVENT_TYPE.FLASH_BUILDING, out idx ) )
-                        num = (int)Math.Ceiling( num * Main.Event_Info[ (int)EVENT_TYPE.FLASH_BUILDING ].Discount[ idx ] );
+                    if ( GlobalFunction.CheckHaveEvent( 10, out idx ) )
+                        num = (int)Math.Ceiling( num * Main.Event_Info[ 10 ].Discount[ idx ] );
                     Lbl_Money.text = string.Format( "{0}", num );
 
                     // Red means the player's gold is below the current finish price.
@@ -1208,11 +1208,11 @@ public class UI_Hint : UIBase
                             Btn_L.gameObject.SetActive( false );
 
                         ushort idx;
-                        if ( GlobalFunction.CheckHaveEvent( EVENT_TYPE.BUILDING_DISCOUNT, out idx ) )
+                        if ( GlobalFunction.CheckHaveEvent( 6, out idx ) )
                         {
                             // The event stores a price multiplier, and the label shows the saving.
                             // For example, a multiplier of 0.7 shows "30%折扣".
-                            int Discout = (int)( ( 1 - Main.Event_Info[ (int)EVENT_TYPE.BUILDING_DISCOUNT ].Discount[ idx ] ) * 100 );
+                            int Discout = (int)( ( 1 - Main.Event_Info[ 6 ].Discount[ idx ] ) * 100 );
                             string tDiscout = string.Format( "{0}%", Discout ) + "折扣";
                             Lbl_Btn_L_Buff.text = tDiscout;
                             Btn_L_Buff.gameObject.SetActive( true );
@@ -1263,11 +1263,11 @@ public class UI_Hint : UIBase
                     Btn_Finish.gameObject.SetActive( true );
 
                     ushort idx;
-                    if ( GlobalFunction.CheckHaveEvent( EVENT_TYPE.FLASH_BUILDING, out idx ) )
+                    if ( GlobalFunction.CheckHaveEvent( 10, out idx ) )
                     {
                         // Same reading as the upgrade discount: a multiplier of 0.6 shows "40%折扣"
                         // on the finish button.
-                        int Discout = (int)( ( 1 - Main.Event_Info[ (int)EVENT_TYPE.FLASH_BUILDING ].Discount[ idx ] ) * 100 );
+                        int Discout = (int)( ( 1 - Main.Event_Info[ 10 ].Discount[ idx ] ) * 100 );
                         string tDiscout = string.Format( "{0}%", Discout ) + "折扣";
                         Lbl_Btn_Finish_Buff.text = tDiscout;
                         Btn_Finish_Buff.gameObject.SetActive( true );
@@ -1292,7 +1292,7 @@ public class UI_Hint : UIBase
                 }
                 break;
             case EGameStatus.Build:
-                Main.UIManager.ShowGameUI( EUI.UI_EndBuilding, true, false );
+                Main.UIManager.ShowGameUI( (int)UI_NUM.UI_END_BUILDING, true, false );
                 Main.UIManager.UIEndBuilding.OpenRecycleButton( RecycleClick );
                 break;
         }
@@ -1300,7 +1300,7 @@ public class UI_Hint : UIBase
         // Opens this panel through the UI manager if it exists but is closed.
         if ( Main.UIManager.UIHint != null && !Main.UIManager.UIHint.Opened )
         {
-            Main.UIManager.ShowGameUI( EUI.UI_Hint, true, false );
+            Main.UIManager.ShowGameUI( (int)UI_NUM.UI_HINT, true, false );
         }
 
     }
@@ -1344,7 +1344,7 @@ public class UI_Hint : UIBase
         UIButtonDelegate BtnDel = Sender as UIButtonDelegate;
         if ( BtnDel == null )
             return;
-        Main.UIManager.ShowGameUI( EUI.UI_LvUp_Detail, true, false );
+        Main.UIManager.ShowGameUI( (int)UI_NUM.UI_LVUP_DETAIL, true, false );
         // Opens the detail screen in level-up mode for the current building.
         Main.UIManager.UILvupDetail.SetBuildLvUp( currentUnitID );
         // Marks tutorial step 8 done when the upgrade detail opens.
@@ -1431,8 +1431,8 @@ public class UI_Hint : UIBase
         int NeedSecond = GlobalFunction.DateTimeToTimeGapSecond( GlobalFunction.ServerDateTime, Main.SaveData.Build_LvUpS[ LvId ].EndTime );
         int num = GlobalFunction.SecondToMoney( NeedSecond );
         ushort idx;
-        if ( GlobalFunction.CheckHaveEvent( EVENT_TYPE.FLASH_BUILDING, out idx ) )
-            num = (int)Math.Ceiling( num * Main.Event_Info[ (int)EVENT_TYPE.FLASH_BUILDING ].Discount[ idx ] );
+        if ( GlobalFunction.CheckHaveEvent( 10, out idx ) )
+            num = (int)Math.Ceiling( num * Main.Event_Info[ 10 ].Discount[ idx ] );
         // The price is recomputed here rather than read from the label, so a click between
         // one-second refreshes still charges the current amount.
         if ( Main.SaveData.Gold < num )
@@ -1484,7 +1484,7 @@ public class UI_Hint : UIBase
         if ( BtnDel == null )
             return;
         // Opens the detail screen in HP-plus mode for the current building.
-        Main.UIManager.ShowGameUI( EUI.UI_LvUp_Detail, true, false );
+        Main.UIManager.ShowGameUI( (int)UI_NUM.UI_LVUP_DETAIL, true, false );
         Main.UIManager.UILvupDetail.SetHPPlus( currentUnitID );
     }
 
@@ -1496,7 +1496,7 @@ public class UI_Hint : UIBase
     private void BuffClick( object sender, object e )
     {
         // Opens the strengthen screen set to the current building.
-        Main.UIManager.ShowGameUI( EUI.UI_Strengthen, true, false );
+        Main.UIManager.ShowGameUI( (int)UI_NUM.UI_STRENGTHEN, true, false );
         Main.UIManager.UIStrengthen.Setup( currentUnitID );
         // Finishes tutorial step 50 when the strengthen screen opens.
         if ( Main.BeginerManager.BeginerCheck( 50 ) )
@@ -1519,8 +1519,8 @@ public class UI_Hint : UIBase
         if ( BtnDel == null )
             return;
         // Closes the edit description screen before opening the detail screen.
-        Main.UIManager.CloseGameUI( EUI.UI_QM_EditArrayDescription );
-        Main.UIManager.ShowGameUI( EUI.UI_LvUp_Detail, true, false );
+        Main.UIManager.CloseGameUI( (int)UI_NUM.UI_LVUP_DETAIL );
+        Main.UIManager.ShowGameUI( (int)UI_NUM.UI_LVUP_DETAIL, true, false );
 
         if ( Main.GameStatus == EGameStatus.VisitCity )
         {
@@ -1551,7 +1551,7 @@ public class UI_Hint : UIBase
         UIButtonDelegate BtnDel = Sender as UIButtonDelegate;
         if ( BtnDel == null )
             return;
-        Main.UIManager.ShowGameUI( EUI.UI_Dragon, true, false );
+        Main.UIManager.ShowGameUI( (int)UI_NUM.UI_DSKILL, true, false );
     }
 
     /// <summary>
@@ -1583,7 +1583,7 @@ public class UI_Hint : UIBase
         // Hands the selected defender slot to the defend screen before it is shown.
         UI_GeneralDefend.CurDefIndex = Main.SaveData.GeneralBag.DefGeneral;
 
-        Main.UIManager.ShowGameUI( EUI.UI_Defend_General, true, false );
+        Main.UIManager.ShowGameUI( (int)UI_NUM.UI_GENERAL_DEFEND, true, false );
     }
 
     /// <summary>
@@ -1623,8 +1623,8 @@ public class UI_Hint : UIBase
 
         LvUpTotalSecond = GlobalFunction.GetLvUpMinute( bd.ID, BE.Data.Lv ) * 60;
         ushort idx;
-        if ( GlobalFunction.CheckHaveEvent( EVENT_TYPE.SHORTEN_TIME, out idx ) )
-            LvUpTotalSecond = (int)Math.Ceiling( LvUpTotalSecond * Main.Event_Info[ (int)EVENT_TYPE.SHORTEN_TIME ].Discount[ idx ] );
+        if ( GlobalFunction.CheckHaveEvent( 5, out idx ) )
+            LvUpTotalSecond = (int)Math.Ceiling( LvUpTotalSecond * Main.Event_Info[ 5 ].Discount[ idx ] );
 
         // Reads the remaining time through LvUpIndex, the index stored when the hint was last
         // built.
@@ -1671,7 +1671,7 @@ public class UI_Hint : UIBase
     /// </summary>
     /// <param name="NPC_ID"></param>
     /// <returns></returns>
-    public static Set<HintSet> getHintType( byte NPC_ID )
+    public static HashSet<HintSet> getHintType( byte NPC_ID )
     {
         // Chooses which stats and controls the hint shows from the table's ArmyType. ID 120 within
         // type 19 also gets troop slots.
@@ -1679,31 +1679,31 @@ public class UI_Hint : UIBase
         switch ( ad.ArmyType )
         {
             case 11: //LV1建築
-                return new Set<HintSet>( HintSet.HP, HintSet.MaxResource );
+                return new HashSet<HintSet>{ HintSet.HP, HintSet.MaxResource };
             case 13: //貯存來源
-                return new Set<HintSet>( HintSet.Dragon );
+                return new HashSet<HintSet>{ HintSet.Dragon };
             case 14: //金
-                return new Set<HintSet>( HintSet.HP, HintSet.MetalHavast, HintSet.TroopStorage );
+                return new HashSet<HintSet>{ HintSet.HP, HintSet.MetalHavast, HintSet.TroopStorage };
             case 15: //食物
-                return new Set<HintSet>( HintSet.HP, HintSet.FoodHavast, HintSet.TroopStorage );
+                return new HashSet<HintSet>{ HintSet.HP, HintSet.FoodHavast, HintSet.TroopStorage };
             case 17: //英雄住所
-                return new Set<HintSet>( HintSet.HP );
+                return new HashSet<HintSet>{ HintSet.HP };
             case 18: //軍隊
-                return new Set<HintSet>( HintSet.HP, HintSet.Atk, HintSet.ActDis, HintSet.NumOfAct );
+                return new HashSet<HintSet>{ HintSet.HP, HintSet.Atk, HintSet.ActDis, HintSet.NumOfAct };
             case 19: //兵營
                 if ( NPC_ID == 120 ) //德魯伊塔 -特殊屬性
-                    return new Set<HintSet>( HintSet.HP, HintSet.TroopAssign, HintSet.Atk, HintSet.PvpGoldRush, HintSet.ActDis, HintSet.NumOfAct );
-                return new Set<HintSet>( HintSet.HP, HintSet.Atk, HintSet.PvpGoldRush, HintSet.ActDis, HintSet.NumOfAct );
+                    return new HashSet<HintSet>{ HintSet.HP, HintSet.TroopAssign, HintSet.Atk, HintSet.PvpGoldRush, HintSet.ActDis, HintSet.NumOfAct };
+                return new HashSet<HintSet>{ HintSet.HP, HintSet.Atk, HintSet.PvpGoldRush, HintSet.ActDis, HintSet.NumOfAct };
             case 20: //城牆
-                return new Set<HintSet>( HintSet.HP, HintSet.Atk, HintSet.ActDis );
+                return new HashSet<HintSet>{ HintSet.HP, HintSet.Atk, HintSet.ActDis };
             case 21: //炮塔
-                return new Set<HintSet>( HintSet.HP, HintSet.TroopAssign, HintSet.TroopAssault1, HintSet.PvpGoldRush );
+                return new HashSet<HintSet>{ HintSet.HP, HintSet.TroopAssign, HintSet.TroopAssault1, HintSet.PvpGoldRush };
             case 22: //第二層炮塔
-                return new Set<HintSet>( HintSet.HP, HintSet.TroopAssign, HintSet.TroopAssault2, HintSet.PvpGoldRush );
+                return new HashSet<HintSet>{ HintSet.HP, HintSet.TroopAssign, HintSet.TroopAssault2, HintSet.PvpGoldRush };
             case 23: //第三層炮塔
-                return new Set<HintSet>( HintSet.HP, HintSet.TroopAssign, HintSet.TroopAssault3, HintSet.PvpGoldRush );
+                return new HashSet<HintSet>{ HintSet.HP, HintSet.TroopAssign, HintSet.TroopAssault3, HintSet.PvpGoldRush };
             default:
-                return new Set<HintSet>( HintSet.HP );
+                return new HashSet<HintSet>{ HintSet.HP };
         }
     }
 
@@ -1788,7 +1788,7 @@ public class UI_Hint : UIBase
         if ( IR.Kind != 0 ) return;
         if ( BE.troopInside[ 0 ] == TroopID ) return;
         //沒準備好不顯示
-        if ( IR.ArmyType == (byte)NPCDATA.ARMY_TYPE.Arrayer ) return;
+        if ( IR.ArmyType == (byte)35 ) return;
 
         // Fills every usable slot with the same troop. Slots past TroopNumOfBuild keep their
         // values.

@@ -560,7 +560,7 @@ public class UI_Invite : UIBase
 		}
 		
 		// Opening passes true and closing passes false for the same UI list entry.
-		Main.UIManager.ClearResChgObjList((int)GameEnum.UI_LIST.UI_INVITE, true);
+		Main.UIManager.ClearResChgObjList((int)UI_NUM.UI_INVITE, true);
     }
 
     public override void Close(UIButtonPlayAnimation AniPlayer)
@@ -610,8 +610,8 @@ public class UI_Invite : UIBase
 			Main.UIManager.UIMailShop.UpdateInviteMark();
 		}
 		
-		Main.UIManager.ClearResChgObjList((int)GameEnum.UI_LIST.UI_INVITE, false);
-        Main.UIManager.CloseGameUI((int)GameEnum.UI_LIST.UI_INVITE);
+		Main.UIManager.ClearResChgObjList((int)UI_NUM.UI_INVITE, false);
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_INVITE);
     }
 
 	

@@ -656,7 +656,7 @@ public class UI_Kakao : UIBase
 		base.Open(AniPlayer);
 		// Leftover resource-change popups for this window are cleared before the counters and
 		// content are refreshed.
-		Main.UIManager.ClearResChgObjList((int)UIName.UI_Kakao, true);
+		Main.UIManager.ClearResChgObjList((int)UI_NUM.UI_KAKAO, true);
 		UpdateResources();
 		UpdateContent();
 	}
@@ -692,8 +692,8 @@ public class UI_Kakao : UIBase
 	{
 		// Clears this window's resource-change popups before closing, with the opposite flag from
 		// the one Open uses.
-		Main.UIManager.ClearResChgObjList((int)UIName.UI_Kakao, false);
-		Main.UIManager.CloseGameUI(UIName.UI_Kakao);
+		Main.UIManager.ClearResChgObjList((int)UI_NUM.UI_KAKAO, false);
+		Main.UIManager.CloseGameUI((int)UI_NUM.UI_KAKAO);
 	}
 
 	/// <summary>

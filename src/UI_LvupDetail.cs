@@ -1398,7 +1398,7 @@ public class UI_LvupDetail : UIBase
     /// Read-only info for an unplaced building at level 1. SetTechnology runs first for its shared
     /// setup; this method then overrides its button, panel height and mode.
     /// </summary>
-    public void SetBuildBasicInfo(int UnitID, Set<UI_Hint.HintSet> Set)
+    public void SetBuildBasicInfo(int UnitID, System.Collections.Generic.HashSet<UI_Hint.HintSet> Set)
     {
         Pnl_MainTarget.cachedGameObject.SetActive(false);
         //除去主要目標的鎖定
@@ -1668,7 +1668,7 @@ public class UI_LvupDetail : UIBase
         int BATK = Data.ActOfBuild * BATK_WEIGHT;
         Data.ActOfBuild = GlobalFunction.Int_To_Ushort(BATK);
 
-        Set<UI_Hint.HintSet> Set = UI_Hint.getHintType(Build.ID);
+        System.Collections.Generic.HashSet<UI_Hint.HintSet> Set = UI_Hint.getHintType(Build.ID);
         SetDataBar(false);
         Lbl_Time.gameObject.SetActive(false);
         Lbl_TimeBuff.gameObject.SetActive(false);
@@ -2029,7 +2029,7 @@ public class UI_LvupDetail : UIBase
         int NextBATK = NextBData.ActOfBuild * BATK_WEIGHT;
         NextBData.ActOfBuild = GlobalFunction.Int_To_Ushort(NextBATK);
 
-        Set<UI_Hint.HintSet> Set = UI_Hint.getHintType(Build.ID);
+        System.Collections.Generic.HashSet<UI_Hint.HintSet> Set = UI_Hint.getHintType(Build.ID);
         SetDataBar(false);
         Lbl_Time.gameObject.SetActive(true);
         Lbl_TimeBuff.transform.localScale = TimeBuffLabelSize;
@@ -2424,7 +2424,7 @@ public class UI_LvupDetail : UIBase
         int BATK = BData.ActOfBuild * BATK_WEIGHT;
         BData.ActOfBuild = GlobalFunction.Int_To_Ushort(BATK);
 
-        Set<UI_Hint.HintSet> Set = UI_Hint.getHintType(Data.ID);
+        System.Collections.Generic.HashSet<UI_Hint.HintSet> Set = UI_Hint.getHintType(Data.ID);
 
         SetDataBar(false);
 

@@ -1,10 +1,6 @@
 using System;
 
-using DB;
 
-using P31RestKit;
-using FirePanda.FireCSV;
-using SimpleJSON;
 
 public partial class UI_MailBox : UIBase
 {

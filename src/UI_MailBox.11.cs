@@ -1,9 +1,5 @@
 using System;
-using SimpleJSON;
-using Crucis.Protocol;
-using Kopio.FacebookPicture;
 using UnityEngine;
-using Ange.Coroutines;
 
 
 public partial class UI_MailBox : UIBase

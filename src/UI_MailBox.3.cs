@@ -1,10 +1,5 @@
 using UnityEngine;
 using System.Linq;
-using P31RestKit;
-using P31RestKit.YellowPark;
-using FirePanda.Utilities.Localization;
-using FirePanda.Extensions;
-using FirePanda.AnimationHelper;
 
 public partial class UI_MailBox : UIBase
 {

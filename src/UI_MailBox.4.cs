@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Zealot.Common.Datablock;
-using Zealot.Common;
-using Zealot.Common.Entities;
 
 
 public partial class UI_MailBox : UIBase
@@ -35,7 +32,7 @@ public partial class UI_MailBox : UIBase
                 for (int i = 0; i < RawSqlMails.Length; i++)
                 {
                     //過濾出未讀取的
-                    if (RawSqlMails[i].MailState != (int)eMAILSTAT.UNREAD)
+                    if (RawSqlMails[i].MailState != 0)
                         continue;
                     //過濾出時間有效的
                     if (RawSqlMails[i].DisableTime <= GlobalFunction.ServerDateTime)
@@ -103,22 +100,22 @@ public partial class UI_MailBox : UIBase
 
             // Alliance parameter values are read once when the window is built, so later table
             // changes are not seen until it is rebuilt.
-            Table_Aillace_4Star_N1 = Main.TableManager.GetParm((int)eParameter.Alliace_4Star).N1;
-            Table_Aillace_4Star_N2 = Main.TableManager.GetParm((int)eParameter.Alliace_4Star).N2;
-            Table_Aillace_4Star_N3 = Main.TableManager.GetParm((int)eParameter.Alliace_4Star).N3;
+            Table_Aillace_4Star_N1 = Main.TableManager.GetParm(15).N1;
+            Table_Aillace_4Star_N2 = Main.TableManager.GetParm(15).N2;
+            Table_Aillace_4Star_N3 = Main.TableManager.GetParm(15).N3;
 
-            Table_Aillace_Ation_N1 = Main.TableManager.GetParm((int)eParameter.Alliace_Age).N1;
-            Table_Aillace_Ation_N2 = Main.TableManager.GetParm((int)eParameter.Alliace_Age).N2;
-            Table_Aillace_Ation_N3 = Main.TableManager.GetParm((int)eParameter.Alliace_Age).N3;
+            Table_Aillace_Ation_N1 = Main.TableManager.GetParm(16).N1;
+            Table_Aillace_Ation_N2 = Main.TableManager.GetParm(16).N2;
+            Table_Aillace_Ation_N3 = Main.TableManager.GetParm(16).N3;
 
-            Table_Aillace_FirstGift_N1 = Main.TableManager.GetParm((int)eParameter.Alliance_FirstReward).N1;
+            Table_Aillace_FirstGift_N1 = Main.TableManager.GetParm(19).N1;
 
-            Table_Aillace_Warehouse_N1 = Main.TableManager.GetParm((int)eParameter.Alliance_WarehouseChange).N1;
-            Table_Aillace_Warehouse_N2 = Main.TableManager.GetParm((int)eParameter.Alliance_WarehouseChange).N2;
+            Table_Aillace_Warehouse_N1 = Main.TableManager.GetParm(20).N1;
+            Table_Aillace_Warehouse_N2 = Main.TableManager.GetParm(20).N2;
 
-            Table_Aillace_MemberCount_N1 = Main.TableManager.GetParm((int)eParameter.Alliance_MemberCount).N1;
+            Table_Aillace_MemberCount_N1 = Main.TableManager.GetParm(27).N1;
 
-            Table_Research_N2 = Main.TableManager.GetParm((int)eParameter.Alliance_ResearchPointDeduction).N2;
+            Table_Research_N2 = Main.TableManager.GetParm(28).N2;
 
 
             // Cell child objects are later found by name in cloned cells, so each name is captured
@@ -438,13 +435,13 @@ public partial class UI_MailBox : UIBase
             {
                 SwitchADB_UI(false);
 
-                var _FlagT = Main.SaveData.FlagS.GetFlagT_Info((int)eFlagChar.DragonService);
-                var _Parm = Main.TableManager.GetParm((int)eParameter.DEMO_Dragon_Class_Service);
+                var _FlagT = Main.SaveData.FlagS.GetFlagT_Info(20031);
+                var _Parm = Main.TableManager.GetParm(29);
                 // The slider is event status over the table's N1, e.g. status 3 with N1 = 10 gives
                 // 0.3; an N1 of 0 or less falls back to dividing by 1, so the value can exceed 1.
                 if (_Parm.N1 > 0)
                 {
-                    Sld_ADB.sliderValue = (float)_FlagT.EvntStatus / (float)Main.TableManager.GetParm((int)eParameter.DEMO_Dragon_Class_Service).N1;
+                    Sld_ADB.sliderValue = (float)_FlagT.EvntStatus / (float)Main.TableManager.GetParm(29).N1;
                 }
                 else
                 {

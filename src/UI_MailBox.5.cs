@@ -32,9 +32,9 @@ public partial class UI_MailBox : UIBase
 		ItemData cItem = Main.TableManager.GetItemData(data.ItemID);
 		// Conversation-text items go to the general bag, so a full bag opens that screen and stops
 		// before the reward is marked as taken.
-		if (cItem.Species == (byte)ITEM_SPECIAL_EFFECT.OPEN_CONVERSATION_TEXT && Main.SaveData.GeneralBag.IsOverflow)
+		if (cItem.Species == (byte)17 && Main.SaveData.GeneralBag.IsOverflow)
 		{
-			Main.UIManager.ShowGameUI( (byte)EGameUI.GeneralPacket );
+			Main.UIManager.ShowGameUI( (byte)UI_NUM.UI_MESSAGE_BOX );
 			Main.UIManager.UIMessageBox.SetupGeneralBtn();
 			return;
 		}
@@ -57,7 +57,7 @@ public partial class UI_MailBox : UIBase
 
 		ItemData itemData = Main.TableManager.GetItemData(data.ItemID);
 		// Conversation-text items are not added here. An ItemID of 0 means the day has no item.
-		if (itemData.Species != (byte)ITEM_SPECIAL_EFFECT.OPEN_CONVERSATION_TEXT && data.ItemID != 0)
+		if (itemData.Species != (byte)17 && data.ItemID != 0)
 			GlobalFunction.AddCommItem(data.ItemID, data.ItemAmount);
 
 		Main.NetManage.SendMsg_004_003();
@@ -100,8 +100,8 @@ public partial class UI_MailBox : UIBase
 				byte iType = Main.TableManager.GetItemData(treasureData.ID).Species;
 				switch (iType)
 				{
-					case (byte)ITEM_SPECIAL_EFFECT.DROP_ITEM:
-					case (byte)ITEM_SPECIAL_EFFECT.OPEN_CONVERSATION_TEXT:
+					case (byte)9:
+					case (byte)17:
 						// Drop and conversation items are shown one card per unit, so Num 3 adds
 						// three entries of amount 1.
 						for (int num = 0; num < treasureData.Num; num++)
@@ -158,7 +158,7 @@ public partial class UI_MailBox : UIBase
 			return;
 
 		RDBFlagTmpType Flag;
-		Main.SaveData.FlagS.GetFlag_Temporary(Main.SaveData.FlagS.FindFlagT_Idx((int)PopUpLevel.KK_ACCEPT_GAME_MESSAGE), out Flag);
+		Main.SaveData.FlagS.GetFlag_Temporary(Main.SaveData.FlagS.FindFlagT_Idx(20043), out Flag);
 		// EvntStatus counts gifts accepted today against the limit of 100 shown in the message.
 		if (Flag.EvntStatus >= 100)
 		{
@@ -209,34 +209,34 @@ public partial class UI_MailBox : UIBase
 				continue;
 
 			cItem = Main.TableManager.GetItemData(GlobalFunction.Int_To_Ushort(Message.Items[i].ID));
-			if (cItem.Species == (byte)ITEM_SPECIAL_EFFECT.OPEN_CONVERSATION_TEXT && Main.SaveData.GeneralBag.IsOverflow)
+			if (cItem.Species == (byte)17 && Main.SaveData.GeneralBag.IsOverflow)
 			{
-				Main.UIManager.ShowGameUI((byte)EGameUI.GeneralPacket);
+				Main.UIManager.ShowGameUI((byte)UI_NUM.UI_MESSAGE_BOX);
 				Main.UIManager.UIMessageBox.SetupGeneralBtn();
 				return;
 			}
 			switch (Message.Items[i].ID)
 			{
-				case (int)EAWARD.FOOD:
-				case (int)EAWARD.GACHA_FOOD:
+				case 2001:
+				case 2002:
 					if (!GlobalFunction.CheckCanAddCommonItem((ushort)Message.Items[i].ID, Message.Items[i].Nums))
 					{
 						GlobalFunction.MessageBox("訊息", "食物空間不足", null);
 						return;
 					}
 					break;
-				case (int)EAWARD.STONE:
-				case (int)EAWARD.GACHA_STONE:
+				case 2003:
+				case 2004:
 					if (!GlobalFunction.CheckCanAddCommonItem((ushort)Message.Items[i].ID, Message.Items[i].Nums))
 					{
 						GlobalFunction.MessageBox("訊息", "金礦空間不足", null);
 						return;
 					}
 					break;
-				case (int)EAWARD.GOLD:
+				case 2005:
 					GlobalFunction.CheckCanAddCommonItem((ushort)Message.Items[i].ID, Message.Items[i].Nums);	//always true
 					break;
-				case (int)EAWARD.GSTONE:
+				case 2006:
 					// At level 30 or above, this reward is always refused with the no-space
 					// message.
 					if (Main.SaveData.Lv >= 30)
@@ -251,10 +251,10 @@ public partial class UI_MailBox : UIBase
 					}
 					break;
 				// These award kinds need no capacity check.
-				case (int)EAWARD.LAND:
-				case (int)EAWARD.SKILL:
-				case (int)EAWARD.HERO:
-				case (int)EAWARD.DISMANTLE:
+				case 2007:
+				case 2008:
+				case 2009:
+				case 2010:
 					break;
 				default:
 					if (!GlobalFunction.CheckCanAddCommonItem((ushort)Message.Items[i].ID, Message.Items[i].Nums))
@@ -277,8 +277,8 @@ public partial class UI_MailBox : UIBase
 		RNet_SqlMailMessage.Iteminfo[] MessageItem = RawSqlMails[mail.messageSerial].Items;
 		if (Main.UIManager.UIFudai == null)
 		{
-			Main.UIManager.ShowGameUI((byte)EGameUI.Fudai, false);
-			Main.UIManager.CloseGameUI((byte)EGameUI.Fudai);
+			Main.UIManager.ShowGameUI((byte)UI_NUM.UI_FUDAI, false);
+			Main.UIManager.CloseGameUI((byte)UI_NUM.UI_FUDAI);
 		}
 		// Fresh arrays of 10 replace any earlier contents, so unused slots read as 0.
 		UI_Fudai.AryItemID = new ushort[10];
@@ -295,10 +295,10 @@ public partial class UI_MailBox : UIBase
 				ItemData FudaiItemData = Main.TableManager.GetItemData((ushort)MessageItem[i].ID);
 				if (FudaiItemData.ID == 0)
 					continue;
-				if (FudaiItemData.Species == (byte)ITEM_SPECIAL_EFFECT.GIFT && FudaiItemData.Parm1 == (ushort)TABLE.PRODUCTIDS.ITEMOPEN)
+				if (FudaiItemData.Species == (byte)24 && FudaiItemData.Parm1 == (ushort)3)
 				{
 					Main.UIManager.UIOnlineStore.CurSelectProduct.ItemID = (ushort)MessageItem[i].ID;
-					Main.UIManager.ShowGameUI((byte)EGameUI.Fudai, false);
+					Main.UIManager.ShowGameUI((byte)UI_NUM.UI_FUDAI, false);
 					return;
 				}
 				continue;
@@ -317,18 +317,18 @@ public partial class UI_MailBox : UIBase
 		GlobalFunction.SetActiveCarefully(Main.UIManager.UIFudai.gameObject, true);
 		Main.UIManager.UIFudai.SetFudaiData();
 		GlobalFunction.SetActiveCarefully(Main.UIManager.UIFudai.gameObject, false);
-		Main.UIManager.ShowGameUI((byte)EGameUI.Fudai, false);
+		Main.UIManager.ShowGameUI((byte)UI_NUM.UI_FUDAI, false);
 	}
 
 	void MessageMP_OnOKClick(__Mail mail)
 	{
 		// The monthly pass bonus needs the pass to be unlocked and not expired, and it can only be
 		// claimed once per period, as tracked by GET_MP_N_TIME.
-		if (!Main.SaveData.FlagS.GetFlag_Infinity((int)USER_FLAG.UNLOCK2_MP))
+		if (!Main.SaveData.FlagS.GetFlag_Infinity(91))
 			return;
 		if (GlobalFunction.ServerDateTime > Main.SaveData.MonthlyPass_DueDate)
 			return;
-		if (Main.SaveData.FlagS.GetFlag_Infinity((int)USER_FLAG.GET_MP_N_TIME))
+		if (Main.SaveData.FlagS.GetFlag_Infinity(401))
 			return;
 		Main.NetManage.SendMsg_004_020();
 	}
@@ -376,26 +376,26 @@ public partial class UI_MailBox : UIBase
 				continue;
 			switch (cData.Items[i].ItemId)
 			{
-				case (int)EAWARD.FOOD:
-				case (int)EAWARD.GACHA_FOOD:
+				case 2001:
+				case 2002:
 					if (!GlobalFunction.CheckCanAddCommonItem(cData.Items[i].ItemId, cData.Items[i].Number))
 					{
 						GlobalFunction.MessageBox("訊息", "食物空間不足", null);
 						return;
 					}
 					break;
-				case (int)EAWARD.STONE:
-				case (int)EAWARD.GACHA_STONE:
+				case 2003:
+				case 2004:
 					if (!GlobalFunction.CheckCanAddCommonItem(cData.Items[i].ItemId, cData.Items[i].Number))
 					{
 						GlobalFunction.MessageBox("訊息", "金礦空間不足", null);
 						return;
 					}
 					break;
-				case (int)EAWARD.GOLD:
+				case 2005:
 					GlobalFunction.CheckCanAddCommonItem(cData.Items[i].ItemId, cData.Items[i].Number);	//always true
 					break;
-				case (int)EAWARD.GSTONE:
+				case 2006:
 					if (Main.SaveData.Lv >= 30)
 					{
 						GlobalFunction.MessageBox("訊息", "空間不足，無法領取", null);
@@ -407,10 +407,10 @@ public partial class UI_MailBox : UIBase
 						return;
 					}
 					break;
-				case (int)EAWARD.LAND:
-				case (int)EAWARD.SKILL:
-				case (int)EAWARD.HERO:
-				case (int)EAWARD.DISMANTLE:
+				case 2007:
+				case 2008:
+				case 2009:
+				case 2010:
 					break;
 				default:
 					if (!GlobalFunction.CheckCanAddCommonItem(cData.Items[i].ItemId, cData.Items[i].Number))
@@ -430,26 +430,26 @@ public partial class UI_MailBox : UIBase
 				continue;
 			switch (cData.Items[i].ItemId)
 			{
-				case (int)EAWARD.FOOD:
-				case (int)EAWARD.GACHA_FOOD:
+				case 2001:
+				case 2002:
 					if (!GlobalFunction.AddCommItem(cData.Items[i].ItemId, cData.Items[i].Number))
 					{
 						GlobalFunction.MessageBox("訊息", "食物空間不足", null);
 						return;
 					}
 					break;
-				case (int)EAWARD.STONE:
-				case (int)EAWARD.GACHA_STONE:
+				case 2003:
+				case 2004:
 					if (!GlobalFunction.AddCommItem(cData.Items[i].ItemId, cData.Items[i].Number))
 					{
 						GlobalFunction.MessageBox("訊息", "金礦空間不足", null);
 						return;
 					}
 					break;
-				case (int)EAWARD.GOLD:
+				case 2005:
 					GlobalFunction.AddCommItem(cData.Items[i].ItemId, cData.Items[i].Number);	//always true
 					break;
-				case (int)EAWARD.GSTONE:
+				case 2006:
 					if (Main.SaveData.Lv >= 30)
 					{
 						GlobalFunction.MessageBox("訊息", "空間不足，無法領取", null);
@@ -461,10 +461,10 @@ public partial class UI_MailBox : UIBase
 						return;
 					}
 					break;
-				case (int)EAWARD.LAND:
-				case (int)EAWARD.SKILL:
-				case (int)EAWARD.HERO:
-				case (int)EAWARD.DISMANTLE:
+				case 2007:
+				case 2008:
+				case 2009:
+				case 2010:
 					break;
 				default:
 					if (!GlobalFunction.AddCommItem(cData.Items[i].ItemId, cData.Items[i].Number))
@@ -502,69 +502,69 @@ public partial class UI_MailBox : UIBase
 			ItemData cItem = Main.TableManager.GetItemData(treasureData.ID);
 			switch (cItem.Species)
 			{
-				case (int)ITEM_SPECIAL_EFFECT.ADD_FOOD:
-					treasureData.Kind = (byte)eKIND_TYPE.FOOD;
+				case 1:
+					treasureData.Kind = (byte)2;
 					switch (cItem.Parm1)
 					{
-						case (ushort)TABLE.ADD_RESOURCES_TYPE.FIXED:
+						case (ushort)1:
 							treasureData.Num = cData.Items[i2].Number;
 							break;
-						case (ushort)TABLE.ADD_RESOURCES_TYPE.PERCENT:
+						case (ushort)2:
 							// Percent awards are a share of the castle's cap: Number 20 and
 							// foodmax 5000 give 1000.
 							treasureData.Num = (int)Math.Truncate((cData.Items[i2].Number * 0.01) * cstleLv.foodmax);
 							break;
 					}
 					break;
-				case (int)ITEM_SPECIAL_EFFECT.ADD_STONE:
-					treasureData.Kind = (byte)eKIND_TYPE.MINERAL;
+				case 2:
+					treasureData.Kind = (byte)3;
 					switch (cItem.Parm1)
 					{
-						case (ushort)TABLE.ADD_RESOURCES_TYPE.FIXED:
+						case (ushort)1:
 							treasureData.Num = cData.Items[i2].Number;
 							break;
-						case (ushort)TABLE.ADD_RESOURCES_TYPE.PERCENT:
+						case (ushort)2:
 							treasureData.Num = (int)Math.Truncate((cData.Items[i2].Number * 0.01) * cstleLv.stonemax);
 							break;
 					}
 					break;
-				case (int)ITEM_SPECIAL_EFFECT.ADD_GOLD:
-					treasureData.Kind = (byte)eKIND_TYPE.GOLD;
+				case 3:
+					treasureData.Kind = (byte)4;
 					treasureData.Num = cData.Items[i2].Number;
 					break;
-				case (int)ITEM_SPECIAL_EFFECT.ADD_GOLD_STONE:
-					treasureData.Kind = (byte)eKIND_TYPE.GSTONE;
+				case 23:
+					treasureData.Kind = (byte)7;
 					treasureData.Num = cData.Items[i2].Number;
 					break;
-				case (int)ITEM_SPECIAL_EFFECT.GIFT:
+				case 24:
 					treasureData.Kind = (byte)(0 + 1);
 					treasureData.Num = cData.Items[i2].Number;
 					break;
-				case (int)ITEM_SPECIAL_EFFECT.IS_POWER_UP:
+				case 25:
 					treasureData.Kind = (byte)(0 + 1);
 					treasureData.Num = cData.Items[i2].Number;
 					break;
-				case (int)ITEM_SPECIAL_EFFECT.IS_REDUCE_BUILD_TIME:
+				case 26:
 					treasureData.Kind = (byte)(0 + 1);
 					treasureData.Num = cData.Items[i2].Number;
 					break;
-				case (int)ITEM_SPECIAL_EFFECT.REDUCE_SOLDIER_SPEND_TIME:
+				case 27:
 					treasureData.Kind = (byte)(0 + 1);
 					treasureData.Num = cData.Items[i2].Number;
 					break;
-				case (int)ITEM_SPECIAL_EFFECT.PROP_SCORE:
+				case 28:
 					treasureData.Kind = (byte)(0 + 1);
 					treasureData.Num = cData.Items[i2].Number;
 					break;
-				case (int)ITEM_SPECIAL_EFFECT.OPEN_CONVERSATION_TEXT:
+				case 17:
 					treasureData.Kind = (byte)(0 + 1);
 					treasureData.Num = cData.Items[i2].Number;
 					break;
-				case (int)ITEM_SPECIAL_EFFECT.PROP_CORACLE:
+				case 29:
 					treasureData.Kind = (byte)(0 + 1);
 					treasureData.Num = cData.Items[i2].Number;
 					break;
-				case (int)ITEM_SPECIAL_EFFECT.PROP_CDOT_MEMBER:
+				case 30:
 					treasureData.Kind = (byte)(0 + 1);
 					treasureData.Num = cData.Items[i2].Number;
 					break;
@@ -574,8 +574,8 @@ public partial class UI_MailBox : UIBase
 			}
 			switch (iType)
 			{
-				case (byte)ITEM_SPECIAL_EFFECT.DROP_ITEM:
-				case (byte)ITEM_SPECIAL_EFFECT.OPEN_CONVERSATION_TEXT:
+				case (byte)9:
+				case (byte)17:
 					for (int num = 0; num < treasureData.Num; num++)
 					{
 							data2.Add(InitShowTreasureAnime(cData.Items[i2].ItemId, 1));
@@ -586,8 +586,8 @@ public partial class UI_MailBox : UIBase
 			{
 				// A select-unlock award shows its drop table entries, skipping IDs of 0 or unknown
 				// names. The same treasureData instance is reused for each added entry.
-				case (ushort)TABLE.OPEN_TYPE.SELECT_UNLOCK_AWARD:
-					DropItemData dData = Main.TableManager.GetDropItemData(cItem.Parm2);
+				case (ushort)2:
+					RDropItemData dData = Main.TableManager.GetDropItemData(cItem.Parm2);
 
 					if(dData.DropItemInfo != null)
 					{
@@ -628,8 +628,8 @@ public partial class UI_MailBox : UIBase
 			return;
 		if (Main.UIManager.UIFudai == null)
 		{
-			Main.UIManager.ShowGameUI((byte)EGameUI.Fudai, false);
-			Main.UIManager.CloseGameUI((byte)EGameUI.Fudai);
+			Main.UIManager.ShowGameUI((byte)UI_NUM.UI_FUDAI, false);
+			Main.UIManager.CloseGameUI((byte)UI_NUM.UI_FUDAI);
 		}
 		UI_Fudai.AryItemID = new ushort[10];
 		UI_Fudai.AryItemnum = new int[10];
@@ -652,7 +652,7 @@ public partial class UI_MailBox : UIBase
 		GlobalFunction.SetActiveCarefully(Main.UIManager.UIFudai.gameObject, true);
 		Main.UIManager.UIFudai.SetFudaiData();
 		GlobalFunction.SetActiveCarefully(Main.UIManager.UIFudai.gameObject, false);
-		Main.UIManager.ShowGameUI((byte)EGameUI.Fudai, false);
+		Main.UIManager.ShowGameUI((byte)UI_NUM.UI_FUDAI, false);
 	}
 
 	#endregion
@@ -665,7 +665,7 @@ public partial class UI_MailBox : UIBase
 			return;
 
 		UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Alliance2);
-		Main.UIManager.ShowGameUI((int)EGameUI.AlliaceInvitation, false);
+		Main.UIManager.ShowGameUI((int)UI_NUM.UI_ALLIANCE, false);
 	}
 
 	private void OnLeaveTeam(object Sender, object e)
@@ -839,8 +839,8 @@ public partial class UI_MailBox : UIBase
 
 		// Multiplying before dividing keeps precision: foodmax 5000 with N1 3 and N2 10 gives
 		// 1500.
-		int GoalPointFood = cstleLv.foodmax * Main.TableManager.GetParm( (ushort)Parameter.PROD_WAREHOUSE_LV).N1  / Main.TableManager.GetParm((ushort)Parameter.PROD_WAREHOUSE_LV).N2;
-		int GoalPointStone = cstleLv.stonemax * Main.TableManager.GetParm((ushort)Parameter.PROD_WAREHOUSE_LV).N1 / Main.TableManager.GetParm((ushort)Parameter.PROD_WAREHOUSE_LV).N2;
+		int GoalPointFood = cstleLv.foodmax * Main.TableManager.GetParm(48).N1  / Main.TableManager.GetParm(48).N2;
+		int GoalPointStone = cstleLv.stonemax * Main.TableManager.GetParm(48).N1 / Main.TableManager.GetParm(48).N2;
 
 		GoalPoint = GoalPointFood + GoalPointStone;
 

@@ -1,4 +1,3 @@
-using RDTManage;
 using System;
 using System.Collections.Generic;
 

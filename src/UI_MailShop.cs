@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using ObveRix.iOS;
-using P31RestKit;
 
 /// <summary>
 /// Home-screen button bar. Awake binds child components by GameObject name, wires click handlers,
@@ -235,8 +233,8 @@ public class UI_MailShop : UIBase
 		// UpdateRedMark can read UIMailBox.SqlMailCount and UI_MailBox.LastAwardCount.
 		if(Main.UIManager.UIMailBox == null)
 		{
-			Main.UIManager.ShowGameUI(iGame_UI.UIMailBox, false);
-			Main.UIManager.CloseGameUI(iGame_UI.UIMailBox);
+			Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAILBOX, false);
+			Main.UIManager.CloseGameUI((int)UI_NUM.UI_MAILBOX);
 		}
 		
 		// OpenCheck sets button visibility before the invite and event badges run, since both test
@@ -261,19 +259,19 @@ public class UI_MailShop : UIBase
 	    bool state = false;
 	    foreach (KeyValuePair<byte, SaleProductData> item in Main.TableManager.SaleProductDataTable)
 	    {
-	        if (item.Value.MsgKind == (int)eMsgKind.Def)
+	        if (item.Value.MsgKind == 0)
 	            continue;
 	 
 	        if (!GlobalFunction.IsProductBuyable(item.Value.StartTime, item.Value.EndTime))
 	            continue;
 	            
-	        if(item.Value.Kind == (int)eHigh_Priority_Type.PriceType_IAP)
+	        if(item.Value.Kind == 1)
 	        {
 		        // IAP offers count whenever store prices have been loaded, regardless of the
 		        // player's gold.
 		        state = CashFlowManage.MobileProductPrice.Count > 0 ? true : false;
 	        }
-	        else if(item.Value.Kind == (byte)(eHigh_Priority_Type.PriceType_Ruby))
+	        else if(item.Value.Kind == (byte)(8))
 	        {
 	        	if(data.CastleLv != Main.SaveData.CastleLv)
 	        		continue;
@@ -377,7 +375,7 @@ public class UI_MailShop : UIBase
 	    }
 	    
 	    // Each unused free-draw item adds one to the badge.
-	    count += Main.SaveData.ItemS.Quant[(int)eObject_Item.FreeDraw];
+	    count += Main.SaveData.ItemS.Quant[16];
 	    
 	    if(Main.SaveData.FreeDrawTime <= GlobalFunction.ServerDateTime)
 	    	count++;
@@ -585,7 +583,7 @@ public class UI_MailShop : UIBase
 	{
 		// Opening the shop hides its badge right away. The badge comes back on the next
 		// UpdateShopRedMark.
-		Main.UIManager.ShowGameUI(iGame_UI.UIShop, true);
+		Main.UIManager.ShowGameUI((int)UI_NUM.UI_ONLINESTORE, true);
 		Lbl_ShopRedTab.gameObject.SetActive(false);
 		Sprite_ShopRedTab.gameObject.SetActive(false);
         
@@ -649,7 +647,7 @@ public class UI_MailShop : UIBase
 			Btn_Shop.gameObject.SetActive(true);
 		} 
 		
-		if(Main.SwitchInfo.GlorySwitch == 1 || Main.SaveData.Lv < 15 || !Main.SaveData.FlagS.GetFlag_Infinity((int)eFlag.FID_光榮_主開啟認知) || !Open)
+		if(Main.SwitchInfo.GlorySwitch == 1 || Main.SaveData.Lv < 15 || !Main.SaveData.FlagS.GetFlag_Infinity(408) || !Open)
 			Btn_Event.gameObject.SetActive(false);
 		else
 			Btn_Event.gameObject.SetActive(true);
@@ -681,7 +679,7 @@ public class UI_MailShop : UIBase
 		if(Open)
 		{
 			//未領過獎勵顯示，顯示找朋友按鈕
-			if(Main.SaveData.FlagS.GetFlag_Infinity((int)eFlag.FID_邀請_領獎))
+			if(Main.SaveData.FlagS.GetFlag_Infinity(409))
 			{
 				Btn_Community.gameObject.SetActive(false);
 				Btn_Invite.gameObject.SetActive(true);
@@ -738,7 +736,7 @@ public class UI_MailShop : UIBase
 		
 		// Feedback needs no feedback or trial flag set, at least param 109 N1 battle wins, and
 		// Open.
-		if(Main.SaveData.FlagS.GetFlag_Infinity((int)eFlag.FID_BQ_Feedback) || Main.SaveData.FlagS.GetFlag_Infinity((int)eFlag.FID_一個玩家是否可使用體驗服務帶) || (Main.BeginerManager.BattleWinCount < Main.TableManager.GetParm(109).N1 || !Open))
+		if(Main.SaveData.FlagS.GetFlag_Infinity(406) || Main.SaveData.FlagS.GetFlag_Infinity(407) || (Main.BeginerManager.BattleWinCount < Main.TableManager.GetParm(109).N1 || !Open))
         {
 			Btn_FeedBack.gameObject.SetActive(false); 	
 		}
@@ -779,14 +777,14 @@ public class UI_MailShop : UIBase
 	private void OnFeedBack_Click(object sender, object e)
 	{
 		UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.FeedBack);
-		Main.UIManager.ShowGameUI(iGame_UI.UIBeginer, true);
+		Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
 	}
 	
 	private void OnEventClick(object sender, object e)
 	{
 		// IsClose0 mirrors the event-button gate in OpenCheck, but uses IsFinishBeginer in place
 		// of Open.
-		bool IsClose0 = Main.SwitchInfo.GlorySwitch == 1 || Main.SaveData.Lv < 15 || !Main.SaveData.FlagS.GetFlag_Infinity((int)eFlag.FID_光榮_主開啟認知) || !Main.BeginerManager.IsFinishBeginer();
+		bool IsClose0 = Main.SwitchInfo.GlorySwitch == 1 || Main.SaveData.Lv < 15 || !Main.SaveData.FlagS.GetFlag_Infinity(408) || !Main.BeginerManager.IsFinishBeginer();
 		bool IsClose1 = !(Main.UIManager.UIEventMenu && Main.UIManager.UIEventMenu.fightStatus());
 		bool IsClose2;
 		if(Main.SwitchInfo.Trojan == 0)
@@ -811,7 +809,7 @@ public class UI_MailShop : UIBase
 			{
 				if(IsClose1 && !IsClose3)
 				{
-					Main.UIManager.ShowGameUI(iGame_UI.UIGuildWindow, true);
+					Main.UIManager.ShowGameUI((int)UI_NUM.UI_ALLIANCE, true);
 					
 					// AfterOpen is a static callback. It runs after the guild window opens, to
 					// select tab 4 and the epic event.
@@ -826,7 +824,7 @@ public class UI_MailShop : UIBase
 			}
 		}
 		
-		Main.UIManager.ShowGameUI(iGame_UI.UIEventMenu, true);
+		Main.UIManager.ShowGameUI((int)UI_NUM.UI_EVENT_MENU, true);
 
 	}	
 	
@@ -847,13 +845,13 @@ public class UI_MailShop : UIBase
         {
             case eLoginType.LoginType_Kakao:
                 {
-                    Main.UIManager.ShowGameUI(iGame_UI.UIInviteKakao, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_KAKAO, true);
                     //依照社群決定找朋友按下後的顯示
                 }
                 break;
             default:
                 {
-                    Main.UIManager.ShowGameUI(iGame_UI.UIInvite, true);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_INVITE, true);
                     //依照社群決定找朋友按下後的顯示
                 }
                 break;

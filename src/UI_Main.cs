@@ -401,7 +401,7 @@ public class UI_Main : UIBase
             return;
         if (Main.GameStatus != EGameStatus.Build)
         {
-            Main.UIManager.ShowGameUI((int)UIPage.Page.MENU_MONEYPAGE, true, false);
+            Main.UIManager.ShowGameUI((int)86, true, false);
             // The store is scrolled to the diamond section after the page is shown, because the
             // store instance is used only after ShowGameUI.
             Main.UIManager.UIOnlineStore.MoveToDiamondZone_After_Animetion();
@@ -528,8 +528,8 @@ public class UI_Main : UIBase
         // The daily gift can be claimed only while today's claim count is below the table limit N2
         // and the countdown has reached server time. ShowGift applies the same tests to decide
         // whether the button is visible.
-        Main.SaveData.FlagS.GetFlag_Temporary(Main.SaveData.FlagS.FindFlagT_Idx((int)DailygiftFlag.idx), out DBFlag, false);
-        if (DBFlag.EvntStatus >= Main.TableManager.GetParm((int)DailygiftFlag.Parm).N2)
+        Main.SaveData.FlagS.GetFlag_Temporary(Main.SaveData.FlagS.FindFlagT_Idx(20033), out DBFlag, false);
+        if (DBFlag.EvntStatus >= Main.TableManager.GetParm(251).N2)
             return;
         if (GlobalFunction.ServerDateTime < Main.SaveData.DailyGiftTime)
             return;
@@ -558,7 +558,7 @@ public class UI_Main : UIBase
         {
             hintLight = Main.RenderManager.ShowLightObject(62, 1, buildPosition, buildPosition); //帶一下目標
         }
-        Main.UIManager.ShowGameUI((int)UIPage.Page.MENU_LVUPDETAIL,true,false);
+        Main.UIManager.ShowGameUI((int)UI_NUM.UI_LVUP_DETAIL,true,false);
         Main.UIManager.UILvupDetail.SetBuildLvUp(tempBuild.UnitID);
         // The hint is shown only once per opening. Open resets this flag, and Refresh then hides
         // the hint button.
@@ -568,7 +568,7 @@ public class UI_Main : UIBase
 
     void OnClick_PaidPrize(object sender, object e)
     {
-        Main.UIManager.ShowGameUI((int)UIPage.Page.DIALYPRIZE, true, false);
+        Main.UIManager.ShowGameUI((int)87, true, false);
     }
     #region 購買建築事件
     void BuyBuildS()
@@ -583,8 +583,8 @@ public class UI_Main : UIBase
         // builds the instance. CurSelectProduct can then be written below.
         if (Main.UIManager.UIOnlineStore == null)
         {
-            Main.UIManager.ShowGameUI((int)UIPage.Page.MENU_MONEYPAGE, true, false);
-            Main.UIManager.CloseGameUI((int)UIPage.Page.MENU_MONEYPAGE);
+            Main.UIManager.ShowGameUI((int)86, true, false);
+            Main.UIManager.CloseGameUI((int)86);
         }
         // The selected product ID is recorded before the purchase request is sent, so the purchase
         // response can find which product was bought.
@@ -809,13 +809,13 @@ public class UI_Main : UIBase
                 int ArmyType = Main.TableManager.GetDataInfo(temp.Data.ID).ArmyType;
                 switch (ArmyType)
                 {
-                    case (int)BuildingType.SMALL_ARMY:
+                    case 19:
                         personalAttackMax += Main.TableManager.GetLevelData(temp.Data.Lv).smallcamp;
                         break;
-                    case (int)BuildingType.MID_ARMY:
+                    case 20:
                         personalAttackMax += Main.TableManager.GetLevelData(temp.Data.Lv).midcamp;
                         break;
-                    case (int)BuildingType.BIG_ARMY:
+                    case 21:
                         personalAttackMax += Main.TableManager.GetLevelData(temp.Data.Lv).bigcamp;
                         break;
                 }
@@ -856,10 +856,10 @@ public class UI_Main : UIBase
                 int ArmyType = Main.TableManager.GetDataInfo(temp.Data.ID).ArmyType;
                 switch (ArmyType)
                 {
-                    case (int)BuildingType.ARMYSTORAGE_ARMY:
+                    case 14:
                         totalCampMax += Main.TableManager.GetLevelData(temp.Data.Lv).sarmystore;
                         break;
-                    case (int)BuildingType.FOODSTORAGE_ARMY:
+                    case 15:
                         totalCampMax += Main.TableManager.GetLevelData(temp.Data.Lv).farmystore;
                         break;
                 }
@@ -941,7 +941,7 @@ public class UI_Main : UIBase
         // 自動刷為關閉狀態的 > Style 3
         if (Main.UIManager.UIMenuList != null && Main.UIManager.UIMenuList.Opened 
             && UI_MenuList.Style == (int)UI_MenuList.Style_Value.LvUp 
-            && Main.UIManager.CurOpenUI_ID == (int)UIPage.Page.MENU_UPPAGE)
+            && Main.UIManager.CurOpenUI_ID == (int)88)
         {
             Main.UIManager.UIMenuList.DoMove();
         }
@@ -962,11 +962,11 @@ public class UI_Main : UIBase
         int SlotCount = Main.SaveData.Build_LvUpS.Length;
         // Each extra slot stays locked until its flag is set. Every unset flag removes one slot
         // from the shown total. For example, 5 stored slots with one flag set show as 3.
-        if (!Main.SaveData.FlagS.GetFlag_Infinity((int)FreeExtendLevelUpSlotFlag.idx))
+        if (!Main.SaveData.FlagS.GetFlag_Infinity(66))
             SlotCount--;
-        if (!Main.SaveData.FlagS.GetFlag_Infinity((int)DailyExtendLevelUpSlotFlag.idx))
+        if (!Main.SaveData.FlagS.GetFlag_Infinity(67))
             SlotCount--;        
-        if (!Main.SaveData.FlagS.GetFlag_Infinity((int)LevelUpOverFlowFlag.idx))
+        if (!Main.SaveData.FlagS.GetFlag_Infinity(68))
             SlotCount--;
         Lbl_Open_LVUP.text = string.Format(CONSTSTRING.UI_MAIN_LVUP, NoEmptySlot, SlotCount);
     }
@@ -1144,8 +1144,8 @@ public class UI_Main : UIBase
     void ShowGift()
     {
         RDBFlagTmpType DBFlag;
-        Main.SaveData.FlagS.GetFlag_Temporary(Main.SaveData.FlagS.FindFlagT_Idx((int)DailygiftFlag.idx), out DBFlag, false);
-        if (DBFlag.EvntStatus >= Main.TableManager.GetParm((int)DailygiftFlag.Parm).N2 ||
+        Main.SaveData.FlagS.GetFlag_Temporary(Main.SaveData.FlagS.FindFlagT_Idx(20033), out DBFlag, false);
+        if (DBFlag.EvntStatus >= Main.TableManager.GetParm(251).N2 ||
             Main.BeginerManager.IsFinishBeginer() == false || Main.GameStatus != EGameStatus.Main)
         {
             GlobalFunction.SetActiveCarefully(Btn_DailyGift_Delegate.gameObject, false);
@@ -1265,7 +1265,7 @@ public class UI_Main : UIBase
     {
         // After its flag is set, the paid-prize button stays hidden for good. Before the tutorial
         // ends, and outside main status, it is also hidden.
-        if (Main.SaveData.FlagS.GetFlag_Infinity((int)ClickPaidPrizeFlag.idx) || Main.BeginerManager.IsFinishBeginer() == false || Main.GameStatus != EGameStatus.Main)
+        if (Main.SaveData.FlagS.GetFlag_Infinity(410) || Main.BeginerManager.IsFinishBeginer() == false || Main.GameStatus != EGameStatus.Main)
         {
             GlobalFunction.SetActiveCarefully(Btn_PaidPrize_Delegate.gameObject, false);
             return;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System; 
 using System.Linq;
-using SkillSetting;
 
 public partial class UI_MessageBox : UIBase
 {

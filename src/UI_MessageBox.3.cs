@@ -1,7 +1,4 @@
 using UnityEngine;
-using Holoville.HOTween;
-using Holoville.HOTween.Core;
-using Holoville.HOTween.Plugins;
 
 public partial class UI_MessageBox : UIBase
 {
@@ -31,22 +28,22 @@ public partial class UI_MessageBox : UIBase
         // use.
         Obj.Texture.gameObject.SetActive(true);
         Obj.Texture.color = Color.white;
-        if (Treasure.ChestKind == (byte)RCOST_CHEST_TYPES.RCCT_HERO_BLUE_CHEST)
+        if (Treasure.ChestKind == (byte)5)
         {
             GlobalFunction.SetupSprite(Obj.Texture, (byte)224, new GetSpriteNameByID(GlobalFunction.GetUnitPicName));
             Obj.Texture.MakePixelPerfect();
         }
-        else if (Treasure.ChestKind == (byte)RCOST_CHEST_TYPES.RCCT_HERO_PURPLE_CHEST)
+        else if (Treasure.ChestKind == (byte)6)
         {
             GlobalFunction.SetupSprite(Obj.Texture, (byte)223, new GetSpriteNameByID(GlobalFunction.GetUnitPicName));
             Obj.Texture.MakePixelPerfect();
         }
-        else if (Treasure.ChestKind == (byte)RCOST_CHEST_TYPES.RCCT_ITEM_SPECIAL_CHEST)
+        else if (Treasure.ChestKind == (byte)7)
         {
             GlobalFunction.SetupSprite(Obj.Texture, (byte)15, new GetSpriteNameByID(GlobalFunction.GetSaleIconName));
             Obj.Texture.MakePixelPerfect();
         }
-        else if (Treasure.ChestKind == (byte)RCOST_CHEST_TYPES.RCCT_ITEM_EXPONENTIAL_CHEST)
+        else if (Treasure.ChestKind == (byte)8)
         {
             GlobalFunction.SetupSprite(Obj.Texture, (byte)14, new GetSpriteNameByID(GlobalFunction.GetSaleIconName));
             Obj.Texture.MakePixelPerfect();
@@ -75,13 +72,13 @@ public partial class UI_MessageBox : UIBase
         {
             // The effect sits one unit further along z than the slot, so it renders behind the
             // slot's sprites.
-            Main.RenderManager.ShowUILightObject(ASSET_UILIGHTOBJECT_INDEX.ASSET_UILIGHTOBJECT_UI_TREASURE,
+            Main.RenderManager.ShowUILightObject(148,
                     1,
                     TreasureAry[i].TScaleObj.gameObject,
                     TreasureAry[i].TScaleObj.gameObject.transform.position + new Vector3(0, 0, 1),
                     TreasureAry[i].TScaleObj.gameObject.transform.position + new Vector3(0, 0, 1),
                     0);
-            TweenTargetEvent(TreasureAry[i].TScaleObj.gameObject, false);
+            GlobalFunction.TweenTargetEvent(TreasureAry[i].TScaleObj.gameObject, false);
         }
         Main.SoundManager.PlaySound(17);
     }
@@ -100,7 +97,7 @@ public partial class UI_MessageBox : UIBase
         for (int i = 0; i < _treasure.Length; i++)
         {
             SetTreasure(ref _treasure[i], ref TreasureAry[i]);
-            TweenTargetEvent(TreasureAry[i].TScaleObj.gameObject, true);
+            GlobalFunction.TweenTargetEvent(TreasureAry[i].TScaleObj.gameObject, true);
         }
     }
 
@@ -161,7 +158,7 @@ public partial class UI_MessageBox : UIBase
 
         switch (Treasure.Kind)
         {
-            case (byte)RNET_REWARD_TREASURE_KIND.RNET_REWARD_TREASURE_KIND_ITEM:
+            case (byte)1:
                 if (Treasure.ID == 0)
                 {
                     return string.Empty;
@@ -170,19 +167,19 @@ public partial class UI_MessageBox : UIBase
                 ItemData ItemData = Main.TableManager.GetItemData(Treasure.ID);
                 return ItemData.IconName;
 
-            case (byte)RNET_REWARD_TREASURE_KIND.RNET_REWARD_TREASURE_KIND_GP:
+            case (byte)8:
                 return "SALE006";
 
-            case (byte)RNET_REWARD_TREASURE_KIND.RNET_REWARD_TREASURE_KIND_HONOR:
+            case (byte)9:
                 return "SALE009";
 
-            case (byte)RNET_REWARD_TREASURE_KIND.RNET_REWARD_TREASURE_KIND_GOLD:
+            case (byte)4:
                 return "SALE003";
 
-            case (byte)RNET_REWARD_TREASURE_KIND.RNET_REWARD_TREASURE_KIND_FREE_EXP:
+            case (byte)5:
                 break;
 
-            case (byte)RNET_REWARD_TREASURE_KIND.RNET_REWARD_TREASURE_KIND_GENERAL_DISPLAY:
+            case (byte)10:
                 if (Treasure.ID == 0)
                 {
                     return string.Empty;
@@ -208,15 +205,15 @@ public partial class UI_MessageBox : UIBase
 
         switch (Treasure.Kind)
         {
-            case (byte)RNET_REWARD_TREASURE_KIND.RNET_REWARD_TREASURE_KIND_ITEM:
+            case (byte)1:
                 ItemData ItemData = Main.TableManager.GetItemData(Treasure.ID);
                 return string.Format("{0} x{1}", ItemData.Name, Treasure.Num);
 
-            case (byte)RNET_REWARD_TREASURE_KIND.RNET_REWARD_TREASURE_KIND_GP:
-            case (byte)RNET_REWARD_TREASURE_KIND.RNET_REWARD_TREASURE_KIND_HONOR:
-            case (byte)RNET_REWARD_TREASURE_KIND.RNET_REWARD_TREASURE_KIND_GOLD:
-            case (byte)RNET_REWARD_TREASURE_KIND.RNET_REWARD_TREASURE_KIND_FREE_EXP:
-            case (byte)RNET_REWARD_TREASURE_KIND.RNET_REWARD_TREASURE_KIND_GENERAL_DISPLAY:
+            case (byte)8:
+            case (byte)9:
+            case (byte)4:
+            case (byte)5:
+            case (byte)10:
                 return string.Format("+{0}", Treasure.Num);
         }
 
@@ -233,13 +230,13 @@ public partial class UI_MessageBox : UIBase
         for (int i = 0; i < vTreasureS.Length; i++)
         {
             ItemData itemdata = Main.TableManager.GetItemData(vTreasureS[i].ID);
-            if (itemdata.Species == (byte)ITEM_SPECIES.ITEM_GENERAL)
+            if (itemdata.Species == (byte)17)
             {
                 GeneralData genData = Main.TableManager.GetGeneralData(itemdata.Parm2);
-                if (genData.GeneralClass == (byte)SOLDIER_GENERAL_CLASS.GENERAL_SPECIAL_FEMALE)
+                if (genData.GeneralClass == (byte)5)
                     bImden = true;
             }
-            else if (itemdata.Species == (byte)ITEM_SPECIES.ITEM_COIN)
+            else if (itemdata.Species == (byte)11)
             {
                 if (itemdata.Parm3 == 1)
                     bImden = true;
@@ -252,7 +249,7 @@ public partial class UI_MessageBox : UIBase
             // its unit, no longer exists.
             if (FlowerLight == null || FlowerLight.UIUnit == null)
             {
-                FlowerLight = Main.RenderManager.ShowUILightObject(ASSET_UILIGHTOBJECT_INDEX.ASSET_UILIGHTOBJECT_UI_FLOWERS, 0, Pnl_Chest.gameObject, Pnl_Chest.gameObject.transform.position, Pnl_Chest.gameObject.transform.position, 0);
+                FlowerLight = Main.RenderManager.ShowUILightObject(146, 0, Pnl_Chest.gameObject, Pnl_Chest.gameObject.transform.position, Pnl_Chest.gameObject.transform.position, 0);
                 // z of -10 places the flowers in front of the chest panel's contents.
                 FlowerLight.UIUnit.cachedTransform.localPosition = new Vector3(0, 0, -10);
             }
@@ -276,7 +273,7 @@ public partial class UI_MessageBox : UIBase
         ItemData ItemData = Main.TableManager.GetItemData(Treasure.ID);
         switch (ItemData.Species)
         {
-            case (byte)ITEM_SPECIES.ITEM_EQUIP:
+            case (byte)12:
                 obj.TextureBG.cachedGameObject.SetActive(true);
                 obj.TextureBG2.cachedGameObject.SetActive(false);
                 obj.TextureC.cachedGameObject.SetActive(true);
@@ -310,7 +307,7 @@ public partial class UI_MessageBox : UIBase
                 obj.Star3.cachedTransform.localPosition = EQUIPMENT_STAR3_POSITION;
                 return true;
 
-            case (byte)ITEM_SPECIES.ITEM_DEBRIS:
+            case (byte)14:
                 obj.TextureBG.cachedGameObject.SetActive(true);
                 obj.TextureBG2.cachedGameObject.SetActive(true);
                 obj.TextureC.cachedGameObject.SetActive(false);
@@ -332,7 +329,7 @@ public partial class UI_MessageBox : UIBase
                 obj.TextureBG2.cachedTransform.localScale = obj.Texture.cachedTransform.localScale * 1.2f;
                 return true;
 
-            case (byte)ITEM_SPECIES.ITEM_MATERIAL:
+            case (byte)13:
                 obj.TextureBG.cachedGameObject.SetActive(false);
                 obj.TextureBG2.cachedGameObject.SetActive(false);
                 obj.TextureC.cachedGameObject.SetActive(false);
@@ -347,7 +344,7 @@ public partial class UI_MessageBox : UIBase
                 GlobalFunction.ItemIconChgColor(Treasure.ID, obj.Texture, true);
                 return true;
 
-            case (byte)ITEM_SPECIES.ITEM_GENERAL:
+            case (byte)17:
                 // A hero reward replaces the icon and the count text with the hero card. Num is
                 // shown as the hero's level, not as a quantity.
                 GlobalFunction.SetActiveCarefully(obj.Texture.cachedGameObject, false);
@@ -371,16 +368,16 @@ public partial class UI_MessageBox : UIBase
                 // to the card's parent so it follows the slot.
                 switch (genData.GeneralClass)
                 {
-                    case (byte)SOLDIER_GENERAL_CLASS.GENERAL_NORMAL_GOLD:
-                    case (byte)SOLDIER_GENERAL_CLASS.GENERAL_SPECIAL_FEMALE:
-                        Main.RenderManager.ShowUILightObject(ASSET_UILIGHTOBJECT_INDEX.ASSET_UILIGHTOBJECT_UI_MANY_BULINE, 0, obj.GeneralObj.transform.parent.gameObject, obj.GeneralObj.transform.parent.gameObject.transform.position, obj.GeneralObj.transform.parent.gameObject.transform.position);
+                    case (byte)4:
+                    case (byte)5:
+                        Main.RenderManager.ShowUILightObject(147, 0, obj.GeneralObj.transform.parent.gameObject, obj.GeneralObj.transform.parent.gameObject.transform.position, obj.GeneralObj.transform.parent.gameObject.transform.position);
                         break;
                     default:
                         break;
                 }
 
                 return true;
-            case (byte)ITEM_SPECIES.ITEM_COIN:
+            case (byte)11:
                 GlobalFunction.SetActiveCarefully(obj.Texture.cachedGameObject, false);
                 obj.TextureBG.cachedGameObject.SetActive(false);
                 obj.TextureBG2.cachedGameObject.SetActive(false);
@@ -399,22 +396,22 @@ public partial class UI_MessageBox : UIBase
                 switch (ItemData.Parm3)
                 {
                     //金将
-                    case (byte)COIN_TYPE.COINTYPE_GENERAL:
+                    case (byte)1:
                         obj.Coin_Script.SetHero((HeroNameList)ItemData.Parm2, 1);
                         obj.Coin_Script.IsCopper = false;
-                        Main.RenderManager.ShowUILightObject(ASSET_UILIGHTOBJECT_INDEX.ASSET_UILIGHTOBJECT_UI_MANY_BULINE, 0, obj.CoinObj.transform.parent.gameObject, obj.CoinObj.transform.parent.gameObject.transform.position, obj.CoinObj.transform.parent.gameObject.transform.position);
+                        Main.RenderManager.ShowUILightObject(147, 0, obj.CoinObj.transform.parent.gameObject, obj.CoinObj.transform.parent.gameObject.transform.position, obj.CoinObj.transform.parent.gameObject.transform.position);
 
                         break;
                     //铜将
-                    case (byte)COIN_TYPE.COINTYPE_SOILD:
+                    case (byte)2:
                         obj.Coin_Script.SetHero((HeroNameList)ItemData.Parm2, 0);
                         obj.Coin_Script.IsCopper = true;
                         break;
                 }
                 return true;
 
-            case (byte)ITEM_SPECIES.ITEM_GUILD_MATERIAL:
-            case (byte)ITEM_SPECIES.ITEM_GUILD_MATERIAL_LIGHTNING:
+            case (byte)21:
+            case (byte)22:
                 // Guild materials only double the icon. This multiplies the current scale, so it
                 // relies on SetTreasure having reset the size first.
                 obj.Texture.cachedTransform.localScale = obj.Texture.cachedTransform.localScale * 2f;
@@ -449,7 +446,7 @@ public partial class UI_MessageBox : UIBase
 
     private void HideTreasure()
     {
-        TweenTargetEvent(TScale_Treasure.gameObject, false);
+        GlobalFunction.TweenTargetEvent(TScale_Treasure.gameObject, false);
     }
 
     /// <summary>

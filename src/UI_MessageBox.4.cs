@@ -410,6 +410,7 @@ public partial class UI_MessageBox : UIBase
         AddGeneralBag = 11,
         MixtureGeneral = 12,
         SoulAlchemy = 13,
+        YESNO,
         None
     }
 

@@ -1817,18 +1817,18 @@ public class UI_MissionDetail : UIBase
         // applies.
         if (Main.SaveData.FlagS.GetFlag_Temporary(idx, out rDBFlagTmpType, false))
         {
-            if (Main.SaveData.DrogenLv >= Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N4)
+            if (Main.SaveData.DrogenLv >= Main.TableManager.GetParm(30).N4)
             {
                 // The number of battles beyond the free daily allowance N1, counting the one about
                 // to be fought. With N1 = 10 and EvntStatus = 10 this gives 1: the first paid-up
                 // battle.
-                int overdeaths = rDBFlagTmpType.EvntStatus - (int)Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N1 + 1;
+                int overdeaths = rDBFlagTmpType.EvntStatus - (int)Main.TableManager.GetParm(30).N1 + 1;
                 // The warning pops up only once per screen instance, on the first battle over the
                 // allowance.
                 if (overdeaths == 1 && bHintOverCountRes)
                 {
                         GlobalFunction.MessageBox(CONSTSTRING.UI_IMMTCREATE_HINT,
-                        String.Format("每日PVP超過 {0} 場後，每場所需消耗的糧食將會逐漸提升", Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N1));
+                        String.Format("每日PVP超過 {0} 場後，每場所需消耗的糧食將會逐漸提升", Main.TableManager.GetParm(30).N1));
                         bHintOverCountRes = false;
                 }
                     
@@ -1843,10 +1843,10 @@ public class UI_MissionDetail : UIBase
                         // Each extra battle multiplies the cost by N2 percent, and the result is
                         // capped at N3. For example, a base of 100 with N2 = 150 gives 150, then
                         // 225, and so on until it reaches N3.
-                        pvpfoodtmp *= (Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N2 / 100);
-                        if (pvpfoodtmp >= Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N3)
+                        pvpfoodtmp *= (Main.TableManager.GetParm(30).N2 / 100);
+                        if (pvpfoodtmp >= Main.TableManager.GetParm(30).N3)
                         {
-                            pvpfoodtmp = Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N3;
+                            pvpfoodtmp = Main.TableManager.GetParm(30).N3;
                             break;
                         }
                     }
@@ -1933,17 +1933,17 @@ public class UI_MissionDetail : UIBase
 
         // Tutorial gating: while the third mission click is pending, only the mission list is
         // usable. During the map-view step, Back is allowed too.
-        if (Main.BeginerManager.BeginerCheck(BeginnerGuide_GUIDE_FIELD.FIELD_TUTORIAL_CMD)) //教學戰
+        if (Main.BeginerManager.BeginerCheck(319)) //教學戰
         {
-            if (Main.BeginerManager.BeginerCheck(BeginnerGuide_GUIDE_FIELD.FIELD_CLICK_MISSION_2))
+            if (Main.BeginerManager.BeginerCheck(317))
             {
                 Btn_Back_Delegate.gameObject.SetActive(false);
                 Btn_ChangeMap_Delegate.gameObject.SetActive(false);
                 EnablePvpBtn(false, true);
                 EnableRetryBtn(false, true);
             }
-            else if (!Main.BeginerManager.BeginerCheck(BeginnerGuide_GUIDE_FIELD.FIELD_CLICK_MISSION_2) &&
-                         Main.BeginerManager.BeginerCheck(BeginnerGuide_GUIDE_FIELD.FIELD_ON_FIELD_VIEW)) //地圖開啟
+            else if (!Main.BeginerManager.BeginerCheck(317) &&
+                         Main.BeginerManager.BeginerCheck(318)) //地圖開啟
             {
                 Btn_Back_Delegate.gameObject.SetActive(true);
                 Btn_ChangeMap_Delegate.gameObject.SetActive(false);
@@ -1967,7 +1967,7 @@ public class UI_MissionDetail : UIBase
             EnableRetryBtn(true, false);
         }
 
-        if (Main.BeginerManager.BeginerCheck(BeginnerGuide_GUIDE_FIELD._屏蔽小隊兵力查看保證後面教學操作)) //關閉小隊數量，還有技能
+        if (Main.BeginerManager.BeginerCheck(312)) //關閉小隊數量，還有技能
         {
             TroopCoin_Button_Delegate.gameObject.SetActive(false);
             Btn_SkillLaunch_Delegate.gameObject.SetActive(false);
@@ -2035,13 +2035,13 @@ public class UI_MissionDetail : UIBase
         }
         if (Main.SaveData.FlagS.GetFlag_Temporary(idx, out rDBFlagTmpType, false))
         {
-            if (Main.SaveData.DrogenLv >= Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N4)
+            if (Main.SaveData.DrogenLv >= Main.TableManager.GetParm(30).N4)
             {
-                int overdeaths = rDBFlagTmpType.EvntStatus - (int)Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N1 + 1;
+                int overdeaths = rDBFlagTmpType.EvntStatus - (int)Main.TableManager.GetParm(30).N1 + 1;
                 if (overdeaths == 1 && bHintOverCountRes)
                 {
                     GlobalFunction.MessageBox(CONSTSTRING.UI_IMMTCREATE_HINT,
-                    String.Format("每日PVP超過 {0} 場後，每場所需消耗的糧食將會逐漸提升", Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N1));
+                    String.Format("每日PVP超過 {0} 場後，每場所需消耗的糧食將會逐漸提升", Main.TableManager.GetParm(30).N1));
                     bHintOverCountRes = false;
                 }
 
@@ -2051,10 +2051,10 @@ public class UI_MissionDetail : UIBase
                     double pvpfoodtmp = LvData.pvpfood;
                     for (int i = 1; i <= overdeaths; ++i)
                     {
-                        pvpfoodtmp *= (Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N2 / 100);
-                        if (pvpfoodtmp >= Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N3)
+                        pvpfoodtmp *= (Main.TableManager.GetParm(30).N2 / 100);
+                        if (pvpfoodtmp >= Main.TableManager.GetParm(30).N3)
                         {
-                            pvpfoodtmp = Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N3;
+                            pvpfoodtmp = Main.TableManager.GetParm(30).N3;
                             break;
                         }
                     }
@@ -2081,7 +2081,7 @@ public class UI_MissionDetail : UIBase
             Lbl_food_Retry.text = currentPVPCost.ToString();
         }
 
-        if (Main.SaveData.FlagS.GetFlag_Infinity(FLAG.IF002))
+        if (Main.SaveData.FlagS.GetFlag_Infinity(2))
         {
             Btn_ChangeMap.gameObject.SetActive(true);
         }
@@ -2138,7 +2138,7 @@ public class UI_MissionDetail : UIBase
                 || Main.UIManager.UIMessageBox.Lbl_Message3.text.Equals("你的金礦已滿無法在戰鬥中繼續取得\n請升級")
                 || Main.UIManager.UIMessageBox.Lbl_Message3.text.Equals("你的糧食和金礦已滿無法在戰鬥中繼續取得,請升級主堡"))
             {
-                Main.UIManager.CloseGameUI(CONST_UINAME.MessageBox);
+                Main.UIManager.CloseGameUI((int)UI_NUM.UI_MESSAGE_BOX);
             }
         }
     }
@@ -2380,7 +2380,7 @@ public class UI_MissionDetail : UIBase
 
 
 
-        RParm para = Main.TableManager.GetParm(WEIRD_NUMBER._18_War_Hint_pop_up_items_Limit);
+        RParm para = Main.TableManager.GetParm(18);
         // The troop count turns red at or below N1 percent of camp capacity. For example, capacity
         // 200 with N1 = 30 gives a threshold of 60.
         float hidecnt = TroopCampMaxlimit * para.N1 / 100;
@@ -2511,13 +2511,13 @@ public class UI_MissionDetail : UIBase
         if (Main.SaveData.MissionRank(MD.PreID) < MD.PreRank) //前置沒到好的星
             return;
 
-        if (Main.BeginerManager.BeginerCheck(BeginnerGuide_GUIDE_FIELD.FIELD_TUTORIAL_CMD) && !Main.SaveData.FlagS.GetFlag_Infinity(FLAG.IF237))
+        if (Main.BeginerManager.BeginerCheck(319) && !Main.SaveData.FlagS.GetFlag_Infinity(237))
         {
             // During the tutorial each of missions 1-3 can be clicked only at its own step, and
             // mission 6 is blocked. Flag IF237 lifts these limits.
-            if (!Main.BeginerManager.BeginerCheck(BeginnerGuide_GUIDE_FIELD.FIELD_CLICK_MISSION_0) && MissionID == 1) return;
-            if (!Main.BeginerManager.BeginerCheck(BeginnerGuide_GUIDE_FIELD.FIELD_CLICK_MISSION_1) && MissionID == 2) return;
-            if (!Main.BeginerManager.BeginerCheck(BeginnerGuide_GUIDE_FIELD.FIELD_CLICK_MISSION_2) && MissionID == 3) return;
+            if (!Main.BeginerManager.BeginerCheck(315) && MissionID == 1) return;
+            if (!Main.BeginerManager.BeginerCheck(316) && MissionID == 2) return;
+            if (!Main.BeginerManager.BeginerCheck(317) && MissionID == 3) return;
             if (MissionID == 6) return;
         }
 
@@ -2527,7 +2527,7 @@ public class UI_MissionDetail : UIBase
         // the battle starts locally in ClickEventAfter.
         if (MissionID <= 3)
         {
-            if (!Main.SaveData.FlagS.GetFlag_Infinity(FLAG.IF149) && !Main.SaveData.FlagS.GetFlag_Infinity(FLAG.IF153))
+            if (!Main.SaveData.FlagS.GetFlag_Infinity(149) && !Main.SaveData.FlagS.GetFlag_Infinity(153))
             {
                 Main.NetManage.SendMsg_003_022(MissionID);
                 return;
@@ -2622,7 +2622,7 @@ public class UI_MissionDetail : UIBase
                 return;
             }
         }
-        Main.UIManager.ShowGameUI(CONST_UINAME.Troop);
+        Main.UIManager.ShowGameUI((int)UI_NUM.UI_TROOP);
     }
 
     private void OnSkillLaunch(System.Object sender, System.Object e)
@@ -2642,7 +2642,7 @@ public class UI_MissionDetail : UIBase
         canAddPoints = vPointS;
 
 
-        if (Main.BeginerManager.BeginerCheck(BeginnerGuide_GUIDE_FIELD.TEMP_TUTORIAL_ACTION_GIVE_SOLD_AND_WEA)) Main.BeginerManager.BeginerFinish(BeginnerGuide_GUIDE_FIELD.TEMP_TUTORIAL_ACTION_GIVE_SOLD_AND_WEA);
+        if (Main.BeginerManager.BeginerCheck(321)) Main.BeginerManager.BeginerFinish(321);
 
         Main.MissionManager.ClearMissionField();
         // PVP event battles reuse the mission battle object, using the last won mission as the
@@ -2655,7 +2655,7 @@ public class UI_MissionDetail : UIBase
     #region Action About
     private void StartMissionBattle(byte MissionID, bool ResChk = true)
     {
-        if (Main.BeginerManager.BeginerCheck(BeginnerGuide_GUIDE_FIELD.TEMP_TUTORIAL_ACTION_GIVE_SOLD_AND_WEA)) Main.BeginerManager.BeginerFinish(BeginnerGuide_GUIDE_FIELD.TEMP_TUTORIAL_ACTION_GIVE_SOLD_AND_WEA);
+        if (Main.BeginerManager.BeginerCheck(321)) Main.BeginerManager.BeginerFinish(321);
 
         Main.MissionManager.ClearMissionField();
         MissionBattleObj mbo = new MissionBattleObj(MissionID, 0, 0);
@@ -2689,8 +2689,8 @@ public class UI_MissionDetail : UIBase
                 }
             }
 
-            if (Main.BeginerManager.BeginerCheck(BeginnerGuide_GUIDE_FIELD.DELIVER_TRANSPORT_ZONE_AT_FIELD_FOR_GUIDE_CODE)) Main.BeginerManager.BeginerFinish(BeginnerGuide_GUIDE_FIELD.DELIVER_TRANSPORT_ZONE_AT_FIELD_FOR_GUIDE_CODE);
-            else if (Main.BeginerManager.BeginerCheck(BeginnerGuide_GUIDE_FIELD.ATTACKER_BACK_TO_DEFENSE_FOR_NEW_GUIDE_CODE)) Main.BeginerManager.BeginerFinish(BeginnerGuide_GUIDE_FIELD.ATTACKER_BACK_TO_DEFENSE_FOR_NEW_GUIDE_CODE);
+            if (Main.BeginerManager.BeginerCheck(314)) Main.BeginerManager.BeginerFinish(314);
+            else if (Main.BeginerManager.BeginerCheck(313)) Main.BeginerManager.BeginerFinish(313);
         }
     }
 
@@ -2711,12 +2711,12 @@ public class UI_MissionDetail : UIBase
             if (Main.UIManager.UIMessageBox.Pnl_SkillSetting.gameObject.activeInHierarchy)
             {
                 // 同時把訊息視窗也關掉
-                Main.UIManager.CloseGameUI(CONST_UINAME.MessageBox);
+                Main.UIManager.CloseGameUI((int)UI_NUM.UI_MESSAGE_BOX);
             }
         }
 
         DoEventBackWork();
-        Main.UIManager.CurOpenUI_ID = CONST_UINAME.Field;
+        Main.UIManager.CurOpenUI_ID = (int)UI_NUM.UI_MISSION_DETAIL;
     }
 
     public void RefreshStruggleReward()
@@ -3084,11 +3084,11 @@ public class UI_MissionDetail : UIBase
 
         switch (r)
         {
-            case 1: return (byte)Main.TableManager.GetParm(WEIRD_NUMBER._17_Invade_Style_Set).N1;
-            case 2: return (byte)Main.TableManager.GetParm(WEIRD_NUMBER._17_Invade_Style_Set).N2;
-            case 3: return (byte)Main.TableManager.GetParm(WEIRD_NUMBER._17_Invade_Style_Set).N3;
-            case 4: return (byte)Main.TableManager.GetParm(WEIRD_NUMBER._17_Invade_Style_Set).N4;
-            default: return (byte)Main.TableManager.GetParm(WEIRD_NUMBER._17_Invade_Style_Set).N1;
+            case 1: return (byte)Main.TableManager.GetParm(17).N1;
+            case 2: return (byte)Main.TableManager.GetParm(17).N2;
+            case 3: return (byte)Main.TableManager.GetParm(17).N3;
+            case 4: return (byte)Main.TableManager.GetParm(17).N4;
+            default: return (byte)Main.TableManager.GetParm(17).N1;
         }
     }
     #endregion
@@ -3173,7 +3173,7 @@ public class UI_MissionDetail : UIBase
             Lbl_Level.cachedGameObject.SetActive(true);
             Sprite_Level.cachedGameObject.SetActive(true);
 
-            if (Main.BeginerManager.BeginerCheck(BeginnerGuide_GUIDE_FIELD._屏蔽小隊兵力查看保證後面教學操作)) //關閉小隊數量，還有技能
+            if (Main.BeginerManager.BeginerCheck(312)) //關閉小隊數量，還有技能
             {
                 TroopCoin_Button_Delegate.gameObject.SetActive(false);
                 Btn_SkillLaunch_Delegate.gameObject.SetActive(false);
@@ -3241,16 +3241,16 @@ public class UI_MissionDetail : UIBase
         switch (SecTimeMark)
         {
             case SecTimeMsgKind.PVP:
-                if (Main.BeginerManager.BeginerCheck(BeginnerGuide_GUIDE_FIELD.SHOW_QUICK_EQUIP_FOR_GUIDE_CODE))
-                    Main.BeginerManager.BeginerFinish(BeginnerGuide_GUIDE_FIELD.SHOW_QUICK_EQUIP_FOR_GUIDE_CODE);
+                if (Main.BeginerManager.BeginerCheck(320))
+                    Main.BeginerManager.BeginerFinish(320);
 
                 // 取得殖民星ID資料
                 Main.NetManage.SendMsg_003_002();
                 Main.SaveData.ShieldTime = DateTime.MinValue;
                 break;
             case SecTimeMsgKind.PVP_EVENT:
-                if (Main.BeginerManager.BeginerCheck(BeginnerGuide_GUIDE_FIELD.SHOW_QUICK_EQUIP_FOR_GUIDE_CODE))
-                    Main.BeginerManager.BeginerFinish(BeginnerGuide_GUIDE_FIELD.SHOW_QUICK_EQUIP_FOR_GUIDE_CODE);
+                if (Main.BeginerManager.BeginerCheck(320))
+                    Main.BeginerManager.BeginerFinish(320);
 
                 // 取得殖民星ID資料
                 Main.NetManage.SendMsg_003_016(lastWinId);
@@ -3368,9 +3368,9 @@ public class UI_MissionDetail : UIBase
                 {
                     if (Main.UIManager.UITroop.gameObject.activeInHierarchy)
                     {
-                        Main.UIManager.CloseGameUI(CONST_UINAME.Troop);
+                        Main.UIManager.CloseGameUI((int)UI_NUM.UI_TROOP);
                     }
-                    Main.UIManager.ShowGameUI(CONST_UINAME.LvupDetail);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_LVUP_DETAIL);
                     Main.UIManager.UILvupDetail.SetBuildLvUp(DragonUnitID);
 
                     if (ExitMissionDetail)
@@ -3388,9 +3388,9 @@ public class UI_MissionDetail : UIBase
             {
                 if (Main.UIManager.UITroop.gameObject.activeInHierarchy)
                 {
-                    Main.UIManager.CloseGameUI(CONST_UINAME.Troop);
+                    Main.UIManager.CloseGameUI((int)UI_NUM.UI_TROOP);
                 }
-                Main.UIManager.ShowGameUI(CONST_UINAME.LvupDetail);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_LVUP_DETAIL);
                 Main.UIManager.UILvupDetail.SetBuildLvUp(CastleUnitID);
 
                 if (ExitMissionDetail)
@@ -3439,7 +3439,7 @@ public class UI_MissionDetail : UIBase
         if (Sender == null) return false;
         if (Sender != (object)Boss_Block) return false;
 
-        int mapnowindex = Main.TableManager.GetParm(WEIRD_NUMBER._14_BOSS_ID_List).N3;
+        int mapnowindex = Main.TableManager.GetParm(14).N3;
         // Below the current boss entry's first level, the first entry whose mapLast covers the
         // level is used instead.
         if (_StruggleData.MapLevel < Main.TableManager.GetPVPMapItemData(GlobalFunction.Int_To_Byte(mapnowindex)).mapFirst)
@@ -3461,12 +3461,12 @@ public class UI_MissionDetail : UIBase
         // set.
         if (Main.UIManager.UIOnlineStore == null)
         {
-            Main.UIManager.ShowGameUI(CONST_UINAME.OnlineStore, true);
-            Main.UIManager.CloseGameUI(CONST_UINAME.OnlineStore);
+            Main.UIManager.ShowGameUI((int)UI_NUM.UI_ONLINESTORE, true);
+            Main.UIManager.CloseGameUI((int)UI_NUM.UI_ONLINESTORE);
         }
 
         Main.UIManager.UIOnlineStore.CurSelectProduct.ItemID = pvpdata.dragonID;
-        Main.UIManager.ShowGameUI(CONST_UINAME.TowerPopup, false);
+        Main.UIManager.ShowGameUI(90, false);
 
         return true;
     }
@@ -3878,7 +3878,7 @@ public class UI_MissionDetail : UIBase
                 Lbl_Level.cachedGameObject.SetActive(true);
                 Sprite_Level.cachedGameObject.SetActive(true);
 
-                if (Main.BeginerManager.BeginerCheck(BeginnerGuide_GUIDE_FIELD._屏蔽小隊兵力查看保證後面教學操作)) //關閉小隊數量，還有技能
+                if (Main.BeginerManager.BeginerCheck(312)) //關閉小隊數量，還有技能
                 {
                     TroopCoin_Button_Delegate.gameObject.SetActive(false);
                     Btn_SkillLaunch_Delegate.gameObject.SetActive(false);

@@ -1411,7 +1411,7 @@ public class UI_OnlineStorebase : UIBase
     
     private void Btn_MyCardPurchase(GameObject obj)
     {
-        Main.UIManager.ShowGameUI((int)EGameUI.OnlineStore_MyCardStep1, true, false);
+        Main.UIManager.ShowGameUI((int)UI_NUM.UI_MYCARD_STORE, true, false);
     }
 
     public void Awake()
@@ -1544,7 +1544,7 @@ public class UI_OnlineStorebase : UIBase
     /// </summary>
     /// <param name="sender"></param>
     /// <param name="e"></param>
-    public virtual void OnCloseClick(object sender, object e) { Main.UIManager.CloseGameUI((int)EGameUI.OnlineStore); }
+    public virtual void OnCloseClick(object sender, object e) { Main.UIManager.CloseGameUI((int)UI_NUM.UI_ONLINESTORE); }
 
     /// <summary>
     /// Resource counts are refreshed on every open, not only at creation.

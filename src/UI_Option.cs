@@ -754,7 +754,7 @@ public class UI_Option : UIBase
         // check matches the one that decides whether this button is visible.
         if (Main.SwitchInfo.SwitchAccount == 0)
         {
-            Main.UIManager.ShowGameUI((ushort)EUI.UI_SWITCHINFO, true);
+            Main.UIManager.ShowGameUI((ushort)UI_NUM.UI_SWITCH_LOGIN, true);
             return;
         }
 
@@ -783,7 +783,7 @@ public class UI_Option : UIBase
         {
             case TAG_BUTTON_BACK:
                 Main.NetManage.SendMsg_001_081();
-                Main.UIManager.CloseGameUI((ushort)EUI.UI_OPTION);
+                Main.UIManager.CloseGameUI((ushort)UI_NUM.UI_OPTION);
                 break;
             case TAG_BUTTON_BGM:
                 // This flips the audio state, then copies it into the saved system file only when
@@ -801,7 +801,7 @@ public class UI_Option : UIBase
                 SetNotifyLbl();
                 break;
             case TAG_BUTTON_CREDITS:
-                Main.UIManager.ShowGameUI((ushort)EUI.UI_CREDITS, true);
+                Main.UIManager.ShowGameUI((ushort)UI_NUM.UI_STAFF, true);
                 break;
             case TAG_BUTTON_SERVICEMAIL:
 				{
@@ -817,7 +817,7 @@ public class UI_Option : UIBase
                 Main.WebviewManage.OpenURL(GameSet.OPTION_WIKI_URL);
                 break;
             case TAG_BUTTON_COUPON:
-                Main.UIManager.ShowGameUI((ushort)EUI.UI_GIFT, true);
+                Main.UIManager.ShowGameUI((ushort)UI_NUM.UI_COUPON, true);
                 break;
             // Logout, deregister and message are matched so they skip the "coming soon" default,
             // but they do nothing.
@@ -927,13 +927,13 @@ public class UI_Option : UIBase
         // The beginner UI style is set before that UI is shown, so it opens in feedback mode. The
         // options panel then closes behind it.
         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.FeedBack);
-        Main.UIManager.ShowGameUI((ushort)EUI.UI_BEGINER, true);
-        Main.UIManager.CloseGameUI((ushort)EUI.UI_OPTION);
+        Main.UIManager.ShowGameUI((ushort)UI_NUM.UI_BEIGINER, true);
+        Main.UIManager.CloseGameUI((ushort)UI_NUM.UI_OPTION);
     }
 
     void ClickTapJoy(object Sender, object e)
     {
-        Main.UIManager.ShowGameUI((ushort)EUI.UI_SURVEY, true);
+        Main.UIManager.ShowGameUI((ushort)UI_NUM.UI_TAPJOY, true);
     }
     #endregion
 

@@ -493,7 +493,7 @@ public class UI_PaidGift : UIBase {
 		// space. The same point is passed for both position arguments.
 		Vector3	CentreDisplay_LuaPos = GlobalFunction.WorldLocalPostion_To_CameraLocalPostion(new Vector3(-300f,    0f,     0f));
 
-		_light = Main.RenderManager.ShowUILightObjectNot_In_List((int)RenderManager.UILight.PaidGift,
+		_light = Main.RenderManager.ShowUILightObjectNot_In_List(134,
 																	0,
 																	this.Pnl_PaidGift.gameObject,
 																	CentreDisplay_LuaPos,
@@ -512,7 +512,7 @@ public class UI_PaidGift : UIBase {
             return;
         }
 
-        Main.UIManager.CloseGameUI((ushort)GameUI.UIPaidGift);
+        Main.UIManager.CloseGameUI((ushort)UI_NUM.UI_PaidGift);
     }
 
     /// <summary>
@@ -564,7 +564,7 @@ public class UI_PaidGift : UIBase {
         OnClick_Close(SSprite_PaidGift_BlackBG_Delegate, null);
 
         // 打開商城視窗.
-        Main.UIManager.ShowGameUI(GameUI.UIOnlineStore);
+        Main.UIManager.ShowGameUI((int)UI_NUM.UI_ONLINESTORE);
         // Scrolling to diamonds is done only when ShowGameUI has produced the store instance.
         if (Main.UIManager.UIOnlineStore != null)
         {

@@ -1,8 +1,5 @@
 using UnityEngine;
 using System;
-using FirePanda;
-using FirePanda.PandaNetwork;
-using Newtonsoft.Json;
 
 public class UI_Payment : UIBase
 {

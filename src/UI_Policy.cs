@@ -146,7 +146,7 @@ public class UI_Policy : UIBase
         if (Left_Chk.isChecked == false) return;
         if (Right_Chk.isChecked == false) return;
 
-        Main.UIManager.CloseGameUI(UIManager.eGameUI.UI_POLICY);
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_POLICY);
     }
 
     void OnStateChange(bool state)

@@ -106,7 +106,7 @@ public class UI_PvP_LoseMessage : UIBase
 
     public void ClosePvP_Lose_Message(object Sender, object e)
     {
-        Main.UIManager.CloseGameUI(UIManager.eGameUI.UI_BEGINER_PVP_LOSE_MESSAGE);
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_PVP_LOSE_MESSAGE);
 
         // Both food and stone below their caps leads to a choice by event flags; if either is
         // full, the beginner offer opens.
@@ -120,19 +120,19 @@ public class UI_PvP_LoseMessage : UIBase
             int V = Main.SaveData.FlagS.GetFlagT_Info(Main.TableManager.GetParm(210).N3).EvntStatus;
             if (N == 0 && M == 0 && V == 0)
             {
-                Main.UIManager.ShowGameUI(UIManager.eGameUI.UI_BEGINER_RESOURCE_SHORTAGE);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_PaidGift);
             }
             else
             {
                 if (Main.UIManager.UIRetrieve != null)
                     Main.UIManager.UIRetrieve.Set_to_Defalt_State();
 
-                Main.UIManager.ShowGameUI(UIManager.eGameUI.UI_POP_RESOURCE_SHORTAGE);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_RETRIEVE);
             }
         }
         else
         {
-            Main.UIManager.ShowGameUI(UIManager.eGameUI.UI_BEGINER_RESOURCE_SHORTAGE);
+            Main.UIManager.ShowGameUI((int)UI_NUM.UI_PaidGift);
         }
     }
 

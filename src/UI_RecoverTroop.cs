@@ -295,7 +295,7 @@ public class UI_RecoverTroop : UIBase
     /// </summary>
     public void Exit(object Sender, object e)
     {
-        Main.UIManager.CloseGameUI((int)UIManage.WindowID.RecoverTroop);
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_RECOVERTROOP);
         UI_BattleCount.PeformFinishCountDelegate();
     }
 

@@ -494,20 +494,20 @@ public class UI_Retrieve : UIBase
     /// </summary>
     public void CalcRes()
     {
-        int g = Main.SaveData.FlagS.GetFlagT_Info(this.Main.TableManager.GetParm((int)EParm.BackResurce_G).N1).EvntStatus;
-        int m = Main.SaveData.FlagS.GetFlagT_Info(this.Main.TableManager.GetParm((int)EParm.BackResurce_G).N2).EvntStatus;
-        int l = Main.SaveData.FlagS.GetFlagT_Info(this.Main.TableManager.GetParm((int)EParm.BackResurce_G).N3).EvntStatus;
+        int g = Main.SaveData.FlagS.GetFlagT_Info(this.Main.TableManager.GetParm(8).N1).EvntStatus;
+        int m = Main.SaveData.FlagS.GetFlagT_Info(this.Main.TableManager.GetParm(8).N2).EvntStatus;
+        int l = Main.SaveData.FlagS.GetFlagT_Info(this.Main.TableManager.GetParm(8).N3).EvntStatus;
         // The gold tier reads its percentages from BackResurceTimes_G, while the silver and copper
         // tiers read theirs from BackResurce_S and BackResurce_C.
-        GoldData[0] = (int)Math.Ceiling(g * Main.TableManager.GetParm((int)EParm.BackResurceTimes_G).N1 / 100f);
-        GoldData[1] = (int)Math.Ceiling(m * Main.TableManager.GetParm((int)EParm.BackResurceTimes_G).N2 / 100f);
-        GoldData[2] = (int)Math.Ceiling(l * Main.TableManager.GetParm((int)EParm.BackResurceTimes_G).N3 / 100f);
-        SilverData[0] = (int)Math.Ceiling(g * Main.TableManager.GetParm((int)EParm.BackResurce_S).N1 / 100f);
-        SilverData[1] = (int)Math.Ceiling(m * Main.TableManager.GetParm((int)EParm.BackResurce_S).N2 / 100f);
-        SilverData[2] = (int)Math.Ceiling(l * Main.TableManager.GetParm((int)EParm.BackResurce_S).N3 / 100f);
-        CopperData[0] = (int)Math.Ceiling(g * Main.TableManager.GetParm((int)EParm.BackResurce_C).N1 / 100f);
-        CopperData[1] = (int)Math.Ceiling(m * Main.TableManager.GetParm((int)EParm.BackResurce_C).N2 / 100f);
-        CopperData[2] = (int)Math.Ceiling(l * Main.TableManager.GetParm((int)EParm.BackResurce_C).N3 / 100f);
+        GoldData[0] = (int)Math.Ceiling(g * Main.TableManager.GetParm(13).N1 / 100f);
+        GoldData[1] = (int)Math.Ceiling(m * Main.TableManager.GetParm(13).N2 / 100f);
+        GoldData[2] = (int)Math.Ceiling(l * Main.TableManager.GetParm(13).N3 / 100f);
+        SilverData[0] = (int)Math.Ceiling(g * Main.TableManager.GetParm(11).N1 / 100f);
+        SilverData[1] = (int)Math.Ceiling(m * Main.TableManager.GetParm(11).N2 / 100f);
+        SilverData[2] = (int)Math.Ceiling(l * Main.TableManager.GetParm(11).N3 / 100f);
+        CopperData[0] = (int)Math.Ceiling(g * Main.TableManager.GetParm(12).N1 / 100f);
+        CopperData[1] = (int)Math.Ceiling(m * Main.TableManager.GetParm(12).N2 / 100f);
+        CopperData[2] = (int)Math.Ceiling(l * Main.TableManager.GetParm(12).N3 / 100f);
     }
     /// <summary>
     /// While the cards are still flashing, closing is refused unless the game is restarting. In
@@ -519,7 +519,7 @@ public class UI_Retrieve : UIBase
         {
             base.Close();
             if (Main.GameStatus != EGameStatus.ReStartGame)
-                Main.UIManager.ShowGameUI(EScreenPage.ClickCard, true);
+                Main.UIManager.ShowGameUI(107, true);
             else
                 this.Set_to_Defalt_State();
         }            
@@ -550,7 +550,7 @@ public class UI_Retrieve : UIBase
             else
                base.Close(AniPlayer);
             if (Main.GameStatus != EGameStatus.ReStartGame)
-                Main.UIManager.ShowGameUI(EScreenPage.ClickCard, true);
+                Main.UIManager.ShowGameUI(107, true);
             else
                 this.Set_to_Defalt_State();
         }
@@ -626,7 +626,7 @@ public class UI_Retrieve : UIBase
         GlobalFunction.SetSprite(RotatingBtn[(int)ButtonPos.Left].SSprite_BG, FlushColorAy[seed]); seed = ++seed % FlushColorAy.Length;
         GlobalFunction.SetSprite(RotatingBtn[(int)ButtonPos.Center].SSprite_BG, FlushColorAy[seed]); seed = ++seed % FlushColorAy.Length;
         GlobalFunction.SetSprite(RotatingBtn[(int)ButtonPos.Right].SSprite_BG, FlushColorAy[seed]);
-        this.Main.SoundManager.PlaySound(ESound.ClickCard1);
+        this.Main.SoundManager.PlaySound(135);
     }
     /// <summary>
     /// bBtnClicked lets only the first click count until the screen is reset. The clicked position
@@ -699,7 +699,7 @@ public class UI_Retrieve : UIBase
     public void StartRotate()
     {
         this.Status = UIStatus.RRankStage;
-        this.Main.SoundManager.PlaySound(ESound.ClickCardPlay);
+        this.Main.SoundManager.PlaySound(136);
         switch (CliclButtonPos)
         {
             case ButtonPos.Left:

@@ -1,4 +1,3 @@
-using SelfDefFunc;
 using UnityEngine;
 using System.Collections.Generic;
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SelfDefFunc;
 using System.Collections.Generic;
 
 /// <summary>

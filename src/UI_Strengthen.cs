@@ -78,13 +78,13 @@ public class UI_Strengthen : UIBase
     {
         get
         {
-            if (armyType == ConstMapData.FarmArmyID)
+            if (armyType == 15)
             {
                 LevelData temp = Main.TableManager.GetLevelData(LV);
                 return temp.foutput;
             }
 
-            if (armyType == ConstMapData.StoneArmyID)
+            if (armyType == 14)
             {
                 return Main.TableManager.GetLevelData(LV).soutput;
             }
@@ -463,7 +463,7 @@ public class UI_Strengthen : UIBase
     {
         base.Open(AniPlayer);
         RefreshUI();
-        Main.UIManager.ClearResChgObjList((int) EGameUIKind.Strengthen_Menu, true);
+        Main.UIManager.ClearResChgObjList((int) UI_NUM.UI_STRENGTHEN, true);
     }
 
     /// <summary>
@@ -614,7 +614,7 @@ public class UI_Strengthen : UIBase
     #region 按鈕事件
     public virtual void OnCloseClick(object sender, object e)
     {
-        Main.UIManager.CloseGameUI((int) EGameUIKind.Strengthen_Menu);
+        Main.UIManager.CloseGameUI((int) UI_NUM.UI_STRENGTHEN);
     }
 
     public void OnNormalClick(object sender, object e)
@@ -792,7 +792,7 @@ public class UI_Strengthen : UIBase
         Main.SceneManager.ShowBuffBuildLight();
         GlobalFunction.ReFreshMainUI_Resource(false);
         GlobalFunction.RefreshHint();
-        Main.UIManager.CloseGameUI((int) EGameUIKind.Strengthen_Menu);
+        Main.UIManager.CloseGameUI((int) UI_NUM.UI_STRENGTHEN);
     }
     
     /// <summary>
@@ -892,7 +892,7 @@ public class UI_Strengthen : UIBase
 
         Main.SceneManager.ShowBuffBuildLight();
         GlobalFunction.RefreshHint();
-        Main.UIManager.CloseGameUI((int) EGameUIKind.Strengthen_Menu);
+        Main.UIManager.CloseGameUI((int) UI_NUM.UI_STRENGTHEN);
     }
     
     /// <summary>
@@ -925,7 +925,7 @@ public class UI_Strengthen : UIBase
         ResetLayout();
         switch (armyType)
         {
-            case ConstMapData.FarmArmyID:
+            case 15:
                 currentBuffID = Main.SaveData.Find_BuildBuffInfoS(unitData.serial);
                 GlobalFunction.SetSprite(Title_Icon, "P106");
                 GlobalFunction.SetSprite(NBtn_Icon, "SALE005");
@@ -936,7 +936,7 @@ public class UI_Strengthen : UIBase
                 VBtn_Icon.cachedTransform.localScale = orinScale * Multiple;
                 Info_Lbl.text = "農場  等級" + LV;
                 break;
-            case ConstMapData.StoneArmyID:
+            case 14:
                 currentBuffID = Main.SaveData.Find_BuildBuffInfoS(unitData.serial);
                 currentID = id;
                 NBtn_Icon.cachedTransform.localScale = orinScale;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using P31RestKit;
-using FullInspector;
 
 /// <summary>
 /// Dialog for switching to another player account; fields are bound by child object name in Awake,

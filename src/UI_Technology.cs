@@ -389,7 +389,7 @@ public class UI_Technology : UIBase
 		this.UpdateRes();
 		RefreshTechTree();
 		
-		Main.UIManager.ClearResChgObjList((byte)GAMEUI.TECH, true);
+		Main.UIManager.ClearResChgObjList((byte)UI_NUM.UI_TECHNOLOGY, true);
 		
 		// A result of 0 means nothing is affordable, or the beginner step forbids moving. In that
 		// case the scroll position is left as it is.
@@ -438,7 +438,7 @@ public class UI_Technology : UIBase
 					}
 					else
 					{
-						Main.UIManager.ShowGameUI(GAMEUI.LVUP_DETAIL, false, false);
+						Main.UIManager.ShowGameUI((int)UI_NUM.UI_LVUP_DETAIL, false, false);
 						Main.UIManager.UILvupDetail.SetTechnology(_TempTroopID);
 					}
 					_TempShowAchiveMessage = false;
@@ -450,13 +450,13 @@ public class UI_Technology : UIBase
 	
 	void ShowAchievementMessage()
 	{
-		Main.UIManager.ShowGameUI(GAMEUI.ACHIEVEMENT_MESSAGE, true, false);
+		Main.UIManager.ShowGameUI((int)UI_NUM.UI_ACHIEVEMENT_MESSAGE, true, false);
 		Main.UIManager.UIAchievementMessage.LoadTroopEducationMessage();
 	}
 	
 	private void BeginerOpenCheck()
 	{
-		Main.BeginerManager.UiOpenCheck((byte)GAMEUI.TECH);
+		Main.BeginerManager.UiOpenCheck((byte)UI_NUM.UI_TECHNOLOGY);
 	}
 	
 	private void ShowFocusLightObject()
@@ -948,11 +948,11 @@ public class UI_Technology : UIBase
 			if(info.ID == 0)continue;
 			int NeedStone = info.Technology_NeedStone;
 			ushort value;
-			if(GlobalFunction.CheckHaveEvent(EVENT.EARTHQUAKE, out value))
+			if(GlobalFunction.CheckHaveEvent(11, out value))
 			{
 				// The earthquake discount rounds the cost up. For example, 155 stone at 0.7 is
 				// 108.5, which becomes 109.
-				NeedStone = (int)System.Math.Ceiling(NeedStone * Main.Event_Info[EVENT.EARTHQUAKE].Discount[value]);
+				NeedStone = (int)System.Math.Ceiling(NeedStone * Main.Event_Info[11].Discount[value]);
 			}
 			if( (Main.SaveData.IsTechTreeOpend(info.ID) == false) && 
 				(drogen >= info.Technology_NeedFortLevel) && 
@@ -974,7 +974,7 @@ public class UI_Technology : UIBase
 
 	private void OnClick_Event_Back(object Sender, object e) //返回
 	{
-		Main.UIManager.CloseGameUI((byte)GAMEUI.TECH);
+		Main.UIManager.CloseGameUI((byte)UI_NUM.UI_TECHNOLOGY);
 		
 		// Leaving the screen ends beginner steps 37, 43 and 47. It starts step 14 only when step
 		// 99 is also active.
@@ -985,7 +985,7 @@ public class UI_Technology : UIBase
 			if(Main.BeginerManager.BeginerCheck(14))
 				Main.BeginerManager.BeginerDo(14);
 		
-		Main.UIManager.ClearResChgObjList((byte)GAMEUI.TECH, false);
+		Main.UIManager.ClearResChgObjList((byte)UI_NUM.UI_TECHNOLOGY, false);
 		
 		GlobalFunction.RefreshMenulistNewMail();
 	}
@@ -1011,7 +1011,7 @@ public class UI_Technology : UIBase
 		// A null e marks a real tap. Programmatic page changes pass false.
 		if(e == null)
 		{
-			Main.SoundManager.PlaySound((ushort)SOUND.CLICK_POSITIVE);
+			Main.SoundManager.PlaySound((ushort)14);
 			
 			if(Main.BeginerManager.BeginerCheck(47))Main.BeginerManager.BeginerFinish(47); 
 		}
@@ -1068,7 +1068,7 @@ public class UI_Technology : UIBase
 			if(!Main.BeginerManager.BeginerCheck(12))Main.BeginerManager.BeginerFinish(0);
 			if(!Main.BeginerManager.BeginerCheck(43))Main.BeginerManager.BeginerFinish(0);
 		}
-		Main.UIManager.ShowGameUI(GAMEUI.LVUP_DETAIL, false, false);
+		Main.UIManager.ShowGameUI((int)UI_NUM.UI_LVUP_DETAIL, false, false);
 		Main.UIManager.UILvupDetail.SetTechnology(Temp.Tag);
 	}
 	

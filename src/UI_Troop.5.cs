@@ -1,5 +1,4 @@
 using System;
-using FirePanda.Network.JSONUtil;
 using UnityEngine;
 
 public sealed partial class UI_Troop : UIBase

@@ -644,7 +644,7 @@ public sealed partial class UI_Troop : UIBase
 
     public void ShowGetTroopEffect()
     {
-        if (CurrentPage != TroopPages.TroopPage)
+        if (CurrentPage != TroopPages.TrainingPage)
             return;
 
         Main.RenderManager.ShowUILightObject(68, 1, gameObject, _trainingSlots[0].buttonSprite.gameObject.transform.position, _trainingSlots[0].buttonSprite.gameObject.transform.position, 0);
@@ -849,7 +849,7 @@ public sealed partial class UI_Troop : UIBase
 
     public void RefreshMail()
     {
-        if (CurrentPage == TroopPages.TroopPage)
+        if (CurrentPage == TroopPages.TrainingPage)
         {
             GlobalFunction.SetActiveCarefully(Tab1_MeleeMailLabel.cachedGameObject, meleeMailNum > 0);
             GlobalFunction.SetActiveCarefully(Tab1_MeleeMailBG.cachedGameObject, meleeMailNum > 0);

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using _Scripts.UI;
 
 public sealed partial class UI_Troop : UIBase
 {
@@ -347,8 +346,8 @@ public sealed partial class UI_Troop : UIBase
             // before any slot needs it; this happens only when it has not been created yet.
             if(Main.UIManager.UIOnlineStore == null)
             {
-                Main.UIManager.ShowGameUI(UINames.UIOnlineStore, true, false);
-                Main.UIManager.CloseGameUI(UINames.UIOnlineStore);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_ONLINESTORE, true, false);
+                Main.UIManager.CloseGameUI((int)UI_NUM.UI_ONLINESTORE);
             }
         }
 
@@ -411,7 +410,7 @@ public sealed partial class UI_Troop : UIBase
     }
 
     [Serializable]
-    public sealed class UpgradeSlotView
+    public sealed partial class UpgradeSlotView
     {
         /// <summary>
         /// Refuses a null root because every lookup below walks from it. Init runs before the click
@@ -629,11 +628,11 @@ public sealed partial class UI_Troop : UIBase
                 int NeedMoney_Int = GlobalFunction.SecondToMoney(NeedSecond_Int);
 
                 ushort idx;
-                if (GlobalFunction.CheckHaveEvent(EventCategory.ImmediateUpgrade, out idx))
+                if (GlobalFunction.CheckHaveEvent(10, out idx))
                 {
                     // The event discount is a multiplier and the price rounds up, so a discount
                     // never makes a nonzero price free: 7 gems at 0.5 gives 3.5, charged as 4.
-                    NeedMoney_Int = (int)Math.Ceiling(NeedMoney_Int * Main.Event_Info[(int)EventCategory.ImmediateUpgrade].Discount[idx]);
+                    NeedMoney_Int = (int)Math.Ceiling(NeedMoney_Int * Main.Event_Info[10].Discount[idx]);
                 }
 
                 // The price is stored as a ushort, so the int result is narrowed here; the label

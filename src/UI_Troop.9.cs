@@ -1,17 +1,7 @@
 using UnityEngine;
-using IxnelixAssetBundle;
-using Obsanex.JsonStream;
 
 public sealed partial class UI_Troop : UIBase
 {
-    public enum UnitTypes
-    {
-        Invalid,
-        Melee,
-        Ranged,
-        Support
-    }
-
     private struct HeroBuff
     {
         public ushort HealthPoint;
@@ -416,10 +406,4 @@ public sealed partial class UI_Troop : UIBase
     public delegate void TrainingSlotEventHandler(UI_Troop.TrainingSlotView whichSlot);
 
     public delegate void UpgradeSlotEventHandler(UI_Troop.UpgradeSlotView whichSlot);
-
-    private enum TroopPages
-    {
-        TrainingPage,
-        UpgradePage
-    }
 }

@@ -7,9 +7,8 @@ public sealed partial class UI_Troop : UIBase
 {
 #region SUB_CLASS
 	//对于工厂每个单元来说，其表现都是对称的，所以在View处控制UI不复杂
-	[Serializable]
 	[PrefabPath(PathType.BundleDownload)]
-	public class TrainingSlotView
+	public partial class TrainingSlotView
 	{
 		#region FIELD
 		/// <summary>
@@ -50,9 +49,8 @@ public sealed partial class UI_Troop : UIBase
 	/// This view holds the same members as the Upgrade Grid fields of the dialog, one set for each
 	/// upgrade slot.
 	/// </summary>
-	[Serializable]
 	[PrefabPath(PathType.BundleDownload)]
-	public class UpgradeSlotView
+	public partial class UpgradeSlotView
 	{
 		#region Field
 		/// <summary>
@@ -102,9 +100,8 @@ public sealed partial class UI_Troop : UIBase
 	/// This view holds the same members as the unit cell fields of the dialog, one set for each
 	/// listed unit.
 	/// </summary>
-	[Serializable]
 	[PrefabPath(PathType.BundleDownload)]
-	public class UnitCellView
+	public partial class UnitCellView
 	{
 		public UIButton UnitButton;
 		public UIButtonScale UnitButtonScale;
@@ -122,31 +119,12 @@ public sealed partial class UI_Troop : UIBase
 		public UILabel RequirementStoneBuff;
 		public UISprite UnitCellBG;
 		public UISprite UnitIcon;
-		public UISprite UnitIconBG;
-		public UILabel UnitInfoText;
-		public UILabel UnitInfo1;
-		public UILabel UnitInfo2;
-		public UILabel UnitInfo3;
-		public UILabel UnitInfo4;
 		public UILabel UniTime;
-		public UILabel  Lbl_Number;
-		public UIButtonScale Lbl_Number_Scale;
-		public UIButtonColor  Lbl_Number_Color;
-		public UISprite Sprite_Max;
-		public UISprite Sprite_Lock;
-		public UISprite Sprite_Number;
-		public UISprite Sprite_ArmyType;
-		public UISprite Sprite_WeaponType1;
-		public UISprite Sprite_WeaponType2;
-		public UISprite Sprite_WeaponType3;
-		public UISprite Sprite_WeaponType4;
-		public UISprite Sprite_LeaderShip;
 		public UILabel UnitInfo1_ADD;
 		public UILabel UnitInfo1_ADD2;
 		public UIButton UnitButton_Icon;
 		public UIButtonDelegate UnitButton_IconDelegate;
 		public UISlider TrainingBuff;
-		public UISprite Sprite_TrainingBuff_BG;
 		public UILabel  Lbl_TrainingBuff;
 		public UIButton UnitButton_Equip1;
 		public UIButtonDelegate UnitButton_Equip1Delegate;
@@ -686,15 +664,15 @@ public sealed partial class UI_Troop : UIBase
 	private int   cancelTrainingCount = 0;
 	
 	/// <summary>
-	/// The values skip 3, and Special and Legend follow Support. An int cast to this enum that is
+	/// The values skip 4, and Special and Legend follow Support. An int cast to this enum that is
 	/// not one of these values still compiles, but it matches no name.
 	/// </summary>
 	public enum UnitTypes
 	{
 		None = 0,
 		Melee= 1,
-		Range= 2,
-		Support = 4,
+		Ranged= 2,
+		Support = 3,
 		Special = 5,
         Legend = 6,
 	}
@@ -708,8 +686,10 @@ public sealed partial class UI_Troop : UIBase
 	{
 		Melee = 1,
 		Range = 2,
-		Support = 4,
+		Support = 3,
         Legend = 7,
+        TrainingPage,
+        UpgradePage
 	}
 
 	/// <summary>

@@ -636,7 +636,7 @@ public sealed partial class UI_Troop : UIBase
 			Main.UIManager.UITroop.UpgradeButton.isEnabled = true;
 		}
 		Main.TroopManager.CountAllTrainingAndUpgradeData();
-		if (UI_Troop.CurrentPage == UI_Troop.TroopPages.Training)
+		if (UI_Troop.CurrentPage == UI_Troop.TroopPages.TrainingPage)
 		{
 			if (Main.TroopManager.CheckTrainingFinish())
 			{

@@ -130,7 +130,7 @@ public class UI_UnitInfo : UIBase
         // target.
         if (Target.UIUnit == null)
         {
-            Main.UIManager.CloseGameUI(UIName.UI_UnitInfo);
+            Main.UIManager.CloseGameUI((int)UI_NUM.UI_UNIT_INFO);
             return;
         }
 
@@ -175,7 +175,7 @@ public class UI_UnitInfo : UIBase
         if (sender == null) return;
         UIButtonDelegate obj = sender as UIButtonDelegate;
         if (obj == null) return;
-        Main.UIManager.CloseGameUI(UIName.UI_UnitInfo);
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_UNIT_INFO);
     }
 
     public override void WhenAnimationFinish(UI_AnimationStatus status)

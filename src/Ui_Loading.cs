@@ -190,7 +190,7 @@ public class UI_Loading : UIBase
             PBar_Loading.sliderValue = 0.0f;
             // Closing before the callbacks lets a handler open the loading screen again without it
             // being closed afterwards.
-            Main.UIManager.CloseGameUI((int)EGameUI.Loading);
+            Main.UIManager.CloseGameUI((int)UI_NUM.UI_LOADING);
 
             if (LoadingFinishEvent != null)
             {

@@ -1,4 +1,3 @@
-using LanmeLor;
 using LanmeLor.Memory;
 using System;
 using System.Collections.Generic;

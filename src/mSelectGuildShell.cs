@@ -159,7 +159,7 @@ public class mSelectGuildShell
 			// Applying is blocked once the saved apply list is full; withdrawing is still allowed.
 			if (Main.SaveData.IsJoinApplyMax)
 			{
-				Main.UIManager.ShowGameUI(GAMEUI.MessageBox, true, false);
+				Main.UIManager.ShowGameUI((int)UI_NUM.UI_MESSAGE_BOX, true, false);
 				Main.UIManager.UIMessageBox.Setup("公會訊息", "申請太多啦!", delegate
 				{
 					return;
@@ -181,7 +181,7 @@ public class mSelectGuildShell
         {
             // Withdrawal waits for the confirm callback; the second delegate closes with no
             // change.
-            Main.UIManager.ShowGameUI(GAMEUI.MessageBox, true, false);
+            Main.UIManager.ShowGameUI((int)UI_NUM.UI_MESSAGE_BOX, true, false);
             Main.UIManager.UIMessageBox.Setup("公會訊息"
                 , "拒絕放棄此申請？"
                 , delegate

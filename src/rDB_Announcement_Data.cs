@@ -1,7 +1,5 @@
 using System;
-using LanmeLor.Excel;
 using LanmeLor.Memory;
-using PackageInstall;
 
 //---------------------------
 public struct rDB_Announcement_Data:IByteArraySerialize{

@@ -693,7 +693,7 @@ namespace LanmeLor.Download
                         File.Delete(tmpFile);
                     }
 
-                    using (FileStream ms = new FileStream(tmpFile, FileMode.Append))
+                    using (FileStream ms = new FileStream(tmpFile, FileMode.OpenOrCreate, FileAccess.ReadWrite))
                     {
                         if (_OnCoroutine != null)
                         {

@@ -1,0 +1,398 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The dialog's state beside its components: what each Setup stores for the buttons, the reward
+/// slots of the chest box, and the handlers that Init wires to the buttons.
+/// </summary>
+public partial class UI_MessageBox : UIBase
+{
+    #region Chest_Varable
+    private RNet_Reward_Treasure[] _treasure;
+    private Treasure[] TreasureAry = new Treasure[0];
+    private UIStatus _Status = UIStatus.None;
+    private bool _IsFinishTreasurePlay;
+    private MsgBox_TreasureTypes TreasureType;
+    private RenderLight FlowerLight;
+
+    // Room between two reward slots of the chest box.
+    private const float TREASURE_SLOT_SPACING = 120f;
+    private static readonly Vector3 LIMIT_TREASURE_LABEL_POSITION = new Vector3(-40f, -60f, -1f);
+    private static readonly Vector3 EQUIPMENT_STAR1_POSITION = new Vector3(-20f, -30f, -1f);
+    private static readonly Vector3 EQUIPMENT_STAR2_POSITION = new Vector3(0f, -30f, -1f);
+    private static readonly Vector3 EQUIPMENT_STAR3_POSITION = new Vector3(20f, -30f, -1f);
+    #endregion
+
+    #region Boost_Varable
+    private static readonly Vector3 NORMAL_BOOST_STONE_POSITION = new Vector3(0f, -40f, -2f);
+    private static readonly Vector3 OVER_LINE_BOOST_STONE_POSITION = new Vector3(0f, -60f, -2f);
+    private static readonly Vector3 TWO_RES_POSITION1 = new Vector3(-60f, -40f, -2f);
+    private static readonly Vector3 TWO_RES_POSITION2 = new Vector3(60f, -40f, -2f);
+
+    private BoostKind RefreshBoost = BoostKind.None;
+    private byte _buyID;
+    #endregion
+
+    /// <summary>
+    /// Set by UI_RecoverTroop and UI_BattleMutual before they open the box; no member of the box
+    /// reads it.
+    /// </summary>
+    public static bool Dont_Open_Shop;
+
+    // Handlers of the shown message; each Setup fills the ones its buttons use.
+    private Queue<Action> OK_Event_Queue = new Queue<Action>();
+    private event Action DialogCancelEvent;
+    private event Action vt;
+    private event Action DialogBoostEvent;
+    private event Action DialogBackEvent;
+    private event Action DialogOKEvent;
+    private event Action DialogDefaultEvent;
+    private GenralHandler vx;
+
+    // The general bag's buttons (sell, mixture, expand), shown only by SetupGeneralBtn.
+    private GameObject GeneralBtn;
+
+    private KakuseiCostType CurKCT;
+    private byte KakuseiItemNums;
+    private RDBGeneralSpace KakuseiGeneral;
+
+    private List<GameObject> UnitCell_List = new List<GameObject>();
+    private int UnitcellOneCount;
+    private List<MonoBehaviour> UnityRankcomponents = new List<MonoBehaviour>();
+
+    /// <summary>
+    /// Runs after StartComponentLinks: every button the Setup methods show gets its handler here.
+    /// </summary>
+    private void Init()
+    {
+        GeneralBtn = Btn_GeneralSellDelegate.transform.parent.gameObject;
+
+        Btn_OK_Delegate.OnClick_Event = OnOKClick;
+        Btn_OK_Delegate2.OnClick_Event = OnOKClick;
+        Btn_OK3_Delegate.OnClick_Event = OnOKClick;
+        Btn_Cancel_Delegate.OnClick_Event = OnCancelClick;
+        Btn_Cancel_Delegate2.OnClick_Event = OnCancelClick;
+        Btn_Cancel3_Delegate.OnClick_Event = OnCancelClick;
+        Btn_Boost_Delegate.OnClick_Event = OnBoostClick;
+        Btn_Back_Delegate.OnClick_Event = OnBackClick;
+        Btn_Buy_Delegate.OnClick_Event = OnBuyClick;
+        Btn_Buy_Back_Delegate.OnClick_Event = OnCloseClick;
+        Btn_General1Delegate.OnClick_Event = OnGeneralClick;
+        Btn_General2Delegate.OnClick_Event = OnGeneralClick;
+        Btn_General3Delegate.OnClick_Event = OnGeneralClick;
+        Btn_General4Delegate.OnClick_Event = OnGeneralClick;
+        Btn_General_Back.OnClick_Event = OnCloseClick;
+        BtnAskOkDelegate.OnClick_Event = OnOKClick;
+        BtnAskCancelDelegate.OnClick_Event = OnCancelClick;
+        BtnKakuseiBackDelegate.OnClick_Event = OnCloseClick;
+        Btn_SkillSetting_Back_Delegate.OnClick_Event = OnCloseClick;
+    }
+
+    /// <summary>
+    /// A closed box keeps no handler of the message it showed, so the next Setup starts clean.
+    /// </summary>
+    public override void Close()
+    {
+        base.Close();
+        OK_Event_Queue.Clear();
+        DialogCancelEvent = null;
+        vt = null;
+        DialogBoostEvent = null;
+        DialogBackEvent = null;
+        DialogOKEvent = null;
+        DialogDefaultEvent = null;
+        vx = null;
+        RefreshBoost = BoostKind.None;
+        _Status = UIStatus.None;
+    }
+
+    // Each button closes the box before its handler runs, so a handler may open the box again.
+    private void OnOKClick(object sender, object e)
+    {
+        Action ok = OK_Event_Queue.Count > 0 ? OK_Event_Queue.Dequeue() : null;
+        Close();
+        if (ok != null)
+            ok();
+    }
+
+    private void OnCancelClick(object sender, object e)
+    {
+        Action cancel = DialogCancelEvent;
+        Action cancel2 = vt;
+        Close();
+        if (cancel != null)
+            cancel();
+        if (cancel2 != null)
+            cancel2();
+    }
+
+    private void OnBoostClick(object sender, object e)
+    {
+        Action boost = DialogBoostEvent;
+        Close();
+        if (boost != null)
+            boost();
+    }
+
+    private void OnBackClick(object sender, object e)
+    {
+        Action back = DialogBackEvent;
+        Close();
+        if (back != null)
+            back();
+    }
+
+    private void OnBuyClick(object sender, object e)
+    {
+        Action buy = DialogOKEvent;
+        Close();
+        if (buy != null)
+            buy();
+    }
+
+    /// <summary>
+    /// The slot's Tag is its place 0-3 in AtkGeneral, which is what the handler is given.
+    /// </summary>
+    private void OnGeneralClick(object sender, object e)
+    {
+        UIButtonDelegate btn = sender as UIButtonDelegate;
+        GenralHandler handler = vx;
+        Close();
+        if (btn != null && handler != null)
+            handler((ushort)btn.Tag);
+    }
+
+    /// <summary>
+    /// The background: closes the box. A chest box closed this way counts as played out.
+    /// </summary>
+    private void OnCloseClick(object sender, object e)
+    {
+        if (_Status != UIStatus.None && !_IsFinishTreasurePlay)
+        {
+            FinishTreasurePlay();
+        }
+        Close();
+    }
+
+    /// <summary>
+    /// The background of the boxes that have a cancel button: it answers as cancel does.
+    /// </summary>
+    private void OnCloseClick2(object sender, object e)
+    {
+        OnCancelClick(sender, e);
+    }
+
+    /// <summary>
+    /// The boost kind stays only while its button is shown; a box that closed or changed layout
+    /// offers no boost any more.
+    /// </summary>
+    private void Check_RefreshBoost()
+    {
+        if (RefreshBoost == BoostKind.None)
+            return;
+        if (!Opened || !Btn_Boost.gameObject.activeInHierarchy)
+            RefreshBoost = BoostKind.None;
+    }
+
+    /// <summary>
+    /// Shows the price of sale entry _buyID, as the store's sale table gives it.
+    /// </summary>
+    private void RefreshBuy()
+    {
+        Lbl_Money.text = OnlineStore.Inst.GetPriceByID(Main.TableManager.CurrentSaleResourceData, _buyID).ToString();
+    }
+
+    /// <summary>
+    /// One reward slot for each entry of _treasure, copied from the slot in the prefab and laid
+    /// out side by side; each shows its closed chest until the opening runs.
+    /// </summary>
+    private void InstantiateTreasureObj(MsgBox_TreasureTypes aType)
+    {
+        GameObject template = TScale_TreasureObj.gameObject;
+        // Copies left by an earlier box go first; the prefab's own slot is reused as slot 0.
+        for (int i = 1; i < TreasureAry.Length; i++)
+        {
+            if (TreasureAry[i].TScaleObj != null)
+                Destroy(TreasureAry[i].TScaleObj.gameObject);
+        }
+
+        TreasureAry = new Treasure[_treasure.Length];
+        for (int i = 0; i < _treasure.Length; i++)
+        {
+            GameObject obj = i == 0 ? template : Instantiate(template) as GameObject;
+            obj.transform.parent = template.transform.parent;
+            obj.transform.localScale = template.transform.localScale;
+            Vector3 pos = template.transform.localPosition;
+            obj.transform.localPosition = new Vector3((i - (_treasure.Length - 1) / 2f) * TREASURE_SLOT_SPACING, pos.y, pos.z);
+            obj.SetActive(true);
+
+            LinkTreasure(obj, ref TreasureAry[i]);
+            SetTreasureChest(ref _treasure[i], ref TreasureAry[i]);
+        }
+        GlobalFunction.SetActiveCarefully(template, _treasure.Length > 0);
+
+        NeedFlower(_treasure);
+        GlobalFunction.TweenTargetEvent(TScale_Treasure.gameObject, true);
+    }
+
+    /// <summary>
+    /// Finds the parts of one reward slot by the names the prefab gives them.
+    /// </summary>
+    private void LinkTreasure(GameObject slot, ref Treasure obj)
+    {
+        obj.TScaleObj = slot.GetComponent<TweenScale>();
+        MonoBehaviour[] parts = slot.GetComponentsInChildren<MonoBehaviour>(true);
+        for (int i = 0; i < parts.Length; i++)
+        {
+            switch (parts[i].gameObject.name)
+            {
+                case Name_Sprite_Treasure: obj.Texture = parts[i] as UISprite; break;
+                case Name_Lbl_Treasure: obj.Text = parts[i] as UILabel; break;
+                case Name_Sprite_EQBG: obj.TextureBG = parts[i] as UISprite; break;
+                case Name_Sprite_EQBG2: obj.TextureBG2 = parts[i] as UISprite; break;
+                case Name_Sprite_EQBG3: obj.TextureC = parts[i] as UISprite; break;
+                case Name_Sprite_Star1: obj.Star1 = parts[i] as UISprite; break;
+                case Name_Sprite_Star2: obj.Star2 = parts[i] as UISprite; break;
+                case Name_Sprite_Star3: obj.Star3 = parts[i] as UISprite; break;
+                case Name_Sprite_Army1: obj.Army1 = parts[i] as UISprite; break;
+                case Name_Sprite_Army2: obj.Army2 = parts[i] as UISprite; break;
+                case "Sprite_GachaGeneral":
+                    obj.GeneralIcon = parts[i] as UISprite;
+                    obj.GeneralObj = parts[i].transform.parent.gameObject;
+                    break;
+                case "Sprite_GachaGeneral_back": obj.GeneralBG = parts[i] as UISprite; break;
+                case "Label_GachaGeneralName": obj.GeneralName = parts[i] as UILabel; break;
+                case "Sprite_GachaGeneralName": obj.GeneralNameICON = parts[i] as UISprite; break;
+                case "Label_GachaGeneralLv": obj.GeneralLV = parts[i] as UILabel; break;
+                case "Sprite_GachaGeneralFlower01": obj.GeneralFlower1 = parts[i] as UISprite; break;
+                case "Sprite_GachaGeneralFlower02": obj.GeneralFlower2 = parts[i] as UISprite; break;
+                case "Sprite_GachaGeneralFlower03": obj.GeneralFlower3 = parts[i] as UISprite; break;
+                case "Sprite_GachaGeneralFlower04": obj.GeneralFlower4 = parts[i] as UISprite; break;
+                case "Sprite_GachaGeneralClass": obj.GeneralClass = parts[i] as UISprite; break;
+                case Name_GachaCoin:
+                    obj.Coin_Script = parts[i] as UI_CoinPrefab;
+                    obj.CoinObj = parts[i].gameObject;
+                    break;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Plays the chest box through: once the box has scaled in the chests open, once they have
+    /// shrunk the rewards scale in, and when that ends the play is finished.
+    /// </summary>
+    private void Update()
+    {
+        switch (_Status)
+        {
+            case UIStatus.ShowTreasure:
+                if (TScale_Treasure.enabled)
+                    return;
+                ChangeTreasure();
+                _Status = UIStatus.ChangeTreasure;
+                break;
+            case UIStatus.ChangeTreasure:
+                if (TreasureAry.Length > 0 && TreasureAry[0].TScaleObj.enabled)
+                    return;
+                FinishChangeTreasure();
+                _Status = UIStatus.FinishChangeTreasure;
+                break;
+            case UIStatus.FinishChangeTreasure:
+                if (TreasureAry.Length > 0 && TreasureAry[0].TScaleObj.enabled)
+                    return;
+                FinishTreasurePlay();
+                break;
+        }
+    }
+
+    private void FinishTreasurePlay()
+    {
+        _Status = UIStatus.None;
+        _IsFinishTreasurePlay = true;
+        Action finish = DialogDefaultEvent;
+        DialogDefaultEvent = null;
+        if (finish != null)
+            finish();
+    }
+
+    /// <summary>
+    /// The plain two-button box (Pnl_MB2): a title, an OK with its own text, and a cancel.
+    /// </summary>
+    public void Setup2(string title, string okText, Action okDelegate, Action cancelDelegate)
+    {
+        GlobalFunction.SetActiveCarefully(SSprite_BG.gameObject, true);
+
+        Pnl_Chest.gameObject.SetActive(false);
+        Pnl_MB2.gameObject.SetActive(true);
+        Pnl_MB3.gameObject.SetActive(false);
+        Pnl_MB.gameObject.SetActive(false);
+        Pnl_Valkyria.gameObject.SetActive(false);
+        Pnl_CommonBuy.gameObject.SetActive(false);
+        Pnl_ToolTipS.gameObject.SetActive(false);
+        Pnl_Kakusei.gameObject.SetActive(false);
+        Pnl_General.gameObject.SetActive(false);
+        Pnl_Ask.gameObject.SetActive(false);
+        Pnl_GuildSKill.gameObject.SetActive(false);
+        Pnl_GeneralSkill.gameObject.SetActive(false);
+        GlobalFunction.SetActiveCarefully(Pnl_SkillSetting.gameObject, false);
+
+        Lbl_Title2.text = (title != string.Empty) ? title : CONSTSTRING.UI_MB_UNTITLED;
+        Btn_OK_Lbl2.text = (okText != string.Empty) ? okText : CONSTSTRING.UI_COMMON_OK;
+        Btn_Cancel_Lbl2.text = CONSTSTRING.UI_COMMON_CANCEL;
+        OK_Event_Queue.Enqueue(okDelegate);
+        if (cancelDelegate != null)
+            DialogCancelEvent += cancelDelegate;
+    }
+
+    /// <summary>
+    /// The tooltip: the text of mail mailID in a bubble at the given world position. Tapping it
+    /// plays the bubble back and closes the box (Awake).
+    /// </summary>
+    public void SetupTipS(Vector3 position, ushort mailID)
+    {
+        GlobalFunction.SetActiveCarefully(SSprite_BG.gameObject, false);
+
+        Pnl_Chest.gameObject.SetActive(false);
+        Pnl_MB2.gameObject.SetActive(false);
+        Pnl_MB3.gameObject.SetActive(false);
+        Pnl_MB.gameObject.SetActive(false);
+        Pnl_Valkyria.gameObject.SetActive(false);
+        Pnl_CommonBuy.gameObject.SetActive(false);
+        Pnl_ToolTipS.gameObject.SetActive(true);
+        Pnl_Kakusei.gameObject.SetActive(false);
+        Pnl_General.gameObject.SetActive(false);
+        Pnl_Ask.gameObject.SetActive(false);
+        Pnl_GuildSKill.gameObject.SetActive(false);
+        Pnl_GeneralSkill.gameObject.SetActive(false);
+        GlobalFunction.SetActiveCarefully(Pnl_SkillSetting.gameObject, false);
+
+        Lbl_TipS.text = Main.TableManager.GetMailData(mailID).message;
+        Obj_TipS.transform.position = position;
+        Obj_TipS.Play(true);
+    }
+
+    /// <summary>
+    /// The skill-slot panel; its back button closes the box.
+    /// </summary>
+    public void SetupSkillSetting()
+    {
+        GlobalFunction.SetActiveCarefully(SSprite_BG.gameObject, true);
+
+        Pnl_Chest.gameObject.SetActive(false);
+        Pnl_MB2.gameObject.SetActive(false);
+        Pnl_MB3.gameObject.SetActive(false);
+        Pnl_MB.gameObject.SetActive(false);
+        Pnl_Valkyria.gameObject.SetActive(false);
+        Pnl_CommonBuy.gameObject.SetActive(false);
+        Pnl_ToolTipS.gameObject.SetActive(false);
+        Pnl_Kakusei.gameObject.SetActive(false);
+        Pnl_General.gameObject.SetActive(false);
+        Pnl_Ask.gameObject.SetActive(false);
+        Pnl_GuildSKill.gameObject.SetActive(false);
+        Pnl_GeneralSkill.gameObject.SetActive(false);
+        GlobalFunction.SetActiveCarefully(Pnl_SkillSetting.gameObject, true);
+
+        SSprite_BG_Delegate.OnClick_Event = OnCloseClick;
+    }
+}

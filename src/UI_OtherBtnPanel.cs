@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The panel of further buttons (UI_NUM.UI_OTHER_BTN_PANEL) that the main menu's "other" entry
+/// opens. Its buttons are the objects under it that carry a UIButtonDelegate, in the order of the
+/// view, tagged like the main menu's entries (UI_MenuList.UI_MAINTAG_*: the tutorial's explore
+/// step looks for Tag 4, UI_MAINTAG_EXPLORE). The tutorial finds them by that order (GetItem) or
+/// by Tag (GetObjByTag) to point at them.
+/// </summary>
+public class UI_OtherBtnPanel : UIBase
+{
+    private List<UIButtonDelegate> _Items = new List<UIButtonDelegate>();
+
+    public void Awake()
+    {
+        _Items.AddRange(gameObject.GetComponentsInChildren<UIButtonDelegate>(true));
+    }
+
+    /// <summary>
+    /// The button at index in the view's order; null when there is none.
+    /// </summary>
+    public GameObject GetItem(int index)
+    {
+        if (index < 0 || index >= _Items.Count)
+            return null;
+        return _Items[index].gameObject;
+    }
+
+    /// <summary>
+    /// The first button whose delegate has this Tag; null when there is none.
+    /// </summary>
+    public GameObject GetObjByTag(int tag)
+    {
+        for (int i = 0; i < _Items.Count; i++)
+        {
+            if (_Items[i].Tag == tag)
+                return _Items[i].gameObject;
+        }
+        return null;
+    }
+}

@@ -1,0 +1,68 @@
+// Stands in for NGUI's UIGrid: lays out its children's local positions in cells.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIGrid : MonoBehaviour
+{
+    public enum Arrangement
+    {
+        Horizontal,
+        Vertical,
+    }
+
+    public Arrangement arrangement = Arrangement.Horizontal;
+    public int maxPerLine = 0;
+    public float cellWidth = 200f;
+    public float cellHeight = 200f;
+    public bool repositionNow = false;
+    public bool sorted = false;
+    public bool hideInactive = true;
+
+    bool mStarted = false;
+
+    void Start()
+    {
+        mStarted = true;
+        Reposition();
+    }
+
+    void Update()
+    {
+        if (repositionNow)
+        {
+            repositionNow = false;
+            Reposition();
+        }
+    }
+
+    public void Reposition()
+    {
+        if (!mStarted)
+        {
+            repositionNow = true;
+            return;
+        }
+        Transform myTrans = transform;
+        List<Transform> list = new List<Transform>();
+        for (int i = 0; i < myTrans.childCount; ++i)
+        {
+            Transform t = myTrans.GetChild(i);
+            if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
+        }
+        if (sorted) list.Sort((a, b) => string.Compare(a.name, b.name));
+        int x = 0;
+        int y = 0;
+        foreach (Transform t in list)
+        {
+            float depth = t.localPosition.z;
+            t.localPosition = (arrangement == Arrangement.Horizontal) ?
+                new Vector3(cellWidth * x, -cellHeight * y, depth) :
+                new Vector3(cellWidth * y, -cellHeight * x, depth);
+            if (++x >= maxPerLine && maxPerLine > 0)
+            {
+                x = 0;
+                ++y;
+            }
+        }
+    }
+}

@@ -1,2 +1,0 @@
-// Stands in for the SDK plug-ins: placeholder.
-namespace Plugins { }

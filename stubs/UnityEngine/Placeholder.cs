@@ -1,2 +1,0 @@
-// Stands in for Unity's engine (UnityEngine): placeholder until the engine stand-in lands.
-namespace UnityEngine { }
