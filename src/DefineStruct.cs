@@ -1232,6 +1232,14 @@ public struct RMissionMap
     {
         Road = new RDBRoadS();
     }
+
+    /// <summary>
+    /// The map as the full RDBMap the server takes (builds in the first slots, roads copied).
+    /// </summary>
+    public RDBMap ConvertMissionMap()
+    {
+        return GlobalFunction.RMissionMapToRMap(this);
+    }
 }
 
 /*****************************************************

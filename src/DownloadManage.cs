@@ -40,7 +40,7 @@ public class DownloadManage:HttpDownload,IGameReStart,IProgress
         this.OnError += new eventHandler(DoError);                                //錯誤
         this.OnClearTryNum +=new eventHandler(ClearTryNum);
         // Download coroutines run on the Main instance, so it must exist before this constructor.
-        this.OnCoroutine = Main.Instance.StartCoroutine;                         
+        this.OnCoroutine += Main.Instance.StartCoroutine;                         
     }
     static DownloadManage _Instance;
     /// <summary>

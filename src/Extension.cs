@@ -1,4 +1,6 @@
 using System;
+using System.Runtime.InteropServices;
+using System.Security.Cryptography;
 using System.Text;
 using UnityEngine;
 
@@ -136,5 +138,38 @@ public static class Extension
             return value;
         }
         return 0;
+    }
+
+    /// <summary>
+    /// The MD5 of the text's UTF-8 bytes as hex (the order hashes of the cash flows).
+    /// </summary>
+    public static string ToMD5(this string text)
+    {
+        using (MD5 md5 = MD5.Create())
+        {
+            byte[] hash = md5.ComputeHash(Encoding.UTF8.GetBytes(text));
+            StringBuilder builder = new StringBuilder(32);
+            for (int i = 0; i < hash.Length; i++)
+            {
+                builder.Append(hash[i].ToString("X2"));
+            }
+            return builder.ToString();
+        }
+    }
+
+    /// <summary>
+    /// The size in bytes of a value of the type, as marshalled (a field's share of a packet).
+    /// </summary>
+    public static int SizeOf(this Type type)
+    {
+        return Marshal.SizeOf(type);
+    }
+
+    /// <summary>
+    /// Multiplies two vectors component by component.
+    /// </summary>
+    public static Vector3 MultipliedBy(this Vector3 a, Vector3 b)
+    {
+        return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
     }
 }

@@ -313,8 +313,8 @@ public class GlobalTable : IProgress
         return trojanList;
     }
 
-    private Dictionary<ushort, LevelData> _LevelDataIndex
-                = new Dictionary<ushort, LevelData>();
+    private Dictionary<byte, LevelData> _LevelDataIndex
+                = new Dictionary<byte, LevelData>();
     private Dictionary<byte, NpcLevelData> _NPCDataIndex
                 = new Dictionary<byte, NpcLevelData>();
     private Dictionary<byte, MissionData> _MissionDataIndex

@@ -362,7 +362,7 @@ public class RenderManage : IGameReStart
     }
 
     //在UI点上显示特效   
-    public RenderLight ShowUILightObject(ushort LightID, byte LoopType, GameObject Parent, Vector3 TargetPos, Vector3 StartPos, int FlyFrame)
+    public RenderLight ShowUILightObject(ushort LightID, byte LoopType, GameObject Parent, Vector3 TargetPos, Vector3 StartPos, int FlyFrame = 0)
     {
         if (LightID != 0)
         {
@@ -406,7 +406,7 @@ public class RenderManage : IGameReStart
         }
     }
     //在UI点上显示特效   
-    public RenderLight ShowUILightObjectNot_In_List(ushort LightID, byte LoopType, GameObject Parent, Vector3 TargetPos, Vector3 StartPos, int FlyFrame)
+    public RenderLight ShowUILightObjectNot_In_List(ushort LightID, byte LoopType, GameObject Parent, Vector3 TargetPos, Vector3 StartPos, int FlyFrame = 0)
     {
         if (LightID != 0)
         {

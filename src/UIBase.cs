@@ -5,7 +5,11 @@ public class UIBase : MonoBehaviour, UIInterface
     public enum UI_AnimationStatus
     {
         Open,
-        Close
+        Close,
+        // Other names some screens use for the same two finishes.
+        ANIMATION_IN = Open,
+        OPEN_FINISH = Open,
+        ANIMATION_OUT = Close
     }
 
     /// <summary>

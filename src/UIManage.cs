@@ -2532,4 +2532,43 @@ public class UIManage : IGameReStart, IProgress {
     }
 
     #endregion
+
+    /// <summary>
+    /// Creates a panel whose prefab ships with the app (Resources "PreLoad/name") instead of in
+    /// the UI bundles, so it can show before the download. The prefab is kept under the panel's
+    /// number, so ShowGameUI, CloseGameUI and ReleaseUI treat the panel like any other. Does
+    /// nothing while the panel exists.
+    /// </summary>
+    public void LoadPreLoadUI<T>(ref T ui, string uiName, UI_Anchor anchor) where T : UIBase
+    {
+        if (ui != null)
+        {
+            return;
+        }
+
+        int uiNumber = GetUINumber(uiName);
+        if (!_UIPrefabList.ContainsKey(uiNumber))
+        {
+            UnityEngine.Object prefab = Resources.Load("PreLoad/" + uiName);
+            if (prefab != null)
+            {
+                _UIPrefabList.Add(uiNumber, prefab);
+            }
+        }
+
+        GameObject go = GetUIInstantiate(uiNumber, anchor);
+        if (go != null)
+        {
+            ui = go.AddComponent<T>();
+            _UIList.Add(ui);
+        }
+    }
+
+    /// <summary>
+    /// Destroys the panel but keeps its prefab, so the panel can be created again.
+    /// </summary>
+    public void ReleaseUI<T>(int uiNumber, ref T ui) where T : UIBase
+    {
+        ReleaseUI<T>(uiNumber, ref ui, false);
+    }
 }

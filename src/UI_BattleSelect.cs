@@ -493,7 +493,7 @@ public class UI_BattleSelect : UIBase
         if (Main.BeginerManager.BeginerCheck(
                 334))
         {
-            if (Main.FightDataManager.BattleKind == FightDataManage.Kind.homeambush &&
+            if (Main.FightDataManager.BattleKind == FightDataManage.Kind.Mission &&
                 Main.FightDataManager.GetMissionID() >= 1 &&
                 Main.FightDataManager.GetMissionID() <= 3 &&
                 Main.BeginerManager.BeginerCheck(

@@ -918,7 +918,7 @@ public class UI_BattleTime : UIBase
 		// leave button is hidden.
 		if (Main.BeginerManager.BeginerCheck(99))
 		{
-			if (Main.FightDataManager.BattleKind == FightDataManage.Kind.NPC && Main.FightDataManager.GetMissionID() >= 1 && Main.FightDataManager.GetMissionID() <= 3 && Main.BeginerManager.BeginerCheck(103))
+			if (Main.FightDataManager.BattleKind == FightDataManage.Kind.Mission && Main.FightDataManager.GetMissionID() >= 1 && Main.FightDataManager.GetMissionID() <= 3 && Main.BeginerManager.BeginerCheck(103))
 			{
 				Btn_EndBattle_UIButtonDelegate.gameObject.SetActive(false);
 			}
@@ -1104,7 +1104,7 @@ public class UI_BattleTime : UIBase
 		case 0:
 			GlobalFunction.MessageBox("放棄戰鬥", "確定放棄戰鬥?", delegate
 			{
-				if (Main.FightDataManager.BattleKind == FightDataManage.Kind.PVP || Main.FightDataManager.BattleKind == FightDataManage.Kind.Alliance || Main.FightDataManager.BattleKind == FightDataManage.Kind.NPC || Main.FightDataManager.BattleKind == FightDataManage.Kind.Challenge || Main.FightDataManager.BattleKind == FightDataManage.Kind.GuildStroyBattle || Main.FightDataManager.BattleKind == FightDataManage.Kind.Education)
+				if (Main.FightDataManager.BattleKind == FightDataManage.Kind.PVP || Main.FightDataManager.BattleKind == FightDataManage.Kind.Alliance || Main.FightDataManager.BattleKind == FightDataManage.Kind.Mission || Main.FightDataManager.BattleKind == FightDataManage.Kind.Challenge || Main.FightDataManager.BattleKind == FightDataManage.Kind.GuildStroyBattle || Main.FightDataManager.BattleKind == FightDataManage.Kind.Education)
 				{
 					Main.FightDataManager.ExitPvpBattle();
 				}
@@ -1137,7 +1137,7 @@ public class UI_BattleTime : UIBase
 				{
 					GlobalFunction.MessageBox("放棄戰鬥", "是否結束此場戰役，並結算成果？", delegate
 					{
-						Main.FightDataManager.FinishBattle();
+						Main.FightDataManager.FinishBattle(false);
 					});
 				}
 				else
@@ -1152,7 +1152,7 @@ public class UI_BattleTime : UIBase
 			{
 				GlobalFunction.MessageBox("放棄戰鬥", "確定放棄戰鬥?", delegate
 				{
-					Main.FightDataManager.FinishBattle();
+					Main.FightDataManager.FinishBattle(false);
 				});
 			}
 			break;
@@ -1369,7 +1369,7 @@ public class UI_BattleTime : UIBase
 		// The effect is placed at an x equal to the red bar sprite's x scale, which marks the end
 		// of the bar.
 		UnityEngine.Vector3 pos = new UnityEngine.Vector3(Sprite_RedHP02.transform.localScale.x, 0f);
-		RenderLight renderLight = Main.RenderManager.ShowLightObject(98, 1, new UnityEngine.Vector3(0f, 0f, 0f), new UnityEngine.Vector3(0f, 0f, 0f));
+		RenderLight renderLight = Main.RenderManager.ShowLightObject(98, 1, new UnityEngine.Vector3(0f, 0f, 0f), new UnityEngine.Vector3(0f, 0f, 0f), 0);
 		UnityEngine.Transform transform = renderLight.UIUnit.transform;
 		transform.parent = Slider_RedHP.transform;
 		transform.localScale = new UnityEngine.Vector3(1f, 1f, 1f);

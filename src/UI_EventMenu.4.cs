@@ -24,19 +24,19 @@ public partial class UI_EventMenu : UIBase
 			// The default and gray label colors are read from the scene as Tab1 and Tab2 are set
 			// up. Tab2's color stands for the gray state, and no label color has been changed yet
 			// at this point.
-			this.Tab_LabelDefalt_Color = this.Lbl_Tab1.color;
-			this.Tab_LabelGray_Color = this.Lbl_Tab2.color;
+			Tab_LabelDefalt_Color = this.Lbl_Tab1.color;
+			Tab_LabelGray_Color = this.Lbl_Tab2.color;
 			
-			this.Sprite_Tab1_BG.depth = this.tabBtnInitDepth - 1;
-			this.Sprite_Tab2_BG.depth = this.tabBtnInitDepth - 2;
+			this.Sprite_Tab1_BG.depth = tabBtnInitDepth - 1;
+			this.Sprite_Tab2_BG.depth = tabBtnInitDepth - 2;
 			
 			GlobalFunction.SetSprite(this.Sprite_Tab1_BG, "BTN_003_N", string.Empty);
-			this.Sprite_Tab1_BG.depth = this.tabBtnInitDepth + 1;
+			this.Sprite_Tab1_BG.depth = tabBtnInitDepth + 1;
 			// Awake runs InitText before Init, so this overwrites the "預設" text that InitText
 			// gives Lbl_Tab2.
 			this.Lbl_Tab2.text = "公會活動";
 			
-			this.tabBtnInitDepth = this.SSprite_TabBG.depth;
+			tabBtnInitDepth = this.SSprite_TabBG.depth;
 			
 			// All four tabs share OnTabClick, so the tag is what tells them apart.
 			this.Tab1_GloriousBattle_Delegate.Tag = 0;
@@ -182,7 +182,7 @@ public partial class UI_EventMenu : UIBase
 
 		if(this.Lbl_Btn_Retry_RubyNumber != null)
 		{
-			this.Lbl_Btn_Retry_RubyNumber.text = this.resetPrice.ToString();
+			this.Lbl_Btn_Retry_RubyNumber.text = resetPrice.ToString();
 		}
 		
 		if(this.Lbl_ChallengerLV != null)
@@ -444,7 +444,7 @@ public partial class UI_EventMenu : UIBase
 	{
 		// The selection is reset before base.Open so that nothing triggered by opening sees the
 		// previous selection.
-		this.nowSelectID = 0;
+		nowSelectID = 0;
 		
 		base.Open(AniPlayer);
 		
@@ -453,7 +453,7 @@ public partial class UI_EventMenu : UIBase
 		Main.SoundManager.PlaySound(7);
 		
 		this.UpdateInfo();
-		this.SetChoose(this.ChallengerCellList, this.selectIndex);
+		this.SetChoose(this.ChallengerCellList, selectIndex);
 
 		this.SetAwardSlot(this.AwardCellList, this.gloryTreasureData);
 
@@ -560,7 +560,7 @@ public partial class UI_EventMenu : UIBase
 				// tab is shown but never chosen as default.
 				if(!activeTab)
 				{
-					this._CurrentUnitTypes = EventUnitTypes.Tab1;
+					_CurrentUnitTypes = EventUnitTypes.Tab1;
 					activeTab = true;
 				}
 			}
@@ -582,7 +582,7 @@ public partial class UI_EventMenu : UIBase
 			count++;
 			if(!activeTab)
 			{
-				this._CurrentUnitTypes = EventUnitTypes.FIGHT;
+				_CurrentUnitTypes = EventUnitTypes.FIGHT;
 				activeTab = true;
 			}
 		}
@@ -594,7 +594,7 @@ public partial class UI_EventMenu : UIBase
 			count++;
 			if(!activeTab)
 			{
-				this._CurrentUnitTypes = EventUnitTypes.TROJAN;
+				_CurrentUnitTypes = EventUnitTypes.TROJAN;
 				activeTab = true;
 			}
 			
@@ -602,7 +602,7 @@ public partial class UI_EventMenu : UIBase
 			// an earlier tab would have been the default.
 			if(openToTrojan || refreshToTrojan)
 			{
-				this._CurrentUnitTypes = EventUnitTypes.TROJAN;
+				_CurrentUnitTypes = EventUnitTypes.TROJAN;
 			}
 		}
 		

@@ -104,12 +104,12 @@ public partial class UI_EventMenu : UIBase
     {
       if (cellList[index].Delegate.Tag2 == tag2)
       {
-        cellList[index].BG.color = UI_EventMenu.CHOOSE_COLOR;
+        cellList[index].BG.color = CHOOSE_COLOR;
         cellList[index].ChallengerSlotAnimetion.playDirection = AnimationOrTween.Direction.Forward;
       }
       else
       {
-        cellList[index].BG.color = UI_EventMenu.NOT_CHOOSE_COLOR;
+        cellList[index].BG.color = NOT_CHOOSE_COLOR;
         if (cellList[index].ChallengerSlotAnimetion.playDirection == AnimationOrTween.Direction.Forward)
         {
           cellList[index].ChallengerSlotAnimetion.playDirection = AnimationOrTween.Direction.Reverse;
@@ -616,7 +616,7 @@ public partial class UI_EventMenu : UIBase
     {
       this.RefreshTimeLimit = Time.time + 1f;
       // Gold is checked against the paid price even when the free refresh is available.
-      if (Main.SaveData.Gold < this.RefreshPrice)
+      if (Main.SaveData.Gold < RefreshPrice)
       {
         GlobalFunction.MessageBox(CONSTSTRING.UI_HINT_COMMON_TITLE, CONSTSTRING.UI_HINT_UPGRADECLICK_006, (Action) null, (ushort) 0);
       }
@@ -632,8 +632,8 @@ public partial class UI_EventMenu : UIBase
         {
           // The store's selected product is set before the purchase is sent, so the purchase reply
           // can tell which product it was for.
-          Main.UIManager.UIOnlineStore.CurSelectProduct.ID = (ushort) 45;
-          Main.NetManage.SendMsg_012_001((ushort) 45, (ushort) 1, this.RefreshPrice);
+          Main.UIManager.UIOnlineStore.CurSelectProduct.ID = (byte) 45;
+          Main.NetManage.SendMsg_012_001((ushort) 45, (ushort) 1, RefreshPrice);
         }
       }
     }
@@ -645,9 +645,9 @@ public partial class UI_EventMenu : UIBase
     // ends, or if no free time is pending, the price label reads 0.
     if (Main.SaveData.GloriousFreeTime.CompareTo(GlobalFunction.ServerDateTime) > 0)
     {
-      this.Lbl_Btn_Refresh_RubyNumber.text = this.RefreshPrice.ToString();
+      this.Lbl_Btn_Refresh_RubyNumber.text = RefreshPrice.ToString();
       GlobalFunction.SetActiveCarefully(this.Lbl_FreeTime.cachedGameObject, true);
-      this._CountdownTimer.SetTimer(this.Lbl_FreeTime.cachedGameObject, Main.SaveData.GloriousFreeTime, (_CountdownTimer.delegateTimer) (time =>
+      _CountdownTimer.SetTimer(this.Lbl_FreeTime.cachedGameObject, Main.SaveData.GloriousFreeTime, (_CountdownTimer.delegateTimer) (time =>
      {
        TimeSpan timeSpan = Main.SaveData.GloriousFreeTime.Subtract(GlobalFunction.ServerDateTime);
        // Only the minutes part of the gap is shown once it is nonzero. For example, 1 h 5 min
@@ -683,13 +683,13 @@ public partial class UI_EventMenu : UIBase
     UIBase.SetupComponentName(Sprite_T_ChallengerCrown, out Name_Sprite_T_ChallengerCrown);
     UIBase.SetupComponentName(Sprite_T_ChallengerIcon, out Name_Sprite_T_ChallengerIcon);
     UIBase.SetupComponentName(Btn_T_Fight, out Name_Btn_T_Fight);
-    UIBase.SetupComponentName(this.Btn_T_Fight_UIButtonDelegate, out this.Name_Btn_T_Fight_UIButtonDelegate);
-    UIBase.SetupComponentName(this.Btn_T_Fight_UIButtonPlayAnimation, out this.Name_Btn_T_Fight_UIButtonPlayAnimation);
+    UIBase.SetupComponentName(this.Btn_T_Fight_UIButtonDelegate, out Name_Btn_T_Fight_UIButtonDelegate);
+    UIBase.SetupComponentName(this.Btn_T_Fight_UIButtonPlayAnimation, out Name_Btn_T_Fight_UIButtonPlayAnimation);
     UIBase.SetupComponentName(SSprite_Btn_T_Fight_BG, out Name_SSprite_Btn_T_Fight_BG);
     UIBase.SetupComponentName(Label_T_Fight, out Name_Label_T_Fight);
     UIBase.SetupComponentName(Btn_T_Money, out Name_Btn_T_Money);
-    UIBase.SetupComponentName(this.Btn_T_Money_UIButtonDelegate, out this.Name_Btn_T_Money_UIButtonDelegate);
-    UIBase.SetupComponentName(this.Btn_T_Money_UIButtonPlayAnimation, out this.Name_Btn_T_Money_UIButtonPlayAnimation);
+    UIBase.SetupComponentName(this.Btn_T_Money_UIButtonDelegate, out Name_Btn_T_Money_UIButtonDelegate);
+    UIBase.SetupComponentName(this.Btn_T_Money_UIButtonPlayAnimation, out Name_Btn_T_Money_UIButtonPlayAnimation);
     UIBase.SetupComponentName(SSprite_Btn_T_Money_BG, out Name_SSprite_Btn_T_Money_BG);
     UIBase.SetupComponentName(Sprite_T_OffBG, out Name_Sprite_T_OffBG);
     UIBase.SetupComponentName(Sprite_T_Diamond, out Name_Sprite_T_Diamond);
@@ -717,7 +717,7 @@ public partial class UI_EventMenu : UIBase
       return;
     // Outside the event tab, the tab title switches to a countdown when fewer than 30 minutes
     // remain before the next reset.
-    if (this.CurrentUnitTypes != UI_EventMenu.EventUnitTypes.TROJAN && GlobalFunction.DateTimeToTimeGapMinute(GlobalFunction.ServerDateTime, Extension.ToDateTime(Net_TrojanData.NextResetTime)) < 30)
+    if (CurrentUnitTypes != UI_EventMenu.EventUnitTypes.TROJAN && GlobalFunction.DateTimeToTimeGapMinute(GlobalFunction.ServerDateTime, Extension.ToDateTime(Net_TrojanData.NextResetTime)) < 30)
       this.Lbl_Tab4.text = string.Format(CONSTSTRING.UI_EVENTMENU_TROJAN_TAB_TITLE2, (object) GlobalFunction.DateTimeToTimeGapString5(GlobalFunction.ServerDateTime, Extension.ToDateTime(Net_TrojanData.NextResetTime)));
     else
       this.Lbl_Tab4.text = CONSTSTRING.UI_EVENTMENU_TROJAN_TAB_TITLE1;

@@ -556,7 +556,7 @@ public class UI_Main : UIBase
         }
         if (hintLight == null)
         {
-            hintLight = Main.RenderManager.ShowLightObject(62, 1, buildPosition, buildPosition); //帶一下目標
+            hintLight = Main.RenderManager.ShowLightObject(62, 1, buildPosition, buildPosition, 0); //帶一下目標
         }
         Main.UIManager.ShowGameUI((int)UI_NUM.UI_LVUP_DETAIL,true,false);
         Main.UIManager.UILvupDetail.SetBuildLvUp(tempBuild.UnitID);

@@ -313,7 +313,7 @@ public class UI_OnlineStore : UI_OnlineStorebase
 			}
 			if (Main.TableManager.GetDropItemData(Main.UIManager.UIOnlineStore.CurSelectProduct.ItemID).ID > 255)
 			{
-				Main.UIManager.ShowGameUI(37, isOpenSound: true, isPlayAnimation: false);
+				Main.UIManager.ShowGameUI(37, true, false);
 			}
 		}
 	}
@@ -483,7 +483,7 @@ public class UI_OnlineStore : UI_OnlineStorebase
 		if (dynaFlagID > 0 && _products[Idx].ProductData.LimitKind > 0)
 		{
 			int index = Main.SaveData.FlagS.FindFlagT_Idx(dynaFlagID);
-			Main.SaveData.FlagS.GetFlag_Temporary(index, out var pValue, IsOpenFlag: false);
+			Main.SaveData.FlagS.GetFlag_Temporary(index, out var pValue, false);
 			if (pValue.EvntID != 0)
 			{
 				// Remaining stock is the limit minus the count held in the product's temporary
@@ -763,7 +763,7 @@ public class UI_OnlineStore : UI_OnlineStorebase
 			{
 			case 0:
 				value.Lbl_RibonTitle.text = string.Empty;
-				GlobalFunction.SetActiveCarefully(((Component)value.Sprite_Ribon).gameObject, Value: false);
+				GlobalFunction.SetActiveCarefully(((Component)value.Sprite_Ribon).gameObject, false);
 				break;
 			case 1:
 			case 2:
@@ -771,7 +771,7 @@ public class UI_OnlineStore : UI_OnlineStorebase
 				value.Lbl_RibonTitle.text = RibonTitle[value.ProductData.TabName];
 				((Component)value.Lbl_RibonTitle).gameObject.transform.localPosition = NonCircleRibonWordPos;
 				value.Lbl_RibonTitle.color = Color.white;
-				GlobalFunction.SetActiveCarefully(((Component)value.Sprite_Ribon).gameObject, Value: true);
+				GlobalFunction.SetActiveCarefully(((Component)value.Sprite_Ribon).gameObject, true);
 				((Component)value.Sprite_Ribon).gameObject.transform.localPosition = NonCircleRibonPos;
 				((Component)value.Sprite_Ribon).gameObject.transform.localScale = DefaultRibonScale;
 				break;
@@ -780,7 +780,7 @@ public class UI_OnlineStore : UI_OnlineStorebase
 				value.Lbl_RibonTitle.text = RibonTitle[value.ProductData.TabName];
 				((Component)value.Lbl_RibonTitle).gameObject.transform.localPosition = CircleRibonWordPos;
 				value.Lbl_RibonTitle.color = Color.white;
-				GlobalFunction.SetActiveCarefully(((Component)value.Sprite_Ribon).gameObject, Value: true);
+				GlobalFunction.SetActiveCarefully(((Component)value.Sprite_Ribon).gameObject, true);
 				((Component)value.Sprite_Ribon).gameObject.transform.localPosition = CircleRibonPos;
 				((Component)value.Sprite_Ribon).gameObject.transform.localScale = DefaultRibonScale;
 				break;
@@ -789,7 +789,7 @@ public class UI_OnlineStore : UI_OnlineStorebase
 				if (Main.SaveData.FlagS.GetFlag_Infinity(133))
 				{
 					value.Lbl_RibonTitle.text = string.Empty;
-					GlobalFunction.SetActiveCarefully(((Component)value.Sprite_Ribon).gameObject, Value: false);
+					GlobalFunction.SetActiveCarefully(((Component)value.Sprite_Ribon).gameObject, false);
 				}
 				else
 				{
@@ -800,7 +800,7 @@ public class UI_OnlineStore : UI_OnlineStorebase
 					((Component)value.Lbl_RibonTitle).transform.localScale = new Vector3(22f, 24f, 1f);
 					((Component)value.Lbl_RibonTitle).transform.localRotation = Quaternion.identity;
 					((Component)value.Lbl_RibonTitle).transform.localPosition = DoubleDiaRibonWordPos;
-					GlobalFunction.SetActiveCarefully(((Component)value.Sprite_Ribon).gameObject, Value: true);
+					GlobalFunction.SetActiveCarefully(((Component)value.Sprite_Ribon).gameObject, true);
 					((Component)value.Sprite_Ribon).transform.localPosition = DoubleDiaRibonPos;
 					((Component)value.Sprite_Ribon).transform.localRotation = Quaternion.identity;
 					((Component)value.Sprite_Ribon).transform.localScale = DoubleDiaRibonScale;
@@ -942,7 +942,7 @@ public class UI_OnlineStore : UI_OnlineStorebase
 		{
 		case TabTypes.Shop:
 			Lbl_TM1.text = string.Empty;
-			GlobalFunction.SetActiveCarefully(((Component)Sprite_TM1).gameObject, Value: false);
+			GlobalFunction.SetActiveCarefully(((Component)Sprite_TM1).gameObject, false);
 			SetTabRedMark(TabTypes.Special, TabTypeCount[1]);
 			SetTabRedMark(TabTypes.Gift, TabTypeCount[2]);
 			SetTabRedMark(TabTypes.MyCard, TabTypeCount[3]);
@@ -950,7 +950,7 @@ public class UI_OnlineStore : UI_OnlineStorebase
 			break;
 		case TabTypes.Special:
 			Lbl_TM2.text = string.Empty;
-			GlobalFunction.SetActiveCarefully(((Component)Sprite_TM2).gameObject, Value: false);
+			GlobalFunction.SetActiveCarefully(((Component)Sprite_TM2).gameObject, false);
 			SetTabRedMark(TabTypes.Shop, TabTypeCount[0]);
 			SetTabRedMark(TabTypes.Gift, TabTypeCount[2]);
 			SetTabRedMark(TabTypes.MyCard, TabTypeCount[3]);
@@ -958,7 +958,7 @@ public class UI_OnlineStore : UI_OnlineStorebase
 			break;
 		case TabTypes.Gift:
 			Lbl_TM3.text = string.Empty;
-			GlobalFunction.SetActiveCarefully(((Component)Sprite_TM3).gameObject, Value: false);
+			GlobalFunction.SetActiveCarefully(((Component)Sprite_TM3).gameObject, false);
 			SetTabRedMark(TabTypes.Shop, TabTypeCount[0]);
 			SetTabRedMark(TabTypes.Special, TabTypeCount[1]);
 			SetTabRedMark(TabTypes.MyCard, TabTypeCount[3]);
@@ -966,7 +966,7 @@ public class UI_OnlineStore : UI_OnlineStorebase
 			break;
 		case TabTypes.MyCard:
 			Lbl_TM4.text = string.Empty;
-			GlobalFunction.SetActiveCarefully(((Component)Sprite_TM4).gameObject, Value: false);
+			GlobalFunction.SetActiveCarefully(((Component)Sprite_TM4).gameObject, false);
 			SetTabRedMark(TabTypes.Gift, TabTypeCount[2]);
 			SetTabRedMark(TabTypes.Shop, TabTypeCount[0]);
 			SetTabRedMark(TabTypes.Special, TabTypeCount[1]);
@@ -991,7 +991,7 @@ public class UI_OnlineStore : UI_OnlineStorebase
 			if (aValue <= 0)
 			{
 				Lbl_TM1.text = string.Empty;
-				GlobalFunction.SetActiveCarefully(((Component)Sprite_TM1).gameObject, Value: false);
+				GlobalFunction.SetActiveCarefully(((Component)Sprite_TM1).gameObject, false);
 				break;
 			}
 			// Once a tab has been opened this session, a positive count no longer shows its badge,
@@ -1001,13 +1001,13 @@ public class UI_OnlineStore : UI_OnlineStorebase
 				break;
 			}
 			Lbl_TM1.text = aValue.ToString();
-			GlobalFunction.SetActiveCarefully(((Component)Sprite_TM1).gameObject, Value: true);
+			GlobalFunction.SetActiveCarefully(((Component)Sprite_TM1).gameObject, true);
 			break;
 		case TabTypes.Special:
 			if (aValue <= 0)
 			{
 				Lbl_TM2.text = string.Empty;
-				GlobalFunction.SetActiveCarefully(((Component)Sprite_TM2).gameObject, Value: false);
+				GlobalFunction.SetActiveCarefully(((Component)Sprite_TM2).gameObject, false);
 				break;
 			}
 			if (IsTabClicked[(int)TabIdx])
@@ -1015,13 +1015,13 @@ public class UI_OnlineStore : UI_OnlineStorebase
 				break;
 			}
 			Lbl_TM2.text = aValue.ToString();
-			GlobalFunction.SetActiveCarefully(((Component)Sprite_TM2).gameObject, Value: true);
+			GlobalFunction.SetActiveCarefully(((Component)Sprite_TM2).gameObject, true);
 			break;
 		case TabTypes.Gift:
 			if (aValue <= 0)
 			{
 				Lbl_TM3.text = string.Empty;
-				GlobalFunction.SetActiveCarefully(((Component)Sprite_TM3).gameObject, Value: false);
+				GlobalFunction.SetActiveCarefully(((Component)Sprite_TM3).gameObject, false);
 				break;
 			}
 			if (IsTabClicked[(int)TabIdx])
@@ -1029,7 +1029,7 @@ public class UI_OnlineStore : UI_OnlineStorebase
 				break;
 			}
 			Lbl_TM3.text = aValue.ToString();
-			GlobalFunction.SetActiveCarefully(((Component)Sprite_TM3).gameObject, Value: true);
+			GlobalFunction.SetActiveCarefully(((Component)Sprite_TM3).gameObject, true);
 			break;
 		case TabTypes.Gacha:
 			a = 0;
@@ -1044,8 +1044,8 @@ public class UI_OnlineStore : UI_OnlineStorebase
 			{
 				Lbl_TM5.text = string.Empty;
 				Lbl_One_Red.text = string.Empty;
-				GlobalFunction.SetActiveCarefully(Sprite_TM5.cachedGameObject, Value: false);
-				GlobalFunction.SetActiveCarefully(Sprite_One_Red.cachedGameObject, Value: false);
+				GlobalFunction.SetActiveCarefully(Sprite_TM5.cachedGameObject, false);
+				GlobalFunction.SetActiveCarefully(Sprite_One_Red.cachedGameObject, false);
 				break;
 			}
 			if (a > 9)
@@ -1058,8 +1058,8 @@ public class UI_OnlineStore : UI_OnlineStorebase
 				Lbl_TM5.text = a.ToString();
 				Lbl_One_Red.text = a.ToString();
 			}
-			GlobalFunction.SetActiveCarefully(Sprite_One_Red.cachedGameObject, Value: true);
-			GlobalFunction.SetActiveCarefully(Sprite_TM5.cachedGameObject, Value: true);
+			GlobalFunction.SetActiveCarefully(Sprite_One_Red.cachedGameObject, true);
+			GlobalFunction.SetActiveCarefully(Sprite_TM5.cachedGameObject, true);
 			break;
 		}
 	}
@@ -1270,7 +1270,7 @@ public class UI_OnlineStore : UI_OnlineStorebase
 		}
 		int dynaFlagID = Main.TableManager.GetLimitSP_Data(_products[id].ID).DynaFlagID;
 		int index = Main.SaveData.FlagS.FindFlagT_Idx(dynaFlagID);
-		Main.SaveData.FlagS.GetFlag_Temporary(index, out var pValue, IsOpenFlag: false);
+		Main.SaveData.FlagS.GetFlag_Temporary(index, out var pValue, false);
 		// A limited product whose temporary flag count has reached LimitNums is blocked and its
 		// remaining-stock label turns red, whatever the checks above decided.
 		if (pValue.EvntID != 0 && pValue.EvntStatus >= _products[id].ProductData.LimitNums)
@@ -1380,7 +1380,7 @@ public class UI_OnlineStore : UI_OnlineStorebase
 				}, delegate
 				{
 					Debug.Log(GLOBALCONST.MyCardPoint[productData.ID]);
-					GlobalFunction.PurchaseMyCard(GLOBALCONST.MyCardPoint[productData.ID], GlobalFunction.GetRealProductName(CurProductDia.ToString()));
+					GlobalFunction.PurchaseMyCard(GLOBALCONST.MyCardPoint[productData.ID].ToString(), GlobalFunction.GetRealProductName(CurProductDia.ToString()));
 				});
 				if (productData.Kind != 17)
 				{
@@ -1487,8 +1487,8 @@ public class UI_OnlineStore : UI_OnlineStorebase
 	{
 		base.Open(AniPlayer);
 		ValidatePurchasableForAll();
-		Main.UIManager.ClearResChgObjList(13, ResUI: true);
-		Main.UIManager.ShowGameUI(41, isOpenSound: true, isPlayAnimation: false);
+		Main.UIManager.ClearResChgObjList(13, true);
+		Main.UIManager.ShowGameUI(41, true, false);
 		if (Main.SaveData.GameStart)
 		{
 			Main.NetManage.SendMsg_001_080();
@@ -1501,7 +1501,7 @@ public class UI_OnlineStore : UI_OnlineStorebase
 	public override void Close(UIButtonPlayAnimation AniPlayer)
 	{
 		base.Close(AniPlayer);
-		Main.UIManager.ClearResChgObjList(13, ResUI: false);
+		Main.UIManager.ClearResChgObjList(13, false);
 	}
 
 	public override void WhenAnimationFinish(UI_AnimationStatus status)
@@ -1662,19 +1662,19 @@ public class UI_OnlineStore : UI_OnlineStorebase
 	{
 		if (Main.SwitchInfo.FiveSlot >= 1)
 		{
-			GlobalFunction.SetActiveCarefully(Pnl_FiveSlot.cachedGameObject, Value: false);
+			GlobalFunction.SetActiveCarefully(Pnl_FiveSlot.cachedGameObject, false);
 		}
 		else if (GlobalFunction.ServerDateTime > Main.SaveData.FiveSlotTime || Main.SaveData.FlagS.GetFlag_Infinity(70))
 		{
-			GlobalFunction.SetActiveCarefully(Pnl_FiveSlot.cachedGameObject, Value: false);
+			GlobalFunction.SetActiveCarefully(Pnl_FiveSlot.cachedGameObject, false);
 		}
 		else if (_ActiveTab == TabTypes.Gacha)
 		{
-			GlobalFunction.SetActiveCarefully(Pnl_FiveSlot.cachedGameObject, Value: false);
+			GlobalFunction.SetActiveCarefully(Pnl_FiveSlot.cachedGameObject, false);
 		}
 		else
 		{
-			GlobalFunction.SetActiveCarefully(Pnl_FiveSlot.cachedGameObject, Value: true);
+			GlobalFunction.SetActiveCarefully(Pnl_FiveSlot.cachedGameObject, true);
 			string arg = GlobalFunction.DateTimeToTimeGapString4(GlobalFunction.ServerDateTime, Main.SaveData.FiveSlotTime);
 			Lbl_FiveSlot.text = string.Format(CONSTSTRING.UI_ONLINESTORE_FIVESLOT, arg);
 		}
@@ -1751,7 +1751,7 @@ public class UI_OnlineStore : UI_OnlineStorebase
 		GachaDelayTime = Time.time + 1f;
 		if (Main.SaveData.GeneralBag.IsOverflow)
 		{
-			Main.UIManager.ShowGameUI(14, isOpenSound: true, isPlayAnimation: false);
+			Main.UIManager.ShowGameUI(14, true, false);
 			Main.UIManager.UIMessageBox.SetupGeneralBtn();
 			return;
 		}
@@ -1800,7 +1800,7 @@ public class UI_OnlineStore : UI_OnlineStorebase
 
 	public void OpenGeneral(object Sender, object e)
 	{
-		Main.UIManager.ShowGameUI(74, isOpenSound: true, isPlayAnimation: false);
+		Main.UIManager.ShowGameUI(74, true, false);
 		Main.UIManager.UIGeneral.OpenMixtureTab();
 	}
 
@@ -1846,13 +1846,13 @@ public class UI_OnlineStore : UI_OnlineStorebase
 		Lbl_TEN.color = ((Main.SaveData.Gold < parm.N2) ? Color.red : DefaultSummonButtonColor);
 		if (Main.SaveData.FreeDrawTime <= GlobalFunction.ServerDateTime)
 		{
-			GlobalFunction.SetActiveCarefully(Sprite_A.cachedGameObject, Value: false);
+			GlobalFunction.SetActiveCarefully(Sprite_A.cachedGameObject, false);
 			Lbl_ONE.text = "免費";
 			Lbl_ONE.color = DefaultSummonButtonColor;
 		}
 		else if (Main.SaveData.ItemS.Quant[16] > 0)
 		{
-			GlobalFunction.SetActiveCarefully(Sprite_A.cachedGameObject, Value: true);
+			GlobalFunction.SetActiveCarefully(Sprite_A.cachedGameObject, true);
 			GlobalFunction.SetSprite(Sprite_A, Main.TableManager.GetItemData(16).IconName, string.Empty);
 			Lbl_ONE.text = "1";
 			Lbl_ONE.color = DefaultSummonButtonColor;
@@ -1861,7 +1861,7 @@ public class UI_OnlineStore : UI_OnlineStorebase
 		}
 		else
 		{
-			GlobalFunction.SetActiveCarefully(Sprite_A.cachedGameObject, Value: true);
+			GlobalFunction.SetActiveCarefully(Sprite_A.cachedGameObject, true);
 			GlobalFunction.SetSprite(Sprite_A, "ICON_016", string.Empty);
 			Lbl_ONE.text = parm.N1.ToString();
 			Lbl_ONE.color = ((Main.SaveData.Gold < parm.N1) ? Color.red : DefaultSummonButtonColor);

@@ -375,7 +375,7 @@ public sealed partial class UI_Troop : UIBase
                 // The loop runs once per create entry of the current page and indexes
                 // _trainingSlots by the same counter, so there must be at least that many slot
                 // views.
-                for (int i = 0; i < Main.SaveData.TroopS.CreateRowInfo[Main.TroopManager.CurrentChangeTroopPage].CreateInfo.Length; i++)
+                for (int i = 0; i < Main.SaveData.TroopS.CreateRowInfo[(int)Main.TroopManager.CurrentChangeTroopPage].CreateInfo.Length; i++)
                 {
                     trainingCount += this._trainingSlots[i].Count;
                 }
@@ -470,7 +470,7 @@ public sealed partial class UI_Troop : UIBase
                     if (Main.SaveData.Beginer.Pass(8))
                     {
                         int trainingCount = 0;
-                        for (int i = 0; i < Main.SaveData.TroopS.CreateRowInfo[Main.TroopManager.CurrentChangeTroopPage].CreateInfo.Length; i++)
+                        for (int i = 0; i < Main.SaveData.TroopS.CreateRowInfo[(int)Main.TroopManager.CurrentChangeTroopPage].CreateInfo.Length; i++)
                         {
                             trainingCount += this._trainingSlots[i].Count;
                         }

@@ -1102,11 +1102,11 @@ public sealed partial class UI_Troop : UIBase
         [SerializeField]
         UISprite _BuffTipS_2;
 
-        private TrainingSlotEventHandler _trainingSlotHandler1;
+        private TrainingSlotEventHandler ya;
 
-        private TrainingSlotEventHandler _trainingSlotHandler2;
+        private TrainingSlotEventHandler yb;
 
-        private TrainingSlotEventHandler _trainingSlotHandler3;
+        private TrainingSlotEventHandler yc;
 
         /// <summary>
         /// root must not be null; Init and RefreshSlot run at once on construction.

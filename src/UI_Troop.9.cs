@@ -359,7 +359,7 @@ public sealed partial class UI_Troop : UIBase
             // The handler is copied to a local before the null check, so if it is removed between
             // the check and the call, the call still uses a valid delegate. The release, click,
             // equipment and icon handlers below follow the same pattern.
-            UI_Troop.UnitClickEventHandler pressUnitEvent = this.yf;
+            UI_Troop.UnitClickEventHandler pressUnitEvent = this.pressHandler;
             if (pressUnitEvent != null)
             {
                 pressUnitEvent(this);
@@ -368,7 +368,7 @@ public sealed partial class UI_Troop : UIBase
 
         private void OnRelease(object sender, object e)
         {
-            UI_Troop.UnitClickEventHandler releaseUnitEvent = this.yg;
+            UI_Troop.UnitClickEventHandler releaseUnitEvent = this.releaseHandler;
             if (releaseUnitEvent != null)
             {
                 releaseUnitEvent(this);
@@ -377,7 +377,7 @@ public sealed partial class UI_Troop : UIBase
 
         private void OnClick(object sender, object e)
         {
-            UI_Troop.UnitClickEventHandler clickUnitEvent = this.yh;
+            UI_Troop.UnitClickEventHandler clickUnitEvent = this.clickHandler;
             if (clickUnitEvent != null)
             {
                 clickUnitEvent(this);
@@ -386,7 +386,7 @@ public sealed partial class UI_Troop : UIBase
 
         private void OnEquipBtnClick(object sender, object e)
         {
-            UI_Troop.UnitClickEventHandler onClickShowEquipment = this.yi;
+            UI_Troop.UnitClickEventHandler onClickShowEquipment = this.equipBtnClickHandler;
             if (onClickShowEquipment != null)
             {
                 onClickShowEquipment(this);
@@ -395,7 +395,7 @@ public sealed partial class UI_Troop : UIBase
 
         private void OnIconBtnClick(object sender, object e)
         {
-            UI_Troop.UnitClickEventHandler iconBtnClickEvent = this.yj;
+            UI_Troop.UnitClickEventHandler iconBtnClickEvent = this.iconBtnClickHandler;
             if (iconBtnClickEvent != null)
             {
                 iconBtnClickEvent(this);

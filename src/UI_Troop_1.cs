@@ -96,7 +96,7 @@ public sealed partial class UI_Troop : UIBase
 				_trainingSlots[num].buttonLockRubySprite.cachedTransform.localPosition = this.Lock_Ruby;
 				_trainingSlots[num].buttonLockLabel.cachedTransform.localPosition = this.Lock_Ruby_Label;
 				_trainingSlots[num].buttonLockLabel.cachedGameObject.SetActive(true);
-				_trainingSlots[num].buttonLockLabel.text = this.unlockPrice(24).ToString();
+				_trainingSlots[num].buttonLockLabel.text = unlockPrice(24).ToString();
 				// Tag 255 with Tag2 set to the price index marks a slot that can be bought with
 				// gold. The label turns white when Gold covers unlockPrice for that index, and red
 				// when it does not.
@@ -104,7 +104,7 @@ public sealed partial class UI_Troop : UIBase
 				_trainingSlots[num].buttonDelegate.Tag2 = 24;
 				if (_trainingSlots[num].buttonLockLabel.cachedGameObject.activeSelf)
 				{
-					if (Main.SaveData.Gold >= this.unlockPrice(24))
+					if (Main.SaveData.Gold >= unlockPrice(24))
 					{
 						_trainingSlots[num].buttonLockLabel.color = Color.white;
 					}
@@ -141,12 +141,12 @@ public sealed partial class UI_Troop : UIBase
 					_trainingSlots[num].buttonLockRubySprite.cachedTransform.localPosition = this.Lock_Ruby;
 					_trainingSlots[num].buttonLockLabel.cachedTransform.localPosition = this.Lock_Ruby_Label;
 					_trainingSlots[num].buttonLockLabel.cachedGameObject.SetActive(true);
-					_trainingSlots[num].buttonLockLabel.text = this.unlockPrice(25).ToString();
+					_trainingSlots[num].buttonLockLabel.text = unlockPrice(25).ToString();
 					_trainingSlots[num].buttonDelegate.Tag = 255;
 					_trainingSlots[num].buttonDelegate.Tag2 = 25;
 					if (_trainingSlots[num].buttonLockLabel.cachedGameObject.activeSelf)
 					{
-						if (Main.SaveData.Gold >= this.unlockPrice(25))
+						if (Main.SaveData.Gold >= unlockPrice(25))
 						{
 							_trainingSlots[num].buttonLockLabel.color = Color.white;
 						}
@@ -168,12 +168,12 @@ public sealed partial class UI_Troop : UIBase
 				_trainingSlots[num].buttonLockRubySprite.cachedTransform.localPosition = this.Lock_Ruby;
 				_trainingSlots[num].buttonLockLabel.cachedTransform.localPosition = this.Lock_Ruby_Label;
 				_trainingSlots[num].buttonLockLabel.cachedGameObject.SetActive(true);
-				_trainingSlots[num].buttonLockLabel.text = this.unlockPrice(26).ToString();
+				_trainingSlots[num].buttonLockLabel.text = unlockPrice(26).ToString();
 				_trainingSlots[num].buttonDelegate.Tag = 255;
 				_trainingSlots[num].buttonDelegate.Tag2 = 26;
 				if (_trainingSlots[num].buttonLockLabel.cachedGameObject.activeSelf)
 				{
-					if (Main.SaveData.Gold >= this.unlockPrice(26))
+					if (Main.SaveData.Gold >= unlockPrice(26))
 					{
 						_trainingSlots[num].buttonLockLabel.color = Color.white;
 					}
@@ -192,12 +192,12 @@ public sealed partial class UI_Troop : UIBase
 				_trainingSlots[num].buttonLockRubySprite.cachedTransform.localPosition = this.Lock_Ruby;
 				_trainingSlots[num].buttonLockLabel.cachedTransform.localPosition = this.Lock_Ruby_Label;
 				_trainingSlots[num].buttonLockLabel.cachedGameObject.SetActive(true);
-				_trainingSlots[num].buttonLockLabel.text = this.unlockPrice(27).ToString();
+				_trainingSlots[num].buttonLockLabel.text = unlockPrice(27).ToString();
 				_trainingSlots[num].buttonDelegate.Tag = 255;
 				_trainingSlots[num].buttonDelegate.Tag2 = 27;
 				if (_trainingSlots[num].buttonLockLabel.cachedGameObject.activeSelf)
 				{
-					if (Main.SaveData.Gold >= this.unlockPrice(27))
+					if (Main.SaveData.Gold >= unlockPrice(27))
 					{
 						_trainingSlots[num].buttonLockLabel.color = Color.white;
 					}
@@ -216,12 +216,12 @@ public sealed partial class UI_Troop : UIBase
 				_trainingSlots[num].buttonLockRubySprite.cachedTransform.localPosition = this.Lock_Ruby;
 				_trainingSlots[num].buttonLockLabel.cachedTransform.localPosition = this.Lock_Ruby_Label;
 				_trainingSlots[num].buttonLockLabel.cachedGameObject.SetActive(true);
-				_trainingSlots[num].buttonLockLabel.text = this.unlockPrice(28).ToString();
+				_trainingSlots[num].buttonLockLabel.text = unlockPrice(28).ToString();
 				_trainingSlots[num].buttonDelegate.Tag = 255;
 				_trainingSlots[num].buttonDelegate.Tag2 = 28;
 				if (_trainingSlots[num].buttonLockLabel.cachedGameObject.activeSelf)
 				{
-					if (Main.SaveData.Gold >= this.unlockPrice(28))
+					if (Main.SaveData.Gold >= unlockPrice(28))
 					{
 						_trainingSlots[num].buttonLockLabel.color = Color.white;
 					}
@@ -249,12 +249,12 @@ public sealed partial class UI_Troop : UIBase
 				_trainingSlots[num].buttonLockRubySprite.cachedTransform.localPosition = this.Lock_Ruby;
 				_trainingSlots[num].buttonLockLabel.cachedTransform.localPosition = this.Lock_Ruby_Label;
 				_trainingSlots[num].buttonLockLabel.cachedGameObject.SetActive(true);
-				_trainingSlots[num].buttonLockLabel.text = this.unlockPrice(29).ToString();
+				_trainingSlots[num].buttonLockLabel.text = unlockPrice(29).ToString();
 				_trainingSlots[num].buttonDelegate.Tag = 255;
 				_trainingSlots[num].buttonDelegate.Tag2 = 29;
 				if (_trainingSlots[num].buttonLockLabel.cachedGameObject.activeSelf)
 				{
-					if (Main.SaveData.Gold >= this.unlockPrice(29))
+					if (Main.SaveData.Gold >= unlockPrice(29))
 					{
 						_trainingSlots[num].buttonLockLabel.color = Color.white;
 					}
@@ -279,12 +279,12 @@ public sealed partial class UI_Troop : UIBase
 				_trainingSlots[num].buttonLockRubySprite.cachedTransform.localPosition = this.Lock_Ruby;
 				_trainingSlots[num].buttonLockLabel.cachedTransform.localPosition = this.Lock_Ruby_Label;
 				_trainingSlots[num].buttonLockLabel.cachedGameObject.SetActive(true);
-				_trainingSlots[num].buttonLockLabel.text = this.unlockPrice(30).ToString();
+				_trainingSlots[num].buttonLockLabel.text = unlockPrice(30).ToString();
 				_trainingSlots[num].buttonDelegate.Tag = 255;
 				_trainingSlots[num].buttonDelegate.Tag2 = 30;
 				if (_trainingSlots[num].buttonLockLabel.cachedGameObject.activeSelf)
 				{
-					if (Main.SaveData.Gold >= this.unlockPrice(30))
+					if (Main.SaveData.Gold >= unlockPrice(30))
 					{
 						_trainingSlots[num].buttonLockLabel.color = Color.white;
 					}
@@ -314,7 +314,7 @@ public sealed partial class UI_Troop : UIBase
 	private int CountUnlockCell()
 	{
 		byte drogenLv = Main.SaveData.DrogenLv;
-		LevelData levelData = Main.TableManager.GetLevelData((int)drogenLv);
+		LevelData levelData = Main.TableManager.GetLevelData((byte)drogenLv);
 		int result = 0;
 		switch (Main.TroopManager.CurrentChangeTroopPage)
 		{
@@ -410,7 +410,7 @@ public sealed partial class UI_Troop : UIBase
 	private void UpdateTraining()
 	{
 		byte drogenLv = Main.SaveData.DrogenLv;
-		LevelData levelData = Main.TableManager.GetLevelData((int)drogenLv);
+		LevelData levelData = Main.TableManager.GetLevelData((byte)drogenLv);
 		int unLockCount = this.CountUnlockCell();
 		this.SetUnLockTrainingButton(this._trainingSlots, levelData, ref unLockCount);
 		this.SetLockTrainingButton(this._trainingSlots, levelData, ref unLockCount);
@@ -423,7 +423,7 @@ public sealed partial class UI_Troop : UIBase
 		{
 			if (Main.SaveData.TroopS.CreateRowInfo[(int)Main.TroopManager.CurrentChangeTroopPage].CreateInfo[j].ID != 0)
 			{
-				NpcLevelTableData npcLevelTableDataByCurrentLv = Main.TableManager.GetNpcLevelTableDataByCurrentLv((int)Main.SaveData.TroopS.CreateRowInfo[(int)Main.TroopManager.CurrentChangeTroopPage].CreateInfo[j].ID);
+				NpcLevelTableData npcLevelTableDataByCurrentLv = Main.TableManager.GetNpcLevelTableDataByCurrentLv((byte)Main.SaveData.TroopS.CreateRowInfo[(int)Main.TroopManager.CurrentChangeTroopPage].CreateInfo[j].ID);
 				this._trainingSlots[j].UnitId = Main.SaveData.TroopS.CreateRowInfo[(int)Main.TroopManager.CurrentChangeTroopPage].CreateInfo[j].ID;
 				this._trainingSlots[j].Count = Main.SaveData.TroopS.CreateRowInfo[(int)Main.TroopManager.CurrentChangeTroopPage].CreateInfo[j].Quant;
 				int num = (int)npcLevelTableDataByCurrentLv.traintime;
@@ -488,7 +488,7 @@ public sealed partial class UI_Troop : UIBase
 		{
 			if (Main.SaveData.TroopS.LvUpInfo[j].ID != 0)
 			{
-				NpcLevelTableData npcLevelTableDataByNextLv = Main.TableManager.GetNpcLevelTableDataByNextLv((int)Main.SaveData.TroopS.LvUpInfo[j].ID);
+				NpcLevelTableData npcLevelTableDataByNextLv = Main.TableManager.GetNpcLevelTableDataByNextLv((byte)Main.SaveData.TroopS.LvUpInfo[j].ID);
 				num = (int)npcLevelTableDataByNextLv.upgradeTime;
 				// upgradeTime is read in minutes, so 30 becomes 1800 seconds. Event 9 then scales
 				// that figure and rounds it up.
@@ -500,7 +500,7 @@ public sealed partial class UI_Troop : UIBase
 				}
 				this._upgradeSlots[j].UnitId = Main.SaveData.TroopS.LvUpInfo[j].ID;
 				this._upgradeSlots[j].UpgradeSecond = num2;
-				this._upgradeSlots[j].NeedSeconds = Main.TroopManager.UpgradeNeedSecond((int)Main.SaveData.TroopS.LvUpInfo[j].ID);
+				this._upgradeSlots[j].NeedSeconds = Main.TroopManager.UpgradeNeedSecond((byte)Main.SaveData.TroopS.LvUpInfo[j].ID);
 			}
 		}
 		string text = string.Empty;
@@ -586,7 +586,7 @@ public sealed partial class UI_Troop : UIBase
 			RDBHeroCoin rDBHeroCoin = Main.SaveData.CoinBag.CoinS[i];
 			if (rDBHeroCoin.Lv != 0)
 			{
-				EffectData effectData = Main.TableManager.GetEffectData((int)rDBHeroCoin.GetPassiveID());
+				EffectData effectData = Main.TableManager.GetEffectData((ushort)rDBHeroCoin.GetPassiveID());
 				int num = (int)(effectData.Set2 - 22);
 				UI_Troop.HeroBuff heroBuff = default(UI_Troop.HeroBuff);
 				if (!this.dicHeroBuff.ContainsKey(num))

@@ -116,10 +116,20 @@ namespace UnityEngine
         readonly List<Keyframe> m_Keys = new List<Keyframe>();
         public AnimationCurve() { }
         public AnimationCurve(params Keyframe[] keys) { if (keys != null) foreach (Keyframe k in keys) AddKey(k); }
-        public Keyframe[] keys { get { return m_Keys.ToArray(); } set { m_Keys.Clear(); if (value != null) foreach (Keyframe k in value) AddKey(k); } }
         public int length { get { return m_Keys.Count; } }
         public Keyframe this[int index] { get { return m_Keys[index]; } }
-        public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
+        // Unity gives a key added by time and value smooth tangents: the slope between its neighbours.
+        public int AddKey(float time, float value)
+        {
+            int i = AddKey(new Keyframe(time, value));
+            if (i > 0 && i < m_Keys.Count - 1)
+            {
+                Keyframe prev = m_Keys[i - 1], next = m_Keys[i + 1];
+                float slope = (next.value - prev.value) / (next.time - prev.time);
+                m_Keys[i] = new Keyframe(time, value, slope, slope);
+            }
+            return i;
+        }
         public int AddKey(Keyframe key)
         {
             int i = 0;

@@ -17,14 +17,17 @@ namespace UnityEngine
         sealed class PendingDestroy { public Object Target; public float At; }
         static readonly List<PendingDestroy> s_Destroy = new List<PendingDestroy>();
 
-
         // Set by Application.Quit; the Player stops when it sees it.
         public static bool QuitRequested { get; set; }
 
         // Empties the scene and starts the clock again; dataPath is the repo's Assets folder, persistentDataPath a writable folder.
         public static void Setup(string dataPath, string persistentDataPath)
         {
-            foreach (GameObject go in GameObject.s_All.ToArray()) go.m_Destroyed = true;
+            foreach (GameObject go in GameObject.s_All.ToArray())
+            {
+                foreach (Component c in go.m_Components) c.m_Destroyed = true;
+                go.m_Destroyed = true;
+            }
             GameObject.s_All.Clear();
             s_Behaviours.Clear();
             s_PendingStart.Clear();
