@@ -3184,83 +3184,83 @@ public class BattleUnit : ObjectInterface
         for (int i = 0; i < vGeneral.SkillS.Length; ++i)
         {
             GeneralSkillData skillData = Main.TableManager.GetGeneralSkillData(vGeneral.SkillS[i]);
-            if(skillData.TargetKind == (byte)GeneralSkillData.TargetKind.Army)
+            if(skillData.TargetKind == (byte)DataScript.GeneralSkillData.TargetKind.Army)
             {
 				switch(skillData.BuffKind)
 				{
-                case (byte)GeneralSkillData.BuffKind.Hp:
+                case (byte)DataScript.GeneralSkillData.BuffKind.Hp:
                 {
-                    if(skillData.Parameter_2 == (byte)GeneralSkillData.ParameterType.Rate)
+                    if(skillData.Parameter_2 == (byte)DataScript.GeneralSkillData.ParameterType.Rate)
                     {
                         data.MaxHP += (ushort)((data.MaxHP * skillData.Parameter_1) / 100);
                     }
-                    else if(skillData.Parameter_2 == (byte)GeneralSkillData.ParameterType.Value)
+                    else if(skillData.Parameter_2 == (byte)DataScript.GeneralSkillData.ParameterType.Value)
                     {
                         data.MaxHP += skillData.Parameter_1;
                     }
                 }break;
-				case (byte)GeneralSkillData.BuffKind.Act:
+				case (byte)DataScript.GeneralSkillData.BuffKind.Act:
 					{
-                    if(skillData.Parameter_2 == (byte)GeneralSkillData.ParameterType.Rate)
+                    if(skillData.Parameter_2 == (byte)DataScript.GeneralSkillData.ParameterType.Rate)
                     {
                         data.ActOfTroop += (ushort)((data.ActOfTroop * skillData.Parameter_1) / 100);
                         data.ActOfBuild += (ushort)((data.ActOfBuild * skillData.Parameter_1) / 100);
                         }
-                        else if (skillData.Parameter_2 == (byte)GeneralSkillData.ParameterType.Value)
+                        else if (skillData.Parameter_2 == (byte)DataScript.GeneralSkillData.ParameterType.Value)
                         {
                         data.ActOfTroop += skillData.Parameter_1;
                         data.ActOfBuild += skillData.Parameter_1;
                     }
 					}break;
-                case (byte)GeneralSkillData.BuffKind.ActOfTroop:
+                case (byte)DataScript.GeneralSkillData.BuffKind.ActOfTroop:
                 {
-                    if(skillData.Parameter_2 == (byte)GeneralSkillData.ParameterType.Rate)
+                    if(skillData.Parameter_2 == (byte)DataScript.GeneralSkillData.ParameterType.Rate)
                     {
                         data.ActOfTroop += (ushort)((data.ActOfTroop * skillData.Parameter_1) / 100);
                     }
-                    else if(skillData.Parameter_2 == (byte)GeneralSkillData.ParameterType.Value)
+                    else if(skillData.Parameter_2 == (byte)DataScript.GeneralSkillData.ParameterType.Value)
                     {
                         data.ActOfTroop += skillData.Parameter_1;
                     }
                 }break;
-                case (byte)GeneralSkillData.BuffKind.ActOfBuild:
+                case (byte)DataScript.GeneralSkillData.BuffKind.ActOfBuild:
                 {
-                    if(skillData.Parameter_2 == (byte)GeneralSkillData.ParameterType.Rate)
+                    if(skillData.Parameter_2 == (byte)DataScript.GeneralSkillData.ParameterType.Rate)
                     {
                         data.ActOfBuild += (ushort)((data.ActOfBuild * skillData.Parameter_1) / 100);
                     }
-                    else if(skillData.Parameter_2 == (byte)GeneralSkillData.ParameterType.Value)
+                    else if(skillData.Parameter_2 == (byte)DataScript.GeneralSkillData.ParameterType.Value)
                     {
                         data.ActOfBuild += skillData.Parameter_1;
                     }
                 }break;
-                case (byte)GeneralSkillData.BuffKind.Speed:
+                case (byte)DataScript.GeneralSkillData.BuffKind.Speed:
                 {
-                    if(skillData.Parameter_2 == (byte)GeneralSkillData.ParameterType.Rate)
+                    if(skillData.Parameter_2 == (byte)DataScript.GeneralSkillData.ParameterType.Rate)
                     {
                         // Percentage buffs build on the value the earlier skills already raised,
                         // so the order of skills changes the result.
                         data.MoveSpeed += (byte)((data.MoveSpeed * skillData.Parameter_1) / 100);
                     }
-                    else if(skillData.Parameter_2 == (byte)GeneralSkillData.ParameterType.Value)
+                    else if(skillData.Parameter_2 == (byte)DataScript.GeneralSkillData.ParameterType.Value)
                     {
                         data.MoveSpeed += (byte)skillData.Parameter_1;
                     }
                 }break;
-                case (byte)GeneralSkillData.BuffKind.AtkTimes:
+                case (byte)DataScript.GeneralSkillData.BuffKind.AtkTimes:
                 {
-                    if(skillData.Parameter_2 == (byte)GeneralSkillData.ParameterType.Rate)
+                    if(skillData.Parameter_2 == (byte)DataScript.GeneralSkillData.ParameterType.Rate)
                     {
                         data.NumOfAct += (byte)((data.NumOfAct * skillData.Parameter_1) / 100);
                     }
-                    else if(skillData.Parameter_2 == (byte)GeneralSkillData.ParameterType.Value)
+                    else if(skillData.Parameter_2 == (byte)DataScript.GeneralSkillData.ParameterType.Value)
                     {
                         data.NumOfAct += (byte)skillData.Parameter_1;
                     }
                 }break;
-                case (byte)GeneralSkillData.BuffKind.AtkDistance:
+                case (byte)DataScript.GeneralSkillData.BuffKind.AtkDistance:
                 {
-                    if(skillData.Parameter_2 == (byte)GeneralSkillData.ParameterType.Rate)
+                    if(skillData.Parameter_2 == (byte)DataScript.GeneralSkillData.ParameterType.Rate)
                     {
                         data.ActBuildDis += (byte)((data.ActBuildDis * skillData.Parameter_1) / 100);
                         data.MaxActDis += (byte)((data.MaxActDis * skillData.Parameter_1) / 100);
@@ -3268,7 +3268,7 @@ public class BattleUnit : ObjectInterface
                         // for this unit.
                         _TableData.LookDis += (byte)((_TableData.LookDis * skillData.Parameter_1) / 100);
                     }
-                    else if(skillData.Parameter_2 == (byte)GeneralSkillData.ParameterType.Value)
+                    else if(skillData.Parameter_2 == (byte)DataScript.GeneralSkillData.ParameterType.Value)
                     {
                         data.ActBuildDis += (byte)skillData.Parameter_1;
                         data.MaxActDis += (byte)skillData.Parameter_1;
@@ -3632,43 +3632,43 @@ public class BattleUnit : ObjectInterface
 		//PingFa JiNeng
 		EffectData TempEffecter = Main.TableManager.GetEffectData(SkillID);
 	
-		if(TempEffecter.Kind != (byte)EffectData.Kind.PingFa)
+		if(TempEffecter.Kind != (byte)DataScript.EffectData.Kind.PingFa)
 			return false;
 
-        if ((TempEffecter.Set2 == (byte)EffectData.Set2.All && NPCTable.ArmyType == (byte)DataScript.ArmyType.Boss)
-        || (TempEffecter.Set2 == (byte)EffectData.Set2.NoBossNpcBuild && NPCTable.ArmyType != (byte)DataScript.ArmyType.Boss && NPCTable.ArmyType != (byte)DataScript.ArmyType.BossBuild))
+        if ((TempEffecter.Set2 == (byte)DataScript.EffectData.Set2.All && NPCTable.ArmyType == (byte)DataScript.ArmyType.Boss)
+        || (TempEffecter.Set2 == (byte)DataScript.EffectData.Set2.NoBossNpcBuild && NPCTable.ArmyType != (byte)DataScript.ArmyType.Boss && NPCTable.ArmyType != (byte)DataScript.ArmyType.BossBuild))
 		{
 			switch(TempEffecter.Set3)
 			{
 				
-                case (byte)EffectData.Set3.MovSpeedRate:
+                case (byte)DataScript.EffectData.Set3.MovSpeedRate:
                     {
 						// Rate values are in ten-thousandths. For example MoveSpeed 50 with Set4
 						// 2000 gives 60.
 						SetNpcMovSpeed( (byte)(Data.MoveSpeed + (Data.MoveSpeed * TempEffecter.Set4 / 10000)));
 					}
 					break;
-                case (byte)EffectData.Set3.MovSpeedVal:
+                case (byte)DataScript.EffectData.Set3.MovSpeedVal:
                     {
 						SetNpcMovSpeed( (byte)(Data.MoveSpeed + (TempEffecter.Set4)));
 					}
 					break;
-                case (byte)EffectData.Set3.MovSpeedRateSubtract:
+                case (byte)DataScript.EffectData.Set3.MovSpeedRateSubtract:
                     {
                         SetNpcMovSpeed((byte)(Data.MoveSpeed - (Data.MoveSpeed * TempEffecter.Set4 / 10000)));
 					}
 					break;
-                case (byte)EffectData.Set3.MovSpeedValSubtract:
+                case (byte)DataScript.EffectData.Set3.MovSpeedValSubtract:
                     {
                         SetNpcMovSpeed((byte)(Data.MoveSpeed - (TempEffecter.Set4)));
 					}
 					break;
-                case (byte)EffectData.Set3.AddHpRate:
+                case (byte)DataScript.EffectData.Set3.AddHpRate:
 					{
 						SetNpcMaxHP((ushort)(Data.MaxHP + (Data.MaxHP * TempEffecter.Set4 / 10000)));
 					}
 					break;
-                case (byte)EffectData.Set3.AddHpVal:
+                case (byte)DataScript.EffectData.Set3.AddHpVal:
                     {
 						SetNpcMaxHP((ushort)(Data.MaxHP + (TempEffecter.Set4)));
 					}

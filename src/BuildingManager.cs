@@ -2665,7 +2665,7 @@ public class BuildingManager : IGameReStart
                                                 }
                                             }
                                         } else {
-                                            beu_t = Main.SceneManager.AddBuildEditUnit ((byte)Tag, rBP.X, rBP.Y, 1, 0, 4, false);
+                                            beu_t = Main.SceneManager.AddBuildEditUnit ((byte)Tag, rBP.X, rBP.Y, 1, 0, 4, false, 0);
                                             if (beu_t != null) {
                                                 SelectItem = beu_t;
                                                 SelectItemPrePos = RBlockPos.Zero;

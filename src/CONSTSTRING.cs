@@ -2026,4 +2026,24 @@ public class CONSTSTRING
     public static readonly string UI_EVENTMENU_TROJAN_TAB_TITLE2 = "剩餘 {0}";
     public static readonly string UI_EVENTMENU_TROJAN_ADD_APPLE = "是否回滿金蘋果";
     public static readonly string UI_EVENTMENU_TROJAN_CLEAR_WAIT = "是否消除等待時間";
+
+    public const string SYSTEM_MESSEAGE = "訊息";
+    public const string UI_ONLINESHOP_GACHATITLE_02 = "[00336D]召喚內容";
+
+    /// <summary>
+    /// Item slots of ItemS.Quant; slot 1 holds the crystals a dragon upgrade costs.
+    /// </summary>
+    public enum GOODS
+    {
+        D_ICHOR = 1
+    }
+
+    /// <summary>
+    /// Kind of a struggle (plunder) reward: 1 a chest on the map, 2 the timed chest.
+    /// </summary>
+    public static class Struggle_Reward_Kind
+    {
+        public const byte Chest = 1;
+        public const byte Limit_Chest = 2;
+    }
 }

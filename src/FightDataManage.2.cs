@@ -183,7 +183,7 @@ public partial class FightDataManage : IGameReStart
                     _ManageStatus = status.Battle;//使訢?進入戰鬥狀態
                     UI_BattleMessage.SetUIStyle(0);
                     if (BattleKind == Kind.Mission && !Main.FightDataManager.IsBeginerMissionBattle) {
-                        GlobalFunction.ComboTalkNow("P036", 30);
+                        GlobalFunction.ComboTalkNow("P036", 30, true);
                     }
                     if (BattleKind == Kind.Education) {
                         Main.BeginerManager.DoFightEducation(200, _NowID, true);
@@ -656,6 +656,208 @@ public partial class FightDataManage : IGameReStart
         GlobalFunction.ClearComboTalk();
         if (BattleKind == Kind.Mission) {
             GlobalFunction.FlagGirlTalk();
+        }
+    }
+
+    /// <summary>
+    /// 重審深度：the road cells the attackers stand on become entered (HasGo) and leave the can-go
+    /// list, and their road links not yet entered join it. When the list has changed, each road
+    /// cell's DepthWeight becomes its number of steps over the road links to the nearest cell of
+    /// the list (65535 where none is reached), so an attacker that walks to less depth
+    /// (NPCUnit.MoveingByDepth) goes on into the part of the city not yet entered. While the boss
+    /// shows, the steps are counted to the end point and the road beside it instead.
+    /// </summary>
+    void updateDepthTable() {
+        RoutingTableData[,] table = Main.SceneManager.RoutingTable;
+        foreach (System.Collections.Generic.KeyValuePair<int, BattleUnit> item in Main.SceneManager.AttackerList) {
+            if (!(item.Value is NPCUnit) || item.Value.IsDie) { continue; }
+            RBlockPos pos = item.Value.MapPosition;
+            if (table[pos.X, pos.Y].HasGo) { continue; }
+            table[pos.X, pos.Y].HasGo = true;
+            RemoveCanGoList(pos);
+            for (int i = 0; i < table[pos.X, pos.Y].LinkBlock.Count; i++) {
+                RBlockPos link = table[pos.X, pos.Y].LinkBlock[i];
+                if (!table[link.X, link.Y].HasGo) {
+                    AddCanGoList(link);
+                }
+            }
+        }
+        if (!_CanGoListChange) { return; }
+        _CanGoListChange = false;
+
+        System.Collections.Generic.List<RBlockPos> from = CanGoList;
+        if (_ShowingBoss) {
+            RBlockPos end = Main.SceneManager.EndPoint;
+            from = new System.Collections.Generic.List<RBlockPos>();
+            from.Add(end);
+            if (end.X > 0) { from.Add(new RBlockPos(end.X - 1, end.Y)); }
+            if (end.Y > 0) { from.Add(new RBlockPos(end.X, end.Y - 1)); }
+            if (end.X < 23) { from.Add(new RBlockPos(end.X + 1, end.Y)); }
+            if (end.Y < 23) { from.Add(new RBlockPos(end.X, end.Y + 1)); }
+        }
+
+        for (int i = 0; i < 24; i++) {
+            for (int j = 0; j < 24; j++) {
+                table[i, j].DepthWeight = ushort.MaxValue;
+            }
+        }
+        System.Collections.Generic.Queue<RBlockPos> open = new System.Collections.Generic.Queue<RBlockPos>();
+        for (int i = 0; i < from.Count; i++) {
+            if (Main.SceneManager.Map.RoadS[from[i].X, from[i].Y] != 1) { continue; }
+            table[from[i].X, from[i].Y].DepthWeight = 0;
+            open.Enqueue(from[i]);
+        }
+        while (open.Count > 0) {
+            RBlockPos now = open.Dequeue();
+            for (int i = 0; i < table[now.X, now.Y].LinkBlock.Count; i++) {
+                RBlockPos link = table[now.X, now.Y].LinkBlock[i];
+                if (table[link.X, link.Y].DepthWeight != ushort.MaxValue) { continue; }
+                table[link.X, link.Y].DepthWeight = (ushort)(table[now.X, now.Y].DepthWeight + 1);
+                open.Enqueue(link);
+            }
+        }
+    }
+
+    //攻擊：every living unit, attackers first, plays its attack or looks for a target. The sides
+    //are copied first, since a unit killed by a hit leaves its side's list at once.
+    void updateFrame_Atk() {
+        System.Collections.Generic.List<BattleUnit> units = new System.Collections.Generic.List<BattleUnit>(Main.SceneManager.AttackerList.Values);
+        units.AddRange(Main.SceneManager.DefancerList.Values);
+        for (int i = 0; i < units.Count; i++) {
+            if (units[i].IsDie) { continue; }
+            units[i].AI_Attack();
+        }
+    }
+
+    //移動：every living unit, attackers first, walks its step or picks where to go.
+    void updateFrame_Move() {
+        System.Collections.Generic.List<BattleUnit> units = new System.Collections.Generic.List<BattleUnit>(Main.SceneManager.AttackerList.Values);
+        units.AddRange(Main.SceneManager.DefancerList.Values);
+        for (int i = 0; i < units.Count; i++) {
+            if (units[i].IsDie) { continue; }
+            units[i].AI_Move();
+        }
+    }
+
+    /// <summary>
+    /// 戰況：a battle point stays while the defence still holds its cell or the buildings beside it
+    /// (a defender, a building, a trap); the points of fights that are over are dropped, so the
+    /// units that go to battle points (NPCUnit.MoveingByBattlePoint) go only where the fight is.
+    /// </summary>
+    void updateFrame_BattlePoint() {
+        for (int i = BattlePointList.Count - 1; i >= 0; i--) {
+            RoutingTableData cell = Main.SceneManager.RoutingTable[BattlePointList[i].X, BattlePointList[i].Y];
+            if (cell.BlockDefer.Count > 0 || cell.BlockBuildID != 0 || cell.BlockTrapID != 0 || cell.LinkBuild.Count > 0) { continue; }
+            BattlePointList.RemoveAt(i);
+        }
+    }
+
+    /// <summary>
+    /// 其他：the units' skills run on (BattleUnit.DataUpdate); the units that died outside a hit
+    /// (DeadingList, already scored by AddDeadingList) leave the field: an attacker through Die,
+    /// which counts it off the live troops, a building through Die, which leaves its ruin, any
+    /// other unit through FlyDie, which scores nothing more; then the units that changed sides
+    /// change lists (DoRebel_Again).
+    /// </summary>
+    void updateFrame_Other() {
+        System.Collections.Generic.List<BattleUnit> units = new System.Collections.Generic.List<BattleUnit>(Main.SceneManager.AttackerList.Values);
+        units.AddRange(Main.SceneManager.DefancerList.Values);
+        for (int i = 0; i < units.Count; i++) {
+            if (units[i].IsDie) { continue; }
+            units[i].DataUpdate();
+        }
+        for (int i = 0; i < DeadingList.Count; i++) {
+            BattleUnit t = Main.SceneManager.GetBattleUnit(DeadingList[i]);
+            if (t == null) { continue; }
+            if (t.IsAttacker || t is BuildUnit) {
+                t.Die();
+            } else {
+                t.FlyDie(t.Position);
+            }
+        }
+        DeadingList.Clear();
+        DoRebel_Again();
+    }
+
+    /// <summary>
+    /// 重播紀錄與讀取. In a live battle, a skill aimed at a road (MagicNode) is cast when its frame
+    /// comes (Count 0: at once) and the road is written to the record. In a replay the record's nodes of this frame are played
+    /// again, read as they were written: 0, 254 and 255 are marks (lost, pause, resume), 1000 the
+    /// end, 30001 the general; while a cast skill waits for its target a node is that target (a
+    /// unit for 15 and 16, a road for 14 and 19 to 21); else a skill ID readies or casts that
+    /// skill, a value below 254 sends that troop, and a larger one is a unit given skill 1006 (or
+    /// a road) by a skill readied on the screen, which the record does not hold.
+    /// </summary>
+    void UpdateReplay() {
+        if (_BattleKind != Kind.Replay) {
+            if (MagicNode.TroopID == 0 || MagicNode.Count > _FrameCount) { return; }
+            TerrainUnit road = Main.SceneManager.GetRoadObject(MagicNode.TroopID);
+            ushort roadID = MagicNode.TroopID;
+            MagicNode.Count = 0;
+            MagicNode.TroopID = 0;
+            if (road == null) { return; }
+            _ReplayData.AddNode((ushort)_FrameCount, roadID);
+            SetAreaSkillByCenterPos(road.getMapPosition(), DragonSkillStatus);
+            return;
+        }
+        for (int i = 0; i < _ReplayData.Node.Count; i++) {
+            if (_ReplayData.Node[i].Count != _FrameCount) { continue; }
+            ushort value = _ReplayData.Node[i].TroopID;
+            switch (value) {
+                case 0:
+                case 254:
+                case 255:
+                    continue;
+                case 1000:
+                    if (_ManageStatus == status.Battle) {
+                        FinishBattle(_Replay.AtkIsWin);
+                    }
+                    continue;
+                case 30001:
+                    SendGeneral(_Replay.AtkGeneralInfo.GetGeneralSpace());
+                    continue;
+            }
+            switch (DragonSkillManualStatus) {
+                case 15:
+                case 16: {
+                        NPCUnit unit = Main.SceneManager.GetBattleUnit(value) as NPCUnit;
+                        if (unit != null) {
+                            unit.SetSkillData((ushort)1006);
+                            continue;
+                        }
+                    }
+                    break;
+                case 14:
+                case 19:
+                case 20:
+                case 21: {
+                        TerrainUnit road = Main.SceneManager.GetRoadObject(value);
+                        if (road != null) {
+                            if (DragonSkillManualStatus != 14) {
+                                SetAreaSkillByCenterPos(road.getMapPosition(), DragonSkillStatus);
+                            }
+                            continue;
+                        }
+                    }
+                    break;
+            }
+            if (GlobalFunction.CheckSkillID(value)) {
+                EffectData effect = Main.TableManager.GetEffectData(value);
+                if (effect.Type == 3 && (effect.Set2 == 14 || effect.Set2 == 15 || effect.Set2 == 16 || effect.Set2 == 19 || effect.Set2 == 20 || effect.Set2 == 21)) {
+                    GetReadyCastDragonSkill(value);
+                } else {
+                    UseDragonSkillWithoutCoin(value);
+                }
+                continue;
+            }
+            if (value < 254) {
+                SendTroop((byte)value);
+                continue;
+            }
+            NPCUnit target = Main.SceneManager.GetBattleUnit(value) as NPCUnit;
+            if (target != null) {
+                target.SetSkillData((ushort)1006);
+            }
         }
     }
 

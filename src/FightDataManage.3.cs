@@ -833,11 +833,11 @@ public partial class FightDataManage : IGameReStart
         // default one.
         if (_BattleKind != Kind.Alliance && _BattleKind != Kind.Mission && _BattleKind != Kind.Explore)
         {
-            Main.UIManager.UIBattleTime.Set_VS_Name(Attacker.GameName, Defender.GameName, true);
+            Main.UIManager.UIBattleTime.Set_VS_Name(Attacker.GameName, Defender.GameName, true, 1);
         }
         else
         {
-            Main.UIManager.UIBattleTime.Set_VS_Name(Attacker.GameName, Defender.GameName, true, UI_BattleTime.UpdateMode.VS);
+            Main.UIManager.UIBattleTime.Set_VS_Name(Attacker.GameName, Defender.GameName, true, 0);
         }
 
         Main.SceneManager.ShowBattleCity(GroundType);
@@ -897,5 +897,15 @@ public partial class FightDataManage : IGameReStart
         Main.ContralManager.IsLockTouch = true;
         Main.ContralManager.SetMaxCameraSize(true);
         UI_BattleMessage.SetUIStyle(2);
+    }
+
+    /// <summary>
+    /// 進入戰鬥：every battle entry. Keeps where the battle leaves to (ExitType, read when a replay
+    /// ends) and runs ViewCityCoroutine on Main, which loads the city for that kind and payload.
+    /// </summary>
+    public void ViewCity(Kind BattleKind, object O, ExitKind Exit = ExitKind.None)
+    {
+        ExitType = Exit;
+        Main.Instance.StartCoroutine(ViewCityCoroutine(BattleKind, O));
     }
 }

@@ -323,11 +323,11 @@ public partial class FightDataManage : IGameReStart
 
             if (_Replay.Atk.UserID == Main.SaveData.PlayerID)
             {
-                Main.UIManager.UIBattleTime.Set_VS_Name(_Replay.Atk.GameName, _Replay.Def.GameName);
+                Main.UIManager.UIBattleTime.Set_VS_Name(_Replay.Atk.GameName, _Replay.Def.GameName, true, 1);
             }
             else
             {
-                Main.UIManager.UIBattleTime.Set_VS_Name(_Replay.Def.GameName, _Replay.Atk.GameName, false);
+                Main.UIManager.UIBattleTime.Set_VS_Name(_Replay.Def.GameName, _Replay.Atk.GameName, false, 1);
             }
 			Main.UIManager.CloseGameUI((int)UI_NUM.UI_BATTLE_MUTUAL);
         }

@@ -158,7 +158,7 @@ public partial class FightDataManage : IGameReStart
         if (Main.UIManager != null && (Object)Main.UIManager.UIBattleMutual != (Object)null)
         {
             Main.UIManager.UIBattleMutual.SHOP_Sprite_bbDelegate.Tag = (int)0;
-            Main.UIManager.UIBattleMutual.PlayBuffInfo((BuffNPCData)null);
+            Main.UIManager.UIBattleMutual.PlayBuffInfo((RDBGeneralSpace)null);
         }
         this._Target_HeroID = (byte)0;
         this._Target_SkillID = (ushort)0;
@@ -420,7 +420,7 @@ public partial class FightDataManage : IGameReStart
             byte era = GlobalFunction.Int_To_Byte(dataInfo.ArmyType == (byte)30 ? 5 : 0);
             GlobalFunction.ComboTalkByLegend(dataInfo, era);
         }
-        Main.SceneManager.AddNPCUnit_Atk(NPCID, (int)Main.SceneManager.StartPos.X, (int)Main.SceneManager.StartPos.Y, (RDBGeneralSpace)null);
+        Main.SceneManager.AddNPCUnit_Atk(NPCID, (byte)Main.SceneManager.StartPos.X, (byte)Main.SceneManager.StartPos.Y, (RDBGeneralSpace)null);
         // The cost can take the pool below zero, so it is clamped to 0 and deploys stay locked
         // until BattleColdDown refills a point.
         if (this._ColdDown <= 0)
@@ -457,7 +457,7 @@ public partial class FightDataManage : IGameReStart
             GlobalFunction.ComboTalkByLegend(dataInfo, generalData.GeneralClass);
             this._TempFightResult.AtkerGeneralID = this._SendGeneralID;
         }
-        Main.SceneManager.AddNPCUnit_Atk((byte)0, (int)Main.SceneManager.StartPos.X, (int)Main.SceneManager.StartPos.Y, vGeneralSpace);
+        Main.SceneManager.AddNPCUnit_Atk((byte)0, (byte)Main.SceneManager.StartPos.X, (byte)Main.SceneManager.StartPos.Y, vGeneralSpace);
         // Adds a general skill to a buff when its TargetKind matches that buff's NPCID exactly, or
         // through the fixed kind-to-ArmyType pairs 26-1, 27-2, 28-3, 29-6, 29-7, 30-4 and 31-5.
         for (int index1 = 0; index1 < this.AtkBuff.Count; ++index1)
@@ -466,9 +466,9 @@ public partial class FightDataManage : IGameReStart
             {
                 GeneralSkillData generalSkillData = Main.TableManager.GetGeneralSkillData(vGeneralSpace.SkillS[index2]);
                 if ((int)generalSkillData.TargetKind == (int)this.AtkBuff[index1].NPCID)
-                    this.AtkBuff[index1].AddSkill((ushort)3, vGeneralSpace.SkillS[index2]);
+                    this.AtkBuff[index1].AddSkill((byte)3, vGeneralSpace.SkillS[index2]);
                 else if ((int)generalSkillData.TargetKind == 26 && (int)this.AtkBuff[index1].ArmyType == 1 || (int)generalSkillData.TargetKind == 27 && (int)this.AtkBuff[index1].ArmyType == 2 || ((int)generalSkillData.TargetKind == 28 && (int)this.AtkBuff[index1].ArmyType == 3 || (int)generalSkillData.TargetKind == 29 && (int)this.AtkBuff[index1].ArmyType == 6 || ((int)generalSkillData.TargetKind == 29 && (int)this.AtkBuff[index1].ArmyType == 7 || (int)generalSkillData.TargetKind == 30 && (int)this.AtkBuff[index1].ArmyType == 4) || (int)generalSkillData.TargetKind == 31 && (int)this.AtkBuff[index1].ArmyType == 5))
-                    this.AtkBuff[index1].AddSkill((ushort)3, vGeneralSpace.SkillS[index2]);
+                    this.AtkBuff[index1].AddSkill((byte)3, vGeneralSpace.SkillS[index2]);
             }
         }
         if (this._ColdDown <= 0)

@@ -1249,7 +1249,7 @@ public partial class FightDataManage : IGameReStart
         Main.ContralManager.IsLockTouch = true;
         // Touch is locked here during the coin show. Unlocking is handled outside this method.
         _ManageStatus = status.ShowDragonCoin;
-        UI_BattleMessage.SetUIStyle((byte)UI_BattleMessage.UIStyle.ShowMagic);
+        UI_BattleMessage.SetUIStyle(UI_BattleMessage.STYLE_DRAGONCOIN_SHOW);
          
         // For a targeted cast, the magic node is set to the next frame, and troop sending waits 5
         // frames. For example, on frame 40 the node count is 41 and the next send frame is 45.

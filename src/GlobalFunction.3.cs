@@ -905,7 +905,7 @@ public static partial class GlobalFunction
 	/// <param name="num">增加數值</param>
 	/// <param name="ForceAddResource">檢察是否要無視上限是否能夠增加數量(假設需要bonus時)</param>
 	/// <returns></returns>
-	public static bool CheckCanAddCommonItem( ushort ID, int num , bool ForceAddResource)
+	public static bool CheckCanAddCommonItem( ushort ID, int num , bool ForceAddResource = false)
 	{
 		byte castleLV = Main.SaveData.CastleLv;
 		

@@ -345,7 +345,7 @@ public static partial class GlobalFunction
                 {
                     return;
                 }
-                Main.RenderManager.ShowUI_TOP2D_LightObject(showLight, 1, Main.UIManager.UIMessageBox.gameObject, Main.UIManager.UIMessageBox.gameObject.transform.position + new Vector3(0f, 0f, -1f * 0.1f), Main.UIManager.UIMessageBox.gameObject.transform.position + new Vector3(0f, 0f, -1f * 0.1f));
+                Main.RenderManager.ShowUI_TOP2D_LightObject(showLight, 1, Main.UIManager.UIMessageBox.gameObject, Main.UIManager.UIMessageBox.gameObject.transform.position + new Vector3(0f, 0f, -1f * 0.1f), Main.UIManager.UIMessageBox.gameObject.transform.position + new Vector3(0f, 0f, -1f * 0.1f), 0);
             }
         }
 
@@ -379,7 +379,7 @@ public static partial class GlobalFunction
             Main.UIManager.UIMessageBox.Setup(kind, title, message, money, okDelegate, cancelDelegate);
         }
 
-        public static void MessageBox(UI_MessageBox.BoostKind kind, string title, string message, string CostStone, string money, System.Action okDelegate, System.Action cancelDelegate)
+        public static void MessageBox(UI_MessageBox.BoostKind kind, string title, string message, string CostStone, string money, System.Action okDelegate, System.Action cancelDelegate = null)
         {
 			Main.UIManager.ShowGameUI(14, true);
             Main.UIManager.UIMessageBox.Setup(kind, title, message, CostStone, money, okDelegate, cancelDelegate);

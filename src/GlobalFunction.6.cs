@@ -45,7 +45,7 @@ public static partial class GlobalFunction
                     int equipBagOriNum = Main.SaveData.Equipment.GetEquipNumsByID(ItemID);
                     // Equipment is set by adding or removing only the difference from the current
                     // count, because the bag exposes add and remove but no direct setter. A
-                    // difference above 255 depends on how Int_To_Byte narrows it.
+                    // difference above 255 is clamped to 255 by Int_To_Byte.
                     if (equipBagOriNum < Nums)
                     {
                         isSuccess = Main.SaveData.Equipment.AddEquipment(ItemID, Int_To_Byte(Mathf.Abs(equipBagOriNum - Nums)));
@@ -998,7 +998,7 @@ public static partial class GlobalFunction
         ushort flg;
         if (CheckHaveEvent(15, out flg))
         {
-            fResult *= Main.Event_Info[15].Discount[flg];
+            fResult *= (float)Main.Event_Info[15].Discount[flg];
         }
 
         return (int)fResult;

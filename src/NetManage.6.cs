@@ -522,7 +522,7 @@ public partial class NetManage : MobileNetBase, IGameReStart {
             // Tutorial step 10 ends here only while tutorial 99 is pending. The lock is released
             // before step 21 starts.
             if (Main.BeginerManager.BeginerCheck(99) && Main.BeginerManager.BeginerCheck(10)) {
-                Main.BeginerManager.IsLock = BeginerManage.CLock.UnLock;
+                Main.BeginerManager.IsLock = false;
                 Main.BeginerManager.BeginerFinish(10);
                 Main.BeginerManager.BeginerDo(21, true);                
             }

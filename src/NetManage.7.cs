@@ -118,23 +118,23 @@ public partial class NetManage : MobileNetBase, IGameReStart {
             Main.TroopManager.bICheckTrainFake = false;
 
             this.isAddRecoverTroops = false;
-            // The pending callback iq runs only after save data and UI reflect the new troop
-            // state. It is cleared right after, so it fires at most once per pending request.
-            if (null != iq) {
-                iq();
-                iq = null;
+            // The pending callback AfterCheckTrainning runs only after save data and UI reflect the
+            // new troop state. It is cleared right after, so it fires at most once per pending request.
+            if (null != AfterCheckTrainning) {
+                AfterCheckTrainning();
+                AfterCheckTrainning = null;
             }
 
         } catch (System.Exception e) {
-            // Clearing iq on both the exception path and the error-code path means a failed
-            // calculation never leaves a stale callback for the next 7-2 reply.
-            iq = null;
+            // Clearing AfterCheckTrainning on both the exception path and the error-code path means a
+            // failed calculation never leaves a stale callback for the next 7-2 reply.
+            AfterCheckTrainning = null;
             AddDebugLog("[Error][Troop 7-2]" + e.ToString());
         }
 
         // 新增敘述的錯誤訊息
         if (errorCode != 0) {
-            iq = null;
+            AfterCheckTrainning = null;
             NetFailResult(7, 2, errorCode, msg);
         }
     }

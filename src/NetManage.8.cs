@@ -87,7 +87,7 @@ public partial class NetManage : MobileNetBase,IGameReStart
             {
                 // A failure here is only logged. The reward may be partly applied, and the code
                 // after the catch still runs.
-                NetManage.AddDebugLog(string.Format("[Error][Debug 035-001]{0}", e));
+                AddDebugLog(string.Format("[Error][Debug 035-001]{0}", e));
             }
             // This is outside the try, so the achievement list reloads even when the reward
             // handling threw.
@@ -122,7 +122,7 @@ public partial class NetManage : MobileNetBase,IGameReStart
             }
             catch (Exception e)
             {
-                NetManage.AddDebugLog(string.Format("[Error][Debug 035-002]{0}", e));
+                AddDebugLog(string.Format("[Error][Debug 035-002]{0}", e));
             }
         }
         else
@@ -193,7 +193,7 @@ public partial class NetManage : MobileNetBase,IGameReStart
             }
             catch (Exception e)
             {
-                NetManage.AddDebugLog(string.Format("[Error][Debug 255-1]{0}", e));
+                AddDebugLog(string.Format("[Error][Debug 255-1]{0}", e));
             }
         }
         else

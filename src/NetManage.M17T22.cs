@@ -414,7 +414,7 @@ public partial class NetManage : MobileNetBase, IGameReStart {
 			
 			Main.SaveData.Gold = gold;
 			GlobalFunction.SetupItemNums(itemID,num);
-			Main.SaveData.Equipment.AddEquipment(EqiID);
+			Main.SaveData.Equipment.AddEquipment(EqiID, 1);
 			
 			//***留後路方法***
 			if (Main.UIManager.UIMerge == null)

@@ -338,7 +338,7 @@ public partial class NetManage : MobileNetBase,IGameReStart {
 			mNowReward.CopyTreasure (Total_Reward.TreasureS);
 			
 			//***重新更新玩家使用者資料資料***
-			Main.SaveData.GetBattleRewardByTreasure(Total_Reward);//服務器更新用戶數據
+			Main.SaveData.GetBattleRewardByTreasure(Total_Reward, true);//服務器更新用戶數據
 			Main.SaveData.TroopS.DeserializeNowTroop(msg);
 			
 			RGloryTreasureS.Deserialize(msg);//重新更新殿堂寶箱內容

@@ -167,7 +167,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
             Main.ContralManager.IsLockTouch = false;
             if (Main.BeginerManager.BeginerCheck(323))
             {
-                Main.BeginerManager.IsLock = BeginerManage.CLock.UNLOCK;
+                Main.BeginerManager.IsLock = false;
                 Main.BeginerManager.BeginerFinish(323);
             }
             //---
@@ -211,7 +211,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 };
             if (Main.UIManager.UIMailBox != null)
             {
-                Main.UIManager.UIMailBox.GetGoalPoint();
+                Main.UIManager.UIMailBox.GetGoalPoint(Main.SaveData.CastleLv);
                 Main.UIManager.UIMailBox.TabUnitTable(UI_MailBox.TabTypes.Alliance);
                 //---
                 Main.UIManager.UIMailBox.UpdateResources();
@@ -222,7 +222,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         {
             // Code 100 still carries a research record after the message box, so the deserialize
             // below must stay in place.
-            Main.BeginerManager.IsLock = BeginerManage.CLock.UNLOCK;
+            Main.BeginerManager.IsLock = false;
             Main.ContralManager.IsLockTouch = false;
             Main.GameStatus = EGameStatus.Main;
             GlobalFunction.MessageBox(CONSTSTRING.UI_MAILBOX_RESEARCH_FAIL_TITLE, CONSTSTRING.UI_MAILBOX_RESEARCH_FAIL_INFO);
@@ -235,7 +235,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
             Main.SaveData.Mail.Alliance.WStone = 0;
             if (Main.UIManager.UIMailBox != null)
             {
-                Main.UIManager.UIMailBox.GetGoalPoint();
+                Main.UIManager.UIMailBox.GetGoalPoint(Main.SaveData.CastleLv);
                 Main.UIManager.UIMailBox.TabUnitTable(UI_MailBox.TabTypes.Alliance);
                 //---
                 Main.UIManager.UIMailBox.UpdateResources();
@@ -260,7 +260,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
             Main.SaveData.Mail.Alliance.WStone = 0;
             if (Main.UIManager.UIMailBox != null)
             {
-                Main.UIManager.UIMailBox.GetGoalPoint();
+                Main.UIManager.UIMailBox.GetGoalPoint(Main.SaveData.CastleLv);
                 // The edit mode is switched before the tab table is rebuilt, so the table is drawn
                 // in the new mode.
                 Main.UIManager.UIMailBox.SwitchEditMode();
@@ -478,7 +478,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                             // once.
                             if (Main.UIManager.UIChat.TweenPositionKind == UI_Chat.TP_Kind.Close)
                             {
-                                Main.UIManager.UIChat.OnActiveClick(null);
+                                Main.UIManager.UIChat.OnActiveClick(null, null);
                                 Main.UIManager.UIChat.bSend13_1 = true;
                             }
                             else
@@ -770,7 +770,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                                         Main.UIManager.CloseGameUI((byte)UI_NUM.UI_FUDAI);
                                         Main.BeginerManager.BeginerDo(326, true);
                                     }
-                                }, MsgBox_TreasureTypes.Get);
+                                }, MsgBox_TreasureTypes.Gacha);
 
 
 

@@ -972,6 +972,18 @@ public struct RNet_Reward_Treasure : LanmeLor.Memory.IByteArraySerialize
         ID = iData.ReadUShort();
         Num = iData.ReadInt();
     }
+
+    /// <summary>
+    /// ChestKind of a battle reward by the item's species: 0 an empty slot, 1 the gold chest
+    /// (equipment and the better items), 2 the plain chest (as the glory result sets them).
+    /// </summary>
+    public enum ChestMark
+    {
+        None = 0,
+        Equipment = 1,
+        ItemHighLV = 1,
+        ItemLowLV = 2
+    }
 }
 
 /// <summary>

@@ -500,7 +500,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 
                 if ((Main.UIManager.UIChat != null && Main.UIManager.UIChat.Pnl_Guild.gameObject.activeInHierarchy))
                 {
-                    Main.UIManager.UIChat.ClosePnlGuild();                  
+                    Main.UIManager.UIChat.ClosePnlGuild(null, null);                  
                 }
                 else
                 {
@@ -1100,4 +1100,15 @@ public partial class NetManage : MobileNetBase, IGameReStart
     }
     #endregion
 
+    /// <summary>
+    /// Runs when the effect of the tutorial equipment merge (16-2, type 8) ends. When the reply
+    /// found step 302 pending, that step is shown now, so its guide does not cover the effect.
+    /// </summary>
+    void RcvMsg_016_002_CallBack(bool toShow)
+    {
+        if (toShow)
+        {
+            Main.BeginerManager.BeginerDo(302);
+        }
+    }
 }

@@ -883,9 +883,9 @@ public class PlayerData : IMobileNetInfo, IGameReStart
                     case (Byte)9:
                         // Item counts are bytes. The sum is compared as an int, so a total of 255
                         // or more is stored as 255 instead of wrapping.
-                        if (ItemS.Quant[UI_MailBox.GetResearchItemId] + ResearchItem.Num[i].Int_To_Byte() < 255)
+                        if (ItemS.Quant[UI_MailBox.GetResearchItemId] + ResearchItem.Num[i].Ushort_To_Byte() < 255)
                         {
-                            ItemS.Quant[UI_MailBox.GetResearchItemId] += ResearchItem.Num[i].Int_To_Byte();
+                            ItemS.Quant[UI_MailBox.GetResearchItemId] += ResearchItem.Num[i].Ushort_To_Byte();
                         }
                         else
                         {
@@ -901,7 +901,7 @@ public class PlayerData : IMobileNetInfo, IGameReStart
                             UI_MailBox.GetResearchItemId -= 500;
                         }
 
-                        TroopS.AddTroopQuant(UI_MailBox.GetResearchItemId, ResearchItem.Num[i].Int_To_Byte());
+                        TroopS.AddTroopQuant(UI_MailBox.GetResearchItemId, ResearchItem.Num[i].Ushort_To_Byte());
                         break;
 
                     case (Byte)12:

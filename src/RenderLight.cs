@@ -737,4 +737,14 @@ public class RenderLight : RenderContral
 		}
 	}
 
+	/// <summary>
+	/// Light IDs (light table) that screens name: the two glows put on a button to point at it,
+	/// 61 as the tutorial puts on buttons, 81 as it adds beside them.
+	/// </summary>
+	public enum RescourceId : ushort
+	{
+		ButtonLightBLUE = 61,
+		ButtonLightYELLOW = 81,
+	}
+
 }

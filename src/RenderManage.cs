@@ -162,7 +162,7 @@ public class RenderManage : IGameReStart
     }
 
     //在角色上显示特效   
-    public RenderLight ShowLightObject(ushort LightID, byte LoopType, Vector3 TargetPos, Vector3 StartPos, int FlyFrame)
+    public RenderLight ShowLightObject(ushort LightID, byte LoopType, Vector3 TargetPos, Vector3 StartPos, int FlyFrame = 0)
     {
         if (LightID != 0)
         {

@@ -769,7 +769,7 @@ public class UI_Achievement : UIBase
         this.LoadAchieveData();
         // Each new achievement whose reward is already claimed is skipped. The last unclaimed one
         // gathered is the one scrolled to and selected.
-        Main.UIManager.ClearResChgObjList(15);
+        Main.UIManager.ClearResChgObjList(15, true);
         Dictionary<int, AchieveData> ikey = Main.TableManager.GetNewAchieveData();
         if (ikey.Count > 0)
         {

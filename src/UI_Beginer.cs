@@ -2212,7 +2212,7 @@ public class UI_Beginer : UIBase
                 {
                     // With no general screen open, the tutorial lock is released so the player is
                     // not left stuck.
-                    Main.BeginerManager.IsLock = BeginerManage.CLock.UnLock;
+                    Main.BeginerManager.IsLock = false;
                 }
                 break;
             case (ushort)119:
@@ -2403,7 +2403,7 @@ public class UI_Beginer : UIBase
         // passed and finishes steps 73 and 99.
         if (_NowStep == 73)
         {
-            Main.BeginerManager.IsLock = BeginerManage.CLock.UnLock;
+            Main.BeginerManager.IsLock = false;
             Main.UIManager.CloseGameUI((int)UI_NUM.UI_BEIGINER);
             //玩家選擇不完成劇降設定第一關 劇情完成 並將到更城
             for (int i = 1; i <= 5; i++)

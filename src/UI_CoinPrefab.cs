@@ -137,7 +137,7 @@ public class UI_CoinPrefab : MonoBehaviour {
 		ComponentLink();
 		
 		
-		if(hero == HeroNameList.EMPTY)
+		if(hero == HeroNameList.Null)
 		{
 			ART_Background.spriteName = BGName_Empty;
 			

@@ -748,7 +748,7 @@ public partial class UI_EventMenu : UIBase
         }
         // The product ID is set before the purchase request, which buys one reset at resetPrice.
         Main.UIManager.UIOnlineStore.CurSelectProduct.ID = 14;
-        Main.NetManage.SendMsg_012_001(UI_OnlineStore.EMoneyType.ID_014_GOLD_BATTLE, 1, resetPrice);
+        Main.NetManage.SendMsg_012_001(14, 1, resetPrice);
     }
 
     public void OnRankClick(object sender, object e)

@@ -633,7 +633,7 @@ public partial class UI_EventMenu : UIBase
           // The store's selected product is set before the purchase is sent, so the purchase reply
           // can tell which product it was for.
           Main.UIManager.UIOnlineStore.CurSelectProduct.ID = (byte) 45;
-          Main.NetManage.SendMsg_012_001((ushort) 45, (ushort) 1, RefreshPrice);
+          Main.NetManage.SendMsg_012_001((byte) 45, (ushort) 1, RefreshPrice);
         }
       }
     }

@@ -1066,7 +1066,7 @@ public class UI_Explore : UIBase
         RDBFlagTmpType outFlagT;
         Main.SaveData.FlagS.GetFlag_Temporary
                      ( Main.SaveData.FlagS.FindFlagT_Idx
-                       ( (uint)row.N4 ),
+                       ( (int)row.N4 ),
                        out outFlagT);
         row = Main.TableManager.GetParm(217);
         ItemData iData =
@@ -1083,13 +1083,13 @@ public class UI_Explore : UIBase
         if (mapT == MapType.Normal)
         {
             Main.SaveData.FlagS.GetFlag_Temporary
-                    (Main.SaveData.FlagS.FindFlagT_Idx((uint) row2.N4),
+                    (Main.SaveData.FlagS.FindFlagT_Idx((int)row2.N4),
                         out outFlagT2);
         }
         else
         {
             Main.SaveData.FlagS.GetFlag_Temporary
-                    (Main.SaveData.FlagS.FindFlagT_Idx((uint) row2.N3),
+                    (Main.SaveData.FlagS.FindFlagT_Idx((int)row2.N3),
                         out outFlagT2);
         }
         // The normal map has three phases by today's count. Below N1 the explore costs resources,
@@ -1828,7 +1828,7 @@ public class UI_Explore : UIBase
         if (mapT == MapType.Normal)
         {
             Main.SaveData.FlagS.GetFlag_Temporary
-                    ( Main.SaveData.FlagS.FindFlagT_Idx((uint)row.N4),
+                    ( Main.SaveData.FlagS.FindFlagT_Idx((int)row.N4),
                         out outFlagT);
             RParm nextRow = Main.TableManager.GetParm(215);
             dailyTimes = (int) nextRow.N2;
@@ -1836,7 +1836,7 @@ public class UI_Explore : UIBase
         else
         {
             Main.SaveData.FlagS.GetFlag_Temporary
-                    (Main.SaveData.FlagS.FindFlagT_Idx((uint) row.N3),
+                    (Main.SaveData.FlagS.FindFlagT_Idx((int)row.N3),
                         out outFlagT);
             dailyTimes = (int)Main.TableManager.GetParm(231).N2;
         }
@@ -1983,13 +1983,13 @@ public class UI_Explore : UIBase
         if (mapT == MapType.Normal)
         {
             Main.SaveData.FlagS.GetFlag_Temporary
-                    (Main.SaveData.FlagS.FindFlagT_Idx((uint) row.N4),
+                    (Main.SaveData.FlagS.FindFlagT_Idx((int)row.N4),
                         out outFlagT);  
         }
         else
         {
             Main.SaveData.FlagS.GetFlag_Temporary
-                    (Main.SaveData.FlagS.FindFlagT_Idx((uint) row.N3),
+                    (Main.SaveData.FlagS.FindFlagT_Idx((int)row.N3),
                         out outFlagT);   
         }
 
@@ -2022,7 +2022,7 @@ public class UI_Explore : UIBase
         else
         {
             Main.BeginerManager.BeginerFinish(66);
-            Main.BeginerManager.IsLock = BeginerManage.CLock.On;
+            Main.BeginerManager.IsLock = true;
             if (Kind == 0 && GlobalFunction.ServerDateTime <
                 Main.SaveData.Explore_Spec_FreeTime )
             {
@@ -2089,7 +2089,7 @@ public class UI_Explore : UIBase
                                       "糧食不足\n 是否使用鑽石購買糧食?\n",
                                       _MoneyCost_Food.ToString(),
                                       NeedCostMoney(Kind).ToString(),
-                                      ExploreByMoney_Food);
+                                      ExploreByMoney_Food, null);
                 return;
             }
         }
@@ -2104,7 +2104,7 @@ public class UI_Explore : UIBase
                                       "金礦不足\n 是否使用鑽石購買金礦?\n",
                                       _MoneyCost_Stone.ToString(),
                                       NeedCostMoney(Kind).ToString(),
-                                      ExploreByMoney_Stone);
+                                      ExploreByMoney_Stone, null);
                 return;
             }
         }
@@ -2570,7 +2570,7 @@ public class UI_Explore : UIBase
                     if (_frameCountNow > _frameCountToDo)
                     {
                         GlobalFunction.MessageBox(_Reward.TreasureS,true, null,
-                            MsgBox_TreasureTypes.Expores);
+                            MsgBox_TreasureTypes.Explore);
                         _status = Status.ShowTreasure;
                     }
                 }

@@ -9,7 +9,7 @@ public sealed partial class UI_General : UIBase
 	/// reset and the base content refreshed first, so every branch below starts from the same state
 	/// before showing or hiding its own panels.
 	/// </summary>
-	private void UpdateContent(ETabType tabType)
+	public void UpdateContent(ETabType tabType)
 	{
 		CurrentTab = tabType;
 		// The left mixture button's Tag is cleared on every tab change, so an old value is never
@@ -437,7 +437,7 @@ public sealed partial class UI_General : UIBase
 		if (num && Main.BeginerManager.BeginerCheck(131))
 		{
 			On_TabClick(ETabType.Main);
-			Main.BeginerManager.BeginerDo(131, isLocalCheck: true);
+			Main.BeginerManager.BeginerDo(131, true);
 		}
 	}
 
@@ -481,7 +481,7 @@ public sealed partial class UI_General : UIBase
 			IsMixtureLvOnHover(true);
 			CurMixtureAni.CurGeneral.Exp = 0;
 			CurMixtureAni.CurGeneral.Lv++;
-			GlobalFunction.SetGeneralLv(Label_Mixture_LV, CurMixtureAni.CurGeneral.ClassLevel, CurMixtureAni.CurGeneral.Lv, bHeroBarLv: false, string.Format("[FF0000](+{0})[-]", CurMixtureAni.CurGeneral.TotalPlus.ToString()));
+			GlobalFunction.SetGeneralLv(Label_Mixture_LV, CurMixtureAni.CurGeneral.ClassLevel, CurMixtureAni.CurGeneral.Lv, false, string.Format("[FF0000](+{0})[-]", CurMixtureAni.CurGeneral.TotalPlus.ToString()));
 			flag = true;
 		}
 		// Once the cap is reached the bar is forced full and the animation ends, whatever

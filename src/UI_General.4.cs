@@ -401,7 +401,7 @@ private void LoadData(EContentType type)
                 {
                     emptySkillBtnSpriteName = "ICON_019_N";
                 }
-                GeneralSkillData generalSkillData3 = null;
+                GeneralSkillData generalSkillData3 = default;
                 for (num = (int)b4; num < this._GeneralSkillContents.Count; num++)
                 {
                     // Only when no learned skill filled slot 0 is the pending LearnSkillID

@@ -618,8 +618,8 @@ public sealed partial class UI_General : UIBase
 				//確認進化材料
 				for (int i = 0; i < Materials.Count; i++)
 				{
-					//如果是特將，略過檢查
-					if (Main.SaveData.GeneralBag.GetGeneralStatus(Materials[i]) != UI_General.EGeneralStatus.COMMON)
+					//如果不是休息中的將領，略過檢查
+					if (Main.SaveData.GeneralBag.GetGeneralStatus(Materials[i]) != EGeneralStatus.Rest)
 						continue;
 
                     //如果等級不夠

@@ -2529,7 +2529,7 @@ public class UI_GuildInfo : UIBase
             GlobalFunction.MessageBox(UI_MessageBox.BoostKind.CreateGuild, CONSTSTRING.UI_HINT_UPGRADECLICK_009
                 , CONSTSTRING.RESOURCE_ERROR_DIAMONDS, vFood.ToString(), vStone.ToString(),
                 NeedCostMoney(vFood, vStone).ToString()
-                , CreateGuild_By_Money);
+                , CreateGuild_By_Money, null);
             return false;
         }
         return true;

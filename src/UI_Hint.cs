@@ -900,7 +900,7 @@ public class UI_Hint : UIBase
                 // The server message is sent before the local save copy is overwritten. The
                 // ordering matters because the diff above reads the save as the old state.
                 RNet_BuildTroopSet npc = new RNet_BuildTroopSet( BE.troopInside );
-                Main.NetManage.SendMsg_005_005( BE.ServerIndex, BE.serial, ref npc );
+                Main.NetManage.SendMsg_005_005( BE.ServerIndex, BE.serial, ref npc, false, 0 );
                 // Copies all five slots into the save so the next comparison starts from the state
                 // just sent.
                 BE.troopInside.CopyTo( Main.SaveData.Map.BuildS[ BE.ServerIndex ].TroopIDS, 0 );
@@ -1186,7 +1186,7 @@ public class UI_Hint : UIBase
                     //ReadyToLVUp
                     if ( GlobalFunction.CheckCanLVUp( (byte)BE.Data.ID, BE.Data.Lv ) )
                     {
-                        NpcLevelTableData mu = Main.TableManager.GetNpcLevelTableData( b_id: BE.Data.ID, b_lv: GlobalFunction.Int_To_Byte( BE.Data.Lv + 1 ) );
+                        NpcLevelTableData mu = Main.TableManager.GetNpcLevelTableData( BE.Data.ID, GlobalFunction.Int_To_Byte( BE.Data.Lv + 1 ) );
                         if ( Main.BeginerManager.BeginerCheck( 99 ) )
                         {
                             if ( Main.BeginerManager.BeginerCheck( 8, mu.dragonLv ) )

@@ -982,9 +982,9 @@ public class UI_LvupDetail : UIBase
 
 		if (Data.ID == 0)return;
 		//判斷新手教學有無繼續
-		if(Main.BeginerManager.IsLock == BeginerManage.CLock.NeedLvUp && Main.BeginerManager.NowDoStep == 34)
+		if(Main.BeginerManager.IsLock == true && Main.BeginerManager.NowDoStep == 34)
 		{
-			Main.BeginerManager.IsLock = BeginerManage.CLock.Normal;
+			Main.BeginerManager.IsLock = false;
 			Main.BeginerManager.BeginerFinish(19);
 			
 		}

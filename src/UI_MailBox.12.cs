@@ -461,7 +461,17 @@ public partial class UI_MailBox : UIBase
         Gift,
         FaceBook,
         Alliance,
-        Research
+        Research,
+        // Other names some files use for the same tabs.
+        NONE = Invalid,
+        TabBattelRecord = BattleRecord,
+        BATTLE_RECORD = BattleRecord,
+        REVENGE_RECORD = RevengeRecord,
+        MESSAGE = Message,
+        GIFT = Gift,
+        FACBOOK = FaceBook,
+        ALLIANCE = Alliance,
+        RESEARCH = Research
     }
     /// <summary>
     /// Each tab refreshes its own list through UpdateContent.

@@ -581,7 +581,7 @@ public partial class UI_MailBox : UIBase
     //for alliance
     public void TabUnitTable(UI_MailBox.TabTypes armyType)
     {
-        this.CurrentTab = armyType;
+        CurrentTab = armyType;
         this.LoadUnitDataSet(armyType);
     }
 

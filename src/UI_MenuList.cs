@@ -4216,4 +4216,25 @@ public class UI_MenuList : UIBase {
 		};
 		Main.NetManage.SendMsg_016_004(UI_MessageBox.BoostKind.AddGeneralMorale,1);
 	}
+
+	/// <summary>
+	/// Names other screens use for the list styles: Select picks a troop for a building
+	/// (UISTYLE_ASSIGNTROOP), GM_TroopSet a general (UISTYLE_GENERAL), Cancel_Select goes back to
+	/// the building list and Default to the main list.
+	/// </summary>
+	public enum StyleSet
+	{
+		Cancel_Select = UISTYLE_BUILDING,
+		Default = UISTYLE_MAIN,
+		Select = UISTYLE_ASSIGNTROOP,
+		GM_TroopSet = UISTYLE_GENERAL,
+	}
+
+	/// <summary>
+	/// Style 3, the main list, that a level-up detail screen folds back.
+	/// </summary>
+	public enum Style_Value
+	{
+		LvUp = UISTYLE_MAIN,
+	}
 }

@@ -1254,7 +1254,7 @@ public class UI_MissionDetail : UIBase
                         temp.EQBG[1].gameObject.SetActive(true);
                         temp.EQ_Point.gameObject.SetActive(true);
 
-                        GlobalFunction.SetEqiStarAndBG(id.ID, true, temp.EQ_Star[0], temp.EQ_Star[1], temp.EQ_Star[2], temp.EQ_Icon, temp.EQBG[0]);
+                        GlobalFunction.SetEqiStarAndBG(id.ID, true, temp.EQ_Star[0], temp.EQ_Star[1], temp.EQ_Star[2], temp.EQ_Icon, temp.EQBG[0], null);
 
                         // The background colour follows Parm1. Below 4 uses the first colour, 4-6
                         // the second, and 7 or more keeps the template colour.

@@ -1863,7 +1863,7 @@ public class UI_PlayerInventory : UI_Inventory
             cellItem.Root.SetActive(true);
             cellItem.CellBtnClick -= new SummonEventHandler(OnSummonBtnClick);
             cellItem.CellBtnClick += new SummonEventHandler(OnSummonBtnClick);
-            GlobalFunction.SetEqiStarAndBG(tmpItemData.ID, true, cellItem.itemStar1, cellItem.itemStar2, cellItem.itemStar3, cellItem.itemIcon, cellItem.itemIconBG);
+            GlobalFunction.SetEqiStarAndBG(tmpItemData.ID, true, cellItem.itemStar1, cellItem.itemStar2, cellItem.itemStar3, cellItem.itemIcon, cellItem.itemIconBG, null);
             isEmptyHint = false;
         }
         this.EmptyHint.cachedGameObject.SetActive(isEmptyHint);
@@ -1908,7 +1908,7 @@ public class UI_PlayerInventory : UI_Inventory
         ushort tmpMergeDataIdx = Main.TableManager.GetSummonMaterialByResultID(aSelectEqiItemID);
         if (tmpMergeDataIdx <= 0) { return; }
         MergeData tmpData = Main.TableManager.GetMergeData(tmpMergeDataIdx);
-        GlobalFunction.SetEqiStarAndBG(aSelectEqiItemID, true, Sprite_SBI_Star1, Sprite_SBI_Star2, Sprite_SBI_Star3, Sprite_SBI_Icon, Sprite_SBI_IconBG);
+        GlobalFunction.SetEqiStarAndBG(aSelectEqiItemID, true, Sprite_SBI_Star1, Sprite_SBI_Star2, Sprite_SBI_Star3, Sprite_SBI_Icon, Sprite_SBI_IconBG, null);
         GlobalFunction.SetSprite_and_Value_For_Equipment(tmpItemData, Lbl_SBI_Name,
             this.Sprite_SBI_PlusAT1, this.Sprite_SBI_PlusArrow1,
             this.Sprite_SBI_PlusAT2, this.Sprite_SBI_PlusAT3, this.Sprite_SBI_PlusArrow2, this.Sprite_SBI_PlusAT4,
@@ -2717,7 +2717,7 @@ public class UI_PlayerInventory : UI_Inventory
         // NeedCostMoney converts the shortfall to paid currency.
         if (bNeedMergeRes != 0)
         {
-            GlobalFunction.MessageBox(UI_MessageBox.BoostKind.Merge, CONSTSTRING.UI_HINT_UPGRADECLICK_009, CONSTSTRING.UPGRADEMODE_ERROR_DIAMONDS, bNeedMergeRes.ToString(), NeedCostMoney(bNeedMergeRes).ToString(), Combine_By_Money);
+            GlobalFunction.MessageBox(UI_MessageBox.BoostKind.Merge, CONSTSTRING.UI_HINT_UPGRADECLICK_009, CONSTSTRING.UPGRADEMODE_ERROR_DIAMONDS, bNeedMergeRes.ToString(), NeedCostMoney(bNeedMergeRes).ToString(), Combine_By_Money, null);
             return;
         }
         //Command Send

@@ -494,9 +494,9 @@ public class UI_Retrieve : UIBase
     /// </summary>
     public void CalcRes()
     {
-        int g = Main.SaveData.FlagS.GetFlagT_Info(this.Main.TableManager.GetParm(8).N1).EvntStatus;
-        int m = Main.SaveData.FlagS.GetFlagT_Info(this.Main.TableManager.GetParm(8).N2).EvntStatus;
-        int l = Main.SaveData.FlagS.GetFlagT_Info(this.Main.TableManager.GetParm(8).N3).EvntStatus;
+        int g = Main.SaveData.FlagS.GetFlagT_Info(Main.TableManager.GetParm(8).N1).EvntStatus;
+        int m = Main.SaveData.FlagS.GetFlagT_Info(Main.TableManager.GetParm(8).N2).EvntStatus;
+        int l = Main.SaveData.FlagS.GetFlagT_Info(Main.TableManager.GetParm(8).N3).EvntStatus;
         // The gold tier reads its percentages from BackResurceTimes_G, while the silver and copper
         // tiers read theirs from BackResurce_S and BackResurce_C.
         GoldData[0] = (int)Math.Ceiling(g * Main.TableManager.GetParm(13).N1 / 100f);
@@ -626,7 +626,7 @@ public class UI_Retrieve : UIBase
         GlobalFunction.SetSprite(RotatingBtn[(int)ButtonPos.Left].SSprite_BG, FlushColorAy[seed]); seed = ++seed % FlushColorAy.Length;
         GlobalFunction.SetSprite(RotatingBtn[(int)ButtonPos.Center].SSprite_BG, FlushColorAy[seed]); seed = ++seed % FlushColorAy.Length;
         GlobalFunction.SetSprite(RotatingBtn[(int)ButtonPos.Right].SSprite_BG, FlushColorAy[seed]);
-        this.Main.SoundManager.PlaySound(135);
+        Main.SoundManager.PlaySound(135);
     }
     /// <summary>
     /// bBtnClicked lets only the first click count until the screen is reset. The clicked position
@@ -640,7 +640,7 @@ public class UI_Retrieve : UIBase
         if (item == null) return;
         bBtnClicked = true;
         this.CliclButtonPos = (ButtonPos)item.Tag;
-        this.Main.NetManage.SendMsg_003_011(2);
+        Main.NetManage.SendMsg_003_011(2);
     }
 
     /// <summary>
@@ -699,7 +699,7 @@ public class UI_Retrieve : UIBase
     public void StartRotate()
     {
         this.Status = UIStatus.RRankStage;
-        this.Main.SoundManager.PlaySound(136);
+        Main.SoundManager.PlaySound(136);
         switch (CliclButtonPos)
         {
             case ButtonPos.Left:

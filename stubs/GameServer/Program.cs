@@ -29,13 +29,13 @@ static class Program
         }
 
         string bundles = Path.Combine(root, "Assets", "Bundles");
-        PatchServer patch = new PatchServer(bundles, ftp.Port);
+        PatchServer patch = new PatchServer(bundles, ftp.ToString());
         World world = new World(Path.Combine(bundles, "Data"));
         GameServer game = new GameServer(world, port);
 
         patch.Start();
         game.Start();
-        Console.WriteLine("[server] patch http://127.0.0.1:{0}/{1}, game 127.0.0.1:{2}", ftp.Port, PatchServer.Folder, port);
+        Console.WriteLine("[server] patch http://127.0.0.1:{0}/{1}, game 127.0.0.1:{2}", ftp.Port, patch.Folder, port);
         Thread.Sleep(Timeout.Infinite);
         return 0;
     }

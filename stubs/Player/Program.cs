@@ -20,6 +20,7 @@ static class Program
         string persistent = Path.GetFullPath(args.Length > 0 ? args[0] : Path.Combine(root, ".persistent"));
         Directory.CreateDirectory(persistent);
         PlayerLoop.Setup(Path.Combine(root, "Assets"), persistent);
+        PlayerLoop.LoadScene(Path.Combine(root, "Assets", "Scene.txt"));
         new GameObject("Main").AddComponent<global::Main>();
 
         new Thread(() =>

@@ -45,6 +45,13 @@ namespace UnityEngine
             PlayerPrefs.Load();
         }
 
+        // Loads a scene as Unity does before the game's first object starts: each prefab of the view file becomes a live root.
+        public static void LoadScene(string path)
+        {
+            foreach (Object o in ViewLoader.Parse(File.ReadAllBytes(path)))
+                if (o is GameObject) Object.Instantiate(o).name = o.name;
+        }
+
         // Runs game time forward by whole frames of Time.deltaTime; never sleeps.
         public static void RunSeconds(float gameSeconds)
         {

@@ -80,6 +80,11 @@ namespace UnityEngine
         public void Stop(string name) { }
     }
 
+    public sealed class AudioListener : Behaviour
+    {
+        public static float volume = 1f;
+    }
+
     public sealed class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }

@@ -11,4 +11,6 @@ public class UICamera : MonoBehaviour
     public static bool inputHasFocus = false;
 
     public static GameObject hoveredObject;
+
+    public bool allowMultiTouch = true;
 }

@@ -1,0 +1,335 @@
+// Stands in for the game server's protocol side: frames as SockectClient writes them (7-byte head,
+// zlib above 1000 bytes), and for every main but 0, 1 and 255 the MoblicClient wrapping (request
+// [token][serial][AES payload], reply [serial + 1][AES payload]). It answers the login chain and the
+// main city's first requests from the world; any other message is printed as having no reply.
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using AES;
+using Ionic.Zlib;
+using LanmeLor.Memory;
+using LanmeLor.SocketTool;
+
+class GameServer
+{
+    /// <summary>
+    /// MobileNetBase's _HeadCode and _PackCompressSize, and the AES password of MoblicClient.
+    /// </summary>
+    const ushort HeadCode = 0x71B8;
+    const int PackCompressSize = 1000;
+    const string AesKey = "00000000";
+
+    class Connection
+    {
+        public NetworkStream Stream;
+        public string Name;
+        public World.Player Player;
+        /// <summary>
+        /// The serial of the request being answered (mains that are wrapped).
+        /// </summary>
+        public int Serial;
+    }
+
+    World _World;
+    int _Port;
+    string _Version = GlobalFunction.GetClientVer();
+
+    public GameServer(World world, int port)
+    {
+        _World = world;
+        _Port = port;
+    }
+
+    public void Start()
+    {
+        TcpListener listener = new TcpListener(IPAddress.Loopback, _Port);
+        listener.Start();
+        new Thread(() =>
+        {
+            while (true)
+            {
+                TcpClient client = listener.AcceptTcpClient();
+                new Thread(() => Serve(client)) { IsBackground = true }.Start();
+            }
+        }) { IsBackground = true }.Start();
+    }
+
+    static bool NeedPreProc(byte mainno)
+    {
+        return mainno != 0 && mainno != 1 && mainno != 255;
+    }
+
+    static void Log(Connection c, string text)
+    {
+        Console.WriteLine("[game] {0} {1}", c.Name, text);
+    }
+
+    static bool ReadFull(Stream stream, byte[] buf)
+    {
+        int pos = 0;
+        while (pos < buf.Length)
+        {
+            int n = stream.Read(buf, pos, buf.Length - pos);
+            if (n == 0)
+                return false;
+            pos += n;
+        }
+        return true;
+    }
+
+    void Serve(TcpClient client)
+    {
+        Connection c = new Connection();
+        c.Name = client.Client.RemoteEndPoint.ToString();
+        c.Stream = client.GetStream();
+        Log(c, "connected");
+        using (client)
+        {
+            try
+            {
+                byte[] head = new byte[SockectClient.HEADSIZE];
+                while (ReadFull(c.Stream, head))
+                {
+                    ByteArrayBuffer hbuf = new ByteArrayBuffer();
+                    hbuf.Write(head);
+                    PACKAGEHEAD ph = new PACKAGEHEAD();
+                    ph.Version = hbuf.ReadUShort();
+                    ph.DataLen = hbuf.ReadUShort();
+                    ph.MainNo = hbuf.ReadByte();
+                    ph.SubNo = hbuf.ReadByte();
+                    ph.PackCompress = hbuf.ReadBool();
+                    if (ph.Version != HeadCode || ph.DataLen < SockectClient.HEADSIZE)
+                        throw new InvalidDataException(string.Format("bad head version {0:X4} datalen {1}", ph.Version, ph.DataLen));
+
+                    byte[] data = new byte[ph.DataLen - SockectClient.HEADSIZE];
+                    if (!ReadFull(c.Stream, data))
+                        break;
+                    if (ph.PackCompress)
+                    {
+                        byte[] zdata = new byte[data.Length - 4];
+                        Buffer.BlockCopy(data, 4, zdata, 0, zdata.Length);
+                        data = ZlibStream.UncompressBuffer(zdata);
+                    }
+                    ByteArrayBuffer msg = new ByteArrayBuffer();
+                    msg.Write(data);
+
+                    lock (_World)
+                    {
+                        Receive(c, ph.MainNo, ph.SubNo, msg);
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                Log(c, "error " + e.Message);
+            }
+        }
+        Log(c, "closed");
+    }
+
+    void Receive(Connection c, byte mainno, byte subno, ByteArrayBuffer msg)
+    {
+        if (NeedPreProc(mainno))
+        {
+            string token = msg.ReadStringByByte();
+            c.Serial = msg.ReadInt();
+            msg.DecodeByAes128(AesKey);
+            World.Player p = _World.FindByToken(token);
+            if (p == null)
+            {
+                Log(c, string.Format("in  ({0},{1}) token '{2}' belongs to no player: no reply", mainno, subno, token));
+                return;
+            }
+            c.Player = p;
+        }
+
+        switch (mainno << 8 | subno)
+        {
+            case 1 << 8 | 1: Rcv_001_001(c, msg); break;
+            case 1 << 8 | 2: Rcv_001_002(c, msg); break;
+            case 1 << 8 | 81: Rcv_001_081(c, msg); break;
+            case 2 << 8 | 1: Rcv_002_001(c, msg); break;
+            case 2 << 8 | 2: Rcv_002_002(c, msg); break;
+            case 21 << 8 | 2: Rcv_021_002(c, msg); break;
+            default:
+                Log(c, string.Format("in  ({0},{1}) {2} bytes{3}: no reply written for this message", mainno, subno, msg.Available, PlayerText(c)));
+                break;
+        }
+    }
+
+    static string PlayerText(Connection c)
+    {
+        return c.Player == null ? string.Empty : ", player " + c.Player.ID;
+    }
+
+    void Send(Connection c, byte mainno, byte subno, ByteArrayBuffer msg, string text)
+    {
+        byte[] data = msg.ReadAllData();
+        if (NeedPreProc(mainno))
+        {
+            ByteArrayBuffer buf = new ByteArrayBuffer();
+            c.Player.Serial = c.Serial + 1;
+            buf.WriteInt(c.Player.Serial);
+            buf.WriteByteS(TntCryptoUtils.AES128_Encrypt(data, AesKey));
+            data = buf.ReadAllData();
+        }
+
+        bool compress = data.Length > PackCompressSize;
+        ByteArrayBuffer payload = new ByteArrayBuffer();
+        if (compress)
+        {
+            payload.WriteInt(data.Length);
+            payload.WriteByteS(ZlibStream.CompressBuffer(data));
+        }
+        else
+        {
+            payload.WriteByteS(data);
+        }
+
+        ByteArrayBuffer frame = new ByteArrayBuffer();
+        frame.WriteUShort(HeadCode);
+        frame.WriteUShort(checked((ushort)(SockectClient.HEADSIZE + payload.Available)));
+        frame.WriteByte(mainno);
+        frame.WriteByte(subno);
+        frame.WriteBool(compress);
+        frame.Write(payload.ReadAllData());
+        byte[] bytes = frame.ReadAllData();
+        c.Stream.Write(bytes, 0, bytes.Length);
+        Log(c, string.Format("out ({0},{1}) {2} bytes: {3}", mainno, subno, bytes.Length, text));
+    }
+
+    /// <summary>
+    /// Account login (SendMsg_001_001) -> RcvMsg_001_001.
+    /// </summary>
+    void Rcv_001_001(Connection c, ByteArrayBuffer msg)
+    {
+        RNet_AccountLogin req = new RNet_AccountLogin();
+        req.Deserialize(msg);
+        RNet_CheckFileS files = new RNet_CheckFileS();
+        files.Deserialize(msg);
+        msg.ReadByte();
+        Log(c, string.Format("in  (1,1) login kind {0} account '{1}' version {2}, {3} table md5s", req.Kind, req.Account, req.Version, files.FileCount));
+
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(req.Kind);
+        if (req.Version != _Version)
+        {
+            // NetFailResult_001_001 code 14: the version the server wants follows.
+            reply.WriteByte(14);
+            reply.WriteStringByByte(_Version);
+            Send(c, 1, 1, reply, "result 14, the server wants version " + _Version);
+            return;
+        }
+
+        World.Player p = _World.Login(req);
+        p.Token = Guid.NewGuid().ToString("N");
+        p.Serial = Random.Shared.Next(1, 1000000);
+        c.Player = p;
+
+        reply.WriteByte(0);
+        reply.WriteInt(p.ID);
+        reply.WriteStringByByte(p.Account);
+        reply.WriteStringByByte(p.Token);
+        reply.WriteInt(p.Serial);
+        reply.WriteDateTime(DateTime.Now);
+        _World.SwitchInfo.Serialize(reply);
+        for (int i = 1; i < 26; i++)
+            _World.Event_Info[i].Serialize(reply);
+        _World.Announcement_Info.Serialize(reply);
+        _World.Rolling_Announcement_Info.Serialize(reply);
+        reply.WriteInt(999999);
+        Send(c, 1, 1, reply, string.Format("result 0, player {0} account '{1}' serial {2}", p.ID, p.Account, p.Serial));
+    }
+
+    /// <summary>
+    /// Re-authentication by player id and token (SendMsg_001_002) -> RcvMsg_001_002: a new token.
+    /// </summary>
+    void Rcv_001_002(Connection c, ByteArrayBuffer msg)
+    {
+        string account = msg.ReadStringByByte();
+        int playerid = msg.ReadInt();
+        string token = msg.ReadStringByByte();
+        Log(c, string.Format("in  (1,2) re-auth account '{0}' player {1}", account, playerid));
+
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        World.Player p = _World.FindByID(playerid);
+        if (p == null || p.Token != token)
+        {
+            reply.WriteByte(1);
+            Send(c, 1, 2, reply, "result 1, no such player or token");
+            return;
+        }
+        p.Token = Guid.NewGuid().ToString("N");
+        c.Player = p;
+        reply.WriteByte(0);
+        reply.WriteInt(p.ID);
+        reply.WriteStringByByte(p.Token);
+        reply.WriteDateTime(DateTime.Now);
+        Send(c, 1, 2, reply, "result 0, new token for player " + p.ID);
+    }
+
+    /// <summary>
+    /// Push device (SendMsg_001_081) -> RcvMsg_001_081.
+    /// </summary>
+    void Rcv_001_081(Connection c, ByteArrayBuffer msg)
+    {
+        byte os = msg.ReadByte();
+        string device = msg.ReadStringByByte();
+        Log(c, string.Format("in  (1,81) push device os {0} token '{1}'{2}", os, device, PlayerText(c)));
+        if (c.Player == null)
+        {
+            Log(c, "(1,81) before a login on this connection: no reply");
+            return;
+        }
+        c.Player.DeviceToken = device;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        Send(c, 1, 81, reply, "result 0");
+    }
+
+    /// <summary>
+    /// Account data (SendMsg_002_001) -> RcvMsg_002_001: RNet_Account, server ids and names.
+    /// </summary>
+    void Rcv_002_001(Connection c, ByteArrayBuffer msg)
+    {
+        msg.ReadStringByByte();
+        Log(c, "in  (2,1) account data" + PlayerText(c));
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        c.Player.Info.Serialize(reply);
+        reply.WriteUShort(1);
+        reply.WriteUShort(1);
+        reply.WriteStringByByte("GameServer");
+        reply.WriteStringByByte("World");
+        Send(c, 2, 1, reply, string.Format("result 0, name '{0}'", c.Player.Info.GameName));
+    }
+
+    /// <summary>
+    /// Main city data (SendMsg_002_002) -> RcvMsg_002_002: RNet_MainInfo.
+    /// </summary>
+    void Rcv_002_002(Connection c, ByteArrayBuffer msg)
+    {
+        msg.ReadStringByByte();
+        byte page = msg.ReadByte();
+        Log(c, string.Format("in  (2,2) main info page {0}{1}", page, PlayerText(c)));
+        RNet_MainInfo m = c.Player.MainInfo;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        m.Serialize(reply);
+        Send(c, 2, 2, reply, string.Format("result 0, lv {0} food {1} stone {2} gold {3} buildings {4}", m.Lv, m.Food, m.Stone, m.Gold, m.Map.BuildSCount));
+    }
+
+    /// <summary>
+    /// Chat list (SendMsg_021_002) -> RcvMsg_021_002. This world keeps no chat messages.
+    /// </summary>
+    void Rcv_021_002(Connection c, ByteArrayBuffer msg)
+    {
+        int userid = msg.ReadInt();
+        Log(c, string.Format("in  (21,2) chat list, user {0}{1}", userid, PlayerText(c)));
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        Send(c, 21, 2, reply, "0 messages");
+    }
+}
