@@ -13,6 +13,9 @@ static class Program
 
     static int Main(string[] args)
     {
+        // As in Unity, what the game writes to the console goes to the log (stderr); stdout is the Player's own.
+        TextWriter output = Console.Out;
+        Console.SetOut(Console.Error);
         string root = AppContext.BaseDirectory;
         while (root != null && !File.Exists(Path.Combine(root, "Game.sln")))
             root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
@@ -42,15 +45,15 @@ static class Program
                 switch (parts[0])
                 {
                     case "show":
-                        Console.Write(UIStandIn.Show());
+                        output.Write(UIStandIn.Show());
                         if (Kogarasi.WebView.WebViewBehavior.Current != null)
-                            Console.WriteLine("webview " + Kogarasi.WebView.WebViewBehavior.Current);
+                            output.WriteLine("webview " + Kogarasi.WebView.WebViewBehavior.Current);
                         break;
                     case "tap":
-                        if (parts.Length < 2 || !UIStandIn.Tap(line.Trim().Substring(4).Trim())) Console.WriteLine("no such object");
+                        if (parts.Length < 2 || !UIStandIn.Tap(line.Trim().Substring(4).Trim())) output.WriteLine("no such object");
                         break;
                     case "type":
-                        if (parts.Length < 3 || !UIStandIn.Type(parts[1], parts[2])) Console.WriteLine("no such input");
+                        if (parts.Length < 3 || !UIStandIn.Type(parts[1], parts[2])) output.WriteLine("no such input");
                         break;
                     case "key":
                         if (parts.Length > 1 && parts[1] == "escape") Input.QueueKey(KeyCode.Escape);
@@ -62,10 +65,10 @@ static class Program
                         PlayerLoop.QuitRequested = true;
                         break;
                     default:
-                        Console.WriteLine("commands: show, tap NAME, type NAME TEXT, key escape, wait SECONDS, quit");
+                        output.WriteLine("commands: show, tap NAME, type NAME TEXT, key escape, wait SECONDS, quit");
                         break;
                 }
-                Console.Out.Flush();
+                output.Flush();
                 if (PlayerLoop.QuitRequested) break;
             }
             if (PlayerLoop.QuitRequested || (Lines.IsCompleted && clock.Elapsed.TotalSeconds >= waitUntil)) break;

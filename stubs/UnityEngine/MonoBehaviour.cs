@@ -160,6 +160,7 @@ namespace UnityEngine
         // Runs the routine to its next yield, entering yielded IEnumerators as nested routines.
         internal void Step()
         {
+            bool finished = false;
             m_Running = true;
             try
             {
@@ -174,7 +175,7 @@ namespace UnityEngine
                     if (!moved)
                     {
                         m_Stack.Pop();
-                        if (m_Stack.Count == 0) { Stop(); return; }
+                        if (m_Stack.Count == 0) { Stop(); finished = true; break; }
                         continue;
                     }
                     object y = top.Current;
@@ -192,6 +193,10 @@ namespace UnityEngine
                 }
             }
             finally { m_Running = false; }
+            // As in Unity, a routine that waits on this one goes on at once, in the same frame.
+            if (finished)
+                foreach (Coroutine c in PlayerLoop.s_Coroutines.ToArray())
+                    if (c.m_Wait == Wait.Coroutine && c.m_On == this && !c.m_Done && !c.m_Running) c.Step();
         }
     }
 
