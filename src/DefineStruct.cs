@@ -526,10 +526,7 @@ public class rEquipmentInfo : IByteArraySerialize
     /// </summary>
     public void Serialize(LanmeLor.Memory.ByteArrayBuffer iData)
     {
-        // The slot count is written as a prefix, but Deserialize does not read it. Deserialize
-        // fills exactly ItemAy.Length slots, so the prefix only lines up while the array length is
-        // fixed at 300.
-        iData.WriteUShort((UInt16)ItemAy.Length);
+        // No count prefix: Deserialize fills exactly ItemAy.Length slots.
         foreach (var data in ItemAy)
         {
             data.Serialize(iData);

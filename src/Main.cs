@@ -804,15 +804,18 @@ public class Main : MonoBehaviour
             UnityEngine.Debug.LogException(Ex, this);
         }
 
-        // These loads are started without waiting. Only the particle load is awaited, so the
-        // others may still be running when login begins.
-        StartCoroutine(TableManager.LoadData());
-        StartCoroutine(UIManager.LoadAllUIPerfab_FromLocal());
-        StartCoroutine(TextureManager.LoadAllAtlas_FromLocal());
-        StartCoroutine(SoundManager.LoadAllSound_FromLocal());
-        StartCoroutine(MissionManager.LoadMission());
-        StartCoroutine(SceneManager.LoadAllGroundEdgePerfab_FromLocal());
+        // These loads run alongside the particle load. Login sends the tables' MD5s and
+        // CleanupProgressData drops every loader's progress, so all of them are awaited first.
+        Coroutine[] loads = {
+        StartCoroutine(TableManager.LoadData()),
+        StartCoroutine(UIManager.LoadAllUIPerfab_FromLocal()),
+        StartCoroutine(TextureManager.LoadAllAtlas_FromLocal()),
+        StartCoroutine(SoundManager.LoadAllSound_FromLocal()),
+        StartCoroutine(MissionManager.LoadMission()),
+        StartCoroutine(SceneManager.LoadAllGroundEdgePerfab_FromLocal()) };
         yield return StartCoroutine(ParticleManager.LoadAllParticle_FromLocal());
+        foreach (Coroutine load in loads)
+            yield return load;
 
         StartCoroutine(UIManager.PreOpenUI());
         

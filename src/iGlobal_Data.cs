@@ -475,9 +475,6 @@ public class RDBFlagS: IByteArraySerialize
         {
             FlagS_Temporary[i].Serialize(iData);
         }
-        iData.WriteUShort((ushort)FlagS_Temporary.Length);
-        foreach (RDBFlagTmpType tepData in FlagS_Temporary)
-            tepData.Serialize(iData);
     }
     public void Deserialize(ByteArrayBuffer iData)
     {

@@ -109,6 +109,8 @@ class World
         p.Info.FBName = fbName ?? string.Empty;
         p.Info.TwitterName = string.Empty;
 
+        // RCreateRoleInit's OpenTech and TroopSet lists keep their fields private, so only Base is
+        // read here; the troop caps stay as a new RDBTroopS has them (the client clamps the attack cap).
         DateTime now = DateTime.Now;
         RCreateRoleInit_Base init = _CreateRoleInit.Base;
         RNet_MainInfo m = new RNet_MainInfo();
