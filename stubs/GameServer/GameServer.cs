@@ -12,7 +12,7 @@ using Ionic.Zlib;
 using LanmeLor.Memory;
 using LanmeLor.SocketTool;
 
-class GameServer
+public class GameServer
 {
     /// <summary>
     /// MobileNetBase's _HeadCode and _PackCompressSize, and the AES password of MoblicClient.

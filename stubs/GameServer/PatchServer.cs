@@ -12,7 +12,7 @@ using System.Text;
 using System.Threading;
 using LanmeLor.Memory;
 
-class PatchServer
+public class PatchServer
 {
     /// <summary>
     /// EngineTools._BytesKey (private there): DecryptionBytes is DES-CBC, PKCS7, key = IV = these 8

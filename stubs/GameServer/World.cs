@@ -6,7 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 
-class World
+public class World
 {
     public class Player
     {

@@ -1,0 +1,88 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Threading;
+
+/// <summary>
+/// The game as a player runs it: the Player program in its own process (the engine's state is static),
+/// on a fresh persistent folder, against the server stand-ins that GameServers starts in this process.
+/// </summary>
+sealed class PlayerSession : IDisposable
+{
+    readonly Process _Process;
+    readonly StringBuilder _Out = new StringBuilder();
+    public readonly string Persistent;
+
+    public PlayerSession(string persistent = null)
+    {
+        GameServers.Start();
+        Persistent = persistent ?? Directory.CreateTempSubdirectory("game-").FullName;
+        ProcessStartInfo info = new ProcessStartInfo("dotnet")
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+            UseShellExecute = false,
+        };
+        info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Player.dll"));
+        info.ArgumentList.Add(Persistent);
+        _Process = Process.Start(info);
+        _Process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (_Out) _Out.AppendLine(e.Data); };
+        _Process.ErrorDataReceived += (s, e) => { };
+        _Process.BeginOutputReadLine();
+        _Process.BeginErrorReadLine();
+    }
+
+    public void Send(string command)
+    {
+        _Process.StandardInput.WriteLine(command);
+        _Process.StandardInput.Flush();
+    }
+
+    /// <summary>Types `show` once a second until the screen holds every text given; returns that screen.</summary>
+    public string ShowUntil(params string[] texts)
+    {
+        string screen = string.Empty;
+        for (DateTime end = DateTime.Now.AddSeconds(120); DateTime.Now < end; )
+        {
+            lock (_Out) _Out.Clear();
+            Send("show");
+            Thread.Sleep(1000);
+            lock (_Out) screen = _Out.ToString();
+            if (Array.TrueForAll(texts, t => screen.Contains(t)))
+                return screen;
+        }
+        throw new TimeoutException("the screen never showed " + string.Join(", ", texts) + ":\n" + screen);
+    }
+
+    public void Dispose()
+    {
+        try { Send("quit"); } catch (IOException) { }
+        if (!_Process.WaitForExit(10000))
+            _Process.Kill(true);
+    }
+}
+
+/// <summary>The game and patch server stand-ins, started once for all tests, as the README starts them.</summary>
+static class GameServers
+{
+    public static World World;
+    static readonly object _Lock = new object();
+
+    public static void Start()
+    {
+        lock (_Lock)
+        {
+            if (World != null) return;
+            string root = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "Game.sln")))
+                root = Path.GetDirectoryName(root.TrimEnd('/'));
+            string bundles = Path.Combine(root, "Assets", "Bundles");
+            new PatchServer(bundles, "http://127.0.0.1:6061/").Start();
+            World world = new World(Path.Combine(bundles, "Data"));
+            new GameServer(world, 6060).Start();
+            World = world;
+        }
+    }
+}
