@@ -6,8 +6,8 @@
 public static class UIGameUIEnum
 {
     public const int CreateAccout = (int)UI_NUM.UI_POLICY;
-    public const int Login = (int)UI_NUM.UI_LOADING;
-    public const int Loading = (int)UI_NUM.UI_LOADING;
+    public const int Login = (int)UI_NUM.UI_LOADING_CIRCLE;
+    public const int Loading = (int)UI_NUM.UI_LOADING_CIRCLE;
     public const int GameUIDefault = (int)UI_NUM.UI_MAIN;
     public const int MAIN = (int)UI_NUM.UI_MAIN;
     public const int Fight = (int)UI_NUM.UI_MISSION_DETAIL;

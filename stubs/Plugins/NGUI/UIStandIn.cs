@@ -10,8 +10,8 @@ public static class UIStandIn
     /// <summary>
     /// Every active root tree that holds widgets, indented two spaces a level: the object's name,
     /// then a label's "text", a sprite's name, [button] when a tap reaches something there,
-    /// input "value", slider value and checkbox state. Inactive objects and branches with
-    /// none of these are left out.
+    /// input "value", slider value and checkbox state. Inactive or off-screen objects and branches
+    /// with none of these are left out.
     /// </summary>
     public static string Show()
     {
@@ -28,7 +28,8 @@ public static class UIStandIn
 
     static bool ShowTree(Transform t, int level, StringBuilder sb)
     {
-        if (!t.gameObject.activeInHierarchy) return false;
+        // A screen hidden by moving it off the screen (as UI_Loading's Close does) is not drawn either.
+        if (!t.gameObject.activeInHierarchy || Mathf.Abs(t.localPosition.x) > Screen.width || Mathf.Abs(t.localPosition.y) > Screen.height) return false;
         string own = Describe(t.gameObject);
         int start = sb.Length;
         bool any = false;
