@@ -235,8 +235,8 @@ public class GLOBALCONST
     /// <summary>
     /// Product ids by price index 0..5 (50, 200, 500, 1000, 5000, 10000).
     /// </summary>
-    public static readonly string[] GOOGLE_PRODUCT_IDS = new string[] { "ruby50", "ruby200", "ruby500", "ruby1000", "ruby5000", "ruby10000" };
-    public static readonly string[] APPLE_PRODUCT_IDS = new string[] { "ruby50", "ruby200", "ruby500", "ruby1000", "ruby5000", "ruby10000" };
+    public static readonly string[] GOOGLE_PRODUCT_IDS = new string[] { "GOOGLE_PLACEHOLDER_0", "GOOGLE_PLACEHOLDER_1", "GOOGLE_PLACEHOLDER_2", "GOOGLE_PLACEHOLDER_3", "GOOGLE_PLACEHOLDER_4", "GOOGLE_PLACEHOLDER_5" };
+    public static readonly string[] APPLE_PRODUCT_IDS = new string[] { "APPLE_PLACEHOLDER_0", "APPLE_PLACEHOLDER_1", "APPLE_PLACEHOLDER_2", "APPLE_PLACEHOLDER_3", "APPLE_PLACEHOLDER_4", "APPLE_PLACEHOLDER_5" };
     public static readonly string[] T_STORE_PRODUCT_IDS = new string[] { "T_PLACEHOLDER_0", "T_PLACEHOLDER_1", "T_PLACEHOLDER_2", "T_PLACEHOLDER_3", "T_PLACEHOLDER_4", "T_PLACEHOLDER_5" };
     public static readonly string[] N_STORE_PRODUCT_IDS = new string[] { "N_PLACEHOLDER_0", "N_PLACEHOLDER_1", "N_PLACEHOLDER_2", "N_PLACEHOLDER_3", "N_PLACEHOLDER_4", "N_PLACEHOLDER_5" };
     public static readonly string[] FB_STORE_PRODUCT_IDS = new string[] { "FB_PLACEHOLDER_0", "FB_PLACEHOLDER_1", "FB_PLACEHOLDER_2", "FB_PLACEHOLDER_3", "FB_PLACEHOLDER_4", "FB_PLACEHOLDER_5" };

@@ -242,7 +242,6 @@ public class NPCUnit : BattleUnit
         private NPCUnit _Unit;
 
         // 防守方所屬建物：defenders keep within PatrolDis cells of it.
-        private byte _DefBuildID;
         private byte _DefBuildX;
         private byte _DefBuildY;
 
@@ -256,7 +255,6 @@ public class NPCUnit : BattleUnit
         /// </summary>
         public void SetDefenser(byte BuildID, byte BuildX, byte BuildY)
         {
-            _DefBuildID = BuildID;
             _DefBuildX = BuildX;
             _DefBuildY = BuildY;
         }

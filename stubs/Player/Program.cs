@@ -62,7 +62,7 @@ static class Program
                         waitUntil = clock.Elapsed.TotalSeconds + (parts.Length > 1 ? double.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture) : 1);
                         break;
                     case "quit":
-                        PlayerLoop.QuitRequested = true;
+                        Application.Quit();
                         break;
                     default:
                         output.WriteLine("commands: show, tap NAME, type NAME TEXT, key escape, wait SECONDS, quit");
@@ -77,6 +77,9 @@ static class Program
             double sleep = next - clock.Elapsed.TotalSeconds;
             if (sleep > 0) Thread.Sleep(TimeSpan.FromSeconds(sleep));
         }
+        // The last frame sends OnApplicationQuit, as Unity does when the player quits (the game saves its settings there).
+        Application.Quit();
+        PlayerLoop.RunFrame();
         return 0;
     }
 }

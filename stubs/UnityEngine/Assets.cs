@@ -92,9 +92,6 @@ namespace UnityEngine
         public Color GetColor(string p) { object v; return m_Props.TryGetValue(p, out v) ? (Color)v : Color.white; }
         public void SetTexture(string p, Texture t) { m_Props[p] = t; }
         public Texture GetTexture(string p) { object v; return m_Props.TryGetValue(p, out v) ? (Texture)v : null; }
-        public void SetFloat(string p, float f) { m_Props[p] = f; }
-        public float GetFloat(string p) { object v; return m_Props.TryGetValue(p, out v) ? (float)v : 0f; }
-        public bool HasProperty(string p) { return true; }
     }
 
 
@@ -169,7 +166,6 @@ namespace UnityEngine
         public Font() { }
         public Font(string name) { this.name = name; }
         public Material material { get; set; }
-        public bool dynamic { get { return true; } }
         public void RequestCharactersInTexture(string characters) { }
         public void RequestCharactersInTexture(string characters, int size) { }
         public void RequestCharactersInTexture(string characters, int size, FontStyle style) { }

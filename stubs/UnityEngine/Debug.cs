@@ -23,7 +23,6 @@ namespace UnityEngine
             if (exception == null) { Write("null exception", LogType.Exception, ""); return; }
             Write(exception.GetType().Name + ": " + exception.Message, LogType.Exception, exception.StackTrace ?? "");
         }
-        public static void Break() { }
 
         static void Write(object message, LogType type, string stackTrace)
         {

@@ -38,7 +38,6 @@ namespace UnityEngine
         internal static void EndFrame() { s_ThisFrame = KeyCode.None; }
 
         public static bool GetKey(KeyCode key) { return key != KeyCode.None && s_ThisFrame == key; }
-        public static bool GetKeyDown(KeyCode key) { return GetKey(key); }
         public static bool GetKeyUp(KeyCode key) { return GetKey(key); }
 
         public static int touchCount { get { return 0; } }

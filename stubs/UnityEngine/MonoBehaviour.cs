@@ -89,7 +89,6 @@ namespace UnityEngine
         }
 
 
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }

@@ -13,7 +13,6 @@ namespace UnityEngine
         internal bool m_DestroyQueued;
 
         public virtual string name { get { return m_Name; } set { m_Name = value ?? ""; } }
-        public int GetInstanceID() { return m_InstanceID; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
         public override bool Equals(object o) { if (o != null && !(o is Object)) return false; return CompareBaseObjects(this, o as Object); }
         public override int GetHashCode() { return m_InstanceID; }

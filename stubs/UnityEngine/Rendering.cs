@@ -127,8 +127,6 @@ namespace UnityEngine
         public static Color color { get; set; } = Color.white;
         public static int depth { get; set; }
         public static bool enabled { get; set; } = true;
-        public static void Label(Rect position, string text) { }
-        public static void Box(Rect position, string text) { }
         public static bool Button(Rect position, string text) { return false; }
         public static void DrawTexture(Rect position, Texture image) { }
     }

@@ -5,6 +5,22 @@ using Xunit;
 [Collection("Player")]
 public class BootTests
 {
+    static int PlayerCount()
+    {
+        int n = 0;
+        while (GameServers.World.FindByID(n + 1) != null) n++;
+        return n;
+    }
+
+    static string LoginAsGuest(PlayerSession game)
+    {
+        game.ShowUntil("Btn_LoginFast [button]");
+        game.Send("tap Btn_LoginFast");
+        game.ShowUntil("Btn_kakao_OK [button]");
+        game.Send("tap Btn_kakao_OK");
+        return game.ShowUntil("UI_Main", "Lbl_Open_Food");
+    }
+
     [Fact]
     public void BootDownloadsThePatchAndShowsTheLoginButtons()
     {
@@ -22,18 +38,30 @@ public class BootTests
     {
         using (PlayerSession game = new PlayerSession())
         {
-            game.ShowUntil("Btn_LoginFast [button]");
-            game.Send("tap Btn_LoginFast");
-            game.ShowUntil("Btn_kakao_OK [button]");
-            game.Send("tap Btn_kakao_OK");
-            string screen = game.ShowUntil("UI_Main", "Lbl_Open_Food");
-
-            World.Player player = null;
-            for (int id = 1; GameServers.World.FindByID(id) != null; id++)
-                player = GameServers.World.FindByID(id);
+            string screen = LoginAsGuest(game);
+            World.Player player = GameServers.World.FindByID(PlayerCount());
             Assert.Contains("Lbl_Open_Food \"" + player.MainInfo.Food + "\"", screen);
             Assert.Contains("Lbl_Open_Stone \"" + player.MainInfo.Stone + "\"", screen);
             Assert.Contains("Lbl_Open_Money \"" + player.MainInfo.Gold + "\"", screen);
         }
+    }
+
+    [Fact]
+    public void ASecondStartLogsTheSavedAccountInAsTheSamePlayer()
+    {
+        string folder;
+        using (PlayerSession game = new PlayerSession())
+        {
+            LoginAsGuest(game);
+            folder = game.Persistent;
+        }
+        int players = PlayerCount();
+        using (PlayerSession game = new PlayerSession(folder))
+        {
+            game.ShowUntil("Lbl_InvitationCode \"ID : " + players + "\"", "Btn_LoginGen [button]");
+            game.Send("tap Btn_LoginGen");
+            game.ShowUntil("UI_Main", "Lbl_Open_Food");
+        }
+        Assert.Equal(players, PlayerCount());
     }
 }
