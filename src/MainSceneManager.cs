@@ -332,6 +332,9 @@ public class MainSceneManager : IGameReStart
 
         if (SkillLaunchData == null)
             MakeSkillLaunchData();
+
+        // Entering the main scene is where the tutorial takes its next step.
+        Main.BeginerManager.MainSceneCheck();
     }
 
     /// <summary>
