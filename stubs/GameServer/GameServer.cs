@@ -1,7 +1,8 @@
 // Stands in for the game server's protocol side: frames as SockectClient writes them (7-byte head,
 // zlib above 1000 bytes), and for every main but 0, 1 and 255 the MoblicClient wrapping (request
-// [token][serial][AES payload], reply [serial + 1][AES payload]). It answers the login chain and the
-// main city's first requests from the world; any other message is printed as having no reply.
+// [token][serial][AES payload], reply [serial + 1][AES payload]). It answers the login chain, the
+// main city's first requests and the tutorial's opening (flags, step marks, the player's name) from
+// the world; any other message is printed as having no reply.
 using System;
 using System.IO;
 using System.Net;
@@ -152,6 +153,10 @@ public class GameServer
             case 1 << 8 | 81: Rcv_001_081(c, msg); break;
             case 2 << 8 | 1: Rcv_002_001(c, msg); break;
             case 2 << 8 | 2: Rcv_002_002(c, msg); break;
+            case 4 << 8 | 4: Rcv_004_004(c, msg); break;
+            case 4 << 8 | 8: Rcv_004_008(c, msg); break;
+            case 9 << 8 | 3: Rcv_009_003(c, msg); break;
+            case 9 << 8 | 4: Rcv_009_004(c, msg); break;
             case 21 << 8 | 2: Rcv_021_002(c, msg); break;
             default:
                 Log(c, string.Format("in  ({0},{1}) {2} bytes{3}: no reply written for this message", mainno, subno, msg.Available, PlayerText(c)));
@@ -331,5 +336,86 @@ public class GameServer
         ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(0);
         Send(c, 21, 2, reply, "0 messages");
+    }
+
+    /// <summary>
+    /// The player's name (SendMsg_004_004) -> RcvMsg_004_004: 101 when another player has it,
+    /// else the world keeps it.
+    /// </summary>
+    void Rcv_004_004(Connection c, ByteArrayBuffer msg)
+    {
+        string name = msg.ReadStringByByte();
+        Log(c, string.Format("in  (4,4) name '{0}'{1}", name, PlayerText(c)));
+        World.Player other = _World.FindByName(name);
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (other != null && other != c.Player)
+        {
+            reply.WriteByte(101);
+            Send(c, 4, 4, reply, string.Format("result 101, player {0} has the name", other.ID));
+            return;
+        }
+        c.Player.Info.GameName = name;
+        reply.WriteByte(0);
+        Send(c, 4, 4, reply, string.Format("result 0, name '{0}'", name));
+    }
+
+    /// <summary>
+    /// The player's flags (SendMsg_004_008) -> RcvMsg_004_008: RDBFlagS, then RDB_Event_T_FlagS.
+    /// </summary>
+    void Rcv_004_008(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (4,8) flags" + PlayerText(c));
+        RNet_MainInfo m = c.Player.MainInfo;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        m.FlagS.Serialize(reply);
+        m.Event_T_FlagS.Serialize(reply);
+        Send(c, 4, 8, reply, "result 0, flags and event flags");
+    }
+
+    /// <summary>
+    /// The tutorial steps passed (SendMsg_009_003: a count, then each mark id and 1 or 0) ->
+    /// RcvMsg_009_003: each is set in or cleared from the player's RDBBeginer.
+    /// </summary>
+    void Rcv_009_003(Connection c, ByteArrayBuffer msg)
+    {
+        RDBBeginer beginer = c.Player.MainInfo.Beginer;
+        byte count = msg.ReadByte();
+        string marks = string.Empty;
+        for (int i = 0; i < count; i++)
+        {
+            ushort id = msg.ReadUShort();
+            bool pass = msg.ReadByte() != 0;
+            if (pass)
+                beginer.SetPass(id);
+            else if (id > 0 && id <= 50)
+                beginer.MarkS[id / 8] = EngineTools.SetBitsBoolean(beginer.MarkS[id / 8], (byte)(id % 8), false);
+            marks += string.Format(" {0}={1}", id, pass ? 1 : 0);
+        }
+        Log(c, string.Format("in  (9,3) tutorial marks{0}{1}", marks, PlayerText(c)));
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        Send(c, 9, 3, reply, "result 0");
+    }
+
+    /// <summary>
+    /// A tutorial flag kept for good (SendMsg_009_004) -> RcvMsg_009_004: 2 past the flags' last
+    /// id (1600), 3 when it is set already, else it is set.
+    /// </summary>
+    void Rcv_009_004(Connection c, ByteArrayBuffer msg)
+    {
+        ushort flag = msg.ReadUShort();
+        Log(c, string.Format("in  (9,4) infinity flag {0}{1}", flag, PlayerText(c)));
+        RDBFlagS flags = c.Player.MainInfo.FlagS;
+        byte result = 0;
+        if (flag > 1600)
+            result = 2;
+        else if (flags.GetFlag_Infinity(flag))
+            result = 3;
+        else
+            flags.SetFlag_Infinity(flag, true);
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(result);
+        Send(c, 9, 4, reply, string.Format("result {0}, flag {1}", result, flag));
     }
 }

@@ -47,7 +47,7 @@ public class BootTests
     }
 
     [Fact]
-    public void ASecondStartLogsTheSavedAccountInAsTheSamePlayer()
+    public void ASecondStartDownloadsNothingAndLogsTheSavedAccountInAsTheSamePlayer()
     {
         string folder;
         using (PlayerSession game = new PlayerSession())
@@ -56,6 +56,8 @@ public class BootTests
             folder = game.Persistent;
         }
         int players = PlayerCount();
+        string table = Path.Combine(folder, "Android", "Assetbundle", "Data", "base.dat");
+        System.DateTime downloaded = File.GetLastWriteTimeUtc(table);
         using (PlayerSession game = new PlayerSession(folder))
         {
             game.ShowUntil("Lbl_InvitationCode \"ID : " + players + "\"", "Btn_LoginGen [button]");
@@ -63,5 +65,6 @@ public class BootTests
             game.ShowUntil("UI_Main", "Lbl_Open_Food");
         }
         Assert.Equal(players, PlayerCount());
+        Assert.Equal(downloaded, File.GetLastWriteTimeUtc(table));
     }
 }
