@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>The start of the game: the patch download, then the login to the main city.</summary>
@@ -66,5 +67,23 @@ public class BootTests
         }
         Assert.Equal(players, PlayerCount());
         Assert.Equal(downloaded, File.GetLastWriteTimeUtc(table));
+    }
+
+    [Fact]
+    public void TheTutorialsNamingStepNamesThePlayerOnTheServer()
+    {
+        using (PlayerSession game = new PlayerSession())
+        {
+            LoginAsGuest(game);
+            game.ShowUntil("UI_Beginer", "Sprite_BG_1 [button]");
+            game.Send("tap Sprite_BG_1");
+            game.ShowUntil("Btn_EndBattle [button]");
+            game.Send("tap Btn_EndBattle");
+            Match input = Regex.Match(game.ShowUntil("Input_Name [button] input \""), "Input_Name \\[button\\] input \"([^\"]+)\"");
+            string name = input.Groups[1].Value;
+            game.Send("tap Btn_Submit");
+            string screen = game.ShowUntil("UI_Main", "Lbl_Name \"" + name + "\"");
+            Assert.Equal(name, GameServers.World.FindByID(PlayerCount()).Info.GameName.TrimEnd((char)0));
+        }
     }
 }
