@@ -231,8 +231,6 @@ public sealed class UI_BattleFinishHint : UIBase
 		{
 			base.Close(AniPlayer);
 		}
-		// Unregisters the panel with the UI manager in both branches.
-		Main.UIManager.CloseGameUI((int)UI_NUM.UI_BATTLE_FINISH_HINT);
 	}
 
 	public override void WhenAnimationFinish(UI_AnimationStatus status)
