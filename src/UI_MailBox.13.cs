@@ -38,6 +38,9 @@ public partial class UI_MailBox : UIBase
             AllianceMainPanel.gameObject.SetActive(type == TabTypes.Alliance);
         }
 
+        // Loading a tab updates its content, and the alliance content selects its tab again
+        // (UI_MailBox.7): only a change of tab loads it.
+        var before = _currentTab;
         switch (type)
         {
             case TabTypes.BattleRecord: _currentTab = _battleRecordTab; break;
@@ -48,7 +51,8 @@ public partial class UI_MailBox : UIBase
             case TabTypes.Alliance: _currentTab = _AllianceTab; break;
             case TabTypes.Research: _currentTab = _ResearchTab; break;
         }
-        TabUnitTable(type);
+        if (_currentTab != before)
+            TabUnitTable(type);
     }
 
     private void OnCloseClick(object sender, object e)
