@@ -4,12 +4,10 @@
 // main city's first requests and the tutorial's opening (flags, step marks, the player's name) from
 // the world; any other message is printed as having no reply.
 using System;
-using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using AES;
-using Ionic.Zlib;
 using LanmeLor.Memory;
 using LanmeLor.SocketTool;
 
@@ -67,19 +65,6 @@ public class GameServer
         Console.WriteLine("[game] {0} {1}", c.Name, text);
     }
 
-    static bool ReadFull(Stream stream, byte[] buf)
-    {
-        int pos = 0;
-        while (pos < buf.Length)
-        {
-            int n = stream.Read(buf, pos, buf.Length - pos);
-            if (n == 0)
-                return false;
-            pos += n;
-        }
-        return true;
-    }
-
     void Serve(TcpClient client)
     {
         Connection c = new Connection();
@@ -90,29 +75,10 @@ public class GameServer
         {
             try
             {
-                byte[] head = new byte[SockectClient.HEADSIZE];
-                while (ReadFull(c.Stream, head))
+                PACKAGEHEAD ph;
+                byte[] data;
+                while ((data = SockectClient.ReadFrame(c.Stream, HeadCode, out ph)) != null)
                 {
-                    ByteArrayBuffer hbuf = new ByteArrayBuffer();
-                    hbuf.Write(head);
-                    PACKAGEHEAD ph = new PACKAGEHEAD();
-                    ph.Version = hbuf.ReadUShort();
-                    ph.DataLen = hbuf.ReadUShort();
-                    ph.MainNo = hbuf.ReadByte();
-                    ph.SubNo = hbuf.ReadByte();
-                    ph.PackCompress = hbuf.ReadBool();
-                    if (ph.Version != HeadCode || ph.DataLen < SockectClient.HEADSIZE)
-                        throw new InvalidDataException(string.Format("bad head version {0:X4} datalen {1}", ph.Version, ph.DataLen));
-
-                    byte[] data = new byte[ph.DataLen - SockectClient.HEADSIZE];
-                    if (!ReadFull(c.Stream, data))
-                        break;
-                    if (ph.PackCompress)
-                    {
-                        byte[] zdata = new byte[data.Length - 4];
-                        Buffer.BlockCopy(data, 4, zdata, 0, zdata.Length);
-                        data = ZlibStream.UncompressBuffer(zdata);
-                    }
                     ByteArrayBuffer msg = new ByteArrayBuffer();
                     msg.Write(data);
 
@@ -181,26 +147,7 @@ public class GameServer
             data = buf.ReadAllData();
         }
 
-        bool compress = data.Length > PackCompressSize;
-        ByteArrayBuffer payload = new ByteArrayBuffer();
-        if (compress)
-        {
-            payload.WriteInt(data.Length);
-            payload.WriteByteS(ZlibStream.CompressBuffer(data));
-        }
-        else
-        {
-            payload.WriteByteS(data);
-        }
-
-        ByteArrayBuffer frame = new ByteArrayBuffer();
-        frame.WriteUShort(HeadCode);
-        frame.WriteUShort(checked((ushort)(SockectClient.HEADSIZE + payload.Available)));
-        frame.WriteByte(mainno);
-        frame.WriteByte(subno);
-        frame.WriteBool(compress);
-        frame.Write(payload.ReadAllData());
-        byte[] bytes = frame.ReadAllData();
+        byte[] bytes = SockectClient.Pack(HeadCode, PackCompressSize, mainno, subno, data);
         c.Stream.Write(bytes, 0, bytes.Length);
         Log(c, string.Format("out ({0},{1}) {2} bytes: {3}", mainno, subno, bytes.Length, text));
     }

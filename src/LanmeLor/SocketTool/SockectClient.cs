@@ -192,6 +192,72 @@ namespace LanmeLor.SocketTool
         }
 
         /// <summary>
+        /// One frame from the stream: its head, and its payload inflated when PackCompress is set
+        /// ([int length][zlib data]); null at the end of the stream.
+        /// </summary>
+        public static byte[] ReadFrame(Stream stream, ushort version, out PACKAGEHEAD ph)
+        {
+            ph = new PACKAGEHEAD();
+            byte[] head = new byte[HEADSIZE];
+            if (!ReadFull(stream, head))
+            {
+                return null;
+            }
+            ByteArrayBuffer hbuf = new ByteArrayBuffer();
+            hbuf.Write(head);
+            ph.Version = hbuf.ReadUShort();
+            ph.DataLen = hbuf.ReadUShort();
+            ph.MainNo = hbuf.ReadByte();
+            ph.SubNo = hbuf.ReadByte();
+            ph.PackCompress = hbuf.ReadBool();
+            if (ph.Version != version || ph.DataLen < HEADSIZE)
+            {
+                throw new InvalidDataException(string.Format("bad head version {0:X4} datalen {1}", ph.Version, ph.DataLen));
+            }
+
+            byte[] data = new byte[ph.DataLen - HEADSIZE];
+            if (!ReadFull(stream, data))
+            {
+                return null;
+            }
+            if (ph.PackCompress)
+            {
+                byte[] zdata = new byte[data.Length - 4];
+                Buffer.BlockCopy(data, 4, zdata, 0, zdata.Length);
+                data = ZlibStream.UncompressBuffer(zdata);
+            }
+            return data;
+        }
+
+        /// <summary>
+        /// The frame of one message: the head written field by field, then the payload; a payload
+        /// longer than packCompressSize goes as [int length][zlib data] with PackCompress set.
+        /// </summary>
+        public static byte[] Pack(ushort version, ushort packCompressSize, byte mainno, byte subno, byte[] data)
+        {
+            bool compress = data.Length > packCompressSize;
+            ByteArrayBuffer payload = new ByteArrayBuffer();
+            if (compress)
+            {
+                payload.WriteInt(data.Length);
+                payload.WriteByteS(ZlibStream.CompressBuffer(data));
+            }
+            else
+            {
+                payload.WriteByteS(data);
+            }
+
+            ByteArrayBuffer frame = new ByteArrayBuffer();
+            frame.WriteUShort(version);
+            frame.WriteUShort(checked((ushort)(HEADSIZE + payload.Available)));
+            frame.WriteByte(mainno);
+            frame.WriteByte(subno);
+            frame.WriteBool(compress);
+            frame.Write(payload.ReadAllData());
+            return frame.ReadAllData();
+        }
+
+        /// <summary>
         /// Connects, then reads frames until the connection ends.
         /// </summary>
         private void Run(TcpClient client, string ip, int port)
@@ -204,35 +270,10 @@ namespace LanmeLor.SocketTool
                 Post(ItemKind.Connect, client, null);
 
                 NetworkStream stream = client.GetStream();
-                byte[] head = new byte[HEADSIZE];
-                while (ReadFull(stream, head))
+                PACKAGEHEAD ph;
+                byte[] data;
+                while ((data = ReadFrame(stream, _Version, out ph)) != null)
                 {
-                    ByteArrayBuffer hbuf = new ByteArrayBuffer();
-                    hbuf.Write(head);
-                    PACKAGEHEAD ph = new PACKAGEHEAD();
-                    ph.Version = hbuf.ReadUShort();
-                    ph.DataLen = hbuf.ReadUShort();
-                    ph.MainNo = hbuf.ReadByte();
-                    ph.SubNo = hbuf.ReadByte();
-                    ph.PackCompress = hbuf.ReadBool();
-                    if (ph.Version != _Version || ph.DataLen < HEADSIZE)
-                    {
-                        throw new InvalidDataException(string.Format("bad head version {0:X4} datalen {1}", ph.Version, ph.DataLen));
-                    }
-
-                    byte[] data = new byte[ph.DataLen - HEADSIZE];
-                    if (!ReadFull(stream, data))
-                    {
-                        break;
-                    }
-                    if (ph.PackCompress)
-                    {
-                        // [int length][zlib data]
-                        byte[] zdata = new byte[data.Length - 4];
-                        Buffer.BlockCopy(data, 4, zdata, 0, zdata.Length);
-                        data = ZlibStream.UncompressBuffer(zdata);
-                    }
-
                     Item item = new Item();
                     item.Kind = ItemKind.Receive;
                     item.Client = client;
@@ -267,26 +308,7 @@ namespace LanmeLor.SocketTool
             }
             PrePackProc(mainno, subno, msg);
 
-            byte[] data = msg.ReadAllData();
-            bool compress = data.Length > _PackCompressSize;
-            ByteArrayBuffer payload = new ByteArrayBuffer();
-            if (compress)
-            {
-                payload.WriteInt(data.Length);
-                payload.WriteByteS(ZlibStream.CompressBuffer(data));
-            }
-            else
-            {
-                payload.WriteByteS(data);
-            }
-
-            ByteArrayBuffer frame = new ByteArrayBuffer();
-            frame.WriteUShort(_Version);
-            frame.WriteUShort(checked((ushort)(HEADSIZE + payload.Available)));
-            frame.WriteByte(mainno);
-            frame.WriteByte(subno);
-            frame.WriteBool(compress);
-            frame.Write(payload.ReadAllData());
+            byte[] frame = Pack(_Version, _PackCompressSize, mainno, subno, msg.ReadAllData());
 
             TcpClient client = _Client;
             try
@@ -295,8 +317,7 @@ namespace LanmeLor.SocketTool
                 {
                     throw new InvalidOperationException(string.Format("SendMsg {0}_{1} while not connected", mainno, subno));
                 }
-                byte[] bytes = frame.ReadAllData();
-                client.GetStream().Write(bytes, 0, bytes.Length);
+                client.GetStream().Write(frame, 0, frame.Length);
                 Post(ItemKind.SendMsg, client, null);
             }
             catch (Exception e)
