@@ -34,6 +34,34 @@ sealed class PlayerSession : IDisposable
         _Process.BeginErrorReadLine();
     }
 
+    /// <summary>
+    /// A returning player past the tutorial, as the server's database holds one: a new account in the world
+    /// with every tutorial mark passed, then <paramref name="prepare"/> (troops, buildings ...), then the game
+    /// started on a persistent folder that saved that account, logged in to the main city.
+    /// </summary>
+    public static PlayerSession Returning(out World.Player player, Action<World.Player> prepare = null)
+    {
+        GameServers.Start();
+        World world = GameServers.World;
+        lock (world)
+        {
+            player = world.Login(new RNet_AccountLogin { Account = "test-" + Guid.NewGuid().ToString("N") });
+            for (int id = 1; id <= 50; id++)
+                player.MainInfo.Beginer.SetPass(id);
+            if (prepare != null)
+                prepare(player);
+        }
+        string folder = Directory.CreateTempSubdirectory("game-").FullName;
+        File.WriteAllText(Path.Combine(folder, "SystemFile.xml"), string.Format(
+            "<SystemFile><Account>{0}</Account><PlayerID>{1}</PlayerID><CommunityBind>LoginType_None</CommunityBind></SystemFile>",
+            player.Account, player.ID));
+        PlayerSession game = new PlayerSession(folder);
+        game.ShowUntil("Btn_LoginGen [button]");
+        game.Send("tap Btn_LoginGen");
+        game.ShowUntil("UI_Main", "Lbl_Open_Food");
+        return game;
+    }
+
     public void Send(string command)
     {
         _Process.StandardInput.WriteLine(command);
