@@ -12,6 +12,7 @@ sealed class PlayerSession : IDisposable
 {
     readonly Process _Process;
     readonly StringBuilder _Out = new StringBuilder();
+    readonly StringBuilder _Log = new StringBuilder();
     public readonly string Persistent;
 
     public PlayerSession(string persistent = null)
@@ -29,7 +30,7 @@ sealed class PlayerSession : IDisposable
         info.ArgumentList.Add(Persistent);
         _Process = Process.Start(info);
         _Process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (_Out) _Out.AppendLine(e.Data); };
-        _Process.ErrorDataReceived += (s, e) => { };
+        _Process.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (_Log) _Log.AppendLine(e.Data); };
         _Process.BeginOutputReadLine();
         _Process.BeginErrorReadLine();
     }
@@ -82,6 +83,12 @@ sealed class PlayerSession : IDisposable
                 return screen;
         }
         throw new TimeoutException("the screen never showed " + string.Join(", ", texts) + ":\n" + screen);
+    }
+
+    /// <summary>What the game has logged so far (the Player's stderr).</summary>
+    public string Log
+    {
+        get { lock (_Log) return _Log.ToString(); }
     }
 
     public void Dispose()

@@ -1,5 +1,6 @@
 // Stands in for Prime31's Etcetera plug-in for Android (EtceteraAndroid, EtceteraAndroidEventListener):
-// local notifications are kept in a list that can be read (EtceteraAndroid.scheduledNotifications);
+// local notifications are kept in a list that can be read (EtceteraAndroid.scheduledNotifications) and
+// are logged as they are scheduled, as the device would show them;
 // the custom web view keeps the last URL it was asked to show.
 using System.Collections.Generic;
 using UnityEngine;
@@ -30,6 +31,7 @@ public static class EtceteraAndroid
         notification.tickerText = tickerText;
         notification.extraData = extraData;
         scheduledNotifications.Add(notification);
+        Debug.Log(string.Format("EtceteraAndroid.scheduleNotification: {0} in {1} s: {2}", notification.id, secondsFromNow, subtitle));
         return notification.id;
     }
 
