@@ -328,6 +328,8 @@ public class MainSceneManager : IGameReStart
         UpdateCollectTalk();
 
         Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true, false);
+        // The city's menu list opens on its main list (a list with no style closes itself).
+        UI_MenuList.SetUIStyle((int)UI_MenuList.StyleSet.Default);
         Main.UIManager.ShowGameUI((int)UI_NUM.UI_MENU_LIST, true, false);
         GlobalFunction.ReFreshMainUI(false);
 
