@@ -6,7 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 
-public class World
+public partial class World
 {
     public class Player
     {
@@ -37,8 +37,12 @@ public class World
     public rDB_Announcement_Data Announcement_Info = new rDB_Announcement_Data() { AnnouncementData = new rDB_Announcement_Info[0] };
     public rDB_Announcement_Data Rolling_Announcement_Info = new rDB_Announcement_Data() { AnnouncementData = new rDB_Announcement_Info[0] };
 
+    public Dictionary<ushort, AchieveData> Achieve;
+    public Dictionary<byte, TaskData> Tasks;
+
     RCreateRoleInit _CreateRoleInit;
-    Dictionary<byte, DataInfo> _DataInfo = new Dictionary<byte, DataInfo>();
+    Dictionary<byte, DataInfo> _DataInfo;
+    Dictionary<ushort, ItemData> _Items;
     Dictionary<string, Player> _Accounts = new Dictionary<string, Player>();
     Dictionary<int, Player> _Players = new Dictionary<int, Player>();
     int _NextID = 1;
@@ -48,19 +52,110 @@ public class World
         _CreateRoleInit = new RCreateRoleInit();
         _CreateRoleInit.Deserialize(new streamCutter(File.ReadAllBytes(Path.Combine(tables, "base.dat"))));
 
-        streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "datainfo.dat")));
-        while (!stream.isEnd())
-        {
-            DataInfo row = new DataInfo();
-            row.Deserialize(stream);
-            _DataInfo[row.ID] = row;
-        }
+        _DataInfo = Load<byte, DataInfo>(tables, "datainfo.dat", row => row.ID);
+        _Items = Load<ushort, ItemData>(tables, "item.dat", row => row.ID);
+        Achieve = Load<ushort, AchieveData>(tables, "achieve.dat", row => row.ID);
+        Tasks = Load<byte, TaskData>(tables, "Tasks.dat", row => row.ID);
 
         // No timed event is running: each slot has its id and no times.
         for (int i = 0; i < Event_Info.Length; i++)
         {
             Event_Info[i].ID = (byte)i;
             Event_Info[i].Name = string.Empty;
+        }
+    }
+
+    /// <summary>
+    /// The rows of a patch table, as the client reads them, by the key given.
+    /// </summary>
+    static Dictionary<K, T> Load<K, T>(string tables, string file, Func<T, K> key) where T : IDataDeserializer, new()
+    {
+        Dictionary<K, T> rows = new Dictionary<K, T>();
+        streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, file)));
+        while (!stream.isEnd())
+        {
+            T row = new T();
+            row.Deserialize(stream);
+            rows[key(row)] = row;
+        }
+        return rows;
+    }
+
+    /// <summary>
+    /// A progress count the world keeps in one of the player's temporary flags (10000 + an
+    /// achievement's kind, a task's flag); 0 when the flag has no slot.
+    /// </summary>
+    public int Progress(Player p, ushort flag)
+    {
+        foreach (RDBFlagTmpType t in p.MainInfo.FlagS.FlagS_Temporary)
+        {
+            if (t.EvntID == flag)
+                return t.EvntStatus;
+        }
+        return 0;
+    }
+
+    /// <summary>
+    /// Counts n more on a progress flag, taking a free slot the first time.
+    /// </summary>
+    public void AddProgress(Player p, ushort flag, int n)
+    {
+        RDBFlagTmpType free = null;
+        foreach (RDBFlagTmpType t in p.MainInfo.FlagS.FlagS_Temporary)
+        {
+            if (t.EvntID == flag)
+            {
+                t.EvntStatus += n;
+                return;
+            }
+            if (free == null && t.EvntID == 0)
+                free = t;
+        }
+        if (free != null)
+        {
+            free.EvntID = flag;
+            free.EvntStatus = n;
+        }
+    }
+
+    /// <summary>
+    /// An achievement kind's progress as UI_Achievement shows it: 11 the dragon lair's level, 12 the
+    /// player's level, any other the world's count on flag 10000 + kind.
+    /// </summary>
+    public int AchieveProgress(Player p, byte kind)
+    {
+        if (kind == 11)
+        {
+            foreach (RDBBuild b in p.MainInfo.Map.BuildS)
+            {
+                if (b.ID == 103)
+                    return b.LV;
+            }
+            return 1;
+        }
+        if (kind == 12)
+            return p.MainInfo.Lv;
+        return Progress(p, (ushort)(kind + 10000));
+    }
+
+    /// <summary>
+    /// Gives n of an item as GlobalFunction.AddCommItem does: food, stone and gold items add to the
+    /// resource, any other to the item's count (at most 255). Returns the item's new count.
+    /// </summary>
+    public int AddItem(Player p, ushort id, int n)
+    {
+        ItemData item;
+        _Items.TryGetValue(id, out item);
+        switch (item.Species)
+        {
+            case 1:
+                return p.MainInfo.Food += n;
+            case 2:
+                return p.MainInfo.Stone += n;
+            case 3:
+                return p.MainInfo.Gold += n;
+            default:
+                return p.MainInfo.ItemS.Quant[id] = (byte)Math.Min(255, p.MainInfo.ItemS.Quant[id] + n);
         }
     }
 

@@ -3,10 +3,65 @@ using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>What the game keeps for the player beside the server: its log file and its local notifications.</summary>
+/// <summary>Achievements and tasks, and what the game keeps beside the server: its log file and its local notifications.</summary>
 [Collection("Player")]
 public class TasksTests
 {
+    [Fact]
+    public void AnAchievementReachedIsClaimedAndItsRewardKept()
+    {
+        World.Player player;
+        using (PlayerSession game = PlayerSession.Returning(out player, p => p.MainInfo.Lv = 5))
+        {
+            game.Send("tap ListItem_004");
+            game.ShowUntil("Btn_Achievement [button]");
+            game.Send("tap Btn_Achievement");
+            game.ShowUntil("UI_Achievement", "Btn_Get [button]", "Lbl_Description \"Reach player level 5.\"");
+            game.Send("tap Btn_Get");
+            game.ShowUntil("Lbl_RubyNumber \"110\"", "Lbl_ProcessStr \"5 / 10\"");
+        }
+        lock (GameServers.World)
+        {
+            Assert.True(player.MainInfo.FlagS.GetFlag_Infinity(GameServers.World.Achieve[1].ReceiveFlagID));
+            Assert.Equal(110, player.MainInfo.Gold);
+        }
+    }
+
+    [Fact]
+    public void AnAchievementWhoseItemHasNoRoomShowsTheGamesMessage()
+    {
+        World.Player player;
+        using (PlayerSession game = PlayerSession.Returning(out player, p => { p.MainInfo.Lv = 5; p.MainInfo.ItemS.Quant[1] = 254; }))
+        {
+            game.Send("tap ListItem_004");
+            game.ShowUntil("Btn_Achievement [button]");
+            game.Send("tap Btn_Achievement");
+            game.ShowUntil("Btn_Get [button]");
+            game.Send("tap Btn_Get");
+            game.ShowUntil("空間不足無法領取獎勵！");
+        }
+        lock (GameServers.World)
+            Assert.Equal(100, player.MainInfo.Gold);
+    }
+
+    [Fact]
+    public void ATaskDoneGivesItsReward()
+    {
+        World.Player player;
+        using (PlayerSession game = PlayerSession.Returning(out player, p => GameServers.World.AddProgress(p, GameServers.World.Tasks[1].FlagID, 1)))
+        {
+            game.Send("tap ListItem_003");
+            game.ShowUntil("UI_Task", "TaskTitle \"Win a battle\"", "OK [button]");
+            game.Send("tap OK");
+            game.ShowUntil("Lbl_Treasure \"Food Crate x1\"");
+        }
+        lock (GameServers.World)
+        {
+            Assert.True(player.MainInfo.FlagS.GetFlag_Infinity(GameServers.World.Tasks[1].AwardFlagID));
+            Assert.Equal(2001, player.MainInfo.Food);
+        }
+    }
+
     [Fact]
     public void TheLogFileDecodesToTheGamesOwnLines()
     {

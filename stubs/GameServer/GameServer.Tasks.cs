@@ -1,0 +1,111 @@
+// Stands in for the game server's achievements and tasks: an achievement's reward (035_001), the main
+// screen's news (035_002) and a task's reward (004_007), checked against the player's progress as
+// achieve.dat and Tasks.dat count it (player and dragon levels, the world's progress flags).
+using System;
+using LanmeLor.Memory;
+
+public partial class GameServer
+{
+    /// <summary>
+    /// An achievement's reward (SendMsg_035_001: the achievement id) -> RcvMsg_035_001: the flag the
+    /// client marks as claimed, 1, then RNet_SimpleReward (the reward item's new count, the resource
+    /// totals). 1 for an unknown achievement, 2 when it is claimed already, 3 when it isn't reached.
+    /// </summary>
+    void Rcv_035_001(Connection c, ByteArrayBuffer msg)
+    {
+        ushort id = msg.ReadUShort();
+        Log(c, string.Format("in  (35,1) achievement {0}{1}", id, PlayerText(c)));
+        World.Player p = c.Player;
+        AchieveData row;
+        byte result = 0;
+        if (!_World.Achieve.TryGetValue(id, out row))
+            result = 1;
+        else if (p.MainInfo.FlagS.GetFlag_Infinity(row.ReceiveFlagID))
+            result = 2;
+        else if (_World.AchieveProgress(p, row.Kind) < row.AchievedValue)
+            result = 3;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(result);
+        if (result != 0)
+        {
+            Send(c, 35, 1, reply, string.Format("result {0}", result));
+            return;
+        }
+
+        p.MainInfo.FlagS.SetFlag_Infinity(row.ReceiveFlagID, true);
+        p.MainInfo.Gold += row.Money;
+        RNet_SimpleReward reward = new RNet_SimpleReward();
+        if (row.ItemId > 0)
+        {
+            reward.ItemID = row.ItemId;
+            reward.ItemNum = (byte)_World.AddItem(p, row.ItemId, row.Number);
+        }
+        reward.Food = p.MainInfo.Food;
+        reward.Stone = p.MainInfo.Stone;
+        reward.Gold = p.MainInfo.Gold;
+        reply.WriteUShort(row.ReceiveFlagID);
+        reply.WriteByte(1);
+        reward.Serialize(reply);
+        Send(c, 35, 1, reply, string.Format("result 0, flag {0}, item {1} now {2}, gold {3}", row.ReceiveFlagID, reward.ItemID, reward.ItemNum, reward.Gold));
+    }
+
+    /// <summary>
+    /// The main screen's news has been seen (SendMsg_035_002: 0 castle, 1 farm, 2 mine) ->
+    /// RcvMsg_035_002: result, then the kind.
+    /// </summary>
+    void Rcv_035_002(Connection c, ByteArrayBuffer msg)
+    {
+        byte kind = msg.ReadByte();
+        Log(c, string.Format("in  (35,2) news kind {0}{1}", kind, PlayerText(c)));
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(kind <= 2 ? (byte)0 : (byte)1);
+        reply.WriteByte(kind);
+        Send(c, 35, 2, reply, kind <= 2 ? "result 0" : "result 1, no such kind");
+    }
+
+    /// <summary>
+    /// A task's reward (SendMsg_004_007: the task id) -> RcvMsg_004_007: RNet_StruggleReward, the food
+    /// and stone totals and each reward item as a treasure in a chest (kind 1). 1 for an unknown task, 2 when
+    /// it is claimed already, 3 when its flag isn't reached.
+    /// </summary>
+    void Rcv_004_007(Connection c, ByteArrayBuffer msg)
+    {
+        byte id = msg.ReadByte();
+        Log(c, string.Format("in  (4,7) task {0}{1}", id, PlayerText(c)));
+        World.Player p = c.Player;
+        RDBFlagS flags = p.MainInfo.FlagS;
+        TaskData row;
+        byte result = 0;
+        if (!_World.Tasks.TryGetValue(id, out row))
+            result = 1;
+        else if (flags.GetFlag_Infinity(row.AwardFlagID))
+            result = 2;
+        else if (row.FlagID < 10000 ? flags.GetFlag_Infinity(row.FlagID) != Convert.ToBoolean(row.FlagIDCount) : _World.Progress(p, row.FlagID) < row.FlagIDCount)
+            result = 3;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(result);
+        if (result != 0)
+        {
+            Send(c, 4, 7, reply, string.Format("result {0}", result));
+            return;
+        }
+
+        flags.SetFlag_Infinity(row.AwardFlagID, true);
+        ushort[,] items = { { row.Item1, row.Item1count }, { row.Item2, row.Item2count }, { row.Item3, row.Item3count } };
+        RNet_StruggleReward reward = new RNet_StruggleReward();
+        reward.TreasureS = new RNet_Reward_Treasure[0];
+        for (int i = 0; i < items.GetLength(0); i++)
+        {
+            if (items[i, 0] == 0 || items[i, 1] == 0)
+                continue;
+            _World.AddItem(p, items[i, 0], items[i, 1]);
+            Array.Resize(ref reward.TreasureS, reward.TreasureS.Length + 1);
+            reward.TreasureS[reward.TreasureS.Length - 1] = new RNet_Reward_Treasure { ChestKind = 1, Kind = 1, ID = items[i, 0], Num = items[i, 1] };
+        }
+        reward.Food = p.MainInfo.Food;
+        reward.Stone = p.MainInfo.Stone;
+        reward.Money = p.MainInfo.Gold;
+        reward.Serialize(reply);
+        Send(c, 4, 7, reply, string.Format("result 0, {0} items, food {1} stone {2}", reward.TreasureS.Length, reward.Food, reward.Stone));
+    }
+}
