@@ -1,7 +1,9 @@
 // Stands in for the Unity player, the host program: creates Main, runs the engine stand-in's player loop
-// paced to the wall clock, and takes typed commands (show, tap, type, key escape, wait, quit) from stdin.
+// paced to the wall clock, and takes typed commands (show, tap, drag, type, key escape, wait, quit) from stdin.
+// Touches on the world (tap Ground X Y, drag NAME X Y) hit the grid cell's centre, as Unity's camera raycast would.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
@@ -10,6 +12,8 @@ using UnityEngine;
 static class Program
 {
     static readonly BlockingCollection<string> Lines = new BlockingCollection<string>();
+    // The steps of a drag, one a frame, as a finger moves.
+    static readonly Queue<Func<bool>> Touch = new Queue<Func<bool>>();
 
     static int Main(string[] args)
     {
@@ -25,6 +29,8 @@ static class Program
         PlayerLoop.Setup(Path.Combine(root, "Assets"), persistent);
         PlayerLoop.LoadScene(Path.Combine(root, "Assets", "Scene.txt"));
         new GameObject("Main").AddComponent<global::Main>();
+        // The game's NGUI copy hands each touch to the game's control first.
+        UICamera.notifyFilter = (go, funcName, obj) => ContralManage.Instance.EventContral(go, funcName, obj);
 
         new Thread(() =>
         {
@@ -38,7 +44,8 @@ static class Program
         while (!PlayerLoop.QuitRequested)
         {
             string line;
-            while (clock.Elapsed.TotalSeconds >= waitUntil && Lines.TryTake(out line))
+            if (Touch.Count > 0 && !Touch.Dequeue()()) { Touch.Clear(); output.WriteLine("no such object"); output.Flush(); }
+            while (Touch.Count == 0 && clock.Elapsed.TotalSeconds >= waitUntil && Lines.TryTake(out line))
             {
                 string[] parts = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
                 if (parts.Length == 0) continue;
@@ -50,7 +57,14 @@ static class Program
                             output.WriteLine("webview " + Kogarasi.WebView.WebViewBehavior.Current);
                         break;
                     case "tap":
-                        if (parts.Length < 2 || !UIStandIn.Tap(line.Trim().Substring(4).Trim())) output.WriteLine("no such object");
+                        int x, y;
+                        string name = line.Trim().Substring(4).Trim();
+                        bool done = Cell(name, out name, out x, out y) ? UIStandIn.Tap(name, CellPoint(x, y), ScreenPoint(CellPoint(x, y))) : UIStandIn.Tap(name);
+                        if (parts.Length < 2 || !done) output.WriteLine("no such object");
+                        break;
+                    case "drag":
+                        if (!Cell(line.Trim().Substring(4).Trim(), out name, out x, out y)) { output.WriteLine("drag NAME X Y"); break; }
+                        Drag(name, x, y);
                         break;
                     case "type":
                         if (parts.Length < 3 || !UIStandIn.Type(parts[1], parts[2])) output.WriteLine("no such input");
@@ -65,7 +79,7 @@ static class Program
                         Application.Quit();
                         break;
                     default:
-                        output.WriteLine("commands: show, tap NAME, type NAME TEXT, key escape, wait SECONDS, quit");
+                        output.WriteLine("commands: show, tap NAME, tap Ground X Y, drag NAME X Y, type NAME TEXT, key escape, wait SECONDS, quit");
                         break;
                 }
                 output.Flush();
@@ -81,5 +95,45 @@ static class Program
         Application.Quit();
         PlayerLoop.RunFrame();
         return 0;
+    }
+
+    // "NAME X Y": a name and a grid cell.
+    static bool Cell(string text, out string name, out int x, out int y)
+    {
+        string[] words = text.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        name = text;
+        x = y = 0;
+        if (words.Length < 3 || !int.TryParse(words[words.Length - 2], out x) || !int.TryParse(words[words.Length - 1], out y)) return false;
+        name = string.Join(" ", words, 0, words.Length - 2);
+        return true;
+    }
+
+    // A grid cell's centre in the world, where the camera's ray meets the ground.
+    static Vector3 CellPoint(int x, int y)
+    {
+        return new Vector3((x + 0.5f) * GLOBALCONST.BLOCKSZIE, (y + 0.5f) * GLOBALCONST.BLOCKSZIE, 0f);
+    }
+
+    // Where the map camera (orthographic, looking down -z) shows a world point on the screen.
+    static Vector2 ScreenPoint(Vector3 point)
+    {
+        Camera camera = GlobalFunction.MainCamera;
+        float scale = Screen.height / 2f / camera.orthographicSize;
+        Vector3 offset = point - camera.transform.position;
+        return new Vector2(offset.x * scale + Screen.width / 2f, offset.y * scale + Screen.height / 2f);
+    }
+
+    // Press on NAME (the ground where the last touch was), move to the cell in two steps, release.
+    static void Drag(string name, int x, int y)
+    {
+        Vector3 to = CellPoint(x, y), near = to - new Vector3(GLOBALCONST.BLOCKSZIE / 4f, 0f, 0f);
+        Touch.Enqueue(() =>
+        {
+            bool onGround = UICamera.lastHit.collider != null && UICamera.lastHit.collider.gameObject.name == name;
+            return onGround ? UIStandIn.Press(name, UICamera.lastHit.point, UICamera.lastTouchPosition) : UIStandIn.Press(name, null, null);
+        });
+        Touch.Enqueue(() => UIStandIn.DragTo("Ground", near, ScreenPoint(near)));
+        Touch.Enqueue(() => UIStandIn.DragTo("Ground", to, ScreenPoint(to)));
+        Touch.Enqueue(UIStandIn.Release);
     }
 }

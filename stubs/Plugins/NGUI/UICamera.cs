@@ -1,5 +1,6 @@
-// Stands in for NGUI's UICamera: the touch state NGUI keeps. The touches themselves come from
-// UIStandIn.Tap, which sends the messages UICamera would.
+// Stands in for NGUI's UICamera: the touch state NGUI keeps (the raycast's last hit, the touch's screen
+// position) and Notify, through which every touch message goes. The touches themselves come from
+// UIStandIn (Tap, Press, DragTo, Release), which sends the messages UICamera would.
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -12,5 +13,18 @@ public class UICamera : MonoBehaviour
 
     public static GameObject hoveredObject;
 
+    /// <summary>
+    /// The game's NGUI copy hands every touch message to the game first (its ContralManage.EventContral);
+    /// false keeps the message from the object. The host sets it, as the game's copy calls it.
+    /// </summary>
+    public static System.Func<GameObject, string, object, bool> notifyFilter;
+
     public bool allowMultiTouch = true;
+
+    /// <summary>Sends funcName(obj) to go's components, as NGUI's Notify, unless the game's filter keeps it.</summary>
+    public static void Notify(GameObject go, string funcName, object obj)
+    {
+        if (go == null || (notifyFilter != null && !notifyFilter(go, funcName, obj))) return;
+        go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
+    }
 }

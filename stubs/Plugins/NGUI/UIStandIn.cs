@@ -98,13 +98,70 @@ public static class UIStandIn
     /// </summary>
     public static bool Tap(string nameOrPath)
     {
+        return Press(nameOrPath, null, null) && Release();
+    }
+
+    /// <summary>The same touch at a point of a world object (a ground cell) seen at screen position screen.</summary>
+    public static bool Tap(string nameOrPath, Vector3 point, Vector2 screen)
+    {
+        return Press(nameOrPath, point, screen) && Release();
+    }
+
+    static GameObject s_Pressed;
+    static Vector2 s_PressedAt;
+    static float s_Moved;
+
+    /// <summary>
+    /// A touch goes down on the object, at point (seen at screen) or else at the object's own position:
+    /// UICamera's raycast hit (lastHit: its collider and the point) and lastTouchPosition, then OnPress(true).
+    /// </summary>
+    public static bool Press(string nameOrPath, Vector3? point, Vector2? screen)
+    {
         GameObject go = Find(nameOrPath, null);
         if (go == null || IsDisabled(go)) return false;
-        UICamera.hoveredObject = go;
-        go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-        go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-        go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        Hit(go, point, screen);
+        s_Pressed = go;
+        s_PressedAt = UICamera.lastTouchPosition;
+        s_Moved = 0f;
+        UICamera.Notify(go, "OnPress", true);
         return true;
+    }
+
+    /// <summary>
+    /// The pressed touch moves over the object found by name at point (seen at screen): the raycast's
+    /// hit is that object, and the pressed object gets OnDrag(delta), as NGUI sends it.
+    /// </summary>
+    public static bool DragTo(string nameOrPath, Vector3 point, Vector2 screen)
+    {
+        GameObject go = Find(nameOrPath, null);
+        if (s_Pressed == null || go == null) return false;
+        Vector2 delta = screen - UICamera.lastTouchPosition;
+        Hit(go, point, screen);
+        s_Moved = Mathf.Max(s_Moved, (screen - s_PressedAt).magnitude);
+        if (delta != Vector2.zero) UICamera.Notify(s_Pressed, "OnDrag", delta);
+        return true;
+    }
+
+    /// <summary>
+    /// The touch comes up: OnPress(false) to the pressed object, then OnClick when it ends over that
+    /// object and moved no further than NGUI's touch click threshold (40 pixels).
+    /// </summary>
+    public static bool Release()
+    {
+        GameObject go = s_Pressed;
+        if (go == null) return false;
+        s_Pressed = null;
+        UICamera.Notify(go, "OnPress", false);
+        if (s_Moved <= 40f && UICamera.hoveredObject == go) UICamera.Notify(go, "OnClick", null);
+        return true;
+    }
+
+    static void Hit(GameObject go, Vector3? point, Vector2? screen)
+    {
+        Vector3 at = point ?? go.transform.position;
+        UICamera.hoveredObject = go;
+        UICamera.lastHit = new RaycastHit { collider = go.collider, point = at };
+        UICamera.lastTouchPosition = screen ?? new Vector2(at.x + Screen.width / 2f, at.y + Screen.height / 2f);
     }
 
     /// <summary>
