@@ -1434,10 +1434,28 @@ public class UIManage : IGameReStart, IProgress {
     }
 
     /// <summary>
+    /// The numbers that mission and battle code of another version uses for a screen this version
+    /// has: 90 the boss's prize box (UI_Fudai), 91 the mail tooltip (UI_MessageBox's SetupTipS),
+    /// 100 the replay's count (UI_ReplayCount, after its SetCountData), 104 the battle's loading
+    /// screen (UI_Loading). Any other number is its own.
+    /// </summary>
+    private static int ScreenNumber(int UINumber)
+    {
+        switch (UINumber) {
+            case 90: return (int)UI_NUM.UI_FUDAI;
+            case 91: return (int)UI_NUM.UI_MESSAGE_BOX;
+            case 100: return (int)UI_NUM.UI_REPLAY_COUNT;
+            case 104: return (int)UI_NUM.UI_LOADING;
+            default: return UINumber;
+        }
+    }
+
+    /// <summary>
     /// The current-panel state is updated before the close, so an indicator raised during the close
     /// animation already targets the fallback panel.
     /// </summary>
     public void CloseGameUI(int UINumber) {
+        UINumber = ScreenNumber(UINumber);
         ReSetCurOpenUI(UINumber, false);
 
         switch ((UI_NUM)UINumber) {
@@ -1942,6 +1960,7 @@ public class UIManage : IGameReStart, IProgress {
 	/// </summary>
 	public void ShowGameUI( int UINumber, bool InOrder = true, bool ResetOrder = false )
 	{
+		UINumber = ScreenNumber(UINumber);
 		if(ResetOrder){
 			this.ResetUIAniamtion();
 		}
