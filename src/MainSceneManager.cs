@@ -847,6 +847,8 @@ public class MainSceneManager : IGameReStart
             VisitCityPlayerData = Data;
             Global_localPlayerRank = MyRank;
             localPlayerRank = MyRank;
+            if (Main.UIManager.UIRank != null && Main.UIManager.UIRank.Opened && UI_Rank.CurrentUnitList <= UI_Rank.UnitTypes.Global)
+                Main.UIManager.UIRank.TabUnitTable(UI_Rank.UnitTypes.Global);
         }
         else
         {

@@ -15,6 +15,17 @@ public class UI_OtherBtnPanel : UIBase
     public void Awake()
     {
         _Items.AddRange(gameObject.GetComponentsInChildren<UIButtonDelegate>(true));
+        foreach (UIButtonDelegate item in _Items)
+            item.OnClick_Event = OnClick;
+    }
+
+    /// <summary>
+    /// A button does what the main menu's entry of the same Tag does, and the panel closes.
+    /// </summary>
+    private void OnClick(object Sender, object e)
+    {
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_OTHER_BTN_PANEL);
+        Main.UIManager.UIMenuList.MainOnClick(Sender, e);
     }
 
     /// <summary>

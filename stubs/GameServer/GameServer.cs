@@ -11,7 +11,7 @@ using AES;
 using LanmeLor.Memory;
 using LanmeLor.SocketTool;
 
-public class GameServer
+public partial class GameServer
 {
     /// <summary>
     /// MobileNetBase's _HeadCode and _PackCompressSize, and the AES password of MoblicClient.
@@ -123,6 +123,9 @@ public class GameServer
             case 4 << 8 | 8: Rcv_004_008(c, msg); break;
             case 9 << 8 | 3: Rcv_009_003(c, msg); break;
             case 9 << 8 | 4: Rcv_009_004(c, msg); break;
+            case 10 << 8 | 1: Rcv_010_001(c, msg); break;
+            case 11 << 8 | 1: Rcv_011_001(c, msg); break;
+            case 11 << 8 | 2: Rcv_011_002(c, msg); break;
             case 21 << 8 | 2: Rcv_021_002(c, msg); break;
             default:
                 Log(c, string.Format("in  ({0},{1}) {2} bytes{3}: no reply written for this message", mainno, subno, msg.Available, PlayerText(c)));

@@ -64,6 +64,14 @@ public class World
         }
     }
 
+    /// <summary>
+    /// Every player of the world (rank lists, finding an opponent).
+    /// </summary>
+    public List<Player> Players
+    {
+        get { return new List<Player>(_Players.Values); }
+    }
+
     public Player FindByID(int id)
     {
         Player p;
