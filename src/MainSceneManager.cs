@@ -328,6 +328,8 @@ public class MainSceneManager : IGameReStart
         UpdateCollectTalk();
 
         Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true, false);
+        // The menu list opens on its main list (build, war, troop ...); with no style its Open closes it again.
+        UI_MenuList.SetUIStyle(UI_MenuList.UISTYLE_MAIN);
         Main.UIManager.ShowGameUI((int)UI_NUM.UI_MENU_LIST, true, false);
         GlobalFunction.ReFreshMainUI(false);
 

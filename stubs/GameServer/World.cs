@@ -36,6 +36,10 @@ public class World
     public rDb_EventControl_Info[] Event_Info = new rDb_EventControl_Info[26];
     public rDB_Announcement_Data Announcement_Info = new rDB_Announcement_Data() { AnnouncementData = new rDB_Announcement_Info[0] };
     public rDB_Announcement_Data Rolling_Announcement_Info = new rDB_Announcement_Data() { AnnouncementData = new rDB_Announcement_Info[0] };
+    /// <summary>
+    /// mission.dat's missions (a byte count, then MissionData rows), by id.
+    /// </summary>
+    public Dictionary<byte, MissionData> Missions = new Dictionary<byte, MissionData>();
 
     RCreateRoleInit _CreateRoleInit;
     Dictionary<byte, DataInfo> _DataInfo = new Dictionary<byte, DataInfo>();
@@ -54,6 +58,14 @@ public class World
             DataInfo row = new DataInfo();
             row.Deserialize(stream);
             _DataInfo[row.ID] = row;
+        }
+
+        stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "mission.dat")));
+        for (int n = stream.getByte(); n > 0; n--)
+        {
+            MissionData row = new MissionData();
+            row.Deserialize(stream);
+            Missions[row.ID] = row;
         }
 
         // No timed event is running: each slot has its id and no times.
