@@ -119,9 +119,11 @@ public partial class GameServer
             case 1 << 8 | 81: Rcv_001_081(c, msg); break;
             case 2 << 8 | 1: Rcv_002_001(c, msg); break;
             case 2 << 8 | 2: Rcv_002_002(c, msg); break;
+            case 3 << 8 | 1: Rcv_003_001(c, msg); break;
             case 4 << 8 | 4: Rcv_004_004(c, msg); break;
             case 4 << 8 | 7: Rcv_004_007(c, msg); break;
             case 4 << 8 | 8: Rcv_004_008(c, msg); break;
+            case 7 << 8 | 10: Rcv_007_010(c, msg); break;
             case 9 << 8 | 3: Rcv_009_003(c, msg); break;
             case 9 << 8 | 4: Rcv_009_004(c, msg); break;
             case 10 << 8 | 1: Rcv_010_001(c, msg); break;

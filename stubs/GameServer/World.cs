@@ -36,6 +36,10 @@ public partial class World
     public rDb_EventControl_Info[] Event_Info = new rDb_EventControl_Info[26];
     public rDB_Announcement_Data Announcement_Info = new rDB_Announcement_Data() { AnnouncementData = new rDB_Announcement_Info[0] };
     public rDB_Announcement_Data Rolling_Announcement_Info = new rDB_Announcement_Data() { AnnouncementData = new rDB_Announcement_Info[0] };
+    /// <summary>
+    /// mission.dat's missions (a byte count, then MissionData rows), by id.
+    /// </summary>
+    public Dictionary<byte, MissionData> Missions = new Dictionary<byte, MissionData>();
 
     public Dictionary<ushort, AchieveData> Achieve;
     public Dictionary<byte, TaskData> Tasks;
@@ -56,6 +60,14 @@ public partial class World
         _Items = Load<ushort, ItemData>(tables, "item.dat", row => row.ID);
         Achieve = Load<ushort, AchieveData>(tables, "achieve.dat", row => row.ID);
         Tasks = Load<byte, TaskData>(tables, "Tasks.dat", row => row.ID);
+
+        stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "mission.dat")));
+        for (int n = stream.getByte(); n > 0; n--)
+        {
+            MissionData row = new MissionData();
+            row.Deserialize(stream);
+            Missions[row.ID] = row;
+        }
 
         // No timed event is running: each slot has its id and no times.
         for (int i = 0; i < Event_Info.Length; i++)
