@@ -124,6 +124,10 @@ public partial class GameServer
             case 4 << 8 | 8: Rcv_004_008(c, msg); break;
             case 9 << 8 | 3: Rcv_009_003(c, msg); break;
             case 9 << 8 | 4: Rcv_009_004(c, msg); break;
+            case 19 << 8 | 1: Rcv_019_001(c, msg); break;
+            case 19 << 8 | 2: Rcv_019_002(c, msg); break;
+            case 19 << 8 | 3: Rcv_019_003(c, msg); break;
+            case 19 << 8 | 4: Rcv_019_004(c, msg); break;
             case 21 << 8 | 2: Rcv_021_002(c, msg); break;
             case 35 << 8 | 1: Rcv_035_001(c, msg); break;
             case 35 << 8 | 2: Rcv_035_002(c, msg); break;

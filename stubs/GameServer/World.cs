@@ -39,6 +39,8 @@ public partial class World
 
     public Dictionary<ushort, AchieveData> Achieve;
     public Dictionary<byte, TaskData> Tasks;
+    public Dictionary<byte, HeroData> Heroes;
+    RParmS _ParmS;
 
     RCreateRoleInit _CreateRoleInit;
     Dictionary<byte, DataInfo> _DataInfo;
@@ -50,12 +52,16 @@ public partial class World
     public World(string tables)
     {
         _CreateRoleInit = new RCreateRoleInit();
-        _CreateRoleInit.Deserialize(new streamCutter(File.ReadAllBytes(Path.Combine(tables, "base.dat"))));
+        streamCutter baseData = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "base.dat")));
+        _CreateRoleInit.Deserialize(baseData);
+        new RPvpDefault().Deserialize(baseData);
+        _ParmS.Deserialize(baseData);
 
         _DataInfo = Load<byte, DataInfo>(tables, "datainfo.dat", row => row.ID);
         _Items = Load<ushort, ItemData>(tables, "item.dat", row => row.ID);
         Achieve = Load<ushort, AchieveData>(tables, "achieve.dat", row => row.ID);
         Tasks = Load<byte, TaskData>(tables, "Tasks.dat", row => row.ID);
+        Heroes = Load<byte, HeroData>(tables, "hero.dat", row => row.ID);
 
         // No timed event is running: each slot has its id and no times.
         for (int i = 0; i < Event_Info.Length; i++)
@@ -79,6 +85,19 @@ public partial class World
             rows[key(row)] = row;
         }
         return rows;
+    }
+
+    /// <summary>
+    /// base.dat's parameter row No, as GlobalTable.GetParm gives it (the first row of that No).
+    /// </summary>
+    public RParm Parm(byte no)
+    {
+        foreach (RParm row in _ParmS.Parm)
+        {
+            if (row.No == no)
+                return row;
+        }
+        return default(RParm);
     }
 
     /// <summary>
