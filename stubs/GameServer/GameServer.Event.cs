@@ -1,5 +1,6 @@
-// Stands in for the game server's timed events and hero coins: the hero coin bag (019_001..004) from
-// hero.dat and the parameter row 247 (experience a coin gives).
+// Stands in for the game server's timed events and hero coins: the event shop (022_001) from
+// trojanshop.dat against the player's event points (RDBTrojanItem.Coin), and the hero coin bag
+// (019_001..004) from hero.dat and the parameter row 247 (experience a coin gives).
 using System;
 using System.Collections.Generic;
 using LanmeLor.Memory;
@@ -146,6 +147,47 @@ public partial class GameServer
         reply.WriteByte(0);
         reply.WriteByte(id);
         Send(c, 19, 4, reply, "result 0, guard hero " + id);
+    }
+
+    /// <summary>
+    /// A buy in the event shop (SendMsg_022_001: the shop row id) -> RcvMsg_022_001: the item id, the
+    /// count, the event points left, RNet_StruggleReward (the resource totals; a chest item's
+    /// treasure), then the flags changed (none). 1 for a row trojanshop.dat hasn't or out of its
+    /// time, 2 for too few event points.
+    /// </summary>
+    void Rcv_022_001(Connection c, ByteArrayBuffer msg)
+    {
+        ushort id = msg.ReadUShort();
+        Log(c, string.Format("in  (22,1) event shop row {0}{1}", id, PlayerText(c)));
+        World.Player p = c.Player;
+        RDBTrojanItem points = p.MainInfo.Trojan.Item;
+        double now = EngineTools.CSharpToDelphiTime(DateTime.Now);
+        TrojanShopData row;
+        byte result = 0;
+        if (!_World.TrojanShop.TryGetValue(id, out row) || now < row.Start_Time || now > row.End_Time)
+            result = 1;
+        else if (points.Coin < row.CoinNum)
+            result = 2;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(result);
+        if (result != 0)
+        {
+            Send(c, 22, 1, reply, string.Format("result {0}, {1} points", result, points.Coin));
+            return;
+        }
+        points.Coin -= row.CoinNum;
+        _World.AddItem(p, row.ItemID, row.ItemNum);
+        RNet_StruggleReward reward = new RNet_StruggleReward();
+        reward.TreasureS = new RNet_Reward_Treasure[0];
+        reward.Food = p.MainInfo.Food;
+        reward.Stone = p.MainInfo.Stone;
+        reward.Money = p.MainInfo.Gold;
+        reply.WriteUShort(row.ItemID);
+        reply.WriteByte(row.ItemNum);
+        reply.WriteInt(points.Coin);
+        reward.Serialize(reply);
+        reply.WriteByte(0);
+        Send(c, 22, 1, reply, string.Format("result 0, item {0} x{1}, {2} points left", row.ItemID, row.ItemNum, points.Coin));
     }
 
     /// <summary>

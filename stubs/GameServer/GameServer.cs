@@ -129,6 +129,7 @@ public partial class GameServer
             case 19 << 8 | 3: Rcv_019_003(c, msg); break;
             case 19 << 8 | 4: Rcv_019_004(c, msg); break;
             case 21 << 8 | 2: Rcv_021_002(c, msg); break;
+            case 22 << 8 | 1: Rcv_022_001(c, msg); break;
             case 35 << 8 | 1: Rcv_035_001(c, msg); break;
             case 35 << 8 | 2: Rcv_035_002(c, msg); break;
             default:

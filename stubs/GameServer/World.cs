@@ -40,6 +40,7 @@ public partial class World
     public Dictionary<ushort, AchieveData> Achieve;
     public Dictionary<byte, TaskData> Tasks;
     public Dictionary<byte, HeroData> Heroes;
+    public Dictionary<ushort, TrojanShopData> TrojanShop;
     RParmS _ParmS;
 
     RCreateRoleInit _CreateRoleInit;
@@ -62,6 +63,7 @@ public partial class World
         Achieve = Load<ushort, AchieveData>(tables, "achieve.dat", row => row.ID);
         Tasks = Load<byte, TaskData>(tables, "Tasks.dat", row => row.ID);
         Heroes = Load<byte, HeroData>(tables, "hero.dat", row => row.ID);
+        TrojanShop = Load<ushort, TrojanShopData>(tables, "trojanshop.dat", row => row.ID);
 
         // No timed event is running: each slot has its id and no times.
         for (int i = 0; i < Event_Info.Length; i++)
