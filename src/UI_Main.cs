@@ -401,7 +401,7 @@ public class UI_Main : UIBase
             return;
         if (Main.GameStatus != EGameStatus.Build)
         {
-            Main.UIManager.ShowGameUI((int)86, true, false);
+            Main.UIManager.ShowGameUI((int)UI_NUM.UI_ONLINESTORE, true, false);
             // The store is scrolled to the diamond section after the page is shown, because the
             // store instance is used only after ShowGameUI.
             Main.UIManager.UIOnlineStore.MoveToDiamondZone_After_Animetion();
@@ -568,7 +568,7 @@ public class UI_Main : UIBase
 
     void OnClick_PaidPrize(object sender, object e)
     {
-        Main.UIManager.ShowGameUI((int)87, true, false);
+        Main.UIManager.ShowGameUI((int)UI_NUM.UI_PaidGift, true, false);
     }
     #region 購買建築事件
     void BuyBuildS()
@@ -583,8 +583,8 @@ public class UI_Main : UIBase
         // builds the instance. CurSelectProduct can then be written below.
         if (Main.UIManager.UIOnlineStore == null)
         {
-            Main.UIManager.ShowGameUI((int)86, true, false);
-            Main.UIManager.CloseGameUI((int)86);
+            Main.UIManager.ShowGameUI((int)UI_NUM.UI_ONLINESTORE, true, false);
+            Main.UIManager.CloseGameUI((int)UI_NUM.UI_ONLINESTORE);
         }
         // The selected product ID is recorded before the purchase request is sent, so the purchase
         // response can find which product was bought.

@@ -11,7 +11,7 @@ using AES;
 using LanmeLor.Memory;
 using LanmeLor.SocketTool;
 
-public class GameServer
+public partial class GameServer
 {
     /// <summary>
     /// MobileNetBase's _HeadCode and _PackCompressSize, and the AES password of MoblicClient.
@@ -124,6 +124,9 @@ public class GameServer
             case 9 << 8 | 3: Rcv_009_003(c, msg); break;
             case 9 << 8 | 4: Rcv_009_004(c, msg); break;
             case 21 << 8 | 2: Rcv_021_002(c, msg); break;
+            // Store, payment, daily gift (GameServer.Store.cs)
+            case 4 << 8 | 9: Rcv_004_009(c, msg); break;
+            case 12 << 8 | 1: Rcv_012_001(c, msg); break;
             default:
                 Log(c, string.Format("in  ({0},{1}) {2} bytes{3}: no reply written for this message", mainno, subno, msg.Available, PlayerText(c)));
                 break;

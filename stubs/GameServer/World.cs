@@ -17,6 +17,11 @@ public class World
         public string DeviceToken;
         public RNet_Account Info;
         public RNet_MainInfo MainInfo;
+        /// <summary>
+        /// Store: how many daily gifts the player has claimed (the next one is gift.dat's day
+        /// GiftDays % rows + 1).
+        /// </summary>
+        public int GiftDays;
     }
 
     /// <summary>
@@ -37,6 +42,17 @@ public class World
     public rDB_Announcement_Data Announcement_Info = new rDB_Announcement_Data() { AnnouncementData = new rDB_Announcement_Info[0] };
     public rDB_Announcement_Data Rolling_Announcement_Info = new rDB_Announcement_Data() { AnnouncementData = new rDB_Announcement_Info[0] };
 
+    /// <summary>
+    /// Store, payment, daily gift (GameServer.Store.cs): sale.dat, lvdetail.dat, gift.dat, base.dat's
+    /// parameters, and the store orders already credited.
+    /// </summary>
+    public Dictionary<byte, SaleProductData> SaleProducts = new Dictionary<byte, SaleProductData>();
+    public Dictionary<byte, SaleResourceData> SaleResources = new Dictionary<byte, SaleResourceData>();
+    public Dictionary<byte, LevelData> Levels = new Dictionary<byte, LevelData>();
+    public List<GiftData> Gifts = new List<GiftData>();
+    public Dictionary<byte, RParm> Parms = new Dictionary<byte, RParm>();
+    public HashSet<string> PaidOrders = new HashSet<string>();
+
     RCreateRoleInit _CreateRoleInit;
     Dictionary<byte, DataInfo> _DataInfo = new Dictionary<byte, DataInfo>();
     Dictionary<string, Player> _Accounts = new Dictionary<string, Player>();
@@ -46,7 +62,19 @@ public class World
     public World(string tables)
     {
         _CreateRoleInit = new RCreateRoleInit();
-        _CreateRoleInit.Deserialize(new streamCutter(File.ReadAllBytes(Path.Combine(tables, "base.dat"))));
+        streamCutter baseStream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "base.dat")));
+        _CreateRoleInit.Deserialize(baseStream);
+        new RPvpDefault().Deserialize(baseStream);
+        RParmS parms = new RParmS();
+        parms.Deserialize(baseStream);
+        foreach (RParm parm in parms.Parm)
+            Parms[parm.No] = parm;
+        streamCutter sale = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "sale.dat")));
+        ReadRows<SaleTimeMoney>(sale, sale.getByte(), row => { });
+        ReadRows<SaleProductData>(sale, sale.getByte(), row => SaleProducts[row.ID] = row);
+        ReadRows<SaleResourceData>(sale, -1, row => SaleResources[row.CastleLv] = row);
+        ReadRows<LevelData>(new streamCutter(File.ReadAllBytes(Path.Combine(tables, "lvdetail.dat"))), -1, row => Levels[row.Lv] = row);
+        ReadRows<GiftData>(new streamCutter(File.ReadAllBytes(Path.Combine(tables, "gift.dat"))), -1, Gifts.Add);
 
         streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "datainfo.dat")));
         while (!stream.isEnd())
@@ -61,6 +89,19 @@ public class World
         {
             Event_Info[i].ID = (byte)i;
             Event_Info[i].Name = string.Empty;
+        }
+    }
+
+    /// <summary>
+    /// Reads count rows of a table (all that are left when count is negative), as GlobalTable does.
+    /// </summary>
+    static void ReadRows<T>(streamCutter stream, int count, Action<T> add) where T : IDataDeserializer, new()
+    {
+        for (int i = 0; count < 0 ? !stream.isEnd() : i < count; i++)
+        {
+            T row = new T();
+            row.Deserialize(stream);
+            add(row);
         }
     }
 

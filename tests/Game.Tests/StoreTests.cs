@@ -1,0 +1,61 @@
+using Xunit;
+
+/// <summary>The store, payment and daily gift, played from the main city of a returning player.</summary>
+[Collection("Player")]
+public class StoreTests
+{
+    /// <summary>A returning player whose tutorial is finished (flag 153, as BeginerManage.IsFinishBeginer reads it).</summary>
+    static PlayerSession Returning(out World.Player player, int gems)
+    {
+        return PlayerSession.Returning(out player, p =>
+        {
+            p.MainInfo.Gold = gems;
+            p.MainInfo.FlagS.SetFlag_Infinity(153, true);
+        });
+    }
+
+    [Fact]
+    public void BuyingTenPercentFoodWithGemsTakesTheTablesPriceAndAddsATenthOfTheGranary()
+    {
+        World.Player player;
+        using (PlayerSession game = Returning(out player, 100))
+        {
+            game.Send("tap Sprite_Open_Money");
+            game.ShowUntil("UI_OnlineStore", "ItemName \"10% Food\"", "FoodNumber \"2000\"", "RubyNumber \"100\"");
+            // Product 5's cell (UI_OnlineStore.SortedItem_Customize names it Product_003): 1 gem at castle level 1.
+            game.Send("tap Product_003/Purchase");
+            string screen = game.ShowUntil("Lbl_Message \"購買成功\"");
+            Assert.Contains("Lbl_Open_Money \"99\"", screen);
+            Assert.Contains("Lbl_Open_Food \"2500\"", screen);
+            lock (GameServers.World)
+            {
+                Assert.Equal(99, player.MainInfo.Gold);
+                Assert.Equal(2500, player.MainInfo.Food);
+            }
+        }
+    }
+
+    [Fact]
+    public void TheDailyGiftIsClaimedOnceADay()
+    {
+        World.Player player;
+        using (PlayerSession game = Returning(out player, 100))
+        {
+            game.ShowUntil("Lbl_DailyGift \"領取\"");
+            game.Send("tap Btn_DailyGift");
+            // gift.dat day 1: food and ore 10% of the castle's caps, one Food Crate.
+            string screen = game.ShowUntil("Lbl_Treasure \"Food Crate x1\"", "Lbl_Open_Food \"2500\"", "Lbl_Open_Stone \"2500\"");
+            lock (GameServers.World)
+            {
+                Assert.Equal(1, player.MainInfo.ItemS.Quant[1]);
+                Assert.Equal(1, player.GiftDays);
+            }
+            // Parameter 251 allows one gift a day: the button is gone and a second tap reaches nothing.
+            game.Send("tap Btn_DailyGift");
+            game.Send("wait 2");
+            game.ShowUntil("Lbl_Open_Food \"2500\"");
+            lock (GameServers.World)
+                Assert.Equal(1, player.GiftDays);
+        }
+    }
+}
