@@ -9,7 +9,7 @@ public abstract class AbstractCashFlow : MonoBehaviour, IMobileCashFlow
 {
 
     #region const
-    private const string GOOGLE_CASHFLOW_URL_TEST = "http://googlemoney1.gamepay.example/googleaddpoint.aspx";
+    private const string GOOGLE_CASHFLOW_URL_TEST = "http://127.0.0.1:6062/googleaddpoint.aspx";
     private const string GOOGLE_CASHFLOW_URL = "http://googlemoney.gamepay.example/googleaddpoint.aspx";
     private const string GOOGLE_ORDER = "uid={0}&serverno={1}&flow={2}&signature={3}&message={4}&hash={5}";
 

@@ -1,7 +1,16 @@
 // Stands in for the game server's store, payment and daily gift replies: resource packs bought with
 // gems (priced from sale.dat and lvdetail.dat as OnlineStore prices them), the gems re-sent after a
-// paid purchase, and the daily gift from gift.dat, once a day.
+// paid purchase, and the daily gift from gift.dat, once a day. It also stands in for the payment
+// service the cash flows post a purchase to (HTTP on 127.0.0.1:6062, AbstractCashFlow's test
+// address): a purchase is credited only when the billing stand-in signed it (GoogleIAB.Sign with
+// the game's public key), its order hash is the game's, and its order wasn't credited before.
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using LanmeLor.Memory;
 
 public partial class GameServer
@@ -155,5 +164,140 @@ public partial class GameServer
         reply.WriteInt(count.EvntStatus);
         reward.Serialize(reply);
         Send(c, 4, 9, reply, string.Format("result 0, day {0}: food {1} ore {2} gems {3} item {4} x{5}", gift.Day, m.Food, m.Stone, m.Gold, gift.ItemID, gift.ItemAmount));
+    }
+
+    /// <summary>
+    /// The payment service's port (AbstractCashFlow.GOOGLE_CASHFLOW_URL_TEST).
+    /// </summary>
+    const int PaymentPort = 6062;
+
+    void StartPayment()
+    {
+        TcpListener listener = new TcpListener(IPAddress.Loopback, PaymentPort);
+        listener.Start();
+        new Thread(() =>
+        {
+            while (true)
+            {
+                TcpClient client = listener.AcceptTcpClient();
+                new Thread(() => ServePayment(client)) { IsBackground = true }.Start();
+            }
+        }) { IsBackground = true }.Start();
+    }
+
+    /// <summary>
+    /// One POST of AbstractCashFlow.CashFlowWebService (a Google order: uid, serverno, flow,
+    /// signature with '+' as '_', message = the purchase data, hash); the answer is CashFlow's code.
+    /// </summary>
+    void ServePayment(TcpClient client)
+    {
+        using (client)
+        {
+            try
+            {
+                NetworkStream stream = client.GetStream();
+                StreamReader reader = new StreamReader(stream, Encoding.UTF8);
+                string request = reader.ReadLine();
+                int length = 0;
+                string line;
+                while (!string.IsNullOrEmpty(line = reader.ReadLine()))
+                {
+                    if (line.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase))
+                        length = int.Parse(line.Substring(15).Trim());
+                }
+                char[] body = new char[length];
+                int read = 0;
+                while (read < length)
+                    read += reader.Read(body, read, length - read);
+                Dictionary<string, string> order = new Dictionary<string, string>();
+                foreach (string pair in new string(body, 0, read).Split('&'))
+                {
+                    int eq = pair.IndexOf('=');
+                    if (eq > 0)
+                        order[pair.Substring(0, eq)] = pair.Substring(eq + 1);
+                }
+                string result;
+                lock (_World)
+                    result = VerifyPurchase(order);
+                byte[] text = Encoding.UTF8.GetBytes(result);
+                byte[] head = Encoding.ASCII.GetBytes(string.Format("HTTP/1.1 200 OK\r\nContent-Type: text/plain\r\nContent-Length: {0}\r\nConnection: close\r\n\r\n", text.Length));
+                stream.Write(head, 0, head.Length);
+                stream.Write(text, 0, text.Length);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("[payment] error " + e.Message);
+            }
+        }
+    }
+
+    /// <summary>
+    /// "1" for a purchase the billing stand-in didn't sign or an order hash that isn't the game's,
+    /// "2" for an order credited before, "4" for an unknown account or product, else the product's
+    /// gems are credited and "0".
+    /// </summary>
+    string VerifyPurchase(Dictionary<string, string> order)
+    {
+        string uid, serverno, flow, signature, message, hash;
+        order.TryGetValue("uid", out uid);
+        order.TryGetValue("serverno", out serverno);
+        order.TryGetValue("flow", out flow);
+        order.TryGetValue("signature", out signature);
+        order.TryGetValue("message", out message);
+        order.TryGetValue("hash", out hash);
+        signature = (signature ?? string.Empty).Replace("_", "+");
+        Dictionary<string, object> purchase = message == null ? null : Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, object>>(message);
+        if (purchase == null || signature != GoogleIAB.Sign(GLOBALCONST.GOOGLE_PUBLIC_KEY, message)
+            || hash != (uid + serverno + flow + signature + GLOBALCONST.CASHFLOW_GAME_ID).ToMD5().ToLower())
+        {
+            Console.WriteLine("[payment] account '{0}': the purchase isn't the billing stand-in's or the hash isn't the game's: 1", uid);
+            return "1";
+        }
+        string orderId = purchase["orderId"].ToString();
+        string productId = purchase["productId"].ToString();
+        if (_World.PaidOrders.Contains(orderId))
+        {
+            Console.WriteLine("[payment] order {0} was credited before: 2", orderId);
+            return "2";
+        }
+        World.Player p = _World.FindByAccount(uid);
+        foreach (SaleProductData product in _World.SaleProducts.Values)
+        {
+            if (p == null || product.Kind != 1 || GlobalFunction.GetRealProductID(product.ProductID) != productId)
+                continue;
+            _World.PaidOrders.Add(orderId);
+            RNet_MainInfo m = p.MainInfo;
+            m.Gold += product.Ruby;
+            p.MainInfo = m;
+            Console.WriteLine("[payment] order {0} {1}: player {2} +{3} gems, now {4}: 0", orderId, productId, p.ID, product.Ruby, m.Gold);
+            return "0";
+        }
+        Console.WriteLine("[payment] order {0}: no account '{1}' or no product '{2}': 4", orderId, uid, productId);
+        return "4";
+    }
+
+    /// <summary>
+    /// The gems after a purchase the payment service answered (SendMsg_001_080, nothing to read)
+    /// -> RcvMsg_001_080: 0 and the player's gems.
+    /// </summary>
+    void Rcv_001_080(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (1,80) gems after a payment" + PlayerText(c));
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteInt(c.Player.MainInfo.Gold);
+        Send(c, 1, 80, reply, "result 0, gems " + c.Player.MainInfo.Gold);
+    }
+
+    /// <summary>
+    /// The payment service's answer reported (SendMsg_001_040: the code, the product and its gems).
+    /// The client registers no handler for (1,40), so it is only logged.
+    /// </summary>
+    void Rcv_001_040(Connection c, ByteArrayBuffer msg)
+    {
+        int code = msg.ReadInt();
+        int product = msg.ReadInt();
+        int gems = msg.ReadInt();
+        Log(c, string.Format("in  (1,40) payment answer {0} for product {1} ({2} gems){3}: kept, the client reads no reply", code, product, gems, PlayerText(c)));
     }
 }

@@ -53,6 +53,7 @@ public partial class GameServer
                 new Thread(() => Serve(client)) { IsBackground = true }.Start();
             }
         }) { IsBackground = true }.Start();
+        StartPayment();
     }
 
     static bool NeedPreProc(byte mainno)
@@ -125,6 +126,8 @@ public partial class GameServer
             case 9 << 8 | 4: Rcv_009_004(c, msg); break;
             case 21 << 8 | 2: Rcv_021_002(c, msg); break;
             // Store, payment, daily gift (GameServer.Store.cs)
+            case 1 << 8 | 40: Rcv_001_040(c, msg); break;
+            case 1 << 8 | 80: Rcv_001_080(c, msg); break;
             case 4 << 8 | 9: Rcv_004_009(c, msg); break;
             case 12 << 8 | 1: Rcv_012_001(c, msg); break;
             default:

@@ -105,6 +105,13 @@ public class World
         }
     }
 
+    public Player FindByAccount(string account)
+    {
+        Player p;
+        _Accounts.TryGetValue(account, out p);
+        return p;
+    }
+
     public Player FindByID(int id)
     {
         Player p;

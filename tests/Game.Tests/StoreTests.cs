@@ -58,4 +58,46 @@ public class StoreTests
                 Assert.Equal(1, player.GiftDays);
         }
     }
+
+    [Fact]
+    public void APurchaseIsUnpaidUntilTheTestPaysItThenTheServerCreditsTheVerifiedReceipt()
+    {
+        // A real-money purchase asks for a Facebook sign-in first (UI_OnlineStore, Research 0): the
+        // Facebook stand-in's one local user, prepared in World as a returning player.
+        World.Player player;
+        GameServers.Start();
+        lock (GameServers.World)
+        {
+            player = GameServers.World.Login(new RNet_AccountLogin { Account = "100000000000001@fb" });
+            for (int id = 1; id <= 50; id++)
+                player.MainInfo.Beginer.SetPass(id);
+            player.MainInfo.Gold = 100;
+            player.MainInfo.FlagS.SetFlag_Infinity(153, true);
+        }
+        using (PlayerSession game = new PlayerSession())
+        {
+            game.ShowUntil("Btn_LoginFB [button]");
+            game.Send("tap Btn_LoginFB");
+            game.ShowUntil("Btn_kakao_OK [button]");
+            game.Send("tap Btn_kakao_OK");
+            game.ShowUntil("UI_Main", "Lbl_Open_Money \"100\"");
+            game.Send("tap Sprite_Open_Money");
+            game.ShowUntil("ItemName \"50 Rubies\"", "PurchasePrice \"₩1,200\"");
+            // Product 1 (50 rubies) is cell Product_006; the billing stand-in answers unpaid.
+            game.Send("tap Product_006/Purchase");
+            game.Send("wait 3");
+            game.ShowUntil("RubyNumber \"100\"");
+            lock (GameServers.World)
+                Assert.Equal(100, player.MainInfo.Gold);
+
+            GoogleIAB.PayNextPurchaseForTest(game.Persistent);
+            game.Send("tap Product_006/Purchase");
+            string screen = game.ShowUntil("RubyNumber \"150\"", "Lbl_Open_Money \"150\"");
+            lock (GameServers.World)
+            {
+                Assert.Equal(150, player.MainInfo.Gold);
+                Assert.Contains("TEST.ORDER.1", GameServers.World.PaidOrders);
+            }
+        }
+    }
 }

@@ -1,9 +1,16 @@
 // Stands in for Prime31's Google In-App Billing plug-in for Android (GoogleIAB, GoogleIABManager, GooglePurchase,
 // GoogleSkuInfo). No store is reached: billing answers unpaid. A purchase ends in purchaseFailedEvent and the
-// inventory holds no purchases and no SKU details, unless a test has called GoogleIAB.PayNextPurchaseForTest(),
-// which makes the next purchase succeed (once). Answers arrive on a later frame, from the manager's Update.
+// inventory holds no purchases (each SKU asked for is listed at one test price, 1200 won), unless a test has called
+// GoogleIAB.PayNextPurchaseForTest(), which makes the next purchase succeed (once); a test driving the Player's
+// process passes its persistent folder, where the call leaves a mark that the next purchase takes. A paid purchase
+// is signed, here with HMAC-SHA256 of the purchase data keyed by the public key the game gave init, so the server
+// stand-in can tell a purchase this stand-in made from any other. Answers arrive on a later frame, from the
+// manager's Update.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
 using Newtonsoft.Json;
 using UnityEngine;
 
@@ -11,6 +18,7 @@ public static class GoogleIAB
 {
     static bool billingSetUp;
     static bool payNextPurchase;
+    static string key;
     static int orderCount;
     static readonly List<GooglePurchase> ownedPurchases = new List<GooglePurchase>();
 
@@ -20,8 +28,22 @@ public static class GoogleIAB
         payNextPurchase = true;
     }
 
+    // For tests only: the next purchaseProduct of the Player running on this persistent folder answers paid.
+    public static void PayNextPurchaseForTest(string persistentDataPath)
+    {
+        File.WriteAllText(Path.Combine(persistentDataPath, "PayNextPurchaseForTest"), string.Empty);
+    }
+
+    // The signature of a paid purchase: base64 HMAC-SHA256 of its data, keyed by the game's public key.
+    public static string Sign(string publicKey, string purchaseData)
+    {
+        using (HMACSHA256 hmac = new HMACSHA256(Encoding.UTF8.GetBytes(publicKey)))
+            return Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes(purchaseData)));
+    }
+
     public static void init(string publicKey)
     {
+        key = publicKey;
         billingSetUp = true;
         GoogleIABManager.billingSupported();
     }
@@ -34,11 +56,20 @@ public static class GoogleIAB
     public static void queryInventory(string[] skus)
     {
         List<GooglePurchase> purchases = ownedPurchases.FindAll(p => Array.IndexOf(skus, p.productId) >= 0);
-        GoogleIABManager.queryInventorySucceeded(purchases, new List<GoogleSkuInfo>());
+        List<GoogleSkuInfo> details = new List<GoogleSkuInfo>();
+        foreach (string sku in skus)
+            details.Add(new GoogleSkuInfo { productId = sku, price = "1200" });
+        GoogleIABManager.queryInventorySucceeded(purchases, details);
     }
 
     public static void purchaseProduct(string sku)
     {
+        string mark = Path.Combine(Application.persistentDataPath, "PayNextPurchaseForTest");
+        if (File.Exists(mark))
+        {
+            File.Delete(mark);
+            payNextPurchase = true;
+        }
         if (!payNextPurchase)
         {
             GoogleIABManager.purchaseFailed("User canceled. (response: 1:User Canceled)");
@@ -50,7 +81,7 @@ public static class GoogleIAB
         purchase.productId = sku;
         purchase.orderId = "TEST.ORDER." + orderCount;
         purchase.originalJson = JsonConvert.SerializeObject(new Dictionary<string, object> { { "orderId", purchase.orderId }, { "productId", sku }, { "purchaseState", 0 } });
-        purchase.signature = string.Empty;
+        purchase.signature = Sign(key, purchase.originalJson);
         ownedPurchases.Add(purchase);
         GoogleIABManager.purchaseSucceeded(purchase);
     }
