@@ -60,8 +60,9 @@ public partial class GameServer
     /// <summary>
     /// A store purchase with gems (SendMsg_012_001: RNet_OnlineShop) -> RcvMsg_012_001: 0, the
     /// RNet_OnlineShopResult, no troops, no items, no coupons, an empty temporary flag and the
-    /// glory battle and treasure lists. 2 for a product that isn't a resource pack or a price or
-    /// amount that isn't the table's, 1 for too few gems.
+    /// glory battle and treasure lists. A resource pack adds its amount; a builder (kind 3,
+    /// products 21..23) sets its flag 66..68, the next one GlobalFunction.GetCanBuildSData offers.
+    /// 2 for any other product or a price or amount that isn't the table's, 1 for too few gems.
     /// </summary>
     void Rcv_012_001(Connection c, ByteArrayBuffer msg)
     {
@@ -70,9 +71,17 @@ public partial class GameServer
         Log(c, string.Format("in  (12,1) buy product {0} x{1} for {2} gems{3}", req.Item_id, req.quantity, req.price, PlayerText(c)));
         RNet_MainInfo m = c.Player.MainInfo;
         ByteArrayBuffer reply = new ByteArrayBuffer();
-        int price, quantity;
-        bool food;
-        if (!ResourcePack(m, req.Item_id, out price, out quantity, out food) || price != req.price || quantity != req.quantity)
+        int price = 0, quantity = 0;
+        bool food = false;
+        SaleProductData product;
+        bool builder = _World.SaleProducts.TryGetValue(req.Item_id, out product) && product.Kind == 3 && req.Item_id >= 21 && req.Item_id <= 23
+            && !m.FlagS.GetFlag_Infinity(66 + req.Item_id - 21) && (req.Item_id == 21 || m.FlagS.GetFlag_Infinity(65 + req.Item_id - 21));
+        if (builder)
+        {
+            price = product.Ruby;
+            quantity = 1;
+        }
+        if ((!builder && !ResourcePack(m, req.Item_id, out price, out quantity, out food)) || price != req.price || quantity != req.quantity)
         {
             reply.WriteByte(2);
             Send(c, 12, 1, reply, string.Format("result 2, product {0} is no resource pack at {1} gems for {2}", req.Item_id, req.price, req.quantity));
@@ -86,7 +95,9 @@ public partial class GameServer
         }
         LevelData level = _World.Levels[CastleLv(m)];
         m.Gold -= price;
-        if (food)
+        if (builder)
+            m.FlagS.SetFlag_Infinity(66 + req.Item_id - 21, true);
+        else if (food)
             m.Food = Math.Min(m.Food + quantity, level.foodmax);
         else
             m.Stone = Math.Min(m.Stone + quantity, level.stonemax);

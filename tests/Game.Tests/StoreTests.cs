@@ -36,6 +36,35 @@ public class StoreTests
     }
 
     [Fact]
+    public void ASecondBuilderCostsTheTablesGemsAndTooFewGemsGetTheGamesMessage()
+    {
+        World.Player player;
+        using (PlayerSession game = Returning(out player, 300))
+        {
+            // sale.dat product 21, 250 gems: the server keeps its flag 66.
+            game.Send("tap Btn_BuyBuildS");
+            game.ShowUntil("Lbl_Buy_Title \"建築升級工人\"", "Lbl_Money \"250\"");
+            game.Send("tap Btn_Buy");
+            game.ShowUntil("Lbl_Open_Money \"50\"");
+            lock (GameServers.World)
+            {
+                Assert.Equal(50, player.MainInfo.Gold);
+                Assert.True(player.MainInfo.FlagS.GetFlag_Infinity(66));
+            }
+            // The third builder (product 22) costs 500: UI_Main refuses it before asking the server.
+            game.Send("tap Btn_BuyBuildS");
+            game.ShowUntil("Lbl_Money \"500\"");
+            game.Send("tap Btn_Buy");
+            game.ShowUntil("Lbl_Message \"鑽石不足\"");
+            lock (GameServers.World)
+            {
+                Assert.Equal(50, player.MainInfo.Gold);
+                Assert.False(player.MainInfo.FlagS.GetFlag_Infinity(67));
+            }
+        }
+    }
+
+    [Fact]
     public void TheDailyGiftIsClaimedOnceADay()
     {
         World.Player player;
