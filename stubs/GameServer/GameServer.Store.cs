@@ -280,6 +280,7 @@ public partial class GameServer
             RNet_MainInfo m = p.MainInfo;
             m.Gold += product.Ruby;
             p.MainInfo = m;
+            p.PaidGems += product.Ruby;
             Console.WriteLine("[payment] order {0} {1}: player {2} +{3} gems, now {4}: 0", orderId, productId, p.ID, product.Ruby, m.Gold);
             return "0";
         }
@@ -288,16 +289,50 @@ public partial class GameServer
     }
 
     /// <summary>
+    /// UI_PaidGift's drop (its DROPID) and the item whose (1,103) push carries a whole reward
+    /// (Parm1 2): the gift of a player's first top-up.
+    /// </summary>
+    const ushort PaidGiftDrop = 1512;
+    const ushort PaidGiftItem = 16;
+
+    /// <summary>
     /// The gems after a purchase the payment service answered (SendMsg_001_080, nothing to read)
-    /// -> RcvMsg_001_080: 0 and the player's gems.
+    /// -> RcvMsg_001_080: 0 and the player's gems. After the first top-up the paid gift follows
+    /// once: the (0,3) push of kind 2 sets flag 410 (UI_Main hides its paid prize) and the (1,103)
+    /// push gives drop 1512's items.
     /// </summary>
     void Rcv_001_080(Connection c, ByteArrayBuffer msg)
     {
         Log(c, "in  (1,80) gems after a payment" + PlayerText(c));
+        RNet_MainInfo m = c.Player.MainInfo;
         ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(0);
-        reply.WriteInt(c.Player.MainInfo.Gold);
-        Send(c, 1, 80, reply, "result 0, gems " + c.Player.MainInfo.Gold);
+        reply.WriteInt(m.Gold);
+        Send(c, 1, 80, reply, "result 0, gems " + m.Gold);
+        if (c.Player.PaidGems == 0 || m.FlagS.GetFlag_Infinity(410))
+            return;
+
+        m.FlagS.SetFlag_Infinity(410, true);
+        ByteArrayBuffer push = new ByteArrayBuffer();
+        push.WriteByte(2);
+        push.WriteInt(410);
+        push.WriteByte(1);
+        Send(c, 0, 3, push, "paid gift flag 410 set");
+
+        List<RNet_Reward_Treasure> items = new List<RNet_Reward_Treasure>();
+        foreach (RDropItemInfo info in _World.DropItems[PaidGiftDrop].DropItemInfo)
+        {
+            if (info.ContentID == 0)
+                continue;
+            m.ItemS.Quant[info.ContentID] = (byte)Math.Min(m.ItemS.Quant[info.ContentID] + info.Value, 255);
+            items.Add(new RNet_Reward_Treasure { ChestKind = 4, Kind = 1, ID = info.ContentID, Num = info.Value });
+        }
+        RNet_StruggleReward reward = new RNet_StruggleReward { Food = m.Food, Stone = m.Stone, Money = m.Gold, TreasureS = items.ToArray() };
+        push = new ByteArrayBuffer();
+        push.WriteUShort(PaidGiftItem);
+        push.WriteUShort(1);
+        reward.Serialize(push);
+        Send(c, 1, 103, push, string.Format("paid gift, {0} items of drop {1}", items.Count, PaidGiftDrop));
     }
 
     /// <summary>

@@ -22,6 +22,10 @@ public class World
         /// GiftDays % rows + 1).
         /// </summary>
         public int GiftDays;
+        /// <summary>
+        /// Store: the gems the payment service has credited to the player.
+        /// </summary>
+        public int PaidGems;
     }
 
     /// <summary>
@@ -43,13 +47,14 @@ public class World
     public rDB_Announcement_Data Rolling_Announcement_Info = new rDB_Announcement_Data() { AnnouncementData = new rDB_Announcement_Info[0] };
 
     /// <summary>
-    /// Store, payment, daily gift (GameServer.Store.cs): sale.dat, lvdetail.dat, gift.dat, base.dat's
-    /// parameters, and the store orders already credited.
+    /// Store, payment, daily gift (GameServer.Store.cs): sale.dat, lvdetail.dat, gift.dat, drop.dat's
+    /// contents, base.dat's parameters, and the store orders already credited.
     /// </summary>
     public Dictionary<byte, SaleProductData> SaleProducts = new Dictionary<byte, SaleProductData>();
     public Dictionary<byte, SaleResourceData> SaleResources = new Dictionary<byte, SaleResourceData>();
     public Dictionary<byte, LevelData> Levels = new Dictionary<byte, LevelData>();
     public List<GiftData> Gifts = new List<GiftData>();
+    public Dictionary<ushort, RDropItemData> DropItems = new Dictionary<ushort, RDropItemData>();
     public Dictionary<byte, RParm> Parms = new Dictionary<byte, RParm>();
     public HashSet<string> PaidOrders = new HashSet<string>();
 
@@ -75,6 +80,9 @@ public class World
         ReadRows<SaleResourceData>(sale, -1, row => SaleResources[row.CastleLv] = row);
         ReadRows<LevelData>(new streamCutter(File.ReadAllBytes(Path.Combine(tables, "lvdetail.dat"))), -1, row => Levels[row.Lv] = row);
         ReadRows<GiftData>(new streamCutter(File.ReadAllBytes(Path.Combine(tables, "gift.dat"))), -1, Gifts.Add);
+        streamCutter drop = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "drop.dat")));
+        ReadRows<RDropData>(drop, drop.getByte(), row => { });
+        ReadRows<RDropItemData>(drop, -1, row => DropItems[row.ID] = row);
 
         streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "datainfo.dat")));
         while (!stream.isEnd())

@@ -121,11 +121,15 @@ public class StoreTests
 
             GoogleIAB.PayNextPurchaseForTest(game.Persistent);
             game.Send("tap Product_006/Purchase");
-            string screen = game.ShowUntil("RubyNumber \"150\"", "Lbl_Open_Money \"150\"");
+            // The first top-up also brings UI_PaidGift's gift (drop 1512) and hides UI_Main's paid prize (flag 410).
+            string screen = game.ShowUntil("RubyNumber \"150\"", "Lbl_Open_Money \"150\"", "Lbl_Treasure \"Magic Bottle x2\"");
+            Assert.DoesNotContain("Btn_PaidPrize", screen);
             lock (GameServers.World)
             {
                 Assert.Equal(150, player.MainInfo.Gold);
                 Assert.Contains("TEST.ORDER.1", GameServers.World.PaidOrders);
+                Assert.True(player.MainInfo.FlagS.GetFlag_Infinity(410));
+                Assert.Equal(2, player.MainInfo.ItemS.Quant[6]);
             }
         }
     }
