@@ -61,8 +61,11 @@ public partial class GameServer
     /// A store purchase with gems (SendMsg_012_001: RNet_OnlineShop) -> RcvMsg_012_001: 0, the
     /// RNet_OnlineShopResult, no troops, no items, no coupons, an empty temporary flag and the
     /// glory battle and treasure lists. A resource pack adds its amount; a builder (kind 3,
-    /// products 21..23) sets its flag 66..68, the next one GlobalFunction.GetCanBuildSData offers.
-    /// 2 for any other product or a price or amount that isn't the table's, 1 for too few gems.
+    /// products 21..23) sets its flag 66..68, the next one GlobalFunction.GetCanBuildSData offers;
+    /// a shield (kind 8, product 11, UI_OnlineStore.RefreshColdDownTime's first cooldown) adds its
+    /// item's Parm4 hours of shield and starts the product's cooldown (hours). 2 for any other
+    /// product, a shield still cooling down, or a price or amount that isn't the table's, 1 for
+    /// too few gems.
     /// </summary>
     void Rcv_012_001(Connection c, ByteArrayBuffer msg)
     {
@@ -76,12 +79,13 @@ public partial class GameServer
         SaleProductData product;
         bool builder = _World.SaleProducts.TryGetValue(req.Item_id, out product) && product.Kind == 3 && req.Item_id >= 21 && req.Item_id <= 23
             && !m.FlagS.GetFlag_Infinity(66 + req.Item_id - 21) && (req.Item_id == 21 || m.FlagS.GetFlag_Infinity(65 + req.Item_id - 21));
-        if (builder)
+        bool shield = req.Item_id == 11 && product.Kind == 8 && m.ShieldInfo.CooldownTime1 < DateTime.Now;
+        if (builder || shield)
         {
             price = product.Ruby;
             quantity = 1;
         }
-        if ((!builder && !ResourcePack(m, req.Item_id, out price, out quantity, out food)) || price != req.price || quantity != req.quantity)
+        if ((!builder && !shield && !ResourcePack(m, req.Item_id, out price, out quantity, out food)) || price != req.price || quantity != req.quantity)
         {
             reply.WriteByte(2);
             Send(c, 12, 1, reply, string.Format("result 2, product {0} is no resource pack at {1} gems for {2}", req.Item_id, req.price, req.quantity));
@@ -97,6 +101,12 @@ public partial class GameServer
         m.Gold -= price;
         if (builder)
             m.FlagS.SetFlag_Infinity(66 + req.Item_id - 21, true);
+        else if (shield)
+        {
+            DateTime now = DateTime.Now;
+            m.ShieldTime = (m.ShieldTime > now ? m.ShieldTime : now).AddHours(_World.Items[product.ItemID].Parm4);
+            m.ShieldInfo.CooldownTime1 = now.AddHours(product.Cooldown);
+        }
         else if (food)
             m.Food = Math.Min(m.Food + quantity, level.foodmax);
         else
@@ -119,7 +129,7 @@ public partial class GameServer
         reply.WriteInt(0);
         new RNet_GloryBattleS { Info = new RNet_GloryBattle[5] }.Serialize(reply);
         new RNet_GloryTreasureS { Ary_GloryRewardID = new ushort[5] }.Serialize(reply);
-        Send(c, 12, 1, reply, string.Format("result 0, gems {0} food {1} ore {2}", m.Gold, m.Food, m.Stone));
+        Send(c, 12, 1, reply, string.Format("result 0, gems {0} food {1} ore {2} shield until {3}", m.Gold, m.Food, m.Stone, m.ShieldTime));
     }
 
     /// <summary>

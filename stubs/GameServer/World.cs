@@ -48,13 +48,14 @@ public class World
 
     /// <summary>
     /// Store, payment, daily gift (GameServer.Store.cs): sale.dat, lvdetail.dat, gift.dat, drop.dat's
-    /// contents, base.dat's parameters, and the store orders already credited.
+    /// contents, item.dat, base.dat's parameters, and the store orders already credited.
     /// </summary>
     public Dictionary<byte, SaleProductData> SaleProducts = new Dictionary<byte, SaleProductData>();
     public Dictionary<byte, SaleResourceData> SaleResources = new Dictionary<byte, SaleResourceData>();
     public Dictionary<byte, LevelData> Levels = new Dictionary<byte, LevelData>();
     public List<GiftData> Gifts = new List<GiftData>();
     public Dictionary<ushort, RDropItemData> DropItems = new Dictionary<ushort, RDropItemData>();
+    public Dictionary<ushort, ItemData> Items = new Dictionary<ushort, ItemData>();
     public Dictionary<byte, RParm> Parms = new Dictionary<byte, RParm>();
     public HashSet<string> PaidOrders = new HashSet<string>();
 
@@ -83,6 +84,7 @@ public class World
         streamCutter drop = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "drop.dat")));
         ReadRows<RDropData>(drop, drop.getByte(), row => { });
         ReadRows<RDropItemData>(drop, -1, row => DropItems[row.ID] = row);
+        ReadRows<ItemData>(new streamCutter(File.ReadAllBytes(Path.Combine(tables, "item.dat"))), -1, row => Items[row.ID] = row);
 
         streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "datainfo.dat")));
         while (!stream.isEnd())

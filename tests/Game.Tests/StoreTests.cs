@@ -15,22 +15,35 @@ public class StoreTests
     }
 
     [Fact]
-    public void BuyingTenPercentFoodWithGemsTakesTheTablesPriceAndAddsATenthOfTheGranary()
+    public void GemsBuyTenPercentFoodAndAPeaceShieldAtTheTablesPrices()
     {
         World.Player player;
-        using (PlayerSession game = Returning(out player, 100))
+        using (PlayerSession game = Returning(out player, 200))
         {
             game.Send("tap Sprite_Open_Money");
-            game.ShowUntil("UI_OnlineStore", "ItemName \"10% Food\"", "FoodNumber \"2000\"", "RubyNumber \"100\"");
+            game.ShowUntil("UI_OnlineStore", "ItemName \"10% Food\"", "FoodNumber \"2000\"", "RubyNumber \"200\"");
             // Product 5's cell (UI_OnlineStore.SortedItem_Customize names it Product_003): 1 gem at castle level 1.
             game.Send("tap Product_003/Purchase");
-            string screen = game.ShowUntil("Lbl_Message \"購買成功\"");
-            Assert.Contains("Lbl_Open_Money \"99\"", screen);
+            string screen = game.ShowUntil("Lbl_Message \"購買成功\"", "FoodNumber \"2500\"");
+            Assert.Contains("Lbl_Open_Money \"199\"", screen);
             Assert.Contains("Lbl_Open_Food \"2500\"", screen);
             lock (GameServers.World)
             {
-                Assert.Equal(99, player.MainInfo.Gold);
+                Assert.Equal(199, player.MainInfo.Gold);
                 Assert.Equal(2500, player.MainInfo.Food);
+            }
+            // The special tab's Peace Shield (product 11, cell Product_016): 100 gems, item 5's 8 hours, a 24-hour cooldown.
+            System.DateTime shield;
+            lock (GameServers.World)
+                shield = player.MainInfo.ShieldTime;
+            game.Send("tap Btn_Tab2");
+            game.ShowUntil("ItemName \"Peace Shield\"");
+            game.Send("tap Product_016/Purchase");
+            game.ShowUntil("Lbl_ColdDown \"冷卻時間\"", "RubyNumber \"99\"");
+            lock (GameServers.World)
+            {
+                Assert.Equal(99, player.MainInfo.Gold);
+                Assert.Equal(shield.AddHours(8), player.MainInfo.ShieldTime, System.TimeSpan.FromSeconds(1));
             }
         }
     }
