@@ -303,7 +303,7 @@ public partial class GameServer
     /// (Parm1 2): the gift of a player's first top-up.
     /// </summary>
     const ushort PaidGiftDrop = 1512;
-    const ushort PaidGiftItem = 16;
+    const ushort PaidGiftItem = 50;
 
     /// <summary>
     /// The gems after a purchase the payment service answered (SendMsg_001_080, nothing to read)
