@@ -96,7 +96,8 @@ public abstract class AbstractCashFlow : MonoBehaviour, IMobileCashFlow
             {
                 if (isTest == true)
                 {
-                    CASHFLOW_URL = GOOGLE_CASHFLOW_URL_TEST;
+                    // The test cash flow is the one the settings file names (the server stand-in's).
+                    CASHFLOW_URL = Main.SystemFile.CashFlowTest;
                 }
                 else
                 {

@@ -33,6 +33,7 @@ public class SystemFile
     public string ServerIP = string.Empty;
     public int ServerPORT;
     public string FTP = string.Empty;
+    public string CashFlowTest = string.Empty;
 
     // Settings.
     public bool Music = true;
@@ -71,6 +72,7 @@ public class SystemFile
             ServerIP = GetValue(root, "ServerIP", ServerIP);
             ServerPORT = int.Parse(GetValue(root, "ServerPORT", ServerPORT.ToString()));
             FTP = GetValue(root, "FTP", FTP);
+            CashFlowTest = GetValue(root, "CashFlowTest", CashFlowTest);
             ReadSetting(root);
         }
         else

@@ -71,7 +71,7 @@ public partial class GameServer
             sources[i] = msg.ReadUShort();
         Log(c, string.Format("in  (19,3) strengthen hero {0} with coins {1}{2}", id, string.Join(",", sources), PlayerText(c)));
         RDBHeroCoinBag bag = c.Player.MainInfo.CoinBag;
-        RParm parm = _World.Parm(247);
+        RParm parm = _World.Parms[247];
         byte result = 0;
         int exp = 0;
         // The bag's coins are taken on a copy, so a refused request changes nothing.

@@ -53,6 +53,7 @@ public partial class GameServer
                 new Thread(() => Serve(client)) { IsBackground = true }.Start();
             }
         }) { IsBackground = true }.Start();
+        StartPayment();
     }
 
     static bool NeedPreProc(byte mainno)
@@ -137,6 +138,11 @@ public partial class GameServer
             case 22 << 8 | 1: Rcv_022_001(c, msg); break;
             case 35 << 8 | 1: Rcv_035_001(c, msg); break;
             case 35 << 8 | 2: Rcv_035_002(c, msg); break;
+            // Store, payment, daily gift (GameServer.Store.cs)
+            case 1 << 8 | 40: Rcv_001_040(c, msg); break;
+            case 1 << 8 | 80: Rcv_001_080(c, msg); break;
+            case 4 << 8 | 9: Rcv_004_009(c, msg); break;
+            case 12 << 8 | 1: Rcv_012_001(c, msg); break;
             default:
                 Log(c, string.Format("in  ({0},{1}) {2} bytes{3}: no reply written for this message", mainno, subno, msg.Available, PlayerText(c)));
                 break;

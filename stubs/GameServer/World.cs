@@ -17,6 +17,15 @@ public partial class World
         public string DeviceToken;
         public RNet_Account Info;
         public RNet_MainInfo MainInfo;
+        /// <summary>
+        /// Store: how many daily gifts the player has claimed (the next one is gift.dat's day
+        /// GiftDays % rows + 1).
+        /// </summary>
+        public int GiftDays;
+        /// <summary>
+        /// Store: the gems the payment service has credited to the player.
+        /// </summary>
+        public int PaidGems;
     }
 
     /// <summary>
@@ -45,11 +54,22 @@ public partial class World
     public Dictionary<byte, TaskData> Tasks;
     public Dictionary<byte, HeroData> Heroes;
     public Dictionary<ushort, TrojanShopData> TrojanShop;
-    RParmS _ParmS;
+
+    /// <summary>
+    /// Store, payment, daily gift (GameServer.Store.cs): sale.dat, lvdetail.dat, gift.dat, drop.dat's
+    /// contents, item.dat, base.dat's parameters, and the store orders already credited.
+    /// </summary>
+    public Dictionary<byte, SaleProductData> SaleProducts = new Dictionary<byte, SaleProductData>();
+    public Dictionary<byte, SaleResourceData> SaleResources = new Dictionary<byte, SaleResourceData>();
+    public Dictionary<byte, LevelData> Levels = new Dictionary<byte, LevelData>();
+    public List<GiftData> Gifts = new List<GiftData>();
+    public Dictionary<ushort, RDropItemData> DropItems = new Dictionary<ushort, RDropItemData>();
+    public Dictionary<ushort, ItemData> Items;
+    public Dictionary<byte, RParm> Parms = new Dictionary<byte, RParm>();
+    public HashSet<string> PaidOrders = new HashSet<string>();
 
     RCreateRoleInit _CreateRoleInit;
     Dictionary<byte, DataInfo> _DataInfo;
-    Dictionary<ushort, ItemData> _Items;
     Dictionary<string, Player> _Accounts = new Dictionary<string, Player>();
     Dictionary<int, Player> _Players = new Dictionary<int, Player>();
     int _NextID = 1;
@@ -57,25 +77,33 @@ public partial class World
     public World(string tables)
     {
         _CreateRoleInit = new RCreateRoleInit();
-        streamCutter baseData = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "base.dat")));
-        _CreateRoleInit.Deserialize(baseData);
-        new RPvpDefault().Deserialize(baseData);
-        _ParmS.Deserialize(baseData);
+        streamCutter baseStream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "base.dat")));
+        _CreateRoleInit.Deserialize(baseStream);
+        new RPvpDefault().Deserialize(baseStream);
+        RParmS parms = new RParmS();
+        parms.Deserialize(baseStream);
+        foreach (RParm parm in parms.Parm)
+            if (!Parms.ContainsKey(parm.No))
+                Parms[parm.No] = parm;
+        streamCutter sale = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "sale.dat")));
+        ReadRows<SaleTimeMoney>(sale, sale.getByte(), row => { });
+        ReadRows<SaleProductData>(sale, sale.getByte(), row => SaleProducts[row.ID] = row);
+        ReadRows<SaleResourceData>(sale, -1, row => SaleResources[row.CastleLv] = row);
+        ReadRows<LevelData>(new streamCutter(File.ReadAllBytes(Path.Combine(tables, "lvdetail.dat"))), -1, row => Levels[row.Lv] = row);
+        ReadRows<GiftData>(new streamCutter(File.ReadAllBytes(Path.Combine(tables, "gift.dat"))), -1, Gifts.Add);
+        streamCutter drop = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "drop.dat")));
+        ReadRows<RDropData>(drop, drop.getByte(), row => { });
+        ReadRows<RDropItemData>(drop, -1, row => DropItems[row.ID] = row);
 
         _DataInfo = Load<byte, DataInfo>(tables, "datainfo.dat", row => row.ID);
-        _Items = Load<ushort, ItemData>(tables, "item.dat", row => row.ID);
+        Items = Load<ushort, ItemData>(tables, "item.dat", row => row.ID);
         Achieve = Load<ushort, AchieveData>(tables, "achieve.dat", row => row.ID);
         Tasks = Load<byte, TaskData>(tables, "Tasks.dat", row => row.ID);
         Heroes = Load<byte, HeroData>(tables, "hero.dat", row => row.ID);
         TrojanShop = Load<ushort, TrojanShopData>(tables, "trojanshop.dat", row => row.ID);
 
         streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "mission.dat")));
-        for (int n = stream.getByte(); n > 0; n--)
-        {
-            MissionData row = new MissionData();
-            row.Deserialize(stream);
-            Missions[row.ID] = row;
-        }
+        ReadRows<MissionData>(stream, stream.getByte(), row => Missions[row.ID] = row);
 
         // No timed event is running: each slot has its id and no times.
         for (int i = 0; i < Event_Info.Length; i++)
@@ -91,27 +119,8 @@ public partial class World
     static Dictionary<K, T> Load<K, T>(string tables, string file, Func<T, K> key) where T : IDataDeserializer, new()
     {
         Dictionary<K, T> rows = new Dictionary<K, T>();
-        streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, file)));
-        while (!stream.isEnd())
-        {
-            T row = new T();
-            row.Deserialize(stream);
-            rows[key(row)] = row;
-        }
+        ReadRows<T>(new streamCutter(File.ReadAllBytes(Path.Combine(tables, file))), -1, row => rows[key(row)] = row);
         return rows;
-    }
-
-    /// <summary>
-    /// base.dat's parameter row No, as GlobalTable.GetParm gives it (the first row of that No).
-    /// </summary>
-    public RParm Parm(byte no)
-    {
-        foreach (RParm row in _ParmS.Parm)
-        {
-            if (row.No == no)
-                return row;
-        }
-        return default(RParm);
     }
 
     /// <summary>
@@ -178,7 +187,7 @@ public partial class World
     public int AddItem(Player p, ushort id, int n)
     {
         ItemData item;
-        _Items.TryGetValue(id, out item);
+        Items.TryGetValue(id, out item);
         switch (item.Species)
         {
             case 1:
@@ -198,6 +207,26 @@ public partial class World
     public List<Player> Players
     {
         get { return new List<Player>(_Players.Values); }
+    }
+
+    /// <summary>
+    /// Reads count rows of a table (all that are left when count is negative), as GlobalTable does.
+    /// </summary>
+    static void ReadRows<T>(streamCutter stream, int count, Action<T> add) where T : IDataDeserializer, new()
+    {
+        for (int i = 0; count < 0 ? !stream.isEnd() : i < count; i++)
+        {
+            T row = new T();
+            row.Deserialize(stream);
+            add(row);
+        }
+    }
+
+    public Player FindByAccount(string account)
+    {
+        Player p;
+        _Accounts.TryGetValue(account, out p);
+        return p;
     }
 
     public Player FindByID(int id)
