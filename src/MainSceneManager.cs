@@ -329,6 +329,7 @@ public class MainSceneManager : IGameReStart
 
         Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true, false);
         Main.UIManager.ShowGameUI((int)UI_NUM.UI_MENU_LIST, true, false);
+        Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAILSHOP, true, false);
         GlobalFunction.ReFreshMainUI(false);
 
         if (SkillLaunchData == null)

@@ -11,7 +11,7 @@ using AES;
 using LanmeLor.Memory;
 using LanmeLor.SocketTool;
 
-public class GameServer
+public partial class GameServer
 {
     /// <summary>
     /// MobileNetBase's _HeadCode and _PackCompressSize, and the AES password of MoblicClient.
@@ -123,6 +123,12 @@ public class GameServer
             case 4 << 8 | 8: Rcv_004_008(c, msg); break;
             case 9 << 8 | 3: Rcv_009_003(c, msg); break;
             case 9 << 8 | 4: Rcv_009_004(c, msg); break;
+            case 13 << 8 | 1: Rcv_013_001(c, msg); break;
+            case 13 << 8 | 2: Rcv_013_002(c, msg); break;
+            case 13 << 8 | 3: Rcv_013_003(c, msg); break;
+            case 13 << 8 | 4: Rcv_013_004(c, msg); break;
+            case 13 << 8 | 10: Rcv_013_010(c, msg); break;
+            case 13 << 8 | 11: Rcv_013_011(c, msg); break;
             case 21 << 8 | 2: Rcv_021_002(c, msg); break;
             default:
                 Log(c, string.Format("in  ({0},{1}) {2} bytes{3}: no reply written for this message", mainno, subno, msg.Available, PlayerText(c)));
@@ -179,6 +185,7 @@ public class GameServer
         p.Token = Guid.NewGuid().ToString("N");
         p.Serial = Random.Shared.Next(1, 1000000);
         c.Player = p;
+        SetPush(c, p);
 
         reply.WriteByte(0);
         reply.WriteInt(p.ID);

@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using LanmeLor.Memory;
 
 public class World
 {
@@ -17,6 +18,10 @@ public class World
         public string DeviceToken;
         public RNet_Account Info;
         public RNet_MainInfo MainInfo;
+        // Mail (the mailbox itself is MainInfo.Mail): the server mails with items, and the online
+        // connection's push (set at login) for 000_004.
+        public List<RNet_SqlMailMessage> SqlMails = new List<RNet_SqlMailMessage>();
+        public Action<byte, byte, ByteArrayBuffer> Push;
     }
 
     /// <summary>
@@ -39,9 +44,11 @@ public class World
 
     RCreateRoleInit _CreateRoleInit;
     Dictionary<byte, DataInfo> _DataInfo = new Dictionary<byte, DataInfo>();
+    Dictionary<ushort, ItemData> _Items = new Dictionary<ushort, ItemData>();
     Dictionary<string, Player> _Accounts = new Dictionary<string, Player>();
     Dictionary<int, Player> _Players = new Dictionary<int, Player>();
     int _NextID = 1;
+    int _NextMailSerial = 1;
 
     public World(string tables)
     {
@@ -54,6 +61,14 @@ public class World
             DataInfo row = new DataInfo();
             row.Deserialize(stream);
             _DataInfo[row.ID] = row;
+        }
+
+        stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "item.dat")));
+        while (!stream.isEnd())
+        {
+            ItemData row = new ItemData();
+            row.Deserialize(stream);
+            _Items[row.ID] = row;
         }
 
         // No timed event is running: each slot has its id and no times.
@@ -163,5 +178,68 @@ public class World
         _Players[p.ID] = p;
         _Accounts[p.Account] = p;
         return p;
+    }
+
+    /// <summary>
+    /// A mail to a player, kept in the player's mailbox, with 000_004 (new mail) pushed to the
+    /// player when online. <paramref name="raid"/>: a raid on the player, kept in RevengeRecord (the
+    /// defender's list). <paramref name="text"/>: a message of at most 40 chars ("@$#" + 5-digit
+    /// mail.dat id + ushort-counted arguments for a template); with a <paramref name="sender"/> it
+    /// is instead a server mail's content, with up to three items to claim (ID, count, ID, count ...).
+    /// Returns the mail's serial.
+    /// </summary>
+    public int SendMail(Player to, string text, RDBBattleRecord raid = null, string sender = null, params int[] items)
+    {
+        int serial = _NextMailSerial++;
+        if (raid != null)
+        {
+            raid.IsNew = true;
+            to.MainInfo.Mail.AddRevengeRecord(raid);
+        }
+        if (text != null && sender == null)
+        {
+            RDBMessage[] texts = to.MainInfo.Mail.MessageS.MailText;
+            int slot = 0;
+            for (int i = 1; i < texts.Length; i++)
+                if (texts[i].SerialNo < texts[slot].SerialNo)
+                    slot = i;
+            texts[slot] = new RDBMessage() { SerialNo = serial, Text = text };
+            to.MainInfo.Mail.MessageS.SerialNo = serial;
+        }
+        if (sender != null)
+        {
+            RNet_SqlMailMessage m = new RNet_SqlMailMessage();
+            m.SerialNo = serial;
+            m.SenderName = sender;
+            m.ReceiverName = to.Info.GameName;
+            m.RoleID = to.ID;
+            m.MailTitle = text ?? string.Empty;
+            m.MailContent = text ?? string.Empty;
+            for (int i = 0; i + 1 < items.Length && i / 2 < m.Items.Length; i += 2)
+                m.Items[i / 2] = new RNet_SqlMailMessage.Iteminfo { ID = items[i], Nums = items[i + 1] };
+            DateTime now = DateTime.Now;
+            m.ActiveTime = now.AddMinutes(-1);
+            m.DisableTime = now.AddDays(7);
+            m.ReceiveTime = now;
+            m.RecTime = now;
+            to.SqlMails.Add(m);
+        }
+        // 000_004 has the client fetch its mailbox; a server mail is fetched after 001_104 (a
+        // refresh of no flags and no items).
+        ByteArrayBuffer refresh = new ByteArrayBuffer();
+        refresh.WriteByte(0);
+        refresh.WriteByte(0);
+        if (to.Push != null && sender == null)
+            to.Push(0, 4, new ByteArrayBuffer());
+        else if (to.Push != null)
+            to.Push(1, 104, refresh);
+        return serial;
+    }
+
+    public ItemData Item(int id)
+    {
+        ItemData row;
+        _Items.TryGetValue((ushort)id, out row);
+        return row;
     }
 }

@@ -1,0 +1,81 @@
+using Xunit;
+
+/// <summary>The mailbox: mails the world sends, read, claimed and deleted; the friend alliance's tabs.</summary>
+[Collection("Player")]
+public class MailTests
+{
+    static void OpenMessages(PlayerSession game)
+    {
+        game.Send("tap Btn_Mail");
+        game.ShowUntil("UI_MailBox", "Tab2_Message [button]");
+        game.Send("tap Tab1_RevengeRecord");
+        game.ShowUntil("UI_MailBox");
+        game.Send("tap Tab2_Message");
+    }
+
+    static World.Player Prepare(World.Player q)
+    {
+        // Past the tutorial: the home bar's mail button is open.
+        q.MainInfo.FlagS.SetFlag_Infinity(153, true);
+        return q;
+    }
+
+    [Fact]
+    public void AMailTheWorldSentIsReadDeletedAndAGiftClaimedForGood()
+    {
+        World.Player p;
+        string folder;
+        using (PlayerSession game = PlayerSession.Returning(out p, q => GameServers.World.SendMail(Prepare(q), "Player9 raided your city")))
+        {
+            World world = GameServers.World;
+            OpenMessages(game);
+            game.ShowUntil("MessageLabel \"Player9 raided your city\"");
+            game.Send("tap MessageBtn");
+            game.ShowUntil("EmptyHint \"");
+            lock (world)
+            {
+                Assert.Equal(0, p.MainInfo.Mail.MailText_Count());
+                world.SendMail(p, "Rubies for you", null, "GM", 3, 50);
+            }
+            OpenMessages(game);
+            game.ShowUntil("MessageLabel \"Rubies for you\"");
+            game.Send("tap MessageBtn");
+            game.ShowUntil("RubyNumber \"150\"");
+            lock (world)
+            {
+                Assert.Equal(150, p.MainInfo.Gold);
+                Assert.Equal(1, p.SqlMails[0].MailState);
+            }
+            folder = game.Persistent;
+        }
+        using (PlayerSession game = new PlayerSession(folder))
+        {
+            game.ShowUntil("Btn_LoginGen [button]");
+            game.Send("tap Btn_LoginGen");
+            game.ShowUntil("UI_Main", "Lbl_Open_Money \"150\"");
+            OpenMessages(game);
+            string screen = game.ShowUntil("EmptyHint \"");
+            Assert.DoesNotContain("Player9 raided your city", screen);
+        }
+    }
+
+    [Fact]
+    public void ClaimingAMailThatIsAlreadyGoneShowsTheGamesMessage()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, q => Prepare(q)))
+        {
+            World world = GameServers.World;
+            lock (world)
+                world.SendMail(p, "Stones for you", null, "GM", 2, 500);
+            OpenMessages(game);
+            game.ShowUntil("MessageLabel \"Stones for you\"");
+            lock (world)
+                p.SqlMails[0].MailState = 1;
+            game.Send("tap MessageBtn");
+            game.ShowUntil("領取失敗, 信件已失效");
+            lock (world)
+                Assert.Equal(2000, p.MainInfo.Stone);
+        }
+    }
+}
