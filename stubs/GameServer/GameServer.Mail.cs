@@ -37,10 +37,16 @@ public partial class GameServer
     void Rcv_013_001(Connection c, ByteArrayBuffer msg)
     {
         Log(c, "in  (13,1) mail index" + PlayerText(c));
+        SendMailbox(c, 13, 1);
+    }
+
+    /// <summary>The reply of result 0 and the player's RDBMail.</summary>
+    void SendMailbox(Connection c, byte mainno, byte subno)
+    {
         ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(0);
         c.Player.MainInfo.Mail.Serialize(reply);
-        Send(c, 13, 1, reply, "result 0, " + MailText(c.Player.MainInfo.Mail));
+        Send(c, mainno, subno, reply, "result 0, " + MailText(c.Player.MainInfo.Mail));
     }
 
     /// <summary>
@@ -173,5 +179,151 @@ public partial class GameServer
         reply.WriteUShort(given);
         reply.Write(items.ReadAllData());
         Send(c, 13, 11, reply, string.Format("result 0,{0}; {1} items, gold {2}", text, given, p.MainInfo.Gold));
+    }
+
+    /// <summary>The alliance's helper, the member 014_021 hires (RcvMsg_014_015/_021 treat it apart).</summary>
+    const int HelperID = 40;
+
+    /// <summary>
+    /// The alliance (SendMsg_014_001) -> RcvMsg_014_001: warehouse food and stone, member count,
+    /// master id and name, int count, then each member (id, food, stone, count, lv, dragon lv, name).
+    /// </summary>
+    void Rcv_014_001(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (14,1) alliance" + PlayerText(c));
+        RDBMail mail = c.Player.MainInfo.Mail;
+        RDBAllianceMember[] members = Array.FindAll(mail.AllianceMember, x => x.MemberID > 0);
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteInt(mail.Alliance.WFood);
+        reply.WriteInt(mail.Alliance.WStone);
+        reply.WriteByte(mail.Alliance.MemberCount);
+        reply.WriteInt(mail.Alliance.MasterID);
+        reply.WriteStringByByte(mail.Alliance.MasterName);
+        reply.WriteInt(members.Length);
+        foreach (RDBAllianceMember x in members)
+        {
+            reply.WriteInt(x.MemberID);
+            reply.WriteInt(x.DFood);
+            reply.WriteInt(x.DStone);
+            reply.WriteByte(x.MemberCount);
+            reply.WriteUShort(x.Lv);
+            reply.WriteUShort(x.DragonLv);
+            reply.WriteStringByByte(x.MemberName);
+        }
+        Send(c, 14, 1, reply, string.Format("result 0, {0} members", members.Length));
+    }
+
+    /// <summary>
+    /// A member's contribution taken (SendMsg_014_015: int member) -> RcvMsg_014_015: the member
+    /// (nothing left to take), then the food and stone taken, which go to the alliance's warehouse.
+    /// 1 for a member the alliance doesn't hold.
+    /// </summary>
+    void Rcv_014_015(Connection c, ByteArrayBuffer msg)
+    {
+        int id = msg.ReadInt();
+        Log(c, string.Format("in  (14,15) contribution of member {0}{1}", id, PlayerText(c)));
+        RDBMail mail = c.Player.MainInfo.Mail;
+        RDBAllianceMember member = Array.Find(mail.AllianceMember, x => x.MemberID == id && id > 0);
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (member == null)
+        {
+            reply.WriteByte(1);
+            Send(c, 14, 15, reply, "result 1, no such member");
+            return;
+        }
+        int food = member.DFood, stone = member.DStone;
+        member.DFood = 0;
+        member.DStone = 0;
+        mail.Alliance.WFood += food;
+        mail.Alliance.WStone += stone;
+        reply.WriteByte(0);
+        member.Serialize(reply);
+        reply.WriteInt(food);
+        reply.WriteInt(stone);
+        Send(c, 14, 15, reply, string.Format("result 0, food {0} stone {1}, warehouse {2}/{3}", food, stone, mail.Alliance.WFood, mail.Alliance.WStone));
+    }
+
+    /// <summary>
+    /// The tavern's table: a research chosen (SendMsg_014_017: byte slot 1..6) -> RcvMsg_014_017:
+    /// RDBResearchID. 1 for an empty or unknown slot.
+    /// </summary>
+    void Rcv_014_017(Connection c, ByteArrayBuffer msg)
+    {
+        byte slot = msg.ReadByte();
+        Log(c, string.Format("in  (14,17) research slot {0}{1}", slot, PlayerText(c)));
+        RDBResearchID research = c.Player.MainInfo.ResearchID;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (slot < 1 || slot > research.ID.Length || research.ID[slot - 1] == 0)
+        {
+            reply.WriteByte(1);
+            Send(c, 14, 17, reply, "result 1, no research in that slot");
+            return;
+        }
+        research.SelectIndex = slot;
+        reply.WriteByte(0);
+        research.Serialize(reply);
+        Send(c, 14, 17, reply, string.Format("result 0, research {0} chosen", research.ID[slot - 1]));
+    }
+
+    /// <summary>
+    /// The seal handed back: the chosen research given up (SendMsg_014_019) -> RcvMsg_014_019:
+    /// RDBResearchID with none chosen; the warehouse is emptied. 1 when none is chosen.
+    /// </summary>
+    void Rcv_014_019(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (14,19) give up the research" + PlayerText(c));
+        RNet_MainInfo m = c.Player.MainInfo;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (m.ResearchID.SelectIndex == 0)
+        {
+            reply.WriteByte(1);
+            Send(c, 14, 19, reply, "result 1, no research chosen");
+            return;
+        }
+        m.ResearchID.SelectIndex = 0;
+        m.Mail.Alliance.WFood = 0;
+        m.Mail.Alliance.WStone = 0;
+        reply.WriteByte(0);
+        m.ResearchID.Serialize(reply);
+        Send(c, 14, 19, reply, "result 0, no research chosen");
+    }
+
+    /// <summary>
+    /// The aura: the research helper hired (SendMsg_014_021) for base.dat parameter 167's N4 gold
+    /// (it works N1 hours from its AddTime, N3 points an hour, as the helper cell shows) ->
+    /// RcvMsg_014_021: the gold left, the helper (RDBAllianceMember). 1 (the game's too-little-gold
+    /// message) when the gold is short or the helper is already there.
+    /// </summary>
+    void Rcv_014_021(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (14,21) hire the helper" + PlayerText(c));
+        World.Player p = c.Player;
+        RParm parm = _World.Parm(167);
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (p.MainInfo.Gold < parm.N4 || Array.Exists(p.MainInfo.Mail.AllianceMember, x => x.MemberID == HelperID))
+        {
+            reply.WriteByte(1);
+            Send(c, 14, 21, reply, string.Format("result 1, gold {0} of {1} or the helper is there", p.MainInfo.Gold, parm.N4));
+            return;
+        }
+        p.MainInfo.Gold -= parm.N4;
+        RDBAllianceMember helper = new RDBAllianceMember();
+        helper.MemberID = HelperID;
+        helper.AddTime = DateTime.Now.CSharpToDelphiTime();
+        p.MainInfo.Mail.AddAllianceMember(helper);
+        reply.WriteByte(0);
+        reply.WriteInt(p.MainInfo.Gold);
+        helper.Serialize(reply);
+        Send(c, 14, 21, reply, string.Format("result 0, gold {0}, helper hired for {1} hours", p.MainInfo.Gold, parm.N1));
+    }
+
+    /// <summary>
+    /// The alliance's mailbox again (SendMsg_014_023) -> RcvMsg_014_023: RDBMail.
+    /// </summary>
+    void Rcv_014_023(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (14,23) alliance mail" + PlayerText(c));
+        SendMailbox(c, 14, 23);
     }
 }

@@ -43,6 +43,7 @@ public class World
     public rDB_Announcement_Data Rolling_Announcement_Info = new rDB_Announcement_Data() { AnnouncementData = new rDB_Announcement_Info[0] };
 
     RCreateRoleInit _CreateRoleInit;
+    RParmS _ParmS = new RParmS();
     Dictionary<byte, DataInfo> _DataInfo = new Dictionary<byte, DataInfo>();
     Dictionary<ushort, ItemData> _Items = new Dictionary<ushort, ItemData>();
     Dictionary<string, Player> _Accounts = new Dictionary<string, Player>();
@@ -53,9 +54,12 @@ public class World
     public World(string tables)
     {
         _CreateRoleInit = new RCreateRoleInit();
-        _CreateRoleInit.Deserialize(new streamCutter(File.ReadAllBytes(Path.Combine(tables, "base.dat"))));
+        streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "base.dat")));
+        _CreateRoleInit.Deserialize(stream);
+        new RPvpDefault().Deserialize(stream);
+        _ParmS.Deserialize(stream);
 
-        streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "datainfo.dat")));
+        stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "datainfo.dat")));
         while (!stream.isEnd())
         {
             DataInfo row = new DataInfo();
@@ -234,6 +238,12 @@ public class World
         else if (to.Push != null)
             to.Push(1, 104, refresh);
         return serial;
+    }
+
+    /// <summary>base.dat's parameter row (the first of that number, as the client's GetParm).</summary>
+    public RParm Parm(byte no)
+    {
+        return Array.Find(_ParmS.Parm, r => r.No == no);
     }
 
     public ItemData Item(int id)

@@ -78,4 +78,47 @@ public class MailTests
                 Assert.Equal(2000, p.MainInfo.Stone);
         }
     }
+
+    [Fact]
+    public void TheAllianceTabsChooseAndGiveUpAResearchAndHireTheHelper()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, q =>
+        {
+            Prepare(q).MainInfo.Gold = 100;
+            for (int i = 0; i < 6; i++)
+            {
+                q.MainInfo.ResearchID.ID[i] = (ushort)(1 + i % 3);
+                q.MainInfo.ResearchID.Num[i] = 5;
+                q.MainInfo.ResearchID.CastleLv[i] = 1;
+            }
+        }))
+        {
+            World world = GameServers.World;
+            game.Send("tap Btn_Mail");
+            game.ShowUntil("UI_MailBox", "Tab5_Alliance [button]");
+            game.Send("tap Tab5_Alliance");
+            game.ShowUntil("AllianceHelperBtnLabel \"10\"");
+            game.Send("tap AllianceHelperBtn");
+            game.ShowUntil("HelperTimeLabel");
+            game.Send("tap AllianceReserchNotChooseBG");
+            game.ShowUntil("Lbl_ItemName \"Ruby Pouch\"");
+            game.Send("tap Research3/Btn_Cell");
+            game.Send("tap Btn_ChooseOk");
+            game.ShowUntil("AllianceReserchItemNum");
+            lock (world)
+            {
+                Assert.Equal(3, p.MainInfo.ResearchID.SelectIndex);
+                Assert.Equal(90, p.MainInfo.Gold);
+                Assert.Contains(p.MainInfo.Mail.AllianceMember, m => m.MemberID == 40);
+            }
+            game.Send("tap AllianceEditButton");
+            game.Send("tap AllianceGetButton");
+            game.ShowUntil("Btn_OK [button]");
+            game.Send("tap Btn_OK");
+            game.ShowUntil("AllianceEditButtonLabel \"編輯\"");
+            lock (world)
+                Assert.Equal(0, p.MainInfo.ResearchID.SelectIndex);
+        }
+    }
 }
