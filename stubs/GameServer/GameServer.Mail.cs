@@ -32,6 +32,41 @@ public partial class GameServer
     }
 
     /// <summary>
+    /// The home bar's community button binds Facebook (SendMsg_001_031: ushort login type, then
+    /// for Facebook StringByUShort token, StringByByte name) -> RcvMsg_001_031: 0, then type (0
+    /// bound; 1 the Facebook user is another player's: the client switches to it), ushort flag,
+    /// bool, the name, byte login type. Binding sets flag 409, which swaps the community button for
+    /// the invite button (UI_MailShop.OpenCheck).
+    /// </summary>
+    void Rcv_001_031(Connection c, ByteArrayBuffer msg)
+    {
+        eLoginType type = (eLoginType)msg.ReadUShort();
+        msg.ReadStringByUShort();
+        string name = msg.ReadStringByByte();
+        Log(c, string.Format("in  (1,31) bind {0} '{1}'{2}", type, name, PlayerText(c)));
+        if (c.Player == null)
+        {
+            Log(c, "(1,31) before a login on this connection: no reply");
+            return;
+        }
+        World.Player other = _World.FindByFBName(name);
+        byte result = (byte)(other != null && other != c.Player ? 1 : 0);
+        if (result == 0)
+        {
+            c.Player.Info.FBName = name;
+            c.Player.MainInfo.FlagS.SetFlag_Infinity(409, true);
+        }
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteByte(result);
+        reply.WriteUShort(409);
+        reply.WriteBool(result == 0);
+        reply.WriteStringByByte(name);
+        reply.WriteByte((byte)type);
+        Send(c, 1, 31, reply, result == 0 ? "result 0, bound, flag 409" : "result 0, type 1: player " + other.ID + " has it");
+    }
+
+    /// <summary>
     /// The mail index (SendMsg_013_001, no payload) -> RcvMsg_013_001: RDBMail (it opens the mailbox).
     /// </summary>
     void Rcv_013_001(Connection c, ByteArrayBuffer msg)

@@ -116,6 +116,7 @@ public partial class GameServer
         {
             case 1 << 8 | 1: Rcv_001_001(c, msg); break;
             case 1 << 8 | 2: Rcv_001_002(c, msg); break;
+            case 1 << 8 | 31: Rcv_001_031(c, msg); break;
             case 1 << 8 | 81: Rcv_001_081(c, msg); break;
             case 2 << 8 | 1: Rcv_002_001(c, msg); break;
             case 2 << 8 | 2: Rcv_002_002(c, msg); break;

@@ -110,6 +110,16 @@ public class World
         return null;
     }
 
+    public Player FindByFBName(string name)
+    {
+        foreach (Player p in _Players.Values)
+        {
+            if (!string.IsNullOrEmpty(name) && p.Info.FBName == name)
+                return p;
+        }
+        return null;
+    }
+
     /// <summary>
     /// The stored player of the account (a role-id login names the player id); an account the world
     /// doesn't know, or none, gets a new player.

@@ -80,6 +80,23 @@ public class MailTests
     }
 
     [Fact]
+    public void TheHomeBarsCommunityButtonBindsFacebook()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, q => Prepare(q)))
+        {
+            game.ShowUntil("Btn_Community [button]");
+            game.Send("tap Btn_Community");
+            game.ShowUntil("Btn_OK [button]");
+            game.Send("tap Btn_OK");
+            string screen = game.ShowUntil("Btn_Invite [button]");
+            Assert.DoesNotContain("Btn_Community [button]", screen);
+            lock (GameServers.World)
+                Assert.True(p.MainInfo.FlagS.GetFlag_Infinity(409));
+        }
+    }
+
+    [Fact]
     public void TheAllianceTabsChooseAndGiveUpAResearchAndHireTheHelper()
     {
         World.Player p;
