@@ -117,6 +117,7 @@ public partial class GameServer
         {
             case 1 << 8 | 1: Rcv_001_001(c, msg); break;
             case 1 << 8 | 2: Rcv_001_002(c, msg); break;
+            case 1 << 8 | 31: Rcv_001_031(c, msg); break;
             case 1 << 8 | 81: Rcv_001_081(c, msg); break;
             case 2 << 8 | 1: Rcv_002_001(c, msg); break;
             case 2 << 8 | 2: Rcv_002_002(c, msg); break;
@@ -134,6 +135,18 @@ public partial class GameServer
             case 19 << 8 | 2: Rcv_019_002(c, msg); break;
             case 19 << 8 | 3: Rcv_019_003(c, msg); break;
             case 19 << 8 | 4: Rcv_019_004(c, msg); break;
+            case 13 << 8 | 1: Rcv_013_001(c, msg); break;
+            case 13 << 8 | 2: Rcv_013_002(c, msg); break;
+            case 13 << 8 | 3: Rcv_013_003(c, msg); break;
+            case 13 << 8 | 4: Rcv_013_004(c, msg); break;
+            case 13 << 8 | 10: Rcv_013_010(c, msg); break;
+            case 13 << 8 | 11: Rcv_013_011(c, msg); break;
+            case 14 << 8 | 1: Rcv_014_001(c, msg); break;
+            case 14 << 8 | 15: Rcv_014_015(c, msg); break;
+            case 14 << 8 | 17: Rcv_014_017(c, msg); break;
+            case 14 << 8 | 19: Rcv_014_019(c, msg); break;
+            case 14 << 8 | 21: Rcv_014_021(c, msg); break;
+            case 14 << 8 | 23: Rcv_014_023(c, msg); break;
             case 21 << 8 | 2: Rcv_021_002(c, msg); break;
             case 22 << 8 | 1: Rcv_022_001(c, msg); break;
             case 35 << 8 | 1: Rcv_035_001(c, msg); break;
@@ -198,6 +211,7 @@ public partial class GameServer
         p.Token = Guid.NewGuid().ToString("N");
         p.Serial = Random.Shared.Next(1, 1000000);
         c.Player = p;
+        SetPush(c, p);
 
         reply.WriteByte(0);
         reply.WriteInt(p.ID);
