@@ -1771,6 +1771,7 @@ public class SceneManage : IGameReStart, IProgress
         tempBuild.GetResTime = ResourceTime;
         tempBuild.Init(ID, x, y, Lv, HpPlus);
         tempBuild.Direction = direction;
+        tempBuild.TalkObject.InitTime(220);
 
         // Food and Stone buildings show a collect bubble in the home city and a legality bubble in
         // Build mode. A PowerPodium gets a ground light in the home city.

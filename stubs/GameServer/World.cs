@@ -17,6 +17,8 @@ public class World
         public string DeviceToken;
         public RNet_Account Info;
         public RNet_MainInfo MainInfo;
+        // City jobs (GameServer.City.cs): the temporary flag their replies carry (10027, as 5.13 sets it).
+        public int CityFlag;
     }
 
     /// <summary>
@@ -39,6 +41,12 @@ public class World
 
     RCreateRoleInit _CreateRoleInit;
     Dictionary<byte, DataInfo> _DataInfo = new Dictionary<byte, DataInfo>();
+    // City jobs (GameServer.City.cs): building levels (lvinfo.dat), castle and dragon levels (lvdetail.dat),
+    // and sale.dat's first time-to-gold row (UnitTime seconds cost Money gold).
+    public Dictionary<byte, NpcLevelData> NpcLevels = new Dictionary<byte, NpcLevelData>();
+    public Dictionary<byte, LevelData> Levels = new Dictionary<byte, LevelData>();
+    public byte SaleUnitTime, SaleMoney;
+    public DataInfo GetDataInfo(byte id) { DataInfo d; _DataInfo.TryGetValue(id, out d); return d; }
     Dictionary<string, Player> _Accounts = new Dictionary<string, Player>();
     Dictionary<int, Player> _Players = new Dictionary<int, Player>();
     int _NextID = 1;
@@ -55,6 +63,22 @@ public class World
             row.Deserialize(stream);
             _DataInfo[row.ID] = row;
         }
+
+        for (stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "lvinfo.dat"))); !stream.isEnd(); )
+        {
+            NpcLevelData row = new NpcLevelData();
+            row.Deserialize(stream);
+            NpcLevels[row.npcID] = row;
+        }
+        for (stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "lvdetail.dat"))); !stream.isEnd(); )
+        {
+            LevelData row = new LevelData();
+            row.Deserialize(stream);
+            Levels[row.Lv] = row;
+        }
+        byte[] sale = File.ReadAllBytes(Path.Combine(tables, "sale.dat"));
+        SaleUnitTime = sale[1];
+        SaleMoney = sale[2];
 
         // No timed event is running: each slot has its id and no times.
         for (int i = 0; i < Event_Info.Length; i++)

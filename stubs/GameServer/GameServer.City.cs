@@ -1,0 +1,403 @@
+// Stands in for the game server's city side (main 5): building in build mode, upgrades and their
+// finish, speed-up with gold, cancel, collecting from farms and mines. Costs and times come from
+// the tables the client reads (datainfo.dat, lvinfo.dat, lvdetail.dat, sale.dat); the buildings
+// are kept in the player's RDBMap (position, level, upgrade end time).
+using System;
+using System.Collections.Generic;
+using LanmeLor.Memory;
+
+public partial class GameServer
+{
+    /// <summary>The upgrade slots open to the player: two, and one more for each of flags 66, 67, 68.</summary>
+    static int FreeLvUpSlot(RNet_MainInfo m)
+    {
+        int max = m.Map.LvUpInfoS.Length;
+        foreach (int flag in new[] { 66, 67, 68 })
+            if (!m.FlagS.GetFlag_Infinity(flag)) max--;
+        for (int i = 0; i < max; i++)
+            if (m.Map.LvUpInfoS[i].Serial == 0) return i;
+        return -1;
+    }
+
+    /// <summary>
+    /// The stone and seconds from level lv to lv + 1, as GlobalFunction.GetLvUpStone/GetLvUpMinute read
+    /// them: castle (army type 11) and dragon lair (13) from lvdetail.dat, others from lvinfo.dat. False
+    /// at the level cap or for an unknown building.
+    /// </summary>
+    bool LvUpCost(byte id, byte lv, out int stone, out int seconds, out byte dragonLv)
+    {
+        stone = seconds = dragonLv = 0;
+        DataInfo d = _World.GetDataInfo(id);
+        bool dragonType = d.Kind == 6 || d.ArmyType == 11 || d.ArmyType == 13;
+        if (d.ID == 0 || lv >= (dragonType ? 30 : 10)) return false;
+        byte next = (byte)(lv + 1);
+        LevelData level;
+        _World.Levels.TryGetValue(next, out level);
+        if (d.ArmyType == 11 || d.ArmyType == 13)
+        {
+            stone = d.ArmyType == 11 ? level.clvupstone : level.dlvupstone;
+            seconds = (d.ArmyType == 11 ? level.clvtime : level.dlvtime) * 60;
+            dragonLv = d.ArmyType == 11 ? level.clvup : lv;
+            return true;
+        }
+        NpcLevelData rows;
+        if (!_World.NpcLevels.TryGetValue(id, out rows)) return false;
+        NpcLevelTableData row = rows.Level[dragonType ? (next % 3 == 0 ? next / 3 - 1 : next / 3) : next - 1];
+        stone = row.upgradeMatel;
+        seconds = row.upgradeTime * 60;
+        dragonLv = row.dragonLv;
+        return true;
+    }
+
+    static byte DragonLv(RNet_MainInfo m)
+    {
+        foreach (RDBBuild b in m.Map.BuildS)
+            if (b.ID == 103) return b.LV;
+        return 1;
+    }
+
+    /// <summary>What 5.2, 5.4, 5.7 and 5.11 replies carry after the buildings: troop caps, the temporary flag, no troop rows.</summary>
+    static void WriteCampAndFlag(ByteArrayBuffer reply, World.Player p)
+    {
+        RNet_Troop_Atk_Camp camp = new RNet_Troop_Atk_Camp();
+        camp.Max_TroopAttack = p.MainInfo.TroopS.Max_TroopAttack;
+        camp.Max_TroopCamp = p.MainInfo.TroopS.Max_TroopCamp;
+        camp.Serialize(reply);
+        reply.WriteUShort(10027);
+        reply.WriteInt(p.CityFlag);
+        reply.WriteBool(p.MainInfo.TroopS.IS_TroopOverMax);
+        reply.WriteByte(0);
+    }
+
+    static RDBBuild BuildAt(RNet_MainInfo m, ushort index, int serial)
+    {
+        if (index >= m.Map.BuildS.Length || m.Map.BuildS[index].ID == 0 || m.Map.BuildS[index].Serial != serial) return null;
+        return m.Map.BuildS[index];
+    }
+
+    void Fail(Connection c, byte main, byte sub, string why)
+    {
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(1);
+        Send(c, main, sub, reply, "result 1, " + why);
+    }
+
+    /// <summary>
+    /// An upgrade (SendMsg_005_001: index, serial, kind 1) -> RcvMsg_005_001: RDBBuild_LvUpS, the stone
+    /// item count, stone, the stone spent, gold, 0 (no diamonds). The stone is taken and the building
+    /// put in a free upgrade slot until now plus its time.
+    /// </summary>
+    void Rcv_005_001(Connection c, ByteArrayBuffer msg)
+    {
+        ushort index = msg.ReadUShort();
+        int serial = msg.ReadInt();
+        byte kind = msg.ReadByte();
+        Log(c, string.Format("in  (5,1) upgrade index {0} serial {1} kind {2}{3}", index, serial, kind, PlayerText(c)));
+        ref RNet_MainInfo m = ref c.Player.MainInfo;
+        RDBBuild b = BuildAt(m, index, serial);
+        int stone, seconds, slot = FreeLvUpSlot(m);
+        byte dragonLv;
+        if (b == null || !LvUpCost(b.ID, b.LV, out stone, out seconds, out dragonLv))
+            Fail(c, 5, 1, "no such building or at its top level");
+        else if (m.Map.Find_BuildLvUpInfoS(serial) >= 0 || slot < 0)
+            Fail(c, 5, 1, "already upgrading or no free upgrade slot");
+        else if (kind != 1 || m.Stone < stone || DragonLv(m) < dragonLv)
+            Fail(c, 5, 1, string.Format("kind {0}, stone {1} of {2}, dragon lair {3} of {4}", kind, m.Stone, stone, DragonLv(m), dragonLv));
+        else
+        {
+            m.Stone -= stone;
+            m.Map.LvUpInfoS[slot].Index = index;
+            m.Map.LvUpInfoS[slot].Serial = serial;
+            m.Map.LvUpInfoS[slot].EndTime = DateTime.Now.AddSeconds(seconds);
+            ByteArrayBuffer reply = new ByteArrayBuffer();
+            reply.WriteByte(0);
+            m.Map.LvUpInfoS.Serialize(reply);
+            reply.WriteByte(m.ItemS.Quant[1]);
+            reply.WriteInt(m.Stone);
+            reply.WriteInt(stone);
+            reply.WriteInt(m.Gold);
+            reply.WriteByte(0);
+            Send(c, 5, 1, reply, string.Format("result 0, building {0} lv {1} upgrading for {2} s, stone -{3} = {4}", b.ID, b.LV, seconds, stone, m.Stone));
+        }
+    }
+
+    /// <summary>
+    /// Finished upgrades (SendMsg_005_002: a count of index and serial) -> RcvMsg_005_002: the raised
+    /// buildings (RNet_BuildChangeS), RDBBuild_LvUpS, troop caps and flag. An upgrade whose end time
+    /// is still ahead (a few seconds' clock slack allowed) stays.
+    /// </summary>
+    void Rcv_005_002(Connection c, ByteArrayBuffer msg)
+    {
+        byte count = msg.ReadByte();
+        ref RNet_MainInfo m = ref c.Player.MainInfo;
+        List<RNet_BuildChange> done = new List<RNet_BuildChange>();
+        string text = string.Empty;
+        for (int i = 0; i < count; i++)
+        {
+            RNet_BuildLvUp_Comp comp = new RNet_BuildLvUp_Comp();
+            comp.Deserialize(msg);
+            int slot = m.Map.Find_BuildLvUpInfoS(comp.Serial);
+            RDBBuild b = BuildAt(m, comp.Index, comp.Serial);
+            if (slot < 0 || b == null || m.Map.LvUpInfoS[slot].EndTime > DateTime.Now.AddSeconds(5)) continue;
+            done.Add(RaiseLevel(m, slot, b, comp.Index));
+            text += string.Format(" building {0} serial {1} lv {2}", b.ID, b.Serial, b.LV);
+        }
+        Log(c, string.Format("in  (5,2) {0} upgrades finished{1}", count, PlayerText(c)));
+        if (done.Count == 0)
+        {
+            Fail(c, 5, 2, "none of them has finished");
+            return;
+        }
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        RNet_BuildChangeS changes = new RNet_BuildChangeS();
+        changes.Num = (byte)done.Count;
+        changes.Item = done.ToArray();
+        changes.Serialize(reply);
+        m.Map.LvUpInfoS.Serialize(reply);
+        WriteCampAndFlag(reply, c.Player);
+        Send(c, 5, 2, reply, "result 0," + text);
+    }
+
+    static RNet_BuildChange RaiseLevel(RNet_MainInfo m, int slot, RDBBuild b, ushort index)
+    {
+        b.LV++;
+        m.Map.LvUpInfoS[slot].Clear();
+        RNet_BuildChange change = new RNet_BuildChange();
+        change.Index = index;
+        change.Build = b;
+        return change;
+    }
+
+    /// <summary>
+    /// A running upgrade cancelled (SendMsg_005_003: index, serial) -> RcvMsg_005_003: RDBBuild_LvUpS
+    /// without it.
+    /// </summary>
+    void Rcv_005_003(Connection c, ByteArrayBuffer msg)
+    {
+        ushort index = msg.ReadUShort();
+        int serial = msg.ReadInt();
+        Log(c, string.Format("in  (5,3) cancel upgrade index {0} serial {1}{2}", index, serial, PlayerText(c)));
+        ref RNet_MainInfo m = ref c.Player.MainInfo;
+        int slot = m.Map.Find_BuildLvUpInfoS(serial);
+        if (slot < 0)
+        {
+            Fail(c, 5, 3, "that building is not upgrading");
+            return;
+        }
+        m.Map.LvUpInfoS[slot].Clear();
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        m.Map.LvUpInfoS.Serialize(reply);
+        Send(c, 5, 3, reply, "result 0, upgrade of serial " + serial + " cancelled");
+    }
+
+    /// <summary>
+    /// A running upgrade finished with gold (SendMsg_005_004: index, serial) -> RcvMsg_005_004: the
+    /// building, RDBBuild_LvUpS, gold left (RNet_BuildSpeed), troop caps, flag, the gold spent. The
+    /// price is the seconds left at sale.dat's rate, as GlobalFunction.SecondToMoney counts it.
+    /// </summary>
+    void Rcv_005_004(Connection c, ByteArrayBuffer msg)
+    {
+        ushort index = msg.ReadUShort();
+        int serial = msg.ReadInt();
+        Log(c, string.Format("in  (5,4) speed up index {0} serial {1}{2}", index, serial, PlayerText(c)));
+        ref RNet_MainInfo m = ref c.Player.MainInfo;
+        int slot = m.Map.Find_BuildLvUpInfoS(serial);
+        RDBBuild b = BuildAt(m, index, serial);
+        if (slot < 0 || b == null)
+        {
+            Fail(c, 5, 4, "that building is not upgrading");
+            return;
+        }
+        int seconds = (int)(m.Map.LvUpInfoS[slot].EndTime - DateTime.Now).TotalSeconds;
+        int gold = seconds <= 0 ? 0 : (int)Math.Ceiling(seconds * (SaleMoneyRate()));
+        if (m.Gold < gold)
+        {
+            Fail(c, 5, 4, string.Format("gold {0} of {1}", m.Gold, gold));
+            return;
+        }
+        m.Gold -= gold;
+        RNet_BuildChange change = RaiseLevel(m, slot, b, index);
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        change.Serialize(reply);
+        m.Map.LvUpInfoS.Serialize(reply);
+        RNet_BuildSpeed speed = new RNet_BuildSpeed();
+        speed.Gold = m.Gold;
+        speed.Serialize(reply);
+        WriteCampAndFlag(reply, c.Player);
+        reply.WriteInt(gold);
+        Send(c, 5, 4, reply, string.Format("result 0, building {0} lv {1}, gold -{2} = {3}", b.ID, b.LV, gold, m.Gold));
+    }
+
+    float SaleMoneyRate()
+    {
+        return _World.SaleMoney == 0 ? _World.SaleUnitTime : (float)_World.SaleMoney / _World.SaleUnitTime;
+    }
+
+    /// <summary>
+    /// Collecting (SendMsg_005_006: a count of index, serial and the amounts the client counted, then
+    /// the collect kind) -> RcvMsg_005_006: the collected buildings with a new collect time, then food,
+    /// stone and 1 (the client takes them as its totals). Each farm (army type 15) or mine (14) gives
+    /// its level's hourly output for the hours since its last collect, up to its store (lvdetail.dat),
+    /// as MainSceneManager.GetStoreResource counts it; the totals stop at the castle's stores.
+    /// </summary>
+    void Rcv_005_006(Connection c, ByteArrayBuffer msg)
+    {
+        byte count = msg.ReadByte();
+        ref RNet_MainInfo m = ref c.Player.MainInfo;
+        DateTime now = DateTime.Now;
+        List<RNet_BuildChange> changed = new List<RNet_BuildChange>();
+        int food = 0, stone = 0;
+        for (int i = 0; i < count; i++)
+        {
+            RNet_BuildGetRes res = new RNet_BuildGetRes();
+            res.Deserialize(msg);
+            RDBBuild b = BuildAt(m, res.Index, res.Serial);
+            DataInfo d = b == null ? new DataInfo() : _World.GetDataInfo(b.ID);
+            LevelData level;
+            if (b == null || b._GetResTime == 0 || (d.ArmyType != 14 && d.ArmyType != 15) || !_World.Levels.TryGetValue(b.LV, out level)) continue;
+            double hours = (int)(now - b.GetResTime).TotalSeconds / 3600.0;
+            if (d.ArmyType == 15) food += Math.Min((int)Math.Floor(hours * level.foutput), level.foodcap);
+            else stone += Math.Min((int)Math.Floor(hours * level.soutput), level.stonecap);
+            b.GetResTime = now;
+            RNet_BuildChange change = new RNet_BuildChange();
+            change.Index = res.Index;
+            change.Build = b;
+            changed.Add(change);
+        }
+        byte kind = msg.ReadByte();
+        Log(c, string.Format("in  (5,6) collect from {0} buildings, kind {1}{2}", count, kind, PlayerText(c)));
+        if (changed.Count == 0)
+        {
+            Fail(c, 5, 6, "nothing to collect there");
+            return;
+        }
+        LevelData castle;
+        _World.Levels.TryGetValue(CastleLv(m), out castle);
+        m.Food = Math.Max(m.Food, Math.Min(m.Food + food, castle.foodmax));
+        m.Stone = Math.Max(m.Stone, Math.Min(m.Stone + stone, castle.stonemax));
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        RNet_BuildChangeS changes = new RNet_BuildChangeS();
+        changes.Num = (byte)changed.Count;
+        changes.Item = changed.ToArray();
+        changes.Serialize(reply);
+        reply.WriteInt(m.Food);
+        reply.WriteInt(m.Stone);
+        reply.WriteByte(1);
+        Send(c, 5, 6, reply, string.Format("result 0, food +{0} = {1}, stone +{2} = {3}", food, m.Food, stone, m.Stone));
+    }
+
+    static byte CastleLv(RNet_MainInfo m)
+    {
+        foreach (RDBBuild b in m.Map.BuildS)
+            if (b.ID == 101) return b.LV;
+        return 1;
+    }
+
+    /// <summary>
+    /// Build mode's result (SendMsg_005_007: kind 1, RNet_BuildSet) -> RcvMsg_005_007: the new RDBMap,
+    /// food, stone, gold, troop caps, flag, 0 (no diamonds), the stone spent. Recycled buildings go,
+    /// moved ones move, the roads are replaced (no more than the dragon lair's level allows), and each
+    /// new building costs its datainfo.dat food and stone and stands at level 0 in an upgrade slot
+    /// until its level 1 time (lvinfo.dat) has passed; a recycled one gives its cost back.
+    /// </summary>
+    void Rcv_005_007(Connection c, ByteArrayBuffer msg)
+    {
+        byte kind = msg.ReadByte();
+        RNet_BuildSet set = new RNet_BuildSet();
+        set.Deserialize(msg);
+        Log(c, string.Format("in  (5,7) build mode kind {0}: {1} recycled, {2} added, {3} moved{4}", kind, set.DeleteNum, set.AddNum, set.MoveNum, PlayerText(c)));
+        ref RNet_MainInfo m = ref c.Player.MainInfo;
+        RDBMap map = m.Map.Clone();
+        int food = 0, stone = 0, serial = 0, roads = 0;
+        foreach (RDBBuild b in map.BuildS)
+            serial = Math.Max(serial, b.Serial);
+        for (int i = 0; i < set.DeleteNum; i++)
+        {
+            int index = map.Find_BuildSFor(set.BuildDeleteS[i].Serial);
+            DataInfo d = index < 0 ? new DataInfo() : _World.GetDataInfo(map.BuildS[index].ID);
+            if (d.ID == 0 || d.ID == 101 || d.ID == 103 || !map.RemoveBuild(index, set.BuildDeleteS[i].Serial)) { Fail(c, 5, 7, "cannot recycle serial " + set.BuildDeleteS[i].Serial); return; }
+            food -= d.Build_NeedFood;
+            stone -= d.Build_NeedStone;
+        }
+        for (int i = 0; i < set.MoveNum; i++)
+        {
+            RNet_BuildMove move = set.BuildMoveS[i];
+            int index = map.Find_BuildSFor(move.Serial);
+            if (index < 0 || !map.MoveBuild(index, move.Serial, move.X, move.Y, move.Dir)) { Fail(c, 5, 7, "cannot move serial " + move.Serial); return; }
+        }
+        for (int x = 0; x < GLOBALCONST.cBlockWidth; x++)
+            for (int y = 0; y < GLOBALCONST.cBlockWidth; y++)
+                roads += set.Road[x, y];
+        LevelData dragon;
+        _World.Levels.TryGetValue(DragonLv(m), out dragon);
+        if (roads > dragon.road) { Fail(c, 5, 7, string.Format("{0} roads, {1} allowed", roads, dragon.road)); return; }
+        map.RoadS = set.Road;
+        DateTime now = DateTime.Now;
+        string added = string.Empty;
+        for (int i = 0; i < set.AddNum; i++)
+        {
+            RNet_BuildAdd add = set.BuildAddS[i];
+            DataInfo d = _World.GetDataInfo(add.ID);
+            int index = map.FindEmty_BuildS();
+            int ignored, seconds;
+            byte dragonLv;
+            if (d.ID == 0 || d.ID == 101 || d.ID == 103 || index < 0 || !LvUpCost(add.ID, 0, out ignored, out seconds, out dragonLv)) { Fail(c, 5, 7, "cannot add building " + add.ID); return; }
+            RDBBuild b = map.BuildS[index];
+            b.ID = add.ID;
+            b.Serial = ++serial;
+            b.X = add.X;
+            b.Y = add.Y;
+            b.Dir = add.Dir;
+            b.GetResTime = now;
+            food += d.Build_NeedFood;
+            stone += d.Build_NeedStone;
+            int slot = FreeLvUpSlot(new RNet_MainInfo { Map = map, FlagS = m.FlagS });
+            if (slot < 0 || seconds == 0)
+                b.LV = 1;
+            else
+            {
+                map.LvUpInfoS[slot] = new RDBBuild_LvUp { Index = (ushort)index, Serial = b.Serial, EndTime = now.AddSeconds(seconds) };
+            }
+            added += string.Format(" {0} at {1},{2} serial {3} lv {4}", b.ID, b.X, b.Y, b.Serial, b.LV);
+        }
+        if (kind != 1 || m.Food < food || m.Stone < stone)
+        {
+            Fail(c, 5, 7, string.Format("kind {0}, food {1} of {2}, stone {3} of {4}", kind, m.Food, food, m.Stone, stone));
+            return;
+        }
+        m.Map = map;
+        m.Food -= food;
+        m.Stone -= stone;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        map.Serialize(reply);
+        reply.WriteInt(m.Food);
+        reply.WriteInt(m.Stone);
+        reply.WriteInt(m.Gold);
+        WriteCampAndFlag(reply, c.Player);
+        reply.WriteByte(0);
+        reply.WriteInt(Math.Max(stone, 0));
+        Send(c, 5, 7, reply, string.Format("result 0, food {0} stone {1}, added{2}", m.Food, m.Stone, added));
+    }
+
+    /// <summary>
+    /// The tower task's temporary flag (SendMsg_005_013: flag 10027 and the client's status) ->
+    /// RcvMsg_005_013: the flag as the world keeps it.
+    /// </summary>
+    void Rcv_005_013(Connection c, ByteArrayBuffer msg)
+    {
+        ushort flag = msg.ReadUShort();
+        int status = msg.ReadInt();
+        Log(c, string.Format("in  (5,13) flag {0} status {1}{2}", flag, status, PlayerText(c)));
+        c.Player.CityFlag = status;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteUShort(flag);
+        reply.WriteInt(status);
+        Send(c, 5, 13, reply, string.Format("result 0, flag {0} = {1}", flag, status));
+    }
+}

@@ -1,0 +1,105 @@
+using System;
+using Xunit;
+
+/// <summary>The city's jobs: build, upgrade, speed up, collect, move and recycle.</summary>
+[Collection("Player")]
+public class CityTests
+{
+    /// <summary>
+    /// A player past the tutorial (flag 153) with the dragon lair at level 6, farms and mines open to
+    /// build, a city the build mode takes as legal (castle, lair and camp stand on road and face no
+    /// way, every road joined to the start at (11, 0)), a free spot for a farm at (12, 5) with its
+    /// road at (14, 5..6); the farm at (6, 6) last collected five hours ago.
+    /// </summary>
+    public static void PastTheTutorial(World.Player p, int food, int stone)
+    {
+        RNet_MainInfo m = p.MainInfo;
+        m.FlagS.SetFlag_Infinity(153, true);
+        m.Tech_Tree.SetOpen(104, true);
+        m.Tech_Tree.SetOpen(105, true);
+        m.Map.BuildS[1].LV = 6;
+        foreach (int i in new[] { 0, 1, 4 })
+            m.Map.BuildS[i].Dir = 4;
+        m.Map.BuildS[2].GetResTime = DateTime.Now.AddHours(-5);
+        int[,] roads = { { 11, 0, 11, 4 }, { 8, 4, 18, 4 }, { 8, 5, 8, 5 }, { 18, 5, 18, 5 }, { 10, 5, 10, 9 }, { 15, 5, 15, 9 }, { 6, 8, 8, 8 }, { 6, 9, 6, 11 }, { 14, 5, 14, 6 }, { 10, 10, 13, 13 }, { 15, 10, 17, 12 }, { 6, 12, 7, 13 } };
+        for (int i = 0; i < roads.GetLength(0); i++)
+            for (int x = roads[i, 0]; x <= roads[i, 2]; x++)
+                for (int y = roads[i, 1]; y <= roads[i, 3]; y++)
+                    m.Map.RoadS[x, y] = 1;
+        m.Food = food;
+        m.Stone = stone;
+        p.MainInfo = m;
+    }
+
+    static RDBBuild At(World.Player p, int x, int y)
+    {
+        foreach (RDBBuild b in p.MainInfo.Map.BuildS)
+            if (b.ID != 0 && b.X == x && b.Y == y) return b;
+        return null;
+    }
+
+    /// <summary>Taps the gold mine at (16, 6), its upgrade button, and the upgrade's OK (1200 stone, lvinfo.dat).</summary>
+    static void UpgradeTheMine(PlayerSession game)
+    {
+        game.Send("tap Ground 16 6");
+        game.ShowUntil("UI_Hint", "Lbl_Level \"LV 1\"");
+        game.Send("tap Btn_L");
+        game.ShowUntil("UI_LvupDetail", "Lbl_Stone \"1200\"");
+        game.Send("tap Btn_OK");
+    }
+
+    [Fact]
+    public void UpgradingAMineAndBuildingAFarmTakeStoneAndFoodAndShowTheirLevels()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, pl => PastTheTutorial(pl, 3000, 4000)))
+        {
+            // Upgrade the gold mine, then finish it with gold.
+            UpgradeTheMine(game);
+            game.ShowUntil("Lbl_Open_Stone \"2800\"");
+            lock (GameServers.World)
+                Assert.True(p.MainInfo.Map.Find_BuildLvUpInfoS(At(p, 16, 6).Serial) >= 0);
+            game.Send("tap Btn_Finish");
+            game.ShowUntil("Lbl_Level \"LV 2\"");
+            lock (GameServers.World)
+            {
+                Assert.Equal(2, At(p, 16, 6).LV);
+                Assert.Equal(2800, p.MainInfo.Stone);
+            }
+
+            // Build a farm at (12, 5): 100 food and 300 stone (datainfo.dat), under construction at level 0.
+            game.Send("tap ListItem_000");
+            game.ShowUntil("UI_EndBuilding", "Btn_Build [button]", "ListItem_001 [button]");
+            game.Send("drag ListItem_001 12 5");
+            game.Send("tap Btn_Build");
+            game.ShowUntil("Lbl_Open_Food \"2900\"", "Lbl_Open_Stone \"2500\"");
+            game.Send("tap Ground 12 5");
+            game.ShowUntil("Lbl_Level \"LV 0\"", "Lbl_TimeBar \"時間:");
+            lock (GameServers.World)
+            {
+                RDBBuild farm = At(p, 12, 5);
+                Assert.Equal(105, farm.ID);
+                Assert.Equal(0, farm.LV);
+                Assert.True(p.MainInfo.Map.Find_BuildLvUpInfoS(farm.Serial) >= 0);
+                Assert.Equal(2900, p.MainInfo.Food);
+            }
+        }
+    }
+
+    [Fact]
+    public void AnUpgradeThePlayerCannotPayForShowsTheGamesOwnMessage()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, pl => PastTheTutorial(pl, 3000, 100)))
+        {
+            UpgradeTheMine(game);
+            game.ShowUntil("UI_MessageBox", CONSTSTRING.UPGRADEMODE_ERROR_DIAMONDS);
+            lock (GameServers.World)
+            {
+                Assert.Equal(100, p.MainInfo.Stone);
+                Assert.Equal(1, At(p, 16, 6).LV);
+                Assert.True(p.MainInfo.Map.Find_BuildLvUpInfoS(At(p, 16, 6).Serial) < 0);
+            }
+        }
+    }
+}
