@@ -411,7 +411,7 @@ public class UI_EndBuilding : UIBase
                 // If any buildings are queued for demolition, the result is not sent here. The
                 // confirm-recycle tips window is opened instead, and sending is left to it.
                 if (Main.BuildingManager.RecycleList.Count != 0)
-                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_MESSAGE_BOX, true, false);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_Build_OK_Message, true, false);
                 else
                     Main.BuildingManager.SendBuildResult(1);
                 // The hand highlight is destroyed straight away, even when confirmation is still

@@ -381,7 +381,7 @@ public partial class GameServer
         WriteCampAndFlag(reply, c.Player);
         reply.WriteByte(0);
         reply.WriteInt(Math.Max(stone, 0));
-        Send(c, 5, 7, reply, string.Format("result 0, food {0} stone {1}, added{2}", m.Food, m.Stone, added));
+        Send(c, 5, 7, reply, string.Format("result 0, food {0} stone {1}, {2} recycled, {3} moved, added{4}", m.Food, m.Stone, set.DeleteNum, set.MoveNum, added.Length == 0 ? " none" : added));
     }
 
     /// <summary>

@@ -102,4 +102,37 @@ public class CityTests
             }
         }
     }
+
+    [Fact]
+    public void CollectingFromAFarmThenMovingTheMineAndRecyclingTheCamp()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, pl => PastTheTutorial(pl, 3000, 4000)))
+        {
+            // Five hours of a level 1 farm: 100 food an hour (lvdetail.dat).
+            game.Send("tap Ground 6 6");
+            game.ShowUntil("Lbl_Open_Food \"3500\"");
+            game.Send("tap Ground 16 6");
+            game.ShowUntil("UI_Hint");
+            game.Send("tap ListItem_000");
+            game.ShowUntil("UI_EndBuilding", "Btn_Build [button]");
+            game.Send("tap Ground 6 12");
+            game.ShowUntil("Btn_RecycleOne [button]");
+            game.Send("tap Btn_RecycleOne");
+            game.Send("tap Ground 16 6");
+            game.Send("drag Ground 12 5");
+            game.Send("tap Btn_Build");
+            game.ShowUntil("UI_Build_OK_Message", "Btn_OK [button]");
+            game.Send("tap UI_Build_OK_Message(Clone)/Btn_OK");
+            // The camp gives back its 200 food and 200 stone (datainfo.dat).
+            game.ShowUntil("Lbl_Open_Food \"3700\"", "Lbl_Open_Stone \"4200\"");
+            lock (GameServers.World)
+            {
+                Assert.Equal(104, At(p, 12, 5).ID);
+                Assert.Null(At(p, 16, 6));
+                Assert.Null(At(p, 6, 12));
+                Assert.Equal(3700, p.MainInfo.Food);
+            }
+        }
+    }
 }
