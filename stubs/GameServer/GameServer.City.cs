@@ -1,5 +1,5 @@
 // Stands in for the game server's city side (main 5): building in build mode, upgrades and their
-// finish, speed-up with gold, cancel, collecting from farms and mines. Costs and times come from
+// finish, speed-up with gold or item 9, cancel, collecting from farms and mines. Costs and times come from
 // the tables the client reads (datainfo.dat, lvinfo.dat, lvdetail.dat, sale.dat); the buildings
 // are kept in the player's RDBMap (position, level, upgrade end time).
 using System;
@@ -169,17 +169,25 @@ public partial class GameServer
         return change;
     }
 
+    /// <summary>Reads a request's index and serial and logs it; the upgrade slot of that serial, or -1.</summary>
+    int ReadUpgrade(Connection c, ByteArrayBuffer msg, byte sub, string what, out ushort index, out int serial)
+    {
+        index = msg.ReadUShort();
+        serial = msg.ReadInt();
+        Log(c, string.Format("in  (5,{0}) {1} index {2} serial {3}{4}", sub, what, index, serial, PlayerText(c)));
+        return c.Player.MainInfo.Map.Find_BuildLvUpInfoS(serial);
+    }
+
     /// <summary>
     /// A running upgrade cancelled (SendMsg_005_003: index, serial) -> RcvMsg_005_003: RDBBuild_LvUpS
     /// without it.
     /// </summary>
     void Rcv_005_003(Connection c, ByteArrayBuffer msg)
     {
-        ushort index = msg.ReadUShort();
-        int serial = msg.ReadInt();
-        Log(c, string.Format("in  (5,3) cancel upgrade index {0} serial {1}{2}", index, serial, PlayerText(c)));
+        ushort index;
+        int serial;
+        int slot = ReadUpgrade(c, msg, 3, "cancel upgrade", out index, out serial);
         ref RNet_MainInfo m = ref c.Player.MainInfo;
-        int slot = m.Map.Find_BuildLvUpInfoS(serial);
         if (slot < 0)
         {
             Fail(c, 5, 3, "that building is not upgrading");
@@ -199,11 +207,10 @@ public partial class GameServer
     /// </summary>
     void Rcv_005_004(Connection c, ByteArrayBuffer msg)
     {
-        ushort index = msg.ReadUShort();
-        int serial = msg.ReadInt();
-        Log(c, string.Format("in  (5,4) speed up index {0} serial {1}{2}", index, serial, PlayerText(c)));
+        ushort index;
+        int serial;
+        int slot = ReadUpgrade(c, msg, 4, "speed up", out index, out serial);
         ref RNet_MainInfo m = ref c.Player.MainInfo;
-        int slot = m.Map.Find_BuildLvUpInfoS(serial);
         RDBBuild b = BuildAt(m, index, serial);
         if (slot < 0 || b == null)
         {
@@ -229,6 +236,32 @@ public partial class GameServer
         WriteCampAndFlag(reply, c.Player);
         reply.WriteInt(gold);
         Send(c, 5, 4, reply, string.Format("result 0, building {0} lv {1}, gold -{2} = {3}", b.ID, b.LV, gold, m.Gold));
+    }
+
+    /// <summary>
+    /// A running upgrade shortened by item 9 (SendMsg_005_012: index, serial) -> RcvMsg_005_012: the
+    /// upgrade slot and its new end time, Parm3 minutes (item.dat) sooner; 1 without the item.
+    /// </summary>
+    void Rcv_005_012(Connection c, ByteArrayBuffer msg)
+    {
+        ushort index;
+        int serial;
+        int slot = ReadUpgrade(c, msg, 12, "item speed-up", out index, out serial);
+        ref RNet_MainInfo m = ref c.Player.MainInfo;
+        ItemData item;
+        if (slot < 0 || m.ItemS.Quant[9] < 1 || !_World.Items.TryGetValue(9, out item))
+        {
+            Fail(c, 5, 12, "no such upgrade or no item 9");
+            return;
+        }
+        m.ItemS.Quant[9]--;
+        RDBBuild_LvUp lvUp = m.Map.LvUpInfoS[slot];
+        lvUp.EndTime = lvUp.EndTime.AddMinutes(-item.Parm3);
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteInt(slot);
+        reply.WriteDouble(lvUp.EndTime.ToOADate());
+        Send(c, 5, 12, reply, string.Format("result 0, slot {0} ends {1:HH:mm:ss}, {2} items left", slot, lvUp.EndTime, m.ItemS.Quant[9]));
     }
 
     float SaleMoneyRate()

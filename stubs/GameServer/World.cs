@@ -42,10 +42,11 @@ public class World
     RCreateRoleInit _CreateRoleInit;
     Dictionary<byte, DataInfo> _DataInfo = new Dictionary<byte, DataInfo>();
     // City jobs (GameServer.City.cs): building levels (lvinfo.dat), castle and dragon levels (lvdetail.dat),
-    // and sale.dat's first time-to-gold row (UnitTime seconds cost Money gold).
+    // sale.dat's first time-to-gold row (UnitTime seconds cost Money gold) and the items (item.dat).
     public Dictionary<byte, NpcLevelData> NpcLevels = new Dictionary<byte, NpcLevelData>();
     public Dictionary<byte, LevelData> Levels = new Dictionary<byte, LevelData>();
     public byte SaleUnitTime, SaleMoney;
+    public Dictionary<ushort, ItemData> Items = new Dictionary<ushort, ItemData>();
     public DataInfo GetDataInfo(byte id) { DataInfo d; _DataInfo.TryGetValue(id, out d); return d; }
     Dictionary<string, Player> _Accounts = new Dictionary<string, Player>();
     Dictionary<int, Player> _Players = new Dictionary<int, Player>();
@@ -75,6 +76,12 @@ public class World
             LevelData row = new LevelData();
             row.Deserialize(stream);
             Levels[row.Lv] = row;
+        }
+        for (stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "item.dat"))); !stream.isEnd(); )
+        {
+            ItemData row = new ItemData();
+            row.Deserialize(stream);
+            Items[row.ID] = row;
         }
         byte[] sale = File.ReadAllBytes(Path.Combine(tables, "sale.dat"));
         SaleUnitTime = sale[1];
