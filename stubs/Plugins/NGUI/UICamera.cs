@@ -24,7 +24,10 @@ public class UICamera : MonoBehaviour
     /// <summary>Sends funcName(obj) to go's components, as NGUI's Notify, unless the game's filter keeps it.</summary>
     public static void Notify(GameObject go, string funcName, object obj)
     {
-        if (go == null || (notifyFilter != null && !notifyFilter(go, funcName, obj))) return;
+        if (go == null) return;
+        // An exception in the game's filter is logged, as Unity logs one thrown in UICamera's update, and the message goes nowhere.
+        try { if (notifyFilter != null && !notifyFilter(go, funcName, obj)) return; }
+        catch (System.Exception e) { Debug.LogException(e); return; }
         go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
     }
 }
