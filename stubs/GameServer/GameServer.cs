@@ -126,6 +126,14 @@ public partial class GameServer
             case 4 << 8 | 7: Rcv_004_007(c, msg); break;
             case 4 << 8 | 8: Rcv_004_008(c, msg); break;
             case 7 << 8 | 10: Rcv_007_010(c, msg); break;
+            case 5 << 8 | 1: Rcv_005_001(c, msg); break;
+            case 5 << 8 | 2: Rcv_005_002(c, msg); break;
+            case 5 << 8 | 3: Rcv_005_003(c, msg); break;
+            case 5 << 8 | 4: Rcv_005_004(c, msg); break;
+            case 5 << 8 | 6: Rcv_005_006(c, msg); break;
+            case 5 << 8 | 7: Rcv_005_007(c, msg); break;
+            case 5 << 8 | 12: Rcv_005_012(c, msg); break;
+            case 5 << 8 | 13: Rcv_005_013(c, msg); break;
             case 9 << 8 | 3: Rcv_009_003(c, msg); break;
             case 9 << 8 | 4: Rcv_009_004(c, msg); break;
             case 10 << 8 | 1: Rcv_010_001(c, msg); break;

@@ -31,6 +31,8 @@ public partial class World
         // connection's push (set at login) for 000_004.
         public List<RNet_SqlMailMessage> SqlMails = new List<RNet_SqlMailMessage>();
         public Action<byte, byte, ByteArrayBuffer> Push;
+        // City jobs (GameServer.City.cs): the temporary flag their replies carry (10027, as 5.13 sets it).
+        public int CityFlag;
     }
 
     /// <summary>
@@ -75,6 +77,11 @@ public partial class World
 
     RCreateRoleInit _CreateRoleInit;
     Dictionary<byte, DataInfo> _DataInfo;
+    // City jobs (GameServer.City.cs): building levels (lvinfo.dat) and sale.dat's first time-to-gold row
+    // (UnitTime seconds cost Money gold).
+    public Dictionary<byte, NpcLevelData> NpcLevels;
+    public byte SaleUnitTime, SaleMoney;
+    public DataInfo GetDataInfo(byte id) { DataInfo d; _DataInfo.TryGetValue(id, out d); return d; }
     Dictionary<string, Player> _Accounts = new Dictionary<string, Player>();
     Dictionary<int, Player> _Players = new Dictionary<int, Player>();
     int _NextID = 1;
@@ -92,7 +99,7 @@ public partial class World
             if (!Parms.ContainsKey(parm.No))
                 Parms[parm.No] = parm;
         streamCutter sale = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "sale.dat")));
-        ReadRows<SaleTimeMoney>(sale, sale.getByte(), row => { });
+        ReadRows<SaleTimeMoney>(sale, sale.getByte(), row => { if (SaleUnitTime == 0) { SaleUnitTime = row.UnitTime; SaleMoney = row.Money; } });
         ReadRows<SaleProductData>(sale, sale.getByte(), row => SaleProducts[row.ID] = row);
         ReadRows<SaleResourceData>(sale, -1, row => SaleResources[row.CastleLv] = row);
         ReadRows<LevelData>(new streamCutter(File.ReadAllBytes(Path.Combine(tables, "lvdetail.dat"))), -1, row => Levels[row.Lv] = row);
@@ -110,6 +117,8 @@ public partial class World
 
         streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "mission.dat")));
         ReadRows<MissionData>(stream, stream.getByte(), row => Missions[row.ID] = row);
+
+        NpcLevels = Load<byte, NpcLevelData>(tables, "lvinfo.dat", row => row.npcID);
 
         // No timed event is running: each slot has its id and no times.
         for (int i = 0; i < Event_Info.Length; i++)
