@@ -665,7 +665,7 @@ public partial class UI_MailBox : UIBase
 			return;
 
 		UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Alliance2);
-		Main.UIManager.ShowGameUI((int)UI_NUM.UI_ALLIANCE, false);
+		Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, false);
 	}
 
 	private void OnLeaveTeam(object Sender, object e)

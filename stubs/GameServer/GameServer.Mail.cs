@@ -250,6 +250,81 @@ public partial class GameServer
     }
 
     /// <summary>
+    /// Removing a member (SendMsg_014_005: int member) -> RcvMsg_014_005: the member's id. 1 for a
+    /// member the alliance doesn't hold.
+    /// </summary>
+    void Rcv_014_005(Connection c, ByteArrayBuffer msg)
+    {
+        int id = msg.ReadInt();
+        Log(c, string.Format("in  (14,5) remove member {0}{1}", id, PlayerText(c)));
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (id <= 0 || !c.Player.MainInfo.Mail.DelAllianceMemberByID(id))
+        {
+            reply.WriteByte(1);
+            Send(c, 14, 5, reply, "result 1, no such member");
+            return;
+        }
+        reply.WriteByte(0);
+        reply.WriteInt(id);
+        Send(c, 14, 5, reply, "result 0, member removed");
+    }
+
+    /// <summary>
+    /// Leaving the team one joined (SendMsg_014_007) -> RcvMsg_014_007: 0, its master is
+    /// forgotten; 1 (the game's "Already Delete") when there is none.
+    /// </summary>
+    void Rcv_014_007(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (14,7) leave the team" + PlayerText(c));
+        RDBAlliance alliance = c.Player.MainInfo.Mail.Alliance;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte((byte)(alliance.MasterID == 0 ? 1 : 0));
+        Send(c, 14, 7, reply, alliance.MasterID == 0 ? "result 1, in no team" : "result 0, left master " + alliance.MasterID);
+        alliance.MasterID = 0;
+    }
+
+    static RDBAllianceMember MemberOf(World.Player p)
+    {
+        RDBAllianceMember member = new RDBAllianceMember();
+        member.MemberID = p.ID;
+        member.MemberName = p.Info.GameName;
+        member.Lv = p.MainInfo.Lv;
+        member.Local_Npc_ICON_ID = p.MainInfo.Local_Npc_ICON_ID;
+        member.AddTime = DateTime.Now.CSharpToDelphiTime();
+        return member;
+    }
+
+    /// <summary>
+    /// The invitation code (a player's id) sent (SendMsg_014_024: StringByByte code) ->
+    /// RcvMsg_014_024: 0, each is kept as the other's member (the client then fetches its
+    /// mailbox); 101 no such player, 106 already a member, 102 either team full (base.dat
+    /// parameter 27's N1 members).
+    /// </summary>
+    void Rcv_014_024(Connection c, ByteArrayBuffer msg)
+    {
+        string code = msg.ReadStringByByte();
+        Log(c, string.Format("in  (14,24) invitation code '{0}'{1}", code, PlayerText(c)));
+        int id;
+        World.Player p = c.Player, other = int.TryParse(code, out id) ? _World.FindByID(id) : null;
+        int max = _World.Parm(27).N1;
+        byte result = 0;
+        if (other == null || other == p)
+            result = 101;
+        else if (Array.Exists(p.MainInfo.Mail.AllianceMember, x => x.MemberID == other.ID))
+            result = 106;
+        else if (p.MainInfo.Mail.Alliance.MemberCount >= max || other.MainInfo.Mail.Alliance.MemberCount >= max)
+            result = 102;
+        else
+        {
+            p.MainInfo.Mail.AddAllianceMember(MemberOf(other));
+            other.MainInfo.Mail.AddAllianceMember(MemberOf(p));
+        }
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(result);
+        Send(c, 14, 24, reply, string.Format("result {0}, {1} members", result, p.MainInfo.Mail.Alliance.MemberCount));
+    }
+
+    /// <summary>
     /// A member's contribution taken (SendMsg_014_015: int member) -> RcvMsg_014_015: the member
     /// (nothing left to take), then the food and stone taken, which go to the alliance's warehouse.
     /// 1 for a member the alliance doesn't hold.

@@ -131,11 +131,14 @@ public partial class GameServer
             case 13 << 8 | 10: Rcv_013_010(c, msg); break;
             case 13 << 8 | 11: Rcv_013_011(c, msg); break;
             case 14 << 8 | 1: Rcv_014_001(c, msg); break;
+            case 14 << 8 | 5: Rcv_014_005(c, msg); break;
+            case 14 << 8 | 7: Rcv_014_007(c, msg); break;
             case 14 << 8 | 15: Rcv_014_015(c, msg); break;
             case 14 << 8 | 17: Rcv_014_017(c, msg); break;
             case 14 << 8 | 19: Rcv_014_019(c, msg); break;
             case 14 << 8 | 21: Rcv_014_021(c, msg); break;
             case 14 << 8 | 23: Rcv_014_023(c, msg); break;
+            case 14 << 8 | 24: Rcv_014_024(c, msg); break;
             case 21 << 8 | 2: Rcv_021_002(c, msg); break;
             default:
                 Log(c, string.Format("in  ({0},{1}) {2} bytes{3}: no reply written for this message", mainno, subno, msg.Available, PlayerText(c)));

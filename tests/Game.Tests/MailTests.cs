@@ -1,3 +1,4 @@
+using LanmeLor.Memory;
 using Xunit;
 
 /// <summary>The mailbox: mails the world sends, read, claimed and deleted; the friend alliance's tabs.</summary>
@@ -25,10 +26,19 @@ public class MailTests
     {
         World.Player p;
         string folder;
-        using (PlayerSession game = PlayerSession.Returning(out p, q => GameServers.World.SendMail(Prepare(q), "Player9 raided your city")))
+        using (PlayerSession game = PlayerSession.Returning(out p, q =>
+        {
+            RDBBattleRecord raid = new RDBBattleRecord() { Atk_ID = 9, Atk_GameName = "Player9", Def_ID = q.ID, AtkIsWin = true, Chg_Food = 100 };
+            raid.PvpTime = System.DateTime.Now.CSharpToDelphiTime();
+            GameServers.World.SendMail(Prepare(q), "Player9 raided your city", raid);
+        }))
         {
             World world = GameServers.World;
-            OpenMessages(game);
+            game.Send("tap Btn_Mail");
+            game.ShowUntil("UI_MailBox", "Tab2_Message [button]");
+            game.Send("tap Tab1_RevengeRecord");
+            game.ShowUntil("BattleEnemyName \"Player9\"");
+            game.Send("tap Tab2_Message");
             game.ShowUntil("MessageLabel \"Player9 raided your city\"");
             game.Send("tap MessageBtn");
             game.ShowUntil("EmptyHint \"");
@@ -97,7 +107,7 @@ public class MailTests
     }
 
     [Fact]
-    public void TheAllianceTabsChooseAndGiveUpAResearchAndHireTheHelper()
+    public void TheAllianceTabsHireTheHelperChooseAndGiveUpAResearchAndInviteAFriend()
     {
         World.Player p;
         using (PlayerSession game = PlayerSession.Returning(out p, q =>
@@ -136,6 +146,19 @@ public class MailTests
             game.ShowUntil("AllianceEditButtonLabel \"編輯\"");
             lock (world)
                 Assert.Equal(0, p.MainInfo.ResearchID.SelectIndex);
+            World.Player friend;
+            lock (world)
+                friend = world.Login(new RNet_AccountLogin { Account = "friend-" + p.ID });
+            game.Send("tap AllianceInvitationButton");
+            game.ShowUntil("Input_Name [button]", "Btn_Submit2 [button]");
+            game.Send("type Input_Name " + friend.ID);
+            game.Send("tap Btn_Submit2");
+            game.ShowUntil("Lbl_Message \"成功加入研發團\"");
+            game.Send("tap Tab2_Message");
+            game.Send("tap Tab5_Alliance");
+            game.ShowUntil("AllianceMemberName \"" + friend.Info.GameName + "\"");
+            lock (world)
+                Assert.Contains(friend.MainInfo.Mail.AllianceMember, m => m.MemberID == p.ID);
         }
     }
 }
