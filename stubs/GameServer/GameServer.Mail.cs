@@ -429,6 +429,27 @@ public partial class GameServer
     }
 
     /// <summary>
+    /// The research points (assist points) (SendMsg_014_022: byte kind) -> RcvMsg_014_022: kind,
+    /// int points. Exchange (0) moves them into the warehouse's food; Reactivate (1) reports them.
+    /// </summary>
+    void Rcv_014_022(Connection c, ByteArrayBuffer msg)
+    {
+        NetManage.Kind kind = (NetManage.Kind)msg.ReadByte();
+        Log(c, string.Format("in  (14,22) research points {0}{1}", kind, PlayerText(c)));
+        World.Player p = c.Player;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteByte((byte)kind);
+        if (kind == NetManage.Kind.Exchange)
+        {
+            p.MainInfo.Mail.Alliance.WFood += p.MainInfo.ARMP;
+            p.MainInfo.ARMP = 0;
+        }
+        reply.WriteInt(p.MainInfo.ARMP);
+        Send(c, 14, 22, reply, string.Format("result 0, points {0}, warehouse food {1}", p.MainInfo.ARMP, p.MainInfo.Mail.Alliance.WFood));
+    }
+
+    /// <summary>
     /// The alliance's mailbox again (SendMsg_014_023) -> RcvMsg_014_023: RDBMail.
     /// </summary>
     void Rcv_014_023(Connection c, ByteArrayBuffer msg)

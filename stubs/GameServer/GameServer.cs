@@ -137,6 +137,7 @@ public partial class GameServer
             case 14 << 8 | 17: Rcv_014_017(c, msg); break;
             case 14 << 8 | 19: Rcv_014_019(c, msg); break;
             case 14 << 8 | 21: Rcv_014_021(c, msg); break;
+            case 14 << 8 | 22: Rcv_014_022(c, msg); break;
             case 14 << 8 | 23: Rcv_014_023(c, msg); break;
             case 14 << 8 | 24: Rcv_014_024(c, msg); break;
             case 21 << 8 | 2: Rcv_021_002(c, msg); break;

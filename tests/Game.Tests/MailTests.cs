@@ -113,6 +113,7 @@ public class MailTests
         using (PlayerSession game = PlayerSession.Returning(out p, q =>
         {
             Prepare(q).MainInfo.Gold = 100;
+            q.MainInfo.ARMP = 50;
             for (int i = 0; i < 6; i++)
             {
                 q.MainInfo.ResearchID.ID[i] = (ushort)(1 + i % 3);
@@ -139,6 +140,10 @@ public class MailTests
                 Assert.Equal(90, p.MainInfo.Gold);
                 Assert.Contains(p.MainInfo.Mail.AllianceMember, m => m.MemberID == 40);
             }
+            game.Send("tap Sprite_ARMP_BtnBG");
+            game.ShowUntil("Label_ARMP_Nums \"0\"");
+            lock (world)
+                Assert.Equal(50, p.MainInfo.Mail.Alliance.WFood);
             game.Send("tap AllianceEditButton");
             game.Send("tap AllianceGetButton");
             game.ShowUntil("Btn_OK [button]");
