@@ -11,7 +11,7 @@ using AES;
 using LanmeLor.Memory;
 using LanmeLor.SocketTool;
 
-public class GameServer
+public partial class GameServer
 {
     /// <summary>
     /// MobileNetBase's _HeadCode and _PackCompressSize, and the AES password of MoblicClient.
@@ -70,6 +70,7 @@ public class GameServer
         Connection c = new Connection();
         c.Name = client.Client.RemoteEndPoint.ToString();
         c.Stream = client.GetStream();
+        Register(c);
         Log(c, "connected");
         using (client)
         {
@@ -93,6 +94,7 @@ public class GameServer
                 Log(c, "error " + e.Message);
             }
         }
+        lock (_World) _Connections.Remove(c);
         Log(c, "closed");
     }
 
@@ -116,13 +118,18 @@ public class GameServer
         {
             case 1 << 8 | 1: Rcv_001_001(c, msg); break;
             case 1 << 8 | 2: Rcv_001_002(c, msg); break;
-            case 1 << 8 | 81: Rcv_001_081(c, msg); break;
             case 2 << 8 | 1: Rcv_002_001(c, msg); break;
             case 2 << 8 | 2: Rcv_002_002(c, msg); break;
             case 4 << 8 | 4: Rcv_004_004(c, msg); break;
             case 4 << 8 | 8: Rcv_004_008(c, msg); break;
             case 9 << 8 | 3: Rcv_009_003(c, msg); break;
             case 9 << 8 | 4: Rcv_009_004(c, msg); break;
+            // Social (GameServer.Social.cs)
+            case 1 << 8 | 32: Rcv_001_032(c, msg); break;
+            case 1 << 8 | 81: Rcv_001_081(c, msg); break;
+            case 1 << 8 | 83: Rcv_001_083(c, msg); break;
+            case 12 << 8 | 2: Rcv_012_002(c, msg); break;
+            case 21 << 8 | 1: Rcv_021_001(c, msg); break;
             case 21 << 8 | 2: Rcv_021_002(c, msg); break;
             default:
                 Log(c, string.Format("in  ({0},{1}) {2} bytes{3}: no reply written for this message", mainno, subno, msg.Available, PlayerText(c)));
@@ -223,25 +230,6 @@ public class GameServer
     }
 
     /// <summary>
-    /// Push device (SendMsg_001_081) -> RcvMsg_001_081.
-    /// </summary>
-    void Rcv_001_081(Connection c, ByteArrayBuffer msg)
-    {
-        byte os = msg.ReadByte();
-        string device = msg.ReadStringByByte();
-        Log(c, string.Format("in  (1,81) push device os {0} token '{1}'{2}", os, device, PlayerText(c)));
-        if (c.Player == null)
-        {
-            Log(c, "(1,81) before a login on this connection: no reply");
-            return;
-        }
-        c.Player.DeviceToken = device;
-        ByteArrayBuffer reply = new ByteArrayBuffer();
-        reply.WriteByte(0);
-        Send(c, 1, 81, reply, "result 0");
-    }
-
-    /// <summary>
     /// Account data (SendMsg_002_001) -> RcvMsg_002_001: RNet_Account, server ids and names.
     /// </summary>
     void Rcv_002_001(Connection c, ByteArrayBuffer msg)
@@ -271,18 +259,6 @@ public class GameServer
         reply.WriteByte(0);
         m.Serialize(reply);
         Send(c, 2, 2, reply, string.Format("result 0, lv {0} food {1} stone {2} gold {3} buildings {4}", m.Lv, m.Food, m.Stone, m.Gold, m.Map.BuildSCount));
-    }
-
-    /// <summary>
-    /// Chat list (SendMsg_021_002) -> RcvMsg_021_002. This world keeps no chat messages.
-    /// </summary>
-    void Rcv_021_002(Connection c, ByteArrayBuffer msg)
-    {
-        int userid = msg.ReadInt();
-        Log(c, string.Format("in  (21,2) chat list, user {0}{1}", userid, PlayerText(c)));
-        ByteArrayBuffer reply = new ByteArrayBuffer();
-        reply.WriteByte(0);
-        Send(c, 21, 2, reply, "0 messages");
     }
 
     /// <summary>

@@ -17,6 +17,23 @@ public class World
         public string DeviceToken;
         public RNet_Account Info;
         public RNet_MainInfo MainInfo;
+        // Social jobs: the coupon codes used.
+        public HashSet<string> UsedCoupons = new HashSet<string>();
+    }
+
+    /// <summary>
+    /// A chat line the world keeps (UI_Chat.ChatKind, the world channel it was said in, the speaker).
+    /// </summary>
+    public class ChatLine
+    {
+        public byte Kind;
+        public ushort CCN;
+        public int GuildID;
+        public int RoleID;
+        public string Name;
+        public string Text;
+        public byte BGColor;
+        public DateTime Time;
     }
 
     /// <summary>
@@ -36,6 +53,13 @@ public class World
     public rDb_EventControl_Info[] Event_Info = new rDb_EventControl_Info[26];
     public rDB_Announcement_Data Announcement_Info = new rDB_Announcement_Data() { AnnouncementData = new rDB_Announcement_Info[0] };
     public rDB_Announcement_Data Rolling_Announcement_Info = new rDB_Announcement_Data() { AnnouncementData = new rDB_Announcement_Info[0] };
+    /// <summary>
+    /// Social jobs: raised by whoever changes the announcements, so the server pushes them; the chat
+    /// lines kept; the coupon codes of stubs/GameServer/Coupons.txt.
+    /// </summary>
+    public int AnnouncementSerial;
+    public List<ChatLine> ChatLines = new List<ChatLine>();
+    public string CouponFile;
 
     RCreateRoleInit _CreateRoleInit;
     Dictionary<byte, DataInfo> _DataInfo = new Dictionary<byte, DataInfo>();
@@ -45,6 +69,7 @@ public class World
 
     public World(string tables)
     {
+        CouponFile = Path.GetFullPath(Path.Combine(tables, "..", "..", "..", "stubs", "GameServer", "Coupons.txt"));
         _CreateRoleInit = new RCreateRoleInit();
         _CreateRoleInit.Deserialize(new streamCutter(File.ReadAllBytes(Path.Combine(tables, "base.dat"))));
 

@@ -1,0 +1,112 @@
+using System;
+using System.IO;
+using Xunit;
+
+/// <summary>Chat, coupons, options and switching, friends, announcements: jobs through the Player.</summary>
+[Collection("Player")]
+public class SocialTests
+{
+    /// <summary>A returning player who skipped the tutorial (flag 153), as the world keeps one.</summary>
+    static PlayerSession Returning(out World.Player p, Action<World.Player> prepare = null)
+    {
+        return PlayerSession.Returning(out p, pl =>
+        {
+            pl.MainInfo.FlagS.SetFlag_Infinity(153, true);
+            if (prepare != null) prepare(pl);
+        });
+    }
+
+    [Fact]
+    public void TwoPlayersChatAndEachSeesTheOthersLine()
+    {
+        World.Player a, b;
+        using (PlayerSession first = Returning(out a))
+        using (PlayerSession second = Returning(out b))
+        {
+            first.Send("tap Btn_Active");
+            first.Send("type Sprite_Speak_bg02 hello from the first");
+            first.Send("tap Sprite_SpeakBG");
+            second.Send("tap Btn_Active");
+            second.ShowUntil("Lbl_Message \"" + a.Info.GameName + "：hello from the first\"");
+            second.Send("type Sprite_Speak_bg02 hi back");
+            second.Send("tap Sprite_SpeakBG");
+            first.ShowUntil("：hello from the first\"", "Lbl_Message \"" + b.Info.GameName + "：hi back\"");
+        }
+        lock (GameServers.World)
+            Assert.Contains(GameServers.World.ChatLines, l => l.RoleID == b.ID && l.Text == "hi back");
+    }
+
+    static void OpenOptions(PlayerSession game)
+    {
+        game.Send("tap ListItem_004");
+        game.ShowUntil("UI_OtherBtnPanel", "Btn_Option [button]");
+        game.Send("tap Btn_Option");
+        game.ShowUntil("UI_Option", "Lbl_BGM_IO");
+    }
+
+    [Fact]
+    public void ACouponFromTheWorldsFileGivesItsGoldOnceAndAnUnknownOrUsedCodeShowsTheGamesMessage()
+    {
+        World.Player p;
+        using (PlayerSession game = Returning(out p))
+        {
+            int gold = p.MainInfo.Gold;
+            OpenOptions(game);
+            game.Send("tap Btn_Coupon");
+            game.ShowUntil("UI_Coupon", "Input_CouponNum");
+            game.Send("type Input_CouponNum NOSUCHCODE");
+            game.Send("tap Btn_Get");
+            game.ShowUntil("無效的號碼");
+            game.Send("type Input_CouponNum DRAGONDAY");
+            game.Send("tap Btn_Get");
+            game.ShowUntil("Lbl_Open_Money \"" + (gold + 120) + "\"", "Lbl_CouponNum \"\"");
+            game.Send("type Input_CouponNum DRAGONDAY");
+            game.Send("tap Btn_Get");
+            game.ShowUntil("此號碼已經被使用");
+        }
+        lock (GameServers.World)
+            Assert.Equal(p.MainInfo.Gold, GameServers.World.FindByID(p.ID).MainInfo.Gold);
+        Assert.Contains("DRAGONDAY", p.UsedCoupons);
+    }
+
+    [Fact]
+    public void MutedMusicIsKeptAcrossARestartAndSwitchingLoadsTheOtherPlayersCity()
+    {
+        World.Player other;
+        GameServers.Start();
+        lock (GameServers.World)
+        {
+            other = GameServers.World.Login(new RNet_AccountLogin { Account = "test-" + Guid.NewGuid().ToString("N") });
+            other.Info.GameName = "SwitchTarget";
+            other.MainInfo.Mail.Alliance.InvitationCode = "K7Q2M9";
+            for (int id = 1; id <= 50; id++)
+                other.MainInfo.Beginer.SetPass(id);
+            other.MainInfo.FlagS.SetFlag_Infinity(153, true);
+        }
+        World.Player p;
+        string folder;
+        using (PlayerSession game = Returning(out p))
+        {
+            OpenOptions(game);
+            game.Send("tap Btn_BGM");
+            game.ShowUntil("Lbl_BGM_IO \"關閉\"");
+            game.Send("tap Btn_Back");
+            folder = game.Persistent;
+        }
+        Assert.Contains("<Music>False</Music>", File.ReadAllText(Path.Combine(folder, "SystemFile.xml")));
+        using (PlayerSession game = new PlayerSession(folder))
+        {
+            game.ShowUntil("Btn_LoginGen [button]");
+            game.Send("tap Btn_LoginGen");
+            game.ShowUntil("UI_Main", "Lbl_Open_Food");
+            OpenOptions(game);
+            game.ShowUntil("Lbl_BGM_IO \"關閉\"");
+            game.Send("tap Btn_SwitchAccount");
+            game.ShowUntil("UI_SwitchLogin", "Btn_Submit");
+            game.Send("type Input_Account " + other.ID);
+            game.Send("type Input_Code K7Q2M9");
+            game.Send("tap Btn_Submit");
+            game.ShowUntil("UI_Main", "Lbl_Name \"SwitchTarget\"");
+        }
+    }
+}
