@@ -109,4 +109,49 @@ public class SocialTests
             game.ShowUntil("UI_Main", "Lbl_Name \"SwitchTarget\"");
         }
     }
+
+    static rDB_Announcement_Data Announcements(string title, string text)
+    {
+        rDB_Announcement_Info a = new rDB_Announcement_Info { ID = 1, Title = title, Text = text, Minute = 1, CountryID = 255 };
+        a.StartTime = DateTime.Now.AddHours(-1);
+        a.EndTime = DateTime.Now.AddHours(1);
+        return new rDB_Announcement_Data { AnnouncementData = new[] { a } };
+    }
+
+    [Fact]
+    public void TheWorldsAnnouncementsShowAtLoginAndWhenTheyChangeAndAPageOpensInTheWebView()
+    {
+        GameServers.Start();
+        World world = GameServers.World;
+        rDB_Announcement_Data none = world.Rolling_Announcement_Info;
+        lock (world)
+            world.Rolling_Announcement_Info = Announcements(string.Empty, "Double gold this weekend");
+        try
+        {
+            World.Player p;
+            using (PlayerSession game = Returning(out p))
+            {
+                game.ShowUntil("lbl_Rolling_Announcement \"Double gold this weekend");
+                lock (world)
+                {
+                    world.Announcement_Info = Announcements("Maintenance", "The world rests at midnight");
+                    world.AnnouncementSerial++;
+                }
+                game.ShowUntil("Lbl_Title \"Maintenance\"", "Lbl_Message \"The world rests at midnight\"");
+                game.Send("tap Btn_OK");
+                OpenOptions(game);
+                game.Send("tap Btn_Tutorial");
+                game.ShowUntil("webview " + GameSet.OPTION_WIKI_URL + " shown");
+            }
+        }
+        finally
+        {
+            lock (world)
+            {
+                world.Rolling_Announcement_Info = none;
+                world.Announcement_Info = none;
+                world.AnnouncementSerial++;
+            }
+        }
+    }
 }

@@ -1,6 +1,7 @@
 // Stands in for unity-webview by Kogarasi (Kogarasi.WebView: WebViewBehavior, IWebViewCallback): no page is
 // fetched; the view keeps the URL it is asked to show and whether it is visible. The view last
-// created (until destroyed) is WebViewBehavior.Current, for the Player's text renderer to print.
+// created (until destroyed) is WebViewBehavior.Current, for the Player's text renderer to print
+// (its URL and visibility).
 // A load starts and finishes on the frame after LoadURL, through the callback.
 using UnityEngine;
 
@@ -58,6 +59,14 @@ namespace Kogarasi.WebView
         public void setCallback(IWebViewCallback callback)
         {
             this.callback = callback;
+        }
+
+        /// <summary>
+        /// What the Player's `show` prints: the URL and whether the page is shown.
+        /// </summary>
+        public override string ToString()
+        {
+            return (Url ?? "(no page)") + (Visible ? " shown" : " hidden");
         }
 
         public void OnDestroy()
