@@ -164,6 +164,50 @@ public partial class GameServer
     }
 
     /// <summary>
+    /// Friends' ranks (SendMsg_010_005: kind, count, the friends' social ids) -> RcvMsg_010_005:
+    /// 0, then each friend who plays in this world (a Facebook login's account "ID@fb") as its id
+    /// and RNet_Rank, its rank being its place by points among these friends and the player.
+    /// </summary>
+    void Rcv_010_005(Connection c, ByteArrayBuffer msg)
+    {
+        ushort kind = msg.ReadUShort();
+        ushort count = msg.ReadUShort();
+        List<long> ids = new List<long>();
+        List<World.Player> friends = new List<World.Player>();
+        for (int i = 0; i < count; i++)
+        {
+            long id = msg.ReadLong();
+            World.Player f = _World.FindByAccount(id + "@fb");
+            if (f == null)
+                continue;
+            ids.Add(id);
+            friends.Add(f);
+        }
+        Log(c, string.Format("in  (10,5) friends' ranks, kind {0}, {1} ids{2}", kind, count, PlayerText(c)));
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteUShort((ushort)friends.Count);
+        for (int i = 0; i < friends.Count; i++)
+        {
+            World.Player f = friends[i];
+            RNet_Rank r = new RNet_Rank();
+            r.UserID = f.ID;
+            r.GameName = f.Info.GameName;
+            r.Rank = (ushort)(friends.FindAll(o => o.MainInfo.PointS > f.MainInfo.PointS).Count + (c.Player.MainInfo.PointS > f.MainInfo.PointS ? 2 : 1));
+            r.PointS = f.MainInfo.PointS;
+            r.Lv = f.MainInfo.Lv;
+            r.DragonLv = 1;
+            foreach (RDBBuild b in f.MainInfo.Map.BuildS)
+                if (b.ID == 103)
+                    r.DragonLv = (ushort)b.LV;
+            r.NPC_ID = f.MainInfo.Local_Npc_ICON_ID;
+            reply.WriteLong(ids[i]);
+            r.Serialize(reply);
+        }
+        Send(c, 10, 5, reply, string.Format("result 0, {0} friends play here", friends.Count));
+    }
+
+    /// <summary>
     /// A coupon code (SendMsg_012_002) -> RcvMsg_012_002: 1 for a code the world's file doesn't
     /// hold, 3 for one this player used already; else its gold is given (pushed first with
     /// RcvMsg_001_102, the new gold) and 0.

@@ -116,6 +116,13 @@ public class World
         return null;
     }
 
+    public Player FindByAccount(string account)
+    {
+        Player p;
+        _Accounts.TryGetValue(account, out p);
+        return p;
+    }
+
     /// <summary>
     /// The stored player of the account (a role-id login names the player id); an account the world
     /// doesn't know, or none, gets a new player.

@@ -154,4 +154,38 @@ public class SocialTests
             }
         }
     }
+
+    [Fact(Skip = "the rank screen's friends request (10,5) waits behind its ranking request (10,1), answered by the PvP helper's branch")]
+    public void TheRankScreensFriendsListShowsTheLocalUsersFriendsWhoPlayInTheWorld()
+    {
+        GameServers.Start();
+        World.Player p;
+        lock (GameServers.World)
+        {
+            p = GameServers.World.FindByAccount("100000000000001@fb") ?? GameServers.World.Login(new RNet_AccountLogin { Account = "100000000000001@fb" });
+            for (int id = 1; id <= 50; id++)
+                p.MainInfo.Beginer.SetPass(id);
+            p.MainInfo.FlagS.SetFlag_Infinity(153, true);
+            World.Player friend = GameServers.World.FindByAccount("100000000000002@fb") ?? GameServers.World.Login(new RNet_AccountLogin { Account = "100000000000002@fb" });
+            friend.Info.GameName = "FriendTwo";
+            friend.MainInfo.PointS = 500;
+        }
+        string folder = Directory.CreateTempSubdirectory("game-").FullName;
+        File.WriteAllText(Path.Combine(folder, "SystemFile.xml"), string.Format(
+            "<SystemFile><Account>{0}</Account><PlayerID>{1}</PlayerID><CommunityBind>LoginType_FB</CommunityBind></SystemFile>", p.Account, p.ID));
+        using (PlayerSession game = new PlayerSession(folder))
+        {
+            game.ShowUntil("Btn_LoginFB [button]");
+            game.Send("tap Btn_LoginFB");
+            game.ShowUntil("Btn_kakao_OK [button]");
+            game.Send("tap Btn_kakao_OK");
+            game.ShowUntil("UI_Main", "Lbl_Open_Food");
+            game.Send("tap ListItem_004");
+            game.ShowUntil("Btn_Rank [button]");
+            game.Send("tap Btn_Rank");
+            game.ShowUntil("Tab2_Facebook [button]");
+            game.Send("tap Tab2_Facebook");
+            game.ShowUntil("UnitInfo1PlayerName_Lbl \"FriendTwo\"", "UnitInfo3Score_Lbl \"500\"");
+        }
+    }
 }
