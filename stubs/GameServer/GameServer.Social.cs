@@ -196,15 +196,51 @@ public partial class GameServer
             r.Rank = (ushort)(friends.FindAll(o => o.MainInfo.PointS > f.MainInfo.PointS).Count + (c.Player.MainInfo.PointS > f.MainInfo.PointS ? 2 : 1));
             r.PointS = f.MainInfo.PointS;
             r.Lv = f.MainInfo.Lv;
-            r.DragonLv = 1;
-            foreach (RDBBuild b in f.MainInfo.Map.BuildS)
-                if (b.ID == 103)
-                    r.DragonLv = (ushort)b.LV;
+            r.DragonLv = DragonLv(f);
             r.NPC_ID = f.MainInfo.Local_Npc_ICON_ID;
             reply.WriteLong(ids[i]);
             r.Serialize(reply);
         }
         Send(c, 10, 5, reply, string.Format("result 0, {0} friends play here", friends.Count));
+    }
+
+    /// <summary>
+    /// A visit to a chat speaker's city (SendMsg_011_002: player id) -> RcvMsg_011_002: 0, its
+    /// RNet_Friend (id, city map), dragon lair level, points, level and name; 1 for no such player.
+    /// </summary>
+    void Rcv_011_002(Connection c, ByteArrayBuffer msg)
+    {
+        int id = msg.ReadInt();
+        Log(c, string.Format("in  (11,2) visit player {0}{1}", id, PlayerText(c)));
+        World.Player p = _World.FindByID(id);
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (p == null)
+        {
+            reply.WriteByte(1);
+            Send(c, 11, 2, reply, "result 1, no such player");
+            return;
+        }
+        RNet_Friend f = new RNet_Friend();
+        f.UserID = p.ID;
+        f.Map = p.MainInfo.Map;
+        reply.WriteByte(0);
+        f.Serialize(reply);
+        reply.WriteUShort(DragonLv(p));
+        reply.WriteInt(p.MainInfo.PointS);
+        reply.WriteUShort(p.MainInfo.Lv);
+        reply.WriteStringByByte(p.Info.GameName);
+        Send(c, 11, 2, reply, string.Format("result 0, the city of '{0}'", p.Info.GameName));
+    }
+
+    /// <summary>
+    /// The level of the player's dragon lair (building 103), 1 without one (PlayerData.DrogenLv).
+    /// </summary>
+    static ushort DragonLv(World.Player p)
+    {
+        foreach (RDBBuild b in p.MainInfo.Map.BuildS)
+            if (b.ID == 103)
+                return (ushort)b.LV;
+        return 1;
     }
 
     /// <summary>

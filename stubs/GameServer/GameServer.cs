@@ -129,6 +129,7 @@ public partial class GameServer
             case 1 << 8 | 81: Rcv_001_081(c, msg); break;
             case 1 << 8 | 83: Rcv_001_083(c, msg); break;
             case 10 << 8 | 5: Rcv_010_005(c, msg); break;
+            case 11 << 8 | 2: Rcv_011_002(c, msg); break;
             case 12 << 8 | 2: Rcv_012_002(c, msg); break;
             case 21 << 8 | 1: Rcv_021_001(c, msg); break;
             case 21 << 8 | 2: Rcv_021_002(c, msg); break;

@@ -17,7 +17,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void TwoPlayersChatAndEachSeesTheOthersLine()
+    public void TwoPlayersChatEachSeesTheOthersLineAndOneVisitsTheOthersCityFromIt()
     {
         World.Player a, b;
         using (PlayerSession first = Returning(out a))
@@ -31,6 +31,10 @@ public class SocialTests
             second.Send("type Sprite_Speak_bg02 hi back");
             second.Send("tap Sprite_SpeakBG");
             first.ShowUntil("：hello from the first\"", "Lbl_Message \"" + b.Info.GameName + "：hi back\"");
+            second.Send("tap Msg00/Btn_MessageBG");
+            second.ShowUntil("Btn_ViewCity [button]");
+            second.Send("tap Btn_ViewCity");
+            second.ShowUntil("UI_BackHome", "Lbl_PlayerName \"" + a.Info.GameName + "\"");
         }
         lock (GameServers.World)
             Assert.Contains(GameServers.World.ChatLines, l => l.RoleID == b.ID && l.Text == "hi back");
