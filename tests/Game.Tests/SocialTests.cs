@@ -74,7 +74,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void MutedMusicIsKeptAcrossARestartAndSwitchingLoadsTheOtherPlayersCity()
+    public void MutedMusicAndNotificationsAreKeptAcrossARestartAndSwitchingLoadsTheOtherPlayersCity()
     {
         World.Player other;
         GameServers.Start();
@@ -94,6 +94,8 @@ public class SocialTests
             OpenOptions(game);
             game.Send("tap Btn_BGM");
             game.ShowUntil("Lbl_BGM_IO \"關閉\"");
+            game.Send("tap Btn_Notify");
+            game.ShowUntil("Lbl_Notify_IO \"關閉\"");
             game.Send("tap Btn_Back");
             folder = game.Persistent;
         }
@@ -104,7 +106,7 @@ public class SocialTests
             game.Send("tap Btn_LoginGen");
             game.ShowUntil("UI_Main", "Lbl_Open_Food");
             OpenOptions(game);
-            game.ShowUntil("Lbl_BGM_IO \"關閉\"");
+            game.ShowUntil("Lbl_BGM_IO \"關閉\"", "Lbl_Notify_IO \"關閉\"");
             game.Send("tap Btn_SwitchAccount");
             game.ShowUntil("UI_SwitchLogin", "Btn_Submit");
             game.Send("type Input_Account " + other.ID);
