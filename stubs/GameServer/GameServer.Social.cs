@@ -111,7 +111,8 @@ public partial class GameServer
     /// <summary>
     /// A chat line (SendMsg_001_083: background colour, UI_Chat.ChatKind, text) -> RcvMsg_001_083 to
     /// every session that hears it (the world kind: all, each client keeps its channel's; the guild
-    /// kind: the speaker's guild). An empty line, or a guild line without a guild, gets result 1.
+    /// kind: the speaker's guild). An empty line, a guild line without a guild, or a coloured line
+    /// the player's gold can't pay, gets result 1.
     /// </summary>
     void Rcv_001_083(Connection c, ByteArrayBuffer msg)
     {
@@ -125,13 +126,18 @@ public partial class GameServer
             return;
         }
         RNet_MainInfo m = c.Player.MainInfo;
-        if (text.Trim().Length == 0 || (kind == (byte)UI_Chat.ChatKind.Guild && m.GuildID == 0))
+        // A coloured line (the send button's tag 2 or more) costs the gold N4 of parameter 140
+        // (world) or 141 (guild), as UI_Chat.OnSendSpeakClick charges it.
+        int cost = color >= 2 ? Parm(kind == (byte)UI_Chat.ChatKind.Guild ? (byte)141 : (byte)140).N4 : 0;
+        string refused = text.Trim().Length == 0 ? "an empty line" : kind == (byte)UI_Chat.ChatKind.Guild && m.GuildID == 0 ? "no guild" : m.Gold < cost ? "too little gold" : null;
+        if (refused != null)
         {
             ByteArrayBuffer fail = new ByteArrayBuffer();
             fail.WriteByte(1);
-            Send(c, 1, 83, fail, text.Trim().Length == 0 ? "result 1, an empty line" : "result 1, no guild");
+            Send(c, 1, 83, fail, "result 1, " + refused);
             return;
         }
+        c.Player.MainInfo.Gold -= cost;
         World.ChatLine line = new World.ChatLine
         {
             Kind = kind, CCN = m.CCN, GuildID = m.GuildID, RoleID = c.Player.ID,
@@ -154,7 +160,7 @@ public partial class GameServer
             reply.WriteUShort(line.CCN);
             try
             {
-                Send(other, 1, 83, reply, string.Format("'{0}' from player {1}, channel {2}", line.Text, line.RoleID, line.CCN));
+                Send(other, 1, 83, reply, string.Format("'{0}' from player {1}, channel {2}, cost {3} gold", line.Text, line.RoleID, line.CCN, cost));
             }
             catch (IOException e)
             {
@@ -281,9 +287,11 @@ public partial class GameServer
     /// </summary>
     int CouponGold(string code)
     {
-        if (!File.Exists(_World.CouponFile))
+        // The tables are Assets/Bundles/Data; the coupon file is stubs/GameServer/Coupons.txt.
+        string file = Path.Combine(_World.Tables, "..", "..", "..", "stubs", "GameServer", "Coupons.txt");
+        if (!File.Exists(file))
             return -1;
-        foreach (string row in File.ReadAllLines(_World.CouponFile))
+        foreach (string row in File.ReadAllLines(file))
         {
             string[] f = row.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
             int gold;
@@ -291,6 +299,23 @@ public partial class GameServer
                 return gold;
         }
         return -1;
+    }
+
+    /// <summary>
+    /// A parameter row of base.dat (after RCreateRoleInit and RPvpDefault), as the client's
+    /// GlobalTable.GetParm reads it; an empty row when there is none.
+    /// </summary>
+    RParm Parm(byte no)
+    {
+        streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(_World.Tables, "base.dat")));
+        new RCreateRoleInit().Deserialize(stream);
+        new RPvpDefault().Deserialize(stream);
+        RParmS parms = new RParmS();
+        parms.Deserialize(stream);
+        foreach (RParm p in parms.Parm)
+            if (p.No == no)
+                return p;
+        return default(RParm);
     }
 
     /// <summary>

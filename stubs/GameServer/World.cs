@@ -55,11 +55,11 @@ public class World
     public rDB_Announcement_Data Rolling_Announcement_Info = new rDB_Announcement_Data() { AnnouncementData = new rDB_Announcement_Info[0] };
     /// <summary>
     /// Social jobs: raised by whoever changes the announcements, so the server pushes them; the chat
-    /// lines kept; the coupon codes of stubs/GameServer/Coupons.txt.
+    /// lines kept; the folder of the tables (base.dat's parameters: chat costs).
     /// </summary>
     public int AnnouncementSerial;
     public List<ChatLine> ChatLines = new List<ChatLine>();
-    public string CouponFile;
+    public string Tables;
 
     RCreateRoleInit _CreateRoleInit;
     Dictionary<byte, DataInfo> _DataInfo = new Dictionary<byte, DataInfo>();
@@ -69,7 +69,7 @@ public class World
 
     public World(string tables)
     {
-        CouponFile = Path.GetFullPath(Path.Combine(tables, "..", "..", "..", "stubs", "GameServer", "Coupons.txt"));
+        Tables = tables;
         _CreateRoleInit = new RCreateRoleInit();
         _CreateRoleInit.Deserialize(new streamCutter(File.ReadAllBytes(Path.Combine(tables, "base.dat"))));
 
