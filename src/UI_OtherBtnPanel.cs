@@ -6,7 +6,7 @@ using UnityEngine;
 /// opens. Its buttons are the objects under it that carry a UIButtonDelegate, in the order of the
 /// view, tagged like the main menu's entries (UI_MenuList.UI_MAINTAG_*: the tutorial's explore
 /// step looks for Tag 4, UI_MAINTAG_EXPLORE). The tutorial finds them by that order (GetItem) or
-/// by Tag (GetObjByTag) to point at them. A tap does what the main menu's entry of that Tag does.
+/// by Tag (GetObjByTag) to point at them. A tap on one is the main menu's tap on that entry.
 /// </summary>
 public class UI_OtherBtnPanel : UIBase
 {

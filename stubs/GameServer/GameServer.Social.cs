@@ -128,7 +128,7 @@ public partial class GameServer
         RNet_MainInfo m = c.Player.MainInfo;
         // A coloured line (the send button's tag 2 or more) costs the gold N4 of parameter 140
         // (world) or 141 (guild), as UI_Chat.OnSendSpeakClick charges it.
-        int cost = color >= 2 ? Parm(kind == (byte)UI_Chat.ChatKind.Guild ? (byte)141 : (byte)140).N4 : 0;
+        int cost = color >= 2 ? _World.Parm(kind == (byte)UI_Chat.ChatKind.Guild ? (byte)141 : (byte)140).N4 : 0;
         string refused = text.Trim().Length == 0 ? "an empty line" : kind == (byte)UI_Chat.ChatKind.Guild && m.GuildID == 0 ? "no guild" : m.Gold < cost ? "too little gold" : null;
         if (refused != null)
         {
@@ -211,45 +211,6 @@ public partial class GameServer
     }
 
     /// <summary>
-    /// A visit to a chat speaker's city (SendMsg_011_002: player id) -> RcvMsg_011_002: 0, its
-    /// RNet_Friend (id, city map), dragon lair level, points, level and name; 1 for no such player.
-    /// </summary>
-    void Rcv_011_002(Connection c, ByteArrayBuffer msg)
-    {
-        int id = msg.ReadInt();
-        Log(c, string.Format("in  (11,2) visit player {0}{1}", id, PlayerText(c)));
-        World.Player p = _World.FindByID(id);
-        ByteArrayBuffer reply = new ByteArrayBuffer();
-        if (p == null)
-        {
-            reply.WriteByte(1);
-            Send(c, 11, 2, reply, "result 1, no such player");
-            return;
-        }
-        RNet_Friend f = new RNet_Friend();
-        f.UserID = p.ID;
-        f.Map = p.MainInfo.Map;
-        reply.WriteByte(0);
-        f.Serialize(reply);
-        reply.WriteUShort(DragonLv(p));
-        reply.WriteInt(p.MainInfo.PointS);
-        reply.WriteUShort(p.MainInfo.Lv);
-        reply.WriteStringByByte(p.Info.GameName);
-        Send(c, 11, 2, reply, string.Format("result 0, the city of '{0}'", p.Info.GameName));
-    }
-
-    /// <summary>
-    /// The level of the player's dragon lair (building 103), 1 without one (PlayerData.DrogenLv).
-    /// </summary>
-    static ushort DragonLv(World.Player p)
-    {
-        foreach (RDBBuild b in p.MainInfo.Map.BuildS)
-            if (b.ID == 103)
-                return (ushort)b.LV;
-        return 1;
-    }
-
-    /// <summary>
     /// A coupon code (SendMsg_012_002) -> RcvMsg_012_002: 1 for a code the world's file doesn't
     /// hold, 3 for one this player used already; else its gold is given (pushed first with
     /// RcvMsg_001_102, the new gold) and 0.
@@ -299,23 +260,6 @@ public partial class GameServer
                 return gold;
         }
         return -1;
-    }
-
-    /// <summary>
-    /// A parameter row of base.dat (after RCreateRoleInit and RPvpDefault), as the client's
-    /// GlobalTable.GetParm reads it; an empty row when there is none.
-    /// </summary>
-    RParm Parm(byte no)
-    {
-        streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(_World.Tables, "base.dat")));
-        new RCreateRoleInit().Deserialize(stream);
-        new RPvpDefault().Deserialize(stream);
-        RParmS parms = new RParmS();
-        parms.Deserialize(stream);
-        foreach (RParm p in parms.Parm)
-            if (p.No == no)
-                return p;
-        return default(RParm);
     }
 
     /// <summary>

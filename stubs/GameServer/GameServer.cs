@@ -120,19 +120,31 @@ public partial class GameServer
             case 1 << 8 | 2: Rcv_001_002(c, msg); break;
             case 2 << 8 | 1: Rcv_002_001(c, msg); break;
             case 2 << 8 | 2: Rcv_002_002(c, msg); break;
+            case 3 << 8 | 1: Rcv_003_001(c, msg); break;
             case 4 << 8 | 4: Rcv_004_004(c, msg); break;
+            case 4 << 8 | 7: Rcv_004_007(c, msg); break;
             case 4 << 8 | 8: Rcv_004_008(c, msg); break;
+            case 7 << 8 | 10: Rcv_007_010(c, msg); break;
             case 9 << 8 | 3: Rcv_009_003(c, msg); break;
             case 9 << 8 | 4: Rcv_009_004(c, msg); break;
+            case 10 << 8 | 1: Rcv_010_001(c, msg); break;
+            case 11 << 8 | 1: Rcv_011_001(c, msg); break;
+            case 11 << 8 | 2: Rcv_011_002(c, msg); break;
+            case 19 << 8 | 1: Rcv_019_001(c, msg); break;
+            case 19 << 8 | 2: Rcv_019_002(c, msg); break;
+            case 19 << 8 | 3: Rcv_019_003(c, msg); break;
+            case 19 << 8 | 4: Rcv_019_004(c, msg); break;
             // Social (GameServer.Social.cs)
             case 1 << 8 | 32: Rcv_001_032(c, msg); break;
             case 1 << 8 | 81: Rcv_001_081(c, msg); break;
             case 1 << 8 | 83: Rcv_001_083(c, msg); break;
             case 10 << 8 | 5: Rcv_010_005(c, msg); break;
-            case 11 << 8 | 2: Rcv_011_002(c, msg); break;
             case 12 << 8 | 2: Rcv_012_002(c, msg); break;
             case 21 << 8 | 1: Rcv_021_001(c, msg); break;
             case 21 << 8 | 2: Rcv_021_002(c, msg); break;
+            case 22 << 8 | 1: Rcv_022_001(c, msg); break;
+            case 35 << 8 | 1: Rcv_035_001(c, msg); break;
+            case 35 << 8 | 2: Rcv_035_002(c, msg); break;
             default:
                 Log(c, string.Format("in  ({0},{1}) {2} bytes{3}: no reply written for this message", mainno, subno, msg.Available, PlayerText(c)));
                 break;

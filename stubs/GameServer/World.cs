@@ -6,7 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 
-public class World
+public partial class World
 {
     public class Player
     {
@@ -55,14 +55,25 @@ public class World
     public rDB_Announcement_Data Rolling_Announcement_Info = new rDB_Announcement_Data() { AnnouncementData = new rDB_Announcement_Info[0] };
     /// <summary>
     /// Social jobs: raised by whoever changes the announcements, so the server pushes them; the chat
-    /// lines kept; the folder of the tables (base.dat's parameters: chat costs).
+    /// lines kept; the folder of the tables (beside which stubs/GameServer/Coupons.txt is found).
     /// </summary>
     public int AnnouncementSerial;
     public List<ChatLine> ChatLines = new List<ChatLine>();
     public string Tables;
+    /// <summary>
+    /// mission.dat's missions (a byte count, then MissionData rows), by id.
+    /// </summary>
+    public Dictionary<byte, MissionData> Missions = new Dictionary<byte, MissionData>();
+
+    public Dictionary<ushort, AchieveData> Achieve;
+    public Dictionary<byte, TaskData> Tasks;
+    public Dictionary<byte, HeroData> Heroes;
+    public Dictionary<ushort, TrojanShopData> TrojanShop;
+    RParmS _ParmS;
 
     RCreateRoleInit _CreateRoleInit;
-    Dictionary<byte, DataInfo> _DataInfo = new Dictionary<byte, DataInfo>();
+    Dictionary<byte, DataInfo> _DataInfo;
+    Dictionary<ushort, ItemData> _Items;
     Dictionary<string, Player> _Accounts = new Dictionary<string, Player>();
     Dictionary<int, Player> _Players = new Dictionary<int, Player>();
     int _NextID = 1;
@@ -71,14 +82,24 @@ public class World
     {
         Tables = tables;
         _CreateRoleInit = new RCreateRoleInit();
-        _CreateRoleInit.Deserialize(new streamCutter(File.ReadAllBytes(Path.Combine(tables, "base.dat"))));
+        streamCutter baseData = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "base.dat")));
+        _CreateRoleInit.Deserialize(baseData);
+        new RPvpDefault().Deserialize(baseData);
+        _ParmS.Deserialize(baseData);
 
-        streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "datainfo.dat")));
-        while (!stream.isEnd())
+        _DataInfo = Load<byte, DataInfo>(tables, "datainfo.dat", row => row.ID);
+        _Items = Load<ushort, ItemData>(tables, "item.dat", row => row.ID);
+        Achieve = Load<ushort, AchieveData>(tables, "achieve.dat", row => row.ID);
+        Tasks = Load<byte, TaskData>(tables, "Tasks.dat", row => row.ID);
+        Heroes = Load<byte, HeroData>(tables, "hero.dat", row => row.ID);
+        TrojanShop = Load<ushort, TrojanShopData>(tables, "trojanshop.dat", row => row.ID);
+
+        streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "mission.dat")));
+        for (int n = stream.getByte(); n > 0; n--)
         {
-            DataInfo row = new DataInfo();
+            MissionData row = new MissionData();
             row.Deserialize(stream);
-            _DataInfo[row.ID] = row;
+            Missions[row.ID] = row;
         }
 
         // No timed event is running: each slot has its id and no times.
@@ -87,6 +108,121 @@ public class World
             Event_Info[i].ID = (byte)i;
             Event_Info[i].Name = string.Empty;
         }
+    }
+
+    /// <summary>
+    /// The rows of a patch table, as the client reads them, by the key given.
+    /// </summary>
+    static Dictionary<K, T> Load<K, T>(string tables, string file, Func<T, K> key) where T : IDataDeserializer, new()
+    {
+        Dictionary<K, T> rows = new Dictionary<K, T>();
+        streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, file)));
+        while (!stream.isEnd())
+        {
+            T row = new T();
+            row.Deserialize(stream);
+            rows[key(row)] = row;
+        }
+        return rows;
+    }
+
+    /// <summary>
+    /// base.dat's parameter row No, as GlobalTable.GetParm gives it (the first row of that No).
+    /// </summary>
+    public RParm Parm(byte no)
+    {
+        foreach (RParm row in _ParmS.Parm)
+        {
+            if (row.No == no)
+                return row;
+        }
+        return default(RParm);
+    }
+
+    /// <summary>
+    /// A progress count the world keeps in one of the player's temporary flags (10000 + an
+    /// achievement's kind, a task's flag); 0 when the flag has no slot.
+    /// </summary>
+    public int Progress(Player p, ushort flag)
+    {
+        foreach (RDBFlagTmpType t in p.MainInfo.FlagS.FlagS_Temporary)
+        {
+            if (t.EvntID == flag)
+                return t.EvntStatus;
+        }
+        return 0;
+    }
+
+    /// <summary>
+    /// Counts n more on a progress flag, taking a free slot the first time.
+    /// </summary>
+    public void AddProgress(Player p, ushort flag, int n)
+    {
+        RDBFlagTmpType free = null;
+        foreach (RDBFlagTmpType t in p.MainInfo.FlagS.FlagS_Temporary)
+        {
+            if (t.EvntID == flag)
+            {
+                t.EvntStatus += n;
+                return;
+            }
+            if (free == null && t.EvntID == 0)
+                free = t;
+        }
+        if (free != null)
+        {
+            free.EvntID = flag;
+            free.EvntStatus = n;
+        }
+    }
+
+    /// <summary>
+    /// An achievement kind's progress as UI_Achievement shows it: 11 the dragon lair's level, 12 the
+    /// player's level, any other the world's count on flag 10000 + kind.
+    /// </summary>
+    public int AchieveProgress(Player p, byte kind)
+    {
+        if (kind == 11)
+        {
+            foreach (RDBBuild b in p.MainInfo.Map.BuildS)
+            {
+                if (b.ID == 103)
+                    return b.LV;
+            }
+            return 1;
+        }
+        if (kind == 12)
+            return p.MainInfo.Lv;
+        return Progress(p, (ushort)(kind + 10000));
+    }
+
+    /// <summary>
+    /// Gives n of an item as GlobalFunction.AddCommItem does: food, stone and gold items add to the
+    /// resource, any other to the item's count (at most 255). Returns the item's new count.
+    /// </summary>
+    public int AddItem(Player p, ushort id, int n)
+    {
+        ItemData item;
+        _Items.TryGetValue(id, out item);
+        switch (item.Species)
+        {
+            case 1:
+                return p.MainInfo.Food += n;
+            case 2:
+                return p.MainInfo.Stone += n;
+            case 3:
+                return p.MainInfo.Gold += n;
+            default:
+                return p.MainInfo.ItemS.Quant[id] = (byte)Math.Min(255, p.MainInfo.ItemS.Quant[id] + n);
+        }
+    }
+
+    /// <summary>
+    /// Every player of the world (rank lists, finding an opponent).
+    /// </summary>
+    public List<Player> Players
+    {
+        get { return new List<Player>(_Players.Values); }
     }
 
     public Player FindByID(int id)

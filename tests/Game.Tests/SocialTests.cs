@@ -161,7 +161,7 @@ public class SocialTests
         }
     }
 
-    [Fact(Skip = "the rank screen's friends request (10,5) waits behind its ranking request (10,1), answered by the PvP helper's branch")]
+    [Fact]
     public void TheRankScreensFriendsListShowsTheLocalUsersFriendsWhoPlayInTheWorld()
     {
         GameServers.Start();

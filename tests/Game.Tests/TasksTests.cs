@@ -1,0 +1,104 @@
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>Achievements and tasks, and what the game keeps beside the server: its log file and its local notifications.</summary>
+[Collection("Player")]
+public class TasksTests
+{
+    [Fact]
+    public void AnAchievementReachedIsClaimedAndItsRewardKept()
+    {
+        World.Player player;
+        using (PlayerSession game = PlayerSession.Returning(out player, p => p.MainInfo.Lv = 5))
+        {
+            game.Send("tap ListItem_004");
+            game.ShowUntil("Btn_Achievement [button]");
+            game.Send("tap Btn_Achievement");
+            game.ShowUntil("UI_Achievement", "Btn_Get [button]", "Lbl_Description \"Reach player level 5.\"");
+            game.Send("tap Btn_Get");
+            game.ShowUntil("Lbl_RubyNumber \"110\"", "Lbl_ProcessStr \"5 / 10\"");
+        }
+        lock (GameServers.World)
+        {
+            Assert.True(player.MainInfo.FlagS.GetFlag_Infinity(GameServers.World.Achieve[1].ReceiveFlagID));
+            Assert.Equal(110, player.MainInfo.Gold);
+        }
+    }
+
+    [Fact]
+    public void AnAchievementWhoseItemHasNoRoomShowsTheGamesMessage()
+    {
+        World.Player player;
+        using (PlayerSession game = PlayerSession.Returning(out player, p => { p.MainInfo.Lv = 5; p.MainInfo.ItemS.Quant[1] = 254; }))
+        {
+            game.Send("tap ListItem_004");
+            game.ShowUntil("Btn_Achievement [button]");
+            game.Send("tap Btn_Achievement");
+            game.ShowUntil("Btn_Get [button]");
+            game.Send("tap Btn_Get");
+            game.ShowUntil("空間不足無法領取獎勵！");
+        }
+        lock (GameServers.World)
+            Assert.Equal(100, player.MainInfo.Gold);
+    }
+
+    [Fact]
+    public void ATaskDoneGivesItsReward()
+    {
+        World.Player player;
+        using (PlayerSession game = PlayerSession.Returning(out player, p => GameServers.World.AddProgress(p, GameServers.World.Tasks[1].FlagID, 1)))
+        {
+            game.Send("tap ListItem_003");
+            game.ShowUntil("UI_Task", "TaskTitle \"Win a battle\"", "OK [button]");
+            game.Send("tap OK");
+            game.ShowUntil("Lbl_Treasure \"Food Crate x1\"");
+        }
+        lock (GameServers.World)
+        {
+            Assert.True(player.MainInfo.FlagS.GetFlag_Infinity(GameServers.World.Tasks[1].AwardFlagID));
+            Assert.Equal(2001, player.MainInfo.Food);
+        }
+    }
+
+    [Fact]
+    public void TheLogFileDecodesToTheGamesOwnLines()
+    {
+        string folder;
+        using (PlayerSession game = new PlayerSession())
+        {
+            game.ShowUntil("Btn_LoginFast [button]");
+            folder = game.Persistent;
+        }
+        // The key Main gives LogManage.Init.
+        LogManage.SetEncodeKey("qwertyuiop");
+        string output = Path.Combine(folder, "net.txt");
+        LogManage.Decode_Log(Path.Combine(folder, "net.log"), output);
+        Assert.Contains(File.ReadAllLines(output), line => line.EndsWith("[Log] [Main]GameStatus:DownloadFinish"));
+    }
+
+    [Fact]
+    public void QuittingSchedulesANoticeForTheBuildingUnderUpgrade()
+    {
+        World.Player player;
+        string log;
+        using (PlayerSession game = PlayerSession.Returning(out player, p =>
+        {
+            // The farm (third building) finishes its upgrade in an hour.
+            RDBBuild_LvUp lvup = p.MainInfo.Map.LvUpInfoS[0];
+            lvup.Index = 2;
+            lvup.Serial = p.MainInfo.Map.BuildS[2].Serial;
+            lvup.EndTime = DateTime.Now.AddHours(1);
+        }))
+        {
+            game.Send("quit");
+            for (DateTime end = DateTime.Now.AddSeconds(20); DateTime.Now < end && !game.Log.Contains("scheduleNotification"); )
+                System.Threading.Thread.Sleep(500);
+            log = game.Log;
+        }
+        Match notice = Regex.Match(log, @"scheduleNotification: \d+ in (\d+) s: 您的建築已經完成升級！");
+        Assert.True(notice.Success, log);
+        Assert.InRange(int.Parse(notice.Groups[1].Value), 3500, 3600);
+    }
+}
