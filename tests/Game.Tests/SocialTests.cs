@@ -192,6 +192,7 @@ public class SocialTests
             game.ShowUntil("Tab2_Facebook [button]");
             game.Send("tap Tab2_Facebook");
             game.ShowUntil("UnitInfo1PlayerName_Lbl \"FriendTwo\"", "UnitInfo3Score_Lbl \"500\"");
+            Assert.DoesNotContain("Exception:", game.Log);
         }
     }
 }
