@@ -306,7 +306,7 @@ public partial class GameServer
         Log(c, string.Format("in  (14,24) invitation code '{0}'{1}", code, PlayerText(c)));
         int id;
         World.Player p = c.Player, other = int.TryParse(code, out id) ? _World.FindByID(id) : null;
-        int max = _World.Parms[27].N1;
+        int max = _World.Parm(27).N1;
         byte result = 0;
         if (other == null || other == p)
             result = 101;
@@ -409,7 +409,7 @@ public partial class GameServer
     {
         Log(c, "in  (14,21) hire the helper" + PlayerText(c));
         World.Player p = c.Player;
-        RParm parm = _World.Parms[167];
+        RParm parm = _World.Parm(167);
         ByteArrayBuffer reply = new ByteArrayBuffer();
         if (p.MainInfo.Gold < parm.N4 || Array.Exists(p.MainInfo.Mail.AllianceMember, x => x.MemberID == HelperID))
         {

@@ -152,7 +152,7 @@ public partial class GameServer
             Send(c, 4, 9, reply, "result 1, the next gift comes at " + m.DailyGiftTime);
             return;
         }
-        if (count.EvntStatus >= _World.Parms[251].N2)
+        if (count.EvntStatus >= _World.Parm(251).N2)
         {
             reply.WriteByte(2);
             Send(c, 4, 9, reply, string.Format("result 2, {0} gifts today", count.EvntStatus));

@@ -71,6 +71,7 @@ public partial class GameServer
         Connection c = new Connection();
         c.Name = client.Client.RemoteEndPoint.ToString();
         c.Stream = client.GetStream();
+        Register(c);
         Log(c, "connected");
         using (client)
         {
@@ -94,6 +95,7 @@ public partial class GameServer
                 Log(c, "error " + e.Message);
             }
         }
+        lock (_World) _Connections.Remove(c);
         Log(c, "closed");
     }
 
@@ -159,6 +161,12 @@ public partial class GameServer
             case 14 << 8 | 22: Rcv_014_022(c, msg); break;
             case 14 << 8 | 23: Rcv_014_023(c, msg); break;
             case 14 << 8 | 24: Rcv_014_024(c, msg); break;
+            // Social (GameServer.Social.cs)
+            case 1 << 8 | 32: Rcv_001_032(c, msg); break;
+            case 1 << 8 | 83: Rcv_001_083(c, msg); break;
+            case 10 << 8 | 5: Rcv_010_005(c, msg); break;
+            case 12 << 8 | 2: Rcv_012_002(c, msg); break;
+            case 21 << 8 | 1: Rcv_021_001(c, msg); break;
             case 21 << 8 | 2: Rcv_021_002(c, msg); break;
             case 22 << 8 | 1: Rcv_022_001(c, msg); break;
             case 35 << 8 | 1: Rcv_035_001(c, msg); break;
@@ -268,25 +276,6 @@ public partial class GameServer
     }
 
     /// <summary>
-    /// Push device (SendMsg_001_081) -> RcvMsg_001_081.
-    /// </summary>
-    void Rcv_001_081(Connection c, ByteArrayBuffer msg)
-    {
-        byte os = msg.ReadByte();
-        string device = msg.ReadStringByByte();
-        Log(c, string.Format("in  (1,81) push device os {0} token '{1}'{2}", os, device, PlayerText(c)));
-        if (c.Player == null)
-        {
-            Log(c, "(1,81) before a login on this connection: no reply");
-            return;
-        }
-        c.Player.DeviceToken = device;
-        ByteArrayBuffer reply = new ByteArrayBuffer();
-        reply.WriteByte(0);
-        Send(c, 1, 81, reply, "result 0");
-    }
-
-    /// <summary>
     /// Account data (SendMsg_002_001) -> RcvMsg_002_001: RNet_Account, server ids and names.
     /// </summary>
     void Rcv_002_001(Connection c, ByteArrayBuffer msg)
@@ -316,18 +305,6 @@ public partial class GameServer
         reply.WriteByte(0);
         m.Serialize(reply);
         Send(c, 2, 2, reply, string.Format("result 0, lv {0} food {1} stone {2} gold {3} buildings {4}", m.Lv, m.Food, m.Stone, m.Gold, m.Map.BuildSCount));
-    }
-
-    /// <summary>
-    /// Chat list (SendMsg_021_002) -> RcvMsg_021_002. This world keeps no chat messages.
-    /// </summary>
-    void Rcv_021_002(Connection c, ByteArrayBuffer msg)
-    {
-        int userid = msg.ReadInt();
-        Log(c, string.Format("in  (21,2) chat list, user {0}{1}", userid, PlayerText(c)));
-        ByteArrayBuffer reply = new ByteArrayBuffer();
-        reply.WriteByte(0);
-        Send(c, 21, 2, reply, "0 messages");
     }
 
     /// <summary>

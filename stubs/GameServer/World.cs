@@ -33,6 +33,23 @@ public partial class World
         public Action<byte, byte, ByteArrayBuffer> Push;
         // City jobs (GameServer.City.cs): the temporary flag their replies carry (10027, as 5.13 sets it).
         public int CityFlag;
+        // Social jobs: the coupon codes used.
+        public HashSet<string> UsedCoupons = new HashSet<string>();
+    }
+
+    /// <summary>
+    /// A chat line the world keeps (UI_Chat.ChatKind, the world channel it was said in, the speaker).
+    /// </summary>
+    public class ChatLine
+    {
+        public byte Kind;
+        public ushort CCN;
+        public int GuildID;
+        public int RoleID;
+        public string Name;
+        public string Text;
+        public byte BGColor;
+        public DateTime Time;
     }
 
     /// <summary>
@@ -53,6 +70,13 @@ public partial class World
     public rDB_Announcement_Data Announcement_Info = new rDB_Announcement_Data() { AnnouncementData = new rDB_Announcement_Info[0] };
     public rDB_Announcement_Data Rolling_Announcement_Info = new rDB_Announcement_Data() { AnnouncementData = new rDB_Announcement_Info[0] };
     /// <summary>
+    /// Social jobs: raised by whoever changes the announcements, so the server pushes them; the chat
+    /// lines kept; the folder of the tables (beside which stubs/GameServer/Coupons.txt is found).
+    /// </summary>
+    public int AnnouncementSerial;
+    public List<ChatLine> ChatLines = new List<ChatLine>();
+    public string Tables;
+    /// <summary>
     /// mission.dat's missions (a byte count, then MissionData rows), by id.
     /// </summary>
     public Dictionary<byte, MissionData> Missions = new Dictionary<byte, MissionData>();
@@ -72,7 +96,7 @@ public partial class World
     public List<GiftData> Gifts = new List<GiftData>();
     public Dictionary<ushort, RDropItemData> DropItems = new Dictionary<ushort, RDropItemData>();
     public Dictionary<ushort, ItemData> Items;
-    public Dictionary<byte, RParm> Parms = new Dictionary<byte, RParm>();
+    Dictionary<byte, RParm> _Parms = new Dictionary<byte, RParm>();
     public HashSet<string> PaidOrders = new HashSet<string>();
 
     RCreateRoleInit _CreateRoleInit;
@@ -89,6 +113,7 @@ public partial class World
 
     public World(string tables)
     {
+        Tables = tables;
         _CreateRoleInit = new RCreateRoleInit();
         streamCutter baseStream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "base.dat")));
         _CreateRoleInit.Deserialize(baseStream);
@@ -96,8 +121,8 @@ public partial class World
         RParmS parms = new RParmS();
         parms.Deserialize(baseStream);
         foreach (RParm parm in parms.Parm)
-            if (!Parms.ContainsKey(parm.No))
-                Parms[parm.No] = parm;
+            if (!_Parms.ContainsKey(parm.No))
+                _Parms[parm.No] = parm;
         streamCutter sale = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "sale.dat")));
         ReadRows<SaleTimeMoney>(sale, sale.getByte(), row => { if (SaleUnitTime == 0) { SaleUnitTime = row.UnitTime; SaleMoney = row.Money; } });
         ReadRows<SaleProductData>(sale, sale.getByte(), row => SaleProducts[row.ID] = row);
@@ -136,6 +161,16 @@ public partial class World
         Dictionary<K, T> rows = new Dictionary<K, T>();
         ReadRows<T>(new streamCutter(File.ReadAllBytes(Path.Combine(tables, file))), -1, row => rows[key(row)] = row);
         return rows;
+    }
+
+    /// <summary>
+    /// base.dat's parameter row No, as GlobalTable.GetParm gives it (the first row of that No).
+    /// </summary>
+    public RParm Parm(byte no)
+    {
+        RParm row;
+        _Parms.TryGetValue(no, out row);
+        return row;
     }
 
     /// <summary>
