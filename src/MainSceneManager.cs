@@ -328,6 +328,8 @@ public class MainSceneManager : IGameReStart
         UpdateCollectTalk();
 
         Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true, false);
+        // The menu list opens on its main list; style none would close it again.
+        UI_MenuList.SetUIStyle((int)UI_MenuList.StyleSet.Default);
         Main.UIManager.ShowGameUI((int)UI_NUM.UI_MENU_LIST, true, false);
         GlobalFunction.ReFreshMainUI(false);
 

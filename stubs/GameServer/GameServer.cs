@@ -11,7 +11,7 @@ using AES;
 using LanmeLor.Memory;
 using LanmeLor.SocketTool;
 
-public class GameServer
+public partial class GameServer
 {
     /// <summary>
     /// MobileNetBase's _HeadCode and _PackCompressSize, and the AES password of MoblicClient.
@@ -121,6 +121,13 @@ public class GameServer
             case 2 << 8 | 2: Rcv_002_002(c, msg); break;
             case 4 << 8 | 4: Rcv_004_004(c, msg); break;
             case 4 << 8 | 8: Rcv_004_008(c, msg); break;
+            case 7 << 8 | 1: Rcv_007_001(c, msg); break;
+            case 7 << 8 | 2: Rcv_007_002(c, msg); break;
+            case 7 << 8 | 3: Rcv_007_003(c, msg); break;
+            case 7 << 8 | 4: Rcv_007_004(c, msg); break;
+            case 7 << 8 | 5: Rcv_007_005(c, msg); break;
+            case 7 << 8 | 7: Rcv_007_007(c, msg); break;
+            case 7 << 8 | 8: Rcv_007_008(c, msg); break;
             case 9 << 8 | 3: Rcv_009_003(c, msg); break;
             case 9 << 8 | 4: Rcv_009_004(c, msg); break;
             case 21 << 8 | 2: Rcv_021_002(c, msg); break;

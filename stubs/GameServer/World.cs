@@ -1,7 +1,8 @@
 // Stands in for the game server's world (its database): the accounts and their players, kept in
 // memory only. A new player is built from the patch's own tables, read with the game's own row
-// types: base.dat's RCreateRoleInit (level, resources, shield) and datainfo.dat's DataInfo (the size
-// and door side of the starting buildings).
+// types: base.dat's RCreateRoleInit (level, resources, shield, open technology, troops) and
+// datainfo.dat's DataInfo (the size and door side of the starting buildings). The army's jobs read
+// base.dat's RParmS, lvdetail.dat's LevelData and lvinfo.dat's NpcLevelData as the client does.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -37,24 +38,51 @@ public class World
     public rDB_Announcement_Data Announcement_Info = new rDB_Announcement_Data() { AnnouncementData = new rDB_Announcement_Info[0] };
     public rDB_Announcement_Data Rolling_Announcement_Info = new rDB_Announcement_Data() { AnnouncementData = new rDB_Announcement_Info[0] };
 
-    RCreateRoleInit _CreateRoleInit;
-    Dictionary<byte, DataInfo> _DataInfo = new Dictionary<byte, DataInfo>();
+    RCreateRoleInit_Base _Base;
+    /// <summary>base.dat's OpenTech ids and TroopSet rows (troop id, level, count).</summary>
+    List<byte> _OpenTech = new List<byte>();
+    List<byte[]> _TroopSet = new List<byte[]>();
+    public Dictionary<byte, RParm> Parm = new Dictionary<byte, RParm>();
+    public Dictionary<byte, DataInfo> DataInfoS = new Dictionary<byte, DataInfo>();
+    public Dictionary<byte, LevelData> LevelDataS = new Dictionary<byte, LevelData>();
+    public Dictionary<byte, NpcLevelData> NpcLevelDataS = new Dictionary<byte, NpcLevelData>();
+    /// <summary>sale.dat's first SaleTimeMoney row: gold for time (GlobalTable.MoneyPerSeconds).</summary>
+    public SaleTimeMoney TimeMoney;
     Dictionary<string, Player> _Accounts = new Dictionary<string, Player>();
     Dictionary<int, Player> _Players = new Dictionary<int, Player>();
     int _NextID = 1;
 
     public World(string tables)
     {
-        _CreateRoleInit = new RCreateRoleInit();
-        _CreateRoleInit.Deserialize(new streamCutter(File.ReadAllBytes(Path.Combine(tables, "base.dat"))));
-
-        streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "datainfo.dat")));
-        while (!stream.isEnd())
+        // RCreateRoleInit keeps its lists' fields private: after its Base they are read by the
+        // table's layout (No, TechID; No, TroopId, TroopLv, TroopQuant); RPvpDefault and RParmS follow.
+        streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "base.dat")));
+        _Base.Deserialize(stream);
+        for (int n = stream.getByte(); n > 0; n--)
         {
-            DataInfo row = new DataInfo();
-            row.Deserialize(stream);
-            _DataInfo[row.ID] = row;
+            stream.getByte();
+            _OpenTech.Add(stream.getByte());
         }
+        for (int n = stream.getByte(); n > 0; n--)
+        {
+            stream.getByte();
+            _TroopSet.Add(new byte[] { stream.getByte(), stream.getByte(), stream.getByte() });
+        }
+        new RPvpDefault().Deserialize(stream);
+        RParmS parms = new RParmS();
+        parms.Deserialize(stream);
+        foreach (RParm parm in parms.Parm)
+            Parm.TryAdd(parm.No, parm);
+
+        foreach (DataInfo row in Rows<DataInfo>(tables, "datainfo.dat"))
+            DataInfoS[row.ID] = row;
+        foreach (LevelData row in Rows<LevelData>(tables, "lvdetail.dat"))
+            LevelDataS[row.Lv] = row;
+        foreach (NpcLevelData row in Rows<NpcLevelData>(tables, "lvinfo.dat"))
+            NpcLevelDataS[row.npcID] = row;
+        stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "sale.dat")));
+        stream.getByte();
+        TimeMoney.Deserialize(stream);
 
         // No timed event is running: each slot has its id and no times.
         for (int i = 0; i < Event_Info.Length; i++)
@@ -62,6 +90,39 @@ public class World
             Event_Info[i].ID = (byte)i;
             Event_Info[i].Name = string.Empty;
         }
+    }
+
+    /// <summary>A table's rows back to back until its end, as GlobalTable reads one.</summary>
+    static IEnumerable<T> Rows<T>(string tables, string name) where T : IDataDeserializer, new()
+    {
+        streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, name)));
+        while (!stream.isEnd())
+        {
+            T row = new T();
+            row.Deserialize(stream);
+            yield return row;
+        }
+    }
+
+    /// <summary>
+    /// The camp's room: Parm 3's N1, plus sarmystore of each ArmyType 14 and farmystore of each
+    /// ArmyType 15 building at its level (UI_Main.Count_MaxTroopCamp).
+    /// </summary>
+    public int CampMax(RNet_MainInfo m)
+    {
+        int max = Parm[3].N1;
+        foreach (RDBBuild b in m.Map.BuildS)
+        {
+            DataInfo info;
+            LevelData lv;
+            if (b.ID == 0 || !DataInfoS.TryGetValue(b.ID, out info) || !LevelDataS.TryGetValue((byte)b.LV, out lv))
+                continue;
+            if (info.ArmyType == 14)
+                max += lv.sarmystore;
+            else if (info.ArmyType == 15)
+                max += lv.farmystore;
+        }
+        return max;
     }
 
     public Player FindByID(int id)
@@ -119,10 +180,8 @@ public class World
         p.Info.FBName = fbName ?? string.Empty;
         p.Info.TwitterName = string.Empty;
 
-        // RCreateRoleInit's OpenTech and TroopSet lists keep their fields private, so only Base is
-        // read here; the troop caps stay as a new RDBTroopS has them (the client clamps the attack cap).
         DateTime now = DateTime.Now;
-        RCreateRoleInit_Base init = _CreateRoleInit.Base;
+        RCreateRoleInit_Base init = _Base;
         RNet_MainInfo m = new RNet_MainInfo();
         m.Init();
         m.Lv = (ushort)init.LV;
@@ -151,13 +210,26 @@ public class World
             b.GetResTime = now;
             // The roads GlobalFunction.CheckCityIsLegal asks for: BuildPos 0 stands on a road at
             // (X, Y); any other faces Dir 0, the column right of it.
-            DataInfo info = _DataInfo[b.ID];
+            DataInfo info = DataInfoS[b.ID];
             if (info.BuildPos == 0)
                 m.Map.RoadS[b.X, b.Y] = 1;
             else
                 for (int y = 0; y < info.BuildSize; y++)
                     m.Map.RoadS[b.X + info.BuildSize, b.Y + y] = 1;
         }
+        // base.dat's open technology and troops; the camp holds Parm 3's N1 plus what the gold mines
+        // (ArmyType 14) and farms (15) store at their level, as UI_Main counts it. The attack cap
+        // stays as a new RDBTroopS has it (its setter clamps by the client's table; the client does).
+        foreach (byte tech in _OpenTech)
+            m.Tech_Tree.SetOpen(tech, true);
+        for (int i = 0; i < m.TroopS.Quant.Length; i++)
+            m.TroopS.Quant[i] = 0;
+        foreach (byte[] troop in _TroopSet)
+        {
+            m.Tech_Tree.TroopSLv[troop[0]] = troop[1];
+            m.TroopS.Quant[troop[0]] = troop[2];
+        }
+        m.TroopS.Max_TroopCamp = CampMax(m);
         p.MainInfo = m;
 
         _Players[p.ID] = p;

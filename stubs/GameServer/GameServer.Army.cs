@@ -1,0 +1,433 @@
+// Stands in for the game server's army side: troops (main 7: training rows, level ups), technology
+// (main 8) and dragon skills (main 18), kept in the player's RNet_MainInfo (TroopS, Tech_Tree ...).
+// Costs and times come from the tables the client reads (lvinfo.dat's NpcLevelData, lvdetail.dat's
+// LevelData, datainfo.dat, sale.dat's gold for time), loaded by World.
+using System;
+using System.Collections.Generic;
+using LanmeLor.Memory;
+
+public partial class GameServer
+{
+    /// <summary>
+    /// A troop's row of lvinfo.dat at level <paramref name="lv"/> (GlobalFunction.GetLVGap: troops
+    /// use lv - 1, level 0 reads as 1).
+    /// </summary>
+    NpcLevelTableData TroopLevel(byte id, int lv)
+    {
+        return _World.NpcLevelDataS[id].Level[Math.Max(lv, 1) - 1];
+    }
+
+    /// <summary>GlobalFunction.SecondToMoney with sale.dat's first row.</summary>
+    int SecondToMoney(int seconds)
+    {
+        if (seconds <= 0)
+            return 0;
+        return (int)Math.Ceiling(seconds * (float)_World.TimeMoney.Money / _World.TimeMoney.UnitTime);
+    }
+
+    static void SkipEvents(ByteArrayBuffer msg, int count)
+    {
+        for (int i = 0; i < count; i++)
+            new rDb_EventControl_Info().Deserialize(msg);
+    }
+
+    /// <summary>
+    /// Trains what is due in every row: each unit of the row's first slot takes its level's
+    /// traintime seconds from the row's time on, while the camp has room; a row left empty gets
+    /// no time. The troops whose count changed are added to <paramref name="changes"/>; true when
+    /// the camp is full.
+    /// </summary>
+    bool TrainDue(RNet_MainInfo m, DateTime now, List<RTroopChange> changes)
+    {
+        RDBTroopS troops = m.TroopS;
+        bool full = false;
+        foreach (RDBTroopS_RowInfo row in troops.CreateRowInfo)
+        {
+            while (row.TroopSCreateTime > 0 && row.CreateInfo[0].ID != 0)
+            {
+                RDBTroopS_Create slot = row.CreateInfo[0];
+                DateTime done = row.CreateTime.AddSeconds(TroopLevel(slot.ID, m.Tech_Tree.TroopSLv[slot.ID]).traintime);
+                full = troops.Quant.TotalQuant >= troops.Max_TroopCamp;
+                if (full || done > now)
+                    break;
+                troops.Quant[slot.ID]++;
+                changes.RemoveAll(t => t.ID == slot.ID);
+                changes.Add(new RTroopChange { ID = slot.ID, Num = troops.Quant[slot.ID] });
+                row.CreateTime = done;
+                if (--slot.Quant == 0)
+                    ShiftSlots(row);
+            }
+            if (row.CreateInfo[0].ID == 0)
+                row.TroopSCreateTime = 0;
+        }
+        troops.IS_TroopOverMax = full;
+        return full;
+    }
+
+    /// <summary>A row's slots move up over its first, emptied one.</summary>
+    static void ShiftSlots(RDBTroopS_RowInfo row)
+    {
+        for (int i = 0; i < row.CreateInfo.Length - 1; i++)
+            row.CreateInfo[i] = row.CreateInfo[i + 1];
+        row.CreateInfo[row.CreateInfo.Length - 1] = new RDBTroopS_Create();
+    }
+
+    /// <summary>
+    /// Train troops (SendMsg_007_001: troop id, count, row, events 1 and 4) -> RcvMsg_007_001:
+    /// RNet_TroopCreateResult, then the food spent. 1 too little food, 2 no open troop or no slot in
+    /// the row (UI_Troop.CheckTraining's room); a failure carries the row's first slot as it is.
+    /// </summary>
+    void Rcv_007_001(Connection c, ByteArrayBuffer msg)
+    {
+        byte id = msg.ReadByte();
+        byte num = msg.ReadByte();
+        byte rowNo = msg.ReadByte();
+        SkipEvents(msg, 2);
+        Log(c, string.Format("in  (7,1) train troop {0} x{1} row {2}{3}", id, num, rowNo, PlayerText(c)));
+
+        RNet_MainInfo m = c.Player.MainInfo;
+        byte result = 0;
+        int index = -1;
+        int food = 0;
+        if (rowNo >= m.TroopS.CreateRowInfo.Length || !_World.NpcLevelDataS.ContainsKey(id) || m.Tech_Tree.TroopSLv[id] == 0)
+            result = 2;
+        else
+        {
+            RDBTroopS_RowInfo row = m.TroopS.CreateRowInfo[rowNo];
+            LevelData lv = _World.LevelDataS[DragonLv(m)];
+            for (int i = 0; i < row.CreateInfo.Length && i < lv.trainslot; i++)
+            {
+                if (row.CreateInfo[i].ID == 0 || (row.CreateInfo[i].ID == id && row.CreateInfo[i].Quant + num <= lv.trainmax))
+                {
+                    index = i;
+                    break;
+                }
+            }
+            food = TroopLevel(id, m.Tech_Tree.TroopSLv[id]).produceFood * num;
+            if (index < 0)
+                result = 2;
+            else if (m.Food < food)
+                result = 1;
+        }
+        if (rowNo >= m.TroopS.CreateRowInfo.Length)
+            rowNo = 0;
+        RDBTroopS_RowInfo r = m.TroopS.CreateRowInfo[rowNo];
+        if (result == 0)
+        {
+            m.Food -= food;
+            r.CreateInfo[index].ID = id;
+            r.CreateInfo[index].Quant += num;
+            if (r.TroopSCreateTime <= 0)
+                r.CreateTime = DateTime.Now;
+            c.Player.MainInfo = m;
+        }
+        else
+        {
+            index = 0;
+            food = 0;
+        }
+
+        RNet_TroopCreateResult re = new RNet_TroopCreateResult();
+        re.TroopRow = rowNo;
+        re.Index = (byte)index;
+        re.TroopCreate = r.CreateInfo[index];
+        re.CreateTime = r.TroopSCreateTime;
+        re.NowFood = m.Food;
+        re.NowStone = m.Stone;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(result);
+        re.Serialize(reply);
+        reply.WriteInt(food);
+        Send(c, 7, 1, reply, string.Format("result {0}, row {1} slot {2}: troop {3} x{4}, food {5}", result, rowNo, index, re.TroopCreate.ID, re.TroopCreate.Quant, m.Food));
+    }
+
+    static byte DragonLv(RNet_MainInfo m)
+    {
+        foreach (RDBBuild b in m.Map.BuildS)
+        {
+            if (b.ID == 103)
+                return b.LV;
+        }
+        return 1;
+    }
+
+    /// <summary>
+    /// The camp's rows now (SendMsg_007_002: event 4) -> RcvMsg_007_002: what is due is trained
+    /// (TrainDue); RNet_CalcTroopCreateResult, then whether the camp is full.
+    /// </summary>
+    void Rcv_007_002(Connection c, ByteArrayBuffer msg)
+    {
+        SkipEvents(msg, 1);
+        Log(c, "in  (7,2) training rows" + PlayerText(c));
+        RNet_MainInfo m = c.Player.MainInfo;
+        List<RTroopChange> changes = new List<RTroopChange>();
+        bool full = TrainDue(m, DateTime.Now, changes);
+
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        RowsResult(m, changes).Serialize(reply);
+        reply.WriteBool(full);
+        Send(c, 7, 2, reply, string.Format("result 0, {0} troops {1}, camp {2}/{3}{4}", changes.Count, string.Join(" ", changes.ConvertAll(t => t.ID + "=" + t.Num)),
+            m.TroopS.Quant.TotalQuant, m.TroopS.Max_TroopCamp, full ? " full" : string.Empty));
+    }
+
+    static RNet_CalcTroopCreateResult RowsResult(RNet_MainInfo m, List<RTroopChange> changes)
+    {
+        RNet_CalcTroopCreateResult re = new RNet_CalcTroopCreateResult();
+        for (int i = 0; i < re.TroopsRowInfo.Length; i++)
+            re.TroopsRowInfo[i] = m.TroopS.CreateRowInfo[i];
+        re.ChangeNum = (byte)changes.Count;
+        re.TroopSChange = changes.ToArray();
+        return re;
+    }
+
+    /// <summary>
+    /// Cancel training (SendMsg_007_003: slot, troop id, count, row, events 1 and 4) ->
+    /// RcvMsg_007_003: RNet_TroopDeleteResult (the row's five slots, its time, food and stone),
+    /// then the row. The food comes back; 1 when the slot holds less of that troop.
+    /// </summary>
+    void Rcv_007_003(Connection c, ByteArrayBuffer msg)
+    {
+        byte index = msg.ReadByte();
+        byte id = msg.ReadByte();
+        byte num = msg.ReadByte();
+        byte rowNo = msg.ReadByte();
+        SkipEvents(msg, 2);
+        Log(c, string.Format("in  (7,3) cancel troop {0} x{1} row {2} slot {3}{4}", id, num, rowNo, index, PlayerText(c)));
+
+        RNet_MainInfo m = c.Player.MainInfo;
+        if (rowNo >= m.TroopS.CreateRowInfo.Length)
+            rowNo = 0;
+        RDBTroopS_RowInfo row = m.TroopS.CreateRowInfo[rowNo];
+        byte result = 1;
+        if (index < row.CreateInfo.Length && id != 0 && row.CreateInfo[index].ID == id && row.CreateInfo[index].Quant >= num)
+        {
+            result = 0;
+            m.Food += TroopLevel(id, m.Tech_Tree.TroopSLv[id]).produceFood * num;
+            row.CreateInfo[index].Quant -= num;
+            if (row.CreateInfo[index].Quant == 0)
+            {
+                for (int i = index; i < row.CreateInfo.Length - 1; i++)
+                    row.CreateInfo[i] = row.CreateInfo[i + 1];
+                row.CreateInfo[row.CreateInfo.Length - 1] = new RDBTroopS_Create();
+            }
+            if (row.CreateInfo[0].ID == 0)
+                row.TroopSCreateTime = 0;
+            c.Player.MainInfo = m;
+        }
+
+        RNet_TroopDeleteResult re = new RNet_TroopDeleteResult();
+        re.TroopsCreateInfo = row.CreateInfo;
+        re.TroopSCreateTime = row.TroopSCreateTime;
+        re.NowFood = m.Food;
+        re.NowStone = m.Stone;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(result);
+        re.Serialize(reply);
+        reply.WriteByte(rowNo);
+        Send(c, 7, 3, reply, string.Format("result {0}, row {1}, food {2}", result, rowNo, m.Food));
+    }
+
+    /// <summary>
+    /// Finish a row at once (SendMsg_007_004: gold, row, events 4 and 10) -> RcvMsg_007_004:
+    /// RNet_CalcTroopCreateResult, gold, camp full, gold spent. The row's troops that the camp
+    /// holds are trained for the gold of their remaining time (free up to dragon level 4, as
+    /// UI_Troop takes none then); 1 when the gold is short.
+    /// </summary>
+    void Rcv_007_004(Connection c, ByteArrayBuffer msg)
+    {
+        ushort gold = msg.ReadUShort();
+        byte rowNo = msg.ReadByte();
+        SkipEvents(msg, 2);
+        Log(c, string.Format("in  (7,4) finish row {0} for {1} gold{2}", rowNo, gold, PlayerText(c)));
+
+        RNet_MainInfo m = c.Player.MainInfo;
+        DateTime now = DateTime.Now;
+        List<RTroopChange> changes = new List<RTroopChange>();
+        TrainDue(m, now, changes);
+        if (rowNo >= m.TroopS.CreateRowInfo.Length)
+            rowNo = 0;
+        RDBTroopS_RowInfo row = m.TroopS.CreateRowInfo[rowNo];
+        int room = m.TroopS.Max_TroopCamp - m.TroopS.Quant.TotalQuant;
+        int seconds = row.TroopSCreateTime > 0 ? -(int)(now - row.CreateTime).TotalSeconds : 0;
+        foreach (RDBTroopS_Create slot in row.CreateInfo)
+        {
+            if (slot.ID == 0)
+                continue;
+            int n = Math.Min(slot.Quant, Math.Max(room, 0));
+            seconds += n * TroopLevel(slot.ID, m.Tech_Tree.TroopSLv[slot.ID]).traintime;
+            room -= n;
+        }
+        int cost = DragonLv(m) <= 4 ? 0 : SecondToMoney(seconds);
+
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (m.Gold < cost)
+        {
+            reply.WriteByte(1);
+            Send(c, 7, 4, reply, string.Format("result 1, {0} gold for {1} s, the player has {2}", cost, seconds, m.Gold));
+            return;
+        }
+        m.Gold -= cost;
+        room = m.TroopS.Max_TroopCamp - m.TroopS.Quant.TotalQuant;
+        for (int i = 0; i < row.CreateInfo.Length; i++)
+        {
+            RDBTroopS_Create slot = row.CreateInfo[i];
+            int n = Math.Min(slot.Quant, Math.Max(room, 0));
+            if (slot.ID == 0 || n == 0)
+                continue;
+            m.TroopS.Quant[slot.ID] += (byte)n;
+            room -= n;
+            slot.Quant -= (byte)n;
+            changes.RemoveAll(t => t.ID == slot.ID);
+            changes.Add(new RTroopChange { ID = slot.ID, Num = m.TroopS.Quant[slot.ID] });
+        }
+        while (row.CreateInfo[0].ID != 0 && row.CreateInfo[0].Quant == 0)
+            ShiftSlots(row);
+        row.CreateTime = now;
+        if (row.CreateInfo[0].ID == 0)
+            row.TroopSCreateTime = 0;
+        m.TroopS.IS_TroopOverMax = m.TroopS.Quant.TotalQuant >= m.TroopS.Max_TroopCamp;
+        c.Player.MainInfo = m;
+
+        reply.WriteByte(0);
+        RowsResult(m, changes).Serialize(reply);
+        reply.WriteInt(m.Gold);
+        reply.WriteBool(m.TroopS.IS_TroopOverMax);
+        reply.WriteInt(cost);
+        Send(c, 7, 4, reply, string.Format("result 0, {0} gold spent, troops {1}, camp {2}/{3}", cost, string.Join(" ", changes.ConvertAll(t => t.ID + "=" + t.Num)),
+            m.TroopS.Quant.TotalQuant, m.TroopS.Max_TroopCamp));
+    }
+
+    /// <summary>
+    /// Level up a troop kind (SendMsg_007_005: troop id, kind 1 stone / 2 gold for the missing
+    /// stone, event 9) -> RcvMsg_007_005: RNet_TroopLvUpResult, food, stone, gold, gold used. The
+    /// next level's row of lvinfo.dat gives food, stone, dragon level and minutes. 1 not open or
+    /// at the top, 2 short of food or stone, or the dragon too low, 3 a level up running. Kind 2
+    /// (priced by sale.dat's SaleResourceData, not read here) gets no reply.
+    /// </summary>
+    void Rcv_007_005(Connection c, ByteArrayBuffer msg)
+    {
+        byte id = msg.ReadByte();
+        byte kind = msg.ReadByte();
+        SkipEvents(msg, 1);
+        Log(c, string.Format("in  (7,5) level up troop {0} kind {1}{2}", id, kind, PlayerText(c)));
+        if (kind != 1)
+        {
+            Log(c, "(7,5) kind " + kind + ": no reply written for this kind");
+            return;
+        }
+
+        RNet_MainInfo m = c.Player.MainInfo;
+        int lv = Math.Max((int)m.Tech_Tree.TroopSLv[id], 1);
+        byte result = 0;
+        NpcLevelTableData next = default(NpcLevelTableData);
+        if (!_World.NpcLevelDataS.ContainsKey(id) || !m.Tech_Tree.Opened(id) || lv >= 10)
+            result = 1;
+        else
+        {
+            next = TroopLevel(id, lv + 1);
+            if (m.Food < next.upgradeFood || m.Stone < next.upgradeMatel || DragonLv(m) < next.dragonLv)
+                result = 2;
+            else if (m.TroopS.LvUpInfo[0].ID != 0)
+                result = 3;
+        }
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(result);
+        if (result != 0)
+        {
+            Send(c, 7, 5, reply, string.Format("result {0}, troop {1} lv {2}", result, id, lv));
+            return;
+        }
+        m.Food -= next.upgradeFood;
+        m.Stone -= next.upgradeMatel;
+        m.TroopS.LvUpInfo[0].ID = id;
+        m.TroopS.LvUpInfo[0].Time = DateTime.Now.AddMinutes(next.upgradeTime);
+        c.Player.MainInfo = m;
+
+        RNet_TroopLvUpResult re = new RNet_TroopLvUpResult();
+        re.Index = 0;
+        re.TroopS_LvUp = m.TroopS.LvUpInfo[0];
+        re.NeedFood = next.upgradeFood;
+        re.NeedStone = next.upgradeMatel;
+        re.Serialize(reply);
+        reply.WriteInt(m.Food);
+        reply.WriteInt(m.Stone);
+        reply.WriteInt(m.Gold);
+        reply.WriteByte(0);
+        Send(c, 7, 5, reply, string.Format("result 0, troop {0} to lv {1} at {2:HH:mm:ss}, food {3} stone {4}", id, lv + 1, re.TroopS_LvUp.Time, m.Food, m.Stone));
+    }
+
+    /// <summary>
+    /// A troop's level now (SendMsg_007_007: troop id) -> RcvMsg_007_007: RNet_TroopLvResult, then an
+    /// event flag (none: 0, 0). A level up whose time has come is done first.
+    /// </summary>
+    void Rcv_007_007(Connection c, ByteArrayBuffer msg)
+    {
+        byte id = msg.ReadByte();
+        Log(c, string.Format("in  (7,7) troop {0} level{1}", id, PlayerText(c)));
+        RNet_MainInfo m = c.Player.MainInfo;
+        RDBTroopS_LvUp up = m.TroopS.LvUpInfo[0];
+        bool done = up.ID == id && id != 0 && up.Time <= DateTime.Now;
+        if (done)
+            FinishLevelUp(m);
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        LevelResult(m, id).Serialize(reply);
+        reply.WriteUShort(0);
+        reply.WriteInt(0);
+        Send(c, 7, 7, reply, string.Format("result 0, troop {0} lv {1}{2}", id, m.Tech_Tree.TroopSLv[id], done ? ", level up done" : string.Empty));
+    }
+
+    static void FinishLevelUp(RNet_MainInfo m)
+    {
+        RDBTroopS_LvUp up = m.TroopS.LvUpInfo[0];
+        m.Tech_Tree.TroopSLv[up.ID] = (byte)(Math.Max((int)m.Tech_Tree.TroopSLv[up.ID], 1) + 1);
+        up.ID = 0;
+        up.Time = EngineTools.DelphiToCSharpTime(0);
+    }
+
+    static RNet_TroopLvResult LevelResult(RNet_MainInfo m, byte id)
+    {
+        RNet_TroopLvResult re = new RNet_TroopLvResult();
+        re.ID = id;
+        re.Lv = m.Tech_Tree.TroopSLv[id];
+        re.TroopLvUpResult.Index = 0;
+        re.TroopLvUpResult.TroopS_LvUp = m.TroopS.LvUpInfo[0];
+        return re;
+    }
+
+    /// <summary>
+    /// Finish the level up at once (SendMsg_007_008: gold, event 10) -> RcvMsg_007_008: a count of
+    /// RNet_TroopLvResult, gold, gold spent, an event flag (0, 0). The gold of the remaining time;
+    /// 1 when nothing levels up, 2 when the gold is short.
+    /// </summary>
+    void Rcv_007_008(Connection c, ByteArrayBuffer msg)
+    {
+        ushort gold = msg.ReadUShort();
+        SkipEvents(msg, 1);
+        Log(c, string.Format("in  (7,8) finish level up for {0} gold{1}", gold, PlayerText(c)));
+        RNet_MainInfo m = c.Player.MainInfo;
+        RDBTroopS_LvUp up = m.TroopS.LvUpInfo[0];
+        int cost = SecondToMoney((int)Math.Ceiling((up.Time - DateTime.Now).TotalSeconds));
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        byte result = up.ID == 0 ? (byte)1 : m.Gold < cost ? (byte)2 : (byte)0;
+        if (result != 0)
+        {
+            reply.WriteByte(result);
+            Send(c, 7, 8, reply, string.Format("result {0}, {1} gold needed, the player has {2}", result, cost, m.Gold));
+            return;
+        }
+        byte id = up.ID;
+        FinishLevelUp(m);
+        m.Gold -= cost;
+        c.Player.MainInfo = m;
+        reply.WriteByte(0);
+        reply.WriteByte(1);
+        LevelResult(m, id).Serialize(reply);
+        reply.WriteInt(m.Gold);
+        reply.WriteInt(cost);
+        reply.WriteUShort(0);
+        reply.WriteInt(0);
+        Send(c, 7, 8, reply, string.Format("result 0, troop {0} lv {1}, {2} gold spent", id, m.Tech_Tree.TroopSLv[id], cost));
+    }
+}

@@ -1,0 +1,79 @@
+using System;
+using System.Threading;
+using Xunit;
+
+/// <summary>The army's jobs from the main city: troops, generals, technology and dragon skills.</summary>
+[Collection("Player")]
+public class ArmyTests
+{
+    /// <summary>Past the tutorial's end (flag 153), so the menu list offers every job.</summary>
+    static void PastTutorial(World.Player p)
+    {
+        p.MainInfo.FlagS.SetFlag_Infinity(153, true);
+    }
+
+    static void SetDragonLv(World.Player p, byte lv)
+    {
+        foreach (RDBBuild b in p.MainInfo.Map.BuildS)
+            if (b.ID == 103) b.LV = lv;
+    }
+
+    /// <summary>Polls the world (locked) until the condition holds.</summary>
+    static void WorldUntil(Func<bool> condition)
+    {
+        for (DateTime end = DateTime.Now.AddSeconds(30); DateTime.Now < end; Thread.Sleep(500))
+            lock (GameServers.World)
+                if (condition()) return;
+        lock (GameServers.World)
+            Assert.True(condition());
+    }
+
+    [Fact]
+    public void TrainingARecruitInTheCampAddsItWhenItsTimeIsUp()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, PastTutorial))
+        {
+            game.Send("tap ListItem_002");
+            game.ShowUntil("UI_Troop", "Lbl_TroopCamp \"30/42\"", "Lbl_Number \"20\"");
+            game.Send("tap UnitButton");
+            game.ShowUntil("TrainingSlotNumber \"1/15\"", "FoodNumber \"1980\"");
+            lock (GameServers.World)
+            {
+                Assert.Equal(5, p.MainInfo.TroopS.CreateRowInfo[0].CreateInfo[0].ID);
+                Assert.Equal(1980, p.MainInfo.Food);
+            }
+            // Lv 1 recruits take lvinfo.dat's 30 s.
+            game.ShowUntil("Lbl_TroopCamp \"31/42\"", "Lbl_Number \"21\"");
+            game.Send("tap BackButton");
+            WorldUntil(() => p.MainInfo.TroopS.Quant[5] == 21 && p.MainInfo.TroopS.CreateRowInfo[0].CreateInfo[0].ID == 0);
+        }
+    }
+
+    [Fact]
+    public void FinishingTrainingAtOnceWithTooLittleGoldShowsTheGamesMessage()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, pl =>
+        {
+            PastTutorial(pl);
+            SetDragonLv(pl, 5);
+            RNet_MainInfo m = pl.MainInfo;
+            m.Gold = 0;
+            pl.MainInfo = m;
+        }))
+        {
+            game.Send("tap ListItem_002");
+            game.ShowUntil("UI_Troop", "Lbl_Number \"20\"");
+            game.Send("tap UnitButton");
+            game.ShowUntil("FoodNumber \"1980\"", "TrainingSlotNumber \"1/35\"");
+            game.Send("tap ImmediateTrainingButton");
+            game.ShowUntil("鑽石不足");
+            lock (GameServers.World)
+            {
+                Assert.Equal(0, p.MainInfo.Gold);
+                Assert.Equal(20, p.MainInfo.TroopS.Quant[5]);
+            }
+        }
+    }
+}
