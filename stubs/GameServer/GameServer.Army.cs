@@ -430,4 +430,61 @@ public partial class GameServer
         reply.WriteInt(0);
         Send(c, 7, 8, reply, string.Format("result 0, troop {0} lv {1}, {2} gold spent", id, m.Tech_Tree.TroopSLv[id], cost));
     }
+
+    /// <summary>
+    /// Research a technology (SendMsg_008_001: tech id, kind 1 stone / 2 gold for the missing
+    /// stone, event 11) -> RcvMsg_008_001: RNet_TechTreeMark, stone, an event flag, the tech id,
+    /// gold, gold used, stone spent, a second event flag (none: 0, 0). datainfo.dat's row gives the
+    /// tech it needs, the dragon level and the stone; an opened troop kind starts at level 1.
+    /// 1 open already or not known, 2 the needed tech or dragon level missing, 3 too little stone.
+    /// Kind 2 (priced by sale.dat's SaleResourceData, not read here) gets no reply.
+    /// </summary>
+    void Rcv_008_001(Connection c, ByteArrayBuffer msg)
+    {
+        ushort tech = msg.ReadUShort();
+        byte kind = msg.ReadByte();
+        SkipEvents(msg, 1);
+        Log(c, string.Format("in  (8,1) research tech {0} kind {1}{2}", tech, kind, PlayerText(c)));
+        if (kind != 1)
+        {
+            Log(c, "(8,1) kind " + kind + ": no reply written for this kind");
+            return;
+        }
+        RNet_MainInfo m = c.Player.MainInfo;
+        DataInfo info = default(DataInfo);
+        byte result = 0;
+        if (tech > 200 || !_World.DataInfoS.TryGetValue((byte)tech, out info) || m.Tech_Tree.Opened(tech))
+            result = 1;
+        else if ((info.Technology_NeedNo != 0 && !m.Tech_Tree.Opened(info.Technology_NeedNo)) || DragonLv(m) < info.Technology_NeedFortLevel)
+            result = 2;
+        else if (m.Stone < info.Technology_NeedStone)
+            result = 3;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(result);
+        if (result != 0)
+        {
+            Send(c, 8, 1, reply, string.Format("result {0}, tech {1}", result, tech));
+            return;
+        }
+        m.Stone -= info.Technology_NeedStone;
+        m.Tech_Tree.SetOpen(tech, true);
+        if (tech <= 100 && m.Tech_Tree.TroopSLv[tech] == 0)
+            m.Tech_Tree.TroopSLv[tech] = 1;
+        c.Player.MainInfo = m;
+
+        RNet_TechTreeMark marks = new RNet_TechTreeMark();
+        marks.BuildMark = m.Tech_Tree.BuildMark;
+        marks.TroopMark = m.Tech_Tree.TroopMark;
+        marks.Serialize(reply);
+        reply.WriteInt(m.Stone);
+        reply.WriteUShort(0);
+        reply.WriteInt(0);
+        reply.WriteUShort(tech);
+        reply.WriteInt(m.Gold);
+        reply.WriteByte(0);
+        reply.WriteInt(info.Technology_NeedStone);
+        reply.WriteUShort(0);
+        reply.WriteInt(0);
+        Send(c, 8, 1, reply, string.Format("result 0, tech {0} open, stone {1}", tech, m.Stone));
+    }
 }

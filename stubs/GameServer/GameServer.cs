@@ -128,6 +128,7 @@ public partial class GameServer
             case 7 << 8 | 5: Rcv_007_005(c, msg); break;
             case 7 << 8 | 7: Rcv_007_007(c, msg); break;
             case 7 << 8 | 8: Rcv_007_008(c, msg); break;
+            case 8 << 8 | 1: Rcv_008_001(c, msg); break;
             case 9 << 8 | 3: Rcv_009_003(c, msg); break;
             case 9 << 8 | 4: Rcv_009_004(c, msg); break;
             case 21 << 8 | 2: Rcv_021_002(c, msg); break;

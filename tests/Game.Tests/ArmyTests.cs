@@ -76,4 +76,28 @@ public class ArmyTests
             }
         }
     }
+
+    [Fact]
+    public void ResearchingSwordsmenOpensTheirNodeInTheTechnologyTree()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, pl => { PastTutorial(pl); SetDragonLv(pl, 3); }))
+        {
+            game.Send("tap ListItem_004");
+            game.ShowUntil("UI_OtherBtnPanel", "Btn_Technology [button]");
+            game.Send("tap Btn_Technology");
+            // Node 3 is datainfo.dat's Swordsman (id 4): locked frame, dragon level 3.
+            game.ShowUntil("UI_Technology", "Sprite_IconB_3 ICON_032", "Lbl_LV_3 \"3\"");
+            game.Send("tap Technology_3");
+            game.ShowUntil("UI_LvupDetail", "Lbl_Title \"Swordsman\"", "Lbl_Stone \"800\"");
+            game.Send("tap Btn_OK");
+            game.ShowUntil("Sprite_IconB_3 ICON_A", "Lbl_Stone \"1200\"");
+            lock (GameServers.World)
+            {
+                Assert.True(p.MainInfo.Tech_Tree.Opened(4));
+                Assert.Equal(1, p.MainInfo.Tech_Tree.TroopSLv[4]);
+                Assert.Equal(1200, p.MainInfo.Stone);
+            }
+        }
+    }
 }
