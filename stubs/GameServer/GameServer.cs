@@ -119,7 +119,9 @@ public partial class GameServer
             case 1 << 8 | 81: Rcv_001_081(c, msg); break;
             case 2 << 8 | 1: Rcv_002_001(c, msg); break;
             case 2 << 8 | 2: Rcv_002_002(c, msg); break;
+            case 3 << 8 | 1: Rcv_003_001(c, msg); break;
             case 4 << 8 | 4: Rcv_004_004(c, msg); break;
+            case 4 << 8 | 7: Rcv_004_007(c, msg); break;
             case 4 << 8 | 8: Rcv_004_008(c, msg); break;
             case 7 << 8 | 1: Rcv_007_001(c, msg); break;
             case 7 << 8 | 2: Rcv_007_002(c, msg); break;
@@ -128,10 +130,16 @@ public partial class GameServer
             case 7 << 8 | 5: Rcv_007_005(c, msg); break;
             case 7 << 8 | 7: Rcv_007_007(c, msg); break;
             case 7 << 8 | 8: Rcv_007_008(c, msg); break;
+            case 7 << 8 | 10: Rcv_007_010(c, msg); break;
             case 8 << 8 | 1: Rcv_008_001(c, msg); break;
             case 9 << 8 | 3: Rcv_009_003(c, msg); break;
             case 9 << 8 | 4: Rcv_009_004(c, msg); break;
+            case 10 << 8 | 1: Rcv_010_001(c, msg); break;
+            case 11 << 8 | 1: Rcv_011_001(c, msg); break;
+            case 11 << 8 | 2: Rcv_011_002(c, msg); break;
             case 21 << 8 | 2: Rcv_021_002(c, msg); break;
+            case 35 << 8 | 1: Rcv_035_001(c, msg); break;
+            case 35 << 8 | 2: Rcv_035_002(c, msg); break;
             default:
                 Log(c, string.Format("in  ({0},{1}) {2} bytes{3}: no reply written for this message", mainno, subno, msg.Available, PlayerText(c)));
                 break;

@@ -7,7 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 
-public class World
+public partial class World
 {
     public class Player
     {
@@ -37,17 +37,25 @@ public class World
     public rDb_EventControl_Info[] Event_Info = new rDb_EventControl_Info[26];
     public rDB_Announcement_Data Announcement_Info = new rDB_Announcement_Data() { AnnouncementData = new rDB_Announcement_Info[0] };
     public rDB_Announcement_Data Rolling_Announcement_Info = new rDB_Announcement_Data() { AnnouncementData = new rDB_Announcement_Info[0] };
+    /// <summary>
+    /// mission.dat's missions (a byte count, then MissionData rows), by id.
+    /// </summary>
+    public Dictionary<byte, MissionData> Missions = new Dictionary<byte, MissionData>();
+
+    public Dictionary<ushort, AchieveData> Achieve;
+    public Dictionary<byte, TaskData> Tasks;
 
     RCreateRoleInit_Base _Base;
     /// <summary>base.dat's OpenTech ids and TroopSet rows (troop id, level, count).</summary>
     List<byte> _OpenTech = new List<byte>();
     List<byte[]> _TroopSet = new List<byte[]>();
     public Dictionary<byte, RParm> Parm = new Dictionary<byte, RParm>();
-    public Dictionary<byte, DataInfo> DataInfoS = new Dictionary<byte, DataInfo>();
-    public Dictionary<byte, LevelData> LevelDataS = new Dictionary<byte, LevelData>();
-    public Dictionary<byte, NpcLevelData> NpcLevelDataS = new Dictionary<byte, NpcLevelData>();
+    public Dictionary<byte, DataInfo> DataInfoS;
+    public Dictionary<byte, LevelData> LevelDataS;
+    public Dictionary<byte, NpcLevelData> NpcLevelDataS;
     /// <summary>sale.dat's first SaleTimeMoney row: gold for time (GlobalTable.MoneyPerSeconds).</summary>
     public SaleTimeMoney TimeMoney;
+    Dictionary<ushort, ItemData> _Items;
     Dictionary<string, Player> _Accounts = new Dictionary<string, Player>();
     Dictionary<int, Player> _Players = new Dictionary<int, Player>();
     int _NextID = 1;
@@ -73,16 +81,24 @@ public class World
         parms.Deserialize(stream);
         foreach (RParm parm in parms.Parm)
             Parm.TryAdd(parm.No, parm);
-
-        foreach (DataInfo row in Rows<DataInfo>(tables, "datainfo.dat"))
-            DataInfoS[row.ID] = row;
-        foreach (LevelData row in Rows<LevelData>(tables, "lvdetail.dat"))
-            LevelDataS[row.Lv] = row;
-        foreach (NpcLevelData row in Rows<NpcLevelData>(tables, "lvinfo.dat"))
-            NpcLevelDataS[row.npcID] = row;
         stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "sale.dat")));
         stream.getByte();
         TimeMoney.Deserialize(stream);
+
+        DataInfoS = Load<byte, DataInfo>(tables, "datainfo.dat", row => row.ID);
+        LevelDataS = Load<byte, LevelData>(tables, "lvdetail.dat", row => row.Lv);
+        NpcLevelDataS = Load<byte, NpcLevelData>(tables, "lvinfo.dat", row => row.npcID);
+        _Items = Load<ushort, ItemData>(tables, "item.dat", row => row.ID);
+        Achieve = Load<ushort, AchieveData>(tables, "achieve.dat", row => row.ID);
+        Tasks = Load<byte, TaskData>(tables, "Tasks.dat", row => row.ID);
+
+        stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "mission.dat")));
+        for (int n = stream.getByte(); n > 0; n--)
+        {
+            MissionData row = new MissionData();
+            row.Deserialize(stream);
+            Missions[row.ID] = row;
+        }
 
         // No timed event is running: each slot has its id and no times.
         for (int i = 0; i < Event_Info.Length; i++)
@@ -92,16 +108,106 @@ public class World
         }
     }
 
-    /// <summary>A table's rows back to back until its end, as GlobalTable reads one.</summary>
-    static IEnumerable<T> Rows<T>(string tables, string name) where T : IDataDeserializer, new()
+    /// <summary>
+    /// The rows of a patch table, as the client reads them, by the key given.
+    /// </summary>
+    static Dictionary<K, T> Load<K, T>(string tables, string file, Func<T, K> key) where T : IDataDeserializer, new()
     {
-        streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, name)));
+        Dictionary<K, T> rows = new Dictionary<K, T>();
+        streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, file)));
         while (!stream.isEnd())
         {
             T row = new T();
             row.Deserialize(stream);
-            yield return row;
+            rows[key(row)] = row;
         }
+        return rows;
+    }
+
+    /// <summary>
+    /// A progress count the world keeps in one of the player's temporary flags (10000 + an
+    /// achievement's kind, a task's flag); 0 when the flag has no slot.
+    /// </summary>
+    public int Progress(Player p, ushort flag)
+    {
+        foreach (RDBFlagTmpType t in p.MainInfo.FlagS.FlagS_Temporary)
+        {
+            if (t.EvntID == flag)
+                return t.EvntStatus;
+        }
+        return 0;
+    }
+
+    /// <summary>
+    /// Counts n more on a progress flag, taking a free slot the first time.
+    /// </summary>
+    public void AddProgress(Player p, ushort flag, int n)
+    {
+        RDBFlagTmpType free = null;
+        foreach (RDBFlagTmpType t in p.MainInfo.FlagS.FlagS_Temporary)
+        {
+            if (t.EvntID == flag)
+            {
+                t.EvntStatus += n;
+                return;
+            }
+            if (free == null && t.EvntID == 0)
+                free = t;
+        }
+        if (free != null)
+        {
+            free.EvntID = flag;
+            free.EvntStatus = n;
+        }
+    }
+
+    /// <summary>
+    /// An achievement kind's progress as UI_Achievement shows it: 11 the dragon lair's level, 12 the
+    /// player's level, any other the world's count on flag 10000 + kind.
+    /// </summary>
+    public int AchieveProgress(Player p, byte kind)
+    {
+        if (kind == 11)
+        {
+            foreach (RDBBuild b in p.MainInfo.Map.BuildS)
+            {
+                if (b.ID == 103)
+                    return b.LV;
+            }
+            return 1;
+        }
+        if (kind == 12)
+            return p.MainInfo.Lv;
+        return Progress(p, (ushort)(kind + 10000));
+    }
+
+    /// <summary>
+    /// Gives n of an item as GlobalFunction.AddCommItem does: food, stone and gold items add to the
+    /// resource, any other to the item's count (at most 255). Returns the item's new count.
+    /// </summary>
+    public int AddItem(Player p, ushort id, int n)
+    {
+        ItemData item;
+        _Items.TryGetValue(id, out item);
+        switch (item.Species)
+        {
+            case 1:
+                return p.MainInfo.Food += n;
+            case 2:
+                return p.MainInfo.Stone += n;
+            case 3:
+                return p.MainInfo.Gold += n;
+            default:
+                return p.MainInfo.ItemS.Quant[id] = (byte)Math.Min(255, p.MainInfo.ItemS.Quant[id] + n);
+        }
+    }
+
+    /// <summary>
+    /// Every player of the world (rank lists, finding an opponent).
+    /// </summary>
+    public List<Player> Players
+    {
+        get { return new List<Player>(_Players.Values); }
     }
 
     /// <summary>
