@@ -487,4 +487,42 @@ public partial class GameServer
         reply.WriteInt(0);
         Send(c, 8, 1, reply, string.Format("result 0, tech {0} open, stone {1}", tech, m.Stone));
     }
+
+    /// <summary>
+    /// Level the dragon's skill (SendMsg_018_010: kind 1 stone, 2 gold for the stone) ->
+    /// RcvMsg_018_010: level, stone, gold. Parameter 68 gives the dragon level it needs
+    /// ((level - 1) / N1 + 1) and the stone (N2 + level^3 * N3 / 100, at least 1), as
+    /// UI_DSkill.CalcDSkillUpLimit counts them; the top is 30 * N1. 1 at the top, 2 the dragon too
+    /// low, 3 too little stone. Kind 2 (priced by sale.dat's SaleResourceData, not read here) gets no reply.
+    /// </summary>
+    void Rcv_018_010(Connection c, ByteArrayBuffer msg)
+    {
+        byte kind = msg.ReadByte();
+        Log(c, string.Format("in  (18,10) dragon skill level up kind {0}{1}", kind, PlayerText(c)));
+        if (kind != 1)
+        {
+            Log(c, "(18,10) kind " + kind + ": no reply written for this kind");
+            return;
+        }
+        RNet_MainInfo m = c.Player.MainInfo;
+        RParm parm = _World.Parm[68];
+        int lv = m.DragonSkillLv;
+        int dragon = lv <= 1 ? 1 : (lv - 1) / parm.N1 + 1;
+        int stone = Math.Max(1, (int)(parm.N2 + Math.Pow(lv, 3) * (parm.N3 / 100f)));
+        byte result = lv >= 30 * parm.N1 ? (byte)1 : dragon > DragonLv(m) ? (byte)2 : m.Stone < stone ? (byte)3 : (byte)0;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(result);
+        if (result != 0)
+        {
+            Send(c, 18, 10, reply, string.Format("result {0}, skill lv {1}, {2} stone, dragon lv {3} needed", result, lv, stone, dragon));
+            return;
+        }
+        m.DragonSkillLv++;
+        m.Stone -= stone;
+        c.Player.MainInfo = m;
+        reply.WriteByte(m.DragonSkillLv);
+        reply.WriteInt(m.Stone);
+        reply.WriteInt(m.Gold);
+        Send(c, 18, 10, reply, string.Format("result 0, skill lv {0}, {1} stone spent, stone {2}", m.DragonSkillLv, stone, m.Stone));
+    }
 }
