@@ -525,4 +525,97 @@ public partial class GameServer
         reply.WriteInt(m.Gold);
         Send(c, 18, 10, reply, string.Format("result 0, skill lv {0}, {1} stone spent, stone {2}", m.DragonSkillLv, stone, m.Stone));
     }
+
+    /// <summary>
+    /// A general operation (SendMsg_016_002_00N: the kind first) -> RcvMsg_016_002. Kind 3 sells:
+    /// a count and the server indexes; each general resting in the bag gives its SellGold
+    /// (parameter 44 by general.dat's class, parameter 45 by level and skills) as stone; the reply
+    /// is 0, 3, the count, the indexes and the stone. A general on duty or an empty slot: 1. The
+    /// other kinds get no reply.
+    /// </summary>
+    void Rcv_016_002(Connection c, ByteArrayBuffer msg)
+    {
+        byte kind = msg.ReadByte();
+        Log(c, string.Format("in  (16,2) general kind {0}{1}", kind, PlayerText(c)));
+        if (kind != 3)
+        {
+            Log(c, "(16,2) kind " + kind + ": no reply written for this kind");
+            return;
+        }
+        RNet_MainInfo m = c.Player.MainInfo;
+        RDBGeneralBag bag = m.GeneralBag;
+        ushort[] sell = new ushort[msg.ReadByte()];
+        int stone = 0;
+        byte result = 0;
+        for (int i = 0; i < sell.Length; i++)
+        {
+            sell[i] = msg.ReadUShort();
+            if (!bag.HasGeneral(sell[i]) || bag.GetGeneralStatus(sell[i]) != EGeneralStatus.Rest)
+                result = 1;
+            else
+                stone += SellGold(bag.GeneralS[sell[i]]);
+        }
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(result);
+        if (result != 0)
+        {
+            Send(c, 16, 2, reply, "result 1, a general sold is on duty or missing");
+            return;
+        }
+        foreach (ushort index in sell)
+            bag.GeneralS[index] = new RDBGeneralSpace(index);
+        m.Stone += stone;
+        c.Player.MainInfo = m;
+        reply.WriteByte(3);
+        reply.WriteByte((byte)sell.Length);
+        foreach (ushort index in sell)
+            reply.WriteUShort(index);
+        reply.WriteInt(m.Stone);
+        Send(c, 16, 2, reply, string.Format("result 0, {0} generals sold for {1} stone, stone {2}", sell.Length, stone, m.Stone));
+    }
+
+    /// <summary>RDBGeneralSpace.SellGold with the world's tables.</summary>
+    int SellGold(RDBGeneralSpace g)
+    {
+        int cls = _World.GeneralOf(g.ID).GeneralClass;
+        RParm price = _World.Parm[44];
+        int skills = Array.FindAll(g.SkillS, s => s != 0).Length;
+        return (cls >= 1 && cls <= 4 ? price[cls] : 0) + g.Lv * _World.Parm[45].N1 + skills * _World.Parm[45].N2;
+    }
+
+    /// <summary>
+    /// The generals on duty (SendMsg_016_003: four attack indexes, then the defender's) ->
+    /// RcvMsg_016_003: 0 and the five indexes kept; 1 when an index holds no general or is given
+    /// twice. A request of another length (the attack team alone) gets no reply.
+    /// </summary>
+    void Rcv_016_003(Connection c, ByteArrayBuffer msg)
+    {
+        ushort[] duty = new ushort[msg.Available / 2];
+        for (int i = 0; i < duty.Length; i++)
+            duty[i] = msg.ReadUShort();
+        Log(c, string.Format("in  (16,3) generals on duty {0}{1}", string.Join(" ", duty), PlayerText(c)));
+        if (duty.Length != 5)
+        {
+            Log(c, "(16,3) " + duty.Length + " indexes: no reply written for this length");
+            return;
+        }
+        RDBGeneralBag bag = c.Player.MainInfo.GeneralBag;
+        byte result = 0;
+        for (int i = 0; i < duty.Length; i++)
+        {
+            if (duty[i] != 0 && (!bag.HasGeneral(duty[i]) || Array.IndexOf(duty, duty[i]) != i))
+                result = 1;
+        }
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(result);
+        if (result == 0)
+        {
+            for (int i = 0; i < 4; i++)
+                bag.AtkGeneral[i] = duty[i];
+            bag.DefGeneral = duty[4];
+            foreach (ushort index in duty)
+                reply.WriteUShort(index);
+        }
+        Send(c, 16, 3, reply, string.Format("result {0}, attack {1} {2} {3} {4}, defence {5}", result, bag.AtkGeneral[0], bag.AtkGeneral[1], bag.AtkGeneral[2], bag.AtkGeneral[3], bag.DefGeneral));
+    }
 }

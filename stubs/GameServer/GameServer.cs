@@ -137,6 +137,8 @@ public partial class GameServer
             case 10 << 8 | 1: Rcv_010_001(c, msg); break;
             case 11 << 8 | 1: Rcv_011_001(c, msg); break;
             case 11 << 8 | 2: Rcv_011_002(c, msg); break;
+            case 16 << 8 | 2: Rcv_016_002(c, msg); break;
+            case 16 << 8 | 3: Rcv_016_003(c, msg); break;
             case 18 << 8 | 10: Rcv_018_010(c, msg); break;
             case 21 << 8 | 2: Rcv_021_002(c, msg); break;
             case 35 << 8 | 1: Rcv_035_001(c, msg); break;

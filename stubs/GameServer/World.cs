@@ -53,6 +53,7 @@ public partial class World
     public Dictionary<byte, DataInfo> DataInfoS;
     public Dictionary<byte, LevelData> LevelDataS;
     public Dictionary<byte, NpcLevelData> NpcLevelDataS;
+    public Dictionary<ushort, GeneralData> GeneralDataS;
     /// <summary>sale.dat's first SaleTimeMoney row: gold for time (GlobalTable.MoneyPerSeconds).</summary>
     public SaleTimeMoney TimeMoney;
     Dictionary<ushort, ItemData> _Items;
@@ -88,6 +89,7 @@ public partial class World
         DataInfoS = Load<byte, DataInfo>(tables, "datainfo.dat", row => row.ID);
         LevelDataS = Load<byte, LevelData>(tables, "lvdetail.dat", row => row.Lv);
         NpcLevelDataS = Load<byte, NpcLevelData>(tables, "lvinfo.dat", row => row.npcID);
+        GeneralDataS = Load<ushort, GeneralData>(tables, "general.dat", row => row.ID);
         _Items = Load<ushort, ItemData>(tables, "item.dat", row => row.ID);
         Achieve = Load<ushort, AchieveData>(tables, "achieve.dat", row => row.ID);
         Tasks = Load<byte, TaskData>(tables, "Tasks.dat", row => row.ID);
@@ -229,6 +231,16 @@ public partial class World
                 max += lv.farmystore;
         }
         return max;
+    }
+
+    /// <summary>A general card's general.dat row: its item.dat row's Parm2 (RDBGeneralSpace.GeneralID).</summary>
+    public GeneralData GeneralOf(ushort item)
+    {
+        ItemData row;
+        GeneralData general;
+        _Items.TryGetValue(item, out row);
+        GeneralDataS.TryGetValue(row.Parm2, out general);
+        return general;
     }
 
     public Player FindByID(int id)

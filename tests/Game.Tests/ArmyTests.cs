@@ -120,4 +120,37 @@ public class ArmyTests
             }
         }
     }
+
+    [Fact]
+    public void SellingAGeneralFromTheCampsGeneralScreenGivesItsPriceInStone()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, pl =>
+        {
+            PastTutorial(pl);
+            // Two general cards (item.dat 16 Arthur, 17 Robin) resting in the bag.
+            pl.MainInfo.GeneralBag.GeneralS[1].ID = 16;
+            pl.MainInfo.GeneralBag.GeneralS[2].ID = 17;
+            pl.MainInfo.GeneralBag.GeneralS[1].Lv = pl.MainInfo.GeneralBag.GeneralS[2].Lv = 1;
+        }))
+        {
+            game.Send("tap ListItem_002");
+            game.ShowUntil("UI_Troop", "Btn_General [button]");
+            game.Send("tap Btn_General");
+            game.ShowUntil("UI_General", "Label_BagCount \"2/10\"");
+            game.Send("tap Btn_MainInfo_Sell");
+            game.ShowUntil("UI_GeneralCommon", "Lbl_Name \"Robin\"");
+            game.Send("tap ChooseContent001/Btn_Choose");
+            game.Send("tap Btn_Sell_Ok");
+            // Robin, class 2 at level 1: parameter 44's N2 plus parameter 45's N1.
+            string screen = game.ShowUntil("Lbl_Name \"Arthur\"", "Lbl_ResChgObj(Clone) \"210\"");
+            Assert.DoesNotContain("Robin", screen);
+            lock (GameServers.World)
+            {
+                Assert.False(p.MainInfo.GeneralBag.HasGeneral(2));
+                Assert.True(p.MainInfo.GeneralBag.HasGeneral(1));
+                Assert.Equal(2210, p.MainInfo.Stone);
+            }
+        }
+    }
 }
