@@ -153,4 +153,30 @@ public class ArmyTests
             }
         }
     }
+
+    [Fact]
+    public void LevellingRecruitsAndFinishingAtOnceRaisesTheirLevel()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, pl => { PastTutorial(pl); SetDragonLv(pl, 3); }))
+        {
+            game.Send("tap ListItem_002");
+            game.ShowUntil("UI_Troop", "UpgradeButton [button]");
+            game.Send("tap UpgradeButton");
+            game.ShowUntil("RequirementStoneNumber \"800\"");
+            game.Send("tap UnitButton");
+            // lvinfo.dat's level 2: 800 food, 800 stone, 10 minutes.
+            game.ShowUntil("FoodNumber \"1200\"", "StoneNumber \"1200\"", "ImmediateUpgradeButtonRubyNumber \"10\"");
+            lock (GameServers.World)
+                Assert.Equal(5, p.MainInfo.TroopS.LvUpInfo[0].ID);
+            game.Send("tap ImmediateUpgradeButton");
+            game.ShowUntil("RubyNumber \"90\"", "等級：2 → [00569D]3[-]");
+            lock (GameServers.World)
+            {
+                Assert.Equal(2, p.MainInfo.Tech_Tree.TroopSLv[5]);
+                Assert.Equal(0, p.MainInfo.TroopS.LvUpInfo[0].ID);
+                Assert.Equal(90, p.MainInfo.Gold);
+            }
+        }
+    }
 }
