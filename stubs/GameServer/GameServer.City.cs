@@ -49,13 +49,6 @@ public partial class GameServer
         return true;
     }
 
-    static byte DragonLv(RNet_MainInfo m)
-    {
-        foreach (RDBBuild b in m.Map.BuildS)
-            if (b.ID == 103) return b.LV;
-        return 1;
-    }
-
     /// <summary>What 5.2, 5.4, 5.7 and 5.11 replies carry after the buildings: troop caps, the temporary flag, no troop rows.</summary>
     static void WriteCampAndFlag(ByteArrayBuffer reply, World.Player p)
     {
@@ -269,7 +262,7 @@ public partial class GameServer
 
     float SaleMoneyRate()
     {
-        return _World.SaleMoney == 0 ? _World.SaleUnitTime : (float)_World.SaleMoney / _World.SaleUnitTime;
+        return _World.TimeMoney.Money == 0 ? _World.TimeMoney.UnitTime : (float)_World.TimeMoney.Money / _World.TimeMoney.UnitTime;
     }
 
     /// <summary>

@@ -17,19 +17,6 @@ public partial class GameServer
         return list;
     }
 
-    /// <summary>
-    /// The level of the dragon lair (building 103), as PlayerData.DrogenLv reads it; 1 without one.
-    /// </summary>
-    static byte DragonLv(World.Player p)
-    {
-        foreach (RDBBuild b in p.MainInfo.Map.BuildS)
-        {
-            if (b.ID == 103)
-                return b.LV;
-        }
-        return 1;
-    }
-
     static RNet_Rank RankRow(World.Player p, int rank)
     {
         RNet_Rank row = new RNet_Rank();
@@ -38,7 +25,7 @@ public partial class GameServer
         row.Rank = (ushort)rank;
         row.PointS = p.MainInfo.PointS;
         row.Lv = p.MainInfo.Lv;
-        row.DragonLv = DragonLv(p);
+        row.DragonLv = DragonLv(p.MainInfo);
         row.NPC_ID = p.MainInfo.Local_Npc_ICON_ID;
         return row;
     }
@@ -105,7 +92,7 @@ public partial class GameServer
         new RNet_Friend { UserID = p.ID, Map = p.MainInfo.Map }.Serialize(reply);
         if (subno == 2)
         {
-            reply.WriteUShort(DragonLv(p));
+            reply.WriteUShort(DragonLv(p.MainInfo));
             reply.WriteInt(p.MainInfo.PointS);
             reply.WriteUShort(p.MainInfo.Lv);
             reply.WriteStringByByte(p.Info.GameName);

@@ -202,7 +202,7 @@ public partial class GameServer
             r.Rank = (ushort)(friends.FindAll(o => o.MainInfo.PointS > f.MainInfo.PointS).Count + (c.Player.MainInfo.PointS > f.MainInfo.PointS ? 2 : 1));
             r.PointS = f.MainInfo.PointS;
             r.Lv = f.MainInfo.Lv;
-            r.DragonLv = DragonLv(f);
+            r.DragonLv = DragonLv(f.MainInfo);
             r.NPC_ID = f.MainInfo.Local_Npc_ICON_ID;
             reply.WriteLong(ids[i]);
             r.Serialize(reply);

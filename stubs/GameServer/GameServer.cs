@@ -127,6 +127,13 @@ public partial class GameServer
             case 4 << 8 | 4: Rcv_004_004(c, msg); break;
             case 4 << 8 | 7: Rcv_004_007(c, msg); break;
             case 4 << 8 | 8: Rcv_004_008(c, msg); break;
+            case 7 << 8 | 1: Rcv_007_001(c, msg); break;
+            case 7 << 8 | 2: Rcv_007_002(c, msg); break;
+            case 7 << 8 | 3: Rcv_007_003(c, msg); break;
+            case 7 << 8 | 4: Rcv_007_004(c, msg); break;
+            case 7 << 8 | 5: Rcv_007_005(c, msg); break;
+            case 7 << 8 | 7: Rcv_007_007(c, msg); break;
+            case 7 << 8 | 8: Rcv_007_008(c, msg); break;
             case 7 << 8 | 10: Rcv_007_010(c, msg); break;
             case 5 << 8 | 1: Rcv_005_001(c, msg); break;
             case 5 << 8 | 2: Rcv_005_002(c, msg); break;
@@ -136,6 +143,7 @@ public partial class GameServer
             case 5 << 8 | 7: Rcv_005_007(c, msg); break;
             case 5 << 8 | 12: Rcv_005_012(c, msg); break;
             case 5 << 8 | 13: Rcv_005_013(c, msg); break;
+            case 8 << 8 | 1: Rcv_008_001(c, msg); break;
             case 9 << 8 | 3: Rcv_009_003(c, msg); break;
             case 9 << 8 | 4: Rcv_009_004(c, msg); break;
             case 10 << 8 | 1: Rcv_010_001(c, msg); break;
@@ -167,6 +175,9 @@ public partial class GameServer
             case 10 << 8 | 5: Rcv_010_005(c, msg); break;
             case 12 << 8 | 2: Rcv_012_002(c, msg); break;
             case 21 << 8 | 1: Rcv_021_001(c, msg); break;
+            case 16 << 8 | 2: Rcv_016_002(c, msg); break;
+            case 16 << 8 | 3: Rcv_016_003(c, msg); break;
+            case 18 << 8 | 10: Rcv_018_010(c, msg); break;
             case 21 << 8 | 2: Rcv_021_002(c, msg); break;
             case 22 << 8 | 1: Rcv_022_001(c, msg); break;
             case 35 << 8 | 1: Rcv_035_001(c, msg); break;

@@ -1,7 +1,8 @@
 // Stands in for the game server's world (its database): the accounts and their players, kept in
 // memory only. A new player is built from the patch's own tables, read with the game's own row
-// types: base.dat's RCreateRoleInit (level, resources, shield) and datainfo.dat's DataInfo (the size
-// and door side of the starting buildings).
+// types: base.dat's RCreateRoleInit (level, resources, shield, open technology, troops) and
+// datainfo.dat's DataInfo (the size and door side of the starting buildings). The army's jobs read
+// base.dat's RParmS, lvdetail.dat's LevelData and lvinfo.dat's NpcLevelData as the client does.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -99,13 +100,16 @@ public partial class World
     Dictionary<byte, RParm> _Parms = new Dictionary<byte, RParm>();
     public HashSet<string> PaidOrders = new HashSet<string>();
 
-    RCreateRoleInit _CreateRoleInit;
-    Dictionary<byte, DataInfo> _DataInfo;
-    // City jobs (GameServer.City.cs): building levels (lvinfo.dat) and sale.dat's first time-to-gold row
-    // (UnitTime seconds cost Money gold).
+    RCreateRoleInit_Base _Base;
+    /// <summary>base.dat's OpenTech ids and TroopSet rows (troop id, level, count).</summary>
+    List<byte> _OpenTech = new List<byte>();
+    List<byte[]> _TroopSet = new List<byte[]>();
+    public Dictionary<byte, DataInfo> DataInfoS;
+    public DataInfo GetDataInfo(byte id) { DataInfo d; DataInfoS.TryGetValue(id, out d); return d; }
+    // Building levels (lvinfo.dat) and sale.dat's first time-to-gold row (GlobalTable.MoneyPerSeconds).
     public Dictionary<byte, NpcLevelData> NpcLevels;
-    public byte SaleUnitTime, SaleMoney;
-    public DataInfo GetDataInfo(byte id) { DataInfo d; _DataInfo.TryGetValue(id, out d); return d; }
+    public SaleTimeMoney TimeMoney;
+    public Dictionary<ushort, GeneralData> GeneralDataS;
     Dictionary<string, Player> _Accounts = new Dictionary<string, Player>();
     Dictionary<int, Player> _Players = new Dictionary<int, Player>();
     int _NextID = 1;
@@ -114,17 +118,27 @@ public partial class World
     public World(string tables)
     {
         Tables = tables;
-        _CreateRoleInit = new RCreateRoleInit();
+        // RCreateRoleInit keeps its lists' fields private: after its Base they are read by the
+        // table's layout (No, TechID; No, TroopId, TroopLv, TroopQuant); RPvpDefault and RParmS follow.
         streamCutter baseStream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "base.dat")));
-        _CreateRoleInit.Deserialize(baseStream);
+        _Base.Deserialize(baseStream);
+        for (int n = baseStream.getByte(); n > 0; n--)
+        {
+            baseStream.getByte();
+            _OpenTech.Add(baseStream.getByte());
+        }
+        for (int n = baseStream.getByte(); n > 0; n--)
+        {
+            baseStream.getByte();
+            _TroopSet.Add(new byte[] { baseStream.getByte(), baseStream.getByte(), baseStream.getByte() });
+        }
         new RPvpDefault().Deserialize(baseStream);
         RParmS parms = new RParmS();
         parms.Deserialize(baseStream);
         foreach (RParm parm in parms.Parm)
-            if (!_Parms.ContainsKey(parm.No))
-                _Parms[parm.No] = parm;
+            _Parms.TryAdd(parm.No, parm);
         streamCutter sale = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "sale.dat")));
-        ReadRows<SaleTimeMoney>(sale, sale.getByte(), row => { if (SaleUnitTime == 0) { SaleUnitTime = row.UnitTime; SaleMoney = row.Money; } });
+        ReadRows<SaleTimeMoney>(sale, sale.getByte(), row => { if (TimeMoney.UnitTime == 0) TimeMoney = row; });
         ReadRows<SaleProductData>(sale, sale.getByte(), row => SaleProducts[row.ID] = row);
         ReadRows<SaleResourceData>(sale, -1, row => SaleResources[row.CastleLv] = row);
         ReadRows<LevelData>(new streamCutter(File.ReadAllBytes(Path.Combine(tables, "lvdetail.dat"))), -1, row => Levels[row.Lv] = row);
@@ -133,7 +147,8 @@ public partial class World
         ReadRows<RDropData>(drop, drop.getByte(), row => { });
         ReadRows<RDropItemData>(drop, -1, row => DropItems[row.ID] = row);
 
-        _DataInfo = Load<byte, DataInfo>(tables, "datainfo.dat", row => row.ID);
+        DataInfoS = Load<byte, DataInfo>(tables, "datainfo.dat", row => row.ID);
+        GeneralDataS = Load<ushort, GeneralData>(tables, "general.dat", row => row.ID);
         Items = Load<ushort, ItemData>(tables, "item.dat", row => row.ID);
         Achieve = Load<ushort, AchieveData>(tables, "achieve.dat", row => row.ID);
         Tasks = Load<byte, TaskData>(tables, "Tasks.dat", row => row.ID);
@@ -217,14 +232,7 @@ public partial class World
     public int AchieveProgress(Player p, byte kind)
     {
         if (kind == 11)
-        {
-            foreach (RDBBuild b in p.MainInfo.Map.BuildS)
-            {
-                if (b.ID == 103)
-                    return b.LV;
-            }
-            return 1;
-        }
+            return GameServer.DragonLv(p.MainInfo);
         if (kind == 12)
             return p.MainInfo.Lv;
         return Progress(p, (ushort)(kind + 10000));
@@ -277,6 +285,37 @@ public partial class World
         Player p;
         _Accounts.TryGetValue(account, out p);
         return p;
+    }
+
+    /// <summary>
+    /// The camp's room: Parm 3's N1, plus sarmystore of each ArmyType 14 and farmystore of each
+    /// ArmyType 15 building at its level (UI_Main.Count_MaxTroopCamp).
+    /// </summary>
+    public int CampMax(RNet_MainInfo m)
+    {
+        int max = Parm(3).N1;
+        foreach (RDBBuild b in m.Map.BuildS)
+        {
+            DataInfo info;
+            LevelData lv;
+            if (b.ID == 0 || !DataInfoS.TryGetValue(b.ID, out info) || !Levels.TryGetValue((byte)b.LV, out lv))
+                continue;
+            if (info.ArmyType == 14)
+                max += lv.sarmystore;
+            else if (info.ArmyType == 15)
+                max += lv.farmystore;
+        }
+        return max;
+    }
+
+    /// <summary>A general card's general.dat row: its item.dat row's Parm2 (RDBGeneralSpace.GeneralID).</summary>
+    public GeneralData GeneralOf(ushort item)
+    {
+        ItemData row;
+        GeneralData general;
+        Items.TryGetValue(item, out row);
+        GeneralDataS.TryGetValue(row.Parm2, out general);
+        return general;
     }
 
     public Player FindByID(int id)
@@ -344,10 +383,8 @@ public partial class World
         p.Info.FBName = fbName ?? string.Empty;
         p.Info.TwitterName = string.Empty;
 
-        // RCreateRoleInit's OpenTech and TroopSet lists keep their fields private, so only Base is
-        // read here; the troop caps stay as a new RDBTroopS has them (the client clamps the attack cap).
         DateTime now = DateTime.Now;
-        RCreateRoleInit_Base init = _CreateRoleInit.Base;
+        RCreateRoleInit_Base init = _Base;
         RNet_MainInfo m = new RNet_MainInfo();
         m.Init();
         m.Lv = (ushort)init.LV;
@@ -376,13 +413,26 @@ public partial class World
             b.GetResTime = now;
             // The roads GlobalFunction.CheckCityIsLegal asks for: BuildPos 0 stands on a road at
             // (X, Y); any other faces Dir 0, the column right of it.
-            DataInfo info = _DataInfo[b.ID];
+            DataInfo info = DataInfoS[b.ID];
             if (info.BuildPos == 0)
                 m.Map.RoadS[b.X, b.Y] = 1;
             else
                 for (int y = 0; y < info.BuildSize; y++)
                     m.Map.RoadS[b.X + info.BuildSize, b.Y + y] = 1;
         }
+        // base.dat's open technology and troops; the camp holds Parm 3's N1 plus what the gold mines
+        // (ArmyType 14) and farms (15) store at their level, as UI_Main counts it. The attack cap
+        // stays as a new RDBTroopS has it (its setter clamps by the client's table; the client does).
+        foreach (byte tech in _OpenTech)
+            m.Tech_Tree.SetOpen(tech, true);
+        for (int i = 0; i < m.TroopS.Quant.Length; i++)
+            m.TroopS.Quant[i] = 0;
+        foreach (byte[] troop in _TroopSet)
+        {
+            m.Tech_Tree.TroopSLv[troop[0]] = troop[1];
+            m.TroopS.Quant[troop[0]] = troop[2];
+        }
+        m.TroopS.Max_TroopCamp = CampMax(m);
         p.MainInfo = m;
 
         _Players[p.ID] = p;

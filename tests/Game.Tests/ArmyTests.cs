@@ -1,0 +1,182 @@
+using System;
+using System.Threading;
+using Xunit;
+
+/// <summary>The army's jobs from the main city: troops, generals, technology and dragon skills.</summary>
+[Collection("Player")]
+public class ArmyTests
+{
+    /// <summary>Past the tutorial's end (flag 153), so the menu list offers every job.</summary>
+    static void PastTutorial(World.Player p)
+    {
+        p.MainInfo.FlagS.SetFlag_Infinity(153, true);
+    }
+
+    static void SetDragonLv(World.Player p, byte lv)
+    {
+        foreach (RDBBuild b in p.MainInfo.Map.BuildS)
+            if (b.ID == 103) b.LV = lv;
+    }
+
+    /// <summary>Polls the world (locked) until the condition holds.</summary>
+    static void WorldUntil(Func<bool> condition)
+    {
+        for (DateTime end = DateTime.Now.AddSeconds(30); DateTime.Now < end; Thread.Sleep(500))
+            lock (GameServers.World)
+                if (condition()) return;
+        lock (GameServers.World)
+            Assert.True(condition());
+    }
+
+    [Fact]
+    public void TrainingARecruitInTheCampAddsItWhenItsTimeIsUp()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, PastTutorial))
+        {
+            game.Send("tap ListItem_002");
+            game.ShowUntil("UI_Troop", "Lbl_TroopCamp \"30/42\"", "Lbl_Number \"20\"");
+            game.Send("tap UnitButton");
+            game.ShowUntil("TrainingSlotNumber \"1/15\"", "FoodNumber \"1980\"");
+            lock (GameServers.World)
+            {
+                Assert.Equal(5, p.MainInfo.TroopS.CreateRowInfo[0].CreateInfo[0].ID);
+                Assert.Equal(1980, p.MainInfo.Food);
+            }
+            // Lv 1 recruits take lvinfo.dat's 30 s.
+            game.ShowUntil("Lbl_TroopCamp \"31/42\"", "Lbl_Number \"21\"");
+            game.Send("tap BackButton");
+            WorldUntil(() => p.MainInfo.TroopS.Quant[5] == 21 && p.MainInfo.TroopS.CreateRowInfo[0].CreateInfo[0].ID == 0);
+        }
+    }
+
+    [Fact]
+    public void FinishingTrainingAtOnceWithTooLittleGoldShowsTheGamesMessage()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, pl =>
+        {
+            PastTutorial(pl);
+            SetDragonLv(pl, 5);
+            RNet_MainInfo m = pl.MainInfo;
+            m.Gold = 0;
+            pl.MainInfo = m;
+        }))
+        {
+            game.Send("tap ListItem_002");
+            game.ShowUntil("UI_Troop", "Lbl_Number \"20\"");
+            game.Send("tap UnitButton");
+            game.ShowUntil("FoodNumber \"1980\"", "TrainingSlotNumber \"1/35\"");
+            game.Send("tap ImmediateTrainingButton");
+            game.ShowUntil("鑽石不足");
+            lock (GameServers.World)
+            {
+                Assert.Equal(0, p.MainInfo.Gold);
+                Assert.Equal(20, p.MainInfo.TroopS.Quant[5]);
+            }
+        }
+    }
+
+    [Fact]
+    public void ResearchingSwordsmenOpensTheirNodeInTheTechnologyTree()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, pl => { PastTutorial(pl); SetDragonLv(pl, 3); }))
+        {
+            game.Send("tap ListItem_004");
+            game.ShowUntil("UI_OtherBtnPanel", "Btn_Technology [button]");
+            game.Send("tap Btn_Technology");
+            // Node 3 is datainfo.dat's Swordsman (id 4): locked frame, dragon level 3.
+            game.ShowUntil("UI_Technology", "Sprite_IconB_3 ICON_032", "Lbl_LV_3 \"3\"");
+            game.Send("tap Technology_3");
+            game.ShowUntil("UI_LvupDetail", "Lbl_Title \"Swordsman\"", "Lbl_Stone \"800\"");
+            game.Send("tap Btn_OK");
+            game.ShowUntil("Sprite_IconB_3 ICON_A", "Lbl_Stone \"1200\"");
+            lock (GameServers.World)
+            {
+                Assert.True(p.MainInfo.Tech_Tree.Opened(4));
+                Assert.Equal(1, p.MainInfo.Tech_Tree.TroopSLv[4]);
+                Assert.Equal(1200, p.MainInfo.Stone);
+            }
+        }
+    }
+
+    [Fact]
+    public void LevellingTheDragonsSkillAtTheLairSpendsParameter68sStone()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, PastTutorial))
+        {
+            game.Send("tap Ground 15 10");
+            game.ShowUntil("UI_Hint", "Btn_DSkill [button]");
+            game.Send("tap Btn_DSkill");
+            game.ShowUntil("UI_DSkill", "Lbl_DSkillTitle \"燄之龍息 LV0\"", "Lbl_DLvMoney \"1\"");
+            game.Send("tap Sprite_DSkill");
+            game.ShowUntil("Lbl_DSkillTitle \"燄之龍息 LV1\"", "Lbl_Open_Stone \"1999\"");
+            lock (GameServers.World)
+            {
+                Assert.Equal(1, p.MainInfo.DragonSkillLv);
+                Assert.Equal(1999, p.MainInfo.Stone);
+            }
+        }
+    }
+
+    [Fact]
+    public void SellingAGeneralFromTheCampsGeneralScreenGivesItsPriceInStone()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, pl =>
+        {
+            PastTutorial(pl);
+            // Two general cards (item.dat 16 Arthur, 17 Robin) resting in the bag.
+            pl.MainInfo.GeneralBag.GeneralS[1].ID = 16;
+            pl.MainInfo.GeneralBag.GeneralS[2].ID = 17;
+            pl.MainInfo.GeneralBag.GeneralS[1].Lv = pl.MainInfo.GeneralBag.GeneralS[2].Lv = 1;
+        }))
+        {
+            game.Send("tap ListItem_002");
+            game.ShowUntil("UI_Troop", "Btn_General [button]");
+            game.Send("tap Btn_General");
+            game.ShowUntil("UI_General", "Label_BagCount \"2/10\"");
+            game.Send("tap Btn_MainInfo_Sell");
+            game.ShowUntil("UI_GeneralCommon", "Lbl_Name \"Robin\"");
+            game.Send("tap ChooseContent001/Btn_Choose");
+            game.Send("tap Btn_Sell_Ok");
+            // Robin, class 2 at level 1: parameter 44's N2 plus parameter 45's N1.
+            string screen = game.ShowUntil("Lbl_Name \"Arthur\"", "Lbl_ResChgObj(Clone) \"210\"");
+            Assert.DoesNotContain("Robin", screen);
+            lock (GameServers.World)
+            {
+                Assert.False(p.MainInfo.GeneralBag.HasGeneral(2));
+                Assert.True(p.MainInfo.GeneralBag.HasGeneral(1));
+                Assert.Equal(2210, p.MainInfo.Stone);
+            }
+        }
+    }
+
+    [Fact]
+    public void LevellingRecruitsAndFinishingAtOnceRaisesTheirLevel()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, pl => { PastTutorial(pl); SetDragonLv(pl, 3); }))
+        {
+            game.Send("tap ListItem_002");
+            game.ShowUntil("UI_Troop", "UpgradeButton [button]");
+            game.Send("tap UpgradeButton");
+            game.ShowUntil("RequirementStoneNumber \"800\"");
+            game.Send("tap UnitButton");
+            // lvinfo.dat's level 2: 800 food, 800 stone, 10 minutes.
+            game.ShowUntil("FoodNumber \"1200\"", "StoneNumber \"1200\"", "ImmediateUpgradeButtonRubyNumber \"10\"");
+            lock (GameServers.World)
+                Assert.Equal(5, p.MainInfo.TroopS.LvUpInfo[0].ID);
+            game.Send("tap ImmediateUpgradeButton");
+            game.ShowUntil("RubyNumber \"90\"", "等級：2 → [00569D]3[-]");
+            lock (GameServers.World)
+            {
+                Assert.Equal(2, p.MainInfo.Tech_Tree.TroopSLv[5]);
+                Assert.Equal(0, p.MainInfo.TroopS.LvUpInfo[0].ID);
+                Assert.Equal(90, p.MainInfo.Gold);
+            }
+        }
+    }
+}
