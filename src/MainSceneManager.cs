@@ -328,6 +328,7 @@ public class MainSceneManager : IGameReStart
         UpdateCollectTalk();
 
         Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true, false);
+        UI_MenuList.SetUIStyle(UI_MenuList.UISTYLE_MAIN);
         Main.UIManager.ShowGameUI((int)UI_NUM.UI_MENU_LIST, true, false);
         GlobalFunction.ReFreshMainUI(false);
 

@@ -3302,7 +3302,7 @@ public class UI_MenuList : UIBase {
 		return vBool;
 	}
 	
-	private void MainOnClick(object Sender,object e){
+	public void MainOnClick(object Sender,object e){
 		if (Sender == null) {
 			return;
 		}

@@ -6,7 +6,8 @@ using UnityEngine;
 /// opens. Its buttons are the objects under it that carry a UIButtonDelegate, in the order of the
 /// view, tagged like the main menu's entries (UI_MenuList.UI_MAINTAG_*: the tutorial's explore
 /// step looks for Tag 4, UI_MAINTAG_EXPLORE). The tutorial finds them by that order (GetItem) or
-/// by Tag (GetObjByTag) to point at them.
+/// by Tag (GetObjByTag) to point at them. A tap closes the panel and does what the main menu's
+/// entry of that Tag does (UI_MenuList.MainOnClick).
 /// </summary>
 public class UI_OtherBtnPanel : UIBase
 {
@@ -15,6 +16,14 @@ public class UI_OtherBtnPanel : UIBase
     public void Awake()
     {
         _Items.AddRange(gameObject.GetComponentsInChildren<UIButtonDelegate>(true));
+        for (int i = 0; i < _Items.Count; i++)
+            _Items[i].OnClick_Event = OnClick;
+    }
+
+    private void OnClick(object Sender, object e)
+    {
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_OTHER_BTN_PANEL);
+        Main.UIManager.UIMenuList.MainOnClick(Sender, e);
     }
 
     /// <summary>

@@ -11,7 +11,7 @@ using AES;
 using LanmeLor.Memory;
 using LanmeLor.SocketTool;
 
-public class GameServer
+public partial class GameServer
 {
     /// <summary>
     /// MobileNetBase's _HeadCode and _PackCompressSize, and the AES password of MoblicClient.
@@ -123,6 +123,21 @@ public class GameServer
             case 4 << 8 | 8: Rcv_004_008(c, msg); break;
             case 9 << 8 | 3: Rcv_009_003(c, msg); break;
             case 9 << 8 | 4: Rcv_009_004(c, msg); break;
+            case 17 << 8 | 1: Rcv_017_001(c, msg); break;
+            case 17 << 8 | 2: Rcv_017_002(c, msg); break;
+            case 17 << 8 | 3: Rcv_017_003(c, msg); break;
+            case 17 << 8 | 4: Rcv_017_004(c, msg); break;
+            case 17 << 8 | 5: Rcv_017_005(c, msg); break;
+            case 17 << 8 | 6: Rcv_017_006(c, msg); break;
+            case 17 << 8 | 7: Rcv_017_007(c, msg); break;
+            case 17 << 8 | 8: Rcv_017_008(c, msg); break;
+            case 17 << 8 | 9: Rcv_017_009(c, msg); break;
+            case 17 << 8 | 10: Rcv_017_010(c, msg); break;
+            case 17 << 8 | 11: Rcv_017_011(c, msg); break;
+            case 17 << 8 | 12: Rcv_017_012(c, msg); break;
+            case 17 << 8 | 14: Rcv_017_014(c, msg); break;
+            case 17 << 8 | 15: Rcv_017_015(c, msg); break;
+            case 17 << 8 | 19: Rcv_017_019(c, msg); break;
             case 21 << 8 | 2: Rcv_021_002(c, msg); break;
             default:
                 Log(c, string.Format("in  ({0},{1}) {2} bytes{3}: no reply written for this message", mainno, subno, msg.Available, PlayerText(c)));

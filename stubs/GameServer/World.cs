@@ -1,7 +1,8 @@
 // Stands in for the game server's world (its database): the accounts and their players, kept in
-// memory only. A new player is built from the patch's own tables, read with the game's own row
-// types: base.dat's RCreateRoleInit (level, resources, shield) and datainfo.dat's DataInfo (the size
-// and door side of the starting buildings).
+// memory only, and the guilds. A new player is built from the patch's own tables, read with the
+// game's own row types: base.dat's RCreateRoleInit (level, resources, shield) and datainfo.dat's
+// DataInfo (the size and door side of the starting buildings); base.dat's parameters (RParmS) give
+// the costs the client reads with GetParm.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,6 +19,19 @@ public class World
         public RNet_Account Info;
         public RNet_MainInfo MainInfo;
     }
+
+    /// <summary>
+    /// A guild as the client reads it (RNet_GuildInfo: members, applications, skills, story) and its
+    /// message board, newest last. Guild ids start past 1000: the client takes a GuildID below 1000
+    /// for no guild.
+    /// </summary>
+    public class Guild
+    {
+        public RNet_GuildInfo Info;
+        public List<RNet_GuildMessage> Messages = new List<RNet_GuildMessage>();
+    }
+    public Dictionary<int, Guild> Guilds = new Dictionary<int, Guild>();
+    public int NextGuildID = 1001;
 
     /// <summary>
     /// The starting city (RCreateRoleInit has no building list): castle, dragon lair, farm, gold
@@ -38,15 +52,26 @@ public class World
     public rDB_Announcement_Data Rolling_Announcement_Info = new rDB_Announcement_Data() { AnnouncementData = new rDB_Announcement_Info[0] };
 
     RCreateRoleInit _CreateRoleInit;
+    Dictionary<byte, RParm> _ParmS = new Dictionary<byte, RParm>();
     Dictionary<byte, DataInfo> _DataInfo = new Dictionary<byte, DataInfo>();
     Dictionary<string, Player> _Accounts = new Dictionary<string, Player>();
     Dictionary<int, Player> _Players = new Dictionary<int, Player>();
-    int _NextID = 1;
+    /// <summary>
+    /// The client takes a guild member or applicant id below 10000 for an empty slot.
+    /// </summary>
+    public const int FirstID = 10001;
+    int _NextID = FirstID;
 
     public World(string tables)
     {
         _CreateRoleInit = new RCreateRoleInit();
-        _CreateRoleInit.Deserialize(new streamCutter(File.ReadAllBytes(Path.Combine(tables, "base.dat"))));
+        streamCutter baseStream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "base.dat")));
+        _CreateRoleInit.Deserialize(baseStream);
+        new RPvpDefault().Deserialize(baseStream);
+        RParmS parmS = new RParmS();
+        parmS.Deserialize(baseStream);
+        foreach (RParm parm in parmS.Parm)
+            _ParmS[parm.No] = parm;
 
         streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "datainfo.dat")));
         while (!stream.isEnd())
@@ -62,6 +87,16 @@ public class World
             Event_Info[i].ID = (byte)i;
             Event_Info[i].Name = string.Empty;
         }
+    }
+
+    /// <summary>
+    /// A row of base.dat's parameters, as GlobalTable.GetParm gives it.
+    /// </summary>
+    public RParm GetParm(byte no)
+    {
+        RParm parm;
+        _ParmS.TryGetValue(no, out parm);
+        return parm;
     }
 
     public Player FindByID(int id)

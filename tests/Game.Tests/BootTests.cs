@@ -9,7 +9,7 @@ public class BootTests
     static int PlayerCount()
     {
         int n = 0;
-        while (GameServers.World.FindByID(n + 1) != null) n++;
+        while (GameServers.World.FindByID(World.FirstID + n) != null) n++;
         return n;
     }
 
@@ -40,7 +40,7 @@ public class BootTests
         using (PlayerSession game = new PlayerSession())
         {
             string screen = LoginAsGuest(game);
-            World.Player player = GameServers.World.FindByID(PlayerCount());
+            World.Player player = GameServers.World.FindByID(World.FirstID + PlayerCount() - 1);
             Assert.Contains("Lbl_Open_Food \"" + player.MainInfo.Food + "\"", screen);
             Assert.Contains("Lbl_Open_Stone \"" + player.MainInfo.Stone + "\"", screen);
             Assert.Contains("Lbl_Open_Money \"" + player.MainInfo.Gold + "\"", screen);
@@ -61,7 +61,7 @@ public class BootTests
         System.DateTime downloaded = File.GetLastWriteTimeUtc(table);
         using (PlayerSession game = new PlayerSession(folder))
         {
-            game.ShowUntil("Lbl_InvitationCode \"ID : " + players + "\"", "Btn_LoginGen [button]");
+            game.ShowUntil("Lbl_InvitationCode \"ID : " + (World.FirstID + players - 1) + "\"", "Btn_LoginGen [button]");
             game.Send("tap Btn_LoginGen");
             game.ShowUntil("UI_Main", "Lbl_Open_Food");
         }
@@ -83,7 +83,7 @@ public class BootTests
             string name = input.Groups[1].Value;
             game.Send("tap Btn_Submit");
             string screen = game.ShowUntil("UI_Main", "Lbl_Name \"" + name + "\"");
-            Assert.Equal(name, GameServers.World.FindByID(PlayerCount()).Info.GameName.TrimEnd((char)0));
+            Assert.Equal(name, GameServers.World.FindByID(World.FirstID + PlayerCount() - 1).Info.GameName.TrimEnd((char)0));
         }
     }
 }

@@ -1,0 +1,528 @@
+// Stands in for the game server's guild side (main 17): create, search, apply, accept or refuse,
+// leave, kick, hand over, bulletin, introduction, the message board and the guild info, kept in
+// the world's guilds; the costs are base.dat's parameter 132 (level, food, stone, gold), as the
+// client's UI_GuildInfo reads them.
+using System;
+using System.Collections.Generic;
+using LanmeLor.Memory;
+
+public partial class GameServer
+{
+    /// <summary>
+    /// RcvMsg_017_010 and _011 show the board ten messages a page, newest first.
+    /// </summary>
+    const int GuildMessagePage = 10;
+
+    World.Guild GuildOf(World.Player p)
+    {
+        World.Guild g;
+        _World.Guilds.TryGetValue(p.MainInfo.GuildID, out g);
+        return g;
+    }
+
+    static string NameOf(World.Player p)
+    {
+        return p.Info.GameName.TrimEnd('\0');
+    }
+
+    /// <summary>
+    /// The level of the dragon lair (building 103), as PlayerData.DrogenLv reads it.
+    /// </summary>
+    static byte DragonLv(World.Player p)
+    {
+        foreach (RDBBuild b in p.MainInfo.Map.BuildS)
+        {
+            if (b.ID == 103)
+                return b.LV;
+        }
+        return 1;
+    }
+
+    /// <summary>
+    /// A new guild of level 1 with every slot RNet_GuildInfo.Serialize writes, all empty.
+    /// </summary>
+    public static RNet_GuildInfo NewGuildInfo(int id, string name, string intro)
+    {
+        RNet_GuildInfo g = new RNet_GuildInfo();
+        g.Base = new RDBGuild { ID = id, Name = name, Introduction = intro, Bulletin = string.Empty, LV = 1, FlagS = new byte[4], CreateTime = DateTime.Now };
+        g.Base.Member = new RDBGuildMember[50];
+        g.ExtendMember = new RNet_GuildInfo_ExtendMember[50];
+        for (int i = 0; i < 50; i++)
+        {
+            g.Base.Member[i] = new RDBGuildMember();
+            g.ExtendMember[i].GameName = string.Empty;
+        }
+        g.Base.JoinApplyID = new int[100];
+        g.ExtendJoinApplyID = new RNet_GuildInfo_ExtendJoinApplyID[100];
+        for (int i = 0; i < 100; i++)
+            g.ExtendJoinApplyID[i].GameName = string.Empty;
+        g.Base.ActiveSkill = new RDBSkillInfo[15];
+        for (int i = 0; i < 15; i++)
+            g.Base.ActiveSkill[i] = new RDBSkillInfo();
+        g.Base.PassiveSkill = new RDBSkillInfo[10];
+        for (int i = 0; i < 10; i++)
+            g.Base.PassiveSkill[i] = new RDBSkillInfo();
+        g.Base.SkillCoolTime = new double[25];
+        return g;
+    }
+
+    /// <summary>
+    /// Drops the player's applications (RNet_MainInfo.JoinGuildID) from every guild they name.
+    /// </summary>
+    void DropApplications(World.Player p)
+    {
+        for (int i = 0; i < p.MainInfo.JoinGuildID.Length; i++)
+        {
+            World.Guild g;
+            if (_World.Guilds.TryGetValue(p.MainInfo.JoinGuildID[i], out g))
+                g.Info.CancelJoinIdByName(NameOf(p));
+            p.MainInfo.JoinGuildID[i] = 0;
+        }
+    }
+
+    /// <summary>
+    /// The guild as it is sent: each member's name, dragon level and last login as the world has them now.
+    /// </summary>
+    void WriteGuild(ByteArrayBuffer reply, World.Guild g)
+    {
+        for (int i = 0; i < 50; i++)
+        {
+            World.Player m = _World.FindByID(g.Info.Base.Member[i].ID);
+            if (m == null)
+                continue;
+            g.Info.ExtendMember[i].GameName = NameOf(m);
+            g.Info.ExtendMember[i].DragonLv = DragonLv(m);
+        }
+        g.Info.Serialize(reply);
+    }
+
+    void SendResult(Connection c, byte subno, byte result, string text)
+    {
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(result);
+        Send(c, 17, subno, reply, string.Format("result {0}, {1}", result, text));
+    }
+
+    /// <summary>
+    /// Create a guild (SendMsg_017_001: RNet_CreateGuild, a kind byte) -> RcvMsg_017_001: 5 when the
+    /// player has a guild, 104 when another guild has the name, 2 (the client asks for its guild
+    /// again) when the player is below parameter 132's level, food, stone or gold, or asks to buy the
+    /// missing food and stone with gold (kind 2), which this world doesn't price; else the costs are
+    /// taken and RNet_NowResources and the new RNet_GuildInfo follow.
+    /// </summary>
+    void Rcv_017_001(Connection c, ByteArrayBuffer msg)
+    {
+        RNet_CreateGuild req = new RNet_CreateGuild();
+        req.Deserialize(msg);
+        byte kind = msg.ReadByte();
+        World.Player p = c.Player;
+        RNet_MainInfo m = p.MainInfo;
+        Log(c, string.Format("in  (17,1) create guild '{0}' kind {1}{2}", req.Name, kind, PlayerText(c)));
+        RParm cost = _World.GetParm(132);
+        if (GuildOf(p) != null)
+        {
+            SendResult(c, 1, 5, "the player has guild " + m.GuildID);
+            return;
+        }
+        foreach (World.Guild other in _World.Guilds.Values)
+        {
+            if (other.Info.Base.Name == req.Name)
+            {
+                SendResult(c, 1, 104, string.Format("guild {0} has the name", other.Info.Base.ID));
+                return;
+            }
+        }
+        if (kind != 1 || m.Lv < cost.N1 || m.Food < cost.N2 || m.Stone < cost.N3 || m.Gold < cost.N4)
+        {
+            SendResult(c, 1, 2, string.Format("kind {0}, lv {1} food {2} stone {3} gold {4} against {5} {6} {7} {8}",
+                kind, m.Lv, m.Food, m.Stone, m.Gold, cost.N1, cost.N2, cost.N3, cost.N4));
+            return;
+        }
+        p.MainInfo.Food -= cost.N2;
+        p.MainInfo.Stone -= cost.N3;
+        p.MainInfo.Gold -= cost.N4;
+        DropApplications(p);
+
+        World.Guild g = new World.Guild();
+        g.Info = NewGuildInfo(_World.NextGuildID++, req.Name, req.Introduction);
+        g.Info.Base.Member[0].ID = p.ID;
+        g.Info.ExtendMember[0].LoginTime = DateTime.Now;
+        _World.Guilds[g.Info.Base.ID] = g;
+        p.MainInfo.GuildID = g.Info.Base.ID;
+        m = p.MainInfo;
+
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        new RNet_NowResources { Gold = m.Gold, Food = m.Food, Stone = m.Stone }.Serialize(reply);
+        WriteGuild(reply, g);
+        Send(c, 17, 1, reply, string.Format("result 0, guild {0} '{1}', gold {2} food {3} stone {4}", m.GuildID, req.Name, m.Gold, m.Food, m.Stone));
+    }
+
+    /// <summary>
+    /// A guild name check (SendMsg_017_002) -> RcvMsg_017_002: 103 when a guild has the name, else
+    /// 0 and the name.
+    /// </summary>
+    void Rcv_017_002(Connection c, ByteArrayBuffer msg)
+    {
+        string name = msg.ReadStringByByte();
+        Log(c, string.Format("in  (17,2) guild name '{0}'{1}", name, PlayerText(c)));
+        foreach (World.Guild other in _World.Guilds.Values)
+        {
+            if (other.Info.Base.Name == name)
+            {
+                SendResult(c, 2, 103, string.Format("guild {0} has the name", other.Info.Base.ID));
+                return;
+            }
+        }
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteStringByByte(name);
+        Send(c, 17, 2, reply, string.Format("result 0, '{0}' is free", name));
+    }
+
+    /// <summary>
+    /// A guild search (SendMsg_017_003: a word, empty for all) -> RcvMsg_017_003: a byte count of
+    /// RNet_GuildList, the guilds whose name holds the word.
+    /// </summary>
+    void Rcv_017_003(Connection c, ByteArrayBuffer msg)
+    {
+        string word = msg.ReadStringByByte();
+        Log(c, string.Format("in  (17,3) guild search '{0}'{1}", word, PlayerText(c)));
+        List<RNet_GuildList> found = new List<RNet_GuildList>();
+        foreach (World.Guild g in _World.Guilds.Values)
+        {
+            if (found.Count < 255 && g.Info.Base.Name.Contains(word))
+                found.Add(new RNet_GuildList { ID = g.Info.Base.ID, Name = g.Info.Base.Name, Introduction = g.Info.Base.Introduction, People = g.Info.GetMemberCount(), Max = g.Info.Base.MaxMember() });
+        }
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteByte((byte)found.Count);
+        foreach (RNet_GuildList row in found)
+            row.Serialize(reply);
+        Send(c, 17, 3, reply, string.Format("result 0, {0} guilds", found.Count));
+    }
+
+    /// <summary>
+    /// Apply to a guild or take an application back (SendMsg_017_004: the old and the new guild id,
+    /// 0 for none) -> RcvMsg_017_004: 160 (the client asks for its guild) when the player has a guild,
+    /// 1 when the new guild is gone, 152 when it is full, 153 when its 100 application slots are,
+    /// else 0.
+    /// </summary>
+    void Rcv_017_004(Connection c, ByteArrayBuffer msg)
+    {
+        int oldID = msg.ReadInt();
+        int newID = msg.ReadInt();
+        World.Player p = c.Player;
+        Log(c, string.Format("in  (17,4) application from guild {0} to guild {1}{2}", oldID, newID, PlayerText(c)));
+        if (GuildOf(p) != null)
+        {
+            SendResult(c, 4, 160, "the player has guild " + p.MainInfo.GuildID);
+            return;
+        }
+        World.Guild to = null;
+        int slot = -1;
+        if (newID != 0)
+        {
+            if (!_World.Guilds.TryGetValue(newID, out to))
+            {
+                SendResult(c, 4, 1, "no guild " + newID);
+                return;
+            }
+            if (to.Info.GetMemberCount() >= to.Info.Base.MaxMember())
+            {
+                SendResult(c, 4, 152, string.Format("guild {0} is full", newID));
+                return;
+            }
+            slot = Array.IndexOf(to.Info.Base.JoinApplyID, 0);
+            if (slot < 0)
+            {
+                SendResult(c, 4, 153, string.Format("guild {0} has 100 applications", newID));
+                return;
+            }
+        }
+        World.Guild from;
+        if (oldID != 0 && _World.Guilds.TryGetValue(oldID, out from))
+            from.Info.CancelJoinIdByName(NameOf(p));
+        int mine = Array.IndexOf(p.MainInfo.JoinGuildID, oldID);
+        if (mine >= 0)
+            p.MainInfo.JoinGuildID[mine] = newID;
+        if (to != null && to.Info.GetJoinIdByName(NameOf(p)) < 0)
+        {
+            to.Info.Base.JoinApplyID[slot] = p.ID;
+            to.Info.ExtendJoinApplyID[slot].GameName = NameOf(p);
+            to.Info.ExtendJoinApplyID[slot].DragonLv = DragonLv(p);
+        }
+        SendResult(c, 4, 0, string.Format("applications {0}", string.Join(" ", p.MainInfo.JoinGuildID)));
+    }
+
+    /// <summary>
+    /// The guild bulletin (SendMsg_017_005) -> RcvMsg_017_005: 150 (nothing shown) for a member who
+    /// doesn't lead the guild, else 0 and the bulletin kept (300 chars at most).
+    /// </summary>
+    void Rcv_017_005(Connection c, ByteArrayBuffer msg)
+    {
+        KeepGuildText(c, 5, msg.ReadStringByUShort());
+    }
+
+    /// <summary>
+    /// The bulletin (sub 5) or the introduction (sub 9, 60 chars at most) of the guild the player leads.
+    /// </summary>
+    void KeepGuildText(Connection c, byte subno, string text)
+    {
+        string what = subno == 5 ? "bulletin" : "introduction";
+        Log(c, string.Format("in  (17,{0}) {1} '{2}'{3}", subno, what, text, PlayerText(c)));
+        World.Guild g = GuildOf(c.Player);
+        if (g == null || g.Info.Base.Member[0].ID != c.Player.ID)
+        {
+            SendResult(c, subno, 150, "the player leads no guild");
+            return;
+        }
+        int max = subno == 5 ? 300 : 60;
+        text = text.Length > max ? text.Substring(0, max) : text;
+        if (subno == 5)
+            g.Info.Base.Bulletin = text;
+        else
+            g.Info.Base.Introduction = text;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteStringByUShort(text);
+        Send(c, 17, subno, reply, "result 0, " + what + " kept");
+    }
+
+    /// <summary>
+    /// Leave the guild (SendMsg_017_006) -> RcvMsg_017_006: 150 when the player has no guild or
+    /// leads it (the leader hands over or disbands through 017_014), else 0.
+    /// </summary>
+    void Rcv_017_006(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (17,6) leave the guild" + PlayerText(c));
+        World.Guild g = GuildOf(c.Player);
+        if (g == null || g.Info.Base.Member[0].ID == c.Player.ID)
+        {
+            SendResult(c, 6, 150, "no guild to leave, or the player leads it");
+            return;
+        }
+        g.Info.KickMemberByName(NameOf(c.Player));
+        c.Player.MainInfo.GuildID = 0;
+        SendResult(c, 6, 0, string.Format("left guild {0}", g.Info.Base.ID));
+    }
+
+    /// <summary>
+    /// Kick a member (SendMsg_017_007: the member id) -> RcvMsg_017_007: 150 unless the player leads
+    /// the guild and the id is another member, else 0 and the player's gold.
+    /// </summary>
+    void Rcv_017_007(Connection c, ByteArrayBuffer msg)
+    {
+        int id = msg.ReadInt();
+        Log(c, string.Format("in  (17,7) kick member {0}{1}", id, PlayerText(c)));
+        World.Guild g = GuildOf(c.Player);
+        World.Player member = _World.FindByID(id);
+        if (g == null || g.Info.Base.Member[0].ID != c.Player.ID || member == null || member == c.Player || member.MainInfo.GuildID != g.Info.Base.ID)
+        {
+            SendResult(c, 7, 150, "not the leader, or no such member");
+            return;
+        }
+        g.Info.KickMemberByName(NameOf(member));
+        member.MainInfo.GuildID = 0;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteInt(c.Player.MainInfo.Gold);
+        Send(c, 17, 7, reply, string.Format("result 0, player {0} left guild {1}", id, g.Info.Base.ID));
+    }
+
+    /// <summary>
+    /// Accept (kind 1) or refuse (0) an application (SendMsg_017_008: kind, the applicant's id) ->
+    /// RcvMsg_017_008: 150 unless the player leads a guild the id applied to, 161 when the applicant
+    /// has joined another guild (the application is dropped), 152 when the guild is full; else 0,
+    /// the kind and the count of new mail (this world sends none). An accepted applicant's other
+    /// applications are dropped.
+    /// </summary>
+    void Rcv_017_008(Connection c, ByteArrayBuffer msg)
+    {
+        byte kind = msg.ReadByte();
+        int id = msg.ReadInt();
+        Log(c, string.Format("in  (17,8) application of {0}: {1}{2}", id, kind == 1 ? "accept" : "refuse", PlayerText(c)));
+        World.Guild g = GuildOf(c.Player);
+        World.Player applicant = _World.FindByID(id);
+        if (g == null || g.Info.Base.Member[0].ID != c.Player.ID || applicant == null || g.Info.GetJoinIdByName(NameOf(applicant)) != id)
+        {
+            SendResult(c, 8, 150, "not the leader, or no such application");
+            return;
+        }
+        if (kind == 1 && GuildOf(applicant) != null)
+        {
+            g.Info.CancelJoinIdByName(NameOf(applicant));
+            SendResult(c, 8, 161, string.Format("player {0} has guild {1}", id, applicant.MainInfo.GuildID));
+            return;
+        }
+        if (kind == 1 && g.Info.GetMemberCount() >= g.Info.Base.MaxMember())
+        {
+            SendResult(c, 8, 152, "the guild is full");
+            return;
+        }
+        if (kind == 1)
+        {
+            g.Info.ConfirmJoinByName(NameOf(applicant), new RDBGuildMember { ID = id });
+            DropApplications(applicant);
+            applicant.MainInfo.GuildID = g.Info.Base.ID;
+        }
+        else
+            g.Info.CancelJoinIdByName(NameOf(applicant));
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteByte(kind);
+        reply.WriteInt(0);
+        Send(c, 17, 8, reply, string.Format("result 0, player {0} {1} guild {2}", id, kind == 1 ? "joined" : "refused by", g.Info.Base.ID));
+    }
+
+    /// <summary>
+    /// The guild introduction (SendMsg_017_009) -> RcvMsg_017_009: 150 for a member who doesn't lead
+    /// the guild, else 0 and the introduction kept.
+    /// </summary>
+    void Rcv_017_009(Connection c, ByteArrayBuffer msg)
+    {
+        KeepGuildText(c, 9, msg.ReadStringByUShort());
+    }
+
+    /// <summary>
+    /// A page of the board, newest first, from the given offset.
+    /// </summary>
+    static void WriteMessages(ByteArrayBuffer reply, World.Guild g, int start)
+    {
+        int count = Math.Max(0, Math.Min(GuildMessagePage, g.Messages.Count - start));
+        reply.WriteUShort((ushort)count);
+        for (int i = 0; i < count; i++)
+            g.Messages[g.Messages.Count - 1 - start - i].Serialize(reply);
+    }
+
+    /// <summary>
+    /// The message board (SendMsg_017_010: the offset) -> RcvMsg_017_010: 1 without a guild, else 0
+    /// and a ushort count of RNet_GuildMessage.
+    /// </summary>
+    void Rcv_017_010(Connection c, ByteArrayBuffer msg)
+    {
+        ushort start = msg.ReadUShort();
+        Log(c, string.Format("in  (17,10) guild messages from {0}{1}", start, PlayerText(c)));
+        World.Guild g = GuildOf(c.Player);
+        if (g == null)
+        {
+            SendResult(c, 10, 1, "no guild");
+            return;
+        }
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        WriteMessages(reply, g, start);
+        Send(c, 17, 10, reply, string.Format("result 0, {0} messages on the board", g.Messages.Count));
+    }
+
+    /// <summary>
+    /// A guild message (SendMsg_017_011) -> RcvMsg_017_011: 1 without a guild, 2 for an empty one,
+    /// else it is kept and 0 and the board's first page follow.
+    /// </summary>
+    void Rcv_017_011(Connection c, ByteArrayBuffer msg)
+    {
+        string text = msg.ReadStringByUShort();
+        Log(c, string.Format("in  (17,11) guild message '{0}'{1}", text, PlayerText(c)));
+        World.Guild g = GuildOf(c.Player);
+        if (g == null || text.Trim().Length == 0)
+        {
+            SendResult(c, 11, (byte)(g == null ? 1 : 2), g == null ? "no guild" : "no message");
+            return;
+        }
+        g.Messages.Add(new RNet_GuildMessage { SerialNo = g.Messages.Count + 1, ID = c.Player.ID, GameName = NameOf(c.Player), GuildMessage = text, Time = DateTime.Now });
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        WriteMessages(reply, g, 0);
+        Send(c, 17, 11, reply, string.Format("result 0, message {0} on guild {1}'s board", g.Messages.Count, g.Info.Base.ID));
+    }
+
+    /// <summary>
+    /// The player's guild (SendMsg_017_012) -> RcvMsg_017_012: 1 without a guild, else 0 and
+    /// RNet_GuildInfo.
+    /// </summary>
+    void Rcv_017_012(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (17,12) the player's guild" + PlayerText(c));
+        World.Guild g = GuildOf(c.Player);
+        if (g == null)
+        {
+            SendResult(c, 12, 1, "no guild");
+            return;
+        }
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        WriteGuild(reply, g);
+        Send(c, 17, 12, reply, string.Format("result 0, guild {0} '{1}', {2} members, {3} applications",
+            g.Info.Base.ID, g.Info.Base.Name, g.Info.GetMemberCount(), g.Info.GetJoinCount()));
+    }
+
+    /// <summary>
+    /// Hand the guild over or disband it (SendMsg_017_014: the slot the leader moves to, 0 to
+    /// disband) -> RcvMsg_017_014: 150 unless the player leads the guild and the slot holds a
+    /// member (or is 0 with no other member); 1 (the client drops its guild) after a disband, else 0
+    /// and RNet_GuildInfo with the new leader in slot 0.
+    /// </summary>
+    void Rcv_017_014(Connection c, ByteArrayBuffer msg)
+    {
+        int slot = msg.ReadInt();
+        Log(c, string.Format("in  (17,14) hand over to slot {0}{1}", slot, PlayerText(c)));
+        World.Guild g = GuildOf(c.Player);
+        bool alone = g != null && g.Info.GetMemberCount() == 1;
+        if (g == null || g.Info.Base.Member[0].ID != c.Player.ID || slot < 0 || slot >= 50 || (slot == 0 ? !alone : g.Info.Base.Member[slot].ID == 0))
+        {
+            SendResult(c, 14, 150, "not the leader, or no member in that slot");
+            return;
+        }
+        if (slot == 0)
+        {
+            _World.Guilds.Remove(g.Info.Base.ID);
+            c.Player.MainInfo.GuildID = 0;
+            SendResult(c, 14, 1, string.Format("guild {0} disbanded", g.Info.Base.ID));
+            return;
+        }
+        RDBGuildMember leader = g.Info.Base.Member[0];
+        g.Info.Base.Member[0] = g.Info.Base.Member[slot];
+        g.Info.Base.Member[slot] = leader;
+        RNet_GuildInfo_ExtendMember extend = g.Info.ExtendMember[0];
+        g.Info.ExtendMember[0] = g.Info.ExtendMember[slot];
+        g.Info.ExtendMember[slot] = extend;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        WriteGuild(reply, g);
+        Send(c, 17, 14, reply, string.Format("result 0, player {0} leads guild {1}", g.Info.Base.Member[0].ID, g.Info.Base.ID));
+    }
+
+    /// <summary>
+    /// Another player's guild, from the chat (SendMsg_017_015: role id, guild id) -> RcvMsg_017_015:
+    /// 1 when there is no such guild (the client's failure path), else 0 and RNet_GuildInfo.
+    /// </summary>
+    void Rcv_017_015(Connection c, ByteArrayBuffer msg)
+    {
+        int role = msg.ReadInt();
+        int id = msg.ReadInt();
+        Log(c, string.Format("in  (17,15) guild {0} of player {1}{2}", id, role, PlayerText(c)));
+        World.Guild g;
+        if (!_World.Guilds.TryGetValue(id, out g))
+        {
+            SendResult(c, 15, 1, "no guild " + id);
+            return;
+        }
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        WriteGuild(reply, g);
+        Send(c, 17, 15, reply, string.Format("result 0, guild {0} '{1}'", id, g.Info.Base.Name));
+    }
+
+    /// <summary>
+    /// Changed contributions (SendMsg_017_019) -> RcvMsg_017_019: 0 and false, this world keeps no
+    /// record of contribution changes.
+    /// </summary>
+    void Rcv_017_019(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (17,19) contribution changes" + PlayerText(c));
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteBool(false);
+        Send(c, 17, 19, reply, "result 0, no change");
+    }
+}
