@@ -525,4 +525,51 @@ public partial class GameServer
         reply.WriteBool(false);
         Send(c, 17, 19, reply, "result 0, no change");
     }
+
+    /// <summary>
+    /// The guild story's battle records and the guild (SendMsg_017_032) -> RcvMsg_017_032: 1 without
+    /// a guild (the client's failure path), else 0, a ushort count of RNet_GuildStoryReplaySerial
+    /// (this world records none yet) and RNet_GuildInfo with the story's stages.
+    /// </summary>
+    void Rcv_017_032(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (17,32) guild story records" + PlayerText(c));
+        World.Guild g = GuildOf(c.Player);
+        if (g == null)
+        {
+            SendResult(c, 32, 1, "no guild");
+            return;
+        }
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteUShort(0);
+        WriteGuild(reply, g);
+        Send(c, 17, 32, reply, string.Format("result 0, guild {0} story points {1}", g.Info.Base.ID, g.Info.Base.GuildStroyData.stroypoint));
+    }
+
+    /// <summary>
+    /// Reset the player's guild story attempts (SendMsg_017_034) -> RcvMsg_017_034: 1 (the client's
+    /// failure path) without a guild, below parameter 85's N3 gold or past its N4 resets; else the
+    /// gold is taken, the attempts start again and 0, RNet_GuildInfo and the gold follow.
+    /// </summary>
+    void Rcv_017_034(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (17,34) reset guild story attempts" + PlayerText(c));
+        World.Guild g = GuildOf(c.Player);
+        RParm reset = _World.GetParm(85);
+        int slot = g == null ? -1 : Array.FindIndex(g.Info.Base.Member, m => m.ID == c.Player.ID);
+        if (slot < 0 || c.Player.MainInfo.Gold < reset.N3 || g.Info.Base.Member[slot].ResetTimes >= reset.N4)
+        {
+            SendResult(c, 34, 1, string.Format("no guild, gold {0} below {1}, or {2} resets used", c.Player.MainInfo.Gold, reset.N3, reset.N4));
+            return;
+        }
+        c.Player.MainInfo.Gold -= reset.N3;
+        g.Info.Base.Member[slot].StoryChallengeLimit = 0;
+        g.Info.Base.Member[slot].ResetTimes++;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        WriteGuild(reply, g);
+        reply.WriteInt(c.Player.MainInfo.Gold);
+        Send(c, 17, 34, reply, string.Format("result 0, reset {0}, gold {1}", g.Info.Base.Member[slot].ResetTimes, c.Player.MainInfo.Gold));
+    }
 }

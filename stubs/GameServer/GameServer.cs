@@ -138,6 +138,8 @@ public partial class GameServer
             case 17 << 8 | 14: Rcv_017_014(c, msg); break;
             case 17 << 8 | 15: Rcv_017_015(c, msg); break;
             case 17 << 8 | 19: Rcv_017_019(c, msg); break;
+            case 17 << 8 | 32: Rcv_017_032(c, msg); break;
+            case 17 << 8 | 34: Rcv_017_034(c, msg); break;
             case 21 << 8 | 2: Rcv_021_002(c, msg); break;
             default:
                 Log(c, string.Format("in  ({0},{1}) {2} bytes{3}: no reply written for this message", mainno, subno, msg.Available, PlayerText(c)));
