@@ -514,6 +514,30 @@ public partial class GameServer
     }
 
     /// <summary>
+    /// The guild's skills (SendMsg_017_017) -> RcvMsg_017_017: 1 (nothing read) without a guild,
+    /// else 0 and the 15 active and 10 passive RDBSkillInfo, each list after a ushort count.
+    /// </summary>
+    void Rcv_017_017(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (17,17) guild skills" + PlayerText(c));
+        World.Guild g = GuildOf(c.Player);
+        if (g == null)
+        {
+            SendResult(c, 17, 1, "no guild");
+            return;
+        }
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        foreach (RDBSkillInfo[] skills in new[] { g.Info.Base.ActiveSkill, g.Info.Base.PassiveSkill })
+        {
+            reply.WriteUShort((ushort)skills.Length);
+            foreach (RDBSkillInfo skill in skills)
+                skill.Serialize(reply);
+        }
+        Send(c, 17, 17, reply, string.Format("result 0, guild {0}'s skills", g.Info.Base.ID));
+    }
+
+    /// <summary>
     /// Changed contributions (SendMsg_017_019) -> RcvMsg_017_019: 0 and false, this world keeps no
     /// record of contribution changes.
     /// </summary>
