@@ -26,19 +26,6 @@ public partial class GameServer
     }
 
     /// <summary>
-    /// The level of the dragon lair (building 103), as PlayerData.DrogenLv reads it.
-    /// </summary>
-    static byte DragonLv(World.Player p)
-    {
-        foreach (RDBBuild b in p.MainInfo.Map.BuildS)
-        {
-            if (b.ID == 103)
-                return b.LV;
-        }
-        return 1;
-    }
-
-    /// <summary>
     /// A new guild of level 1 with every slot RNet_GuildInfo.Serialize writes, all empty.
     /// </summary>
     public static RNet_GuildInfo NewGuildInfo(int id, string name, string intro)
@@ -118,7 +105,7 @@ public partial class GameServer
         World.Player p = c.Player;
         RNet_MainInfo m = p.MainInfo;
         Log(c, string.Format("in  (17,1) create guild '{0}' kind {1}{2}", req.Name, kind, PlayerText(c)));
-        RParm cost = _World.GetParm(132);
+        RParm cost = _World.Parms[132];
         if (GuildOf(p) != null)
         {
             SendResult(c, 1, 5, "the player has guild " + m.GuildID);
@@ -580,7 +567,7 @@ public partial class GameServer
     {
         Log(c, "in  (17,34) reset guild story attempts" + PlayerText(c));
         World.Guild g = GuildOf(c.Player);
-        RParm reset = _World.GetParm(85);
+        RParm reset = _World.Parms[85];
         int slot = g == null ? -1 : Array.FindIndex(g.Info.Base.Member, m => m.ID == c.Player.ID);
         if (slot < 0 || c.Player.MainInfo.Gold < reset.N3 || g.Info.Base.Member[slot].ResetTimes >= reset.N4)
         {

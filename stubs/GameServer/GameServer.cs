@@ -53,6 +53,7 @@ public partial class GameServer
                 new Thread(() => Serve(client)) { IsBackground = true }.Start();
             }
         }) { IsBackground = true }.Start();
+        StartPayment();
     }
 
     static bool NeedPreProc(byte mainno)
@@ -119,10 +120,16 @@ public partial class GameServer
             case 1 << 8 | 81: Rcv_001_081(c, msg); break;
             case 2 << 8 | 1: Rcv_002_001(c, msg); break;
             case 2 << 8 | 2: Rcv_002_002(c, msg); break;
+            case 3 << 8 | 1: Rcv_003_001(c, msg); break;
             case 4 << 8 | 4: Rcv_004_004(c, msg); break;
+            case 4 << 8 | 7: Rcv_004_007(c, msg); break;
             case 4 << 8 | 8: Rcv_004_008(c, msg); break;
+            case 7 << 8 | 10: Rcv_007_010(c, msg); break;
             case 9 << 8 | 3: Rcv_009_003(c, msg); break;
             case 9 << 8 | 4: Rcv_009_004(c, msg); break;
+            case 10 << 8 | 1: Rcv_010_001(c, msg); break;
+            case 11 << 8 | 1: Rcv_011_001(c, msg); break;
+            case 11 << 8 | 2: Rcv_011_002(c, msg); break;
             case 17 << 8 | 1: Rcv_017_001(c, msg); break;
             case 17 << 8 | 2: Rcv_017_002(c, msg); break;
             case 17 << 8 | 3: Rcv_017_003(c, msg); break;
@@ -141,7 +148,19 @@ public partial class GameServer
             case 17 << 8 | 19: Rcv_017_019(c, msg); break;
             case 17 << 8 | 32: Rcv_017_032(c, msg); break;
             case 17 << 8 | 34: Rcv_017_034(c, msg); break;
+            case 19 << 8 | 1: Rcv_019_001(c, msg); break;
+            case 19 << 8 | 2: Rcv_019_002(c, msg); break;
+            case 19 << 8 | 3: Rcv_019_003(c, msg); break;
+            case 19 << 8 | 4: Rcv_019_004(c, msg); break;
             case 21 << 8 | 2: Rcv_021_002(c, msg); break;
+            case 22 << 8 | 1: Rcv_022_001(c, msg); break;
+            case 35 << 8 | 1: Rcv_035_001(c, msg); break;
+            case 35 << 8 | 2: Rcv_035_002(c, msg); break;
+            // Store, payment, daily gift (GameServer.Store.cs)
+            case 1 << 8 | 40: Rcv_001_040(c, msg); break;
+            case 1 << 8 | 80: Rcv_001_080(c, msg); break;
+            case 4 << 8 | 9: Rcv_004_009(c, msg); break;
+            case 12 << 8 | 1: Rcv_012_001(c, msg); break;
             default:
                 Log(c, string.Format("in  ({0},{1}) {2} bytes{3}: no reply written for this message", mainno, subno, msg.Available, PlayerText(c)));
                 break;

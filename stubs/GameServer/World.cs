@@ -1,13 +1,12 @@
 // Stands in for the game server's world (its database): the accounts and their players, kept in
 // memory only, and the guilds. A new player is built from the patch's own tables, read with the
 // game's own row types: base.dat's RCreateRoleInit (level, resources, shield) and datainfo.dat's
-// DataInfo (the size and door side of the starting buildings); base.dat's parameters (RParmS) give
-// the costs the client reads with GetParm.
+// DataInfo (the size and door side of the starting buildings).
 using System;
 using System.Collections.Generic;
 using System.IO;
 
-public class World
+public partial class World
 {
     public class Player
     {
@@ -18,6 +17,15 @@ public class World
         public string DeviceToken;
         public RNet_Account Info;
         public RNet_MainInfo MainInfo;
+        /// <summary>
+        /// Store: how many daily gifts the player has claimed (the next one is gift.dat's day
+        /// GiftDays % rows + 1).
+        /// </summary>
+        public int GiftDays;
+        /// <summary>
+        /// Store: the gems the payment service has credited to the player.
+        /// </summary>
+        public int PaidGems;
     }
 
     /// <summary>
@@ -50,10 +58,31 @@ public class World
     public rDb_EventControl_Info[] Event_Info = new rDb_EventControl_Info[26];
     public rDB_Announcement_Data Announcement_Info = new rDB_Announcement_Data() { AnnouncementData = new rDB_Announcement_Info[0] };
     public rDB_Announcement_Data Rolling_Announcement_Info = new rDB_Announcement_Data() { AnnouncementData = new rDB_Announcement_Info[0] };
+    /// <summary>
+    /// mission.dat's missions (a byte count, then MissionData rows), by id.
+    /// </summary>
+    public Dictionary<byte, MissionData> Missions = new Dictionary<byte, MissionData>();
+
+    public Dictionary<ushort, AchieveData> Achieve;
+    public Dictionary<byte, TaskData> Tasks;
+    public Dictionary<byte, HeroData> Heroes;
+    public Dictionary<ushort, TrojanShopData> TrojanShop;
+
+    /// <summary>
+    /// Store, payment, daily gift (GameServer.Store.cs): sale.dat, lvdetail.dat, gift.dat, drop.dat's
+    /// contents, item.dat, base.dat's parameters, and the store orders already credited.
+    /// </summary>
+    public Dictionary<byte, SaleProductData> SaleProducts = new Dictionary<byte, SaleProductData>();
+    public Dictionary<byte, SaleResourceData> SaleResources = new Dictionary<byte, SaleResourceData>();
+    public Dictionary<byte, LevelData> Levels = new Dictionary<byte, LevelData>();
+    public List<GiftData> Gifts = new List<GiftData>();
+    public Dictionary<ushort, RDropItemData> DropItems = new Dictionary<ushort, RDropItemData>();
+    public Dictionary<ushort, ItemData> Items;
+    public Dictionary<byte, RParm> Parms = new Dictionary<byte, RParm>();
+    public HashSet<string> PaidOrders = new HashSet<string>();
 
     RCreateRoleInit _CreateRoleInit;
-    Dictionary<byte, RParm> _ParmS = new Dictionary<byte, RParm>();
-    Dictionary<byte, DataInfo> _DataInfo = new Dictionary<byte, DataInfo>();
+    Dictionary<byte, DataInfo> _DataInfo;
     Dictionary<string, Player> _Accounts = new Dictionary<string, Player>();
     Dictionary<int, Player> _Players = new Dictionary<int, Player>();
     /// <summary>
@@ -68,18 +97,30 @@ public class World
         streamCutter baseStream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "base.dat")));
         _CreateRoleInit.Deserialize(baseStream);
         new RPvpDefault().Deserialize(baseStream);
-        RParmS parmS = new RParmS();
-        parmS.Deserialize(baseStream);
-        foreach (RParm parm in parmS.Parm)
-            _ParmS[parm.No] = parm;
+        RParmS parms = new RParmS();
+        parms.Deserialize(baseStream);
+        foreach (RParm parm in parms.Parm)
+            if (!Parms.ContainsKey(parm.No))
+                Parms[parm.No] = parm;
+        streamCutter sale = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "sale.dat")));
+        ReadRows<SaleTimeMoney>(sale, sale.getByte(), row => { });
+        ReadRows<SaleProductData>(sale, sale.getByte(), row => SaleProducts[row.ID] = row);
+        ReadRows<SaleResourceData>(sale, -1, row => SaleResources[row.CastleLv] = row);
+        ReadRows<LevelData>(new streamCutter(File.ReadAllBytes(Path.Combine(tables, "lvdetail.dat"))), -1, row => Levels[row.Lv] = row);
+        ReadRows<GiftData>(new streamCutter(File.ReadAllBytes(Path.Combine(tables, "gift.dat"))), -1, Gifts.Add);
+        streamCutter drop = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "drop.dat")));
+        ReadRows<RDropData>(drop, drop.getByte(), row => { });
+        ReadRows<RDropItemData>(drop, -1, row => DropItems[row.ID] = row);
 
-        streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "datainfo.dat")));
-        while (!stream.isEnd())
-        {
-            DataInfo row = new DataInfo();
-            row.Deserialize(stream);
-            _DataInfo[row.ID] = row;
-        }
+        _DataInfo = Load<byte, DataInfo>(tables, "datainfo.dat", row => row.ID);
+        Items = Load<ushort, ItemData>(tables, "item.dat", row => row.ID);
+        Achieve = Load<ushort, AchieveData>(tables, "achieve.dat", row => row.ID);
+        Tasks = Load<byte, TaskData>(tables, "Tasks.dat", row => row.ID);
+        Heroes = Load<byte, HeroData>(tables, "hero.dat", row => row.ID);
+        TrojanShop = Load<ushort, TrojanShopData>(tables, "trojanshop.dat", row => row.ID);
+
+        streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "mission.dat")));
+        ReadRows<MissionData>(stream, stream.getByte(), row => Missions[row.ID] = row);
 
         // No timed event is running: each slot has its id and no times.
         for (int i = 0; i < Event_Info.Length; i++)
@@ -90,13 +131,119 @@ public class World
     }
 
     /// <summary>
-    /// A row of base.dat's parameters, as GlobalTable.GetParm gives it.
+    /// The rows of a patch table, as the client reads them, by the key given.
     /// </summary>
-    public RParm GetParm(byte no)
+    static Dictionary<K, T> Load<K, T>(string tables, string file, Func<T, K> key) where T : IDataDeserializer, new()
     {
-        RParm parm;
-        _ParmS.TryGetValue(no, out parm);
-        return parm;
+        Dictionary<K, T> rows = new Dictionary<K, T>();
+        ReadRows<T>(new streamCutter(File.ReadAllBytes(Path.Combine(tables, file))), -1, row => rows[key(row)] = row);
+        return rows;
+    }
+
+    /// <summary>
+    /// A progress count the world keeps in one of the player's temporary flags (10000 + an
+    /// achievement's kind, a task's flag); 0 when the flag has no slot.
+    /// </summary>
+    public int Progress(Player p, ushort flag)
+    {
+        foreach (RDBFlagTmpType t in p.MainInfo.FlagS.FlagS_Temporary)
+        {
+            if (t.EvntID == flag)
+                return t.EvntStatus;
+        }
+        return 0;
+    }
+
+    /// <summary>
+    /// Counts n more on a progress flag, taking a free slot the first time.
+    /// </summary>
+    public void AddProgress(Player p, ushort flag, int n)
+    {
+        RDBFlagTmpType free = null;
+        foreach (RDBFlagTmpType t in p.MainInfo.FlagS.FlagS_Temporary)
+        {
+            if (t.EvntID == flag)
+            {
+                t.EvntStatus += n;
+                return;
+            }
+            if (free == null && t.EvntID == 0)
+                free = t;
+        }
+        if (free != null)
+        {
+            free.EvntID = flag;
+            free.EvntStatus = n;
+        }
+    }
+
+    /// <summary>
+    /// An achievement kind's progress as UI_Achievement shows it: 11 the dragon lair's level, 12 the
+    /// player's level, any other the world's count on flag 10000 + kind.
+    /// </summary>
+    public int AchieveProgress(Player p, byte kind)
+    {
+        if (kind == 11)
+        {
+            foreach (RDBBuild b in p.MainInfo.Map.BuildS)
+            {
+                if (b.ID == 103)
+                    return b.LV;
+            }
+            return 1;
+        }
+        if (kind == 12)
+            return p.MainInfo.Lv;
+        return Progress(p, (ushort)(kind + 10000));
+    }
+
+    /// <summary>
+    /// Gives n of an item as GlobalFunction.AddCommItem does: food, stone and gold items add to the
+    /// resource, any other to the item's count (at most 255). Returns the item's new count.
+    /// </summary>
+    public int AddItem(Player p, ushort id, int n)
+    {
+        ItemData item;
+        Items.TryGetValue(id, out item);
+        switch (item.Species)
+        {
+            case 1:
+                return p.MainInfo.Food += n;
+            case 2:
+                return p.MainInfo.Stone += n;
+            case 3:
+                return p.MainInfo.Gold += n;
+            default:
+                return p.MainInfo.ItemS.Quant[id] = (byte)Math.Min(255, p.MainInfo.ItemS.Quant[id] + n);
+        }
+    }
+
+    /// <summary>
+    /// Every player of the world (rank lists, finding an opponent).
+    /// </summary>
+    public List<Player> Players
+    {
+        get { return new List<Player>(_Players.Values); }
+    }
+
+    /// <summary>
+    /// Reads count rows of a table (all that are left when count is negative), as GlobalTable does.
+    /// </summary>
+    static void ReadRows<T>(streamCutter stream, int count, Action<T> add) where T : IDataDeserializer, new()
+    {
+        for (int i = 0; count < 0 ? !stream.isEnd() : i < count; i++)
+        {
+            T row = new T();
+            row.Deserialize(stream);
+            add(row);
+        }
+    }
+
+    public Player FindByAccount(string account)
+    {
+        Player p;
+        _Accounts.TryGetValue(account, out p);
+        return p;
     }
 
     public Player FindByID(int id)
