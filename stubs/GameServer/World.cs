@@ -1,8 +1,8 @@
 // Stands in for the game server's world (its database): the accounts and their players, kept in
-// memory only. A new player is built from the patch's own tables, read with the game's own row
-// types: base.dat's RCreateRoleInit (level, resources, shield, open technology, troops) and
-// datainfo.dat's DataInfo (the size and door side of the starting buildings). The army's jobs read
-// base.dat's RParmS, lvdetail.dat's LevelData and lvinfo.dat's NpcLevelData as the client does.
+// memory only, and the guilds. A new player is built from the patch's own tables, read with the
+// game's own row types: base.dat's RCreateRoleInit (level, resources, shield, open technology, troops)
+// and datainfo.dat's DataInfo (the size and door side of the starting buildings). The jobs read the
+// other tables the client reads (parameters, levels, items, sale, drop ...).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -52,6 +52,19 @@ public partial class World
         public byte BGColor;
         public DateTime Time;
     }
+
+    /// <summary>
+    /// A guild as the client reads it (RNet_GuildInfo: members, applications, skills, story) and its
+    /// message board, newest last. Guild ids start past 1000: the client takes a GuildID below 1000
+    /// for no guild.
+    /// </summary>
+    public class Guild
+    {
+        public RNet_GuildInfo Info;
+        public List<RNet_GuildMessage> Messages = new List<RNet_GuildMessage>();
+    }
+    public Dictionary<int, Guild> Guilds = new Dictionary<int, Guild>();
+    public int NextGuildID = 1001;
 
     /// <summary>
     /// The starting city (RCreateRoleInit has no building list): castle, dragon lair, farm, gold
@@ -112,7 +125,11 @@ public partial class World
     public Dictionary<ushort, GeneralData> GeneralDataS;
     Dictionary<string, Player> _Accounts = new Dictionary<string, Player>();
     Dictionary<int, Player> _Players = new Dictionary<int, Player>();
-    int _NextID = 1;
+    /// <summary>
+    /// The client takes a guild member or applicant id below 10000 for an empty slot.
+    /// </summary>
+    public const int FirstID = 10001;
+    int _NextID = FirstID;
     int _NextMailSerial = 1;
 
     public World(string tables)
