@@ -2,7 +2,8 @@
 // zlib above 1000 bytes), and for every main but 0, 1 and 255 the MoblicClient wrapping (request
 // [token][serial][AES payload], reply [serial + 1][AES payload]). It answers the login chain, the
 // main city's first requests and the tutorial's opening (flags, step marks, the player's name) from
-// the world; any other message is printed as having no reply.
+// the world, and each group of jobs in its own part (GameServer.City.cs, .Army.cs, .Battle.cs ...);
+// any other message is printed as having no reply.
 using System;
 using System.Net;
 using System.Net.Sockets;

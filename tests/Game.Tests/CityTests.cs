@@ -69,8 +69,8 @@ public class CityTests
 
             // Build a farm at (12, 5): 100 food and 300 stone (datainfo.dat), under construction at level 0.
             game.Send("tap ListItem_000");
-            game.ShowUntil("UI_EndBuilding", "Btn_Build [button]", "ListItem_001 [button]");
-            game.Send("drag ListItem_001 12 5");
+            game.ShowUntil("UI_EndBuilding", "Btn_Build [button]", "Sprite_ListItem_2 P105");
+            game.Send("drag ListItem_002 12 5");
             game.Send("tap Btn_Build");
             game.ShowUntil("Lbl_Open_Food \"2900\"", "Lbl_Open_Stone \"2500\"");
             game.Send("tap Ground 12 5");
