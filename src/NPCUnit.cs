@@ -427,8 +427,8 @@ public class NPCUnit : BattleUnit
         }
 
         /// <summary>
-        /// Walks MoveSpeed tenths of a pixel a frame toward the step's cell; there the unit
-        /// stands idle.
+        /// Walks MoveSpeed pixels a frame toward the step's cell (a 96-pixel cell in 48 frames at
+        /// speed 2); there the unit stands idle.
         /// </summary>
         public void Moving()
         {
@@ -436,7 +436,7 @@ public class NPCUnit : BattleUnit
                 return;
 
             Vector3 NowPos = _Unit.Position;
-            float Step = _Unit._Data.MoveSpeed / 10f;
+            float Step = _Unit._Data.MoveSpeed;
             Vector3 Way = _Unit._ViewTarget - NowPos;
             if (Way.magnitude <= Step)
             {

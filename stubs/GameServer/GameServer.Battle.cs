@@ -41,7 +41,8 @@ public partial class GameServer
     /// <summary>
     /// A mission's result (SendMsg_003_001: mission id, defence points, RNet_FightResult) ->
     /// RcvMsg_003_001: 1 for a mission mission.dat doesn't have; else a win passes the mission
-    /// with its stars and adds the row's food, stone and gold, and the reply holds the world's troops,
+    /// with its stars, adds the row's food, stone and gold and counts a battle won (achievement
+    /// kind 1, task 1), and the reply holds the world's troops,
     /// RNet_Reward (the totals), the troop rows, the magic bottles, no general's reward and the morale.
     /// </summary>
     void Rcv_003_001(Connection c, ByteArrayBuffer msg)
@@ -69,6 +70,8 @@ public partial class GameServer
             m.Stone += mission.Stone;
             m.Gold += mission.Money;
             c.Player.MainInfo = m;
+            _World.AddProgress(c.Player, 10001, 1);
+            _World.AddProgress(c.Player, 10011, 1);
         }
 
         reply.WriteByte(0);

@@ -61,7 +61,7 @@ public partial class World
         Achieve = Load<ushort, AchieveData>(tables, "achieve.dat", row => row.ID);
         Tasks = Load<byte, TaskData>(tables, "Tasks.dat", row => row.ID);
 
-        stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "mission.dat")));
+        streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "mission.dat")));
         for (int n = stream.getByte(); n > 0; n--)
         {
             MissionData row = new MissionData();
