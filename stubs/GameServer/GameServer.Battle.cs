@@ -33,14 +33,18 @@ public partial class GameServer
             return;
         }
         foreach (RNet_DecTroop t in sent)
+        {
             quant[t.TroopID] -= t.Num;
+            c.Player.TroopsSent[t.TroopID] = c.Player.TroopsSent.GetValueOrDefault(t.TroopID) + t.Num;
+        }
         reply.WriteByte(0);
         Send(c, 7, 10, reply, "result 0, " + quant.TotalQuant + " troops left in the camp");
     }
 
     /// <summary>
     /// A mission's result (SendMsg_003_001: mission id, defence points, RNet_FightResult) ->
-    /// RcvMsg_003_001: 1 for a mission mission.dat doesn't have; else a win passes the mission
+    /// RcvMsg_003_001: 1 for a mission mission.dat doesn't have; else the troops sent leave the
+    /// camp (less those 007_010 took), a win passes the mission
     /// with its stars, adds the row's food, stone and gold and counts a battle won (achievement
     /// kind 1, task 1), and the reply holds the world's troops,
     /// RNet_Reward (the totals), the troop rows, the magic bottles, no general's reward and the morale.
@@ -61,6 +65,14 @@ public partial class GameServer
             return;
         }
         RNet_MainInfo m = c.Player.MainInfo;
+        // The troops the battle sent leave the camp, less those 007_010 already took.
+        foreach (RNet_DecTroop t in result.TotalDecTroopS)
+        {
+            int left = t.Num - c.Player.TroopsSent.GetValueOrDefault(t.TroopID);
+            if (left > 0 && t.TroopID < m.TroopS.Quant.Length)
+                m.TroopS.Quant[t.TroopID] = (byte)System.Math.Max(0, m.TroopS.Quant[t.TroopID] - left);
+        }
+        c.Player.TroopsSent.Clear();
         if (result.Win)
         {
             m.Mission.SetPass(id);

@@ -17,6 +17,8 @@ public partial class World
         public string DeviceToken;
         public RNet_Account Info;
         public RNet_MainInfo MainInfo;
+        /// <summary>Troops of the battle going on that already left the camp (007_010), by troop id.</summary>
+        public Dictionary<byte, int> TroopsSent = new Dictionary<byte, int>();
     }
 
     /// <summary>

@@ -57,6 +57,7 @@ public class BattleTests
             Assert.True(p.MainInfo.Mission.Pass(1));
             Assert.Equal(food + GameServers.World.Missions[1].Food, p.MainInfo.Food);
             Assert.Equal(1, GameServers.World.Progress(p, 10001));
+            Assert.Equal(17, p.MainInfo.TroopS.Quant[1]);
         }
     }
 
