@@ -1,5 +1,5 @@
-// Stands in for the game server's battle side: troops sent onto a battlefield, and a mission's result
-// with its reward from mission.dat's row.
+// Stands in for the game server's battle side: troops sent onto a battlefield, a mission's result
+// with its reward from mission.dat's row, and a mission left before its battle.
 using System.Collections.Generic;
 using LanmeLor.Memory;
 
@@ -111,6 +111,31 @@ public partial class GameServer
         reply.WriteByte(m.GeneralBag.Morale);
         reply.WriteDateTime(m.GeneralBag.AddMoraleTime);
         Send(c, 3, 1, reply, string.Format("result 0, mission {0} {1}, food {2} stone {3} gold {4}", id, result.Win ? "passed" : "lost", m.Food, m.Stone, m.Gold));
+    }
+
+    /// <summary>
+    /// A mission left before its battle (SendMsg_003_003: the mission id as an int, troops and
+    /// buildings fallen) -> RcvMsg_003_003: 0, no creator mark, no dex or city flag, the camp's
+    /// fullness and no troop rows; the battle's troops that already left the camp (007_010) stay
+    /// gone, and the mission is not passed.
+    /// </summary>
+    void Rcv_003_003(Connection c, ByteArrayBuffer msg)
+    {
+        int id = msg.ReadInt();
+        int dieArmy = msg.ReadInt();
+        int dieBuild = msg.ReadInt();
+        Log(c, string.Format("in  (3,3) mission {0} left, {1} troops and {2} buildings fallen{3}", id, dieArmy, dieBuild, PlayerText(c)));
+        c.Player.TroopsSent.Clear();
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteByte(0);
+        reply.WriteUShort(0);
+        reply.WriteInt(0);
+        reply.WriteUShort(0);
+        reply.WriteInt(0);
+        reply.WriteBool(c.Player.MainInfo.TroopS.IS_TroopOverMax);
+        reply.WriteByte(0);
+        Send(c, 3, 3, reply, "result 0, mission " + id + " left");
     }
 
     /// <summary>

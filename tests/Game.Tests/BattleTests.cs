@@ -62,6 +62,30 @@ public class BattleTests
     }
 
     [Fact]
+    public void AMissionLeftBeforeItsBattleTakesNoTroopsAndPassesNothing()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, pl => PastTheTutorial(pl, 1, 20)))
+        {
+            game.ShowUntil("ListItem_001 [button]", "\"戰鬥\"");
+            game.Send("tap ListItem_001");
+            game.ShowUntil("UI_MissionDetail", "MissionObj000 [button]");
+            game.Send("tap MissionObj000");
+            // While the field is viewed, before the battle starts.
+            game.ShowUntil("UI_BattleTime", "Btn_EndBattle [button]");
+            game.Send("tap Btn_EndBattle");
+            game.ShowUntil("確定放棄戰鬥?");
+            game.Send("tap Btn_OK");
+            game.ShowUntil("UI_MissionDetail", "MissionObj000 [button]");
+        }
+        lock (GameServers.World)
+        {
+            Assert.False(p.MainInfo.Mission.Pass(1));
+            Assert.Equal(20, p.MainInfo.TroopS.Quant[1]);
+        }
+    }
+
+    [Fact]
     public void AMissionWithoutTroopsShowsTheGamesMessage()
     {
         World.Player p;
