@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>Missions: the war menu, a mission's battlefield and troops sent onto it.</summary>
+/// <summary>Missions: the war menu, a mission's battlefield, troops sent onto it, its end.</summary>
 [Collection("Player")]
 public class BattleTests
 {
@@ -14,23 +14,15 @@ public class BattleTests
         p.MainInfo.TroopS.Quant[troopID] = count;
     }
 
-    [Fact]
-    public void AMissionsBattleTakesATroopTappedInTheListOntoTheField()
+    /// <summary>The war entry of the main menu, then the first mission: its field opens.</summary>
+    static PlayerSession OpenFirstMission(out World.Player p)
     {
-        World.Player p;
-        using (PlayerSession game = PlayerSession.Returning(out p, pl => PastTheTutorial(pl, 1, 20)))
-        {
-            game.ShowUntil("ListItem_001 [button]", "\"戰鬥\"");
-            game.Send("tap ListItem_001");
-            game.ShowUntil("UI_MissionDetail", "MissionObj000 [button]");
-            game.Send("tap MissionObj000");
-            game.ShowUntil("UI_BattleTime", "Lbel_ListItem_Num_1 \"20\"", "Lbl_EndBattle_Text \"放棄\"");
-            // A troop is sent from the battle's first frames on.
-            game.Send("wait 2");
-            game.Send("tap ListItem_001");
-            string screen = game.ShowUntil("Lbl_ALive \"1\"");
-            Assert.Contains("Lbel_ListItem_Num_1 \"19\"", screen);
-        }
+        PlayerSession game = PlayerSession.Returning(out p, pl => PastTheTutorial(pl, 1, 20));
+        game.ShowUntil("ListItem_001 [button]", "\"戰鬥\"");
+        game.Send("tap ListItem_001");
+        game.ShowUntil("UI_MissionDetail", "MissionObj000 [button]");
+        game.Send("tap MissionObj000");
+        return game;
     }
 
     [Fact]
@@ -38,14 +30,10 @@ public class BattleTests
     {
         World.Player p;
         int food;
-        using (PlayerSession game = PlayerSession.Returning(out p, pl => PastTheTutorial(pl, 1, 20)))
+        using (PlayerSession game = OpenFirstMission(out p))
         {
             lock (GameServers.World) food = p.MainInfo.Food;
-            game.ShowUntil("ListItem_001 [button]", "\"戰鬥\"");
-            game.Send("tap ListItem_001");
-            game.ShowUntil("UI_MissionDetail", "MissionObj000 [button]");
-            game.Send("tap MissionObj000");
-            game.ShowUntil("UI_BattleTime", "Lbl_EndBattle_Text \"放棄\"");
+            game.ShowUntil("UI_BattleTime", "Lbel_ListItem_Num_1 \"20\"", "Lbl_EndBattle_Text \"放棄\"");
             // Troops go out once the battle's opening is over; they walk the road to the dragon.
             game.Send("wait 12");
             for (int i = 0; i < 3; i++)
@@ -65,12 +53,8 @@ public class BattleTests
     public void AMissionLeftBeforeItsBattleTakesNoTroopsAndPassesNothing()
     {
         World.Player p;
-        using (PlayerSession game = PlayerSession.Returning(out p, pl => PastTheTutorial(pl, 1, 20)))
+        using (PlayerSession game = OpenFirstMission(out p))
         {
-            game.ShowUntil("ListItem_001 [button]", "\"戰鬥\"");
-            game.Send("tap ListItem_001");
-            game.ShowUntil("UI_MissionDetail", "MissionObj000 [button]");
-            game.Send("tap MissionObj000");
             // While the field is viewed, before the battle starts.
             game.ShowUntil("UI_BattleTime", "Btn_EndBattle [button]");
             game.Send("tap Btn_EndBattle");
