@@ -1,5 +1,5 @@
-// Stands in for the game server's battle side: troops sent onto a battlefield, and a mission's result
-// with its reward from mission.dat's row.
+// Stands in for the game server's battle side: troops sent onto a battlefield, a mission's result
+// with its reward from mission.dat's row, and a mission left before its battle.
 using System.Collections.Generic;
 using LanmeLor.Memory;
 
@@ -33,15 +33,20 @@ public partial class GameServer
             return;
         }
         foreach (RNet_DecTroop t in sent)
+        {
             quant[t.TroopID] -= t.Num;
+            c.Player.TroopsSent[t.TroopID] = c.Player.TroopsSent.GetValueOrDefault(t.TroopID) + t.Num;
+        }
         reply.WriteByte(0);
         Send(c, 7, 10, reply, "result 0, " + quant.TotalQuant + " troops left in the camp");
     }
 
     /// <summary>
     /// A mission's result (SendMsg_003_001: mission id, defence points, RNet_FightResult) ->
-    /// RcvMsg_003_001: 1 for a mission mission.dat doesn't have; else a win passes the mission
-    /// with its stars and adds the row's food, stone and gold, and the reply holds the world's troops,
+    /// RcvMsg_003_001: 1 for a mission mission.dat doesn't have; else the troops sent leave the
+    /// camp (less those 007_010 took), a win passes the mission
+    /// with its stars, adds the row's food, stone and gold and counts a battle won (achievement
+    /// kind 1, task 1), and the reply holds the world's troops,
     /// RNet_Reward (the totals), the troop rows, the magic bottles, no general's reward and the morale.
     /// </summary>
     void Rcv_003_001(Connection c, ByteArrayBuffer msg)
@@ -60,6 +65,14 @@ public partial class GameServer
             return;
         }
         RNet_MainInfo m = c.Player.MainInfo;
+        // The troops the battle sent leave the camp, less those 007_010 already took.
+        foreach (RNet_DecTroop t in result.TotalDecTroopS)
+        {
+            int left = t.Num - c.Player.TroopsSent.GetValueOrDefault(t.TroopID);
+            if (left > 0 && t.TroopID < m.TroopS.Quant.Length)
+                m.TroopS.Quant[t.TroopID] = (byte)System.Math.Max(0, m.TroopS.Quant[t.TroopID] - left);
+        }
+        c.Player.TroopsSent.Clear();
         if (result.Win)
         {
             m.Mission.SetPass(id);
@@ -69,6 +82,8 @@ public partial class GameServer
             m.Stone += mission.Stone;
             m.Gold += mission.Money;
             c.Player.MainInfo = m;
+            _World.AddProgress(c.Player, 10001, 1);
+            _World.AddProgress(c.Player, 10011, 1);
         }
 
         reply.WriteByte(0);
@@ -96,6 +111,31 @@ public partial class GameServer
         reply.WriteByte(m.GeneralBag.Morale);
         reply.WriteDateTime(m.GeneralBag.AddMoraleTime);
         Send(c, 3, 1, reply, string.Format("result 0, mission {0} {1}, food {2} stone {3} gold {4}", id, result.Win ? "passed" : "lost", m.Food, m.Stone, m.Gold));
+    }
+
+    /// <summary>
+    /// A mission left before its battle (SendMsg_003_003: the mission id as an int, troops and
+    /// buildings fallen) -> RcvMsg_003_003: 0, no creator mark, no dex or city flag, the camp's
+    /// fullness and no troop rows; the battle's troops that already left the camp (007_010) stay
+    /// gone, and the mission is not passed.
+    /// </summary>
+    void Rcv_003_003(Connection c, ByteArrayBuffer msg)
+    {
+        int id = msg.ReadInt();
+        int dieArmy = msg.ReadInt();
+        int dieBuild = msg.ReadInt();
+        Log(c, string.Format("in  (3,3) mission {0} left, {1} troops and {2} buildings fallen{3}", id, dieArmy, dieBuild, PlayerText(c)));
+        c.Player.TroopsSent.Clear();
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteByte(0);
+        reply.WriteUShort(0);
+        reply.WriteInt(0);
+        reply.WriteUShort(0);
+        reply.WriteInt(0);
+        reply.WriteBool(c.Player.MainInfo.TroopS.IS_TroopOverMax);
+        reply.WriteByte(0);
+        Send(c, 3, 3, reply, "result 0, mission " + id + " left");
     }
 
     /// <summary>

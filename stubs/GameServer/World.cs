@@ -36,6 +36,8 @@ public partial class World
         public int CityFlag;
         // Social jobs: the coupon codes used.
         public HashSet<string> UsedCoupons = new HashSet<string>();
+        /// <summary>Troops of the battle going on that already left the camp (007_010), by troop id.</summary>
+        public Dictionary<byte, int> TroopsSent = new Dictionary<byte, int>();
     }
 
     /// <summary>

@@ -1,35 +1,71 @@
 using Xunit;
 
-/// <summary>Missions: the war menu, a mission's battlefield and troops sent onto it.</summary>
+/// <summary>Missions: the war menu, a mission's battlefield, troops sent onto it, its end.</summary>
 [Collection("Player")]
 public class BattleTests
 {
-    /// <summary>A player past the tutorial (flags 147-149 and 153, as its steps leave them) holding only these troops.</summary>
+    /// <summary>A player past the tutorial (the flags its steps leave set) holding only these troops.</summary>
     static void PastTheTutorial(World.Player p, byte troopID, byte count)
     {
-        foreach (ushort flag in new ushort[] { 147, 148, 149, 153 })
+        foreach (ushort flag in new ushort[] { 147, 148, 149, 150, 151, 153, 235, 237 })
             p.MainInfo.FlagS.SetFlag_Infinity(flag, true);
         for (int i = 0; i < p.MainInfo.TroopS.Quant.Length; i++)
             p.MainInfo.TroopS.Quant[i] = 0;
         p.MainInfo.TroopS.Quant[troopID] = count;
     }
 
+    /// <summary>The war entry of the main menu, then the first mission: its field opens.</summary>
+    static PlayerSession OpenFirstMission(out World.Player p)
+    {
+        PlayerSession game = PlayerSession.Returning(out p, pl => PastTheTutorial(pl, 1, 20));
+        game.ShowUntil("ListItem_001 [button]", "\"戰鬥\"");
+        game.Send("tap ListItem_001");
+        game.ShowUntil("UI_MissionDetail", "MissionObj000 [button]");
+        game.Send("tap MissionObj000");
+        return game;
+    }
+
     [Fact]
-    public void AMissionsBattleTakesATroopTappedInTheListOntoTheField()
+    public void AMissionWonByTroopsThatSlayTheDragonGivesItsReward()
     {
         World.Player p;
-        using (PlayerSession game = PlayerSession.Returning(out p, pl => PastTheTutorial(pl, 1, 20)))
+        int food;
+        using (PlayerSession game = OpenFirstMission(out p))
         {
-            game.ShowUntil("ListItem_001 [button]", "\"戰鬥\"");
-            game.Send("tap ListItem_001");
-            game.ShowUntil("UI_MissionDetail", "MissionObj000 [button]");
-            game.Send("tap MissionObj000");
+            lock (GameServers.World) food = p.MainInfo.Food;
             game.ShowUntil("UI_BattleTime", "Lbel_ListItem_Num_1 \"20\"", "Lbl_EndBattle_Text \"放棄\"");
-            // A troop is sent from the battle's first frames on.
-            game.Send("wait 2");
-            game.Send("tap ListItem_001");
-            string screen = game.ShowUntil("Lbl_ALive \"1\"");
-            Assert.Contains("Lbel_ListItem_Num_1 \"19\"", screen);
+            // Troops go out once the battle's opening is over; they walk the road to the dragon.
+            game.Send("wait 12");
+            for (int i = 0; i < 3; i++)
+                game.Send("tap ListItem_001\nwait 2");
+            game.ShowUntil("UI_BattleCount", "Lbl_Result \"勝利\"");
+        }
+        lock (GameServers.World)
+        {
+            Assert.True(p.MainInfo.Mission.Pass(1));
+            Assert.Equal(food + GameServers.World.Missions[1].Food, p.MainInfo.Food);
+            Assert.Equal(1, GameServers.World.Progress(p, 10001));
+            Assert.Equal(17, p.MainInfo.TroopS.Quant[1]);
+        }
+    }
+
+    [Fact]
+    public void AMissionLeftBeforeItsBattleTakesNoTroopsAndPassesNothing()
+    {
+        World.Player p;
+        using (PlayerSession game = OpenFirstMission(out p))
+        {
+            // While the field is viewed, before the battle starts.
+            game.ShowUntil("UI_BattleTime", "Btn_EndBattle [button]");
+            game.Send("tap Btn_EndBattle");
+            game.ShowUntil("確定放棄戰鬥?");
+            game.Send("tap Btn_OK");
+            game.ShowUntil("UI_MissionDetail", "MissionObj000 [button]");
+        }
+        lock (GameServers.World)
+        {
+            Assert.False(p.MainInfo.Mission.Pass(1));
+            Assert.Equal(20, p.MainInfo.TroopS.Quant[1]);
         }
     }
 
