@@ -356,4 +356,139 @@ public partial class GameServer
         int gems = msg.ReadInt();
         Log(c, string.Format("in  (1,40) payment answer {0} for product {1} ({2} gems){3}: kept, the client reads no reply", code, product, gems, PlayerText(c)));
     }
+
+    /// <summary>
+    /// How many of an item the player holds, as GlobalFunction.GetItemNums counts them: equipment
+    /// (species 12, items 701..1000) in the equipment bag, fragments (species 14, items 200..299)
+    /// in ItemS2, food and ore themselves, any other item in ItemS.
+    /// </summary>
+    int ItemCount(RNet_MainInfo m, ushort id)
+    {
+        ItemData item;
+        _World.Items.TryGetValue(id, out item);
+        switch (item.Species)
+        {
+            case 12: return id >= 701 && id <= 1000 ? m.Equipment.ItemAy[id - 701].Quant : 0;
+            case 14: return m.ItemS2.Quant[id - 200 + 1];
+            case 1: return m.Food;
+            case 2: return m.Stone;
+            default: return m.ItemS.Quant[id];
+        }
+    }
+
+    /// <summary>
+    /// Sets an item's count as GlobalFunction.SetupItemNums does; equipment gained the first time
+    /// also sets its flag 1100 + slot, as rEquipmentInfo.AddEquipment does.
+    /// </summary>
+    void SetItemCount(ref RNet_MainInfo m, ushort id, int n)
+    {
+        switch (_World.Items[id].Species)
+        {
+            case 12:
+                m.Equipment.ItemAy[id - 701].Quant = (byte)n;
+                m.FlagS.SetFlag_Infinity(1100 + id - 701, true);
+                break;
+            case 14: m.ItemS2.Quant[id - 200 + 1] = (byte)n; break;
+            case 1: m.Food = n; break;
+            case 2: m.Stone = n; break;
+            default: m.ItemS.Quant[id] = (byte)n; break;
+        }
+    }
+
+    /// <summary>
+    /// A merge (SendMsg_020_002: work type 0 from UI_Merge or 1 from the inventory's summon tab,
+    /// merge.dat's row, 1 paying its ore or 2 paying the missing ore in gems) -> RcvMsg_020_002: 0,
+    /// the work type, the equipment made, the ore item (2) and the ore left, the gems, and the
+    /// temporary flag 20032 (equipment gained). The row's base item and stuffs are taken, its
+    /// StuffID7 ore cost (GlobalFunction.CalcResCost; UI_Merge reads 20002/20006 as ore) paid, and
+    /// one ItemID added. 1 for an unknown row or too few items, ore or gems.
+    /// </summary>
+    void Rcv_020_002(Connection c, ByteArrayBuffer msg)
+    {
+        byte work = msg.ReadByte();
+        ushort idx = msg.ReadUShort();
+        byte kind = msg.ReadByte();
+        Log(c, string.Format("in  (20,2) merge row {0}, work {1}, paying with {2}{3}", idx, work, kind, PlayerText(c)));
+        RNet_MainInfo m = c.Player.MainInfo;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        MergeData row;
+        if (!_World.Merges.TryGetValue(idx, out row) || row.ItemID < 701 || row.ItemID > 1000)
+        {
+            reply.WriteByte(1);
+            Send(c, 20, 2, reply, "result 1, no merge row " + idx + " making equipment");
+            return;
+        }
+        ushort[] ids = { row.BaseItemID, row.StuffID1, row.StuffID2, row.StuffID3, row.StuffID4, row.StuffID5, row.StuffID6 };
+        int[] counts = { 1, row.StuffCount1, row.StuffCount2, row.StuffCount3, row.StuffCount4, row.StuffCount5, row.StuffCount6 };
+        LevelData level = _World.Levels[CastleLv(m)];
+        int ore = row.StuffID7 == 6 ? (int)(level.stonemax * (row.StuffCount7 / 100f)) : row.StuffID7 == 2 ? row.StuffCount7 : 0;
+        int gems = 0;
+        if (kind == 2 && ore > m.Stone)
+            gems = Math.Max(_World.SaleResources[CastleLv(m)].MetalFull * (int)Math.Ceiling((ore - m.Stone) / (float)level.stonemax * 100) / 100, 1);
+        for (int i = 0; i < ids.Length; i++)
+        {
+            if (ids[i] != 0 && ItemCount(m, ids[i]) < counts[i])
+            {
+                reply.WriteByte(1);
+                Send(c, 20, 2, reply, string.Format("result 1, {0} of item {1}, the row needs {2}", ItemCount(m, ids[i]), ids[i], counts[i]));
+                return;
+            }
+        }
+        if ((kind != 2 && ore > m.Stone) || m.Gold < gems)
+        {
+            reply.WriteByte(1);
+            Send(c, 20, 2, reply, string.Format("result 1, ore {0} gems {1}, the merge costs ore {2} or gems {3}", m.Stone, m.Gold, ore, gems));
+            return;
+        }
+        for (int i = 0; i < ids.Length; i++)
+        {
+            if (ids[i] != 0)
+                SetItemCount(ref m, ids[i], ItemCount(m, ids[i]) - counts[i]);
+        }
+        m.Stone = Math.Max(m.Stone - ore, 0);
+        m.Gold -= gems;
+        SetItemCount(ref m, row.ItemID, ItemCount(m, row.ItemID) + 1);
+        c.Player.MainInfo = m;
+        _World.AddProgress(c.Player, 20032, 1);
+        reply.WriteByte(0);
+        reply.WriteByte(work);
+        reply.WriteUShort(row.ItemID);
+        reply.WriteUShort(2);
+        reply.WriteInt(m.Stone);
+        reply.WriteInt(m.Gold);
+        reply.WriteUShort(20032);
+        reply.WriteInt(_World.Progress(c.Player, 20032));
+        Send(c, 20, 2, reply, string.Format("result 0, equipment {0} made (now {1}), ore {2} gems {3}", row.ItemID, ItemCount(m, row.ItemID), m.Stone, m.Gold));
+    }
+
+    /// <summary>
+    /// Fragments combined (SendMsg_020_003: the fragment) -> RcvMsg_020_003: 0, the fragment and
+    /// its count left, the item its Parm1 names and that item's count: parameter 233's N1
+    /// fragments (UI_PlayerInventory.ComposeBtn_OnClick's need) make one. 1 for no fragment
+    /// (species 14) or too few of it.
+    /// </summary>
+    void Rcv_020_003(Connection c, ByteArrayBuffer msg)
+    {
+        ushort id = msg.ReadUShort();
+        Log(c, string.Format("in  (20,3) combine fragment {0}{1}", id, PlayerText(c)));
+        RNet_MainInfo m = c.Player.MainInfo;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        ItemData fragment;
+        int need = _World.Parm(233).N1;
+        if (!_World.Items.TryGetValue(id, out fragment) || fragment.Species != 14 || ItemCount(m, id) < need || !_World.Items.ContainsKey(fragment.Parm1))
+        {
+            reply.WriteByte(1);
+            Send(c, 20, 3, reply, string.Format("result 1, {0} of fragment {1}, {2} make one", fragment.Species == 14 ? ItemCount(m, id) : 0, id, need));
+            return;
+        }
+        SetItemCount(ref m, id, ItemCount(m, id) - need);
+        SetItemCount(ref m, fragment.Parm1, ItemCount(m, fragment.Parm1) + 1);
+        c.Player.MainInfo = m;
+        reply.WriteByte(0);
+        reply.WriteUShort(id);
+        reply.WriteByte((byte)ItemCount(m, id));
+        reply.WriteUShort(fragment.Parm1);
+        reply.WriteByte((byte)ItemCount(m, fragment.Parm1));
+        Send(c, 20, 3, reply, string.Format("result 0, {0} fragments {1} left, item {2} now {3}", need, ItemCount(m, id), fragment.Parm1, ItemCount(m, fragment.Parm1)));
+    }
 }

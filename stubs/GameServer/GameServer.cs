@@ -176,6 +176,8 @@ public partial class GameServer
             case 1 << 8 | 80: Rcv_001_080(c, msg); break;
             case 4 << 8 | 9: Rcv_004_009(c, msg); break;
             case 12 << 8 | 1: Rcv_012_001(c, msg); break;
+            case 20 << 8 | 2: Rcv_020_002(c, msg); break;
+            case 20 << 8 | 3: Rcv_020_003(c, msg); break;
             default:
                 Log(c, string.Format("in  ({0},{1}) {2} bytes{3}: no reply written for this message", mainno, subno, msg.Available, PlayerText(c)));
                 break;

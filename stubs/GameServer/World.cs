@@ -87,8 +87,8 @@ public partial class World
     public Dictionary<ushort, TrojanShopData> TrojanShop;
 
     /// <summary>
-    /// Store, payment, daily gift (GameServer.Store.cs): sale.dat, lvdetail.dat, gift.dat, drop.dat's
-    /// contents, item.dat, base.dat's parameters, and the store orders already credited.
+    /// Store, payment, daily gift, merge (GameServer.Store.cs): sale.dat, lvdetail.dat, gift.dat, drop.dat's
+    /// contents, item.dat, base.dat's parameters, the store orders already credited, merge.dat.
     /// </summary>
     public Dictionary<byte, SaleProductData> SaleProducts = new Dictionary<byte, SaleProductData>();
     public Dictionary<byte, SaleResourceData> SaleResources = new Dictionary<byte, SaleResourceData>();
@@ -98,6 +98,7 @@ public partial class World
     public Dictionary<ushort, ItemData> Items;
     Dictionary<byte, RParm> _Parms = new Dictionary<byte, RParm>();
     public HashSet<string> PaidOrders = new HashSet<string>();
+    public Dictionary<ushort, MergeData> Merges;
 
     RCreateRoleInit _CreateRoleInit;
     Dictionary<byte, DataInfo> _DataInfo;
@@ -139,6 +140,7 @@ public partial class World
         Tasks = Load<byte, TaskData>(tables, "Tasks.dat", row => row.ID);
         Heroes = Load<byte, HeroData>(tables, "hero.dat", row => row.ID);
         TrojanShop = Load<ushort, TrojanShopData>(tables, "trojanshop.dat", row => row.ID);
+        Merges = Load<ushort, MergeData>(tables, "merge.dat", row => row.ID);
 
         streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "mission.dat")));
         ReadRows<MissionData>(stream, stream.getByte(), row => Missions[row.ID] = row);

@@ -146,4 +146,56 @@ public class StoreTests
             }
         }
     }
+
+    [Fact]
+    public void TenFragmentsMakeABladeAndABladeWithAFragmentMergesIntoTheNextOne()
+    {
+        // item.dat 201 (fragment, Parm1 701), 701 and 702 (swords' equipment); merge.dat row 3: 701 + one 201 -> 702.
+        World.Player player;
+        using (PlayerSession game = PlayerSession.Returning(out player, p =>
+        {
+            p.MainInfo.FlagS.SetFlag_Infinity(153, true);
+            p.MainInfo.Equipment.ItemAy[0].Quant = 1;
+            p.MainInfo.FlagS.SetFlag_Infinity(1100, true);
+            p.MainInfo.ItemS2.Quant[2] = 11;
+        }))
+        {
+            game.Send("tap ListItem_004");
+            game.ShowUntil("Btn_PlayerInventory");
+            game.Send("tap Btn_PlayerInventory");
+            game.ShowUntil("UI_PlayerInventory");
+            // The fragments' tab: parameter 233's ten fragments make one Bronze Blade (020_003).
+            game.Send("tap Btn_Tab4");
+            game.ShowUntil("Lbl_EquipNum \"11\"");
+            game.Send("tap Equip201/Btn_Equip");
+            game.Send("tap Btn_Compose");
+            game.ShowUntil("成為 [FF0000]Bronze Blade");
+            game.Send("tap Btn_OK");
+            game.ShowUntil("MergeGainSprite ICON_701");
+            lock (GameServers.World)
+            {
+                Assert.Equal(1, player.MainInfo.ItemS2.Quant[2]);
+                Assert.Equal(2, player.MainInfo.Equipment.ItemAy[0].Quant);
+            }
+            // The materials' tab: the blade and the last fragment merge into a Steel Blade (020_002).
+            game.Send("tap MergeGainItemBlackBG");
+            game.Send("tap Btn_Tab3");
+            game.ShowUntil("Equip701");
+            game.Send("tap Equip701/Btn_Equip");
+            game.Send("tap Btn_Merge");
+            game.ShowUntil("Lbl_RI_Name \"[0033CC]Steel Blade\"", "Lbl_MI6_Number \"1/1\"");
+            game.Send("tap Btn_DO");
+            game.ShowUntil("合成 [FF0000]Steel Blade");
+            game.Send("tap Btn_OK");
+            game.ShowUntil("MergeGainSprite ICON_702");
+            lock (GameServers.World)
+            {
+                Assert.Equal(0, player.MainInfo.ItemS2.Quant[2]);
+                Assert.Equal(1, player.MainInfo.Equipment.ItemAy[0].Quant);
+                Assert.Equal(1, player.MainInfo.Equipment.ItemAy[1].Quant);
+                Assert.True(player.MainInfo.FlagS.GetFlag_Infinity(1101));
+            }
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+    }
 }
