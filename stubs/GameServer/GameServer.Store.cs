@@ -491,4 +491,119 @@ public partial class GameServer
         reply.WriteByte((byte)ItemCount(m, fragment.Parm1));
         Send(c, 20, 3, reply, string.Format("result 0, {0} fragments {1} left, item {2} now {3}", need, ItemCount(m, id), fragment.Parm1, ItemCount(m, fragment.Parm1)));
     }
+
+    /// <summary>
+    /// The 30-day login reward (SendMsg_004_010, nothing to read) -> RcvMsg_004_010: 0, the
+    /// temporary flag 10048 (rewards claimed) and the RNet_StruggleReward of the next milestone's
+    /// drop: parameters 238..240 give each two milestones (N1/N3 the login days, flag 10047, and
+    /// N2/N4 the drop), claimed in order, as UI_MailBox.Refresh_30DayLoginInfo draws them. With
+    /// nothing to claim (all six taken, or too few days) the reward's treasure count is 0xFF.
+    /// </summary>
+    void Rcv_004_010(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (4,10) 30-day login reward" + PlayerText(c));
+        World.Player p = c.Player;
+        int days = _World.Progress(p, 10047), given = _World.Progress(p, 10048);
+        List<int> milestones = new List<int>();
+        foreach (byte no in new byte[] { 238, 239, 240 })
+            milestones.AddRange(new[] { _World.Parm(no).N1, _World.Parm(no).N2, _World.Parm(no).N3, _World.Parm(no).N4 });
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        RDropItemData drop = new RDropItemData();
+        if (given >= 6 || days < milestones[given * 2] || !_World.DropItems.TryGetValue((ushort)milestones[given * 2 + 1], out drop))
+        {
+            reply.WriteByte(0);
+            reply.WriteUShort(10048);
+            reply.WriteInt(given);
+            reply.WriteInt(p.MainInfo.Food);
+            reply.WriteInt(p.MainInfo.Stone);
+            reply.WriteInt(p.MainInfo.Gold);
+            reply.WriteByte(0xFF);
+            Send(c, 4, 10, reply, string.Format("result 0, nothing to claim: {0} days, {1} rewards taken", days, given));
+            return;
+        }
+        RNet_MainInfo m = p.MainInfo;
+        List<RNet_Reward_Treasure> items = new List<RNet_Reward_Treasure>();
+        foreach (RDropItemInfo info in drop.DropItemInfo)
+        {
+            if (info.ContentID == 0)
+                continue;
+            SetItemCount(ref m, info.ContentID, ItemCount(m, info.ContentID) + info.Value);
+            items.Add(new RNet_Reward_Treasure { ChestKind = 4, Kind = 1, ID = info.ContentID, Num = info.Value });
+        }
+        p.MainInfo = m;
+        _World.AddProgress(p, 10048, 1);
+        reply.WriteByte(0);
+        reply.WriteUShort(10048);
+        reply.WriteInt(given + 1);
+        new RNet_StruggleReward { Food = m.Food, Stone = m.Stone, Money = m.Gold, TreasureS = items.ToArray() }.Serialize(reply);
+        Send(c, 4, 10, reply, string.Format("result 0, reward {0} at {1} days: drop {2}, {3} items", given + 1, days, drop.ID, items.Count));
+    }
+
+    /// <summary>
+    /// The mailbox gift tab's login chest (SendMsg_004_003, nothing to read) -> RcvMsg_004_003: 0
+    /// and the RNet_OnlineReward: gift.dat's row for the chest's day (the day after RewardDate),
+    /// food and ore as a percentage of the castle level's caps added to the stock, its gems, the
+    /// item's new count, and the chest's day, mark and claim day as RDBOnlineReward.GetReward
+    /// leaves them (a claimed day moves on after 4:00 of another day, day 7 back to day 1). A
+    /// food, ore or gem item is added to the stock and sent as no item, because the handler sets
+    /// an item's count from one byte. 1 when today's chest is taken.
+    /// </summary>
+    void Rcv_004_003(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (4,3) login chest" + PlayerText(c));
+        RNet_MainInfo m = c.Player.MainInfo;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        DateTime now = DateTime.Now;
+        int day = m.OnlineReward.RewardDate, mark = m.OnlineReward.Mark;
+        bool taken = (mark >> day & 1) != 0;
+        ByteArrayBuffer state = new ByteArrayBuffer();
+        m.OnlineReward.Serialize(state);
+        state.ReadUShort();
+        if (taken && state.ReadUShort() != now.DayOfYear && now.Hour >= 4)
+        {
+            mark = day == 6 ? 0 : mark;
+            day = day == 6 ? 0 : day + 1;
+            taken = false;
+        }
+        GiftData gift = _World.Gifts.Find(g => g.Day == day + 1);
+        if (taken || gift.Day == 0)
+        {
+            reply.WriteByte(1);
+            Send(c, 4, 3, reply, string.Format("result 1, day {0}'s chest is taken", day + 1));
+            return;
+        }
+        LevelData level = _World.Levels[CastleLv(m)];
+        m.Food += (int)(gift.Food / 100.0f * level.foodmax);
+        m.Stone += (int)(gift.Stone / 100.0f * level.stonemax);
+        m.Gold += gift.Money;
+        state = new ByteArrayBuffer();
+        state.WriteByte((byte)day);
+        state.WriteByte((byte)(mark | 1 << day));
+        state.WriteUShort((ushort)now.DayOfYear);
+        m.OnlineReward = new RDBOnlineReward();
+        m.OnlineReward.Deserialize(state);
+        c.Player.MainInfo = m;
+        RNet_OnlineReward r = new RNet_OnlineReward();
+        if (gift.ItemID != 0)
+        {
+            ItemData item = _World.Items[gift.ItemID];
+            if (item.Species >= 1 && item.Species <= 3)
+                _World.AddItem(c.Player, gift.ItemID, gift.ItemAmount);
+            else
+            {
+                SetItemCount(ref m, gift.ItemID, ItemCount(m, gift.ItemID) + gift.ItemAmount);
+                c.Player.MainInfo = m;
+                r.ItemID = gift.ItemID;
+                r.ItemNum = (byte)ItemCount(m, gift.ItemID);
+            }
+        }
+        m = c.Player.MainInfo;
+        r.Food = m.Food;
+        r.Stone = m.Stone;
+        r.Gold = m.Gold;
+        r.OnlineReward = m.OnlineReward;
+        reply.WriteByte(0);
+        r.Serialize(reply);
+        Send(c, 4, 3, reply, string.Format("result 0, day {0}: food {1} ore {2} gems {3} item {4} x{5}", day + 1, m.Food, m.Stone, m.Gold, gift.ItemID, gift.ItemAmount));
+    }
 }

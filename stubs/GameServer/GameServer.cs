@@ -174,7 +174,9 @@ public partial class GameServer
             // Store, payment, daily gift (GameServer.Store.cs)
             case 1 << 8 | 40: Rcv_001_040(c, msg); break;
             case 1 << 8 | 80: Rcv_001_080(c, msg); break;
+            case 4 << 8 | 3: Rcv_004_003(c, msg); break;
             case 4 << 8 | 9: Rcv_004_009(c, msg); break;
+            case 4 << 8 | 10: Rcv_004_010(c, msg); break;
             case 12 << 8 | 1: Rcv_012_001(c, msg); break;
             case 20 << 8 | 2: Rcv_020_002(c, msg); break;
             case 20 << 8 | 3: Rcv_020_003(c, msg); break;

@@ -198,4 +198,30 @@ public class StoreTests
             Assert.DoesNotContain("Exception", game.Log);
         }
     }
+
+    [Fact]
+    public void TheMailboxGiftTabsFirstLoginChestIsClaimedOnce()
+    {
+        World.Player player;
+        using (PlayerSession game = Returning(out player, 100))
+        {
+            game.Send("tap Btn_Mail");
+            game.ShowUntil("UI_MailBox");
+            game.Send("tap Tab3_Gift");
+            // gift.dat day 1: 10% of the castle's food and ore caps and a Food Crate (one food more).
+            game.ShowUntil("GiftDayNumber \"1\"", "GetLabel \"領取\"");
+            game.Send("tap Mail0/GiftContent/Get");
+            string screen = game.ShowUntil("FoodNumber \"2501\"", "StoneNumber \"2500\"");
+            Assert.DoesNotContain("GetLabel \"領取\"", screen);
+            lock (GameServers.World)
+            {
+                Assert.Equal(2501, player.MainInfo.Food);
+                Assert.Equal(2500, player.MainInfo.Stone);
+                Assert.Equal(1, player.MainInfo.OnlineReward.Mark);
+            }
+            // The handler logs a warning where the server's totals aren't the client's own.
+            Assert.Contains("[Info][RcvMsg_004_003]", game.Log);
+            Assert.DoesNotContain("[Warning][RcvMsg_004_003]", game.Log);
+        }
+    }
 }
