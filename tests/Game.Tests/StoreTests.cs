@@ -157,7 +157,7 @@ public class StoreTests
             p.MainInfo.FlagS.SetFlag_Infinity(153, true);
             p.MainInfo.Equipment.ItemAy[0].Quant = 1;
             p.MainInfo.FlagS.SetFlag_Infinity(1100, true);
-            p.MainInfo.ItemS2.Quant[2] = 11;
+            p.MainInfo.ItemS2.Quant[2] = 12;
         }))
         {
             game.Send("tap ListItem_004");
@@ -166,7 +166,7 @@ public class StoreTests
             game.ShowUntil("UI_PlayerInventory");
             // The fragments' tab: parameter 233's ten fragments make one Bronze Blade (020_003).
             game.Send("tap Btn_Tab4");
-            game.ShowUntil("Lbl_EquipNum \"11\"");
+            game.ShowUntil("Lbl_EquipNum \"12\"");
             game.Send("tap Equip201/Btn_Equip");
             game.Send("tap Btn_Compose");
             game.ShowUntil("成為 [FF0000]Bronze Blade");
@@ -174,27 +174,36 @@ public class StoreTests
             game.ShowUntil("MergeGainSprite ICON_701");
             lock (GameServers.World)
             {
-                Assert.Equal(1, player.MainInfo.ItemS2.Quant[2]);
+                Assert.Equal(2, player.MainInfo.ItemS2.Quant[2]);
                 Assert.Equal(2, player.MainInfo.Equipment.ItemAy[0].Quant);
             }
-            // The materials' tab: the blade and the last fragment merge into a Steel Blade (020_002).
+            // The materials' tab: a blade and a fragment merge into a Steel Blade (020_002).
             game.Send("tap MergeGainItemBlackBG");
             game.Send("tap Btn_Tab3");
             game.ShowUntil("Equip701");
             game.Send("tap Equip701/Btn_Equip");
             game.Send("tap Btn_Merge");
-            game.ShowUntil("Lbl_RI_Name \"[0033CC]Steel Blade\"", "Lbl_MI6_Number \"1/1\"");
+            game.ShowUntil("Lbl_RI_Name \"[0033CC]Steel Blade\"", "Lbl_MI6_Number \"2/1\"");
             game.Send("tap Btn_DO");
             game.ShowUntil("合成 [FF0000]Steel Blade");
             game.Send("tap Btn_OK");
             game.ShowUntil("MergeGainSprite ICON_702");
             lock (GameServers.World)
             {
-                Assert.Equal(0, player.MainInfo.ItemS2.Quant[2]);
+                Assert.Equal(1, player.MainInfo.ItemS2.Quant[2]);
                 Assert.Equal(1, player.MainInfo.Equipment.ItemAy[0].Quant);
                 Assert.Equal(1, player.MainInfo.Equipment.ItemAy[1].Quant);
                 Assert.True(player.MainInfo.FlagS.GetFlag_Infinity(1101));
             }
+            // A fragment short of ten: the game's own message, nothing asked of the server.
+            game.Send("tap MergeGainItemBlackBG");
+            game.Send("tap Btn_Tab4");
+            game.ShowUntil("Lbl_EquipNum \"1\"");
+            game.Send("tap Equip201/Btn_Equip");
+            game.Send("tap Btn_Compose");
+            game.ShowUntil("Lbl_Message \"碎片不足.\"");
+            lock (GameServers.World)
+                Assert.Equal(1, player.MainInfo.ItemS2.Quant[2]);
             Assert.DoesNotContain("Exception", game.Log);
         }
     }
