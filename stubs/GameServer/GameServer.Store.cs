@@ -255,7 +255,7 @@ public partial class GameServer
     /// <summary>
     /// "1" for a purchase the billing stand-in didn't sign or an order hash that isn't the game's,
     /// "2" for an order credited before, "4" for an unknown account or product, else the product's
-    /// gems are credited and "0".
+    /// gems are credited, pushed to the player online (1,102), and "0".
     /// </summary>
     string VerifyPurchase(Dictionary<string, string> order)
     {
@@ -292,6 +292,11 @@ public partial class GameServer
             p.MainInfo = m;
             p.PaidGems += product.Ruby;
             Console.WriteLine("[payment] order {0} {1}: player {2} +{3} gems, now {4}: 0", orderId, productId, p.ID, product.Ruby, m.Gold);
+            // RcvMsg_001_102: the gems the world changed outside a request, to the player online.
+            ByteArrayBuffer gems = new ByteArrayBuffer();
+            gems.WriteInt(m.Gold);
+            if (p.Push != null)
+                p.Push(1, 102, gems);
             return "0";
         }
         Console.WriteLine("[payment] order {0}: no account '{1}' or no product '{2}': 4", orderId, uid, productId);
