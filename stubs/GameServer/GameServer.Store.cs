@@ -3,8 +3,9 @@
 // paid purchase, the daily gift and the mailbox's login chest from gift.dat, once a day, the 30-day
 // login reward, and the inventory's fragments combined and equipment merged (item.dat, merge.dat).
 // It also stands in for the payment service the cash flows post a purchase to (HTTP on
-// 127.0.0.1:6062, AbstractCashFlow's test address): a purchase is credited only when the billing stand-in signed it (GoogleIAB.Sign with
-// the game's public key), its order hash is the game's, and its order wasn't credited before.
+// 127.0.0.1:6062, AbstractCashFlow's test address): a purchase is credited only when the billing
+// stand-in signed it (GoogleIAB.Sign with the game's public key), its order hash is the game's, and
+// its order wasn't credited before.
 using System;
 using System.Collections.Generic;
 using System.IO;
