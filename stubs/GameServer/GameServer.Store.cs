@@ -613,4 +613,42 @@ public partial class GameServer
         r.Serialize(reply);
         Send(c, 4, 3, reply, string.Format("result 0, day {0}: food {1} ore {2} gems {3} item {4} x{5}", day + 1, m.Food, m.Stone, m.Gold, gift.ItemID, gift.ItemAmount));
     }
+
+    /// <summary>
+    /// Equipment worn or taken off (SendMsg_020_001: a count, then each piece's troop, 0 for none,
+    /// and its item id) -> RcvMsg_020_001: 0 and the same list, each piece's wearer as the world
+    /// keeps it. 1 for a piece the player doesn't hold or a troop past 60.
+    /// </summary>
+    void Rcv_020_001(Connection c, ByteArrayBuffer msg)
+    {
+        byte count = msg.ReadByte();
+        byte[] troops = new byte[count];
+        ushort[] ids = new ushort[count];
+        for (int i = 0; i < count; i++)
+        {
+            troops[i] = msg.ReadByte();
+            ids[i] = msg.ReadUShort();
+        }
+        Log(c, string.Format("in  (20,1) {0} pieces worn{1}", count, PlayerText(c)));
+        RNet_MainInfo m = c.Player.MainInfo;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        for (int i = 0; i < count; i++)
+        {
+            if (ids[i] < 701 || ids[i] > 1000 || m.Equipment.ItemAy[ids[i] - 701].Quant == 0 || troops[i] > 60)
+            {
+                reply.WriteByte(1);
+                Send(c, 20, 1, reply, string.Format("result 1, piece {0} isn't held or troop {1} is none", ids[i], troops[i]));
+                return;
+            }
+        }
+        reply.WriteByte(0);
+        reply.WriteByte(count);
+        for (int i = 0; i < count; i++)
+        {
+            m.Equipment.ItemAy[ids[i] - 701].WhoEquip = troops[i];
+            reply.WriteByte(troops[i]);
+            reply.WriteUShort(ids[i]);
+        }
+        Send(c, 20, 1, reply, string.Format("result 0, {0}", string.Join(", ", Array.ConvertAll(ids, id => id + " on troop " + m.Equipment.ItemAy[id - 701].WhoEquip))));
+    }
 }

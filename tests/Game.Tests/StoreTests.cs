@@ -14,6 +14,18 @@ public class StoreTests
         });
     }
 
+    /// <summary>A returning player holding one Bronze Blade (item 701, gained: flag 1100) and some Blade Fragments (201).</summary>
+    static PlayerSession WithABlade(out World.Player player, byte fragments)
+    {
+        return PlayerSession.Returning(out player, p =>
+        {
+            p.MainInfo.FlagS.SetFlag_Infinity(153, true);
+            p.MainInfo.Equipment.ItemAy[0].Quant = 1;
+            p.MainInfo.FlagS.SetFlag_Infinity(1100, true);
+            p.MainInfo.ItemS2.Quant[2] = fragments;
+        });
+    }
+
     [Fact]
     public void GemsBuyTenPercentFoodAndAPeaceShieldAtTheTablesPrices()
     {
@@ -152,13 +164,7 @@ public class StoreTests
     {
         // item.dat 201 (fragment, Parm1 701), 701 and 702 (swords' equipment); merge.dat row 3: 701 + one 201 -> 702.
         World.Player player;
-        using (PlayerSession game = PlayerSession.Returning(out player, p =>
-        {
-            p.MainInfo.FlagS.SetFlag_Infinity(153, true);
-            p.MainInfo.Equipment.ItemAy[0].Quant = 1;
-            p.MainInfo.FlagS.SetFlag_Infinity(1100, true);
-            p.MainInfo.ItemS2.Quant[2] = 12;
-        }))
+        using (PlayerSession game = WithABlade(out player, 12))
         {
             game.Send("tap ListItem_004");
             game.ShowUntil("Btn_PlayerInventory");
@@ -231,6 +237,34 @@ public class StoreTests
             // The handler logs a warning where the server's totals aren't the client's own.
             Assert.Contains("[Info][RcvMsg_004_003]", game.Log);
             Assert.DoesNotContain("[Warning][RcvMsg_004_003]", game.Log);
+        }
+    }
+
+    [Fact]
+    public void ABladeIsWornByTheFirstSwordsmenAndTheWorldKeepsItsWearer()
+    {
+        World.Player player;
+        using (PlayerSession game = WithABlade(out player, 0))
+        {
+            game.Send("tap ListItem_002");
+            game.ShowUntil("UnitCell_000");
+            game.Send("tap UnitCell_000/UnitButton_Equip1");
+            game.ShowUntil("Lbl_ItemName \"Bronze Blade\"", "Lbl_CellBtnName \"裝上\"");
+            game.Send("tap 0 : Equipment_701/Btn_Cell");
+            game.ShowUntil("Lbl_CellBtnName \"卸下\"");
+            // UI_Troop sends the changes (020_001) when it closes.
+            game.Send("key escape");
+            game.Send("wait 1");
+            game.Send("key escape");
+            byte wearer = 0;
+            for (int i = 0; i < 20 && wearer == 0; i++)
+            {
+                System.Threading.Thread.Sleep(1000);
+                lock (GameServers.World)
+                    wearer = player.MainInfo.Equipment.ItemAy[0].WhoEquip;
+            }
+            Assert.Equal(1, wearer);
+            Assert.DoesNotContain("Exception", game.Log);
         }
     }
 }
