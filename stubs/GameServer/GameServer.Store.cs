@@ -1,9 +1,11 @@
 // Stands in for the game server's store, payment and daily gift replies: resource packs bought with
 // gems (priced from sale.dat and lvdetail.dat as OnlineStore prices them), the gems re-sent after a
-// paid purchase, and the daily gift from gift.dat, once a day. It also stands in for the payment
-// service the cash flows post a purchase to (HTTP on 127.0.0.1:6062, AbstractCashFlow's test
-// address): a purchase is credited only when the billing stand-in signed it (GoogleIAB.Sign with
-// the game's public key), its order hash is the game's, and its order wasn't credited before.
+// paid purchase, the daily gift and the mailbox's login chest from gift.dat, once a day, the 30-day
+// login reward, and the inventory's fragments combined and equipment merged (item.dat, merge.dat).
+// It also stands in for the payment service the cash flows post a purchase to (HTTP on
+// 127.0.0.1:6062, AbstractCashFlow's test address): a purchase is credited only when the billing
+// stand-in signed it (GoogleIAB.Sign with the game's public key), its order hash is the game's, and
+// its order wasn't credited before.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -255,7 +257,7 @@ public partial class GameServer
     /// <summary>
     /// "1" for a purchase the billing stand-in didn't sign or an order hash that isn't the game's,
     /// "2" for an order credited before, "4" for an unknown account or product, else the product's
-    /// gems are credited and "0".
+    /// gems are credited, pushed to the player online (1,102), and "0".
     /// </summary>
     string VerifyPurchase(Dictionary<string, string> order)
     {
@@ -292,6 +294,11 @@ public partial class GameServer
             p.MainInfo = m;
             p.PaidGems += product.Ruby;
             Console.WriteLine("[payment] order {0} {1}: player {2} +{3} gems, now {4}: 0", orderId, productId, p.ID, product.Ruby, m.Gold);
+            // RcvMsg_001_102: the gems the world changed outside a request, to the player online.
+            ByteArrayBuffer gems = new ByteArrayBuffer();
+            gems.WriteInt(m.Gold);
+            if (p.Push != null)
+                p.Push(1, 102, gems);
             return "0";
         }
         Console.WriteLine("[payment] order {0}: no account '{1}' or no product '{2}': 4", orderId, uid, productId);
@@ -355,5 +362,293 @@ public partial class GameServer
         int product = msg.ReadInt();
         int gems = msg.ReadInt();
         Log(c, string.Format("in  (1,40) payment answer {0} for product {1} ({2} gems){3}: kept, the client reads no reply", code, product, gems, PlayerText(c)));
+    }
+
+    /// <summary>
+    /// How many of an item the player holds, as GlobalFunction.GetItemNums counts them: equipment
+    /// (species 12, items 701..1000) in the equipment bag, fragments (species 14, items 200..299)
+    /// in ItemS2, food and ore themselves, any other item in ItemS.
+    /// </summary>
+    int ItemCount(RNet_MainInfo m, ushort id)
+    {
+        ItemData item;
+        _World.Items.TryGetValue(id, out item);
+        switch (item.Species)
+        {
+            case 12: return id >= 701 && id <= 1000 ? m.Equipment.ItemAy[id - 701].Quant : 0;
+            case 14: return m.ItemS2.Quant[id - 200 + 1];
+            case 1: return m.Food;
+            case 2: return m.Stone;
+            default: return m.ItemS.Quant[id];
+        }
+    }
+
+    /// <summary>
+    /// Sets an item's count as GlobalFunction.SetupItemNums does; equipment gained the first time
+    /// also sets its flag 1100 + slot, as rEquipmentInfo.AddEquipment does.
+    /// </summary>
+    void SetItemCount(ref RNet_MainInfo m, ushort id, int n)
+    {
+        switch (_World.Items[id].Species)
+        {
+            case 12:
+                m.Equipment.ItemAy[id - 701].Quant = (byte)n;
+                m.FlagS.SetFlag_Infinity(1100 + id - 701, true);
+                break;
+            case 14: m.ItemS2.Quant[id - 200 + 1] = (byte)n; break;
+            case 1: m.Food = n; break;
+            case 2: m.Stone = n; break;
+            default: m.ItemS.Quant[id] = (byte)n; break;
+        }
+    }
+
+    /// <summary>
+    /// A merge (SendMsg_020_002: work type 0 from UI_Merge or 1 from the inventory's summon tab,
+    /// merge.dat's row, 1 paying its ore or 2 paying the missing ore in gems) -> RcvMsg_020_002: 0,
+    /// the work type, the equipment made, the ore item (2) and the ore left, the gems, and the
+    /// temporary flag 20032 (equipment gained). The row's base item and stuffs are taken, its
+    /// StuffID7 ore cost (GlobalFunction.CalcResCost; UI_Merge reads 20002/20006 as ore) paid, and
+    /// one ItemID added. 1 for an unknown row or too few items, ore or gems.
+    /// </summary>
+    void Rcv_020_002(Connection c, ByteArrayBuffer msg)
+    {
+        byte work = msg.ReadByte();
+        ushort idx = msg.ReadUShort();
+        byte kind = msg.ReadByte();
+        Log(c, string.Format("in  (20,2) merge row {0}, work {1}, paying with {2}{3}", idx, work, kind, PlayerText(c)));
+        RNet_MainInfo m = c.Player.MainInfo;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        MergeData row;
+        if (!_World.Merges.TryGetValue(idx, out row) || row.ItemID < 701 || row.ItemID > 1000)
+        {
+            reply.WriteByte(1);
+            Send(c, 20, 2, reply, "result 1, no merge row " + idx + " making equipment");
+            return;
+        }
+        ushort[] ids = { row.BaseItemID, row.StuffID1, row.StuffID2, row.StuffID3, row.StuffID4, row.StuffID5, row.StuffID6 };
+        int[] counts = { 1, row.StuffCount1, row.StuffCount2, row.StuffCount3, row.StuffCount4, row.StuffCount5, row.StuffCount6 };
+        LevelData level = _World.Levels[CastleLv(m)];
+        int ore = row.StuffID7 == 6 ? (int)(level.stonemax * (row.StuffCount7 / 100f)) : row.StuffID7 == 2 ? row.StuffCount7 : 0;
+        int gems = 0;
+        if (kind == 2 && ore > m.Stone)
+            gems = Math.Max(_World.SaleResources[CastleLv(m)].MetalFull * (int)Math.Ceiling((ore - m.Stone) / (float)level.stonemax * 100) / 100, 1);
+        for (int i = 0; i < ids.Length; i++)
+        {
+            if (ids[i] != 0 && ItemCount(m, ids[i]) < counts[i])
+            {
+                reply.WriteByte(1);
+                Send(c, 20, 2, reply, string.Format("result 1, {0} of item {1}, the row needs {2}", ItemCount(m, ids[i]), ids[i], counts[i]));
+                return;
+            }
+        }
+        if ((kind != 2 && ore > m.Stone) || m.Gold < gems)
+        {
+            reply.WriteByte(1);
+            Send(c, 20, 2, reply, string.Format("result 1, ore {0} gems {1}, the merge costs ore {2} or gems {3}", m.Stone, m.Gold, ore, gems));
+            return;
+        }
+        for (int i = 0; i < ids.Length; i++)
+        {
+            if (ids[i] != 0)
+                SetItemCount(ref m, ids[i], ItemCount(m, ids[i]) - counts[i]);
+        }
+        m.Stone = Math.Max(m.Stone - ore, 0);
+        m.Gold -= gems;
+        SetItemCount(ref m, row.ItemID, ItemCount(m, row.ItemID) + 1);
+        c.Player.MainInfo = m;
+        _World.AddProgress(c.Player, 20032, 1);
+        reply.WriteByte(0);
+        reply.WriteByte(work);
+        reply.WriteUShort(row.ItemID);
+        reply.WriteUShort(2);
+        reply.WriteInt(m.Stone);
+        reply.WriteInt(m.Gold);
+        reply.WriteUShort(20032);
+        reply.WriteInt(_World.Progress(c.Player, 20032));
+        Send(c, 20, 2, reply, string.Format("result 0, equipment {0} made (now {1}), ore {2} gems {3}", row.ItemID, ItemCount(m, row.ItemID), m.Stone, m.Gold));
+    }
+
+    /// <summary>
+    /// Fragments combined (SendMsg_020_003: the fragment) -> RcvMsg_020_003: 0, the fragment and
+    /// its count left, the item its Parm1 names and that item's count: parameter 233's N1
+    /// fragments (UI_PlayerInventory.ComposeBtn_OnClick's need) make one. 1 for no fragment
+    /// (species 14) or too few of it.
+    /// </summary>
+    void Rcv_020_003(Connection c, ByteArrayBuffer msg)
+    {
+        ushort id = msg.ReadUShort();
+        Log(c, string.Format("in  (20,3) combine fragment {0}{1}", id, PlayerText(c)));
+        RNet_MainInfo m = c.Player.MainInfo;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        ItemData fragment;
+        int need = _World.Parm(233).N1;
+        if (!_World.Items.TryGetValue(id, out fragment) || fragment.Species != 14 || ItemCount(m, id) < need || !_World.Items.ContainsKey(fragment.Parm1))
+        {
+            reply.WriteByte(1);
+            Send(c, 20, 3, reply, string.Format("result 1, {0} of fragment {1}, {2} make one", fragment.Species == 14 ? ItemCount(m, id) : 0, id, need));
+            return;
+        }
+        SetItemCount(ref m, id, ItemCount(m, id) - need);
+        SetItemCount(ref m, fragment.Parm1, ItemCount(m, fragment.Parm1) + 1);
+        c.Player.MainInfo = m;
+        reply.WriteByte(0);
+        reply.WriteUShort(id);
+        reply.WriteByte((byte)ItemCount(m, id));
+        reply.WriteUShort(fragment.Parm1);
+        reply.WriteByte((byte)ItemCount(m, fragment.Parm1));
+        Send(c, 20, 3, reply, string.Format("result 0, {0} fragments {1} left, item {2} now {3}", need, ItemCount(m, id), fragment.Parm1, ItemCount(m, fragment.Parm1)));
+    }
+
+    /// <summary>
+    /// The 30-day login reward (SendMsg_004_010, nothing to read) -> RcvMsg_004_010: 0, the
+    /// temporary flag 10048 (rewards claimed) and the RNet_StruggleReward of the next milestone's
+    /// drop: parameters 238..240 give each two milestones (N1/N3 the login days, flag 10047, and
+    /// N2/N4 the drop), claimed in order, as UI_MailBox.Refresh_30DayLoginInfo draws them. With
+    /// nothing to claim (all six taken, or too few days) the reward's treasure count is 0xFF.
+    /// </summary>
+    void Rcv_004_010(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (4,10) 30-day login reward" + PlayerText(c));
+        World.Player p = c.Player;
+        int days = _World.Progress(p, 10047), given = _World.Progress(p, 10048);
+        List<int> milestones = new List<int>();
+        foreach (byte no in new byte[] { 238, 239, 240 })
+            milestones.AddRange(new[] { _World.Parm(no).N1, _World.Parm(no).N2, _World.Parm(no).N3, _World.Parm(no).N4 });
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        RDropItemData drop = new RDropItemData();
+        if (given >= 6 || days < milestones[given * 2] || !_World.DropItems.TryGetValue((ushort)milestones[given * 2 + 1], out drop))
+        {
+            reply.WriteByte(0);
+            reply.WriteUShort(10048);
+            reply.WriteInt(given);
+            reply.WriteInt(p.MainInfo.Food);
+            reply.WriteInt(p.MainInfo.Stone);
+            reply.WriteInt(p.MainInfo.Gold);
+            reply.WriteByte(0xFF);
+            Send(c, 4, 10, reply, string.Format("result 0, nothing to claim: {0} days, {1} rewards taken", days, given));
+            return;
+        }
+        RNet_MainInfo m = p.MainInfo;
+        List<RNet_Reward_Treasure> items = new List<RNet_Reward_Treasure>();
+        foreach (RDropItemInfo info in drop.DropItemInfo)
+        {
+            if (info.ContentID == 0)
+                continue;
+            SetItemCount(ref m, info.ContentID, ItemCount(m, info.ContentID) + info.Value);
+            items.Add(new RNet_Reward_Treasure { ChestKind = 4, Kind = 1, ID = info.ContentID, Num = info.Value });
+        }
+        p.MainInfo = m;
+        _World.AddProgress(p, 10048, 1);
+        reply.WriteByte(0);
+        reply.WriteUShort(10048);
+        reply.WriteInt(given + 1);
+        new RNet_StruggleReward { Food = m.Food, Stone = m.Stone, Money = m.Gold, TreasureS = items.ToArray() }.Serialize(reply);
+        Send(c, 4, 10, reply, string.Format("result 0, reward {0} at {1} days: drop {2}, {3} items", given + 1, days, drop.ID, items.Count));
+    }
+
+    /// <summary>
+    /// The mailbox gift tab's login chest (SendMsg_004_003, nothing to read) -> RcvMsg_004_003: 0
+    /// and the RNet_OnlineReward: gift.dat's row for the chest's day (the day after RewardDate),
+    /// food and ore as a percentage of the castle level's caps added to the stock, its gems, the
+    /// item's new count, and the chest's day, mark and claim day as RDBOnlineReward.GetReward
+    /// leaves them (a claimed day moves on after 4:00 of another day, day 7 back to day 1). A
+    /// food, ore or gem item is added to the stock and sent as no item, because the handler sets
+    /// an item's count from one byte. 1 when today's chest is taken.
+    /// </summary>
+    void Rcv_004_003(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (4,3) login chest" + PlayerText(c));
+        RNet_MainInfo m = c.Player.MainInfo;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        DateTime now = DateTime.Now;
+        int day = m.OnlineReward.RewardDate, mark = m.OnlineReward.Mark;
+        bool taken = (mark >> day & 1) != 0;
+        ByteArrayBuffer state = new ByteArrayBuffer();
+        m.OnlineReward.Serialize(state);
+        state.ReadUShort();
+        if (taken && state.ReadUShort() != now.DayOfYear && now.Hour >= 4)
+        {
+            mark = day == 6 ? 0 : mark;
+            day = day == 6 ? 0 : day + 1;
+            taken = false;
+        }
+        GiftData gift = _World.Gifts.Find(g => g.Day == day + 1);
+        if (taken || gift.Day == 0)
+        {
+            reply.WriteByte(1);
+            Send(c, 4, 3, reply, string.Format("result 1, day {0}'s chest is taken", day + 1));
+            return;
+        }
+        LevelData level = _World.Levels[CastleLv(m)];
+        m.Food += (int)(gift.Food / 100.0f * level.foodmax);
+        m.Stone += (int)(gift.Stone / 100.0f * level.stonemax);
+        m.Gold += gift.Money;
+        state = new ByteArrayBuffer();
+        state.WriteByte((byte)day);
+        state.WriteByte((byte)(mark | 1 << day));
+        state.WriteUShort((ushort)now.DayOfYear);
+        m.OnlineReward = new RDBOnlineReward();
+        m.OnlineReward.Deserialize(state);
+        c.Player.MainInfo = m;
+        RNet_OnlineReward r = new RNet_OnlineReward();
+        if (gift.ItemID != 0)
+        {
+            ItemData item = _World.Items[gift.ItemID];
+            if (item.Species >= 1 && item.Species <= 3)
+                _World.AddItem(c.Player, gift.ItemID, gift.ItemAmount);
+            else
+            {
+                SetItemCount(ref m, gift.ItemID, ItemCount(m, gift.ItemID) + gift.ItemAmount);
+                c.Player.MainInfo = m;
+                r.ItemID = gift.ItemID;
+                r.ItemNum = (byte)ItemCount(m, gift.ItemID);
+            }
+        }
+        m = c.Player.MainInfo;
+        r.Food = m.Food;
+        r.Stone = m.Stone;
+        r.Gold = m.Gold;
+        r.OnlineReward = m.OnlineReward;
+        reply.WriteByte(0);
+        r.Serialize(reply);
+        Send(c, 4, 3, reply, string.Format("result 0, day {0}: food {1} ore {2} gems {3} item {4} x{5}", day + 1, m.Food, m.Stone, m.Gold, gift.ItemID, gift.ItemAmount));
+    }
+
+    /// <summary>
+    /// Equipment worn or taken off (SendMsg_020_001: a count, then each piece's troop, 0 for none,
+    /// and its item id) -> RcvMsg_020_001: 0 and the same list, each piece's wearer as the world
+    /// keeps it. 1 for a piece the player doesn't hold or a troop past 60.
+    /// </summary>
+    void Rcv_020_001(Connection c, ByteArrayBuffer msg)
+    {
+        byte count = msg.ReadByte();
+        byte[] troops = new byte[count];
+        ushort[] ids = new ushort[count];
+        for (int i = 0; i < count; i++)
+        {
+            troops[i] = msg.ReadByte();
+            ids[i] = msg.ReadUShort();
+        }
+        Log(c, string.Format("in  (20,1) {0} pieces worn{1}", count, PlayerText(c)));
+        RNet_MainInfo m = c.Player.MainInfo;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        for (int i = 0; i < count; i++)
+        {
+            if (ids[i] < 701 || ids[i] > 1000 || m.Equipment.ItemAy[ids[i] - 701].Quant == 0 || troops[i] > 60)
+            {
+                reply.WriteByte(1);
+                Send(c, 20, 1, reply, string.Format("result 1, piece {0} isn't held or troop {1} is none", ids[i], troops[i]));
+                return;
+            }
+        }
+        reply.WriteByte(0);
+        reply.WriteByte(count);
+        for (int i = 0; i < count; i++)
+        {
+            m.Equipment.ItemAy[ids[i] - 701].WhoEquip = troops[i];
+            reply.WriteByte(troops[i]);
+            reply.WriteUShort(ids[i]);
+        }
+        Send(c, 20, 1, reply, string.Format("result 0, {0}", string.Join(", ", Array.ConvertAll(ids, id => id + " on troop " + m.Equipment.ItemAy[id - 701].WhoEquip))));
     }
 }

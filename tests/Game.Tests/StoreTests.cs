@@ -14,6 +14,18 @@ public class StoreTests
         });
     }
 
+    /// <summary>A returning player holding one Bronze Blade (item 701, gained: flag 1100) and some Blade Fragments (201).</summary>
+    static PlayerSession WithABlade(out World.Player player, byte fragments)
+    {
+        return PlayerSession.Returning(out player, p =>
+        {
+            p.MainInfo.FlagS.SetFlag_Infinity(153, true);
+            p.MainInfo.Equipment.ItemAy[0].Quant = 1;
+            p.MainInfo.FlagS.SetFlag_Infinity(1100, true);
+            p.MainInfo.ItemS2.Quant[2] = fragments;
+        });
+    }
+
     [Fact]
     public void GemsBuyTenPercentFoodAndAPeaceShieldAtTheTablesPrices()
     {
@@ -144,6 +156,115 @@ public class StoreTests
                 Assert.True(player.MainInfo.FlagS.GetFlag_Infinity(410));
                 Assert.Equal(2, player.MainInfo.ItemS.Quant[6]);
             }
+        }
+    }
+
+    [Fact]
+    public void TenFragmentsMakeABladeAndABladeWithAFragmentMergesIntoTheNextOne()
+    {
+        // item.dat 201 (fragment, Parm1 701), 701 and 702 (swords' equipment); merge.dat row 3: 701 + one 201 -> 702.
+        World.Player player;
+        using (PlayerSession game = WithABlade(out player, 12))
+        {
+            game.Send("tap ListItem_004");
+            game.ShowUntil("Btn_PlayerInventory");
+            game.Send("tap Btn_PlayerInventory");
+            game.ShowUntil("UI_PlayerInventory");
+            // The fragments' tab: parameter 233's ten fragments make one Bronze Blade (020_003).
+            game.Send("tap Btn_Tab4");
+            game.ShowUntil("Lbl_EquipNum \"12\"");
+            game.Send("tap Equip201/Btn_Equip");
+            game.Send("tap Btn_Compose");
+            game.ShowUntil("成為 [FF0000]Bronze Blade");
+            game.Send("tap Btn_OK");
+            game.ShowUntil("MergeGainSprite ICON_701");
+            lock (GameServers.World)
+            {
+                Assert.Equal(2, player.MainInfo.ItemS2.Quant[2]);
+                Assert.Equal(2, player.MainInfo.Equipment.ItemAy[0].Quant);
+            }
+            // The materials' tab: a blade and a fragment merge into a Steel Blade (020_002).
+            game.Send("tap MergeGainItemBlackBG");
+            game.Send("tap Btn_Tab3");
+            game.ShowUntil("Equip701");
+            game.Send("tap Equip701/Btn_Equip");
+            game.Send("tap Btn_Merge");
+            game.ShowUntil("Lbl_RI_Name \"[0033CC]Steel Blade\"", "Lbl_MI6_Number \"2/1\"");
+            game.Send("tap Btn_DO");
+            game.ShowUntil("合成 [FF0000]Steel Blade");
+            game.Send("tap Btn_OK");
+            game.ShowUntil("MergeGainSprite ICON_702");
+            lock (GameServers.World)
+            {
+                Assert.Equal(1, player.MainInfo.ItemS2.Quant[2]);
+                Assert.Equal(1, player.MainInfo.Equipment.ItemAy[0].Quant);
+                Assert.Equal(1, player.MainInfo.Equipment.ItemAy[1].Quant);
+                Assert.True(player.MainInfo.FlagS.GetFlag_Infinity(1101));
+            }
+            // A fragment short of ten: the game's own message, nothing asked of the server.
+            game.Send("tap MergeGainItemBlackBG");
+            game.Send("tap Btn_Tab4");
+            game.ShowUntil("Lbl_EquipNum \"1\"");
+            game.Send("tap Equip201/Btn_Equip");
+            game.Send("tap Btn_Compose");
+            game.ShowUntil("Lbl_Message \"碎片不足.\"");
+            lock (GameServers.World)
+                Assert.Equal(1, player.MainInfo.ItemS2.Quant[2]);
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+    }
+
+    [Fact]
+    public void TheMailboxGiftTabsFirstLoginChestIsClaimedOnce()
+    {
+        World.Player player;
+        using (PlayerSession game = Returning(out player, 100))
+        {
+            game.Send("tap Btn_Mail");
+            game.ShowUntil("UI_MailBox");
+            game.Send("tap Tab3_Gift");
+            // gift.dat day 1: 10% of the castle's food and ore caps and a Food Crate (one food more).
+            game.ShowUntil("GiftDayNumber \"1\"", "GetLabel \"領取\"");
+            game.Send("tap Mail0/GiftContent/Get");
+            string screen = game.ShowUntil("FoodNumber \"2501\"", "StoneNumber \"2500\"");
+            Assert.DoesNotContain("GetLabel \"領取\"", screen);
+            lock (GameServers.World)
+            {
+                Assert.Equal(2501, player.MainInfo.Food);
+                Assert.Equal(2500, player.MainInfo.Stone);
+                Assert.Equal(1, player.MainInfo.OnlineReward.Mark);
+            }
+            // The handler logs a warning where the server's totals aren't the client's own.
+            Assert.Contains("[Info][RcvMsg_004_003]", game.Log);
+            Assert.DoesNotContain("[Warning][RcvMsg_004_003]", game.Log);
+        }
+    }
+
+    [Fact]
+    public void ABladeIsWornByTheFirstSwordsmenAndTheWorldKeepsItsWearer()
+    {
+        World.Player player;
+        using (PlayerSession game = WithABlade(out player, 0))
+        {
+            game.Send("tap ListItem_002");
+            game.ShowUntil("UnitCell_000");
+            game.Send("tap UnitCell_000/UnitButton_Equip1");
+            game.ShowUntil("Lbl_ItemName \"Bronze Blade\"", "Lbl_CellBtnName \"裝上\"");
+            game.Send("tap 0 : Equipment_701/Btn_Cell");
+            game.ShowUntil("Lbl_CellBtnName \"卸下\"");
+            // UI_Troop sends the changes (020_001) when it closes.
+            game.Send("key escape");
+            game.Send("wait 1");
+            game.Send("key escape");
+            byte wearer = 0;
+            for (int i = 0; i < 20 && wearer == 0; i++)
+            {
+                System.Threading.Thread.Sleep(1000);
+                lock (GameServers.World)
+                    wearer = player.MainInfo.Equipment.ItemAy[0].WhoEquip;
+            }
+            Assert.Equal(1, wearer);
+            Assert.DoesNotContain("Exception", game.Log);
         }
     }
 }
