@@ -3,7 +3,6 @@ using System.Threading;
 using Xunit;
 
 /// <summary>The army's jobs from the main city: troops, generals, technology and dragon skills.</summary>
-[Collection("Player")]
 public class ArmyTests
 {
     /// <summary>Past the tutorial's end (flag 153), so the menu list offers every job.</summary>

@@ -1,7 +1,6 @@
 using Xunit;
 
 /// <summary>Missions: the war menu, a mission's battlefield, troops sent onto it, its end.</summary>
-[Collection("Player")]
 public class BattleTests
 {
     /// <summary>A player past the tutorial (the flags its steps leave set) holding only these troops.</summary>

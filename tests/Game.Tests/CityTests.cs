@@ -2,7 +2,6 @@ using System;
 using Xunit;
 
 /// <summary>The city's jobs: build, upgrade, speed up, collect, move and recycle.</summary>
-[Collection("Player")]
 public class CityTests
 {
     /// <summary>

@@ -2,7 +2,6 @@ using System;
 using Xunit;
 
 /// <summary>Timed events and hero coins.</summary>
-[Collection("Player")]
 public class EventTests
 {
     [Fact]

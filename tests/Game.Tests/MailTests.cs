@@ -2,7 +2,6 @@ using LanmeLor.Memory;
 using Xunit;
 
 /// <summary>The mailbox: mails the world sends, read, claimed and deleted; the friend alliance's tabs.</summary>
-[Collection("Player")]
 public class MailTests
 {
     static void OpenMessages(PlayerSession game)

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Text;
 using System.Threading;
+using Xunit;
 
 /// <summary>
 /// The game as a player runs it: the Player program in its own process (the engine's state is static),
@@ -97,6 +98,15 @@ sealed class PlayerSession : IDisposable
         if (!_Process.WaitForExit(10000))
             _Process.Kill(true);
     }
+}
+
+/// <summary>
+/// Tests that count the world's players or change what every player sees (announcements, the world
+/// chat) run alone, after the other test classes, which run side by side, each with its own players.
+/// </summary>
+[CollectionDefinition("Player", DisableParallelization = true)]
+public class PlayerCollection
+{
 }
 
 /// <summary>The game and patch server stand-ins, started once for all tests, as the README starts them.</summary>

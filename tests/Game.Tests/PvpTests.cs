@@ -1,7 +1,6 @@
 using System;
 using Xunit;
 
-[Collection("Player")]
 public class PvpTests
 {
     /// <summary>A second player in the world, ahead of the test's player on points.</summary>

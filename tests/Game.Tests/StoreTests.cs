@@ -1,7 +1,6 @@
 using Xunit;
 
 /// <summary>The store, payment and daily gift, played from the main city of a returning player.</summary>
-[Collection("Player")]
 public class StoreTests
 {
     /// <summary>A returning player whose tutorial is finished (flag 153, as BeginerManage.IsFinishBeginer reads it).</summary>
@@ -263,7 +262,8 @@ public class StoreTests
                 lock (GameServers.World)
                     wearer = player.MainInfo.Equipment.ItemAy[0].WhoEquip;
             }
-            Assert.Equal(1, wearer);
+            // The troop list's first cell: troop 5, the first that base.dat opens to a new player.
+            Assert.Equal(5, wearer);
             Assert.DoesNotContain("Exception", game.Log);
         }
     }

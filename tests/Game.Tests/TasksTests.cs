@@ -4,7 +4,6 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>Achievements and tasks, and what the game keeps beside the server: its log file and its local notifications.</summary>
-[Collection("Player")]
 public class TasksTests
 {
     [Fact]
