@@ -191,6 +191,103 @@ public partial class GameServer
     }
 
     /// <summary>
+    /// The Trojan horse (SendMsg_022_002) -> RcvMsg_022_002: RNet_TrojanMatch, the player and up to
+    /// ten rivals from the world's Trojan rank list (a player joins it at the end on the first ask),
+    /// each with their formation, and the next daily reset.
+    /// </summary>
+    void Rcv_022_002(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (22,2) Trojan horse" + PlayerText(c));
+        World.Player p = c.Player;
+        List<int> ranks = _World.TrojanRanks;
+        if (!ranks.Contains(p.ID))
+            ranks.Add(p.ID);
+        RNet_TrojanMatch match = new RNet_TrojanMatch();
+        match.MySelf = RankInfo(p);
+        match.Antagonist = new RRankInfo[10];
+        int n = 0;
+        foreach (int id in ranks)
+            if (id != p.ID && n < 10)
+                match.Antagonist[n++] = RankInfo(_World.FindByID(id));
+        for (; n < 10; n++)
+            match.Antagonist[n] = RankInfo(null);
+        match.NextResetTime = EngineTools.CSharpToDelphiTime(DateTime.Today.AddDays(1));
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        match.Serialize(reply);
+        Send(c, 22, 2, reply, string.Format("result 0, rank {0} of {1}", match.MySelf.Rank, ranks.Count));
+    }
+
+    /// <summary>
+    /// The Trojan formation (SendMsg_022_003: RDBTrojanBattleArray) -> RcvMsg_022_003: the array
+    /// kept, then its RNet_TrojanBattleArray. 1 for a formation RDBTrojanBattleArray.IsLegel refuses
+    /// or with a troop the player hasn't opened.
+    /// </summary>
+    void Rcv_022_003(Connection c, ByteArrayBuffer msg)
+    {
+        RDBTrojanBattleArray array = new RDBTrojanBattleArray();
+        array.Deserialize(msg);
+        Log(c, string.Format("in  (22,3) Trojan formation {0},{1},{2}{3}", array.Front.TroopId, array.Middle.TroopId, array.Back.TroopId, PlayerText(c)));
+        World.Player p = c.Player;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (!array.IsLegel() || !p.MainInfo.Tech_Tree.Opened(array.Front.TroopId) || !p.MainInfo.Tech_Tree.Opened(array.Middle.TroopId) || !p.MainInfo.Tech_Tree.Opened(array.Back.TroopId))
+        {
+            reply.WriteByte(1);
+            Send(c, 22, 3, reply, "result 1, formation refused");
+            return;
+        }
+        p.MainInfo.Trojan.Battle.BattleArray = array;
+        reply.WriteByte(0);
+        array.Serialize(reply);
+        RankInfo(p).BattleArray.Serialize(reply);
+        Send(c, 22, 3, reply, "result 0, formation kept");
+    }
+
+    /// <summary>
+    /// The badge event of the market (SendMsg_045_001: the market number) -> RcvMsg_045_001: the
+    /// serial, badges, day and RNet_GMKillerInfo of a running badge event. The world runs none (no
+    /// table describes one), so 1: the client reads nothing more and leaves the Fight tab hidden.
+    /// </summary>
+    void Rcv_045_001(Connection c, ByteArrayBuffer msg)
+    {
+        byte market = msg.ReadByte();
+        Log(c, string.Format("in  (45,1) market {0} badge event{1}", market, PlayerText(c)));
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(1);
+        Send(c, 45, 1, reply, "result 1, no badge event running");
+    }
+
+    /// <summary>
+    /// A Trojan rank row: the player's id, name, icon, place in the rank list and formation (troop
+    /// and general of each row); an empty row (id 0) for no player.
+    /// </summary>
+    RRankInfo RankInfo(World.Player p)
+    {
+        RRankInfo info = new RRankInfo();
+        info.Init();
+        RDBTrojanBattleInfo[] rows = p == null ? new RDBTrojanBattleInfo[3] : new[] { p.MainInfo.Trojan.Battle.BattleArray.Front, p.MainInfo.Trojan.Battle.BattleArray.Middle, p.MainInfo.Trojan.Battle.BattleArray.Back };
+        RNet_TrojanBattleInfo[] net = new RNet_TrojanBattleInfo[3];
+        for (int i = 0; i < 3; i++)
+        {
+            net[i].GeneralSkills = new ushort[4];
+            net[i].TroopEqis = new ushort[2];
+            if (rows[i] == null)
+                continue;
+            net[i].GeneralSId = rows[i].GeneralSId;
+            net[i].TroopId = rows[i].TroopId;
+            net[i].TroopLV = (byte)(rows[i].TroopId == 0 ? 0 : 1);
+        }
+        info.BattleArray = new RNet_TrojanBattleArray { Front = net[0], Middle = net[1], Back = net[2] };
+        if (p == null)
+            return info;
+        info.ID = p.ID;
+        info.GameName = p.Info.GameName;
+        info.NPC_ID = p.MainInfo.Local_Npc_ICON_ID;
+        info.Rank = _World.TrojanRanks.IndexOf(p.ID) + 1;
+        return info;
+    }
+
+    /// <summary>
     /// A struct's bytes as its Serialize writes them, to be read back into a copy.
     /// </summary>
     static ByteArrayBuffer Copy(IByteArraySerialize data)

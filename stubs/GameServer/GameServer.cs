@@ -145,6 +145,10 @@ public partial class GameServer
             case 19 << 8 | 2: Rcv_019_002(c, msg); break;
             case 19 << 8 | 3: Rcv_019_003(c, msg); break;
             case 19 << 8 | 4: Rcv_019_004(c, msg); break;
+            case 22 << 8 | 1: Rcv_022_001(c, msg); break;
+            case 22 << 8 | 2: Rcv_022_002(c, msg); break;
+            case 22 << 8 | 3: Rcv_022_003(c, msg); break;
+            case 45 << 8 | 1: Rcv_045_001(c, msg); break;
             case 13 << 8 | 1: Rcv_013_001(c, msg); break;
             case 13 << 8 | 2: Rcv_013_002(c, msg); break;
             case 13 << 8 | 3: Rcv_013_003(c, msg); break;
@@ -168,7 +172,6 @@ public partial class GameServer
             case 12 << 8 | 2: Rcv_012_002(c, msg); break;
             case 21 << 8 | 1: Rcv_021_001(c, msg); break;
             case 21 << 8 | 2: Rcv_021_002(c, msg); break;
-            case 22 << 8 | 1: Rcv_022_001(c, msg); break;
             case 35 << 8 | 1: Rcv_035_001(c, msg); break;
             case 35 << 8 | 2: Rcv_035_002(c, msg); break;
             // Store, payment, daily gift (GameServer.Store.cs)

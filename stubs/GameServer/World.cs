@@ -85,6 +85,8 @@ public partial class World
     public Dictionary<byte, TaskData> Tasks;
     public Dictionary<byte, HeroData> Heroes;
     public Dictionary<ushort, TrojanShopData> TrojanShop;
+    /// <summary>Events: the Trojan horse's rank list (player ids, first place first).</summary>
+    public List<int> TrojanRanks = new List<int>();
 
     /// <summary>
     /// Store, payment, daily gift (GameServer.Store.cs): sale.dat, lvdetail.dat, gift.dat, drop.dat's

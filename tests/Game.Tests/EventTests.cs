@@ -41,4 +41,57 @@ public class EventTests
             Assert.Equal(0, bag.CoinS[1].CopperCoin);
         }
     }
+
+    [Fact]
+    public void TheEventShopSellsForEventPoints()
+    {
+        World.Player player;
+        using (PlayerSession game = OpenEventShop(out player, 25))
+        {
+            // trojanshop.dat's row 1: a Food Crate for 20 points.
+            game.Send("tap ListItem_003/Btn_Get");
+            game.ShowUntil("Lbl_Message \"兌換成功\"", "Label_coin \"X5\"");
+        }
+        lock (GameServers.World)
+        {
+            Assert.Equal(5, player.MainInfo.Trojan.Item.Coin);
+            Assert.Equal(2001, player.MainInfo.Food);
+        }
+    }
+
+    [Fact]
+    public void TooFewEventPointsAreRefusedByTheGame()
+    {
+        World.Player player;
+        using (PlayerSession game = OpenEventShop(out player, 10))
+        {
+            game.Send("tap ListItem_003/Btn_Get");
+            game.ShowUntil("Lbl_Message \"古代硬幣數量不夠，無法進行兌換\"");
+        }
+        lock (GameServers.World)
+            Assert.Equal(10, player.MainInfo.Trojan.Item.Coin);
+    }
+
+    /// <summary>A player the Trojan horse is open to (switch 0, the dragon lair at parameter 89's N4,
+    /// three troops opened, past the tutorial), with event points, in the event shop: the home bar's
+    /// event button opens the event menu on the Trojan tab, whose shop button opens the shop.</summary>
+    static PlayerSession OpenEventShop(out World.Player player, int points)
+    {
+        PlayerSession game = PlayerSession.Returning(out player, p =>
+        {
+            p.MainInfo.FlagS.SetFlag_Infinity(153, true);
+            for (int i = 0; i < p.MainInfo.Map.BuildS.Length; i++)
+                if (p.MainInfo.Map.BuildS[i].ID == 103)
+                    p.MainInfo.Map.BuildS[i].LV = (byte)GameServers.World.Parm(89).N4;
+            for (int id = 1; id <= 3; id++)
+                p.MainInfo.Tech_Tree.SetOpen(id, true);
+            p.MainInfo.Trojan.Item.Coin = points;
+        });
+        game.ShowUntil("Btn_Event [button]");
+        game.Send("tap Btn_Event");
+        game.ShowUntil("UI_EventMenu", "Btn_T_Shop [button]");
+        game.Send("tap Btn_T_Shop");
+        game.ShowUntil("UI_EventShop", "Label_Item_Title \"Food Crate\"");
+        return game;
+    }
 }
