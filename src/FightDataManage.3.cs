@@ -717,6 +717,7 @@ public partial class FightDataManage : IGameReStart
         }
 
         Main.UIManager.ShowGameUI((int)UI_NUM.UI_MENU_LIST, true, false);
+        Main.UIManager.ShowGameUI((int)UI_NUM.UI_BATTLE_TIME, true, false);
         Main.UIManager.UIBattleTime.ModeTrojanWar(Attacker, Defender);
         Main.UIManager.ShowGameUI((int)UI_NUM.UI_BATTLE_INFO, true, false);
         Main.UIManager.ShowGameUI(103, true, false);

@@ -244,6 +244,216 @@ public partial class GameServer
     }
 
     /// <summary>
+    /// Quick team (SendMsg_022_004: kind; kind 1 then rDb_EventControl_Info) -> RcvMsg_022_004: the
+    /// kind, the gold left, then kind 1's RDBTrojanItem (apples refilled to parameter 89's N1 for
+    /// (N1 - apples) * N3 / N1 gold) or kind 2's next battle time (the wait cleared for parameter
+    /// 90's N2 gold). 1 for nothing to buy (apples full, no wait), 3 for too little gold.
+    /// </summary>
+    void Rcv_022_004(Connection c, ByteArrayBuffer msg)
+    {
+        byte kind = msg.ReadByte();
+        if (kind == 1)
+            new rDb_EventControl_Info().Deserialize(msg);
+        Log(c, string.Format("in  (22,4) quick team kind {0}{1}", kind, PlayerText(c)));
+        World.Player p = c.Player;
+        RDBTrojan trojan = p.MainInfo.Trojan;
+        RParm parm = _World.Parm(89);
+        int apples = Apples(trojan.Item);
+        int cost = kind == 1 ? (parm.N1 - apples) * parm.N3 / parm.N1 : _World.Parm(90).N2;
+        bool waiting = EngineTools.DelphiToCSharpTime(trojan.Battle.NextBattleTime) > DateTime.Now;
+        byte result = 0;
+        if (kind == 1 ? apples >= parm.N1 : kind != 2 || !waiting)
+            result = 1;
+        else if (p.MainInfo.Gold < cost)
+            result = 3;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(result);
+        if (result != 0)
+        {
+            Send(c, 22, 4, reply, string.Format("result {0}, {1} apples, gold {2}", result, apples, p.MainInfo.Gold));
+            return;
+        }
+        p.MainInfo.Gold -= cost;
+        reply.WriteByte(kind);
+        reply.WriteInt(p.MainInfo.Gold);
+        if (kind == 1)
+        {
+            SetApples(trojan.Item, parm.N1);
+            trojan.Item.Serialize(reply);
+        }
+        else
+        {
+            trojan.Battle.NextBattleTime = 0;
+            reply.WriteDouble(0);
+        }
+        Send(c, 22, 4, reply, string.Format("result 0, kind {0} for {1} gold, {2} apples", kind, cost, Apples(trojan.Item)));
+    }
+
+    /// <summary>
+    /// Past records (SendMsg_022_005) -> RcvMsg_022_005: RTrojan_BattleHistory, the player's last ten
+    /// Trojan fights (attacks and defences), newest first, empty rows after.
+    /// </summary>
+    void Rcv_022_005(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (22,5) Trojan records" + PlayerText(c));
+        List<RTrojan_BattleHistoryInfo> kept = c.Player.TrojanHistory;
+        RTrojan_BattleHistory history = new RTrojan_BattleHistory { ID = c.Player.ID, History = new RTrojan_BattleHistoryInfo[10] };
+        for (int i = 0; i < 10; i++)
+            history.History[i] = i < kept.Count ? kept[kept.Count - 1 - i] : new RTrojan_BattleHistoryInfo { MySelf = RankInfo(null), Antagonist = RankInfo(null) };
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        history.Serialize(reply);
+        Send(c, 22, 5, reply, string.Format("result 0, {0} records", Math.Min(10, kept.Count)));
+    }
+
+    /// <summary>
+    /// A Trojan fight's start (SendMsg_003_029: kind 1 with an apple, 2 with gold, then the rival's
+    /// id; kind 2 then rDb_EventControl_Info) -> RcvMsg_003_029: RNet_TrojanPvpInfoPack, attacker
+    /// and rival with their formations (guild skills none). The world keeps the rival for 003_030.
+    /// 1 for a rival not on the rank list or a formation not complete, 2 while the wait after a
+    /// fight runs, 3 for no apple, 4 for too little gold (parameter 89's N3 / N1).
+    /// </summary>
+    void Rcv_003_029(Connection c, ByteArrayBuffer msg)
+    {
+        byte kind = msg.ReadByte();
+        int target = msg.ReadInt();
+        if (kind == 2)
+            new rDb_EventControl_Info().Deserialize(msg);
+        Log(c, string.Format("in  (3,29) Trojan fight kind {0} against {1}{2}", kind, target, PlayerText(c)));
+        World.Player p = c.Player;
+        World.Player rival = _World.FindByID(target);
+        byte result = 0;
+        if (rival == null || rival == p || !_World.TrojanRanks.Contains(target) || !rival.MainInfo.Trojan.Battle.BattleArray.IsLegel() || !p.MainInfo.Trojan.Battle.BattleArray.IsLegel())
+            result = 1;
+        else if (EngineTools.DelphiToCSharpTime(p.MainInfo.Trojan.Battle.NextBattleTime) > DateTime.Now)
+            result = 2;
+        else if (kind == 1 && Apples(p.MainInfo.Trojan.Item) == 0)
+            result = 3;
+        else if (kind == 2 && p.MainInfo.Gold < _World.Parm(89).N3 / _World.Parm(89).N1)
+            result = 4;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(result);
+        if (result != 0)
+        {
+            Send(c, 3, 29, reply, "result " + result);
+            return;
+        }
+        p.TrojanTarget = target;
+        RNet_TrojanPvpInfoPack pack = new RNet_TrojanPvpInfoPack();
+        pack.AtkRankInfo = PvpRankInfo(p);
+        pack.AtkGuildSkill.Lv = new byte[10];
+        pack.DefRankInfo = PvpRankInfo(rival);
+        pack.DefGuildSkill.Lv = new byte[10];
+        pack.Serialize(reply);
+        Send(c, 3, 29, reply, string.Format("result 0, rank {0} attacks rank {1}", pack.AtkRankInfo.Rank, pack.DefRankInfo.Rank));
+    }
+
+    /// <summary>
+    /// A Trojan fight's end (SendMsg_003_030: kind, the rival's id, won; kind 2 then
+    /// rDb_EventControl_Info) -> RcvMsg_003_030: the kind, the attacker's and rival's places,
+    /// RDBTrojanItem, kind 2's gold, the apples left and the next battle time (parameter 90's N1
+    /// minutes on). The fight costs its apple or gold; a win takes the rival's place when it is
+    /// higher and pays event points as GlobalFunction.CountTrojanCoinWinTime counts them for the
+    /// wins in a row; both players keep the record. 1 for a rival not the one the fight started with.
+    /// </summary>
+    void Rcv_003_030(Connection c, ByteArrayBuffer msg)
+    {
+        byte kind = msg.ReadByte();
+        int target = msg.ReadInt();
+        bool win = msg.ReadBool();
+        if (kind == 2)
+            new rDb_EventControl_Info().Deserialize(msg);
+        Log(c, string.Format("in  (3,30) Trojan fight kind {0} against {1} won {2}{3}", kind, target, win, PlayerText(c)));
+        World.Player p = c.Player;
+        World.Player rival = _World.FindByID(target);
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (rival == null || p.TrojanTarget != target)
+        {
+            reply.WriteByte(1);
+            Send(c, 3, 30, reply, "result 1, no such fight");
+            return;
+        }
+        p.TrojanTarget = 0;
+        RDBTrojan trojan = p.MainInfo.Trojan;
+        if (kind == 1)
+            SetApples(trojan.Item, Math.Max(0, Apples(trojan.Item) - 1));
+        else
+            p.MainInfo.Gold -= _World.Parm(89).N3 / _World.Parm(89).N1;
+        RTrojan_BattleHistoryInfo record = new RTrojan_BattleHistoryInfo { MySelf = RankInfo(p), Antagonist = RankInfo(rival), BattleTime = EngineTools.CSharpToDelphiTime(DateTime.Now), isAtk = true, IsWin = win };
+        p.TrojanStreak = win ? (byte)(p.TrojanStreak + 1) : (byte)0;
+        if (win)
+        {
+            record.Coin = p.TrojanStreak / 2 * _World.Parm(92).N3;
+            trojan.Item.Coin += record.Coin;
+            List<int> ranks = _World.TrojanRanks;
+            int mine = ranks.IndexOf(p.ID), theirs = ranks.IndexOf(target);
+            if (theirs < mine)
+            {
+                ranks[theirs] = p.ID;
+                ranks[mine] = target;
+                record.IsChange = true;
+            }
+        }
+        trojan.Battle.NextBattleTime = EngineTools.CSharpToDelphiTime(DateTime.Now.AddMinutes(_World.Parm(90).N1));
+        trojan.Battle.LastDefID = target;
+        p.TrojanHistory.Add(record);
+        RTrojan_BattleHistoryInfo defence = record;
+        defence.MySelf = record.Antagonist;
+        defence.Antagonist = record.MySelf;
+        defence.isAtk = false;
+        defence.IsWin = !win;
+        defence.Coin = 0;
+        rival.TrojanHistory.Add(defence);
+        reply.WriteByte(0);
+        reply.WriteByte(kind);
+        reply.WriteInt(_World.TrojanRanks.IndexOf(p.ID) + 1);
+        reply.WriteInt(_World.TrojanRanks.IndexOf(target) + 1);
+        trojan.Item.Serialize(reply);
+        if (kind == 2)
+            reply.WriteInt(p.MainInfo.Gold);
+        reply.WriteByte((byte)Apples(trojan.Item));
+        reply.WriteDouble(trojan.Battle.NextBattleTime);
+        Send(c, 3, 30, reply, string.Format("result 0, {0}, place {1}, +{2} points ({3}), {4} apples left", win ? "won" : "lost", _World.TrojanRanks.IndexOf(p.ID) + 1, record.Coin, trojan.Item.Coin, Apples(trojan.Item)));
+    }
+
+    /// <summary>
+    /// The apples a player has as RDBTrojanItem.Apple counts them (the kept count, one more when
+    /// the recovery time has passed and one for every parameter 89's N2 minutes after, at most N1).
+    /// </summary>
+    int Apples(RDBTrojanItem item)
+    {
+        RParm parm = _World.Parm(89);
+        int apples = Copy(item).ReadByte();
+        DateTime next = EngineTools.DelphiToCSharpTime(item._NextAppleRecoveryTime);
+        if (apples < parm.N1 && item._NextAppleRecoveryTime != 0 && DateTime.Now >= next)
+            apples += 1 + (int)(DateTime.Now - next).TotalMinutes / parm.N2;
+        return Math.Min(apples, parm.N1);
+    }
+
+    /// <summary>
+    /// Keeps n apples, as RDBTrojanItem.AddApple does: below parameter 89's N1 the next one comes
+    /// N2 minutes on, at N1 there is no recovery time.
+    /// </summary>
+    void SetApples(RDBTrojanItem item, int n)
+    {
+        RParm parm = _World.Parm(89);
+        ByteArrayBuffer buf = new ByteArrayBuffer();
+        buf.WriteByte((byte)n);
+        buf.WriteInt(item.Coin);
+        buf.WriteDouble(n >= parm.N1 ? 0 : EngineTools.CSharpToDelphiTime(DateTime.Now.AddMinutes(parm.N2)));
+        item.Deserialize(buf);
+    }
+
+    /// <summary>
+    /// A Trojan fight's side (RNet_RankInfo): the rank row's fields and formation, and the wins in a row.
+    /// </summary>
+    RNet_RankInfo PvpRankInfo(World.Player p)
+    {
+        RRankInfo row = RankInfo(p);
+        return new RNet_RankInfo { ID = row.ID, GameName = row.GameName, NPC_ID = row.NPC_ID, Rank = row.Rank, BattleAy = row.BattleArray, WinTimeS = p.TrojanStreak };
+    }
+
+    /// <summary>
     /// The badge event of the market (SendMsg_045_001: the market number) -> RcvMsg_045_001: the
     /// serial, badges, day and RNet_GMKillerInfo of a running badge event. The world runs none (no
     /// table describes one), so 1: the client reads nothing more and leaves the Fight tab hidden.
@@ -284,6 +494,7 @@ public partial class GameServer
         info.GameName = p.Info.GameName;
         info.NPC_ID = p.MainInfo.Local_Npc_ICON_ID;
         info.Rank = _World.TrojanRanks.IndexOf(p.ID) + 1;
+        info.WinningStreakTime = p.TrojanStreak;
         return info;
     }
 

@@ -141,6 +141,8 @@ public partial class GameServer
             case 10 << 8 | 1: Rcv_010_001(c, msg); break;
             case 11 << 8 | 1: Rcv_011_001(c, msg); break;
             case 11 << 8 | 2: Rcv_011_002(c, msg); break;
+            case 3 << 8 | 29: Rcv_003_029(c, msg); break;
+            case 3 << 8 | 30: Rcv_003_030(c, msg); break;
             case 19 << 8 | 1: Rcv_019_001(c, msg); break;
             case 19 << 8 | 2: Rcv_019_002(c, msg); break;
             case 19 << 8 | 3: Rcv_019_003(c, msg); break;
@@ -148,6 +150,8 @@ public partial class GameServer
             case 22 << 8 | 1: Rcv_022_001(c, msg); break;
             case 22 << 8 | 2: Rcv_022_002(c, msg); break;
             case 22 << 8 | 3: Rcv_022_003(c, msg); break;
+            case 22 << 8 | 4: Rcv_022_004(c, msg); break;
+            case 22 << 8 | 5: Rcv_022_005(c, msg); break;
             case 45 << 8 | 1: Rcv_045_001(c, msg); break;
             case 13 << 8 | 1: Rcv_013_001(c, msg); break;
             case 13 << 8 | 2: Rcv_013_002(c, msg); break;

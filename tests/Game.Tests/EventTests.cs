@@ -72,26 +72,58 @@ public class EventTests
             Assert.Equal(10, player.MainInfo.Trojan.Item.Coin);
     }
 
+    [Fact]
+    public void TrojanHorseApplesAreBoughtWithGold()
+    {
+        World.Player player;
+        using (PlayerSession game = PlayerSession.Returning(out player, p =>
+        {
+            TrojanPlayer(p, 0);
+            // Apples as the database keeps them (RDBTrojanItem: apples, points, recovery time).
+            LanmeLor.Memory.ByteArrayBuffer item = new LanmeLor.Memory.ByteArrayBuffer();
+            item.WriteByte(3);
+            item.WriteInt(0);
+            item.WriteDouble(0);
+            p.MainInfo.Trojan.Item.Deserialize(item);
+        }))
+        {
+            game.ShowUntil("Btn_Event [button]");
+            game.Send("tap Btn_Event");
+            game.ShowUntil("UI_EventMenu", "Label_T_Apple \"3/10\"", "Sprite_T_Info_Icon");
+            // Seven apples for (10 - 3) * 50 / 10 gold (parameter 89).
+            game.Send("tap Btn_T_AddApple");
+            game.ShowUntil("Lbl_Message \"是否回滿金蘋果\"", "Btn_Boost_Num \"35\"");
+            game.Send("tap Btn_Boost");
+            game.ShowUntil("Label_T_Apple \"10/10\"");
+        }
+        lock (GameServers.World)
+            Assert.Equal(65, player.MainInfo.Gold);
+    }
+
     /// <summary>A player the Trojan horse is open to (switch 0, the dragon lair at parameter 89's N4,
     /// three troops opened, past the tutorial), with event points, in the event shop: the home bar's
     /// event button opens the event menu on the Trojan tab, whose shop button opens the shop.</summary>
     static PlayerSession OpenEventShop(out World.Player player, int points)
     {
-        PlayerSession game = PlayerSession.Returning(out player, p =>
-        {
-            p.MainInfo.FlagS.SetFlag_Infinity(153, true);
-            for (int i = 0; i < p.MainInfo.Map.BuildS.Length; i++)
-                if (p.MainInfo.Map.BuildS[i].ID == 103)
-                    p.MainInfo.Map.BuildS[i].LV = (byte)GameServers.World.Parm(89).N4;
-            for (int id = 1; id <= 3; id++)
-                p.MainInfo.Tech_Tree.SetOpen(id, true);
-            p.MainInfo.Trojan.Item.Coin = points;
-        });
+        PlayerSession game = PlayerSession.Returning(out player, p => TrojanPlayer(p, points));
         game.ShowUntil("Btn_Event [button]");
         game.Send("tap Btn_Event");
         game.ShowUntil("UI_EventMenu", "Btn_T_Shop [button]");
         game.Send("tap Btn_T_Shop");
         game.ShowUntil("UI_EventShop", "Label_Item_Title \"Food Crate\"");
         return game;
+    }
+
+    /// <summary>Prepares a player the Trojan horse is open to: switch 0, the dragon lair at
+    /// parameter 89's N4, three troops opened, past the tutorial; with event points.</summary>
+    static void TrojanPlayer(World.Player p, int points)
+    {
+        p.MainInfo.FlagS.SetFlag_Infinity(153, true);
+        for (int i = 0; i < p.MainInfo.Map.BuildS.Length; i++)
+            if (p.MainInfo.Map.BuildS[i].ID == 103)
+                p.MainInfo.Map.BuildS[i].LV = (byte)GameServers.World.Parm(89).N4;
+        for (int id = 1; id <= 3; id++)
+            p.MainInfo.Tech_Tree.SetOpen(id, true);
+        p.MainInfo.Trojan.Item.Coin = points;
     }
 }
