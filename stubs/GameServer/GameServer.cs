@@ -169,10 +169,18 @@ public partial class GameServer
             case 17 << 8 | 19: Rcv_017_019(c, msg); break;
             case 17 << 8 | 32: Rcv_017_032(c, msg); break;
             case 17 << 8 | 34: Rcv_017_034(c, msg); break;
+            case 3 << 8 | 29: Rcv_003_029(c, msg); break;
+            case 3 << 8 | 30: Rcv_003_030(c, msg); break;
             case 19 << 8 | 1: Rcv_019_001(c, msg); break;
             case 19 << 8 | 2: Rcv_019_002(c, msg); break;
             case 19 << 8 | 3: Rcv_019_003(c, msg); break;
             case 19 << 8 | 4: Rcv_019_004(c, msg); break;
+            case 22 << 8 | 1: Rcv_022_001(c, msg); break;
+            case 22 << 8 | 2: Rcv_022_002(c, msg); break;
+            case 22 << 8 | 3: Rcv_022_003(c, msg); break;
+            case 22 << 8 | 4: Rcv_022_004(c, msg); break;
+            case 22 << 8 | 5: Rcv_022_005(c, msg); break;
+            case 45 << 8 | 1: Rcv_045_001(c, msg); break;
             case 13 << 8 | 1: Rcv_013_001(c, msg); break;
             case 13 << 8 | 2: Rcv_013_002(c, msg); break;
             case 13 << 8 | 3: Rcv_013_003(c, msg); break;
@@ -199,7 +207,6 @@ public partial class GameServer
             case 16 << 8 | 3: Rcv_016_003(c, msg); break;
             case 18 << 8 | 10: Rcv_018_010(c, msg); break;
             case 21 << 8 | 2: Rcv_021_002(c, msg); break;
-            case 22 << 8 | 1: Rcv_022_001(c, msg); break;
             case 35 << 8 | 1: Rcv_035_001(c, msg); break;
             case 35 << 8 | 2: Rcv_035_002(c, msg); break;
             // Store, payment, daily gift (GameServer.Store.cs)

@@ -38,6 +38,10 @@ public partial class World
         public HashSet<string> UsedCoupons = new HashSet<string>();
         /// <summary>Troops of the battle going on that already left the camp (007_010), by troop id.</summary>
         public Dictionary<byte, int> TroopsSent = new Dictionary<byte, int>();
+        // Events: the Trojan rival of the fight running, the wins in a row, the fights' records.
+        public int TrojanTarget;
+        public byte TrojanStreak;
+        public List<RTrojan_BattleHistoryInfo> TrojanHistory = new List<RTrojan_BattleHistoryInfo>();
     }
 
     /// <summary>
@@ -101,6 +105,8 @@ public partial class World
     public Dictionary<byte, TaskData> Tasks;
     public Dictionary<byte, HeroData> Heroes;
     public Dictionary<ushort, TrojanShopData> TrojanShop;
+    /// <summary>Events: the Trojan horse's rank list (player ids, first place first).</summary>
+    public List<int> TrojanRanks = new List<int>();
 
     /// <summary>
     /// Store, payment, daily gift, merge (GameServer.Store.cs): sale.dat, lvdetail.dat, gift.dat, drop.dat's
