@@ -331,6 +331,7 @@ public class MainSceneManager : IGameReStart
         // The city's menu list opens on its main list (a list with no style closes itself).
         UI_MenuList.SetUIStyle((int)UI_MenuList.StyleSet.Default);
         Main.UIManager.ShowGameUI((int)UI_NUM.UI_MENU_LIST, true, false);
+        Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAILSHOP, true, false);
         GlobalFunction.ReFreshMainUI(false);
 
         if (SkillLaunchData == null)

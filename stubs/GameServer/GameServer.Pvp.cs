@@ -112,4 +112,331 @@ public partial class GameServer
         }
         Send(c, 11, subno, reply, string.Format("result 0, city of player {0} '{1}', {2} buildings", p.ID, p.Info.GameName, p.MainInfo.Map.BuildSCount));
     }
+
+    /// <summary>
+    /// A building's level in a city (CastleLv reads 101, DrogenLv 103); 1 without one.
+    /// </summary>
+    static byte BuildLv(World.Player p, byte id)
+    {
+        RDBBuild b = Array.Find(p.MainInfo.Map.BuildS, x => x.ID == id);
+        return b == null ? (byte)1 : b.LV;
+    }
+
+    static RDBPvpUser PvpUser(World.Player p)
+    {
+        return new RDBPvpUser
+        {
+            UserID = p.ID,
+            TroopSLv = p.MainInfo.Tech_Tree.TroopSLv,
+            GameName = p.Info.GameName,
+            Lv = p.MainInfo.Lv,
+            PointS = p.MainInfo.PointS,
+            DragonLv = DragonLv(p),
+            CastleLv = BuildLv(p, 101),
+            Food = p.MainInfo.Food,
+            Stone = p.MainInfo.Stone,
+        };
+    }
+
+    /// <summary>
+    /// An opponent for a raid: another player without a shield, not the one just raided, the
+    /// nearest in points; null when the world has none.
+    /// </summary>
+    World.Player FindOpponent(World.Player attacker)
+    {
+        KeyValuePair<int, RNet_Pvpinfo> last;
+        int skip = _World.Raids.TryGetValue(attacker.ID, out last) ? last.Key : 0;
+        List<World.Player> list = _World.Players.FindAll(x => x != attacker && x.ID != skip && x.MainInfo.ShieldTime <= DateTime.Now);
+        list.Sort((a, b) => Math.Abs(a.MainInfo.PointS - attacker.MainInfo.PointS).CompareTo(Math.Abs(b.MainInfo.PointS - attacker.MainInfo.PointS)));
+        return list.Count == 0 ? null : list[0];
+    }
+
+    /// <summary>
+    /// Finds an opponent and takes the search's food (lvdetail.dat's pvpfood at the attacker's dragon
+    /// level, as UI_MissionDetail and UI_BattleSelect show it); the attacker's shield ends, as the
+    /// client ends it. Returns the defender's info (RNet_Pvpinfo), or null when no opponent is
+    /// found (result 1) or the food is short (result 2).
+    /// </summary>
+    RNet_Pvpinfo? StartRaid(Connection c, byte subno, out byte result)
+    {
+        World.Player me = c.Player;
+        int cost = _World.Levels[DragonLv(me)].pvpfood;
+        World.Player def = FindOpponent(me);
+        result = def == null ? (byte)1 : me.MainInfo.Food < cost ? (byte)2 : (byte)0;
+        if (result != 0)
+            return null;
+        me.MainInfo.Food -= cost;
+        me.MainInfo.ShieldTime = DateTime.MinValue;
+        // What a win takes (UI_BattleInfo's share): parameter 9's N4 percent of the stores.
+        RNet_Pvpinfo info = new RNet_Pvpinfo();
+        info.clear();
+        info.Info = PvpUser(def);
+        info.Map = def.MainInfo.Map;
+        info.BattleSeed = Random.Shared.Next();
+        info.CanGetWareFood = def.MainInfo.Food;
+        info.CanGetWareStone = def.MainInfo.Stone;
+        info.CanGetFood = info.CanGetWareFood;
+        info.CanGetStone = info.CanGetWareStone;
+        info.NowFood = me.MainInfo.Food;
+        info.MapRoleID = def.ID;
+        info.PvpEqiInfoAy = new RNet_PvpEqiInfo[0];
+        info.CombatGuildPassive = new byte[10];
+        info.BattleContinueData = new RNet_PvpDefMapState[0];
+        _World.Raids[me.ID] = new KeyValuePair<int, RNet_Pvpinfo>(def.ID, info);
+        Log(c, string.Format("(3,{0}) raid on player {1} '{2}', food {3} stone {4}, cost {5} food", subno, def.ID, def.Info.GameName, def.MainInfo.Food, def.MainInfo.Stone, cost));
+        return info;
+    }
+
+    /// <summary>
+    /// The raid from the mission screen's PvP entry (SendMsg_003_002: the PvP discount event) ->
+    /// RcvMsg_003_002: RNet_Pvpinfo, a temporary flag (none), no loser's savior, the last attack on
+    /// the player, no GM prize; 1 when the world has no opponent, 2 when the food is short.
+    /// </summary>
+    void Rcv_003_002(Connection c, ByteArrayBuffer msg)
+    {
+        Raid(c, 2, msg);
+    }
+
+    /// <summary>
+    /// The next opponent (UI_BattleSelect's "find next", SendMsg_003_004: the PvP discount event)
+    /// -> RcvMsg_003_004: RNet_Pvpinfo; 1 when the world has no other opponent, 2 when the food is short.
+    /// </summary>
+    void Rcv_003_004(Connection c, ByteArrayBuffer msg)
+    {
+        Raid(c, 4, msg);
+    }
+
+    void Raid(Connection c, byte subno, ByteArrayBuffer msg)
+    {
+        new rDb_EventControl_Info().Deserialize(msg);
+        Log(c, string.Format("in  (3,{0}) raid: find {1}opponent{2}", subno, subno == 2 ? "an " : "the next ", PlayerText(c)));
+        byte result;
+        RNet_Pvpinfo? info = StartRaid(c, subno, out result);
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(result);
+        if (info != null)
+            info.Value.Serialize(reply);
+        if (info != null && subno == 2)
+        {
+            reply.WriteUShort(0);
+            reply.WriteInt(0);
+            reply.WriteBool(false);
+            c.Player.MainInfo.LastAtkRP.Serialize(reply);
+            reply.WriteByte(0);
+        }
+        Send(c, 3, subno, reply, RaidText(result, info));
+    }
+
+    static string RaidText(byte result, RNet_Pvpinfo? info)
+    {
+        if (info == null)
+            return string.Format("result {0}, {1}", result, result == 1 ? "no opponent in the world" : "too little food");
+        return string.Format("result 0, opponent {0} '{1}', food left {2}", info.Value.Info.UserID, info.Value.Info.GameName, info.Value.NowFood);
+    }
+
+    /// <summary>
+    /// A raid's result (SendMsg_003_006: the defender's id, RNet_FightResult, RNet_Replay, troops and
+    /// buildings lost, defence points, 107) -> RcvMsg_003_006: 1 when the attacker is on no raid on
+    /// that player. A win takes what UI_BattleInfo shows (parameter 9's N4 percent of the stores
+    /// offered) from the defender and counts a won battle; the record goes to both mailboxes and the
+    /// replay is kept. The reply: RNet_Reward (the totals), no retry, the win count's flag, the
+    /// troops' state, the defender's name, the plunder state, the troops held, no fixed flags, the
+    /// dragon style, the magic bottles, no general's reward and the morale.
+    /// </summary>
+    void Rcv_003_006(Connection c, ByteArrayBuffer msg)
+    {
+        int defID = msg.ReadInt();
+        RNet_FightResult result = new RNet_FightResult();
+        result.Deserialize(msg);
+        RNet_Replay replay = new RNet_Replay();
+        replay.Deserialize(msg);
+        Log(c, string.Format("in  (3,6) raid on player {0}: win {1} stars {2}, {3} replay nodes{4}", defID, result.Win, result.Star, replay.Node.Length, PlayerText(c)));
+        World.Player me = c.Player;
+        World.Player def = _World.FindByID(defID);
+        KeyValuePair<int, RNet_Pvpinfo> raid;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (def == null || !_World.Raids.TryGetValue(me.ID, out raid) || raid.Key != defID)
+        {
+            reply.WriteByte(1);
+            Send(c, 3, 6, reply, "result 1, no raid on that player");
+            return;
+        }
+        _World.Raids.Remove(me.ID);
+        RNet_MainInfo m = me.MainInfo;
+        int food = 0, stone = 0;
+        if (result.Win)
+        {
+            float share = _World.Parm(9).N4 / 100f;
+            food = Math.Min(def.MainInfo.Food, (int)Math.Ceiling(raid.Value.CanGetWareFood * share));
+            stone = Math.Min(def.MainInfo.Stone, (int)Math.Ceiling(raid.Value.CanGetWareStone * share));
+            def.MainInfo.Food -= food;
+            def.MainInfo.Stone -= stone;
+            m.Food += food;
+            m.Stone += stone;
+            _World.AddProgress(me, 10001, 1);
+        }
+        KeepRecord(me, def, raid.Value, result, replay, food, stone);
+
+        reply.WriteByte(0);
+        RNet_Reward reward = new RNet_Reward();
+        reward.Clear();
+        reward.AddPoint = m.PointS;
+        reward.Food = m.Food;
+        reward.Stone = m.Stone;
+        reward.Money = m.Gold;
+        reward.LV = m.Lv;
+        reward.Exp = m.Exp;
+        reward.TreasureS = new RNet_Reward_Treasure[0];
+        reward.Serialize(reply);
+        reply.WriteInt(0);
+        reply.WriteByte(1);
+        reply.WriteUShort(10001);
+        reply.WriteInt(_World.Progress(me, 10001));
+        reply.WriteBool(m.TroopS.IS_TroopOverMax);
+        reply.WriteByte(0);
+        reply.WriteStringByByte(def.Info.GameName);
+        m.Struggle.Serialize(reply);
+        new RNet_StruggleReward { TreasureS = new RNet_Reward_Treasure[0] }.Serialize(reply);
+        m.LimitChest.Serialize(reply);
+        WriteNowTroop(reply, m.TroopS.Quant);
+        for (int i = 0; i < 2; i++)
+        {
+            reply.WriteUShort(0);
+            reply.WriteInt(0);
+        }
+        reply.WriteByte(m.DragonStyle);
+        reply.WriteByte(m.ItemS.Quant[14]);
+        new RNet_GeneralReward { GeneralS = new RNet_GeneralExp[0] }.Serialize(reply);
+        reply.WriteByte(m.GeneralBag.Morale);
+        reply.WriteDateTime(m.GeneralBag.AddMoraleTime);
+        Send(c, 3, 6, reply, string.Format("result 0, {0}: took food {1} stone {2}; attacker food {3} stone {4}, defender food {5} stone {6}",
+            result.Win ? "won" : "lost", food, stone, m.Food, m.Stone, def.MainInfo.Food, def.MainInfo.Stone));
+    }
+
+    /// <summary>
+    /// The battle record for both sides (the attacker's battle list, the defender's revenge list, as
+    /// World.SendMail keeps a raid) and the replay it names.
+    /// </summary>
+    void KeepRecord(World.Player atk, World.Player def, RNet_Pvpinfo raid, RNet_FightResult result, RNet_Replay replay, int food, int stone)
+    {
+        long serial = _World.Replays.Count + 1;
+        RDBBattleRecord record = new RDBBattleRecord
+        {
+            AtkIsWin = result.Win,
+            Atk_ID = atk.ID,
+            Atk_GameName = atk.Info.GameName,
+            Atk_Lv = atk.MainInfo.Lv,
+            Atk_Dragon_Lv = DragonLv(atk),
+            Atk_Rank_Icon = atk.MainInfo.Local_Npc_ICON_ID,
+            Def_ID = def.ID,
+            Def_GameName = def.Info.GameName,
+            Def_Lv = def.MainInfo.Lv,
+            Def_Dragon_Lv = DragonLv(def),
+            Def_Rank_Icon = def.MainInfo.Local_Npc_ICON_ID,
+            Star = result.Star,
+            Chg_Food = food,
+            Chg_Stone = stone,
+            IsNew = true,
+            Replay_Serial = serial,
+            PvpTime = EngineTools.CSharpToDelphiTime(DateTime.Now),
+        };
+        atk.MainInfo.Mail.AddBattleRecord(record);
+        def.MainInfo.Mail.AddRevengeRecord(record);
+        _World.Replays[serial] = new RDBReplay
+        {
+            Serial = serial,
+            NodeNum = (ushort)replay.Node.Length,
+            Node = replay.Node,
+            DefMap = raid.Map,
+            Atk = PvpUser(atk),
+            Def = raid.Info,
+            BattleSeed = raid.BattleSeed,
+            AtkIsWin = result.Win,
+            Time = result.Score_Time,
+            Troop = result.Score_Troop,
+            Build = result.Score_Build,
+            Star = result.Star,
+            Chg_Food = food,
+            Chg_Stone = stone,
+            Dec_Food = food,
+            Dec_Stone = stone,
+            MapRoleID = raid.MapRoleID,
+            AtkPvpEqiInfoAy = new RNet_PvpEqiInfo[0],
+            DefPvpEqiInfoAy = new RNet_PvpEqiInfo[0],
+            BattleContinueData = new RNet_PvpDefMapState[0],
+            AtkIcon = atk.MainInfo.Local_Npc_ICON_ID,
+            DefIcon = def.MainInfo.Local_Npc_ICON_ID,
+            ReplayVersion = 1000000000,
+            AtkGeneralInfo = new RNet_PvpGeneralInfo { SkillS = new ushort[4] },
+            DefGeneralInfo = result.DefGeneral,
+        };
+    }
+
+    /// <summary>
+    /// A battle record's replay (SendMsg_003_008: the record's index, 0 the battle list, 1 the
+    /// revenge list) -> RcvMsg_003_008: RDBReplay; 101 when the record names no replay the world keeps.
+    /// </summary>
+    void Rcv_003_008(Connection c, ByteArrayBuffer msg)
+    {
+        byte index = msg.ReadByte();
+        byte type = msg.ReadByte();
+        Log(c, string.Format("in  (3,8) replay of record {0} in list {1}{2}", index, type, PlayerText(c)));
+        RDBMail mail = c.Player.MainInfo.Mail;
+        RDBBattleRecord[] list = type == 1 ? mail.RevengeRecord : mail.BattleRecord;
+        RDBReplay replay = null;
+        if (index < list.Length)
+            _World.Replays.TryGetValue(list[index].Replay_Serial, out replay);
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (replay == null)
+        {
+            reply.WriteByte(101);
+            Send(c, 3, 8, reply, "result 101, no replay");
+            return;
+        }
+        reply.WriteByte(0);
+        WriteReplay(reply, replay);
+        Send(c, 3, 8, reply, string.Format("result 0, replay {0}: '{1}' on '{2}', {3} nodes", replay.Serial, replay.Atk.GameName, replay.Def.GameName, replay.NodeNum));
+    }
+
+    /// <summary>
+    /// RDBReplay as its Deserialize reads it in a client whose FightDataManager holds the battles'
+    /// replay version (1000000000: with the equipment lists). RDBReplay.Serialize asks the client's
+    /// FightDataManager for it, which a server doesn't have.
+    /// </summary>
+    static void WriteReplay(ByteArrayBuffer w, RDBReplay r)
+    {
+        w.WriteLong(r.Serial);
+        w.WriteUShort(r.NodeNum);
+        foreach (RDBReplay_Node node in r.Node)
+            node.Serialize(w);
+        r.DefMap.Serialize(w);
+        r.Atk.Serialize(w);
+        r.Def.Serialize(w);
+        w.WriteInt(r.BattleSeed);
+        w.WriteBool(r.AtkIsWin);
+        w.WriteUShort(r.Time);
+        w.WriteUShort(r.Troop);
+        w.WriteUShort(r.Build);
+        w.WriteByte(r.Star);
+        foreach (int n in new int[] { r.Chg_Point, r.Chg_Food, r.Chg_Stone, r.Chg_MaxFood, r.Chg_MaxStone, r.Dec_Point, r.Dec_Food, r.Dec_Stone, r.Dec_MaxFood, r.Dec_MaxStone })
+            w.WriteInt(n);
+        w.WriteByte(r.GoldTreasure);
+        w.WriteByte(r.TotalTreasure);
+        w.WriteInt(r.Max_TroopAttack);
+        w.WriteInt(r.MapRoleID);
+        w.WriteInt(r.ReplayVersion);
+        w.WriteUShort(0);
+        w.WriteUShort(0);
+        w.WriteByte(r.DefIsboss);
+        w.WriteByte(r.DragonStyle);
+        w.WriteByte(0);
+        w.WriteByte(0);
+        w.WriteUShort(0);
+        w.WriteByte(r.AtkIcon);
+        w.WriteByte(r.DefIcon);
+        r.AtkGeneralInfo.Serialize(w);
+        r.DefGeneralInfo.Serialize(w);
+        w.WriteByte(r.DragonCoinID);
+        w.WriteByte(r.DragonCoinLV);
+    }
 }

@@ -120,6 +120,10 @@ public partial class GameServer
             case 2 << 8 | 1: Rcv_002_001(c, msg); break;
             case 2 << 8 | 2: Rcv_002_002(c, msg); break;
             case 3 << 8 | 1: Rcv_003_001(c, msg); break;
+            case 3 << 8 | 2: Rcv_003_002(c, msg); break;
+            case 3 << 8 | 4: Rcv_003_004(c, msg); break;
+            case 3 << 8 | 6: Rcv_003_006(c, msg); break;
+            case 3 << 8 | 8: Rcv_003_008(c, msg); break;
             case 4 << 8 | 4: Rcv_004_004(c, msg); break;
             case 4 << 8 | 7: Rcv_004_007(c, msg); break;
             case 4 << 8 | 8: Rcv_004_008(c, msg); break;

@@ -44,7 +44,16 @@ public partial class World
     public Dictionary<ushort, AchieveData> Achieve;
     public Dictionary<byte, TaskData> Tasks;
 
+    /// <summary>
+    /// PvP: the raid each attacker is on (by attacker id: the opponent's id and what was offered), the
+    /// battles' replays by serial, and lvdetail.dat's rows (the raid's food cost) by level.
+    /// </summary>
+    public Dictionary<int, KeyValuePair<int, RNet_Pvpinfo>> Raids = new Dictionary<int, KeyValuePair<int, RNet_Pvpinfo>>();
+    public Dictionary<long, RDBReplay> Replays = new Dictionary<long, RDBReplay>();
+    public Dictionary<byte, LevelData> Levels;
+
     RCreateRoleInit _CreateRoleInit;
+    RParmS _ParmS = new RParmS();
     Dictionary<byte, DataInfo> _DataInfo;
     Dictionary<ushort, ItemData> _Items;
     Dictionary<string, Player> _Accounts = new Dictionary<string, Player>();
@@ -54,14 +63,18 @@ public partial class World
     public World(string tables)
     {
         _CreateRoleInit = new RCreateRoleInit();
-        _CreateRoleInit.Deserialize(new streamCutter(File.ReadAllBytes(Path.Combine(tables, "base.dat"))));
+        streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "base.dat")));
+        _CreateRoleInit.Deserialize(stream);
+        new RPvpDefault().Deserialize(stream);
+        _ParmS.Deserialize(stream);
+        Levels = Load<byte, LevelData>(tables, "lvdetail.dat", row => row.Lv);
 
         _DataInfo = Load<byte, DataInfo>(tables, "datainfo.dat", row => row.ID);
         _Items = Load<ushort, ItemData>(tables, "item.dat", row => row.ID);
         Achieve = Load<ushort, AchieveData>(tables, "achieve.dat", row => row.ID);
         Tasks = Load<byte, TaskData>(tables, "Tasks.dat", row => row.ID);
 
-        streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "mission.dat")));
+        stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "mission.dat")));
         for (int n = stream.getByte(); n > 0; n--)
         {
             MissionData row = new MissionData();
@@ -169,6 +182,14 @@ public partial class World
             default:
                 return p.MainInfo.ItemS.Quant[id] = (byte)Math.Min(255, p.MainInfo.ItemS.Quant[id] + n);
         }
+    }
+
+    /// <summary>
+    /// base.dat's parameter row with this number (the first), as GlobalTable.GetParm gives it.
+    /// </summary>
+    public RParm Parm(byte no)
+    {
+        return Array.Find(_ParmS.Parm, r => r.No == no);
     }
 
     /// <summary>

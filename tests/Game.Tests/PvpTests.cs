@@ -31,4 +31,70 @@ public class PvpTests
             Assert.DoesNotContain("Exception", game.Log);
         }
     }
+
+    /// <summary>A raider past the tutorial (flags 147-149, 153 and 237) with 100 of troop 1, and a rival on the same points with no shield.</summary>
+    static World.Player Raid(World.Player p, int points, int food, int stone)
+    {
+        foreach (ushort flag in new ushort[] { 147, 148, 149, 153, 237 })
+            p.MainInfo.FlagS.SetFlag_Infinity(flag, true);
+        for (int i = 0; i < p.MainInfo.TroopS.Quant.Length; i++)
+            p.MainInfo.TroopS.Quant[i] = 0;
+        p.MainInfo.TroopS.Quant[1] = 100;
+        p.MainInfo.PointS = points;
+        World.Player rival = Rival(points);
+        rival.MainInfo.ShieldTime = DateTime.Now.AddHours(-1);
+        rival.MainInfo.Food = food;
+        rival.MainInfo.Stone = stone;
+        return rival;
+    }
+
+    [Fact]
+    public void ARaidOnTheWorldsOtherPlayerIsKeptForBothSides()
+    {
+        World.Player player, rival = null;
+        using (PlayerSession game = PlayerSession.Returning(out player, p => rival = Raid(p, 4321, 5000, 4000)))
+        {
+            game.ShowUntil("ListItem_001 [button]", "\"戰鬥\"");
+            game.Send("tap ListItem_001");
+            game.ShowUntil("UI_MissionDetail", "Btn_PVP [button]");
+            game.Send("tap Btn_PVP");
+            // The defender's stores offered: parameter 9's 30 percent of them.
+            game.ShowUntil("UI_BattleSelect", "Lbl_DefName \"" + rival.Info.GameName + "\"", "Lbl_DefFood \"+1500\"", "Lbl_DefStone \"+1200\"", "Lbl_AtkFood \"1985\"");
+            game.Send("tap Btn_BattleStart");
+            game.Send("wait 2");
+            game.Send("tap ListItem_001");
+            game.ShowUntil("Lbl_ALive \"1\"");
+            game.Send("tap Btn_EndBattle");
+            game.ShowUntil("確定放棄戰鬥");
+            game.Send("tap Btn_OK");
+            game.ShowUntil("UI_BattleCount");
+            lock (GameServers.World)
+            {
+                Assert.Equal(1985, player.MainInfo.Food);
+                Assert.Equal(5000, rival.MainInfo.Food);
+                Assert.Equal(rival.ID, player.MainInfo.Mail.BattleRecord[0].Def_ID);
+                Assert.Equal(player.ID, rival.MainInfo.Mail.RevengeRecord[0].Atk_ID);
+                Assert.False(rival.MainInfo.Mail.RevengeRecord[0].AtkIsWin);
+            }
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+    }
+
+    [Fact]
+    public void FindingTheNextOpponentWithoutFoodShowsTheGamesMessage()
+    {
+        World.Player player, rival = null;
+        using (PlayerSession game = PlayerSession.Returning(out player, p => { rival = Raid(p, 1234, 5000, 4000); p.MainInfo.Food = 15; }))
+        {
+            game.ShowUntil("ListItem_001 [button]", "\"戰鬥\"");
+            game.Send("tap ListItem_001");
+            game.ShowUntil("UI_MissionDetail", "Btn_PVP [button]");
+            game.Send("tap Btn_PVP");
+            game.ShowUntil("UI_BattleSelect", "Lbl_Find_Next_Food \"15\"", "Lbl_AtkFood \"0\"");
+            game.Send("tap Btn_Find_Next");
+            game.ShowUntil("UI_MessageBox", "所需糧食不足");
+            lock (GameServers.World)
+                Assert.Equal(0, player.MainInfo.Food);
+        }
+    }
 }
