@@ -166,8 +166,18 @@ public partial class GameServer
         if (result != 0)
             return null;
         me.MainInfo.Food -= cost;
+        Log(c, string.Format("(3,{0}) raid on player {1} '{2}', food {3} stone {4}, cost {5} food", subno, def.ID, def.Info.GameName, def.MainInfo.Food, def.MainInfo.Stone, cost));
+        return Offer(me, def);
+    }
+
+    /// <summary>
+    /// The defender's info for a raid, kept as the attacker's raid until its result: the city, and
+    /// as what a win may take (UI_BattleInfo's share of it) the stores. The attacker's shield ends,
+    /// as the client ends it.
+    /// </summary>
+    RNet_Pvpinfo Offer(World.Player me, World.Player def)
+    {
         me.MainInfo.ShieldTime = DateTime.MinValue;
-        // What a win takes (UI_BattleInfo's share): parameter 9's N4 percent of the stores.
         RNet_Pvpinfo info = new RNet_Pvpinfo();
         info.clear();
         info.Info = PvpUser(def);
@@ -183,7 +193,6 @@ public partial class GameServer
         info.CombatGuildPassive = new byte[10];
         info.BattleContinueData = new RNet_PvpDefMapState[0];
         _World.Raids[me.ID] = new KeyValuePair<int, RNet_Pvpinfo>(def.ID, info);
-        Log(c, string.Format("(3,{0}) raid on player {1} '{2}', food {3} stone {4}, cost {5} food", subno, def.ID, def.Info.GameName, def.MainInfo.Food, def.MainInfo.Stone, cost));
         return info;
     }
 
@@ -438,5 +447,39 @@ public partial class GameServer
         r.DefGeneralInfo.Serialize(w);
         w.WriteByte(r.DragonCoinID);
         w.WriteByte(r.DragonCoinLV);
+    }
+
+    /// <summary>
+    /// Revenge on a raid's attacker (SendMsg_003_009: the index in the revenge list) ->
+    /// RcvMsg_003_009: the list's type (1), then 1 and the shield's end while the attacker has a
+    /// shield, else 0 and the attacker's RNet_Pvpinfo (its result comes as 003_006); 1 when the
+    /// record is no raid on this player, 2 when it was revenged already.
+    /// </summary>
+    void Rcv_003_009(Connection c, ByteArrayBuffer msg)
+    {
+        byte index = msg.ReadByte();
+        Log(c, string.Format("in  (3,9) revenge for record {0}{1}", index, PlayerText(c)));
+        RDBBattleRecord record = index < c.Player.MainInfo.Mail.RevengeRecord.Length ? c.Player.MainInfo.Mail.RevengeRecord[index] : null;
+        World.Player atk = record == null || record.Def_ID != c.Player.ID ? null : _World.FindByID(record.Atk_ID);
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (atk == null || record.IsRevenge)
+        {
+            reply.WriteByte(atk == null ? (byte)1 : (byte)2);
+            Send(c, 3, 9, reply, atk == null ? "result 1, no raid on this player" : "result 2, revenged already");
+            return;
+        }
+        reply.WriteByte(0);
+        reply.WriteByte(1);
+        if (atk.MainInfo.ShieldTime > DateTime.Now)
+        {
+            reply.WriteByte(1);
+            reply.WriteDateTime(atk.MainInfo.ShieldTime);
+            Send(c, 3, 9, reply, string.Format("result 0, player {0} has a shield until {1}", atk.ID, atk.MainInfo.ShieldTime));
+            return;
+        }
+        record.IsRevenge = true;
+        reply.WriteByte(0);
+        Offer(c.Player, atk).Serialize(reply);
+        Send(c, 3, 9, reply, string.Format("result 0, revenge on player {0} '{1}'", atk.ID, atk.Info.GameName));
     }
 }

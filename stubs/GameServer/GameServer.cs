@@ -124,6 +124,7 @@ public partial class GameServer
             case 3 << 8 | 4: Rcv_003_004(c, msg); break;
             case 3 << 8 | 6: Rcv_003_006(c, msg); break;
             case 3 << 8 | 8: Rcv_003_008(c, msg); break;
+            case 3 << 8 | 9: Rcv_003_009(c, msg); break;
             case 4 << 8 | 4: Rcv_004_004(c, msg); break;
             case 4 << 8 | 7: Rcv_004_007(c, msg); break;
             case 4 << 8 | 8: Rcv_004_008(c, msg); break;
