@@ -482,4 +482,33 @@ public partial class GameServer
         Offer(c.Player, atk).Serialize(reply);
         Send(c, 3, 9, reply, string.Format("result 0, revenge on player {0} '{1}'", atk.ID, atk.Info.GameName));
     }
+
+    /// <summary>
+    /// The player's look in the rank lists (SendMsg_004_005: the icon, 1 to UI_Rank's 42) ->
+    /// RcvMsg_004_005: the icon and the gold left. The first change is free (flag 79, which the
+    /// client sets as it takes the reply); later ones cost sale.dat's product 31 in gold. 1 for an
+    /// icon out of range, 2 for too little gold.
+    /// </summary>
+    void Rcv_004_005(Connection c, ByteArrayBuffer msg)
+    {
+        byte icon = msg.ReadByte();
+        Log(c, string.Format("in  (4,5) look {0}{1}", icon, PlayerText(c)));
+        RNet_MainInfo m = c.Player.MainInfo;
+        bool free = !m.FlagS.GetFlag_Infinity(79);
+        int cost = free ? 0 : _World.SaleProducts[31].Ruby;
+        byte result = icon < 1 || icon > 42 ? (byte)1 : m.Gold < cost ? (byte)2 : (byte)0;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(result);
+        if (result != 0)
+        {
+            Send(c, 4, 5, reply, string.Format("result {0}, {1}", result, result == 1 ? "no such look" : "too little gold"));
+            return;
+        }
+        m.FlagS.SetFlag_Infinity(79, true);
+        m.Gold -= cost;
+        m.Local_Npc_ICON_ID = icon;
+        reply.WriteByte(icon);
+        reply.WriteInt(m.Gold);
+        Send(c, 4, 5, reply, string.Format("result 0, look {0} for {1} gold, gold left {2}", icon, cost, m.Gold));
+    }
 }

@@ -46,11 +46,13 @@ public partial class World
 
     /// <summary>
     /// PvP: the raid each attacker is on (by attacker id: the opponent's id and what was offered), the
-    /// battles' replays by serial, and lvdetail.dat's rows (the raid's food cost) by level.
+    /// battles' replays by serial, lvdetail.dat's rows (the raid's food cost) by level and sale.dat's
+    /// products (product 31: a new look in the rank list) by id.
     /// </summary>
     public Dictionary<int, KeyValuePair<int, RNet_Pvpinfo>> Raids = new Dictionary<int, KeyValuePair<int, RNet_Pvpinfo>>();
     public Dictionary<long, RDBReplay> Replays = new Dictionary<long, RDBReplay>();
     public Dictionary<byte, LevelData> Levels;
+    public Dictionary<byte, SaleProductData> SaleProducts = new Dictionary<byte, SaleProductData>();
 
     RCreateRoleInit _CreateRoleInit;
     RParmS _ParmS = new RParmS();
@@ -68,6 +70,16 @@ public partial class World
         new RPvpDefault().Deserialize(stream);
         _ParmS.Deserialize(stream);
         Levels = Load<byte, LevelData>(tables, "lvdetail.dat", row => row.Lv);
+        // sale.dat: a byte count of SaleTimeMoney rows, then a byte count of SaleProductData rows.
+        stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "sale.dat")));
+        for (int n = stream.getByte(); n > 0; n--)
+            new SaleTimeMoney().Deserialize(stream);
+        for (int n = stream.getByte(); n > 0; n--)
+        {
+            SaleProductData row = new SaleProductData();
+            row.Deserialize(stream);
+            SaleProducts[row.ID] = row;
+        }
 
         _DataInfo = Load<byte, DataInfo>(tables, "datainfo.dat", row => row.ID);
         _Items = Load<ushort, ItemData>(tables, "item.dat", row => row.ID);
