@@ -247,7 +247,7 @@ public partial class GameServer
     /// A raid's result (SendMsg_003_006: the defender's id, RNet_FightResult, RNet_Replay, troops and
     /// buildings lost, defence points, 107) -> RcvMsg_003_006: 1 when the attacker is on no raid on
     /// that player. A win takes what UI_BattleInfo shows (parameter 9's N4 percent of the stores
-    /// offered) from the defender and counts a won battle; the record goes to both mailboxes and the
+    /// offered) from the defender, kept as its losses, and counts a won battle; the record goes to both mailboxes and the
     /// replay is kept. The reply: RNet_Reward (the totals), no retry, the win count's flag, the
     /// troops' state, the defender's name, the plunder state, the troops held, no fixed flags, the
     /// dragon style, the magic bottles, no general's reward and the morale.
@@ -280,8 +280,13 @@ public partial class GameServer
             stone = Math.Min(def.MainInfo.Stone, (int)Math.Ceiling(raid.Value.CanGetWareStone * share));
             def.MainInfo.Food -= food;
             def.MainInfo.Stone -= stone;
+            // The defender's losses, which UI_Retrieve gives back a share of (parameter 8's flags).
+            RParm lost = _World.Parm(8);
+            _World.AddProgress(def, (ushort)lost.N1, stone);
+            _World.AddProgress(def, (ushort)lost.N2, food);
             m.Food += food;
             m.Stone += stone;
+            me.MainInfo = m;
             _World.AddProgress(me, 10001, 1);
         }
         KeepRecord(me, def, raid.Value, result, replay, food, stone);
@@ -486,7 +491,8 @@ public partial class GameServer
     /// <summary>
     /// The player's look in the rank lists (SendMsg_004_005: the icon, 1 to UI_Rank's 42) ->
     /// RcvMsg_004_005: the icon and the gold left. The first change is free (flag 79, which the
-    /// client sets as it takes the reply); later ones cost sale.dat's product 31 in gold. 1 for an
+    /// client sets as it takes the reply); later ones cost sale.dat's product 31 in gold (none without
+    /// that row, as UI_Rank prices it). 1 for an
     /// icon out of range, 2 for too little gold.
     /// </summary>
     void Rcv_004_005(Connection c, ByteArrayBuffer msg)
@@ -494,8 +500,9 @@ public partial class GameServer
         byte icon = msg.ReadByte();
         Log(c, string.Format("in  (4,5) look {0}{1}", icon, PlayerText(c)));
         RNet_MainInfo m = c.Player.MainInfo;
-        bool free = !m.FlagS.GetFlag_Infinity(79);
-        int cost = free ? 0 : _World.SaleProducts[31].Ruby;
+        SaleProductData sale;
+        _World.SaleProducts.TryGetValue(31, out sale);
+        int cost = m.FlagS.GetFlag_Infinity(79) ? sale.Ruby : 0;
         byte result = icon < 1 || icon > 42 ? (byte)1 : m.Gold < cost ? (byte)2 : (byte)0;
         ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(result);
@@ -507,8 +514,61 @@ public partial class GameServer
         m.FlagS.SetFlag_Infinity(79, true);
         m.Gold -= cost;
         m.Local_Npc_ICON_ID = icon;
+        c.Player.MainInfo = m;
         reply.WriteByte(icon);
         reply.WriteInt(m.Gold);
         Send(c, 4, 5, reply, string.Format("result 0, look {0} for {1} gold, gold left {2}", icon, cost, m.Gold));
+    }
+
+    /// <summary>
+    /// Retrieving raid losses (UI_Retrieve, SendMsg_003_011: 1 draw the tier, 2 take it) ->
+    /// RcvMsg_003_011: 1 and the tier drawn (1 copper, 2 silver, 3 gold), or 2 and the new stone,
+    /// food and points totals, as UI_Retrieve.CalcRes reckons the tier's share (parameters 12, 11,
+    /// 13) of the losses kept in parameter 8's flags, which then clear. 1 when nothing was lost or
+    /// no tier was drawn.
+    /// </summary>
+    void Rcv_003_011(Connection c, ByteArrayBuffer msg)
+    {
+        byte kind = msg.ReadByte();
+        Log(c, string.Format("in  (3,11) retrieve step {0}{1}", kind, PlayerText(c)));
+        byte tier;
+        _World.RetrieveTiers.TryGetValue(c.Player.ID, out tier);
+        RParm lost = _World.Parm(8);
+        int[] loss = { _World.Progress(c.Player, (ushort)lost.N1), _World.Progress(c.Player, (ushort)lost.N2), _World.Progress(c.Player, (ushort)lost.N3) };
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (loss[0] + loss[1] + loss[2] == 0 || (kind == 2 && tier == 0))
+        {
+            reply.WriteByte(1);
+            Send(c, 3, 11, reply, "result 1, nothing to retrieve");
+            return;
+        }
+        reply.WriteByte(0);
+        reply.WriteByte(kind);
+        if (kind == 1)
+        {
+            tier = (byte)Random.Shared.Next(1, 4);
+            _World.RetrieveTiers[c.Player.ID] = tier;
+            reply.WriteByte(tier);
+            Send(c, 3, 11, reply, "result 0, tier " + tier);
+            return;
+        }
+        RParm share = _World.Parm((byte)(13 - tier % 3));
+        int[] back = new int[3];
+        for (int i = 0; i < 3; i++)
+        {
+            back[i] = (int)Math.Ceiling(loss[i] * share[i + 1] / 100f);
+            if (loss[i] > 0)
+                _World.AddProgress(c.Player, (ushort)lost[i + 1], -loss[i]);
+        }
+        _World.RetrieveTiers.Remove(c.Player.ID);
+        RNet_MainInfo m = c.Player.MainInfo;
+        m.Stone += back[0];
+        m.Food += back[1];
+        m.PointS += back[2];
+        c.Player.MainInfo = m;
+        reply.WriteInt(m.Stone);
+        reply.WriteInt(m.Food);
+        reply.WriteInt(m.PointS);
+        Send(c, 3, 11, reply, string.Format("result 0, back stone {0} food {1} points {2}", back[0], back[1], back[2]));
     }
 }

@@ -47,12 +47,13 @@ public partial class World
     /// <summary>
     /// PvP: the raid each attacker is on (by attacker id: the opponent's id and what was offered), the
     /// battles' replays by serial, lvdetail.dat's rows (the raid's food cost) by level and sale.dat's
-    /// products (product 31: a new look in the rank list) by id.
+    /// products (product 31: a new look in the rank list) by id, and the retrieve tier each player drew.
     /// </summary>
     public Dictionary<int, KeyValuePair<int, RNet_Pvpinfo>> Raids = new Dictionary<int, KeyValuePair<int, RNet_Pvpinfo>>();
     public Dictionary<long, RDBReplay> Replays = new Dictionary<long, RDBReplay>();
     public Dictionary<byte, LevelData> Levels;
     public Dictionary<byte, SaleProductData> SaleProducts = new Dictionary<byte, SaleProductData>();
+    public Dictionary<int, byte> RetrieveTiers = new Dictionary<int, byte>();
 
     RCreateRoleInit _CreateRoleInit;
     RParmS _ParmS = new RParmS();
