@@ -97,4 +97,41 @@ public class PvpTests
                 Assert.Equal(0, player.MainInfo.Food);
         }
     }
+
+    [Fact]
+    public void ARaidedPlayerSeesTheRaidAtLoginAndRetrievesPartOfTheLosses()
+    {
+        World.Player player, raider = null;
+        using (PlayerSession game = PlayerSession.Returning(out player, p =>
+        {
+            // A raid the world kept (as 003_006 keeps a won one): the record, the losses in
+            // parameter 8's flags 20061 (stone) and 20062 (food); flag 10002 (parameter 210) lets
+            // the retrieve open rather than the paid gift.
+            raider = Rival(1);
+            foreach (ushort flag in new ushort[] { 147, 148, 149, 153, 237 })
+                p.MainInfo.FlagS.SetFlag_Infinity(flag, true);
+            p.MainInfo.Food = 1000;
+            p.MainInfo.Stone = 1000;
+            p.MainInfo.Mail.AddRevengeRecord(new RDBBattleRecord { AtkIsWin = true, IsNew = true, Atk_ID = raider.ID, Atk_GameName = raider.Info.GameName, Def_ID = p.ID, Def_GameName = p.Info.GameName });
+            GameServers.World.AddProgress(p, 20061, 1000);
+            GameServers.World.AddProgress(p, 20062, 2000);
+            GameServers.World.AddProgress(p, 10002, 1);
+        }))
+        {
+            game.ShowUntil("UI_PvP_LoseMessage", raider.Info.GameName);
+            game.Send("tap Sprite_BG_1");
+            game.ShowUntil("UI_Retrieve", "Btn_C [button]");
+            game.Send("tap Btn_C");
+            string screen = game.ShowUntil("UI_Retrieve", "Lbl_Food \"+");
+            lock (GameServers.World)
+            {
+                // The tier's share: copper 10, silver 30 or gold 50 percent (parameters 12, 11, 13).
+                Assert.Contains(player.MainInfo.Food, new[] { 1200, 1600, 2000 });
+                Assert.Equal(player.MainInfo.Food - 1000, 2 * (player.MainInfo.Stone - 1000));
+                Assert.Equal(0, GameServers.World.Progress(player, 20062));
+                Assert.Contains("Lbl_Food \"+" + (player.MainInfo.Food - 1000) + "\"", screen);
+            }
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+    }
 }
