@@ -328,8 +328,8 @@ public partial class GameServer
     }
 
     /// <summary>
-    /// The battle record for both sides (the attacker's battle list, the defender's revenge list, as
-    /// World.SendMail keeps a raid) and the replay it names.
+    /// The battle record for both sides (the attacker's battle list; the defender's raid mail, and
+    /// to a defender online the 001_021 push of the record) and the replay it names.
     /// </summary>
     void KeepRecord(World.Player atk, World.Player def, RNet_Pvpinfo raid, RNet_FightResult result, RNet_Replay replay, int food, int stone)
     {
@@ -355,7 +355,13 @@ public partial class GameServer
             PvpTime = EngineTools.CSharpToDelphiTime(DateTime.Now),
         };
         atk.MainInfo.Mail.AddBattleRecord(record);
-        def.MainInfo.Mail.AddRevengeRecord(record);
+        _World.SendMail(def, null, record);
+        if (def.Push != null)
+        {
+            ByteArrayBuffer push = new ByteArrayBuffer();
+            record.Serialize(push);
+            def.Push(1, 21, push);
+        }
         _World.Replays[serial] = new RDBReplay
         {
             Serial = serial,

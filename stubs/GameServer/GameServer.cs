@@ -53,6 +53,7 @@ public partial class GameServer
                 new Thread(() => Serve(client)) { IsBackground = true }.Start();
             }
         }) { IsBackground = true }.Start();
+        StartPayment();
     }
 
     static bool NeedPreProc(byte mainno)
@@ -70,6 +71,7 @@ public partial class GameServer
         Connection c = new Connection();
         c.Name = client.Client.RemoteEndPoint.ToString();
         c.Stream = client.GetStream();
+        Register(c);
         Log(c, "connected");
         using (client)
         {
@@ -93,6 +95,7 @@ public partial class GameServer
                 Log(c, "error " + e.Message);
             }
         }
+        lock (_World) _Connections.Remove(c);
         Log(c, "closed");
     }
 
@@ -116,6 +119,7 @@ public partial class GameServer
         {
             case 1 << 8 | 1: Rcv_001_001(c, msg); break;
             case 1 << 8 | 2: Rcv_001_002(c, msg); break;
+            case 1 << 8 | 31: Rcv_001_031(c, msg); break;
             case 1 << 8 | 81: Rcv_001_081(c, msg); break;
             case 2 << 8 | 1: Rcv_002_001(c, msg); break;
             case 2 << 8 | 2: Rcv_002_002(c, msg); break;
@@ -131,14 +135,54 @@ public partial class GameServer
             case 4 << 8 | 7: Rcv_004_007(c, msg); break;
             case 4 << 8 | 8: Rcv_004_008(c, msg); break;
             case 7 << 8 | 10: Rcv_007_010(c, msg); break;
+            case 5 << 8 | 1: Rcv_005_001(c, msg); break;
+            case 5 << 8 | 2: Rcv_005_002(c, msg); break;
+            case 5 << 8 | 3: Rcv_005_003(c, msg); break;
+            case 5 << 8 | 4: Rcv_005_004(c, msg); break;
+            case 5 << 8 | 6: Rcv_005_006(c, msg); break;
+            case 5 << 8 | 7: Rcv_005_007(c, msg); break;
+            case 5 << 8 | 12: Rcv_005_012(c, msg); break;
+            case 5 << 8 | 13: Rcv_005_013(c, msg); break;
             case 9 << 8 | 3: Rcv_009_003(c, msg); break;
             case 9 << 8 | 4: Rcv_009_004(c, msg); break;
             case 10 << 8 | 1: Rcv_010_001(c, msg); break;
             case 11 << 8 | 1: Rcv_011_001(c, msg); break;
             case 11 << 8 | 2: Rcv_011_002(c, msg); break;
+            case 19 << 8 | 1: Rcv_019_001(c, msg); break;
+            case 19 << 8 | 2: Rcv_019_002(c, msg); break;
+            case 19 << 8 | 3: Rcv_019_003(c, msg); break;
+            case 19 << 8 | 4: Rcv_019_004(c, msg); break;
+            case 13 << 8 | 1: Rcv_013_001(c, msg); break;
+            case 13 << 8 | 2: Rcv_013_002(c, msg); break;
+            case 13 << 8 | 3: Rcv_013_003(c, msg); break;
+            case 13 << 8 | 4: Rcv_013_004(c, msg); break;
+            case 13 << 8 | 10: Rcv_013_010(c, msg); break;
+            case 13 << 8 | 11: Rcv_013_011(c, msg); break;
+            case 14 << 8 | 1: Rcv_014_001(c, msg); break;
+            case 14 << 8 | 5: Rcv_014_005(c, msg); break;
+            case 14 << 8 | 7: Rcv_014_007(c, msg); break;
+            case 14 << 8 | 15: Rcv_014_015(c, msg); break;
+            case 14 << 8 | 17: Rcv_014_017(c, msg); break;
+            case 14 << 8 | 19: Rcv_014_019(c, msg); break;
+            case 14 << 8 | 21: Rcv_014_021(c, msg); break;
+            case 14 << 8 | 22: Rcv_014_022(c, msg); break;
+            case 14 << 8 | 23: Rcv_014_023(c, msg); break;
+            case 14 << 8 | 24: Rcv_014_024(c, msg); break;
+            // Social (GameServer.Social.cs)
+            case 1 << 8 | 32: Rcv_001_032(c, msg); break;
+            case 1 << 8 | 83: Rcv_001_083(c, msg); break;
+            case 10 << 8 | 5: Rcv_010_005(c, msg); break;
+            case 12 << 8 | 2: Rcv_012_002(c, msg); break;
+            case 21 << 8 | 1: Rcv_021_001(c, msg); break;
             case 21 << 8 | 2: Rcv_021_002(c, msg); break;
+            case 22 << 8 | 1: Rcv_022_001(c, msg); break;
             case 35 << 8 | 1: Rcv_035_001(c, msg); break;
             case 35 << 8 | 2: Rcv_035_002(c, msg); break;
+            // Store, payment, daily gift (GameServer.Store.cs)
+            case 1 << 8 | 40: Rcv_001_040(c, msg); break;
+            case 1 << 8 | 80: Rcv_001_080(c, msg); break;
+            case 4 << 8 | 9: Rcv_004_009(c, msg); break;
+            case 12 << 8 | 1: Rcv_012_001(c, msg); break;
             default:
                 Log(c, string.Format("in  ({0},{1}) {2} bytes{3}: no reply written for this message", mainno, subno, msg.Available, PlayerText(c)));
                 break;
@@ -194,6 +238,7 @@ public partial class GameServer
         p.Token = Guid.NewGuid().ToString("N");
         p.Serial = Random.Shared.Next(1, 1000000);
         c.Player = p;
+        SetPush(c, p);
 
         reply.WriteByte(0);
         reply.WriteInt(p.ID);
@@ -238,25 +283,6 @@ public partial class GameServer
     }
 
     /// <summary>
-    /// Push device (SendMsg_001_081) -> RcvMsg_001_081.
-    /// </summary>
-    void Rcv_001_081(Connection c, ByteArrayBuffer msg)
-    {
-        byte os = msg.ReadByte();
-        string device = msg.ReadStringByByte();
-        Log(c, string.Format("in  (1,81) push device os {0} token '{1}'{2}", os, device, PlayerText(c)));
-        if (c.Player == null)
-        {
-            Log(c, "(1,81) before a login on this connection: no reply");
-            return;
-        }
-        c.Player.DeviceToken = device;
-        ByteArrayBuffer reply = new ByteArrayBuffer();
-        reply.WriteByte(0);
-        Send(c, 1, 81, reply, "result 0");
-    }
-
-    /// <summary>
     /// Account data (SendMsg_002_001) -> RcvMsg_002_001: RNet_Account, server ids and names.
     /// </summary>
     void Rcv_002_001(Connection c, ByteArrayBuffer msg)
@@ -286,18 +312,6 @@ public partial class GameServer
         reply.WriteByte(0);
         m.Serialize(reply);
         Send(c, 2, 2, reply, string.Format("result 0, lv {0} food {1} stone {2} gold {3} buildings {4}", m.Lv, m.Food, m.Stone, m.Gold, m.Map.BuildSCount));
-    }
-
-    /// <summary>
-    /// Chat list (SendMsg_021_002) -> RcvMsg_021_002. This world keeps no chat messages.
-    /// </summary>
-    void Rcv_021_002(Connection c, ByteArrayBuffer msg)
-    {
-        int userid = msg.ReadInt();
-        Log(c, string.Format("in  (21,2) chat list, user {0}{1}", userid, PlayerText(c)));
-        ByteArrayBuffer reply = new ByteArrayBuffer();
-        reply.WriteByte(0);
-        Send(c, 21, 2, reply, "0 messages");
     }
 
     /// <summary>

@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using LanmeLor.Memory;
 
 public partial class World
 {
@@ -17,6 +18,38 @@ public partial class World
         public string DeviceToken;
         public RNet_Account Info;
         public RNet_MainInfo MainInfo;
+        /// <summary>
+        /// Store: how many daily gifts the player has claimed (the next one is gift.dat's day
+        /// GiftDays % rows + 1).
+        /// </summary>
+        public int GiftDays;
+        /// <summary>
+        /// Store: the gems the payment service has credited to the player.
+        /// </summary>
+        public int PaidGems;
+        // Mail (the mailbox itself is MainInfo.Mail): the server mails with items, and the online
+        // connection's push (set at login) for 000_004.
+        public List<RNet_SqlMailMessage> SqlMails = new List<RNet_SqlMailMessage>();
+        public Action<byte, byte, ByteArrayBuffer> Push;
+        // City jobs (GameServer.City.cs): the temporary flag their replies carry (10027, as 5.13 sets it).
+        public int CityFlag;
+        // Social jobs: the coupon codes used.
+        public HashSet<string> UsedCoupons = new HashSet<string>();
+    }
+
+    /// <summary>
+    /// A chat line the world keeps (UI_Chat.ChatKind, the world channel it was said in, the speaker).
+    /// </summary>
+    public class ChatLine
+    {
+        public byte Kind;
+        public ushort CCN;
+        public int GuildID;
+        public int RoleID;
+        public string Name;
+        public string Text;
+        public byte BGColor;
+        public DateTime Time;
     }
 
     /// <summary>
@@ -37,63 +70,88 @@ public partial class World
     public rDB_Announcement_Data Announcement_Info = new rDB_Announcement_Data() { AnnouncementData = new rDB_Announcement_Info[0] };
     public rDB_Announcement_Data Rolling_Announcement_Info = new rDB_Announcement_Data() { AnnouncementData = new rDB_Announcement_Info[0] };
     /// <summary>
+    /// Social jobs: raised by whoever changes the announcements, so the server pushes them; the chat
+    /// lines kept; the folder of the tables (beside which stubs/GameServer/Coupons.txt is found).
+    /// </summary>
+    public int AnnouncementSerial;
+    public List<ChatLine> ChatLines = new List<ChatLine>();
+    public string Tables;
+    /// <summary>
     /// mission.dat's missions (a byte count, then MissionData rows), by id.
     /// </summary>
     public Dictionary<byte, MissionData> Missions = new Dictionary<byte, MissionData>();
 
     public Dictionary<ushort, AchieveData> Achieve;
     public Dictionary<byte, TaskData> Tasks;
+    public Dictionary<byte, HeroData> Heroes;
+    public Dictionary<ushort, TrojanShopData> TrojanShop;
+
+    /// <summary>
+    /// Store, payment, daily gift (GameServer.Store.cs): sale.dat, lvdetail.dat, gift.dat, drop.dat's
+    /// contents, item.dat, base.dat's parameters, and the store orders already credited.
+    /// </summary>
+    public Dictionary<byte, SaleProductData> SaleProducts = new Dictionary<byte, SaleProductData>();
+    public Dictionary<byte, SaleResourceData> SaleResources = new Dictionary<byte, SaleResourceData>();
+    public Dictionary<byte, LevelData> Levels = new Dictionary<byte, LevelData>();
+    public List<GiftData> Gifts = new List<GiftData>();
+    public Dictionary<ushort, RDropItemData> DropItems = new Dictionary<ushort, RDropItemData>();
+    public Dictionary<ushort, ItemData> Items;
+    Dictionary<byte, RParm> _Parms = new Dictionary<byte, RParm>();
+    public HashSet<string> PaidOrders = new HashSet<string>();
 
     /// <summary>
     /// PvP: the raid each attacker is on (by attacker id: the opponent's id and what was offered), the
-    /// battles' replays by serial, lvdetail.dat's rows (the raid's food cost) by level and sale.dat's
-    /// products (product 31: a new look in the rank list) by id, and the retrieve tier each player drew.
+    /// battles' replays by serial, and the retrieve tier each player drew.
     /// </summary>
     public Dictionary<int, KeyValuePair<int, RNet_Pvpinfo>> Raids = new Dictionary<int, KeyValuePair<int, RNet_Pvpinfo>>();
     public Dictionary<long, RDBReplay> Replays = new Dictionary<long, RDBReplay>();
-    public Dictionary<byte, LevelData> Levels;
-    public Dictionary<byte, SaleProductData> SaleProducts = new Dictionary<byte, SaleProductData>();
     public Dictionary<int, byte> RetrieveTiers = new Dictionary<int, byte>();
 
     RCreateRoleInit _CreateRoleInit;
-    RParmS _ParmS = new RParmS();
     Dictionary<byte, DataInfo> _DataInfo;
-    Dictionary<ushort, ItemData> _Items;
+    // City jobs (GameServer.City.cs): building levels (lvinfo.dat) and sale.dat's first time-to-gold row
+    // (UnitTime seconds cost Money gold).
+    public Dictionary<byte, NpcLevelData> NpcLevels;
+    public byte SaleUnitTime, SaleMoney;
+    public DataInfo GetDataInfo(byte id) { DataInfo d; _DataInfo.TryGetValue(id, out d); return d; }
     Dictionary<string, Player> _Accounts = new Dictionary<string, Player>();
     Dictionary<int, Player> _Players = new Dictionary<int, Player>();
     int _NextID = 1;
+    int _NextMailSerial = 1;
 
     public World(string tables)
     {
+        Tables = tables;
         _CreateRoleInit = new RCreateRoleInit();
-        streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "base.dat")));
-        _CreateRoleInit.Deserialize(stream);
-        new RPvpDefault().Deserialize(stream);
-        _ParmS.Deserialize(stream);
-        Levels = Load<byte, LevelData>(tables, "lvdetail.dat", row => row.Lv);
-        // sale.dat: a byte count of SaleTimeMoney rows, then a byte count of SaleProductData rows.
-        stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "sale.dat")));
-        for (int n = stream.getByte(); n > 0; n--)
-            new SaleTimeMoney().Deserialize(stream);
-        for (int n = stream.getByte(); n > 0; n--)
-        {
-            SaleProductData row = new SaleProductData();
-            row.Deserialize(stream);
-            SaleProducts[row.ID] = row;
-        }
+        streamCutter baseStream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "base.dat")));
+        _CreateRoleInit.Deserialize(baseStream);
+        new RPvpDefault().Deserialize(baseStream);
+        RParmS parms = new RParmS();
+        parms.Deserialize(baseStream);
+        foreach (RParm parm in parms.Parm)
+            if (!_Parms.ContainsKey(parm.No))
+                _Parms[parm.No] = parm;
+        streamCutter sale = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "sale.dat")));
+        ReadRows<SaleTimeMoney>(sale, sale.getByte(), row => { if (SaleUnitTime == 0) { SaleUnitTime = row.UnitTime; SaleMoney = row.Money; } });
+        ReadRows<SaleProductData>(sale, sale.getByte(), row => SaleProducts[row.ID] = row);
+        ReadRows<SaleResourceData>(sale, -1, row => SaleResources[row.CastleLv] = row);
+        ReadRows<LevelData>(new streamCutter(File.ReadAllBytes(Path.Combine(tables, "lvdetail.dat"))), -1, row => Levels[row.Lv] = row);
+        ReadRows<GiftData>(new streamCutter(File.ReadAllBytes(Path.Combine(tables, "gift.dat"))), -1, Gifts.Add);
+        streamCutter drop = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "drop.dat")));
+        ReadRows<RDropData>(drop, drop.getByte(), row => { });
+        ReadRows<RDropItemData>(drop, -1, row => DropItems[row.ID] = row);
 
         _DataInfo = Load<byte, DataInfo>(tables, "datainfo.dat", row => row.ID);
-        _Items = Load<ushort, ItemData>(tables, "item.dat", row => row.ID);
+        Items = Load<ushort, ItemData>(tables, "item.dat", row => row.ID);
         Achieve = Load<ushort, AchieveData>(tables, "achieve.dat", row => row.ID);
         Tasks = Load<byte, TaskData>(tables, "Tasks.dat", row => row.ID);
+        Heroes = Load<byte, HeroData>(tables, "hero.dat", row => row.ID);
+        TrojanShop = Load<ushort, TrojanShopData>(tables, "trojanshop.dat", row => row.ID);
 
-        stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "mission.dat")));
-        for (int n = stream.getByte(); n > 0; n--)
-        {
-            MissionData row = new MissionData();
-            row.Deserialize(stream);
-            Missions[row.ID] = row;
-        }
+        streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "mission.dat")));
+        ReadRows<MissionData>(stream, stream.getByte(), row => Missions[row.ID] = row);
+
+        NpcLevels = Load<byte, NpcLevelData>(tables, "lvinfo.dat", row => row.npcID);
 
         // No timed event is running: each slot has its id and no times.
         for (int i = 0; i < Event_Info.Length; i++)
@@ -109,14 +167,18 @@ public partial class World
     static Dictionary<K, T> Load<K, T>(string tables, string file, Func<T, K> key) where T : IDataDeserializer, new()
     {
         Dictionary<K, T> rows = new Dictionary<K, T>();
-        streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, file)));
-        while (!stream.isEnd())
-        {
-            T row = new T();
-            row.Deserialize(stream);
-            rows[key(row)] = row;
-        }
+        ReadRows<T>(new streamCutter(File.ReadAllBytes(Path.Combine(tables, file))), -1, row => rows[key(row)] = row);
         return rows;
+    }
+
+    /// <summary>
+    /// base.dat's parameter row No, as GlobalTable.GetParm gives it (the first row of that No).
+    /// </summary>
+    public RParm Parm(byte no)
+    {
+        RParm row;
+        _Parms.TryGetValue(no, out row);
+        return row;
     }
 
     /// <summary>
@@ -183,7 +245,7 @@ public partial class World
     public int AddItem(Player p, ushort id, int n)
     {
         ItemData item;
-        _Items.TryGetValue(id, out item);
+        Items.TryGetValue(id, out item);
         switch (item.Species)
         {
             case 1:
@@ -198,19 +260,31 @@ public partial class World
     }
 
     /// <summary>
-    /// base.dat's parameter row with this number (the first), as GlobalTable.GetParm gives it.
-    /// </summary>
-    public RParm Parm(byte no)
-    {
-        return Array.Find(_ParmS.Parm, r => r.No == no);
-    }
-
-    /// <summary>
     /// Every player of the world (rank lists, finding an opponent).
     /// </summary>
     public List<Player> Players
     {
         get { return new List<Player>(_Players.Values); }
+    }
+
+    /// <summary>
+    /// Reads count rows of a table (all that are left when count is negative), as GlobalTable does.
+    /// </summary>
+    static void ReadRows<T>(streamCutter stream, int count, Action<T> add) where T : IDataDeserializer, new()
+    {
+        for (int i = 0; count < 0 ? !stream.isEnd() : i < count; i++)
+        {
+            T row = new T();
+            row.Deserialize(stream);
+            add(row);
+        }
+    }
+
+    public Player FindByAccount(string account)
+    {
+        Player p;
+        _Accounts.TryGetValue(account, out p);
+        return p;
     }
 
     public Player FindByID(int id)
@@ -235,6 +309,16 @@ public partial class World
         foreach (Player p in _Players.Values)
         {
             if (p.Info.GameName == name)
+                return p;
+        }
+        return null;
+    }
+
+    public Player FindByFBName(string name)
+    {
+        foreach (Player p in _Players.Values)
+        {
+            if (!string.IsNullOrEmpty(name) && p.Info.FBName == name)
                 return p;
         }
         return null;
@@ -312,5 +396,61 @@ public partial class World
         _Players[p.ID] = p;
         _Accounts[p.Account] = p;
         return p;
+    }
+
+    /// <summary>
+    /// A mail to a player, kept in the player's mailbox, with 000_004 (new mail) pushed to the
+    /// player when online. <paramref name="raid"/>: a raid on the player, kept in RevengeRecord (the
+    /// defender's list). <paramref name="text"/>: a message of at most 40 chars ("@$#" + 5-digit
+    /// mail.dat id + ushort-counted arguments for a template); with a <paramref name="sender"/> it
+    /// is instead a server mail's content, with up to three items to claim (ID, count, ID, count ...).
+    /// Returns the mail's serial.
+    /// </summary>
+    public int SendMail(Player to, string text, RDBBattleRecord raid = null, string sender = null, params int[] items)
+    {
+        int serial = _NextMailSerial++;
+        if (raid != null)
+        {
+            raid.IsNew = true;
+            to.MainInfo.Mail.AddRevengeRecord(raid);
+        }
+        if (text != null && sender == null)
+        {
+            RDBMessage[] texts = to.MainInfo.Mail.MessageS.MailText;
+            int slot = 0;
+            for (int i = 1; i < texts.Length; i++)
+                if (texts[i].SerialNo < texts[slot].SerialNo)
+                    slot = i;
+            texts[slot] = new RDBMessage() { SerialNo = serial, Text = text };
+            to.MainInfo.Mail.MessageS.SerialNo = serial;
+        }
+        if (sender != null)
+        {
+            RNet_SqlMailMessage m = new RNet_SqlMailMessage();
+            m.SerialNo = serial;
+            m.SenderName = sender;
+            m.ReceiverName = to.Info.GameName;
+            m.RoleID = to.ID;
+            m.MailTitle = text ?? string.Empty;
+            m.MailContent = text ?? string.Empty;
+            for (int i = 0; i + 1 < items.Length && i / 2 < m.Items.Length; i += 2)
+                m.Items[i / 2] = new RNet_SqlMailMessage.Iteminfo { ID = items[i], Nums = items[i + 1] };
+            DateTime now = DateTime.Now;
+            m.ActiveTime = now.AddMinutes(-1);
+            m.DisableTime = now.AddDays(7);
+            m.ReceiveTime = now;
+            m.RecTime = now;
+            to.SqlMails.Add(m);
+        }
+        // 000_004 has the client fetch its mailbox; a server mail is fetched after 001_104 (a
+        // refresh of no flags and no items).
+        ByteArrayBuffer refresh = new ByteArrayBuffer();
+        refresh.WriteByte(0);
+        refresh.WriteByte(0);
+        if (to.Push != null && sender == null)
+            to.Push(0, 4, new ByteArrayBuffer());
+        else if (to.Push != null)
+            to.Push(1, 104, refresh);
+        return serial;
     }
 }

@@ -1,0 +1,169 @@
+using LanmeLor.Memory;
+using Xunit;
+
+/// <summary>The mailbox: mails the world sends, read, claimed and deleted; the friend alliance's tabs.</summary>
+[Collection("Player")]
+public class MailTests
+{
+    static void OpenMessages(PlayerSession game)
+    {
+        game.Send("tap Btn_Mail");
+        game.ShowUntil("UI_MailBox", "Tab2_Message [button]");
+        game.Send("tap Tab1_RevengeRecord");
+        game.ShowUntil("UI_MailBox");
+        game.Send("tap Tab2_Message");
+    }
+
+    static World.Player Prepare(World.Player q)
+    {
+        // Past the tutorial: the home bar's mail button is open.
+        q.MainInfo.FlagS.SetFlag_Infinity(153, true);
+        return q;
+    }
+
+    [Fact]
+    public void AMailTheWorldSentIsReadDeletedAndAGiftClaimedForGood()
+    {
+        World.Player p;
+        string folder;
+        using (PlayerSession game = PlayerSession.Returning(out p, q =>
+        {
+            RDBBattleRecord raid = new RDBBattleRecord() { Atk_ID = 9, Atk_GameName = "Player9", Def_ID = q.ID, AtkIsWin = true, Chg_Food = 100 };
+            raid.PvpTime = System.DateTime.Now.CSharpToDelphiTime();
+            GameServers.World.SendMail(Prepare(q), "Player9 raided your city", raid);
+        }))
+        {
+            World world = GameServers.World;
+            game.Send("tap Btn_Mail");
+            game.ShowUntil("UI_MailBox", "Tab2_Message [button]");
+            game.Send("tap Tab1_RevengeRecord");
+            game.ShowUntil("BattleEnemyName \"Player9\"");
+            game.Send("tap Tab2_Message");
+            game.ShowUntil("MessageLabel \"Player9 raided your city\"");
+            game.Send("tap MessageBtn");
+            game.ShowUntil("EmptyHint \"");
+            lock (world)
+            {
+                Assert.Equal(0, p.MainInfo.Mail.MailText_Count());
+                world.SendMail(p, "Rubies for you", null, "GM", 3, 50);
+            }
+            OpenMessages(game);
+            game.ShowUntil("MessageLabel \"Rubies for you\"");
+            game.Send("tap MessageBtn");
+            game.ShowUntil("RubyNumber \"150\"");
+            lock (world)
+            {
+                Assert.Equal(150, p.MainInfo.Gold);
+                Assert.Equal(1, p.SqlMails[0].MailState);
+            }
+            folder = game.Persistent;
+        }
+        using (PlayerSession game = new PlayerSession(folder))
+        {
+            game.ShowUntil("Btn_LoginGen [button]");
+            game.Send("tap Btn_LoginGen");
+            game.ShowUntil("UI_Main", "Lbl_Open_Money \"150\"");
+            OpenMessages(game);
+            string screen = game.ShowUntil("EmptyHint \"");
+            Assert.DoesNotContain("Player9 raided your city", screen);
+        }
+    }
+
+    [Fact]
+    public void ClaimingAMailThatIsAlreadyGoneShowsTheGamesMessage()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, q => Prepare(q)))
+        {
+            World world = GameServers.World;
+            lock (world)
+                world.SendMail(p, "Stones for you", null, "GM", 2, 500);
+            OpenMessages(game);
+            game.ShowUntil("MessageLabel \"Stones for you\"");
+            lock (world)
+                p.SqlMails[0].MailState = 1;
+            game.Send("tap MessageBtn");
+            game.ShowUntil("領取失敗, 信件已失效");
+            lock (world)
+                Assert.Equal(2000, p.MainInfo.Stone);
+        }
+    }
+
+    [Fact]
+    public void TheHomeBarsCommunityButtonBindsFacebook()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, q => Prepare(q)))
+        {
+            game.ShowUntil("Btn_Community [button]");
+            game.Send("tap Btn_Community");
+            game.ShowUntil("Btn_OK [button]");
+            game.Send("tap Btn_OK");
+            string screen = game.ShowUntil("Btn_Invite [button]");
+            Assert.DoesNotContain("Btn_Community [button]", screen);
+            lock (GameServers.World)
+                Assert.True(p.MainInfo.FlagS.GetFlag_Infinity(409));
+        }
+    }
+
+    [Fact]
+    public void TheAllianceTabsHireTheHelperChooseAndGiveUpAResearchAndInviteAFriend()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, q =>
+        {
+            Prepare(q).MainInfo.Gold = 100;
+            q.MainInfo.ARMP = 50;
+            for (int i = 0; i < 6; i++)
+            {
+                q.MainInfo.ResearchID.ID[i] = (ushort)(1 + i % 3);
+                q.MainInfo.ResearchID.Num[i] = 5;
+                q.MainInfo.ResearchID.CastleLv[i] = 1;
+            }
+        }))
+        {
+            World world = GameServers.World;
+            game.Send("tap Btn_Mail");
+            game.ShowUntil("UI_MailBox", "Tab5_Alliance [button]");
+            game.Send("tap Tab5_Alliance");
+            game.ShowUntil("AllianceHelperBtnLabel \"10\"");
+            game.Send("tap AllianceHelperBtn");
+            game.ShowUntil("HelperTimeLabel");
+            game.Send("tap AllianceReserchNotChooseBG");
+            game.ShowUntil("Lbl_ItemName \"Ruby Pouch\"");
+            game.Send("tap Research3/Btn_Cell");
+            game.Send("tap Btn_ChooseOk");
+            game.ShowUntil("AllianceReserchItemNum");
+            lock (world)
+            {
+                Assert.Equal(3, p.MainInfo.ResearchID.SelectIndex);
+                Assert.Equal(90, p.MainInfo.Gold);
+                Assert.Contains(p.MainInfo.Mail.AllianceMember, m => m.MemberID == 40);
+            }
+            game.Send("tap Sprite_ARMP_BtnBG");
+            game.ShowUntil("Label_ARMP_Nums \"0\"");
+            lock (world)
+                Assert.Equal(50, p.MainInfo.Mail.Alliance.WFood);
+            game.Send("tap AllianceEditButton");
+            game.Send("tap AllianceGetButton");
+            game.ShowUntil("Btn_OK [button]");
+            game.Send("tap Btn_OK");
+            game.ShowUntil("AllianceEditButtonLabel \"編輯\"");
+            lock (world)
+                Assert.Equal(0, p.MainInfo.ResearchID.SelectIndex);
+            World.Player friend;
+            lock (world)
+                friend = world.Login(new RNet_AccountLogin { Account = "friend-" + p.ID });
+            game.Send("tap AllianceInvitationButton");
+            game.ShowUntil("Input_Name [button]", "Btn_Submit2 [button]");
+            game.Send("type Input_Name " + friend.ID);
+            game.Send("tap Btn_Submit2");
+            game.ShowUntil("Lbl_Message \"成功加入研發團\"");
+            game.Send("tap Tab2_Message");
+            game.Send("tap Tab5_Alliance");
+            game.ShowUntil("AllianceMemberName \"" + friend.Info.GameName + "\"");
+            lock (world)
+                Assert.Contains(friend.MainInfo.Mail.AllianceMember, m => m.MemberID == p.ID);
+        }
+    }
+}

@@ -1,0 +1,198 @@
+using System;
+using System.IO;
+using Xunit;
+
+/// <summary>Chat, coupons, options and switching, friends, announcements: jobs through the Player.</summary>
+[Collection("Player")]
+public class SocialTests
+{
+    /// <summary>A returning player who skipped the tutorial (flag 153), as the world keeps one.</summary>
+    static PlayerSession Returning(out World.Player p, Action<World.Player> prepare = null)
+    {
+        return PlayerSession.Returning(out p, pl =>
+        {
+            pl.MainInfo.FlagS.SetFlag_Infinity(153, true);
+            if (prepare != null) prepare(pl);
+        });
+    }
+
+    [Fact]
+    public void TwoPlayersChatEachSeesTheOthersLineAndOneVisitsTheOthersCityFromIt()
+    {
+        World.Player a, b;
+        using (PlayerSession first = Returning(out a))
+        using (PlayerSession second = Returning(out b))
+        {
+            first.Send("tap Btn_Active");
+            first.Send("type Sprite_Speak_bg02 hello from the first");
+            first.Send("tap Sprite_SpeakBG");
+            second.Send("tap Btn_Active");
+            second.ShowUntil("Lbl_Message \"" + a.Info.GameName + "：hello from the first\"");
+            second.Send("type Sprite_Speak_bg02 hi back");
+            second.Send("tap Sprite_SpeakBG");
+            first.ShowUntil("：hello from the first\"", "Lbl_Message \"" + b.Info.GameName + "：hi back\"");
+            second.Send("tap Msg00/Btn_MessageBG");
+            second.ShowUntil("Btn_ViewCity [button]");
+            second.Send("tap Btn_ViewCity");
+            second.ShowUntil("UI_BackHome", "Lbl_PlayerName \"" + a.Info.GameName + "\"");
+        }
+        lock (GameServers.World)
+            Assert.Contains(GameServers.World.ChatLines, l => l.RoleID == b.ID && l.Text == "hi back");
+    }
+
+    static void OpenOptions(PlayerSession game)
+    {
+        game.Send("tap ListItem_004");
+        game.ShowUntil("UI_OtherBtnPanel", "Btn_Option [button]");
+        game.Send("tap Btn_Option");
+        game.ShowUntil("UI_Option", "Lbl_BGM_IO");
+    }
+
+    [Fact]
+    public void ACouponFromTheWorldsFileGivesItsGoldOnceAndAnUnknownOrUsedCodeShowsTheGamesMessage()
+    {
+        World.Player p;
+        using (PlayerSession game = Returning(out p))
+        {
+            int gold = p.MainInfo.Gold;
+            OpenOptions(game);
+            game.Send("tap Btn_Coupon");
+            game.ShowUntil("UI_Coupon", "Input_CouponNum");
+            game.Send("type Input_CouponNum NOSUCHCODE");
+            game.Send("tap Btn_Get");
+            game.ShowUntil("無效的號碼");
+            game.Send("type Input_CouponNum DRAGONDAY");
+            game.Send("tap Btn_Get");
+            game.ShowUntil("Lbl_Open_Money \"" + (gold + 120) + "\"", "Lbl_CouponNum \"\"");
+            game.Send("type Input_CouponNum DRAGONDAY");
+            game.Send("tap Btn_Get");
+            game.ShowUntil("此號碼已經被使用");
+        }
+        lock (GameServers.World)
+            Assert.Equal(p.MainInfo.Gold, GameServers.World.FindByID(p.ID).MainInfo.Gold);
+        Assert.Contains("DRAGONDAY", p.UsedCoupons);
+    }
+
+    [Fact]
+    public void MutedMusicAndNotificationsAreKeptAcrossARestartAndSwitchingLoadsTheOtherPlayersCity()
+    {
+        World.Player other;
+        GameServers.Start();
+        lock (GameServers.World)
+        {
+            other = GameServers.World.Login(new RNet_AccountLogin { Account = "test-" + Guid.NewGuid().ToString("N") });
+            other.Info.GameName = "SwitchTarget";
+            other.MainInfo.Mail.Alliance.InvitationCode = "K7Q2M9";
+            for (int id = 1; id <= 50; id++)
+                other.MainInfo.Beginer.SetPass(id);
+            other.MainInfo.FlagS.SetFlag_Infinity(153, true);
+        }
+        World.Player p;
+        string folder;
+        using (PlayerSession game = Returning(out p))
+        {
+            OpenOptions(game);
+            game.Send("tap Btn_BGM");
+            game.ShowUntil("Lbl_BGM_IO \"關閉\"");
+            game.Send("tap Btn_Notify");
+            game.ShowUntil("Lbl_Notify_IO \"關閉\"");
+            game.Send("tap Btn_Back");
+            folder = game.Persistent;
+        }
+        Assert.Contains("<Music>False</Music>", File.ReadAllText(Path.Combine(folder, "SystemFile.xml")));
+        using (PlayerSession game = new PlayerSession(folder))
+        {
+            game.ShowUntil("Btn_LoginGen [button]");
+            game.Send("tap Btn_LoginGen");
+            game.ShowUntil("UI_Main", "Lbl_Open_Food");
+            OpenOptions(game);
+            game.ShowUntil("Lbl_BGM_IO \"關閉\"", "Lbl_Notify_IO \"關閉\"");
+            game.Send("tap Btn_SwitchAccount");
+            game.ShowUntil("UI_SwitchLogin", "Btn_Submit");
+            game.Send("type Input_Account " + other.ID);
+            game.Send("type Input_Code K7Q2M9");
+            game.Send("tap Btn_Submit");
+            game.ShowUntil("UI_Main", "Lbl_Name \"SwitchTarget\"");
+        }
+    }
+
+    static rDB_Announcement_Data Announcements(string title, string text)
+    {
+        rDB_Announcement_Info a = new rDB_Announcement_Info { ID = 1, Title = title, Text = text, Minute = 1, CountryID = 255 };
+        a.StartTime = DateTime.Now.AddHours(-1);
+        a.EndTime = DateTime.Now.AddHours(1);
+        return new rDB_Announcement_Data { AnnouncementData = new[] { a } };
+    }
+
+    [Fact]
+    public void TheWorldsAnnouncementsShowAtLoginAndWhenTheyChangeAndAPageOpensInTheWebView()
+    {
+        GameServers.Start();
+        World world = GameServers.World;
+        rDB_Announcement_Data none = world.Rolling_Announcement_Info;
+        lock (world)
+            world.Rolling_Announcement_Info = Announcements(string.Empty, "Double gold this weekend");
+        try
+        {
+            World.Player p;
+            using (PlayerSession game = Returning(out p))
+            {
+                game.ShowUntil("lbl_Rolling_Announcement \"Double gold this weekend");
+                lock (world)
+                {
+                    world.Announcement_Info = Announcements("Maintenance", "The world rests at midnight");
+                    world.AnnouncementSerial++;
+                }
+                game.ShowUntil("Lbl_Title \"Maintenance\"", "Lbl_Message \"The world rests at midnight\"");
+                game.Send("tap Btn_OK");
+                OpenOptions(game);
+                game.Send("tap Btn_Tutorial");
+                game.ShowUntil("webview " + GameSet.OPTION_WIKI_URL + " shown");
+            }
+        }
+        finally
+        {
+            lock (world)
+            {
+                world.Rolling_Announcement_Info = none;
+                world.Announcement_Info = none;
+                world.AnnouncementSerial++;
+            }
+        }
+    }
+
+    [Fact]
+    public void TheRankScreensFriendsListShowsTheLocalUsersFriendsWhoPlayInTheWorld()
+    {
+        GameServers.Start();
+        World.Player p;
+        lock (GameServers.World)
+        {
+            p = GameServers.World.FindByAccount("100000000000001@fb") ?? GameServers.World.Login(new RNet_AccountLogin { Account = "100000000000001@fb" });
+            for (int id = 1; id <= 50; id++)
+                p.MainInfo.Beginer.SetPass(id);
+            p.MainInfo.FlagS.SetFlag_Infinity(153, true);
+            World.Player friend = GameServers.World.FindByAccount("100000000000002@fb") ?? GameServers.World.Login(new RNet_AccountLogin { Account = "100000000000002@fb" });
+            friend.Info.GameName = "FriendTwo";
+            friend.MainInfo.PointS = 500;
+        }
+        string folder = Directory.CreateTempSubdirectory("game-").FullName;
+        File.WriteAllText(Path.Combine(folder, "SystemFile.xml"), string.Format(
+            "<SystemFile><Account>{0}</Account><PlayerID>{1}</PlayerID><CommunityBind>LoginType_FB</CommunityBind></SystemFile>", p.Account, p.ID));
+        using (PlayerSession game = new PlayerSession(folder))
+        {
+            game.ShowUntil("Btn_LoginFB [button]");
+            game.Send("tap Btn_LoginFB");
+            game.ShowUntil("Btn_kakao_OK [button]");
+            game.Send("tap Btn_kakao_OK");
+            game.ShowUntil("UI_Main", "Lbl_Open_Food");
+            game.Send("tap ListItem_004");
+            game.ShowUntil("Btn_Rank [button]");
+            game.Send("tap Btn_Rank");
+            game.ShowUntil("Tab2_Facebook [button]");
+            game.Send("tap Tab2_Facebook");
+            game.ShowUntil("UnitInfo1PlayerName_Lbl \"FriendTwo\"", "UnitInfo3Score_Lbl \"500\"");
+            Assert.DoesNotContain("Exception:", game.Log);
+        }
+    }
+}
