@@ -393,8 +393,8 @@ public partial class GameServer
     }
 
     /// <summary>
-    /// A battle record's replay (SendMsg_003_008: the record's index, 0 the battle list, 1 the
-    /// revenge list) -> RcvMsg_003_008: RDBReplay; 101 when the record names no replay the world keeps.
+    /// A battle record's replay (SendMsg_003_008: the record's index, and the mailbox's tab: 1 the
+    /// battle list, 2 the revenge list) -> RcvMsg_003_008: RDBReplay; 101 when the record names no replay the world keeps.
     /// </summary>
     void Rcv_003_008(Connection c, ByteArrayBuffer msg)
     {
@@ -402,7 +402,7 @@ public partial class GameServer
         byte type = msg.ReadByte();
         Log(c, string.Format("in  (3,8) replay of record {0} in list {1}{2}", index, type, PlayerText(c)));
         RDBMail mail = c.Player.MainInfo.Mail;
-        RDBBattleRecord[] list = type == 1 ? mail.RevengeRecord : mail.BattleRecord;
+        RDBBattleRecord[] list = type == 2 ? mail.RevengeRecord : mail.BattleRecord;
         RDBReplay replay = null;
         if (index < list.Length)
             _World.Replays.TryGetValue(list[index].Replay_Serial, out replay);
