@@ -122,6 +122,14 @@ public partial class World
     public HashSet<string> PaidOrders = new HashSet<string>();
     public Dictionary<ushort, MergeData> Merges;
 
+    /// <summary>
+    /// PvP: the raid each attacker is on (by attacker id: the opponent's id and what was offered), the
+    /// battles' replays by serial, and the retrieve tier each player drew.
+    /// </summary>
+    public Dictionary<int, KeyValuePair<int, RNet_Pvpinfo>> Raids = new Dictionary<int, KeyValuePair<int, RNet_Pvpinfo>>();
+    public Dictionary<long, RDBReplay> Replays = new Dictionary<long, RDBReplay>();
+    public Dictionary<int, byte> RetrieveTiers = new Dictionary<int, byte>();
+
     RCreateRoleInit_Base _Base;
     /// <summary>base.dat's OpenTech ids and TroopSet rows (troop id, level, count).</summary>
     List<byte> _OpenTech = new List<byte>();
