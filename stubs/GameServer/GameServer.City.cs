@@ -101,11 +101,13 @@ public partial class GameServer
             Fail(c, 5, 1, "no such building or at its top level");
         else if (m.Map.Find_BuildLvUpInfoS(serial) >= 0 || slot < 0)
             Fail(c, 5, 1, "already upgrading or no free upgrade slot");
-        else if (kind != 1 || m.Stone < stone || DragonLv(m) < dragonLv)
-            Fail(c, 5, 1, string.Format("kind {0}, stone {1} of {2}, dragon lair {3} of {4}", kind, m.Stone, stone, DragonLv(m), dragonLv));
+        else if ((kind == 1 ? m.Stone < stone : m.Gold < MissingStoneGold(m, stone)) || kind > 2 || DragonLv(m) < dragonLv)
+            Fail(c, 5, 1, string.Format("kind {0}, stone {1} of {2}, gold {3}, dragon lair {4} of {5}", kind, m.Stone, stone, m.Gold, DragonLv(m), dragonLv));
         else
         {
-            m.Stone -= stone;
+            int gold = MissingStoneGold(m, stone);
+            m.Gold -= gold;
+            m.Stone = Math.Max(m.Stone - stone, 0);
             m.Map.LvUpInfoS[slot].Index = index;
             m.Map.LvUpInfoS[slot].Serial = serial;
             m.Map.LvUpInfoS[slot].EndTime = DateTime.Now.AddSeconds(seconds);
@@ -119,8 +121,8 @@ public partial class GameServer
             reply.WriteInt(m.Stone);
             reply.WriteInt(stone);
             reply.WriteInt(m.Gold);
-            reply.WriteByte(0);
-            Send(c, 5, 1, reply, string.Format("result 0, building {0} lv {1} upgrading for {2} s, stone -{3} = {4}", b.ID, b.LV, seconds, stone, m.Stone));
+            reply.WriteByte((byte)(gold > 0 ? 1 : 0));
+            Send(c, 5, 1, reply, string.Format("result 0, building {0} lv {1} upgrading for {2} s, stone -{3} = {4}, gold -{5} = {6}", b.ID, b.LV, seconds, stone, m.Stone, gold, m.Gold));
         }
     }
 
@@ -241,6 +243,134 @@ public partial class GameServer
         Send(c, 5, 4, reply, string.Format("result 0, building {0} lv {1}, gold -{2} = {3}", b.ID, b.LV, gold, m.Gold));
     }
 
+    /// <summary>The boost slot of a serial (Find_BuildBuffInfoS), or else the first free one; -1 if none.</summary>
+    static int BoostSlot(RDBBuild_BuffS buffs, int serial)
+    {
+        int free = -1;
+        for (int i = 0; i < 50; i++)
+        {
+            if (buffs[i].Serial == serial) return i;
+            if (free < 0 && buffs[i].Serial == 0) free = i;
+        }
+        return free;
+    }
+
+    /// <summary>
+    /// A farm's or mine's output boost bought (SendMsg_005_009: kind 0 normal / 1 the other, index,
+    /// serial, an event row) -> RcvMsg_005_009: RDBBuild_BuffS, gold left. Its price, minutes and
+    /// percent are base.dat parameter 206 (normal) or 207's N3, N1 and N2, as UI_Strengthen reads
+    /// them; one boost at a time for a building.
+    /// </summary>
+    void Rcv_005_009(Connection c, ByteArrayBuffer msg)
+    {
+        byte kind = msg.ReadByte();
+        ushort index = msg.ReadUShort();
+        int serial = msg.ReadInt();
+        Log(c, string.Format("in  (5,9) boost kind {0} index {1} serial {2}{3}", kind, index, serial, PlayerText(c)));
+        ref RNet_MainInfo m = ref c.Player.MainInfo;
+        RDBBuild b = BuildAt(m, index, serial);
+        int army = b == null ? 0 : _World.GetDataInfo(b.ID).ArmyType;
+        RParm parm = _World.Parm((byte)(kind == 0 ? 206 : 207));
+        int slot = BoostSlot(m.Map.BuffInfoS, serial);
+        if ((army != 14 && army != 15) || kind > 1 || slot < 0 || m.Map.BuffInfoS[slot].Serial != 0 || parm.N1 <= 0 || parm.N3 <= 0 || m.Gold < parm.N3)
+        {
+            Fail(c, 5, 9, string.Format("building {0}, slot {1}, gold {2} of {3}", army, slot, m.Gold, parm.N3));
+            return;
+        }
+        RDBBuild_Buff buff = m.Map.BuffInfoS[slot];
+        buff.Index = index;
+        buff.Serial = serial;
+        buff.Effect = (ushort)parm.N2;
+        buff.EffectTime = (ushort)parm.N1;
+        double end = DateTime.Now.AddMinutes(parm.N1).CSharpToDelphiTime();
+        buff._N_Buff_EndTime = kind == 0 ? end : 0;
+        buff._V_Buff_EndTime = kind == 0 ? 0 : end;
+        m.Gold -= parm.N3;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        m.Map.BuffInfoS.Serialize(reply);
+        reply.WriteInt(m.Gold);
+        Send(c, 5, 9, reply, string.Format("result 0, slot {0} +{1}% for {2} min, gold -{3} = {4}", slot, parm.N2, parm.N1, parm.N3, m.Gold));
+    }
+
+    /// <summary>
+    /// A finished boost collected (SendMsg_005_010: index, serial) -> RcvMsg_005_010: RDBBuild_BuffS
+    /// without it, food and stone. It gives percent x its hours x the level's hourly output
+    /// (lvdetail.dat) / 100, as UI_Strengthen.Cal_TotalOutput counts it; refused while the boost runs
+    /// or the store is full.
+    /// </summary>
+    void Rcv_005_010(Connection c, ByteArrayBuffer msg)
+    {
+        ushort index = msg.ReadUShort();
+        int serial = msg.ReadInt();
+        Log(c, string.Format("in  (5,10) boost collected index {0} serial {1}{2}", index, serial, PlayerText(c)));
+        ref RNet_MainInfo m = ref c.Player.MainInfo;
+        RDBBuild b = BuildAt(m, index, serial);
+        int army = b == null ? 0 : _World.GetDataInfo(b.ID).ArmyType;
+        int slot = BoostSlot(m.Map.BuffInfoS, serial);
+        RDBBuild_Buff buff = slot < 0 ? new RDBBuild_Buff() : m.Map.BuffInfoS[slot];
+        double end = Math.Max(buff._N_Buff_EndTime, buff._V_Buff_EndTime);
+        LevelData level, castle;
+        _World.Levels.TryGetValue(b == null ? (byte)0 : b.LV, out level);
+        _World.Levels.TryGetValue(CastleLv(m), out castle);
+        bool food = army == 15;
+        if ((army != 14 && !food) || buff.Serial != serial || end <= 0 || end > DateTime.Now.CSharpToDelphiTime()
+            || (food ? m.Food >= castle.foodmax : m.Stone >= castle.stonemax))
+        {
+            Fail(c, 5, 10, "no finished boost there, or the store is full");
+            return;
+        }
+        int total = buff.Effect * (buff.EffectTime / 60) * (food ? level.foutput : level.soutput) / 100;
+        if (food) m.Food += total;
+        else m.Stone += total;
+        buff.Clear();
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        m.Map.BuffInfoS.Serialize(reply);
+        reply.WriteInt(m.Food);
+        reply.WriteInt(m.Stone);
+        Send(c, 5, 10, reply, string.Format("result 0, {0} +{1}, food {2} stone {3}", food ? "food" : "stone", total, m.Food, m.Stone));
+    }
+
+    /// <summary>
+    /// An upgrade finished at once (SendMsg_005_011: index, serial, three event rows; the client sends
+    /// it when no upgrade slot is free) -> RcvMsg_005_011: the raised building, gold left
+    /// (RNet_BuildSpeed), troop caps, flag, the stone item count. The price is UI_LvupDetail's: the
+    /// stone's gems (Translate_MetalToMoney) and the time's (SecondToMoney).
+    /// </summary>
+    void Rcv_005_011(Connection c, ByteArrayBuffer msg)
+    {
+        ushort index;
+        int serial;
+        ReadUpgrade(c, msg, 11, "finish at once", out index, out serial);
+        ref RNet_MainInfo m = ref c.Player.MainInfo;
+        RDBBuild b = BuildAt(m, index, serial);
+        int stone, seconds, gold = 0;
+        byte dragonLv;
+        if (b == null || !LvUpCost(b.ID, b.LV, out stone, out seconds, out dragonLv) || m.Map.Find_BuildLvUpInfoS(serial) >= 0)
+        {
+            Fail(c, 5, 11, "no such building, at its top level or upgrading");
+            return;
+        }
+        gold = MetalGold(m, stone) + (seconds <= 0 ? 0 : (int)Math.Ceiling(seconds * SaleMoneyRate()));
+        if (m.Gold < gold || DragonLv(m) < dragonLv)
+        {
+            Fail(c, 5, 11, string.Format("gold {0} of {1}, dragon lair {2} of {3}", m.Gold, gold, DragonLv(m), dragonLv));
+            return;
+        }
+        m.Gold -= gold;
+        b.LV++;
+        _World.AddProgress(c.Player, 10002, 1);
+        _World.AddProgress(c.Player, 10012, 1);
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        new RNet_BuildChange { Index = index, Build = b }.Serialize(reply);
+        new RNet_BuildSpeed { Gold = m.Gold }.Serialize(reply);
+        WriteCampAndFlag(reply, c.Player);
+        reply.WriteByte(m.ItemS.Quant[1]);
+        Send(c, 5, 11, reply, string.Format("result 0, building {0} lv {1}, gold -{2} = {3}", b.ID, b.LV, gold, m.Gold));
+    }
+
     /// <summary>
     /// A running upgrade shortened by item 9 (SendMsg_005_012: index, serial) -> RcvMsg_005_012: the
     /// upgrade slot and its new end time, Parm3 minutes (item.dat) sooner; 1 without the item.
@@ -265,6 +395,22 @@ public partial class GameServer
         reply.WriteInt(slot);
         reply.WriteDouble(lvUp.EndTime.ToOADate());
         Send(c, 5, 12, reply, string.Format("result 0, slot {0} ends {1:HH:mm:ss}, {2} items left", slot, lvUp.EndTime, m.ItemS.Quant[9]));
+    }
+
+    /// <summary>
+    /// The gems for the stone missing from need, as BuildingManager.Translate_MetalToMoney prices it
+    /// (the castle level's sale.dat MetalFull for each started percent of its store); 0 if none is missing.
+    /// </summary>
+    int MissingStoneGold(RNet_MainInfo m, int need)
+    {
+        return need <= m.Stone ? 0 : MetalGold(m, need - m.Stone);
+    }
+
+    int MetalGold(RNet_MainInfo m, int metal)
+    {
+        byte lv = CastleLv(m);
+        float percent = metal / (float)_World.Levels[lv].stonemax * 100;
+        return Math.Max(_World.SaleResources[lv].MetalFull * (int)Math.Ceiling(percent) / 100, 1);
     }
 
     float SaleMoneyRate()
@@ -393,14 +539,16 @@ public partial class GameServer
             }
             added += string.Format(" {0} at {1},{2} serial {3} lv {4}", b.ID, b.X, b.Y, b.Serial, b.LV);
         }
-        if (kind != 1 || m.Food < food || m.Stone < stone)
+        int gold = MissingStoneGold(m, stone);
+        if (kind < 1 || kind > 2 || m.Food < food || (kind == 1 ? m.Stone < stone : m.Gold < gold))
         {
-            Fail(c, 5, 7, string.Format("kind {0}, food {1} of {2}, stone {3} of {4}", kind, m.Food, food, m.Stone, stone));
+            Fail(c, 5, 7, string.Format("kind {0}, food {1} of {2}, stone {3} of {4}, gold {5} of {6}", kind, m.Food, food, m.Stone, stone, m.Gold, gold));
             return;
         }
         m.Map = map;
         m.Food -= food;
-        m.Stone -= stone;
+        m.Stone = Math.Max(m.Stone - stone, 0);
+        m.Gold -= gold;
         ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(0);
         map.Serialize(reply);
@@ -408,7 +556,7 @@ public partial class GameServer
         reply.WriteInt(m.Stone);
         reply.WriteInt(m.Gold);
         WriteCampAndFlag(reply, c.Player);
-        reply.WriteByte(0);
+        reply.WriteByte((byte)(gold > 0 ? 1 : 0));
         reply.WriteInt(Math.Max(stone, 0));
         Send(c, 5, 7, reply, string.Format("result 0, food {0} stone {1}, {2} recycled, {3} moved, added{4}", m.Food, m.Stone, set.DeleteNum, set.MoveNum, added.Length == 0 ? " none" : added));
     }

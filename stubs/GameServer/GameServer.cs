@@ -134,6 +134,9 @@ public partial class GameServer
             case 5 << 8 | 4: Rcv_005_004(c, msg); break;
             case 5 << 8 | 6: Rcv_005_006(c, msg); break;
             case 5 << 8 | 7: Rcv_005_007(c, msg); break;
+            case 5 << 8 | 9: Rcv_005_009(c, msg); break;
+            case 5 << 8 | 10: Rcv_005_010(c, msg); break;
+            case 5 << 8 | 11: Rcv_005_011(c, msg); break;
             case 5 << 8 | 12: Rcv_005_012(c, msg); break;
             case 5 << 8 | 13: Rcv_005_013(c, msg); break;
             case 9 << 8 | 3: Rcv_009_003(c, msg); break;

@@ -31,6 +31,14 @@ public class CityTests
         p.MainInfo = m;
     }
 
+    /// <summary>The dragon lair (index 1, serial 2) in upgrade slot 1 until <paramref name="end"/>.</summary>
+    static void LairUpgrading(World.Player p, DateTime end)
+    {
+        RNet_MainInfo m = p.MainInfo;
+        m.Map.LvUpInfoS[1] = new RDBBuild_LvUp { Index = 1, Serial = 2, EndTime = end };
+        p.MainInfo = m;
+    }
+
     static RDBBuild At(World.Player p, int x, int y)
     {
         foreach (RDBBuild b in p.MainInfo.Map.BuildS)
@@ -52,7 +60,7 @@ public class CityTests
     public void UpgradingAMineAndBuildingAFarmTakeStoneAndFoodAndShowTheirLevels()
     {
         World.Player p;
-        using (PlayerSession game = PlayerSession.Returning(out p, pl => PastTheTutorial(pl, 3000, 4000)))
+        using (PlayerSession game = PlayerSession.Returning(out p, pl => { PastTheTutorial(pl, 3000, 4000); LairUpgrading(pl, DateTime.Now.AddHours(1)); }))
         {
             // Upgrade the gold mine, then finish it with gold.
             UpgradeTheMine(game);
@@ -83,22 +91,53 @@ public class CityTests
                 Assert.True(p.MainInfo.Map.Find_BuildLvUpInfoS(farm.Serial) >= 0);
                 Assert.Equal(2900, p.MainInfo.Food);
             }
+
+            // Both upgrade slots busy (the lair, the farm): the mine's next level is bought at once with gold.
+            // The first tap collects what the mine made meanwhile (its bubble), the second selects it.
+            game.Send("tap Ground 16 6");
+            System.Threading.Thread.Sleep(2000);
+            game.Send("tap Ground 16 6");
+            game.ShowUntil("UI_Hint", "Lbl_Level \"LV 2\"");
+            game.Send("tap Btn_L");
+            string screen = game.ShowUntil("UI_LvupDetail", "Lbl_Money \"");
+            int price = int.Parse(System.Text.RegularExpressions.Regex.Match(screen, "Lbl_Money \"(\\d+)\"").Groups[1].Value), gold;
+            lock (GameServers.World)
+                gold = p.MainInfo.Gold;
+            game.Send("tap Btn_OK");
+            game.ShowUntil("Lbl_Level \"LV 3\"");
+            lock (GameServers.World)
+            {
+                Assert.Equal(3, At(p, 16, 6).LV);
+                Assert.True(price > 0);
+                Assert.Equal(gold - price, p.MainInfo.Gold);
+            }
         }
     }
 
     [Fact]
-    public void AnUpgradeThePlayerCannotPayForShowsTheGamesOwnMessage()
+    public void AnUpgradeThePlayerCannotPayForShowsTheGamesOwnMessageAndTheMissingStoneIsPaidWithGems()
     {
         World.Player p;
         using (PlayerSession game = PlayerSession.Returning(out p, pl => PastTheTutorial(pl, 3000, 100)))
         {
             UpgradeTheMine(game);
-            game.ShowUntil("UI_MessageBox", CONSTSTRING.UPGRADEMODE_ERROR_DIAMONDS);
+            string screen = game.ShowUntil("UI_MessageBox", CONSTSTRING.UPGRADEMODE_ERROR_DIAMONDS, "Btn_Boost_Num \"");
+            int price = int.Parse(System.Text.RegularExpressions.Regex.Match(screen, "Btn_Boost_Num \"(\\d+)\"").Groups[1].Value), gold;
             lock (GameServers.World)
             {
                 Assert.Equal(100, p.MainInfo.Stone);
                 Assert.Equal(1, At(p, 16, 6).LV);
                 Assert.True(p.MainInfo.Map.Find_BuildLvUpInfoS(At(p, 16, 6).Serial) < 0);
+                gold = p.MainInfo.Gold;
+            }
+            // The 1100 stone missing are paid with gems (5.1 kind 2): the upgrade runs, the stone is spent.
+            game.Send("tap Btn_Boost");
+            game.ShowUntil("Lbl_Open_Stone \"0\"");
+            lock (GameServers.World)
+            {
+                Assert.True(p.MainInfo.Map.Find_BuildLvUpInfoS(At(p, 16, 6).Serial) >= 0);
+                Assert.Equal(0, p.MainInfo.Stone);
+                Assert.Equal(gold - price, p.MainInfo.Gold);
             }
         }
     }
@@ -107,11 +146,47 @@ public class CityTests
     public void CollectingFromAFarmThenMovingTheMineAndRecyclingTheCamp()
     {
         World.Player p;
-        using (PlayerSession game = PlayerSession.Returning(out p, pl => PastTheTutorial(pl, 3000, 4000)))
+        RParm boost = new RParm();
+        int boosted = 0;
+        using (PlayerSession game = PlayerSession.Returning(out p, pl =>
+        {
+            PastTheTutorial(pl, 3000, 4000);
+            boost = GameServers.World.Parm(206);
+            boosted = GameServers.World.Levels[2].soutput;
+            // The lair's upgrade ends on its own in a few seconds; the mine is at level 2, just
+            // collected (no bubble), with a normal boost of 100% for an hour that has ended (one
+            // level 2 hour's stone more, lvdetail.dat).
+            LairUpgrading(pl, DateTime.Now.AddSeconds(5));
+            RNet_MainInfo m = pl.MainInfo;
+            m.Map.BuildS[3].LV = 2;
+            m.Map.BuildS[3].GetResTime = DateTime.Now.AddHours(1);
+            RDBBuild_Buff buff = m.Map.BuffInfoS[0];
+            buff.Index = 3;
+            buff.Serial = 4;
+            buff.Effect = 100;
+            buff.EffectTime = 60;
+            buff.N_Buff_EndTime = DateTime.Now.AddMinutes(-1);
+            pl.MainInfo = m;
+        }))
         {
             // Five hours of a level 1 farm: 100 food an hour (lvdetail.dat).
             game.Send("tap Ground 6 6");
             game.ShowUntil("Lbl_Open_Food \"3500\"");
+            // The mine's ended boost is collected (5.10), then a new one bought with gems (5.9, base.dat parameter 206).
+            int gold;
+            lock (GameServers.World)
+                gold = p.MainInfo.Gold;
+            game.Send("tap Ground 16 6");
+            game.ShowUntil("UI_Hint", "Btn_B [button]");
+            game.Send("tap Btn_B");
+            game.ShowUntil("UI_Strengthen", "NBtn [button]");
+            game.Send("tap NBtn");
+            game.ShowUntil("Lbl_Open_Stone \"" + (4000 + boosted) + "\"");
+            game.Send("tap Ground 16 6");
+            game.ShowUntil("UI_Hint", "Btn_B [button]");
+            game.Send("tap Btn_B");
+            game.ShowUntil("UI_Strengthen", "NBtn [button]");
+            game.Send("tap NBtn");
             game.Send("tap Ground 16 6");
             game.ShowUntil("UI_Hint");
             game.Send("tap ListItem_000");
@@ -125,9 +200,13 @@ public class CityTests
             game.ShowUntil("UI_Build_OK_Message", "Btn_OK [button]");
             game.Send("tap UI_Build_OK_Message(Clone)/Btn_OK");
             // The camp gives back its 200 food and 200 stone (datainfo.dat).
-            game.ShowUntil("Lbl_Open_Food \"3700\"", "Lbl_Open_Stone \"4200\"");
+            game.ShowUntil("Lbl_Open_Food \"3700\"", "Lbl_Open_Stone \"" + (4200 + boosted) + "\"");
             lock (GameServers.World)
             {
+                Assert.Equal(7, p.MainInfo.Map.BuildS[1].LV);
+                Assert.True(p.MainInfo.Map.Find_BuildLvUpInfoS(2) < 0);
+                Assert.Equal(gold - boost.N3, p.MainInfo.Gold);
+                Assert.True(p.MainInfo.Map.BuffInfoS[0].N_Buff_EndTime > DateTime.Now);
                 Assert.Equal(104, At(p, 12, 5).ID);
                 Assert.Null(At(p, 16, 6));
                 Assert.Null(At(p, 6, 12));
