@@ -707,6 +707,8 @@ public class Main : MonoBehaviour
         reStartList.Add(FbManager);
         NonSocialMgr = NoneSocialMgr.Instance;
         reStartList.Add(NonSocialMgr);
+        KakaoManager = KakaoManage.Instance;
+        reStartList.Add(KakaoManager);
 
         ISocial = NonSocialMgr;
 

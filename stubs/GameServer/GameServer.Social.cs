@@ -312,4 +312,59 @@ public partial class GameServer
         for (int i = 0; i < 3; i++)
             reply.WriteInt(0);
     }
+
+    /// <summary>
+    /// Invites sent (SendMsg_015_001: kind, the count of Facebook friends invited; SendMsg_015_003:
+    /// kind, one Kakao invite message) -> RcvMsg_015_001 (result, kind) / RcvMsg_015_003: the invite
+    /// count, temporary flag 10019, that UI_Kakao's rewards (base.dat parameters 133..136) reach.
+    /// </summary>
+    void Rcv_015_001(Connection c, ByteArrayBuffer msg)
+    {
+        byte kind = msg.ReadByte();
+        byte count = msg.ReadByte();
+        Invited(c, 1, count, kind);
+    }
+
+    void Rcv_015_003(Connection c, ByteArrayBuffer msg)
+    {
+        Invited(c, 3, 1, msg.ReadByte());
+    }
+
+    void Invited(Connection c, byte sub, int count, byte kind)
+    {
+        Log(c, string.Format("in  (15,{0}) {1} invited, kind {2}{3}", sub, count, kind, PlayerText(c)));
+        _World.AddProgress(c.Player, 10019, count);
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        if (sub == 1)
+            reply.WriteByte(kind);
+        reply.WriteUShort(10019);
+        reply.WriteInt(_World.Progress(c.Player, 10019));
+        Send(c, 15, sub, reply, "result 0, invites " + _World.Progress(c.Player, 10019));
+    }
+
+    /// <summary>
+    /// An invite reward claimed (SendMsg_015_004: parameter 133..136) -> RcvMsg_015_004: item id and
+    /// count, the parameter's N3 and N4 (given as AddCommItem gives them), once (flag N2) when the
+    /// invite count (flag 10019) has reached N1; 1 otherwise.
+    /// </summary>
+    void Rcv_015_004(Connection c, ByteArrayBuffer msg)
+    {
+        byte no = msg.ReadByte();
+        Log(c, string.Format("in  (15,4) invite reward {0}{1}", no, PlayerText(c)));
+        RParm parm = _World.Parm(no);
+        ref RNet_MainInfo m = ref c.Player.MainInfo;
+        if (no < 133 || no > 136 || _World.Progress(c.Player, 10019) < parm.N1 || m.FlagS.GetFlag_Infinity(parm.N2))
+        {
+            Fail(c, 15, 4, string.Format("invites {0} of {1}, or claimed", _World.Progress(c.Player, 10019), parm.N1));
+            return;
+        }
+        m.FlagS.SetFlag_Infinity(parm.N2, true);
+        _World.AddItem(c.Player, (ushort)parm.N3, parm.N4);
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteInt(parm.N3);
+        reply.WriteInt(parm.N4);
+        Send(c, 15, 4, reply, string.Format("result 0, item {0} x{1}", parm.N3, parm.N4));
+    }
 }
