@@ -162,7 +162,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void TheRankScreensFriendsListShowsTheLocalUsersFriendsWhoPlayInTheWorld()
+    public void TheRankScreensFriendsListShowsTheLocalUsersFriendsWhoPlayInTheWorldAndInvitingTheOthersCountsThem()
     {
         GameServers.Start();
         World.Player p;
@@ -172,6 +172,8 @@ public class SocialTests
             for (int id = 1; id <= 50; id++)
                 p.MainInfo.Beginer.SetPass(id);
             p.MainInfo.FlagS.SetFlag_Infinity(153, true);
+            // Flag 409: the home bar shows the invite button (UI_MailShop) instead of the community one.
+            p.MainInfo.FlagS.SetFlag_Infinity(409, true);
             World.Player friend = GameServers.World.FindByAccount("100000000000002@fb") ?? GameServers.World.Login(new RNet_AccountLogin { Account = "100000000000002@fb" });
             friend.Info.GameName = "FriendTwo";
             friend.MainInfo.PointS = 500;
@@ -186,12 +188,27 @@ public class SocialTests
             game.ShowUntil("Btn_kakao_OK [button]");
             game.Send("tap Btn_kakao_OK");
             game.ShowUntil("UI_Main", "Lbl_Open_Food");
+            // Inviting the friends who don't play yet (015_001): the world counts them (flag 10019).
+            int invited;
+            lock (GameServers.World)
+                invited = GameServers.World.Progress(p, 10019);
+            game.Send("tap Btn_Invite");
+            game.ShowUntil("UI_Invite", "Btn_InviteAll [button]");
+            game.ShowUntil("Lbl_Name \"Friend Six\"");
+            game.Send("tap Btn_InviteAll");
+            game.ShowUntil("Lbl_Invite \"[0A2D06]完成\"");
+            System.Threading.Thread.Sleep(2000);
+            // The three local friends who don't play (Facebook/LocalUser.json) are invited.
+            lock (GameServers.World)
+                Assert.Equal(invited + 3, GameServers.World.Progress(p, 10019));
+            game.Send("tap UI_Invite(Clone)/Btn_Back");
             game.Send("tap ListItem_004");
             game.ShowUntil("Btn_Rank [button]");
             game.Send("tap Btn_Rank");
             game.ShowUntil("Tab2_Facebook [button]");
             game.Send("tap Tab2_Facebook");
             game.ShowUntil("UnitInfo1PlayerName_Lbl \"FriendTwo\"", "UnitInfo3Score_Lbl \"500\"");
+
             Assert.DoesNotContain("Exception:", game.Log);
         }
     }
