@@ -419,6 +419,39 @@ public partial class GameServer
     }
 
     /// <summary>
+    /// A building's guard troops set (SendMsg_005_005: index, serial, five troop ids, whether they
+    /// are the castle's general, the general's index) -> RcvMsg_005_005: the building with them. As
+    /// UI_Hint.SetTroop and SceneManage.AssignDefGeneral take them: troops (datainfo.dat kind 0, not
+    /// army type 35) or a general's unit (kind 2), only in the building's TroopNumOfBuild slots.
+    /// </summary>
+    void Rcv_005_005(Connection c, ByteArrayBuffer msg)
+    {
+        ushort index = msg.ReadUShort();
+        int serial = msg.ReadInt();
+        RNet_BuildTroopSet set = new RNet_BuildTroopSet();
+        set.Deserialize(msg);
+        bool general = msg.ReadByte() == 1;
+        ushort generalIndex = msg.ReadUShort();
+        Log(c, string.Format("in  (5,5) guards index {0} serial {1}: {2}, general {3} ({4}){5}", index, serial, string.Join(",", set.TroopIDs), general, generalIndex, PlayerText(c)));
+        RDBBuild b = BuildAt(c.Player.MainInfo, index, serial);
+        DataInfo d = b == null ? new DataInfo() : _World.GetDataInfo(b.ID);
+        for (int i = 0; i < set.TroopIDs.Length; i++)
+        {
+            DataInfo t = _World.GetDataInfo(set.TroopIDs[i]);
+            if (b == null || (set.TroopIDs[i] != 0 && (t.ID == 0 || i >= d.TroopNumOfBuild || !(t.Kind == 0 && t.ArmyType != 35 || general && t.Kind == 2))))
+            {
+                Fail(c, 5, 5, "no such building or troop " + set.TroopIDs[i] + " cannot guard slot " + i);
+                return;
+            }
+        }
+        set.TroopIDs.CopyTo(b.TroopIDS, 0);
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        new RNet_BuildChange { Index = index, Build = b }.Serialize(reply);
+        Send(c, 5, 5, reply, string.Format("result 0, building {0} guards {1}", b.ID, string.Join(",", b.TroopIDS)));
+    }
+
+    /// <summary>
     /// Collecting (SendMsg_005_006: a count of index, serial and the amounts the client counted, then
     /// the collect kind) -> RcvMsg_005_006: the collected buildings with a new collect time, then food,
     /// stone and 1 (the client takes them as its totals). Each farm (army type 15) or mine (14) gives

@@ -132,6 +132,7 @@ public partial class GameServer
             case 5 << 8 | 2: Rcv_005_002(c, msg); break;
             case 5 << 8 | 3: Rcv_005_003(c, msg); break;
             case 5 << 8 | 4: Rcv_005_004(c, msg); break;
+            case 5 << 8 | 5: Rcv_005_005(c, msg); break;
             case 5 << 8 | 6: Rcv_005_006(c, msg); break;
             case 5 << 8 | 7: Rcv_005_007(c, msg); break;
             case 5 << 8 | 9: Rcv_005_009(c, msg); break;

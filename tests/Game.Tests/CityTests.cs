@@ -115,10 +115,15 @@ public class CityTests
     }
 
     [Fact]
-    public void AnUpgradeThePlayerCannotPayForShowsTheGamesOwnMessageAndTheMissingStoneIsPaidWithGems()
+    public void AnUpgradeThePlayerCannotPayForShowsTheGamesOwnMessageAndTheMissingStoneIsPaidWithGemsThenTheCastleGetsGuards()
     {
         World.Player p;
-        using (PlayerSession game = PlayerSession.Returning(out p, pl => PastTheTutorial(pl, 3000, 100)))
+        using (PlayerSession game = PlayerSession.Returning(out p, pl =>
+        {
+            PastTheTutorial(pl, 3000, 100);
+            for (int id = 1; id <= 10; id++)
+                pl.MainInfo.Tech_Tree.SetOpen(id, true);
+        }))
         {
             UpgradeTheMine(game);
             string screen = game.ShowUntil("UI_MessageBox", CONSTSTRING.UPGRADEMODE_ERROR_DIAMONDS, "Btn_Boost_Num \"");
@@ -139,6 +144,19 @@ public class CityTests
                 Assert.Equal(0, p.MainInfo.Stone);
                 Assert.Equal(gold - price, p.MainInfo.Gold);
             }
+            // The castle's guards (5.5): its first slot opens the troop list (the troops open in the
+            // tech tree); troop 1 is picked and sent when the hint closes.
+            game.Send("tap Ground 10 10");
+            game.ShowUntil("UI_Hint", "Sprite_BG_Delegate [button]");
+            game.Send("tap Sprite_BG_Delegate");
+            game.ShowUntil("UI_MenuList", "Sprite_ListItem_0 P001");
+            game.Send("tap ListItem_000");
+            System.Threading.Thread.Sleep(2000);
+            game.Send("tap Ground 20 20");
+            for (int i = 0; i < 10 && At(p, 10, 10).TroopIDS[0] == 0; i++)
+                System.Threading.Thread.Sleep(1000);
+            lock (GameServers.World)
+                Assert.Equal(1, At(p, 10, 10).TroopIDS[0]);
         }
     }
 
