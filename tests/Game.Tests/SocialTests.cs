@@ -212,4 +212,25 @@ public class SocialTests
             Assert.DoesNotContain("Exception:", game.Log);
         }
     }
+
+    /// <summary>
+    /// The Kakao login button of a Kakao-bound device: the game's KakaoManage (Kakao closed in this
+    /// build) logs it and falls back to no social login; nothing throws.
+    /// </summary>
+    [Fact]
+    public void TheKakaoLoginButtonFallsBackToNoSocialLogin()
+    {
+        GameServers.Start();
+        string folder = Directory.CreateTempSubdirectory("game-").FullName;
+        File.WriteAllText(Path.Combine(folder, "SystemFile.xml"), "<SystemFile><CommunityBind>LoginType_Kakao</CommunityBind></SystemFile>");
+        using (PlayerSession game = new PlayerSession(folder))
+        {
+            game.ShowUntil("Btn_LoginKakao [button]");
+            game.Send("tap Btn_LoginKakao");
+            for (int i = 0; i < 10 && !game.Log.Contains("Close Kakao"); i++)
+                System.Threading.Thread.Sleep(1000);
+            Assert.Contains("Close Kakao, Why Call Login?", game.Log);
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+    }
 }
