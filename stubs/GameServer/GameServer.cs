@@ -148,8 +148,12 @@ public partial class GameServer
             case 5 << 8 | 2: Rcv_005_002(c, msg); break;
             case 5 << 8 | 3: Rcv_005_003(c, msg); break;
             case 5 << 8 | 4: Rcv_005_004(c, msg); break;
+            case 5 << 8 | 5: Rcv_005_005(c, msg); break;
             case 5 << 8 | 6: Rcv_005_006(c, msg); break;
             case 5 << 8 | 7: Rcv_005_007(c, msg); break;
+            case 5 << 8 | 9: Rcv_005_009(c, msg); break;
+            case 5 << 8 | 10: Rcv_005_010(c, msg); break;
+            case 5 << 8 | 11: Rcv_005_011(c, msg); break;
             case 5 << 8 | 12: Rcv_005_012(c, msg); break;
             case 5 << 8 | 13: Rcv_005_013(c, msg); break;
             case 8 << 8 | 1: Rcv_008_001(c, msg); break;
@@ -209,6 +213,9 @@ public partial class GameServer
             case 1 << 8 | 83: Rcv_001_083(c, msg); break;
             case 10 << 8 | 5: Rcv_010_005(c, msg); break;
             case 12 << 8 | 2: Rcv_012_002(c, msg); break;
+            case 15 << 8 | 1: Rcv_015_001(c, msg); break;
+            case 15 << 8 | 3: Rcv_015_003(c, msg); break;
+            case 15 << 8 | 4: Rcv_015_004(c, msg); break;
             case 21 << 8 | 1: Rcv_021_001(c, msg); break;
             case 16 << 8 | 2: Rcv_016_002(c, msg); break;
             case 16 << 8 | 3: Rcv_016_003(c, msg); break;
