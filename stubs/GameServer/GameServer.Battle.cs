@@ -91,16 +91,7 @@ public partial class GameServer
         reply.WriteByte(result.Star);
         reply.WriteBool(result.Win);
         m.TroopS.Quant.Serialize(reply);
-        RNet_Reward reward = new RNet_Reward();
-        reward.Clear();
-        reward.AddPoint = m.PointS;
-        reward.Food = m.Food;
-        reward.Stone = m.Stone;
-        reward.Money = m.Gold;
-        reward.LV = m.Lv;
-        reward.Exp = m.Exp;
-        reward.TreasureS = new RNet_Reward_Treasure[0];
-        reward.Serialize(reply);
+        Totals(m).Serialize(reply);
         reply.WriteUShort(0);
         reply.WriteInt(0);
         reply.WriteBool(m.TroopS.IS_TroopOverMax);
@@ -151,5 +142,23 @@ public partial class GameServer
         reply.WriteUShort((ushort)held.Count);
         foreach (RNet_DecTroop t in held)
             t.Serialize(reply);
+    }
+
+    /// <summary>
+    /// A battle result's RNet_Reward: the player's totals after it (points, food, stone, gold, level,
+    /// experience), no treasure.
+    /// </summary>
+    static RNet_Reward Totals(RNet_MainInfo m)
+    {
+        RNet_Reward reward = new RNet_Reward();
+        reward.Clear();
+        reward.AddPoint = m.PointS;
+        reward.Food = m.Food;
+        reward.Stone = m.Stone;
+        reward.Money = m.Gold;
+        reward.LV = m.Lv;
+        reward.Exp = m.Exp;
+        reward.TreasureS = new RNet_Reward_Treasure[0];
+        return reward;
     }
 }

@@ -279,16 +279,7 @@ public partial class GameServer
         KeepRecord(me, def, raid.Value, result, replay, food, stone);
 
         reply.WriteByte(0);
-        RNet_Reward reward = new RNet_Reward();
-        reward.Clear();
-        reward.AddPoint = m.PointS;
-        reward.Food = m.Food;
-        reward.Stone = m.Stone;
-        reward.Money = m.Gold;
-        reward.LV = m.Lv;
-        reward.Exp = m.Exp;
-        reward.TreasureS = new RNet_Reward_Treasure[0];
-        reward.Serialize(reply);
+        Totals(m).Serialize(reply);
         reply.WriteInt(0);
         reply.WriteByte(1);
         reply.WriteUShort(10001);
