@@ -176,6 +176,13 @@ public partial class GameServer
             case 1 << 8 | 80: Rcv_001_080(c, msg); break;
             case 4 << 8 | 9: Rcv_004_009(c, msg); break;
             case 12 << 8 | 1: Rcv_012_001(c, msg); break;
+            // Tutorial (GameServer.Tutorial.cs)
+            case 4 << 8 | 5: Rcv_004_005(c, msg); break;
+            case 9 << 8 | 1: Rcv_009_001(c, msg); break;
+            case 9 << 8 | 2: Rcv_009_002(c, msg); break;
+            case 9 << 8 | 5: Rcv_009_005(c, msg); break;
+            case 14 << 8 | 2: Rcv_014_002(c, msg); break;
+            case 14 << 8 | 14: Rcv_014_014(c, msg); break;
             default:
                 Log(c, string.Format("in  ({0},{1}) {2} bytes{3}: no reply written for this message", mainno, subno, msg.Available, PlayerText(c)));
                 break;

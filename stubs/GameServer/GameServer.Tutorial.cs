@@ -1,0 +1,181 @@
+// Stands in for the game server's tutorial side: the step marks (RDBBeginer) kept one at a time
+// and sent whole, the skip, the tutorial's invitation code, its scripted battle command (the
+// tutorial ally, member 39) and the NPC look chosen in the tutorial or the rank screen.
+using System;
+using LanmeLor.Memory;
+
+public partial class GameServer
+{
+    /// <summary>The tutorial ally's member id, as BeginerManage's alliance steps expect it.</summary>
+    const int TutorialAllyID = 39;
+
+    /// <summary>
+    /// Sets or clears one mark; false when the id has no bit in RDBBeginer's seven bytes.
+    /// </summary>
+    static bool SetMark(RDBBeginer beginer, ushort id, bool pass)
+    {
+        if (id / 8 >= beginer.MarkS.Length)
+            return false;
+        beginer.MarkS[id / 8] = EngineTools.SetBitsBoolean(beginer.MarkS[id / 8], (byte)(id % 8), pass);
+        return true;
+    }
+
+    /// <summary>
+    /// A mark set with the client's marks (SendMsg_009_001: RNet_BeginerMark, ushort mark id, byte
+    /// value) -> RcvMsg_009_001: 0, then the marks the world keeps (RNet_BeginerMark); 2 for an id
+    /// past the marks.
+    /// </summary>
+    void Rcv_009_001(Connection c, ByteArrayBuffer msg)
+    {
+        RNet_BeginerMark client = new RNet_BeginerMark();
+        client.Deserialize(msg);
+        ushort id = msg.ReadUShort();
+        byte value = msg.ReadByte();
+        Log(c, string.Format("in  (9,1) tutorial mark {0}={1}{2}", id, value, PlayerText(c)));
+        RDBBeginer beginer = c.Player.MainInfo.Beginer;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (!SetMark(beginer, id, value != 0))
+        {
+            reply.WriteByte(2);
+            Send(c, 9, 1, reply, "result 2, no such mark");
+            return;
+        }
+        reply.WriteByte(0);
+        new RNet_BeginerMark { BeginerMark = beginer.MarkS }.Serialize(reply);
+        Send(c, 9, 1, reply, "result 0, marks " + BitConverter.ToString(beginer.MarkS));
+    }
+
+    /// <summary>
+    /// One mark's update (SendMsg_009_002: ushort mark id, byte value) -> RcvMsg_009_002: 0; 2 for
+    /// an id past the marks.
+    /// </summary>
+    void Rcv_009_002(Connection c, ByteArrayBuffer msg)
+    {
+        ushort id = msg.ReadUShort();
+        byte value = msg.ReadByte();
+        Log(c, string.Format("in  (9,2) tutorial mark {0}={1}{2}", id, value, PlayerText(c)));
+        byte result = SetMark(c.Player.MainInfo.Beginer, id, value != 0) ? (byte)0 : (byte)2;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(result);
+        Send(c, 9, 2, reply, "result " + result);
+    }
+
+    /// <summary>
+    /// The tutorial skipped (SendMsg_009_005, no payload; the client has sent flag 153 and its marks
+    /// already) -> RcvMsg_009_005: 0 once the world holds the skip flag 153, else 1.
+    /// </summary>
+    void Rcv_009_005(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (9,5) tutorial skipped" + PlayerText(c));
+        byte result = c.Player.MainInfo.FlagS.GetFlag_Infinity(153) ? (byte)0 : (byte)1;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(result);
+        Send(c, 9, 5, reply, "result " + result + ", flag 153 " + (result == 0 ? "set" : "not set"));
+    }
+
+    /// <summary>
+    /// The NPC look chosen (SendMsg_004_005: byte icon) -> RcvMsg_004_005: 0, icon, gold left. The
+    /// first change (flag 79 unset) is free, later ones cost sale product 31's gems; 1 for too few.
+    /// </summary>
+    void Rcv_004_005(Connection c, ByteArrayBuffer msg)
+    {
+        byte icon = msg.ReadByte();
+        Log(c, string.Format("in  (4,5) NPC look {0}{1}", icon, PlayerText(c)));
+        RNet_MainInfo m = c.Player.MainInfo;
+        SaleProductData product;
+        int price = !m.FlagS.GetFlag_Infinity(79) || !_World.SaleProducts.TryGetValue(31, out product) ? 0 : product.Ruby;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (m.Gold < price)
+        {
+            reply.WriteByte(1);
+            Send(c, 4, 5, reply, string.Format("result 1, gold {0} of {1}", m.Gold, price));
+            return;
+        }
+        m.Gold -= price;
+        m.Local_Npc_ICON_ID = icon;
+        m.FlagS.SetFlag_Infinity(79, true);
+        reply.WriteByte(0);
+        reply.WriteByte(icon);
+        reply.WriteInt(m.Gold);
+        Send(c, 4, 5, reply, string.Format("result 0, icon {0}, gold {1}", icon, m.Gold));
+    }
+
+    /// <summary>
+    /// Joining an inviter's alliance with the invitation code (the inviter's id) (SendMsg_014_002:
+    /// StringByByte code) -> RcvMsg_014_002: 0, then 0 joined: gold (the first join adds base.dat
+    /// parameter 19's N1), the inviter's id, icon, Facebook id and name (30 chars); or a failure:
+    /// 1 no such player, 2 an alliance full (parameter 27's N1), 3 oneself or a member already;
+    /// then gold.
+    /// </summary>
+    void Rcv_014_002(Connection c, ByteArrayBuffer msg)
+    {
+        string code = msg.ReadStringByByte();
+        Log(c, string.Format("in  (14,2) invitation code '{0}'{1}", code, PlayerText(c)));
+        int id;
+        World.Player p = c.Player, other = int.TryParse(code, out id) ? _World.FindByID(id) : null;
+        RNet_MainInfo m = p.MainInfo;
+        int max = _World.Parm(27).N1;
+        byte result = 0;
+        if (other == null)
+            result = 1;
+        else if (other == p || Array.Exists(m.Mail.AllianceMember, x => x.MemberID == other.ID))
+            result = 3;
+        else if (m.Mail.Alliance.MemberCount >= max || other.MainInfo.Mail.Alliance.MemberCount >= max)
+            result = 2;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteByte(result);
+        if (result != 0)
+        {
+            reply.WriteInt(m.Gold);
+            Send(c, 14, 2, reply, string.Format("result 0/{0}, gold {1}", result, m.Gold));
+            return;
+        }
+        if (!m.FlagS.GetFlag_Infinity(201))
+        {
+            m.FlagS.SetFlag_Infinity(201, true);
+            m.Gold += _World.Parm(19).N1;
+        }
+        m.Mail.AddAllianceMember(MemberOf(other));
+        other.MainInfo.Mail.AddAllianceMember(MemberOf(p));
+        string name = other.Info.GameName.TrimEnd((char)0);
+        char[] chars = new char[30];
+        name.CopyTo(0, chars, 0, Math.Min(name.Length, chars.Length));
+        reply.WriteInt(m.Gold);
+        reply.WriteInt(other.ID);
+        reply.WriteByte(other.MainInfo.Local_Npc_ICON_ID);
+        reply.WriteLong(other.MainInfo.Mail.Alliance.FBID);
+        reply.WriteCharS(chars);
+        Send(c, 14, 2, reply, string.Format("result 0/0, gold {0}, joined {1}", m.Gold, other.ID));
+    }
+
+    /// <summary>
+    /// The tutorial's battle command (SendMsg_014_014, no payload) -> RcvMsg_014_014: 0, then the
+    /// tutorial ally (member 39) that the alliance steps lead the player to; the world keeps it as
+    /// the player's first member. 1 when the alliance is full (base.dat parameter 27's N1).
+    /// </summary>
+    void Rcv_014_014(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (14,14) battle command" + PlayerText(c));
+        RDBMail mail = c.Player.MainInfo.Mail;
+        RDBAllianceMember ally = Array.Find(mail.AllianceMember, x => x.MemberID == TutorialAllyID);
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (ally == null && mail.Alliance.MemberCount >= _World.Parm(27).N1)
+        {
+            reply.WriteByte(1);
+            Send(c, 14, 14, reply, "result 1, the alliance is full");
+            return;
+        }
+        if (ally == null)
+        {
+            ally = new RDBAllianceMember();
+            ally.MemberID = TutorialAllyID;
+            ally.Lv = 1;
+            ally.AddTime = DateTime.Now.CSharpToDelphiTime();
+            mail.AddAllianceMember(ally);
+        }
+        reply.WriteByte(0);
+        ally.Serialize(reply);
+        Send(c, 14, 14, reply, string.Format("result 0, member {0}, {1} members", ally.MemberID, mail.Alliance.MemberCount));
+    }
+}
