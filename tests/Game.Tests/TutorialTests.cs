@@ -1,3 +1,4 @@
+using System;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -33,5 +34,42 @@ public class TutorialTests
             }
             Assert.DoesNotContain("Exception", game.Log);
         }
+    }
+
+    /// <summary>
+    /// A player past the three mission battles (flags 147-149, marks 1-3, the stone and crystals
+    /// they brought) is led to the dragon lair: its panel (step 7), upgrade (8), OK (9) and finish
+    /// (10); the world keeps the lair at level 2, and marks 5 and 6 once the game quits.
+    /// </summary>
+    [Fact]
+    public void APlayerPastTheMissionBattlesIsLedToUpgradeTheDragonLair()
+    {
+        World.Player player;
+        using (PlayerSession game = PlayerSession.Returning(out player, p =>
+        {
+            p.MainInfo.Beginer.MarkS = new byte[7];
+            for (ushort mark = 1; mark <= 3; mark++)
+                p.MainInfo.Beginer.SetPass(mark);
+            foreach (ushort flag in new ushort[] { 262, 239, 147, 148, 149 })
+                p.MainInfo.FlagS.SetFlag_Infinity(flag, true);
+            p.MainInfo.Stone = 6000;
+            p.MainInfo.ItemS.Quant[1] = 10;
+        }))
+        {
+            game.ShowUntil("Lbl_Info_1 \"Message 6.\"");
+            game.Send("tap Ground 15 10");
+            game.ShowUntil("UI_Hint", "Lbl_Level \"LV 1\"", "Btn_L [button]");
+            game.Send("tap Btn_L");
+            game.ShowUntil("UI_LvupDetail", "Lbl_Stone \"4800\"");
+            game.Send("tap Btn_OK");
+            game.ShowUntil("Lbl_Info_1 \"Message 7.\\nMessage 77.\"", "Btn_Finish [button]");
+            game.Send("tap Btn_Finish");
+            game.ShowUntil("Lbl_Level \"LV 2\"");
+            lock (GameServers.World)
+                Assert.Equal(2, Array.Find(player.MainInfo.Map.BuildS, b => b.ID == 103).LV);
+        }
+        // The marks passed go to the server in one batch (9,3) as the game quits.
+        lock (GameServers.World)
+            Assert.True(player.MainInfo.Beginer.Pass(5) && player.MainInfo.Beginer.Pass(6));
     }
 }
