@@ -383,6 +383,8 @@ public partial class World
                 for (int y = 0; y < info.BuildSize; y++)
                     m.Map.RoadS[b.X + info.BuildSize, b.Y + y] = 1;
         }
+        // The road the tutorial's build step (BeginerManage STEP_22) points at and extends.
+        m.Map.RoadS[10, 2] = 1;
         p.MainInfo = m;
 
         _Players[p.ID] = p;
