@@ -233,6 +233,12 @@ public partial class GameServer
             case 20 << 8 | 1: Rcv_020_001(c, msg); break;
             case 20 << 8 | 2: Rcv_020_002(c, msg); break;
             case 20 << 8 | 3: Rcv_020_003(c, msg); break;
+            // Tutorial (GameServer.Tutorial.cs)
+            case 9 << 8 | 1: Rcv_009_001(c, msg); break;
+            case 9 << 8 | 2: Rcv_009_002(c, msg); break;
+            case 9 << 8 | 5: Rcv_009_005(c, msg); break;
+            case 14 << 8 | 2: Rcv_014_002(c, msg); break;
+            case 14 << 8 | 14: Rcv_014_014(c, msg); break;
             default:
                 Log(c, string.Format("in  ({0},{1}) {2} bytes{3}: no reply written for this message", mainno, subno, msg.Available, PlayerText(c)));
                 break;

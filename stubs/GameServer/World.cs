@@ -468,6 +468,8 @@ public partial class World
             m.TroopS.Quant[troop[0]] = troop[2];
         }
         m.TroopS.Max_TroopCamp = CampMax(m);
+        // The road the tutorial's build step (BeginerManage STEP_22) points at and extends.
+        m.Map.RoadS[10, 2] = 1;
         p.MainInfo = m;
 
         _Players[p.ID] = p;

@@ -1,0 +1,75 @@
+using System;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>The tutorial (BeginerManage, UI_Beginer, UI_Helper) as a new player follows it.</summary>
+[Collection("Player")]
+public class TutorialTests
+{
+    /// <summary>
+    /// From the start: the opening panel, the replay battle, the naming, then step 3's panel (mail 78)
+    /// and the war entry it points at; the world keeps the marks and flags the steps passed.
+    /// </summary>
+    [Fact]
+    public void ANewPlayerFollowsTheTutorialFromTheOpeningToTheWarEntry()
+    {
+        using (PlayerSession game = new PlayerSession())
+        {
+            game.ShowUntil("Btn_LoginFast [button]");
+            game.Send("tap Btn_LoginFast");
+            game.ShowUntil("Btn_kakao_OK [button]");
+            game.Send("tap Btn_kakao_OK");
+            game.ShowUntil("UI_Beginer", "Sprite_BG_1 [button]");
+            game.Send("tap Sprite_BG_1");
+            game.ShowUntil("Btn_EndBattle [button]");
+            game.Send("tap Btn_EndBattle");
+            string name = Regex.Match(game.ShowUntil("Input_Name [button] input \""), "Input_Name \\[button\\] input \"([^\"]+)\"").Groups[1].Value;
+            game.Send("tap Btn_Submit");
+            game.ShowUntil("Lbl_Name \"" + name + "\"", "Lbl_Info_1 \"Message 78.\"", "ListItem_001 [button]", "Lbl_ListItem_1 \"戰鬥\"");
+            lock (GameServers.World)
+            {
+                World.Player p = GameServers.World.FindByName(name);
+                Assert.True(p.MainInfo.Beginer.Pass(1) && p.MainInfo.Beginer.Pass(2) && !p.MainInfo.Beginer.Pass(3));
+                Assert.True(p.MainInfo.FlagS.GetFlag_Infinity(262) && p.MainInfo.FlagS.GetFlag_Infinity(239));
+            }
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+    }
+
+    /// <summary>
+    /// A player past the three mission battles (flags 147-149, marks 1-3, the stone and crystals
+    /// they brought) is led to the dragon lair: its panel (step 7), upgrade (8), OK (9) and finish
+    /// (10); the world keeps the lair at level 2, and marks 5 and 6 once the game quits.
+    /// </summary>
+    [Fact]
+    public void APlayerPastTheMissionBattlesIsLedToUpgradeTheDragonLair()
+    {
+        World.Player player;
+        using (PlayerSession game = PlayerSession.Returning(out player, p =>
+        {
+            p.MainInfo.Beginer.MarkS = new byte[7];
+            for (ushort mark = 1; mark <= 3; mark++)
+                p.MainInfo.Beginer.SetPass(mark);
+            foreach (ushort flag in new ushort[] { 262, 239, 147, 148, 149 })
+                p.MainInfo.FlagS.SetFlag_Infinity(flag, true);
+            p.MainInfo.Stone = 6000;
+            p.MainInfo.ItemS.Quant[1] = 10;
+        }))
+        {
+            game.ShowUntil("Lbl_Info_1 \"Message 6.\"");
+            game.Send("tap Ground 15 10");
+            game.ShowUntil("UI_Hint", "Lbl_Level \"LV 1\"", "Btn_L [button]");
+            game.Send("tap Btn_L");
+            game.ShowUntil("UI_LvupDetail", "Lbl_Stone \"4800\"");
+            game.Send("tap Btn_OK");
+            game.ShowUntil("Lbl_Info_1 \"Message 7.\\nMessage 77.\"", "Btn_Finish [button]");
+            game.Send("tap Btn_Finish");
+            game.ShowUntil("Lbl_Level \"LV 2\"");
+            lock (GameServers.World)
+                Assert.Equal(2, Array.Find(player.MainInfo.Map.BuildS, b => b.ID == 103).LV);
+        }
+        // The marks passed go to the server in one batch (9,3) as the game quits.
+        lock (GameServers.World)
+            Assert.True(player.MainInfo.Beginer.Pass(5) && player.MainInfo.Beginer.Pass(6));
+    }
+}
