@@ -6,11 +6,10 @@ using Xunit;
 [Collection("Player")]
 public class BootTests
 {
-    static int PlayerCount()
+    /// <summary>The player id the game saved with its account (other tests' players come and go meanwhile).</summary>
+    static int SavedPlayerID(string folder)
     {
-        int n = 0;
-        while (GameServers.World.FindByID(World.FirstID + n) != null) n++;
-        return n;
+        return int.Parse(System.Xml.Linq.XDocument.Load(Path.Combine(folder, "SystemFile.xml")).Root.Element("PlayerID").Value);
     }
 
     static string LoginAsGuest(PlayerSession game)
@@ -37,14 +36,16 @@ public class BootTests
     [Fact]
     public void GuestLoginReachesTheMainCityWithTheServersPlayer()
     {
+        string screen, folder;
         using (PlayerSession game = new PlayerSession())
         {
-            string screen = LoginAsGuest(game);
-            World.Player player = GameServers.World.FindByID(World.FirstID + PlayerCount() - 1);
-            Assert.Contains("Lbl_Open_Food \"" + player.MainInfo.Food + "\"", screen);
-            Assert.Contains("Lbl_Open_Stone \"" + player.MainInfo.Stone + "\"", screen);
-            Assert.Contains("Lbl_Open_Money \"" + player.MainInfo.Gold + "\"", screen);
+            screen = LoginAsGuest(game);
+            folder = game.Persistent;
         }
+        World.Player player = GameServers.World.FindByID(SavedPlayerID(folder));
+        Assert.Contains("Lbl_Open_Food \"" + player.MainInfo.Food + "\"", screen);
+        Assert.Contains("Lbl_Open_Stone \"" + player.MainInfo.Stone + "\"", screen);
+        Assert.Contains("Lbl_Open_Money \"" + player.MainInfo.Gold + "\"", screen);
     }
 
     [Fact]
@@ -56,34 +57,36 @@ public class BootTests
             LoginAsGuest(game);
             folder = game.Persistent;
         }
-        int players = PlayerCount();
+        int id = SavedPlayerID(folder);
         string table = Path.Combine(folder, "Android", "Assetbundle", "Data", "base.dat");
         System.DateTime downloaded = File.GetLastWriteTimeUtc(table);
         using (PlayerSession game = new PlayerSession(folder))
         {
-            game.ShowUntil("Lbl_InvitationCode \"ID : " + (World.FirstID + players - 1) + "\"", "Btn_LoginGen [button]");
+            game.ShowUntil("Lbl_InvitationCode \"ID : " + id + "\"", "Btn_LoginGen [button]");
             game.Send("tap Btn_LoginGen");
             game.ShowUntil("UI_Main", "Lbl_Open_Food");
         }
-        Assert.Equal(players, PlayerCount());
+        Assert.Equal(id, SavedPlayerID(folder));
         Assert.Equal(downloaded, File.GetLastWriteTimeUtc(table));
     }
 
     [Fact]
     public void TheTutorialsNamingStepNamesThePlayerOnTheServer()
     {
+        string name, folder;
         using (PlayerSession game = new PlayerSession())
         {
             LoginAsGuest(game);
+            folder = game.Persistent;
             game.ShowUntil("UI_Beginer", "Sprite_BG_1 [button]");
             game.Send("tap Sprite_BG_1");
             game.ShowUntil("Btn_EndBattle [button]");
             game.Send("tap Btn_EndBattle");
             Match input = Regex.Match(game.ShowUntil("Input_Name [button] input \""), "Input_Name \\[button\\] input \"([^\"]+)\"");
-            string name = input.Groups[1].Value;
+            name = input.Groups[1].Value;
             game.Send("tap Btn_Submit");
-            string screen = game.ShowUntil("UI_Main", "Lbl_Name \"" + name + "\"");
-            Assert.Equal(name, GameServers.World.FindByID(World.FirstID + PlayerCount() - 1).Info.GameName.TrimEnd((char)0));
+            game.ShowUntil("UI_Main", "Lbl_Name \"" + name + "\"");
         }
+        Assert.Equal(name, GameServers.World.FindByID(SavedPlayerID(folder)).Info.GameName.TrimEnd((char)0));
     }
 }
