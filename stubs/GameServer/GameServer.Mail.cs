@@ -2,6 +2,7 @@
 // records, text messages, the friend alliance) and the server mails with items, kept in World; the
 // 000_004 push when World.SendMail reaches an online player.
 using System;
+using System.Collections.Generic;
 using LanmeLor.Memory;
 
 public partial class GameServer
@@ -355,6 +356,66 @@ public partial class GameServer
     }
 
     /// <summary>
+    /// The research goal (UI_MailBox.GetGoalPoint): the castle level's food and stone store maxima
+    /// (lvdetail.dat) times base.dat parameter 48's N1 / N2, each side apart.
+    /// </summary>
+    int GoalSide(byte castleLv, bool stone)
+    {
+        LevelData lv;
+        if (castleLv == 0 || !_World.Levels.TryGetValue(castleLv, out lv))
+            return 0;
+        RParm parm = _World.Parm(48);
+        return (stone ? lv.stonemax : lv.foodmax) * parm.N1 / parm.N2;
+    }
+
+    /// <summary>
+    /// The research list refreshed for base.dat parameter 28's N2 gems (SendMsg_014_016: byte kind)
+    /// -> RcvMsg_014_016: RDBResearchID, the gold left. The six slots are drawn from item.dat's
+    /// food, ore, gem and item rows (species 1, 2, 3, 9) for the castle's level: food and ore as
+    /// much as the goal's side of them, one of the others; none chosen. The first use sets flag
+    /// 403 and gives item 701, as the client does. 250 (the game's too-few-gems message) when
+    /// the gold is short.
+    /// </summary>
+    void Rcv_014_016(Connection c, ByteArrayBuffer msg)
+    {
+        byte kind = msg.ReadByte();
+        Log(c, string.Format("in  (14,16) refresh the research list, kind {0}{1}", kind, PlayerText(c)));
+        RNet_MainInfo m = c.Player.MainInfo;
+        int price = _World.Parm(28).N2;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (m.Gold < price)
+        {
+            reply.WriteByte(250);
+            Send(c, 14, 16, reply, string.Format("result 250, gold {0} of {1}", m.Gold, price));
+            return;
+        }
+        m.Gold -= price;
+        List<ItemData> goods = new List<ItemData>();
+        foreach (ItemData item in _World.Items.Values)
+            if (item.Species <= 3 && item.Species >= 1 || item.Species == 9)
+                goods.Add(item);
+        byte castleLv = CastleLv(m);
+        RDBResearchID research = m.ResearchID;
+        for (int i = 0; i < research.ID.Length; i++)
+        {
+            ItemData item = goods[Random.Shared.Next(goods.Count)];
+            research.ID[i] = item.ID;
+            research.Num[i] = (ushort)(item.Species == 1 || item.Species == 2 ? Math.Min(ushort.MaxValue, GoalSide(castleLv, item.Species == 2)) : 1);
+            research.CastleLv[i] = castleLv;
+        }
+        research.SelectIndex = 0;
+        if (!m.FlagS.GetFlag_Infinity(403))
+        {
+            m.FlagS.SetFlag_Infinity(403, true);
+            m.Equipment.AddEquipment(701, 1);
+        }
+        reply.WriteByte(0);
+        research.Serialize(reply);
+        reply.WriteInt(m.Gold);
+        Send(c, 14, 16, reply, string.Format("result 0, research {0}, gold {1}", string.Join(",", research.ID), m.Gold));
+    }
+
+    /// <summary>
     /// The tavern's table: a research chosen (SendMsg_014_017: byte slot 1..6) -> RcvMsg_014_017:
     /// RDBResearchID. 1 for an empty or unknown slot.
     /// </summary>
@@ -374,6 +435,52 @@ public partial class GameServer
         reply.WriteByte(0);
         research.Serialize(reply);
         Send(c, 14, 17, reply, string.Format("result 0, research {0} chosen", research.ID[slot - 1]));
+    }
+
+    /// <summary>
+    /// The transformation: the chosen research tried with the warehouse's food and stone
+    /// (SendMsg_014_018, sent at more than 80% of the goal) -> RcvMsg_014_018: RDBResearchID, the
+    /// warehouse emptied either way. It succeeds with the chance of the goal's share reached
+    /// (always at 100%): 0, the slot's item (item.dat species as the client's GetResearchItem
+    /// counts it) is given and the slot's ID left 0; else 100 (the game's "research failed"),
+    /// none chosen. 1 when nothing is chosen or 80% isn't reached.
+    /// </summary>
+    void Rcv_014_018(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (14,18) try the research" + PlayerText(c));
+        World.Player p = c.Player;
+        RNet_MainInfo m = p.MainInfo;
+        RDBResearchID research = m.ResearchID;
+        int slot = research.SelectIndex - 1;
+        int goal = slot < 0 || slot >= research.ID.Length ? 0 : GoalSide(research.CastleLv[slot], false) + GoalSide(research.CastleLv[slot], true);
+        int rate = goal == 0 ? 0 : Math.Min(goal, m.Mail.Alliance.WFood + m.Mail.Alliance.WStone) * 100 / goal;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (rate <= 80)
+        {
+            reply.WriteByte(1);
+            Send(c, 14, 18, reply, string.Format("result 1, slot {0}, {1}% of the goal", slot + 1, rate));
+            return;
+        }
+        m.Mail.Alliance.WFood = 0;
+        m.Mail.Alliance.WStone = 0;
+        research.SelectIndex = 0;
+        byte result = (byte)(Random.Shared.Next(100) < rate ? 0 : 100);
+        string text = "failed";
+        if (result == 0)
+        {
+            ushort id = research.ID[slot];
+            research.ID[slot] = 0;
+            text = string.Format("item {0} x{1} given", id, research.Num[slot]);
+            if (_World.Items[id].Species == 8)
+                m.TroopS.AddTroopQuant(id > 500 ? id - 500 : id, (byte)Math.Min(255, (int)research.Num[slot]));
+            else if (_World.Items[id].Species == 12)
+                m.Equipment.AddEquipment(id, (byte)Math.Min(255, (int)research.Num[slot]));
+            else
+                _World.AddItem(p, id, research.Num[slot]);
+        }
+        reply.WriteByte(result);
+        research.Serialize(reply);
+        Send(c, 14, 18, reply, string.Format("result {0}, {1}% of the goal, {2}; food {3} stone {4} gold {5}", result, rate, text, m.Food, m.Stone, m.Gold));
     }
 
     /// <summary>

@@ -202,7 +202,9 @@ public partial class GameServer
             case 14 << 8 | 5: Rcv_014_005(c, msg); break;
             case 14 << 8 | 7: Rcv_014_007(c, msg); break;
             case 14 << 8 | 15: Rcv_014_015(c, msg); break;
+            case 14 << 8 | 16: Rcv_014_016(c, msg); break;
             case 14 << 8 | 17: Rcv_014_017(c, msg); break;
+            case 14 << 8 | 18: Rcv_014_018(c, msg); break;
             case 14 << 8 | 19: Rcv_014_019(c, msg); break;
             case 14 << 8 | 21: Rcv_014_021(c, msg); break;
             case 14 << 8 | 22: Rcv_014_022(c, msg); break;

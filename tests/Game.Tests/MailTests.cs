@@ -165,4 +165,48 @@ public class MailTests
                 Assert.Contains(friend.MainInfo.Mail.AllianceMember, m => m.MemberID == p.ID);
         }
     }
+    [Fact]
+    public void TheChosenResearchIsWonWithAFullWarehouseAndTheListRefreshedForGems()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, q =>
+        {
+            Prepare(q).MainInfo.Gold = 100;
+            q.MainInfo.ResearchID.ID[0] = 1;
+            q.MainInfo.ResearchID.Num[0] = 500;
+            q.MainInfo.ResearchID.CastleLv[0] = 1;
+            q.MainInfo.ResearchID.SelectIndex = 1;
+            q.MainInfo.Mail.Alliance.WFood = 1500;
+            q.MainInfo.Mail.Alliance.WStone = 1500;
+        }))
+        {
+            World world = GameServers.World;
+            int food;
+            lock (world)
+                food = p.MainInfo.Food;
+            game.Send("tap Btn_Mail");
+            game.ShowUntil("UI_MailBox", "Tab5_Alliance [button]");
+            game.Send("tap Tab5_Alliance");
+            game.ShowUntil("AllianceGetButton [button]");
+            game.Send("tap AllianceGetButton");
+            game.ShowUntil("MergeGainItemBlackBG");
+            game.Send("tap MergeGainItemBlackBG");
+            game.ShowUntil("研發成功，獲得研發物品！");
+            lock (world)
+            {
+                Assert.Equal(food + 500, p.MainInfo.Food);
+                Assert.Equal(0, p.MainInfo.ResearchID.ID[0]);
+                Assert.Equal(0, p.MainInfo.Mail.Alliance.WFood);
+            }
+            game.Send("tap Btn_OK");
+            game.Send("tap AllianceReserchNotChooseBG");
+            game.ShowUntil("Btn_Refresh [button]");
+            game.Send("tap Btn_Refresh");
+            game.ShowUntil("花費 10 鑽石刷新所有的研發項目", "Btn_OK [button]");
+            game.Send("tap Btn_OK");
+            game.ShowUntil("RubyNumber \"90\"");
+            lock (world)
+                Assert.DoesNotContain((ushort)0, p.MainInfo.ResearchID.ID);
+        }
+    }
 }
