@@ -407,7 +407,7 @@ public partial class GameServer
         if (!m.FlagS.GetFlag_Infinity(403))
         {
             m.FlagS.SetFlag_Infinity(403, true);
-            m.Equipment.AddEquipment(701, 1);
+            SetItemCount(ref m, 701, Math.Min(255, ItemCount(m, 701) + 1));
         }
         reply.WriteByte(0);
         research.Serialize(reply);
@@ -474,7 +474,7 @@ public partial class GameServer
             if (_World.Items[id].Species == 8)
                 m.TroopS.AddTroopQuant(id > 500 ? id - 500 : id, (byte)Math.Min(255, (int)research.Num[slot]));
             else if (_World.Items[id].Species == 12)
-                m.Equipment.AddEquipment(id, (byte)Math.Min(255, (int)research.Num[slot]));
+                SetItemCount(ref m, id, Math.Min(255, ItemCount(m, id) + research.Num[slot]));
             else
                 _World.AddItem(p, id, research.Num[slot]);
         }
