@@ -35,7 +35,7 @@ public class RDBGeneralBag : IByteArraySerialize
 	{	
 		// A zero entry in AtkGeneral or DefGeneral means the position is unassigned, because index
 		// 0 is never a valid general slot.
-		AtkGeneral = new ushort[5];
+		AtkGeneral = new ushort[4];
 		DefGeneral = 0;
 		GeneralS = new RDBGeneralSpace[101];
 		for(int i = 0; i<GeneralS.Length; i++)
@@ -836,7 +836,7 @@ public class RDBGeneralBag : IByteArraySerialize
 	/// </summary>
 	public bool IsAttacking(int serverIndex)
 	{
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < 4; i++)
 		{
 			if (serverIndex == AtkGeneral[i])
 			{

@@ -592,9 +592,9 @@ public partial class GameServer
     }
 
     /// <summary>
-    /// The generals on duty (SendMsg_016_003: four attack indexes, then the defender's) ->
-    /// RcvMsg_016_003: 0 and the five indexes kept; 1 when an index holds no general or is given
-    /// twice. A request of another length (the attack team alone) gets no reply.
+    /// The generals on duty (SendMsg_016_003, both overloads: the four attack indexes, then the
+    /// defender's) -> RcvMsg_016_003: 0 and the five indexes kept; 1 when an index holds no general
+    /// or is given twice. A request of another length gets no reply.
     /// </summary>
     void Rcv_016_003(Connection c, ByteArrayBuffer msg)
     {

@@ -17,6 +17,29 @@ public class ArmyTests
             if (b.ID == 103) b.LV = lv;
     }
 
+    /// <summary>Past the tutorial, with general cards (item.dat ids) at level 1 resting in bag slots 1, 2 ...</summary>
+    static Action<World.Player> WithGenerals(params ushort[] ids)
+    {
+        return pl =>
+        {
+            PastTutorial(pl);
+            for (int i = 0; i < ids.Length; i++)
+            {
+                pl.MainInfo.GeneralBag.GeneralS[i + 1].ID = ids[i];
+                pl.MainInfo.GeneralBag.GeneralS[i + 1].Lv = 1;
+            }
+        };
+    }
+
+    /// <summary>The camp's general screen, from the menu list's troops.</summary>
+    static void OpenGenerals(PlayerSession game, params string[] texts)
+    {
+        game.Send("tap ListItem_002");
+        game.ShowUntil("UI_Troop", "Btn_General [button]");
+        game.Send("tap Btn_General");
+        game.ShowUntil(texts);
+    }
+
     /// <summary>Polls the world (locked) until the condition holds.</summary>
     static void WorldUntil(Func<bool> condition)
     {
@@ -124,19 +147,10 @@ public class ArmyTests
     public void SellingAGeneralFromTheCampsGeneralScreenGivesItsPriceInStone()
     {
         World.Player p;
-        using (PlayerSession game = PlayerSession.Returning(out p, pl =>
+        // Two general cards (item.dat 16 Arthur, 17 Robin) resting in the bag.
+        using (PlayerSession game = PlayerSession.Returning(out p, WithGenerals(16, 17)))
         {
-            PastTutorial(pl);
-            // Two general cards (item.dat 16 Arthur, 17 Robin) resting in the bag.
-            pl.MainInfo.GeneralBag.GeneralS[1].ID = 16;
-            pl.MainInfo.GeneralBag.GeneralS[2].ID = 17;
-            pl.MainInfo.GeneralBag.GeneralS[1].Lv = pl.MainInfo.GeneralBag.GeneralS[2].Lv = 1;
-        }))
-        {
-            game.Send("tap ListItem_002");
-            game.ShowUntil("UI_Troop", "Btn_General [button]");
-            game.Send("tap Btn_General");
-            game.ShowUntil("UI_General", "Label_BagCount \"2/10\"");
+            OpenGenerals(game, "UI_General", "Label_BagCount \"2/10\"");
             game.Send("tap Btn_MainInfo_Sell");
             game.ShowUntil("UI_GeneralCommon", "Lbl_Name \"Robin\"");
             game.Send("tap ChooseContent001/Btn_Choose");
@@ -176,6 +190,32 @@ public class ArmyTests
                 Assert.Equal(0, p.MainInfo.TroopS.LvUpInfo[0].ID);
                 Assert.Equal(90, p.MainInfo.Gold);
             }
+        }
+    }
+
+    /// <summary>The (16,3) team is kept in World: the next login shows Arthur in it.</summary>
+    [Fact]
+    public void AssigningARestingGeneralPutsHimInTheAttackTeam()
+    {
+        World.Player p;
+        string folder;
+        using (PlayerSession game = PlayerSession.Returning(out p, WithGenerals(16)))
+        {
+            OpenGenerals(game, "UI_General", "Label_BagCount \"1/10\"");
+            game.Send("tap GeneralContent_000/Btn_General");
+            game.ShowUntil("Label_GeneralInfo_Name \"Arthur\"", "Label_GeneralInfo_Right \"出戰\"");
+            game.Send("tap Btn_GeneralInfo_Right");
+            game.ShowUntil("Label_GeneralInfo_Right \"休息\"");
+            lock (GameServers.World)
+                Assert.Equal(new ushort[] { 1, 0, 0, 0 }, p.MainInfo.GeneralBag.AtkGeneral);
+            folder = game.Persistent;
+        }
+        using (PlayerSession game = new PlayerSession(folder))
+        {
+            game.ShowUntil("Btn_LoginGen [button]");
+            game.Send("tap Btn_LoginGen");
+            game.ShowUntil("UI_Main", "Lbl_Open_Food");
+            OpenGenerals(game, "UI_General", "Label_MainInfo_Atk \"Arthur Lv1\"", "Sprite_GeneralLeader P001");
         }
     }
 }
