@@ -26,6 +26,21 @@ public partial class GameServer
         return (int)Math.Ceiling(seconds * (float)_World.TimeMoney.Money / _World.TimeMoney.UnitTime);
     }
 
+    /// <summary>Kind 1 pays stone alone; kind 2 pays the stone missing in gold (MissingStoneGold).</summary>
+    bool CanPayStone(RNet_MainInfo m, byte kind, int stone)
+    {
+        return kind == 1 ? m.Stone >= stone : m.Gold >= MissingStoneGold(m, stone);
+    }
+
+    /// <summary>Takes the stone there is and the gold for the rest; returns that gold.</summary>
+    int PayStone(ref RNet_MainInfo m, int stone)
+    {
+        int gold = MissingStoneGold(m, stone);
+        m.Gold -= gold;
+        m.Stone = Math.Max(m.Stone - stone, 0);
+        return gold;
+    }
+
     static void SkipEvents(ByteArrayBuffer msg, int count)
     {
         for (int i = 0; i < count; i++)
@@ -309,9 +324,9 @@ public partial class GameServer
     /// <summary>
     /// Level up a troop kind (SendMsg_007_005: troop id, kind 1 stone / 2 gold for the missing
     /// stone, event 9) -> RcvMsg_007_005: RNet_TroopLvUpResult, food, stone, gold, gold used. The
-    /// next level's row of lvinfo.dat gives food, stone, dragon level and minutes. 1 not open or
-    /// at the top, 2 short of food or stone, or the dragon too low, 3 a level up running. Kind 2
-    /// (priced by sale.dat's SaleResourceData, not read here) gets no reply.
+    /// next level's row of lvinfo.dat gives food, stone, dragon level and minutes; kind 2 pays the
+    /// stone missing in gold (MissingStoneGold). 1 not open, at the top or an unknown kind, 2 short of
+    /// food, stone or gold, or the dragon too low, 3 a level up running.
     /// </summary>
     void Rcv_007_005(Connection c, ByteArrayBuffer msg)
     {
@@ -319,22 +334,17 @@ public partial class GameServer
         byte kind = msg.ReadByte();
         SkipEvents(msg, 1);
         Log(c, string.Format("in  (7,5) level up troop {0} kind {1}{2}", id, kind, PlayerText(c)));
-        if (kind != 1)
-        {
-            Log(c, "(7,5) kind " + kind + ": no reply written for this kind");
-            return;
-        }
 
         RNet_MainInfo m = c.Player.MainInfo;
         int lv = Math.Max((int)m.Tech_Tree.TroopSLv[id], 1);
         byte result = 0;
         NpcLevelTableData next = default(NpcLevelTableData);
-        if (!_World.NpcLevels.ContainsKey(id) || !m.Tech_Tree.Opened(id) || lv >= 10)
+        if (!_World.NpcLevels.ContainsKey(id) || !m.Tech_Tree.Opened(id) || lv >= 10 || kind < 1 || kind > 2)
             result = 1;
         else
         {
             next = TroopLevel(id, lv + 1);
-            if (m.Food < next.upgradeFood || m.Stone < next.upgradeMatel || DragonLv(m) < next.dragonLv)
+            if (m.Food < next.upgradeFood || !CanPayStone(m, kind, next.upgradeMatel) || DragonLv(m) < next.dragonLv)
                 result = 2;
             else if (m.TroopS.LvUpInfo[0].ID != 0)
                 result = 3;
@@ -347,7 +357,7 @@ public partial class GameServer
             return;
         }
         m.Food -= next.upgradeFood;
-        m.Stone -= next.upgradeMatel;
+        int gold = PayStone(ref m, next.upgradeMatel);
         m.TroopS.LvUpInfo[0].ID = id;
         m.TroopS.LvUpInfo[0].Time = DateTime.Now.AddMinutes(next.upgradeTime);
         c.Player.MainInfo = m;
@@ -361,8 +371,32 @@ public partial class GameServer
         reply.WriteInt(m.Food);
         reply.WriteInt(m.Stone);
         reply.WriteInt(m.Gold);
+        reply.WriteByte((byte)(gold > 0 ? 1 : 0));
+        Send(c, 7, 5, reply, string.Format("result 0, troop {0} to lv {1} at {2:HH:mm:ss}, food {3} stone {4}, gold -{5} = {6}", id, lv + 1, re.TroopS_LvUp.Time, m.Food, m.Stone, gold, m.Gold));
+    }
+
+    /// <summary>
+    /// Cancel a troop's level up (SendMsg_007_006: troop id) -> RcvMsg_007_006: RNet_TroopLvUpResult
+    /// with the emptied slot. Nothing is paid back (UI_Troop's box says so); 1 when that troop
+    /// isn't levelling up.
+    /// </summary>
+    void Rcv_007_006(Connection c, ByteArrayBuffer msg)
+    {
+        byte id = msg.ReadByte();
+        Log(c, string.Format("in  (7,6) cancel level up of troop {0}{1}", id, PlayerText(c)));
+        RNet_MainInfo m = c.Player.MainInfo;
+        if (id == 0 || m.TroopS.LvUpInfo[0].ID != id)
+        {
+            Fail(c, 7, 6, string.Format("troop {0} is not levelling up", id));
+            return;
+        }
+        m.TroopS.LvUpInfo[0].ID = 0;
+        m.TroopS.LvUpInfo[0].Time = EngineTools.DelphiToCSharpTime(0);
+        c.Player.MainInfo = m;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(0);
-        Send(c, 7, 5, reply, string.Format("result 0, troop {0} to lv {1} at {2:HH:mm:ss}, food {3} stone {4}", id, lv + 1, re.TroopS_LvUp.Time, m.Food, m.Stone));
+        new RNet_TroopLvUpResult { Index = 0, TroopS_LvUp = m.TroopS.LvUpInfo[0] }.Serialize(reply);
+        Send(c, 7, 6, reply, string.Format("result 0, troop {0} level up cancelled at lv {1}", id, m.Tech_Tree.TroopSLv[id]));
     }
 
     /// <summary>
@@ -440,12 +474,60 @@ public partial class GameServer
     }
 
     /// <summary>
+    /// A troop's level and the gold now (SendMsg_007_009: troop id) -> RcvMsg_007_009: troop id,
+    /// level, the player's gold (the handler keeps it as Gold). A level up whose time has come is
+    /// done first; 1 for a troop the tables don't know.
+    /// </summary>
+    void Rcv_007_009(Connection c, ByteArrayBuffer msg)
+    {
+        byte id = msg.ReadByte();
+        Log(c, string.Format("in  (7,9) troop {0} level and gold{1}", id, PlayerText(c)));
+        RNet_MainInfo m = c.Player.MainInfo;
+        if (!_World.NpcLevels.ContainsKey(id))
+        {
+            Fail(c, 7, 9, "no troop " + id);
+            return;
+        }
+        if (m.TroopS.LvUpInfo[0].ID == id && m.TroopS.LvUpInfo[0].Time <= DateTime.Now)
+            FinishLevelUp(m);
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteByte(id);
+        reply.WriteByte(m.Tech_Tree.TroopSLv[id]);
+        reply.WriteInt(m.Gold);
+        Send(c, 7, 9, reply, string.Format("result 0, troop {0} lv {1}, gold {2}", id, m.Tech_Tree.TroopSLv[id], m.Gold));
+    }
+
+    /// <summary>
+    /// The checks of (8,1) and (8,2) on datainfo.dat's row: 1 refused, not known, open already or
+    /// an unknown kind, 2 the needed tech or dragon level missing, 3 too little stone (kind 1) or
+    /// gold (kind 2). A failure is sent and gives null; else the reply begins with 0.
+    /// </summary>
+    ByteArrayBuffer TechReply(Connection c, byte sub, RNet_MainInfo m, ushort tech, byte kind, bool refused, out DataInfo info)
+    {
+        info = default(DataInfo);
+        byte result = 0;
+        if (refused || tech > 200 || !_World.DataInfoS.TryGetValue((byte)tech, out info) || m.Tech_Tree.Opened(tech) || kind < 1 || kind > 2)
+            result = 1;
+        else if ((info.Technology_NeedNo != 0 && !m.Tech_Tree.Opened(info.Technology_NeedNo)) || DragonLv(m) < info.Technology_NeedFortLevel)
+            result = 2;
+        else if (!CanPayStone(m, kind, info.Technology_NeedStone))
+            result = 3;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(result);
+        if (result == 0)
+            return reply;
+        Send(c, 8, sub, reply, string.Format("result {0}, tech {1} kind {2}", result, tech, kind));
+        return null;
+    }
+
+    /// <summary>
     /// Research a technology (SendMsg_008_001: tech id, kind 1 stone / 2 gold for the missing
     /// stone, event 11) -> RcvMsg_008_001: RNet_TechTreeMark, stone, an event flag, the tech id,
     /// gold, gold used, stone spent, a second event flag (none: 0, 0). datainfo.dat's row gives the
     /// tech it needs, the dragon level and the stone; an opened troop kind starts at level 1.
-    /// 1 open already or not known, 2 the needed tech or dragon level missing, 3 too little stone.
-    /// Kind 2 (priced by sale.dat's SaleResourceData, not read here) gets no reply.
+    /// Kind 2 pays the stone missing in gold (MissingStoneGold). 1 open already, not known or an
+    /// unknown kind, 2 the needed tech or dragon level missing, 3 too little stone or gold.
     /// </summary>
     void Rcv_008_001(Connection c, ByteArrayBuffer msg)
     {
@@ -453,28 +535,12 @@ public partial class GameServer
         byte kind = msg.ReadByte();
         SkipEvents(msg, 1);
         Log(c, string.Format("in  (8,1) research tech {0} kind {1}{2}", tech, kind, PlayerText(c)));
-        if (kind != 1)
-        {
-            Log(c, "(8,1) kind " + kind + ": no reply written for this kind");
-            return;
-        }
         RNet_MainInfo m = c.Player.MainInfo;
-        DataInfo info = default(DataInfo);
-        byte result = 0;
-        if (tech > 200 || !_World.DataInfoS.TryGetValue((byte)tech, out info) || m.Tech_Tree.Opened(tech))
-            result = 1;
-        else if ((info.Technology_NeedNo != 0 && !m.Tech_Tree.Opened(info.Technology_NeedNo)) || DragonLv(m) < info.Technology_NeedFortLevel)
-            result = 2;
-        else if (m.Stone < info.Technology_NeedStone)
-            result = 3;
-        ByteArrayBuffer reply = new ByteArrayBuffer();
-        reply.WriteByte(result);
-        if (result != 0)
-        {
-            Send(c, 8, 1, reply, string.Format("result {0}, tech {1}", result, tech));
+        DataInfo info;
+        ByteArrayBuffer reply = TechReply(c, 1, m, tech, kind, false, out info);
+        if (reply == null)
             return;
-        }
-        m.Stone -= info.Technology_NeedStone;
+        int gold = PayStone(ref m, info.Technology_NeedStone);
         m.Tech_Tree.SetOpen(tech, true);
         if (tech <= 100 && m.Tech_Tree.TroopSLv[tech] == 0)
             m.Tech_Tree.TroopSLv[tech] = 1;
@@ -489,35 +555,98 @@ public partial class GameServer
         reply.WriteInt(0);
         reply.WriteUShort(tech);
         reply.WriteInt(m.Gold);
-        reply.WriteByte(0);
+        reply.WriteByte((byte)(gold > 0 ? 1 : 0));
         reply.WriteInt(info.Technology_NeedStone);
         reply.WriteUShort(0);
         reply.WriteInt(0);
-        Send(c, 8, 1, reply, string.Format("result 0, tech {0} open, stone {1}", tech, m.Stone));
+        Send(c, 8, 1, reply, string.Format("result 0, tech {0} open, stone {1}, gold -{2} = {3}", tech, m.Stone, gold, m.Gold));
+    }
+
+    /// <summary>
+    /// Buy a troop technology that has a training battle (SendMsg_008_002: tech id, kind 1 stone /
+    /// 2 gold for the missing stone, event 11) -> RcvMsg_008_002: stone, the tech's training flag
+    /// (GlobalFunction.GetTechEducationFlag) now 1 (bought, UI_LvupDetail then offers the practice),
+    /// the tech id (the talk that starts its training battle), gold, gold used, the stone cost.
+    /// datainfo.dat's row gives the tech it needs, the dragon level and the stone. 1 open, bought
+    /// already, without a training battle (CheckNeedTechEducation) or an unknown kind, 2 the needed
+    /// tech or dragon level missing, 3 too little stone or gold.
+    /// </summary>
+    void Rcv_008_002(Connection c, ByteArrayBuffer msg)
+    {
+        ushort tech = msg.ReadUShort();
+        byte kind = msg.ReadByte();
+        SkipEvents(msg, 1);
+        Log(c, string.Format("in  (8,2) buy tech {0} with its training kind {1}{2}", tech, kind, PlayerText(c)));
+        RNet_MainInfo m = c.Player.MainInfo;
+        DataInfo info;
+        ushort flag = (ushort)Math.Max(GlobalFunction.GetTechEducationFlag(tech), 0);
+        bool refused = !GlobalFunction.CheckNeedTechEducation(tech) || _World.Progress(c.Player, flag) != 0;
+        ByteArrayBuffer reply = TechReply(c, 2, m, tech, kind, refused, out info);
+        if (reply == null)
+            return;
+        int gold = PayStone(ref m, info.Technology_NeedStone);
+        c.Player.MainInfo = m;
+        _World.AddProgress(c.Player, flag, 1);
+        reply.WriteInt(m.Stone);
+        reply.WriteUShort(flag);
+        reply.WriteInt(_World.Progress(c.Player, flag));
+        reply.WriteUShort(tech);
+        reply.WriteInt(m.Gold);
+        reply.WriteByte((byte)(gold > 0 ? 1 : 0));
+        reply.WriteInt(info.Technology_NeedStone);
+        Send(c, 8, 2, reply, string.Format("result 0, tech {0} bought, flag {1} = 1, stone {2}, gold -{3} = {4}", tech, flag, m.Stone, gold, m.Gold));
+    }
+
+    /// <summary>
+    /// The hero skills (SendMsg_018_001) -> RcvMsg_018_001: 0 and the player's RDBSkillS as the
+    /// world keeps it (MainInfo.SkillS).
+    /// </summary>
+    void Rcv_018_001(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (18,1) skills" + PlayerText(c));
+        RDBSkillS skills = c.Player.MainInfo.SkillS;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        skills.Serialize(reply);
+        Send(c, 18, 1, reply, string.Format("result 0, {0} skills, dragon coin {1}", skills.SkillAy.Length, skills.DefDragonCoinID));
+    }
+
+    /// <summary>
+    /// Skill info (SendMsg_018_002: a type no caller names) -> RcvMsg_018_002: 0, a ushort count and
+    /// each RDBSkillInfo (level, exp) of the player's skills as the world keeps them.
+    /// </summary>
+    void Rcv_018_002(Connection c, ByteArrayBuffer msg)
+    {
+        byte type = msg.ReadByte();
+        Log(c, string.Format("in  (18,2) skill info type {0}{1}", type, PlayerText(c)));
+        RDBSkillInfo[] infos = c.Player.MainInfo.SkillS.SkillAy;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteUShort((ushort)infos.Length);
+        foreach (RDBSkillInfo info in infos)
+            info.Serialize(reply);
+        Send(c, 18, 2, reply, string.Format("result 0, {0} skills", infos.Length));
     }
 
     /// <summary>
     /// Level the dragon's skill (SendMsg_018_010: kind 1 stone, 2 gold for the stone) ->
     /// RcvMsg_018_010: level, stone, gold. Parameter 68 gives the dragon level it needs
     /// ((level - 1) / N1 + 1) and the stone (N2 + level^3 * N3 / 100, at least 1), as
-    /// UI_DSkill.CalcDSkillUpLimit counts them; the top is 30 * N1. 1 at the top, 2 the dragon too
-    /// low, 3 too little stone. Kind 2 (priced by sale.dat's SaleResourceData, not read here) gets no reply.
+    /// UI_DSkill.CalcDSkillUpLimit counts them; the top is 30 * N1. Kind 2 pays the whole stone in
+    /// gold (Translate_MetalToMoney, as UI_DSkill prices it). 1 at the top or an unknown kind, 2 the
+    /// dragon too low, 3 too little stone or gold.
     /// </summary>
     void Rcv_018_010(Connection c, ByteArrayBuffer msg)
     {
         byte kind = msg.ReadByte();
         Log(c, string.Format("in  (18,10) dragon skill level up kind {0}{1}", kind, PlayerText(c)));
-        if (kind != 1)
-        {
-            Log(c, "(18,10) kind " + kind + ": no reply written for this kind");
-            return;
-        }
         RNet_MainInfo m = c.Player.MainInfo;
         RParm parm = _World.Parm(68);
         int lv = m.DragonSkillLv;
         int dragon = lv <= 1 ? 1 : (lv - 1) / parm.N1 + 1;
         int stone = Math.Max(1, (int)(parm.N2 + Math.Pow(lv, 3) * (parm.N3 / 100f)));
-        byte result = lv >= 30 * parm.N1 ? (byte)1 : dragon > DragonLv(m) ? (byte)2 : m.Stone < stone ? (byte)3 : (byte)0;
+        int gold = kind == 2 ? MetalGold(m, stone) : 0;
+        byte result = lv >= 30 * parm.N1 || kind < 1 || kind > 2 ? (byte)1 : dragon > DragonLv(m) ? (byte)2 : (kind == 1 ? m.Stone < stone : m.Gold < gold) ? (byte)3 : (byte)0;
         ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(result);
         if (result != 0)
@@ -526,12 +655,14 @@ public partial class GameServer
             return;
         }
         m.DragonSkillLv++;
-        m.Stone -= stone;
+        if (kind == 1)
+            m.Stone -= stone;
+        m.Gold -= gold;
         c.Player.MainInfo = m;
         reply.WriteByte(m.DragonSkillLv);
         reply.WriteInt(m.Stone);
         reply.WriteInt(m.Gold);
-        Send(c, 18, 10, reply, string.Format("result 0, skill lv {0}, {1} stone spent, stone {2}", m.DragonSkillLv, stone, m.Stone));
+        Send(c, 18, 10, reply, string.Format("result 0, skill lv {0} for {1} stone or {2} gold, stone {3}, gold {4}", m.DragonSkillLv, stone, gold, m.Stone, m.Gold));
     }
 
     /// <summary>
@@ -625,5 +756,95 @@ public partial class GameServer
                 reply.WriteUShort(index);
         }
         Send(c, 16, 3, reply, string.Format("result {0}, attack {1} {2} {3} {4}, defence {5}", result, bag.AtkGeneral[0], bag.AtkGeneral[1], bag.AtkGeneral[2], bag.AtkGeneral[3], bag.DefGeneral));
+    }
+
+    /// <summary>
+    /// Bag space or morale for gold (SendMsg_016_004: 1 bag; 2 morale and a count) ->
+    /// RcvMsg_016_004: 0, the kind and the new BagPlusTimes or Morale (the client takes off
+    /// parameter 74's N1 a bag step, N4 a morale point). The bag grows while its MaxCapacity
+    /// (parameter 73 by dragon level, plus N2 a step) is below N3; morale tops at 3. 1 when the
+    /// bag can't grow, the morale would pass 3, or the gold is short.
+    /// </summary>
+    void Rcv_016_004(Connection c, ByteArrayBuffer msg)
+    {
+        byte kind = msg.Available > 0 ? msg.ReadByte() : (byte)0;
+        byte count = kind == 2 ? msg.ReadByte() : (byte)1;
+        Log(c, string.Format("in  (16,4) general kind {0} x{1}{2}", kind, count, PlayerText(c)));
+        RNet_MainInfo m = c.Player.MainInfo;
+        RDBGeneralBag bag = m.GeneralBag;
+        RParm price = _World.Parm(74), cap = _World.Parm(73);
+        int dragon = DragonLv(m);
+        int capacity = Math.Min(cap.N1 + (dragon >= cap.N2 ? cap.N3 : 0) + (dragon >= cap.N4 ? cap.N3 : 0) + bag.BagPlusTimes * price.N2, 100);
+        int gold = kind == 1 ? price.N1 : price.N4 * count;
+        if (kind == 1 ? capacity >= price.N3 : kind != 2 || bag.Morale + count > 3)
+        {
+            Fail(c, 16, 4, string.Format("kind {0}: bag {1} of {2}, morale {3} + {4}", kind, capacity, price.N3, bag.Morale, count));
+            return;
+        }
+        if (m.Gold < gold)
+        {
+            Fail(c, 16, 4, string.Format("{0} gold needed, the player has {1}", gold, m.Gold));
+            return;
+        }
+        m.Gold -= gold;
+        if (kind == 1)
+            bag.BagPlusTimes++;
+        else
+            bag.Morale += count;
+        c.Player.MainInfo = m;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteByte(kind);
+        reply.WriteByte(kind == 1 ? bag.BagPlusTimes : bag.Morale);
+        Send(c, 16, 4, reply, string.Format("result 0, kind {0}: bag steps {1}, morale {2}, gold -{3} = {4}", kind, bag.BagPlusTimes, bag.Morale, gold, m.Gold));
+    }
+
+    /// <summary>
+    /// Buy back the troops a battle lost (SendMsg_003_028: the gold the client expects left, the
+    /// battle's RNet_FightResult) -> RcvMsg_003_028: 0, the RNet_FightResult of the troops given
+    /// back (the client adds its TotalDecTroopS to the camp), gold, camp full. The price is
+    /// UI_RecoverTroop.RecoverTroopNeedGold's: the lost troops of open, own kinds (datainfo.dat's
+    /// Kind 0), SecondToMoney of their training time plus sale.dat's FoodFull share of their food.
+    /// 1 when the gold is short.
+    /// </summary>
+    void Rcv_003_028(Connection c, ByteArrayBuffer msg)
+    {
+        int expected = msg.ReadInt();
+        RNet_FightResult result = new RNet_FightResult();
+        result.Deserialize(msg);
+        Log(c, string.Format("in  (3,28) recover {0} expecting {1} gold left{2}", string.Join(" ", Array.ConvertAll(result.TotalDecTroopS, t => t.Num + "x" + t.TroopID)), expected, PlayerText(c)));
+        RNet_MainInfo m = c.Player.MainInfo;
+        List<RNet_DecTroop> back = new List<RNet_DecTroop>();
+        int food = 0, seconds = 0;
+        foreach (RNet_DecTroop t in result.TotalDecTroopS)
+        {
+            DataInfo info;
+            if (t.TroopID == 0 || t.Num == 0 || !m.Tech_Tree.Opened(t.TroopID) || !_World.DataInfoS.TryGetValue(t.TroopID, out info) || info.Kind > 0)
+                continue;
+            NpcLevelTableData lv = TroopLevel(t.TroopID, m.Tech_Tree.TroopSLv[t.TroopID]);
+            food += lv.produceFood * t.Num;
+            seconds += lv.traintime * t.Num;
+            back.Add(t);
+        }
+        byte castle = CastleLv(m);
+        float percent = food / (float)_World.Levels[castle].foodmax * 100;
+        int gold = SecondToMoney(seconds) + Math.Max(_World.SaleResources[castle].FoodFull * (int)Math.Ceiling(percent) / 100, 1);
+        if (m.Gold < gold)
+        {
+            Fail(c, 3, 28, string.Format("{0} gold needed, the player has {1}", gold, m.Gold));
+            return;
+        }
+        m.Gold -= gold;
+        foreach (RNet_DecTroop t in back)
+            m.TroopS.Quant[t.TroopID] += t.Num;
+        m.TroopS.IS_TroopOverMax = m.TroopS.Quant.TotalQuant >= m.TroopS.Max_TroopCamp;
+        c.Player.MainInfo = m;
+        result.TotalDecTroopS = back.ToArray();
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        result.Serialize(reply);
+        reply.WriteInt(m.Gold);
+        reply.WriteBool(m.TroopS.IS_TroopOverMax);
+        Send(c, 3, 28, reply, string.Format("result 0, {0} troops back for {1} gold, gold {2}, camp {3}/{4}", back.Sum(t => t.Num), gold, m.Gold, m.TroopS.Quant.TotalQuant, m.TroopS.Max_TroopCamp));
     }
 }

@@ -136,13 +136,16 @@ public partial class GameServer
             case 4 << 8 | 5: Rcv_004_005(c, msg); break;
             case 4 << 8 | 7: Rcv_004_007(c, msg); break;
             case 4 << 8 | 8: Rcv_004_008(c, msg); break;
+            case 3 << 8 | 28: Rcv_003_028(c, msg); break;
             case 7 << 8 | 1: Rcv_007_001(c, msg); break;
             case 7 << 8 | 2: Rcv_007_002(c, msg); break;
             case 7 << 8 | 3: Rcv_007_003(c, msg); break;
             case 7 << 8 | 4: Rcv_007_004(c, msg); break;
             case 7 << 8 | 5: Rcv_007_005(c, msg); break;
+            case 7 << 8 | 6: Rcv_007_006(c, msg); break;
             case 7 << 8 | 7: Rcv_007_007(c, msg); break;
             case 7 << 8 | 8: Rcv_007_008(c, msg); break;
+            case 7 << 8 | 9: Rcv_007_009(c, msg); break;
             case 7 << 8 | 10: Rcv_007_010(c, msg); break;
             case 5 << 8 | 1: Rcv_005_001(c, msg); break;
             case 5 << 8 | 2: Rcv_005_002(c, msg); break;
@@ -157,6 +160,7 @@ public partial class GameServer
             case 5 << 8 | 12: Rcv_005_012(c, msg); break;
             case 5 << 8 | 13: Rcv_005_013(c, msg); break;
             case 8 << 8 | 1: Rcv_008_001(c, msg); break;
+            case 8 << 8 | 2: Rcv_008_002(c, msg); break;
             case 9 << 8 | 3: Rcv_009_003(c, msg); break;
             case 9 << 8 | 4: Rcv_009_004(c, msg); break;
             case 10 << 8 | 1: Rcv_010_001(c, msg); break;
@@ -219,6 +223,9 @@ public partial class GameServer
             case 21 << 8 | 1: Rcv_021_001(c, msg); break;
             case 16 << 8 | 2: Rcv_016_002(c, msg); break;
             case 16 << 8 | 3: Rcv_016_003(c, msg); break;
+            case 16 << 8 | 4: Rcv_016_004(c, msg); break;
+            case 18 << 8 | 1: Rcv_018_001(c, msg); break;
+            case 18 << 8 | 2: Rcv_018_002(c, msg); break;
             case 18 << 8 | 10: Rcv_018_010(c, msg); break;
             case 21 << 8 | 2: Rcv_021_002(c, msg); break;
             case 35 << 8 | 1: Rcv_035_001(c, msg); break;

@@ -218,4 +218,38 @@ public class ArmyTests
             OpenGenerals(game, "UI_General", "Label_MainInfo_Atk \"Arthur Lv1\"", "Sprite_GeneralLeader P001");
         }
     }
+
+    /// <summary>A mission won by three swordsmen sent at its dragon; the count offers them back.</summary>
+    [Fact]
+    public void RecoveringTheTroopsABattleLostBuysThemBack()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, pl =>
+        {
+            foreach (ushort flag in new ushort[] { 147, 148, 149, 150, 151, 153, 235, 237 })
+                pl.MainInfo.FlagS.SetFlag_Infinity(flag, true);
+        }))
+        {
+            game.ShowUntil("ListItem_001 [button]", "\"戰鬥\"");
+            game.Send("tap ListItem_001");
+            game.ShowUntil("UI_MissionDetail", "MissionObj000 [button]");
+            game.Send("tap MissionObj000");
+            game.ShowUntil("UI_BattleTime", "Lbl_EndBattle_Text \"放棄\"");
+            game.Send("wait 12");
+            for (int i = 0; i < 3; i++)
+                game.Send("tap ListItem_001\nwait 2");
+            game.ShowUntil("UI_BattleCount", "Lbl_Result \"勝利\"");
+            // The first tap ends the count's playback, the second offers the troops back.
+            game.Send("wait 3\ntap SSprite_BG\nwait 3\ntap SSprite_BG");
+            // Three lv 1 swordsmen: SecondToMoney(3 x 30 s) plus sale.dat's food share.
+            game.ShowUntil("UI_RecoverTroop", "Lbl_Troops \"X3\"", "Lbl_Money \"3\"");
+            game.Send("tap Btn_Get");
+            game.ShowUntil("UI_MissionDetail", "Lbl_TroopCamp \"30/42\"");
+            lock (GameServers.World)
+            {
+                Assert.Equal(20, p.MainInfo.TroopS.Quant[5]);
+                Assert.Equal(97, p.MainInfo.Gold);
+            }
+        }
+    }
 }
