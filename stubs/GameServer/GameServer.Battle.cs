@@ -1,5 +1,6 @@
 // Stands in for the game server's battle side: troops sent onto a battlefield, a mission's result
-// with its reward from mission.dat's row, and a mission left before its battle.
+// with its reward from mission.dat's row, and a mission left before its battle; explore (UI_Explore).
+using System;
 using System.Collections.Generic;
 using LanmeLor.Memory;
 
@@ -160,5 +161,104 @@ public partial class GameServer
         reward.Exp = m.Exp;
         reward.TreasureS = new RNet_Reward_Treasure[0];
         return reward;
+    }
+
+    /// <summary>
+    /// A tile of the explore map explored (UI_Explore, SendMsg_003_014: the tile's kind, the explore
+    /// discount event, the cost type 0 food / 1 stone) -> RcvMsg_003_014: RNet_StruggleReward (the
+    /// totals after it and what was found), the day's explore count (flag Parm 219.N4), the day's
+    /// prizes (flag Parm 216.N4), the lucky count, no third flag. Today's first Parm 215.N1 explores
+    /// cost Parm 219's share of the castle's food or stone room, the rest up to 215.N2 sale row 33's
+    /// gems; a treasure (kinds 1, 2) finds Parm 217.N1's item while the day's prizes are under
+    /// 217.N2; a bomb (118) finds nothing; every explore adds 217.N3 to the luck. 1 past the day's
+    /// explores or for too little to pay.
+    /// </summary>
+    void Rcv_003_014(Connection c, ByteArrayBuffer msg)
+    {
+        byte kind = msg.ReadByte();
+        new rDb_EventControl_Info().Deserialize(msg);
+        byte costType = msg.ReadByte();
+        Log(c, string.Format("in  (3,14) explore tile kind {0}, paid with {1}{2}", kind, costType == 0 ? "food" : "stone", PlayerText(c)));
+        World.Player p = c.Player;
+        RParm times = _World.Parm(215), cost = _World.Parm(219);
+        int count = _World.Progress(p, (ushort)cost.N4);
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (count >= times.N2 || !PayExplore(ref p.MainInfo, count, costType))
+        {
+            reply.WriteByte(1);
+            Send(c, 3, 14, reply, string.Format("result 1, {0} explores today of {1}, or too little to pay", count, times.N2));
+            return;
+        }
+        _World.AddProgress(p, (ushort)cost.N4, 1);
+        RNet_StruggleReward reward = ExploreReward(p, kind, kind == 1 || kind == 2 ? 1 : 0);
+        reply.WriteByte(0);
+        reward.Serialize(reply);
+        WriteFlag(reply, p, (ushort)cost.N4);
+        WriteFlag(reply, p, (ushort)_World.Parm(216).N4);
+        reply.WriteByte(p.MainInfo.Explore_Lucky);
+        WriteFlag(reply, p, 0);
+        Send(c, 3, 14, reply, ExploreText(p, reward));
+    }
+
+    /// <summary>
+    /// The explore's price as UI_Explore.RefreshReward shows it: under Parm 215.N1 explores today,
+    /// Parm 219's share (N1 + N2 a count, at most N3 percent) of the castle level's food or stone
+    /// room; after, sale row 33's gems. False when the player holds too little.
+    /// </summary>
+    bool PayExplore(ref RNet_MainInfo m, int count, byte costType)
+    {
+        if (count >= _World.Parm(215).N1)
+        {
+            SaleProductData sale;
+            _World.SaleProducts.TryGetValue(33, out sale);
+            if (m.Gold < sale.Ruby)
+                return false;
+            m.Gold -= sale.Ruby;
+            return true;
+        }
+        RParm cost = _World.Parm(219);
+        int pct = Math.Min(cost.N1 + cost.N2 * count, cost.N3);
+        LevelData lv = _World.Levels[CastleLv(m)];
+        int need = (int)((costType == 0 ? lv.foodmax : lv.stonemax) * (pct / 100.0f));
+        if ((costType == 0 ? m.Food : m.Stone) < need)
+            return false;
+        if (costType == 0)
+            m.Food -= need;
+        else
+            m.Stone -= need;
+        return true;
+    }
+
+    /// <summary>
+    /// What explores find: n of Parm 217.N1's item while the day's prizes (flag Parm 216.N4) stay
+    /// within 217.N2, the luck raised by 217.N3 (at most 100); the totals after it.
+    /// </summary>
+    RNet_StruggleReward ExploreReward(World.Player p, byte kind, int n)
+    {
+        RParm prize = _World.Parm(217);
+        ushort flag = (ushort)_World.Parm(216).N4;
+        n = Math.Min(n, prize.N2 - _World.Progress(p, flag));
+        List<RNet_Reward_Treasure> found = new List<RNet_Reward_Treasure>();
+        if (n > 0 && _World.Items.ContainsKey((ushort)prize.N1))
+        {
+            _World.AddItem(p, (ushort)prize.N1, n);
+            _World.AddProgress(p, flag, n);
+            found.Add(new RNet_Reward_Treasure { Kind = 1, ID = (ushort)prize.N1, Num = n });
+        }
+        p.MainInfo.Explore_Lucky = (byte)Math.Min(100, p.MainInfo.Explore_Lucky + prize.N3);
+        return new RNet_StruggleReward { Food = p.MainInfo.Food, Stone = p.MainInfo.Stone, Money = p.MainInfo.Gold, TreasureS = found.ToArray(), Kind = kind };
+    }
+
+    static string ExploreText(World.Player p, RNet_StruggleReward reward)
+    {
+        string found = reward.TreasureS.Length == 0 ? "nothing" : reward.TreasureS[0].Num + "x item " + reward.TreasureS[0].ID;
+        return string.Format("result 0, found {0}, luck {1}, food {2} stone {3} gold {4}", found, p.MainInfo.Explore_Lucky, p.MainInfo.Food, p.MainInfo.Stone, p.MainInfo.Gold);
+    }
+
+    /// <summary>A temporary flag as the replies carry it: its id and the world's count.</summary>
+    void WriteFlag(ByteArrayBuffer reply, World.Player p, ushort id)
+    {
+        reply.WriteUShort(id);
+        reply.WriteInt(id == 0 ? 0 : _World.Progress(p, id));
     }
 }

@@ -79,4 +79,55 @@ public class BattleTests
             game.ShowUntil("UI_MessageBox", "請生產訓練更多部隊");
         }
     }
+
+    /// <summary>
+    /// The explore map from the main menu's "..." list; each round taps every tile: the first chest
+    /// in the grid's order opens its box (a treasure's, or an enemy's, which is closed again) or, a
+    /// bomb, is explored at once. Then the treasure is explored with food.
+    /// </summary>
+    [Fact]
+    public void ExploringATreasureFindsTheDaysPrize()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, pl =>
+        {
+            PastTheTutorial(pl, 1, 20);
+            foreach (RDBBuild b in pl.MainInfo.Map.BuildS)
+                if (b.ID == 103) b.LV = 5;
+        }))
+        {
+            game.ShowUntil("ListItem_004 [button]");
+            game.Send("tap ListItem_004");
+            game.ShowUntil("Btn_Explore [button]");
+            game.Send("tap Btn_Explore");
+            game.ShowUntil("UI_Explore", "Lbl_RewardNum \"0/5\"", "Lbl_GoldT \"0%\"");
+            string taps = string.Empty;
+            for (int i = 0; i < 24; i++)
+                taps += string.Format("tap Blocks_{0:000}\n", i);
+            for (int round = 0; round < 20; round++)
+            {
+                game.Send(taps + "wait 1");
+                string screen = game.ShowUntil("UI_Explore");
+                if (screen.Contains("Lbl_M_Description \"派遣部隊前往此區 (") && !screen.Contains("Btn_Explore [button]\n        Btn_Explore_Icon ICON_016"))
+                {
+                    if (!screen.Contains("/5)\\n"))
+                    {
+                        game.Send("tap Btn_Explore");
+                        break;
+                    }
+                    game.Send("tap Btn_M_Back");
+                }
+                game.Send("wait 3");
+            }
+            game.ShowUntil("Lbl_Treasure \"Speed Scroll x1\"");
+        }
+        lock (GameServers.World)
+        {
+            Assert.Equal(1, p.MainInfo.ItemS.Quant[4]);
+            // The treasure paid with food: 1 % (Parm 219) of the castle's 5000 food room; bombs pay stone.
+            Assert.Equal(1950, p.MainInfo.Food);
+            Assert.Equal(1, GameServers.World.Progress(p, 10030));
+            Assert.Equal(GameServers.World.Progress(p, 1) * 10, p.MainInfo.Explore_Lucky);
+        }
+    }
 }
