@@ -46,9 +46,9 @@ public partial class GameServer
     /// A mission's result (SendMsg_003_001: mission id, defence points, RNet_FightResult) ->
     /// RcvMsg_003_001: 1 for a mission mission.dat doesn't have; else the troops sent leave the
     /// camp (less those 007_010 took), a win passes the mission
-    /// with its stars, adds the row's food, stone and gold and counts a battle won (achievement
-    /// kind 1, task 1), and the reply holds the world's troops,
-    /// RNet_Reward (the totals), the troop rows, the magic bottles, no general's reward and the morale.
+    /// with its stars, adds the row's food, stone and gold and its drop.dat row's treasures, counts
+    /// a battle won (achievement kind 1, task 1), and the reply holds the world's troops,
+    /// RNet_Reward (the totals, the treasures), the troop rows, the magic bottles, no general's reward and the morale.
     /// </summary>
     void Rcv_003_001(Connection c, ByteArrayBuffer msg)
     {
@@ -86,13 +86,17 @@ public partial class GameServer
             _World.AddProgress(c.Player, 10001, 1);
             _World.AddProgress(c.Player, 10011, 1);
         }
+        List<RNet_Reward_Treasure> drops = result.Win ? Drop(c.Player, mission.DropID) : new List<RNet_Reward_Treasure>();
+        m = c.Player.MainInfo;
+        RNet_Reward totals = Totals(m);
+        totals.TreasureS = drops.ToArray();
 
         reply.WriteByte(0);
         reply.WriteByte(id);
         reply.WriteByte(result.Star);
         reply.WriteBool(result.Win);
         m.TroopS.Quant.Serialize(reply);
-        Totals(m).Serialize(reply);
+        totals.Serialize(reply);
         reply.WriteUShort(0);
         reply.WriteInt(0);
         reply.WriteBool(m.TroopS.IS_TroopOverMax);
@@ -102,7 +106,35 @@ public partial class GameServer
         new RNet_GeneralReward { GeneralS = new RNet_GeneralExp[0] }.Serialize(reply);
         reply.WriteByte(m.GeneralBag.Morale);
         reply.WriteDateTime(m.GeneralBag.AddMoraleTime);
-        Send(c, 3, 1, reply, string.Format("result 0, mission {0} {1}, food {2} stone {3} gold {4}", id, result.Win ? "passed" : "lost", m.Food, m.Stone, m.Gold));
+        Send(c, 3, 1, reply, string.Format("result 0, mission {0} {1}, food {2} stone {3} gold {4}, {5} treasures", id, result.Win ? "passed" : "lost", m.Food, m.Stone, m.Gold, drops.Count));
+    }
+
+    /// <summary>
+    /// A drop.dat row's treasures, given to the player: Pack times one of its items, picked by the
+    /// items' Rate, Value of it.
+    /// </summary>
+    List<RNet_Reward_Treasure> Drop(World.Player p, ushort id)
+    {
+        List<RNet_Reward_Treasure> found = new List<RNet_Reward_Treasure>();
+        RDropItemData row;
+        if (!_World.DropItems.TryGetValue(id, out row))
+            return found;
+        int total = 0;
+        foreach (RDropItemInfo info in row.DropItemInfo)
+            total += info.ContentID == 0 ? 0 : info.Rate;
+        for (int n = 0; n < row.Pack && total > 0; n++)
+        {
+            int roll = Random.Shared.Next(total);
+            foreach (RDropItemInfo info in row.DropItemInfo)
+            {
+                if (info.ContentID == 0 || (roll -= info.Rate) >= 0)
+                    continue;
+                _World.AddItem(p, info.ContentID, info.Value);
+                found.Add(new RNet_Reward_Treasure { Kind = 1, ID = info.ContentID, Num = info.Value });
+                break;
+            }
+        }
+        return found;
     }
 
     /// <summary>

@@ -28,10 +28,14 @@ public class BattleTests
     public void AMissionWonByTroopsThatSlayTheDragonGivesItsReward()
     {
         World.Player p;
-        int food;
+        int food, stone;
         using (PlayerSession game = OpenFirstMission(out p))
         {
-            lock (GameServers.World) food = p.MainInfo.Food;
+            lock (GameServers.World)
+            {
+                food = p.MainInfo.Food;
+                stone = p.MainInfo.Stone;
+            }
             game.ShowUntil("UI_BattleTime", "Lbel_ListItem_Num_1 \"20\"", "Lbl_EndBattle_Text \"放棄\"");
             // Troops go out once the battle's opening is over; they walk the road to the dragon.
             game.Send("wait 12");
@@ -42,7 +46,9 @@ public class BattleTests
         lock (GameServers.World)
         {
             Assert.True(p.MainInfo.Mission.Pass(1));
-            Assert.Equal(food + GameServers.World.Missions[1].Food, p.MainInfo.Food);
+            // The row's food and stone, and one crate of its drop (drop.dat row 1: a food or a gold ore crate).
+            MissionData mission = GameServers.World.Missions[1];
+            Assert.Equal(food + stone + mission.Food + mission.Stone + 1, p.MainInfo.Food + p.MainInfo.Stone);
             Assert.Equal(1, GameServers.World.Progress(p, 10001));
             Assert.Equal(17, p.MainInfo.TroopS.Quant[1]);
         }
