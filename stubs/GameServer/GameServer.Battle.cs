@@ -233,6 +233,70 @@ public partial class GameServer
     }
 
     /// <summary>
+    /// The lucky explore (UI_Explore's ore button at 100 luck, SendMsg_003_018) -> RcvMsg_003_018:
+    /// RNet_StruggleReward (an explore's find, kind 1) and the luck, back to 0; 1 below 100 luck.
+    /// </summary>
+    void Rcv_003_018(Connection c, ByteArrayBuffer msg)
+    {
+        World.Player p = c.Player;
+        Log(c, string.Format("in  (3,18) lucky explore at luck {0}{1}", p.MainInfo.Explore_Lucky, PlayerText(c)));
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (p.MainInfo.Explore_Lucky < 100)
+        {
+            reply.WriteByte(1);
+            Send(c, 3, 18, reply, "result 1, luck under 100");
+            return;
+        }
+        RNet_StruggleReward reward = ExploreReward(p, 1, 1);
+        p.MainInfo.Explore_Lucky = 0;
+        reply.WriteByte(0);
+        reward.Serialize(reply);
+        reply.WriteByte(p.MainInfo.Explore_Lucky);
+        Send(c, 3, 18, reply, ExploreText(p, reward));
+    }
+
+    /// <summary>
+    /// Explores of the super map (UI_Explore, SendMsg_003_019: how many, 1 when the free time has
+    /// come) -> RcvMsg_003_019: RNet_StruggleReward (each explore's find, kind 1), the day's super
+    /// explores (flag Parm 231.N3), the day's prizes, the luck, the next free time, no third flag.
+    /// One explore is free once a day (the next free time is the next day's start); else Parm
+    /// 245's N1 explores cost its N2 gems, one sale row 37's. 1 past Parm 231.N2 explores a day or
+    /// for too few gems.
+    /// </summary>
+    void Rcv_003_019(Connection c, ByteArrayBuffer msg)
+    {
+        byte num = msg.ReadByte();
+        World.Player p = c.Player;
+        bool free = msg.ReadByte() == 1 && num == 1 && DateTime.Now >= p.MainInfo.Explore_Spec_FreeTime;
+        Log(c, string.Format("in  (3,19) {0} super explores{1}{2}", num, free ? ", free" : string.Empty, PlayerText(c)));
+        RParm super = _World.Parm(231), many = _World.Parm(245);
+        SaleProductData sale;
+        _World.SaleProducts.TryGetValue(37, out sale);
+        int gems = free ? 0 : num == many.N1 ? many.N2 : sale.Ruby * num;
+        int count = _World.Progress(p, (ushort)super.N3);
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (num == 0 || count + num > super.N2 || p.MainInfo.Gold < gems)
+        {
+            reply.WriteByte(1);
+            Send(c, 3, 19, reply, string.Format("result 1, {0} super explores today of {1}, or fewer gems than {2}", count, super.N2, gems));
+            return;
+        }
+        p.MainInfo.Gold -= gems;
+        if (free)
+            p.MainInfo.Explore_Spec_FreeTime = DateTime.Today.AddDays(1);
+        _World.AddProgress(p, (ushort)super.N3, num);
+        RNet_StruggleReward reward = ExploreReward(p, 1, num);
+        reply.WriteByte(0);
+        reward.Serialize(reply);
+        WriteFlag(reply, p, (ushort)super.N3);
+        WriteFlag(reply, p, (ushort)_World.Parm(216).N4);
+        reply.WriteByte(p.MainInfo.Explore_Lucky);
+        reply.WriteDouble(EngineTools.CSharpToDelphiTime(p.MainInfo.Explore_Spec_FreeTime));
+        WriteFlag(reply, p, 0);
+        Send(c, 3, 19, reply, ExploreText(p, reward) + ", next free " + p.MainInfo.Explore_Spec_FreeTime);
+    }
+
+    /// <summary>
     /// The explore's price as UI_Explore.RefreshReward shows it: under Parm 215.N1 explores today,
     /// Parm 219's share (N1 + N2 a count, at most N3 percent) of the castle level's food or stone
     /// room; after, sale row 33's gems. False when the player holds too little.
@@ -262,8 +326,9 @@ public partial class GameServer
     }
 
     /// <summary>
-    /// What explores find: n of Parm 217.N1's item while the day's prizes (flag Parm 216.N4) stay
-    /// within 217.N2, the luck raised by 217.N3 (at most 100); the totals after it.
+    /// What explores find: n (at most) of Parm 217.N1's item while the day's prizes (flag Parm
+    /// 216.N4) stay within 217.N2, in the kind's chest (1 the super map's, else 2, as
+    /// UI_Explore.SetReward sets them), the luck raised by 217.N3 (at most 100); the totals after it.
     /// </summary>
     RNet_StruggleReward ExploreReward(World.Player p, byte kind, int n)
     {
@@ -275,7 +340,7 @@ public partial class GameServer
         {
             _World.AddItem(p, (ushort)prize.N1, n);
             _World.AddProgress(p, flag, n);
-            found.Add(new RNet_Reward_Treasure { Kind = 1, ID = (ushort)prize.N1, Num = n });
+            found.Add(new RNet_Reward_Treasure { ChestKind = kind == 1 ? kind : (byte)2, Kind = 1, ID = (ushort)prize.N1, Num = n });
         }
         p.MainInfo.Explore_Lucky = (byte)Math.Min(100, p.MainInfo.Explore_Lucky + prize.N3);
         return new RNet_StruggleReward { Food = p.MainInfo.Food, Stone = p.MainInfo.Stone, Money = p.MainInfo.Gold, TreasureS = found.ToArray(), Kind = kind };
