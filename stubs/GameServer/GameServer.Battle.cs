@@ -163,6 +163,82 @@ public partial class GameServer
     }
 
     /// <summary>
+    /// A mission started again from UI_BattleSelect's repeat button (SendMsg_003_020: the button's
+    /// tag, the mission id) -> RcvMsg_003_020: 0 and the stone left; a passed mission costs
+    /// Parm 4's N1 ten-thousandths of the castle's stone room (rounded up), one not yet passed is
+    /// free. 1 for a mission mission.dat doesn't have or too little stone.
+    /// </summary>
+    void Rcv_003_020(Connection c, ByteArrayBuffer msg)
+    {
+        byte kind = msg.ReadByte();
+        byte id = msg.ReadByte();
+        Log(c, string.Format("in  (3,20) mission {0} started again (button {1}){2}", id, kind, PlayerText(c)));
+        World.Player p = c.Player;
+        int need = !p.MainInfo.Mission.Pass(id) ? 0
+            : (int)Math.Ceiling(_World.Levels[CastleLv(p.MainInfo)].stonemax * (float)_World.Parm(4).N1 / 10000.0f);
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (!_World.Missions.ContainsKey(id) || p.MainInfo.Stone < need)
+        {
+            reply.WriteByte(1);
+            Send(c, 3, 20, reply, string.Format("result 1, no mission {0} or less stone than {1}", id, need));
+            return;
+        }
+        p.MainInfo.Stone -= need;
+        reply.WriteByte(0);
+        reply.WriteInt(p.MainInfo.Stone);
+        Send(c, 3, 20, reply, string.Format("result 0, {0} stone paid, {1} left", need, p.MainInfo.Stone));
+    }
+
+    /// <summary>
+    /// A raid left while its city is viewed (UI_BattleTime's give-up, SendMsg_003_021) ->
+    /// RcvMsg_003_021: 0; the raid offered ends without a result.
+    /// </summary>
+    void Rcv_003_021(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (3,21) raid left" + PlayerText(c));
+        _World.Raids.Remove(c.Player.ID);
+        c.Player.TroopsSent.Clear();
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        Send(c, 3, 21, reply, "result 0, raid left");
+    }
+
+    /// <summary>
+    /// The last raid's defender attacked again (UI_MissionDetail's retry, SendMsg_003_007: the
+    /// player's ReTryID, the PvP discount event) -> RcvMsg_003_007: 0, then 1 and the shield's end
+    /// for a shielded defender, else 0 and RNet_Pvpinfo (after the raid's food, lvdetail.dat's
+    /// pvpfood at the dragon's level, as StartRaid takes it); 1 for no such player, 2 for too
+    /// little food.
+    /// </summary>
+    void Rcv_003_007(Connection c, ByteArrayBuffer msg)
+    {
+        int id = msg.ReadInt();
+        new rDb_EventControl_Info().Deserialize(msg);
+        Log(c, string.Format("in  (3,7) raid player {0} again{1}", id, PlayerText(c)));
+        World.Player me = c.Player, def = _World.FindByID(id);
+        int cost = _World.Levels[DragonLv(me.MainInfo)].pvpfood;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (def == null || def == me || me.MainInfo.Food < cost)
+        {
+            reply.WriteByte(def == null || def == me ? (byte)1 : (byte)2);
+            Send(c, 3, 7, reply, def == null || def == me ? "result 1, no such player" : "result 2, too little food");
+            return;
+        }
+        reply.WriteByte(0);
+        if (def.MainInfo.ShieldTime > DateTime.Now)
+        {
+            reply.WriteByte(1);
+            reply.WriteDateTime(def.MainInfo.ShieldTime);
+            Send(c, 3, 7, reply, string.Format("result 0, player {0} has a shield until {1}", def.ID, def.MainInfo.ShieldTime));
+            return;
+        }
+        me.MainInfo.Food -= cost;
+        reply.WriteByte(0);
+        Offer(me, def).Serialize(reply);
+        Send(c, 3, 7, reply, string.Format("result 0, raid on player {0} '{1}' again, cost {2} food", def.ID, def.Info.GameName, cost));
+    }
+
+    /// <summary>
     /// The troops the world holds, as RDBTroopS.DeserializeNowTroop reads them: a count, then
     /// RNet_DecTroop (number, troop id) for each troop held.
     /// </summary>

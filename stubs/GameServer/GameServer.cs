@@ -132,9 +132,12 @@ public partial class GameServer
             case 3 << 8 | 8: Rcv_003_008(c, msg); break;
             case 3 << 8 | 9: Rcv_003_009(c, msg); break;
             case 3 << 8 | 11: Rcv_003_011(c, msg); break;
+            case 3 << 8 | 7: Rcv_003_007(c, msg); break;
             case 3 << 8 | 14: Rcv_003_014(c, msg); break;
             case 3 << 8 | 18: Rcv_003_018(c, msg); break;
             case 3 << 8 | 19: Rcv_003_019(c, msg); break;
+            case 3 << 8 | 20: Rcv_003_020(c, msg); break;
+            case 3 << 8 | 21: Rcv_003_021(c, msg); break;
             case 4 << 8 | 4: Rcv_004_004(c, msg); break;
             case 4 << 8 | 5: Rcv_004_005(c, msg); break;
             case 4 << 8 | 7: Rcv_004_007(c, msg); break;
