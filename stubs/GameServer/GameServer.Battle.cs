@@ -225,17 +225,26 @@ public partial class GameServer
             return;
         }
         reply.WriteByte(0);
-        if (def.MainInfo.ShieldTime > DateTime.Now)
-        {
-            reply.WriteByte(1);
-            reply.WriteDateTime(def.MainInfo.ShieldTime);
-            Send(c, 3, 7, reply, string.Format("result 0, player {0} has a shield until {1}", def.ID, def.MainInfo.ShieldTime));
+        if (Shielded(c, 7, def, reply))
             return;
-        }
         me.MainInfo.Food -= cost;
         reply.WriteByte(0);
         Offer(me, def).Serialize(reply);
         Send(c, 3, 7, reply, string.Format("result 0, raid on player {0} '{1}' again, cost {2} food", def.ID, def.Info.GameName, cost));
+    }
+
+    /// <summary>
+    /// A raid on a chosen player (retry, revenge) while that player has a shield: the reply's 1 and
+    /// the shield's end, sent; false (nothing written) when the player has none.
+    /// </summary>
+    bool Shielded(Connection c, byte subno, World.Player def, ByteArrayBuffer reply)
+    {
+        if (def.MainInfo.ShieldTime <= DateTime.Now)
+            return false;
+        reply.WriteByte(1);
+        reply.WriteDateTime(def.MainInfo.ShieldTime);
+        Send(c, 3, subno, reply, string.Format("result 0, player {0} has a shield until {1}", def.ID, def.MainInfo.ShieldTime));
+        return true;
     }
 
     /// <summary>

@@ -459,13 +459,8 @@ public partial class GameServer
         }
         reply.WriteByte(0);
         reply.WriteByte(1);
-        if (atk.MainInfo.ShieldTime > DateTime.Now)
-        {
-            reply.WriteByte(1);
-            reply.WriteDateTime(atk.MainInfo.ShieldTime);
-            Send(c, 3, 9, reply, string.Format("result 0, player {0} has a shield until {1}", atk.ID, atk.MainInfo.ShieldTime));
+        if (Shielded(c, 9, atk, reply))
             return;
-        }
         record.IsRevenge = true;
         reply.WriteByte(0);
         Offer(c.Player, atk).Serialize(reply);
