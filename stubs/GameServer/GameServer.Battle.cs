@@ -1,5 +1,6 @@
 // Stands in for the game server's battle side: troops sent onto a battlefield, a mission's result
-// with its reward from mission.dat's row, and a mission left before its battle.
+// with its reward from mission.dat's row, and a mission left before its battle; explore (UI_Explore).
+using System;
 using System.Collections.Generic;
 using LanmeLor.Memory;
 
@@ -45,9 +46,9 @@ public partial class GameServer
     /// A mission's result (SendMsg_003_001: mission id, defence points, RNet_FightResult) ->
     /// RcvMsg_003_001: 1 for a mission mission.dat doesn't have; else the troops sent leave the
     /// camp (less those 007_010 took), a win passes the mission
-    /// with its stars, adds the row's food, stone and gold and counts a battle won (achievement
-    /// kind 1, task 1), and the reply holds the world's troops,
-    /// RNet_Reward (the totals), the troop rows, the magic bottles, no general's reward and the morale.
+    /// with its stars, adds the row's food, stone and gold and its drop.dat row's treasures, counts
+    /// a battle won (achievement kind 1, task 1), and the reply holds the world's troops,
+    /// RNet_Reward (the totals, the treasures), the troop rows, the magic bottles, no general's reward and the morale.
     /// </summary>
     void Rcv_003_001(Connection c, ByteArrayBuffer msg)
     {
@@ -85,13 +86,17 @@ public partial class GameServer
             _World.AddProgress(c.Player, 10001, 1);
             _World.AddProgress(c.Player, 10011, 1);
         }
+        List<RNet_Reward_Treasure> drops = result.Win ? Drop(c.Player, mission.DropID) : new List<RNet_Reward_Treasure>();
+        m = c.Player.MainInfo;
+        RNet_Reward totals = Totals(m);
+        totals.TreasureS = drops.ToArray();
 
         reply.WriteByte(0);
         reply.WriteByte(id);
         reply.WriteByte(result.Star);
         reply.WriteBool(result.Win);
         m.TroopS.Quant.Serialize(reply);
-        Totals(m).Serialize(reply);
+        totals.Serialize(reply);
         reply.WriteUShort(0);
         reply.WriteInt(0);
         reply.WriteBool(m.TroopS.IS_TroopOverMax);
@@ -101,7 +106,35 @@ public partial class GameServer
         new RNet_GeneralReward { GeneralS = new RNet_GeneralExp[0] }.Serialize(reply);
         reply.WriteByte(m.GeneralBag.Morale);
         reply.WriteDateTime(m.GeneralBag.AddMoraleTime);
-        Send(c, 3, 1, reply, string.Format("result 0, mission {0} {1}, food {2} stone {3} gold {4}", id, result.Win ? "passed" : "lost", m.Food, m.Stone, m.Gold));
+        Send(c, 3, 1, reply, string.Format("result 0, mission {0} {1}, food {2} stone {3} gold {4}, {5} treasures", id, result.Win ? "passed" : "lost", m.Food, m.Stone, m.Gold, drops.Count));
+    }
+
+    /// <summary>
+    /// A drop.dat row's treasures, given to the player: Pack times one of its items, picked by the
+    /// items' Rate, Value of it.
+    /// </summary>
+    List<RNet_Reward_Treasure> Drop(World.Player p, ushort id)
+    {
+        List<RNet_Reward_Treasure> found = new List<RNet_Reward_Treasure>();
+        RDropItemData row;
+        if (!_World.DropItems.TryGetValue(id, out row))
+            return found;
+        int total = 0;
+        foreach (RDropItemInfo info in row.DropItemInfo)
+            total += info.ContentID == 0 ? 0 : info.Rate;
+        for (int n = 0; n < row.Pack && total > 0; n++)
+        {
+            int roll = Random.Shared.Next(total);
+            foreach (RDropItemInfo info in row.DropItemInfo)
+            {
+                if (info.ContentID == 0 || (roll -= info.Rate) >= 0)
+                    continue;
+                _World.AddItem(p, info.ContentID, info.Value);
+                found.Add(new RNet_Reward_Treasure { Kind = 1, ID = info.ContentID, Num = info.Value });
+                break;
+            }
+        }
+        return found;
     }
 
     /// <summary>
@@ -127,6 +160,91 @@ public partial class GameServer
         reply.WriteBool(c.Player.MainInfo.TroopS.IS_TroopOverMax);
         reply.WriteByte(0);
         Send(c, 3, 3, reply, "result 0, mission " + id + " left");
+    }
+
+    /// <summary>
+    /// A mission started again from UI_BattleSelect's repeat button (SendMsg_003_020: the button's
+    /// tag, the mission id) -> RcvMsg_003_020: 0 and the stone left; a passed mission costs
+    /// Parm 4's N1 ten-thousandths of the castle's stone room (rounded up), one not yet passed is
+    /// free. 1 for a mission mission.dat doesn't have or too little stone.
+    /// </summary>
+    void Rcv_003_020(Connection c, ByteArrayBuffer msg)
+    {
+        byte kind = msg.ReadByte();
+        byte id = msg.ReadByte();
+        Log(c, string.Format("in  (3,20) mission {0} started again (button {1}){2}", id, kind, PlayerText(c)));
+        World.Player p = c.Player;
+        int need = !p.MainInfo.Mission.Pass(id) ? 0
+            : (int)Math.Ceiling(_World.Levels[CastleLv(p.MainInfo)].stonemax * (float)_World.Parm(4).N1 / 10000.0f);
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (!_World.Missions.ContainsKey(id) || p.MainInfo.Stone < need)
+        {
+            reply.WriteByte(1);
+            Send(c, 3, 20, reply, string.Format("result 1, no mission {0} or less stone than {1}", id, need));
+            return;
+        }
+        p.MainInfo.Stone -= need;
+        reply.WriteByte(0);
+        reply.WriteInt(p.MainInfo.Stone);
+        Send(c, 3, 20, reply, string.Format("result 0, {0} stone paid, {1} left", need, p.MainInfo.Stone));
+    }
+
+    /// <summary>
+    /// A raid left while its city is viewed (UI_BattleTime's give-up, SendMsg_003_021) ->
+    /// RcvMsg_003_021: 0; the raid offered ends without a result.
+    /// </summary>
+    void Rcv_003_021(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (3,21) raid left" + PlayerText(c));
+        _World.Raids.Remove(c.Player.ID);
+        c.Player.TroopsSent.Clear();
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        Send(c, 3, 21, reply, "result 0, raid left");
+    }
+
+    /// <summary>
+    /// The last raid's defender attacked again (UI_MissionDetail's retry, SendMsg_003_007: the
+    /// player's ReTryID, the PvP discount event) -> RcvMsg_003_007: 0, then 1 and the shield's end
+    /// for a shielded defender, else 0 and RNet_Pvpinfo (after the raid's food, lvdetail.dat's
+    /// pvpfood at the dragon's level, as StartRaid takes it); 1 for no such player, 2 for too
+    /// little food.
+    /// </summary>
+    void Rcv_003_007(Connection c, ByteArrayBuffer msg)
+    {
+        int id = msg.ReadInt();
+        new rDb_EventControl_Info().Deserialize(msg);
+        Log(c, string.Format("in  (3,7) raid player {0} again{1}", id, PlayerText(c)));
+        World.Player me = c.Player, def = _World.FindByID(id);
+        int cost = _World.Levels[DragonLv(me.MainInfo)].pvpfood;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (def == null || def == me || me.MainInfo.Food < cost)
+        {
+            reply.WriteByte(def == null || def == me ? (byte)1 : (byte)2);
+            Send(c, 3, 7, reply, def == null || def == me ? "result 1, no such player" : "result 2, too little food");
+            return;
+        }
+        reply.WriteByte(0);
+        if (Shielded(c, 7, def, reply))
+            return;
+        me.MainInfo.Food -= cost;
+        reply.WriteByte(0);
+        Offer(me, def).Serialize(reply);
+        Send(c, 3, 7, reply, string.Format("result 0, raid on player {0} '{1}' again, cost {2} food", def.ID, def.Info.GameName, cost));
+    }
+
+    /// <summary>
+    /// A raid on a chosen player (retry, revenge) while that player has a shield: the reply's 1 and
+    /// the shield's end, sent; false (nothing written) when the player has none.
+    /// </summary>
+    bool Shielded(Connection c, byte subno, World.Player def, ByteArrayBuffer reply)
+    {
+        if (def.MainInfo.ShieldTime <= DateTime.Now)
+            return false;
+        reply.WriteByte(1);
+        reply.WriteDateTime(def.MainInfo.ShieldTime);
+        Send(c, 3, subno, reply, string.Format("result 0, player {0} has a shield until {1}", def.ID, def.MainInfo.ShieldTime));
+        return true;
     }
 
     /// <summary>
@@ -160,5 +278,169 @@ public partial class GameServer
         reward.Exp = m.Exp;
         reward.TreasureS = new RNet_Reward_Treasure[0];
         return reward;
+    }
+
+    /// <summary>
+    /// A tile of the explore map explored (UI_Explore, SendMsg_003_014: the tile's kind, the explore
+    /// discount event, the cost type 0 food / 1 stone) -> RcvMsg_003_014: RNet_StruggleReward (the
+    /// totals after it and what was found), the day's explore count (flag Parm 219.N4), the day's
+    /// prizes (flag Parm 216.N4), the lucky count, no third flag. Today's first Parm 215.N1 explores
+    /// cost Parm 219's share of the castle's food or stone room, the rest up to 215.N2 sale row 33's
+    /// gems; a treasure (kinds 1, 2) finds Parm 217.N1's item while the day's prizes are under
+    /// 217.N2; a bomb (118) finds nothing; every explore adds 217.N3 to the luck. 1 past the day's
+    /// explores or for too little to pay.
+    /// </summary>
+    void Rcv_003_014(Connection c, ByteArrayBuffer msg)
+    {
+        byte kind = msg.ReadByte();
+        new rDb_EventControl_Info().Deserialize(msg);
+        byte costType = msg.ReadByte();
+        Log(c, string.Format("in  (3,14) explore tile kind {0}, paid with {1}{2}", kind, costType == 0 ? "food" : "stone", PlayerText(c)));
+        World.Player p = c.Player;
+        RParm times = _World.Parm(215), cost = _World.Parm(219);
+        int count = _World.Progress(p, (ushort)cost.N4);
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (count >= times.N2 || !PayExplore(ref p.MainInfo, count, costType))
+        {
+            reply.WriteByte(1);
+            Send(c, 3, 14, reply, string.Format("result 1, {0} explores today of {1}, or too little to pay", count, times.N2));
+            return;
+        }
+        _World.AddProgress(p, (ushort)cost.N4, 1);
+        RNet_StruggleReward reward = ExploreReward(p, kind, kind == 1 || kind == 2 ? 1 : 0);
+        reply.WriteByte(0);
+        reward.Serialize(reply);
+        WriteFlag(reply, p, (ushort)cost.N4);
+        WriteFlag(reply, p, (ushort)_World.Parm(216).N4);
+        reply.WriteByte(p.MainInfo.Explore_Lucky);
+        WriteFlag(reply, p, 0);
+        Send(c, 3, 14, reply, ExploreText(p, reward));
+    }
+
+    /// <summary>
+    /// The lucky explore (UI_Explore's ore button at 100 luck, SendMsg_003_018) -> RcvMsg_003_018:
+    /// RNet_StruggleReward (an explore's find, kind 1) and the luck, back to 0; 1 below 100 luck.
+    /// </summary>
+    void Rcv_003_018(Connection c, ByteArrayBuffer msg)
+    {
+        World.Player p = c.Player;
+        Log(c, string.Format("in  (3,18) lucky explore at luck {0}{1}", p.MainInfo.Explore_Lucky, PlayerText(c)));
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (p.MainInfo.Explore_Lucky < 100)
+        {
+            reply.WriteByte(1);
+            Send(c, 3, 18, reply, "result 1, luck under 100");
+            return;
+        }
+        RNet_StruggleReward reward = ExploreReward(p, 1, 1);
+        p.MainInfo.Explore_Lucky = 0;
+        reply.WriteByte(0);
+        reward.Serialize(reply);
+        reply.WriteByte(p.MainInfo.Explore_Lucky);
+        Send(c, 3, 18, reply, ExploreText(p, reward));
+    }
+
+    /// <summary>
+    /// Explores of the super map (UI_Explore, SendMsg_003_019: how many, 1 when the free time has
+    /// come) -> RcvMsg_003_019: RNet_StruggleReward (each explore's find, kind 1), the day's super
+    /// explores (flag Parm 231.N3), the day's prizes, the luck, the next free time, no third flag.
+    /// One explore is free once a day (the next free time is the next day's start); else Parm
+    /// 245's N1 explores cost its N2 gems, one sale row 37's. 1 past Parm 231.N2 explores a day or
+    /// for too few gems.
+    /// </summary>
+    void Rcv_003_019(Connection c, ByteArrayBuffer msg)
+    {
+        byte num = msg.ReadByte();
+        World.Player p = c.Player;
+        bool free = msg.ReadByte() == 1 && num == 1 && DateTime.Now >= p.MainInfo.Explore_Spec_FreeTime;
+        Log(c, string.Format("in  (3,19) {0} super explores{1}{2}", num, free ? ", free" : string.Empty, PlayerText(c)));
+        RParm super = _World.Parm(231), many = _World.Parm(245);
+        SaleProductData sale;
+        _World.SaleProducts.TryGetValue(37, out sale);
+        int gems = free ? 0 : num == many.N1 ? many.N2 : sale.Ruby * num;
+        int count = _World.Progress(p, (ushort)super.N3);
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (num == 0 || count + num > super.N2 || p.MainInfo.Gold < gems)
+        {
+            reply.WriteByte(1);
+            Send(c, 3, 19, reply, string.Format("result 1, {0} super explores today of {1}, or fewer gems than {2}", count, super.N2, gems));
+            return;
+        }
+        p.MainInfo.Gold -= gems;
+        if (free)
+            p.MainInfo.Explore_Spec_FreeTime = DateTime.Today.AddDays(1);
+        _World.AddProgress(p, (ushort)super.N3, num);
+        RNet_StruggleReward reward = ExploreReward(p, 1, num);
+        reply.WriteByte(0);
+        reward.Serialize(reply);
+        WriteFlag(reply, p, (ushort)super.N3);
+        WriteFlag(reply, p, (ushort)_World.Parm(216).N4);
+        reply.WriteByte(p.MainInfo.Explore_Lucky);
+        reply.WriteDouble(EngineTools.CSharpToDelphiTime(p.MainInfo.Explore_Spec_FreeTime));
+        WriteFlag(reply, p, 0);
+        Send(c, 3, 19, reply, ExploreText(p, reward) + ", next free " + p.MainInfo.Explore_Spec_FreeTime);
+    }
+
+    /// <summary>
+    /// The explore's price as UI_Explore.RefreshReward shows it: under Parm 215.N1 explores today,
+    /// Parm 219's share (N1 + N2 a count, at most N3 percent) of the castle level's food or stone
+    /// room; after, sale row 33's gems. False when the player holds too little.
+    /// </summary>
+    bool PayExplore(ref RNet_MainInfo m, int count, byte costType)
+    {
+        if (count >= _World.Parm(215).N1)
+        {
+            SaleProductData sale;
+            _World.SaleProducts.TryGetValue(33, out sale);
+            if (m.Gold < sale.Ruby)
+                return false;
+            m.Gold -= sale.Ruby;
+            return true;
+        }
+        RParm cost = _World.Parm(219);
+        int pct = Math.Min(cost.N1 + cost.N2 * count, cost.N3);
+        LevelData lv = _World.Levels[CastleLv(m)];
+        int need = (int)((costType == 0 ? lv.foodmax : lv.stonemax) * (pct / 100.0f));
+        if ((costType == 0 ? m.Food : m.Stone) < need)
+            return false;
+        if (costType == 0)
+            m.Food -= need;
+        else
+            m.Stone -= need;
+        return true;
+    }
+
+    /// <summary>
+    /// What explores find: n (at most) of Parm 217.N1's item while the day's prizes (flag Parm
+    /// 216.N4) stay within 217.N2, in the kind's chest (1 the super map's, else 2, as
+    /// UI_Explore.SetReward sets them), the luck raised by 217.N3 (at most 100); the totals after it.
+    /// </summary>
+    RNet_StruggleReward ExploreReward(World.Player p, byte kind, int n)
+    {
+        RParm prize = _World.Parm(217);
+        ushort flag = (ushort)_World.Parm(216).N4;
+        n = Math.Min(n, prize.N2 - _World.Progress(p, flag));
+        List<RNet_Reward_Treasure> found = new List<RNet_Reward_Treasure>();
+        if (n > 0 && _World.Items.ContainsKey((ushort)prize.N1))
+        {
+            _World.AddItem(p, (ushort)prize.N1, n);
+            _World.AddProgress(p, flag, n);
+            found.Add(new RNet_Reward_Treasure { ChestKind = kind == 1 ? kind : (byte)2, Kind = 1, ID = (ushort)prize.N1, Num = n });
+        }
+        p.MainInfo.Explore_Lucky = (byte)Math.Min(100, p.MainInfo.Explore_Lucky + prize.N3);
+        return new RNet_StruggleReward { Food = p.MainInfo.Food, Stone = p.MainInfo.Stone, Money = p.MainInfo.Gold, TreasureS = found.ToArray(), Kind = kind };
+    }
+
+    static string ExploreText(World.Player p, RNet_StruggleReward reward)
+    {
+        string found = reward.TreasureS.Length == 0 ? "nothing" : reward.TreasureS[0].Num + "x item " + reward.TreasureS[0].ID;
+        return string.Format("result 0, found {0}, luck {1}, food {2} stone {3} gold {4}", found, p.MainInfo.Explore_Lucky, p.MainInfo.Food, p.MainInfo.Stone, p.MainInfo.Gold);
+    }
+
+    /// <summary>A temporary flag as the replies carry it: its id and the world's count.</summary>
+    void WriteFlag(ByteArrayBuffer reply, World.Player p, ushort id)
+    {
+        reply.WriteUShort(id);
+        reply.WriteInt(id == 0 ? 0 : _World.Progress(p, id));
     }
 }

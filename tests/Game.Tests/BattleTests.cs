@@ -28,10 +28,14 @@ public class BattleTests
     public void AMissionWonByTroopsThatSlayTheDragonGivesItsReward()
     {
         World.Player p;
-        int food;
+        int food, stone;
         using (PlayerSession game = OpenFirstMission(out p))
         {
-            lock (GameServers.World) food = p.MainInfo.Food;
+            lock (GameServers.World)
+            {
+                food = p.MainInfo.Food;
+                stone = p.MainInfo.Stone;
+            }
             game.ShowUntil("UI_BattleTime", "Lbel_ListItem_Num_1 \"20\"", "Lbl_EndBattle_Text \"放棄\"");
             // Troops go out once the battle's opening is over; they walk the road to the dragon.
             game.Send("wait 12");
@@ -42,7 +46,9 @@ public class BattleTests
         lock (GameServers.World)
         {
             Assert.True(p.MainInfo.Mission.Pass(1));
-            Assert.Equal(food + GameServers.World.Missions[1].Food, p.MainInfo.Food);
+            // The row's food and stone, and one crate of its drop (drop.dat row 1: a food or a gold ore crate).
+            MissionData mission = GameServers.World.Missions[1];
+            Assert.Equal(food + stone + mission.Food + mission.Stone + 1, p.MainInfo.Food + p.MainInfo.Stone);
             Assert.Equal(1, GameServers.World.Progress(p, 10001));
             Assert.Equal(17, p.MainInfo.TroopS.Quant[1]);
         }
@@ -77,6 +83,57 @@ public class BattleTests
             game.ShowUntil("ListItem_001 [button]", "\"戰鬥\"");
             game.Send("tap ListItem_001");
             game.ShowUntil("UI_MessageBox", "請生產訓練更多部隊");
+        }
+    }
+
+    /// <summary>
+    /// The explore map from the main menu's "..." list; each round taps every tile: the first chest
+    /// in the grid's order opens its box (a treasure's, or an enemy's, which is closed again) or, a
+    /// bomb, is explored at once. Then the treasure is explored with food.
+    /// </summary>
+    [Fact]
+    public void ExploringATreasureFindsTheDaysPrize()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, pl =>
+        {
+            PastTheTutorial(pl, 1, 20);
+            foreach (RDBBuild b in pl.MainInfo.Map.BuildS)
+                if (b.ID == 103) b.LV = 5;
+        }))
+        {
+            game.ShowUntil("ListItem_004 [button]");
+            game.Send("tap ListItem_004");
+            game.ShowUntil("Btn_Explore [button]");
+            game.Send("tap Btn_Explore");
+            game.ShowUntil("UI_Explore", "Lbl_RewardNum \"0/5\"", "Lbl_GoldT \"0%\"");
+            string taps = string.Empty;
+            for (int i = 0; i < 24; i++)
+                taps += string.Format("tap Blocks_{0:000}\n", i);
+            for (int round = 0; round < 20; round++)
+            {
+                game.Send(taps + "wait 1");
+                string screen = game.ShowUntil("UI_Explore");
+                if (screen.Contains("Lbl_M_Description \"派遣部隊前往此區 (") && !screen.Contains("Btn_Explore [button]\n        Btn_Explore_Icon ICON_016"))
+                {
+                    if (!screen.Contains("/5)\\n"))
+                    {
+                        game.Send("tap Btn_Explore");
+                        break;
+                    }
+                    game.Send("tap Btn_M_Back");
+                }
+                game.Send("wait 3");
+            }
+            game.ShowUntil("Lbl_Treasure \"Speed Scroll x1\"");
+        }
+        lock (GameServers.World)
+        {
+            Assert.Equal(1, p.MainInfo.ItemS.Quant[4]);
+            // The treasure paid with food: 1 % (Parm 219) of the castle's 5000 food room; bombs pay stone.
+            Assert.Equal(1950, p.MainInfo.Food);
+            Assert.Equal(1, GameServers.World.Progress(p, 10030));
+            Assert.Equal(GameServers.World.Progress(p, 1) * 10, p.MainInfo.Explore_Lucky);
         }
     }
 }
