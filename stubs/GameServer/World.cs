@@ -74,7 +74,8 @@ public partial class World
 
     /// <summary>
     /// The starting city (RCreateRoleInit has no building list): castle, dragon lair, farm, gold
-    /// mine and small camp, as (ID, X, Y) on the 24 x 24 grid, Dir 0.
+    /// mine, small camp and the power podium (113, ArmyType 33: the dragon's post, where a raid
+    /// ends), as (ID, X, Y) on the 24 x 24 grid; the mission maps lay castle and podium so.
     /// </summary>
     static readonly byte[,] StartBuildS =
     {
@@ -83,6 +84,7 @@ public partial class World
         { 105, 6, 6 },
         { 104, 16, 6 },
         { 110, 6, 12 },
+        { 113, 11, 6 },
     };
 
     public rDbToGS_SwitchInfo SwitchInfo = new rDbToGS_SwitchInfo();
@@ -444,11 +446,12 @@ public partial class World
             b.LV = 1;
             b.X = StartBuildS[i, 1];
             b.Y = StartBuildS[i, 2];
-            b.Dir = 0;
             b.GetResTime = now;
             // The roads GlobalFunction.CheckCityIsLegal asks for: BuildPos 0 stands on a road at
-            // (X, Y); any other faces Dir 0, the column right of it.
+            // (X, Y), facing no strip (Dir 4, as BuildEditUnit.doLegalCheck passes it); any other
+            // faces Dir 0, the column right of it.
             DataInfo info = DataInfoS[b.ID];
+            b.Dir = info.BuildPos == 0 ? (byte)4 : (byte)0;
             if (info.BuildPos == 0)
                 m.Map.RoadS[b.X, b.Y] = 1;
             else
@@ -468,8 +471,11 @@ public partial class World
             m.TroopS.Quant[troop[0]] = troop[2];
         }
         m.TroopS.Max_TroopCamp = CampMax(m);
-        // The road the tutorial's build step (BeginerManage STEP_22) points at and extends.
+        // The road the tutorial's build step (BeginerManage STEP_22) points at and extends, and
+        // the road from the gate (SceneManage's troop start, 11,0) to the podium, as raiders walk it.
         m.Map.RoadS[10, 2] = 1;
+        for (int y = 0; y < 6; y++)
+            m.Map.RoadS[11, y] = 1;
         p.MainInfo = m;
 
         _Players[p.ID] = p;

@@ -48,7 +48,7 @@ public class PvpTests
     }
 
     [Fact]
-    public void ARaidOnTheWorldsOtherPlayerIsKeptForBothSides()
+    public void ARaidWonOnTheWorldsOtherPlayerTakesTheirStoresAndIsKeptForBothSides()
     {
         World.Player player, rival = null;
         using (PlayerSession game = PlayerSession.Returning(out player, p => rival = Raid(p, 4321, 5000, 4000)))
@@ -60,20 +60,20 @@ public class PvpTests
             // The defender's stores offered: parameter 9's 30 percent of them.
             game.ShowUntil("UI_BattleSelect", "Lbl_DefName \"" + rival.Info.GameName + "\"", "Lbl_DefFood \"+1500\"", "Lbl_DefStone \"+1200\"", "Lbl_AtkFood \"1985\"");
             game.Send("tap Btn_BattleStart");
-            game.Send("wait 2");
-            game.Send("tap ListItem_001");
-            game.ShowUntil("Lbl_ALive \"1\"");
-            game.Send("tap Btn_EndBattle");
-            game.ShowUntil("確定放棄戰鬥");
-            game.Send("tap Btn_OK");
-            game.ShowUntil("UI_BattleCount");
+            // Troops walk the road from the gate to the podium and slay the dragon there.
+            for (int i = 0; i < 15; i++)
+                game.Send("wait 1\ntap ListItem_001");
+            game.ShowUntil("UI_BattleCount", "Lbl_Result \"勝利\"");
             lock (GameServers.World)
             {
-                Assert.Equal(1985, player.MainInfo.Food);
-                Assert.Equal(5000, rival.MainInfo.Food);
+                Assert.Equal(1985 + 1500, player.MainInfo.Food);
+                Assert.Equal(2000 + 1200, player.MainInfo.Stone);
+                Assert.Equal(3500, rival.MainInfo.Food);
+                Assert.Equal(2800, rival.MainInfo.Stone);
                 Assert.Equal(rival.ID, player.MainInfo.Mail.BattleRecord[0].Def_ID);
                 Assert.Equal(player.ID, rival.MainInfo.Mail.RevengeRecord[0].Atk_ID);
-                Assert.False(rival.MainInfo.Mail.RevengeRecord[0].AtkIsWin);
+                Assert.True(rival.MainInfo.Mail.RevengeRecord[0].AtkIsWin);
+                Assert.Equal(1500, rival.MainInfo.Mail.RevengeRecord[0].Chg_Food);
             }
             Assert.DoesNotContain("Exception", game.Log);
         }
