@@ -36,6 +36,16 @@ public partial class UI_MailBox : UIBase
             }
             MailListPanel.gameObject.SetActive(type != TabTypes.Alliance);
             AllianceMainPanel.gameObject.SetActive(type == TabTypes.Alliance);
+            // The gift tab shows the 30-day login track above its list (MoveGiftPos places the
+            // list below it); the other tabs hide it and give the list its full height.
+            _30DayLogin.SetActive(type == TabTypes.Gift);
+            if (type == TabTypes.Gift)
+                Refresh_30DayLoginInfo();
+            else
+            {
+                MailListPanel.transform.localPosition = m_Hide30DayMailListPanelPos;
+                MailListPanel.clipRange = m_Hide30DayMailListPanelClipRange;
+            }
         }
 
         // Loading a tab updates its content, and the alliance content selects its tab again

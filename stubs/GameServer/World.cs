@@ -28,6 +28,11 @@ public partial class World
         /// Store: the gems the payment service has credited to the player.
         /// </summary>
         public int PaidGems;
+        /// <summary>
+        /// Store: the last day whose login was counted in the 30-day login flag 10047 (and that
+        /// cleared the monthly pass's claimed flag 532).
+        /// </summary>
+        public DateTime LoginDay;
         // Mail (the mailbox itself is MainInfo.Mail): the server mails with items, and the online
         // connection's push (set at login) for 000_004.
         public List<RNet_SqlMailMessage> SqlMails = new List<RNet_SqlMailMessage>();
@@ -404,6 +409,12 @@ public partial class World
             _Accounts.TryGetValue(req.Account, out p);
         if (p == null)
             p = NewPlayer(req.Kind == (byte)eLoginType.LoginType_RoleID ? string.Empty : req.Account, req.FBName);
+        if (p.LoginDay != DateTime.Today)
+        {
+            p.LoginDay = DateTime.Today;
+            AddProgress(p, 10047, 1);
+            p.MainInfo.FlagS.SetFlag_Infinity(532, false);
+        }
         return p;
     }
 

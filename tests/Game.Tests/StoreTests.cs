@@ -240,6 +240,37 @@ public class StoreTests
     }
 
     [Fact]
+    public void TheGiftTabsThirtyDayTrackGivesItsFirstRewardOnce()
+    {
+        World.Player player;
+        using (PlayerSession game = Returning(out player, 100))
+        {
+            game.Send("tap Btn_Mail");
+            game.ShowUntil("UI_MailBox");
+            game.Send("tap Tab3_Gift");
+            // The world counted today's login (flag 10047); parameter 238's first milestone is day 1, drop 1601.
+            game.ShowUntil("RibbonLabel_1 \"1 日\"", "DayTimesLabel \"1 [FF8A00]/30日[-]\"", "GiftIcon_1 ICON_004");
+            game.Send("tap GiftIcon_1");
+            game.ShowUntil("Lbl_Treasure \"Speed Scroll x2\"");
+            lock (GameServers.World)
+            {
+                Assert.Equal(1, GameServers.World.Progress(player, 10048));
+                Assert.Equal(2, player.MainInfo.ItemS.Quant[4]);
+            }
+            // Claimed: a second tap only shows the reward, nothing is asked of the server.
+            game.Send("tap GiftIcon_1");
+            game.Send("wait 2");
+            game.ShowUntil("UI_MailBox");
+            lock (GameServers.World)
+            {
+                Assert.Equal(1, GameServers.World.Progress(player, 10048));
+                Assert.Equal(2, player.MainInfo.ItemS.Quant[4]);
+            }
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+    }
+
+    [Fact]
     public void ABladeIsWornByTheFirstSwordsmenAndTheWorldKeepsItsWearer()
     {
         World.Player player;
