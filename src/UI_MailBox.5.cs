@@ -328,7 +328,7 @@ public partial class UI_MailBox : UIBase
 			return;
 		if (GlobalFunction.ServerDateTime > Main.SaveData.MonthlyPass_DueDate)
 			return;
-		if (Main.SaveData.FlagS.GetFlag_Infinity(401))
+		if (Main.SaveData.FlagS.GetFlag_Infinity(532))
 			return;
 		Main.NetManage.SendMsg_004_020();
 	}

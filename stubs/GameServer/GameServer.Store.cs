@@ -547,6 +547,42 @@ public partial class GameServer
     }
 
     /// <summary>
+    /// The monthly pass's reward of the day (SendMsg_004_020, nothing to read; UI_MailBox's pass
+    /// cell) -> RcvMsg_004_020: 0 and parameter 220's two rewards (N1 x N2, N3 x N4), each an item
+    /// 1..254 or 20001..20003 food, ore or gems, given as the handler adds them; flag 532 (claimed
+    /// today, cleared by the next day's login) is set. 1 without a pass (flag 91) running, or
+    /// when today's is claimed.
+    /// </summary>
+    void Rcv_004_020(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (4,20) monthly pass reward" + PlayerText(c));
+        ref RNet_MainInfo m = ref c.Player.MainInfo;
+        if (!m.FlagS.GetFlag_Infinity(91) || m.MonthlyPass_DueDate < DateTime.Now || m.FlagS.GetFlag_Infinity(532))
+        {
+            Fail(c, 4, 20, "no pass running, or today's reward is claimed");
+            return;
+        }
+        RParm parm = _World.Parm(220);
+        int[] ids = { parm.N1, parm.N3 }, counts = { parm.N2, parm.N4 };
+        for (int i = 0; i < 2; i++)
+        {
+            if (ids[i] > 0 && ids[i] < 255)
+                m.ItemS.Quant[ids[i]] = (byte)Math.Min(m.ItemS.Quant[ids[i]] + counts[i], 255);
+            m.Food += ids[i] == 20001 ? counts[i] : 0;
+            m.Stone += ids[i] == 20002 ? counts[i] : 0;
+            m.Gold += ids[i] == 20003 ? counts[i] : 0;
+        }
+        m.FlagS.SetFlag_Infinity(532, true);
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteInt(parm.N1);
+        reply.WriteInt(parm.N2);
+        reply.WriteInt(parm.N3);
+        reply.WriteInt(parm.N4);
+        Send(c, 4, 20, reply, string.Format("result 0, item {0} x{1}, item {2} x{3}", parm.N1, parm.N2, parm.N3, parm.N4));
+    }
+
+    /// <summary>
     /// The mailbox gift tab's login chest (SendMsg_004_003, nothing to read) -> RcvMsg_004_003: 0
     /// and the RNet_OnlineReward: gift.dat's row for the chest's day (the day after RewardDate),
     /// food and ore as a percentage of the castle level's caps added to the stock, its gems, the

@@ -271,6 +271,36 @@ public class StoreTests
     }
 
     [Fact]
+    public void ASubscriberClaimsTheMonthlyPasssRewardOnceADay()
+    {
+        // A subscriber as the world keeps one: the pass's flag 91 and its due date ten days on.
+        World.Player player;
+        using (PlayerSession game = PlayerSession.Returning(out player, p =>
+        {
+            p.MainInfo.FlagS.SetFlag_Infinity(153, true);
+            p.MainInfo.FlagS.SetFlag_Infinity(91, true);
+            p.MainInfo.MonthlyPass_DueDate = System.DateTime.Now.AddDays(10);
+        }))
+        {
+            game.Send("tap Btn_Mail");
+            game.ShowUntil("UI_MailBox");
+            game.Send("tap Tab2_Message");
+            // Parameter 220: one Food Crate (item 1) and one Gold Ore Crate (item 2) a day.
+            game.ShowUntil("Mail000", "Btn_MPOK [button]", "Lbl_MP_Item1Msg \"[052d7a]x1[-]\"", "Lbl_MP_Item2Msg \"[052d7a]x1[-]\"");
+            game.Send("tap Btn_MPOK");
+            string screen = game.ShowUntil("Lbl_Done \"已領取\"");
+            Assert.DoesNotContain("Btn_MPOK", screen);
+            lock (GameServers.World)
+            {
+                Assert.True(player.MainInfo.FlagS.GetFlag_Infinity(532));
+                Assert.Equal(1, player.MainInfo.ItemS.Quant[1]);
+                Assert.Equal(1, player.MainInfo.ItemS.Quant[2]);
+            }
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+    }
+
+    [Fact]
     public void ABladeIsWornByTheFirstSwordsmenAndTheWorldKeepsItsWearer()
     {
         World.Player player;
