@@ -135,6 +135,75 @@ public partial class GameServer
     }
 
     /// <summary>
+    /// The gacha's pool: drop.dat's row 1701, one entry drawn a time by its Rate; a general card
+    /// (item.dat species 17) is a general for the bag, any other entry one of that item.
+    /// </summary>
+    const ushort GachaDrop = 1701;
+
+    /// <summary>
+    /// A gacha draw (SendMsg_016_001: the draws, 1 or 10, and how it is paid: 4 the free draw, 1
+    /// a ticket (item slot 16), 2 one draw and 3 ten draws for parameter 246's N1 or N2 gems, as
+    /// UI_OnlineStore.Gacha chooses) -> RcvMsg_016_001: 0, the count shown, the generals drawn
+    /// (RDBGeneralSpace, added to the bag's first free slots as the client adds them), the items
+    /// drawn (one each), the tickets, the gems and the next free draw (a day after this one).
+    /// 1 when the free draw isn't due, or too few tickets or gems, or the bag has no room.
+    /// </summary>
+    void Rcv_016_001(Connection c, ByteArrayBuffer msg)
+    {
+        byte times = msg.ReadByte();
+        byte kind = msg.ReadByte();
+        Log(c, string.Format("in  (16,1) gacha x{0}, paid with {1}{2}", times, kind, PlayerText(c)));
+        ref RNet_MainInfo m = ref c.Player.MainInfo;
+        RParm cost = _World.Parm(246);
+        int draws = kind == 3 ? 10 : 1, gems = kind == 2 ? cost.N1 : kind == 3 ? cost.N2 : 0;
+        RDropItemData pool;
+        bool paid = kind == 4 ? m.FreeDrawTime <= DateTime.Now : kind == 1 ? m.ItemS.Quant[16] > 0 : (kind == 2 || kind == 3) && m.Gold >= gems;
+        int free = 0;
+        for (int i = 1; i < m.GeneralBag.GeneralS.Length; i++)
+            free += m.GeneralBag.GeneralS[i].HasGeneral ? 0 : 1;
+        if (!paid || free < draws || !_World.DropItems.TryGetValue(GachaDrop, out pool))
+        {
+            Fail(c, 16, 1, string.Format("paid with {0}: free draw at {1}, {2} tickets, {3} gems, {4} free bag slots", kind, m.FreeDrawTime, m.ItemS.Quant[16], m.Gold, free));
+            return;
+        }
+        if (kind == 4)
+            m.FreeDrawTime = DateTime.Now.AddDays(1);
+        else if (kind == 1)
+            m.ItemS.Quant[16]--;
+        m.Gold -= gems;
+        List<RDBGeneralSpace> generals = new List<RDBGeneralSpace>();
+        List<ushort> items = new List<ushort>();
+        int total = 0;
+        foreach (RDropItemInfo info in pool.DropItemInfo)
+            total += info.ContentID == 0 ? 0 : info.Rate;
+        for (int d = 0; d < draws; d++)
+        {
+            int roll = Random.Shared.Next(total);
+            RDropItemInfo drawn = Array.Find(pool.DropItemInfo, info => info.ContentID != 0 && (roll -= info.Rate) < 0);
+            if (_World.Items[drawn.ContentID].Species == 17)
+                generals.Add(m.GeneralBag.GeneralS[m.GeneralBag.AddGeneral(drawn.ContentID)]);
+            else
+            {
+                SetItemCount(ref m, drawn.ContentID, Math.Min(ItemCount(m, drawn.ContentID) + 1, 255));
+                items.Add(drawn.ContentID);
+            }
+        }
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteInt(generals.Count + items.Count);
+        reply.WriteByte((byte)generals.Count);
+        foreach (RDBGeneralSpace g in generals)
+            g.Serialize(reply);
+        reply.WriteByte((byte)items.Count);
+        foreach (ushort id in items)
+            reply.WriteUShort(id);
+        reply.WriteByte(m.ItemS.Quant[16]);
+        reply.WriteInt(m.Gold);
+        reply.WriteDateTime(m.FreeDrawTime);
+        Send(c, 16, 1, reply, string.Format("result 0, generals {0}, items {1}, gems {2}", string.Join(" ", generals.ConvertAll(g => g.ID)), string.Join(" ", items), m.Gold));
+    }
+
+    /// <summary>
     /// The daily gift (SendMsg_004_009, nothing to read) -> RcvMsg_004_009: 0, the next gift's
     /// time (tomorrow), the day's count (temporary flag 20033) and the RNet_StruggleReward of
     /// gift.dat's next day (food and ore as a percentage of the castle level's caps, its gems and

@@ -231,6 +231,7 @@ public partial class GameServer
             case 4 << 8 | 10: Rcv_004_010(c, msg); break;
             case 4 << 8 | 20: Rcv_004_020(c, msg); break;
             case 12 << 8 | 1: Rcv_012_001(c, msg); break;
+            case 16 << 8 | 1: Rcv_016_001(c, msg); break;
             case 20 << 8 | 1: Rcv_020_001(c, msg); break;
             case 20 << 8 | 2: Rcv_020_002(c, msg); break;
             case 20 << 8 | 3: Rcv_020_003(c, msg); break;

@@ -301,6 +301,33 @@ public class StoreTests
     }
 
     [Fact]
+    public void TheGachasFreeDrawGivesOneFromItsPoolAndTenDrawsWithoutGemsGetTheGamesMessage()
+    {
+        World.Player player;
+        using (PlayerSession game = Returning(out player, 0))
+        {
+            game.Send("tap Sprite_Open_Money");
+            game.ShowUntil("UI_OnlineStore");
+            game.Send("tap Btn_Tab5");
+            game.ShowUntil("Lbl_ONE \"免費\"");
+            // drop.dat row 1701: Robin or Merlin (general cards) or a Magic Bottle; the next free draw a day later.
+            game.Send("tap ONE");
+            game.ShowUntil("TScale_TreasureObj", "後免費");
+            lock (GameServers.World)
+            {
+                int generals = System.Array.FindAll(player.MainInfo.GeneralBag.GeneralS, g => g.HasGeneral).Length;
+                Assert.Equal(1, generals + player.MainInfo.ItemS.Quant[6]);
+                Assert.True(player.MainInfo.FreeDrawTime > System.DateTime.Now.AddHours(23));
+            }
+            // Ten draws cost parameter 246's N2 gems: with none, UI_OnlineStore refuses before asking the server.
+            game.Send("tap Btn_TweenControl");
+            game.Send("tap TEN");
+            game.ShowUntil("Lbl_Message \"鑽石不足\"");
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+    }
+
+    [Fact]
     public void ABladeIsWornByTheFirstSwordsmenAndTheWorldKeepsItsWearer()
     {
         World.Player player;
