@@ -344,6 +344,23 @@ public partial class GameServer
     }
 
     /// <summary>
+    /// The first post to a social network (SendMsg_015_002: kind; sent once, after a share of
+    /// UI_AchievementMessage) -> RcvMsg_015_002: 0 and flag 535 set, which the share button reads as
+    /// "shared before" (no reward offered). No table gives the share a reward, so none is given.
+    /// </summary>
+    void Rcv_015_002(Connection c, ByteArrayBuffer msg)
+    {
+        byte kind = msg.ReadByte();
+        Log(c, string.Format("in  (15,2) first post, kind {0}{1}", kind, PlayerText(c)));
+        c.Player.MainInfo.FlagS.SetFlag_Infinity(535, true);
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteUShort(535);
+        reply.WriteBool(true);
+        Send(c, 15, 2, reply, "result 0, flag 535 set");
+    }
+
+    /// <summary>
     /// An invite reward claimed (SendMsg_015_004: parameter 133..136) -> RcvMsg_015_004: item id and
     /// count, the parameter's N3 and N4 (given as AddCommItem gives them), once (flag N2) when the
     /// invite count (flag 10019) has reached N1; 1 otherwise.

@@ -214,6 +214,7 @@ public partial class GameServer
             case 10 << 8 | 5: Rcv_010_005(c, msg); break;
             case 12 << 8 | 2: Rcv_012_002(c, msg); break;
             case 15 << 8 | 1: Rcv_015_001(c, msg); break;
+            case 15 << 8 | 2: Rcv_015_002(c, msg); break;
             case 15 << 8 | 3: Rcv_015_003(c, msg); break;
             case 15 << 8 | 4: Rcv_015_004(c, msg); break;
             case 21 << 8 | 1: Rcv_021_001(c, msg); break;

@@ -213,6 +213,47 @@ public class SocialTests
         }
     }
 
+    [Fact]
+    public void SharingAnAchievementOnFacebookPostsItAndTheWorldKeepsTheFirstPostsFlag()
+    {
+        GameServers.Start();
+        World.Player p;
+        lock (GameServers.World)
+        {
+            p = GameServers.World.FindByAccount("100000000000001@fb") ?? GameServers.World.Login(new RNet_AccountLogin { Account = "100000000000001@fb" });
+            for (int id = 1; id <= 50; id++)
+                p.MainInfo.Beginer.SetPass(id);
+            p.MainInfo.FlagS.SetFlag_Infinity(153, true);
+            p.MainInfo.FlagS.SetFlag_Infinity(405, false);
+            p.MainInfo.FlagS.SetFlag_Infinity(535, false);
+            // Today's daily gift not yet claimed (its count, temporary flag 20033).
+            p.MainInfo.DailyGiftTime = System.DateTime.MinValue;
+            foreach (RDBFlagTmpType t in p.MainInfo.FlagS.FlagS_Temporary)
+                t.EvntStatus = t.EvntID == 20033 ? 0 : t.EvntStatus;
+        }
+        string folder = Directory.CreateTempSubdirectory("game-").FullName;
+        File.WriteAllText(Path.Combine(folder, "SystemFile.xml"), string.Format(
+            "<SystemFile><Account>{0}</Account><PlayerID>{1}</PlayerID><CommunityBind>LoginType_FB</CommunityBind></SystemFile>", p.Account, p.ID));
+        using (PlayerSession game = new PlayerSession(folder))
+        {
+            game.ShowUntil("Btn_LoginFB [button]");
+            game.Send("tap Btn_LoginFB");
+            game.ShowUntil("Btn_kakao_OK [button]");
+            game.Send("tap Btn_kakao_OK");
+            // The daily gift's count (a temporary flag) brings the achievement message; signed in with
+            // Facebook, it offers its share (UI_AchievementMessage.SetCommunityUI).
+            game.ShowUntil("UI_Main", "Btn_DailyGift [button]");
+            game.Send("tap Btn_DailyGift");
+            game.ShowUntil("UI_AchievementMessage", "Btn_FBShare [button]", "Lbl_FB_Txt \"分享並領取\"");
+            game.Send("tap Btn_FBShare");
+            for (int i = 0; i < 10 && !p.MainInfo.FlagS.GetFlag_Infinity(535); i++)
+                System.Threading.Thread.Sleep(1000);
+            lock (GameServers.World)
+                Assert.True(p.MainInfo.FlagS.GetFlag_Infinity(535));
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+    }
+
     /// <summary>
     /// The Kakao login button of a Kakao-bound device: the game's KakaoManage (Kakao closed in this
     /// build) logs it and falls back to no social login; nothing throws.
