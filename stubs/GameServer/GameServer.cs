@@ -226,6 +226,7 @@ public partial class GameServer
             case 10 << 8 | 5: Rcv_010_005(c, msg); break;
             case 12 << 8 | 2: Rcv_012_002(c, msg); break;
             case 15 << 8 | 1: Rcv_015_001(c, msg); break;
+            case 15 << 8 | 2: Rcv_015_002(c, msg); break;
             case 15 << 8 | 3: Rcv_015_003(c, msg); break;
             case 15 << 8 | 4: Rcv_015_004(c, msg); break;
             case 21 << 8 | 1: Rcv_021_001(c, msg); break;
@@ -244,7 +245,9 @@ public partial class GameServer
             case 4 << 8 | 3: Rcv_004_003(c, msg); break;
             case 4 << 8 | 9: Rcv_004_009(c, msg); break;
             case 4 << 8 | 10: Rcv_004_010(c, msg); break;
+            case 4 << 8 | 20: Rcv_004_020(c, msg); break;
             case 12 << 8 | 1: Rcv_012_001(c, msg); break;
+            case 16 << 8 | 1: Rcv_016_001(c, msg); break;
             case 20 << 8 | 1: Rcv_020_001(c, msg); break;
             case 20 << 8 | 2: Rcv_020_002(c, msg); break;
             case 20 << 8 | 3: Rcv_020_003(c, msg); break;

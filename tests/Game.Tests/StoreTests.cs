@@ -240,6 +240,94 @@ public class StoreTests
     }
 
     [Fact]
+    public void TheGiftTabsThirtyDayTrackGivesItsFirstRewardOnce()
+    {
+        World.Player player;
+        using (PlayerSession game = Returning(out player, 100))
+        {
+            game.Send("tap Btn_Mail");
+            game.ShowUntil("UI_MailBox");
+            game.Send("tap Tab3_Gift");
+            // The world counted today's login (flag 10047); parameter 238's first milestone is day 1, drop 1601.
+            game.ShowUntil("RibbonLabel_1 \"1 日\"", "DayTimesLabel \"1 [FF8A00]/30日[-]\"", "GiftIcon_1 ICON_004");
+            game.Send("tap GiftIcon_1");
+            game.ShowUntil("Lbl_Treasure \"Speed Scroll x2\"");
+            lock (GameServers.World)
+            {
+                Assert.Equal(1, GameServers.World.Progress(player, 10048));
+                Assert.Equal(2, player.MainInfo.ItemS.Quant[4]);
+            }
+            // Claimed: a second tap only shows the reward, nothing is asked of the server.
+            game.Send("tap GiftIcon_1");
+            game.Send("wait 2");
+            game.ShowUntil("UI_MailBox");
+            lock (GameServers.World)
+            {
+                Assert.Equal(1, GameServers.World.Progress(player, 10048));
+                Assert.Equal(2, player.MainInfo.ItemS.Quant[4]);
+            }
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+    }
+
+    [Fact]
+    public void ASubscriberClaimsTheMonthlyPasssRewardOnceADay()
+    {
+        // A subscriber as the world keeps one: the pass's flag 91 and its due date ten days on.
+        World.Player player;
+        using (PlayerSession game = PlayerSession.Returning(out player, p =>
+        {
+            p.MainInfo.FlagS.SetFlag_Infinity(153, true);
+            p.MainInfo.FlagS.SetFlag_Infinity(91, true);
+            p.MainInfo.MonthlyPass_DueDate = System.DateTime.Now.AddDays(10);
+        }))
+        {
+            game.Send("tap Btn_Mail");
+            game.ShowUntil("UI_MailBox");
+            game.Send("tap Tab2_Message");
+            // Parameter 220: one Food Crate (item 1) and one Gold Ore Crate (item 2) a day.
+            game.ShowUntil("Mail000", "Btn_MPOK [button]", "Lbl_MP_Item1Msg \"[052d7a]x1[-]\"", "Lbl_MP_Item2Msg \"[052d7a]x1[-]\"");
+            game.Send("tap Btn_MPOK");
+            string screen = game.ShowUntil("Lbl_Done \"已領取\"");
+            Assert.DoesNotContain("Btn_MPOK", screen);
+            lock (GameServers.World)
+            {
+                Assert.True(player.MainInfo.FlagS.GetFlag_Infinity(532));
+                Assert.Equal(1, player.MainInfo.ItemS.Quant[1]);
+                Assert.Equal(1, player.MainInfo.ItemS.Quant[2]);
+            }
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+    }
+
+    [Fact]
+    public void TheGachasFreeDrawGivesOneFromItsPoolAndTenDrawsWithoutGemsGetTheGamesMessage()
+    {
+        World.Player player;
+        using (PlayerSession game = Returning(out player, 0))
+        {
+            game.Send("tap Sprite_Open_Money");
+            game.ShowUntil("UI_OnlineStore");
+            game.Send("tap Btn_Tab5");
+            game.ShowUntil("Lbl_ONE \"免費\"");
+            // drop.dat row 1701: Robin or Merlin (general cards) or a Magic Bottle; the next free draw a day later.
+            game.Send("tap ONE");
+            game.ShowUntil("TScale_TreasureObj", "後免費");
+            lock (GameServers.World)
+            {
+                int generals = System.Array.FindAll(player.MainInfo.GeneralBag.GeneralS, g => g.HasGeneral).Length;
+                Assert.Equal(1, generals + player.MainInfo.ItemS.Quant[6]);
+                Assert.True(player.MainInfo.FreeDrawTime > System.DateTime.Now.AddHours(23));
+            }
+            // Ten draws cost parameter 246's N2 gems: with none, UI_OnlineStore refuses before asking the server.
+            game.Send("tap Btn_TweenControl");
+            game.Send("tap TEN");
+            game.ShowUntil("Lbl_Message \"鑽石不足\"");
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+    }
+
+    [Fact]
     public void ABladeIsWornByTheFirstSwordsmenAndTheWorldKeepsItsWearer()
     {
         World.Player player;
