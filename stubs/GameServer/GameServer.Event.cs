@@ -1,12 +1,141 @@
-// Stands in for the game server's timed events and hero coins: the event shop (022_001) from
-// trojanshop.dat against the player's event points (RDBTrojanItem.Coin), and the hero coin bag
-// (019_001..004) from hero.dat and the parameter row 247 (experience a coin gives).
+// Stands in for the game server's timed events and hero coins: the events the world runs (its own
+// file stubs/GameServer/Events.txt, the login's slots, the 001_119 and 001_255 pushes), the Trojan
+// horse (022_002..005, 003_029/030, the daily reset paying trojanaward.dat by mail), the event shop
+// (022_001) from trojanshop.dat against the player's event points (RDBTrojanItem.Coin), and the hero
+// coin bag (019_001..004) from hero.dat and the parameter row 247 (experience a coin gives).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Threading;
 using LanmeLor.Memory;
 
 public partial class GameServer
 {
+    Timer _EventTimer;
+    string _EventsRunning;
+
+    /// <summary>
+    /// Fills the world's event slots from its event file ("SLOT NAME MARKET FACTOR START END" lines,
+    /// # starts a comment) and starts the once-a-second run of the events and the Trojan reset.
+    /// </summary>
+    void StartEvents()
+    {
+        string file = Path.Combine(_World.Tables, "..", "..", "..", "stubs", "GameServer", "Events.txt");
+        lock (_World)
+        {
+            foreach (string row in File.Exists(file) ? File.ReadAllLines(file) : new string[0])
+            {
+                string[] f = row.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                if (f.Length != 6 || f[0].StartsWith("#"))
+                    continue;
+                ref rDb_EventControl_Info slot = ref _World.Event_Info[int.Parse(f[0])];
+                int i = Array.FindIndex(slot.EndTime, t => t == EngineTools.DelphiToCSharpTime(0));
+                DateTime[] start = slot.StartTime, end = slot.EndTime;
+                start[i] = DateTime.Parse(f[4], CultureInfo.InvariantCulture);
+                end[i] = DateTime.Parse(f[5], CultureInfo.InvariantCulture);
+                slot.Name = f[1];
+                slot.CountryID[i] = ushort.Parse(f[2]);
+                slot.Discount[i] = double.Parse(f[3], CultureInfo.InvariantCulture);
+                slot.StartTime = start;
+                slot.EndTime = end;
+                slot.IsChecked = true;
+            }
+            _EventsRunning = EventsRunning(DateTime.Now);
+        }
+        _EventTimer = new Timer(s => RunEvents(), null, 1000, 1000);
+    }
+
+    /// <summary>
+    /// The slots' windows running at a time, as text ("15.0 " for slot 15's first window).
+    /// </summary>
+    string EventsRunning(DateTime now)
+    {
+        string running = "";
+        for (int id = 1; id < 26; id++)
+            for (int i = 0; i < 14; i++)
+                if (_World.Event_Info[id].IsChecked && now >= _World.Event_Info[id].StartTime[i] && now <= _World.Event_Info[id].EndTime[i])
+                    running += id + "." + i + " ";
+        return running;
+    }
+
+    /// <summary>
+    /// Once a second: an ended window is cleared from its slot; when a window has started or ended
+    /// every logged-in session gets the slots (RcvMsg_001_119: slots 1..25), and 001_255 (the
+    /// client answers it with its own 001_255) for a cleared one. Past the Trojan reset time the
+    /// rank list's first places get trojanaward.dat's rows by mail, and the next reset is a day on.
+    /// </summary>
+    void RunEvents()
+    {
+        lock (_World)
+        {
+            DateTime now = DateTime.Now;
+            bool cleared = false;
+            for (int id = 1; id < 26; id++)
+            {
+                DateTime[] start = _World.Event_Info[id].StartTime, end = _World.Event_Info[id].EndTime;
+                for (int i = 0; i < 14; i++)
+                    if (end[i] > EngineTools.DelphiToCSharpTime(0) && now > end[i])
+                    {
+                        start[i] = end[i] = EngineTools.DelphiToCSharpTime(0);
+                        _World.Event_Info[id].Discount[i] = 0;
+                        cleared = true;
+                    }
+                _World.Event_Info[id].StartTime = start;
+                _World.Event_Info[id].EndTime = end;
+            }
+            string running = EventsRunning(now);
+            if (running != _EventsRunning || cleared)
+            {
+                _EventsRunning = running;
+                foreach (Connection c in _Connections)
+                {
+                    if (c.Player == null)
+                        continue;
+                    ByteArrayBuffer push = new ByteArrayBuffer();
+                    for (int id = 1; id < 26; id++)
+                        _World.Event_Info[id].Serialize(push);
+                    try
+                    {
+                        Send(c, 1, 119, push, "events running: " + (running == "" ? "none" : running));
+                        if (cleared)
+                            Send(c, 1, 255, new ByteArrayBuffer(), "an ended event cleared");
+                    }
+                    catch (IOException e)
+                    {
+                        Log(c, "push failed: " + e.Message);
+                    }
+                }
+            }
+            if (now < _World.TrojanReset)
+                return;
+            _World.TrojanReset = DateTime.Today.AddDays(1);
+            foreach (TrojanAwardData award in _World.TrojanAward.Values)
+                if (award.Rank >= 1 && award.Rank <= _World.TrojanRanks.Count && now >= award.StartDateTime && now <= award.EndDateTime)
+                    _World.SendMail(_World.FindByID(_World.TrojanRanks[award.Rank - 1]), award.Name, null, "Trojan horse", award.ItemID, award.ItemNumber);
+        }
+    }
+
+    /// <summary>
+    /// The factor of an event slot's running window (as GlobalFunction.CheckHaveEvent finds it), 1
+    /// when none runs.
+    /// </summary>
+    double EventFactor(int id)
+    {
+        rDb_EventControl_Info slot = _World.Event_Info[id];
+        for (int i = 0; slot.IsChecked && i < 14; i++)
+            if (slot.CountryID[i] == 255 && DateTime.Now >= slot.StartTime[i] && DateTime.Now <= slot.EndTime[i])
+                return slot.Discount[i];
+        return 1;
+    }
+
+    /// <summary>
+    /// The client's answer to 001_255 (SendMsg_001_255, no body): nothing to reply.
+    /// </summary>
+    void Rcv_001_255(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (1,255) ended event cleared" + PlayerText(c));
+    }
     /// <summary>
     /// The hero coin bag (SendMsg_019_001) -> RcvMsg_019_001: RDBHeroCoinBag.
     /// </summary>
@@ -211,7 +340,7 @@ public partial class GameServer
                 match.Antagonist[n++] = RankInfo(_World.FindByID(id));
         for (; n < 10; n++)
             match.Antagonist[n] = RankInfo(null);
-        match.NextResetTime = EngineTools.CSharpToDelphiTime(DateTime.Today.AddDays(1));
+        match.NextResetTime = EngineTools.CSharpToDelphiTime(_World.TrojanReset);
         ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(0);
         match.Serialize(reply);
@@ -311,7 +440,7 @@ public partial class GameServer
     /// id; kind 2 then rDb_EventControl_Info) -> RcvMsg_003_029: RNet_TrojanPvpInfoPack, attacker
     /// and rival with their formations (guild skills none). The world keeps the rival for 003_030.
     /// 1 for a rival not on the rank list or a formation not complete, 2 while the wait after a
-    /// fight runs, 3 for no apple, 4 for too little gold (parameter 89's N3 / N1).
+    /// fight runs, 3 for no apple, 4 for too little gold (TrojanFightGold).
     /// </summary>
     void Rcv_003_029(Connection c, ByteArrayBuffer msg)
     {
@@ -329,7 +458,7 @@ public partial class GameServer
             result = 2;
         else if (kind == 1 && Apples(p.MainInfo.Trojan.Item) == 0)
             result = 3;
-        else if (kind == 2 && p.MainInfo.Gold < _World.Parm(89).N3 / _World.Parm(89).N1)
+        else if (kind == 2 && p.MainInfo.Gold < TrojanFightGold())
             result = 4;
         ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(result);
@@ -378,12 +507,12 @@ public partial class GameServer
         if (kind == 1)
             SetApples(trojan.Item, Math.Max(0, Apples(trojan.Item) - 1));
         else
-            p.MainInfo.Gold -= _World.Parm(89).N3 / _World.Parm(89).N1;
+            p.MainInfo.Gold -= TrojanFightGold();
         RTrojan_BattleHistoryInfo record = new RTrojan_BattleHistoryInfo { MySelf = RankInfo(p), Antagonist = RankInfo(rival), BattleTime = EngineTools.CSharpToDelphiTime(DateTime.Now), isAtk = true, IsWin = win };
         p.TrojanStreak = win ? (byte)(p.TrojanStreak + 1) : (byte)0;
         if (win)
         {
-            record.Coin = p.TrojanStreak / 2 * _World.Parm(92).N3;
+            record.Coin = (int)(p.TrojanStreak / 2 * _World.Parm(92).N3 * EventFactor(15));
             trojan.Item.Coin += record.Coin;
             List<int> ranks = _World.TrojanRanks;
             int mine = ranks.IndexOf(p.ID), theirs = ranks.IndexOf(target);
@@ -414,6 +543,15 @@ public partial class GameServer
         reply.WriteByte((byte)Apples(trojan.Item));
         reply.WriteDouble(trojan.Battle.NextBattleTime);
         Send(c, 3, 30, reply, string.Format("result 0, {0}, place {1}, +{2} points ({3}), {4} apples left", win ? "won" : "lost", _World.TrojanRanks.IndexOf(p.ID) + 1, record.Coin, trojan.Item.Coin, Apples(trojan.Item)));
+    }
+
+    /// <summary>
+    /// A paid Trojan fight's gold as UI_EventMenu prices it: parameter 89's N3 / N1, times the
+    /// running Trojan event's factor, rounded up.
+    /// </summary>
+    int TrojanFightGold()
+    {
+        return (int)Math.Ceiling(_World.Parm(89).N3 / _World.Parm(89).N1 * EventFactor(15));
     }
 
     /// <summary>

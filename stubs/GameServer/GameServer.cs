@@ -55,6 +55,7 @@ public partial class GameServer
             }
         }) { IsBackground = true }.Start();
         StartPayment();
+        StartEvents();
     }
 
     static bool NeedPreProc(byte mainno)
@@ -180,6 +181,7 @@ public partial class GameServer
             case 17 << 8 | 19: Rcv_017_019(c, msg); break;
             case 17 << 8 | 32: Rcv_017_032(c, msg); break;
             case 17 << 8 | 34: Rcv_017_034(c, msg); break;
+            case 1 << 8 | 255: Rcv_001_255(c, msg); break;
             case 3 << 8 | 29: Rcv_003_029(c, msg); break;
             case 3 << 8 | 30: Rcv_003_030(c, msg); break;
             case 19 << 8 | 1: Rcv_019_001(c, msg); break;

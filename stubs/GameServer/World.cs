@@ -107,6 +107,9 @@ public partial class World
     public Dictionary<ushort, TrojanShopData> TrojanShop;
     /// <summary>Events: the Trojan horse's rank list (player ids, first place first).</summary>
     public List<int> TrojanRanks = new List<int>();
+    /// <summary>Events: the Trojan rank list's rewards (trojanaward.dat) and when they are paid next.</summary>
+    public Dictionary<ushort, TrojanAwardData> TrojanAward;
+    public DateTime TrojanReset = DateTime.Today.AddDays(1);
 
     /// <summary>
     /// Store, payment, daily gift, merge (GameServer.Store.cs): sale.dat, lvdetail.dat, gift.dat, drop.dat's
@@ -188,6 +191,7 @@ public partial class World
         Tasks = Load<byte, TaskData>(tables, "Tasks.dat", row => row.ID);
         Heroes = Load<byte, HeroData>(tables, "hero.dat", row => row.ID);
         TrojanShop = Load<ushort, TrojanShopData>(tables, "trojanshop.dat", row => row.ID);
+        TrojanAward = Load<ushort, TrojanAwardData>(tables, "trojanaward.dat", row => row.ID);
         Merges = Load<ushort, MergeData>(tables, "merge.dat", row => row.ID);
 
         streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "mission.dat")));
@@ -195,7 +199,7 @@ public partial class World
 
         NpcLevels = Load<byte, NpcLevelData>(tables, "lvinfo.dat", row => row.npcID);
 
-        // No timed event is running: each slot has its id and no times.
+        // Each event slot has its id; GameServer.StartEvents fills the times of the events that run.
         for (int i = 0; i < Event_Info.Length; i++)
         {
             Event_Info[i].ID = (byte)i;
