@@ -719,6 +719,8 @@ public partial class FightDataManage : IGameReStart
         Main.UIManager.ShowGameUI((int)UI_NUM.UI_MENU_LIST, true, false);
         Main.UIManager.ShowGameUI((int)UI_NUM.UI_BATTLE_TIME, true, false);
         Main.UIManager.UIBattleTime.ModeTrojanWar(Attacker, Defender);
+        // UI_BattleInfo shows the sides SetBattleInfo gave it: here the Trojan sides' names and forces.
+        UI_BattleInfo.SetBattleInfo(new RDBPvpUser { UserID = Attacker.RankInfo.ID, GameName = Attacker.RankInfo.GameName, PointS = Attacker.GetForceValue() }, new RDBPvpUser { UserID = Defender.RankInfo.ID, GameName = Defender.RankInfo.GameName, PointS = Defender.GetForceValue() }, false, new RClient_CanGetRes(0, 0, 0, 0));
         Main.UIManager.ShowGameUI((int)UI_NUM.UI_BATTLE_INFO, true, false);
         Main.UIManager.ShowGameUI(103, true, false);
         Main.UIManager.CloseGameUI(101);

@@ -606,8 +606,8 @@ public partial class GameServer
     }
 
     /// <summary>
-    /// A Trojan rank row: the player's id, name, icon, place in the rank list and formation (troop
-    /// and general of each row); an empty row (id 0) for no player.
+    /// A Trojan rank row: the player's id, name, icon, place in the rank list and formation (troop,
+    /// its level and general of each row); an empty row (id 0) for no player.
     /// </summary>
     RRankInfo RankInfo(World.Player p)
     {
@@ -623,7 +623,7 @@ public partial class GameServer
                 continue;
             net[i].GeneralSId = rows[i].GeneralSId;
             net[i].TroopId = rows[i].TroopId;
-            net[i].TroopLV = (byte)(rows[i].TroopId == 0 ? 0 : 1);
+            net[i].TroopLV = (byte)(rows[i].TroopId == 0 ? 0 : Math.Max(1, (int)p.MainInfo.Tech_Tree.TroopSLv[rows[i].TroopId]));
         }
         info.BattleArray = new RNet_TrojanBattleArray { Front = net[0], Middle = net[1], Back = net[2] };
         if (p == null)

@@ -99,6 +99,64 @@ public class EventTests
             Assert.Equal(65, player.MainInfo.Gold);
     }
 
+    [Fact]
+    public void ATrojanHorseFightIsFoughtAndPaysEventPoints()
+    {
+        World.Player player, rival = null;
+        // The second win in a row pays parameter 92's N3 points, times the Trojan event's factor
+        // (Events.txt: 2); the fight for gold costs parameter 89's N3 / N1 times it (10 of 100).
+        int points = 0;
+        using (PlayerSession game = PlayerSession.Returning(out player, p =>
+        {
+            points = GameServers.World.Parm(92).N3 * 2;
+            TrojanPlayer(p, 0);
+            Formation(p, 3, 2, 1);
+            // Troops of level 5 against level 1: the attacker wins.
+            foreach (byte id in new byte[] { 1, 2, 3 })
+                p.MainInfo.Tech_Tree.TroopSLv[id] = 5;
+            rival = GameServers.World.Login(new RNet_AccountLogin { Account = "trojan-" + Guid.NewGuid().ToString("N") });
+            rival.Info.GameName = "Horse" + rival.ID;
+            Formation(rival, 1, 2, 3);
+            GameServers.World.TrojanRanks.Insert(0, rival.ID);
+            GameServers.World.TrojanRanks.Add(p.ID);
+            p.TrojanStreak = 1;
+        }))
+        {
+            game.ShowUntil("Btn_Event [button]");
+            game.Send("tap Btn_Event");
+            game.ShowUntil("UI_EventMenu", "Label_T_ChallengerName \"Horse" + rival.ID);
+            // No apple: a fight for gold, at the Trojan event's price.
+            game.Send("tap Btn_T_Money");
+            // The fight is won: the player takes the rival's place, and the event points it paid
+            // are in the event shop.
+            game.ShowUntil("UI_BattleCount", "Lbl_Result \"勝利\"", "Lbl_Info \"1 : 2");
+            game.Send("tap SSprite_BG");
+            game.ShowUntil("Btn_Event [button]");
+            game.Send("tap Btn_Event");
+            game.ShowUntil("UI_EventMenu", "Btn_T_Shop [button]");
+            game.Send("tap Btn_T_Shop");
+            game.ShowUntil("UI_EventShop", "Label_coin \"X" + points + "\"");
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+        lock (GameServers.World)
+        {
+            Assert.Equal(points, player.MainInfo.Trojan.Item.Coin);
+            Assert.Equal(90, player.MainInfo.Gold);
+            Assert.Equal(0, GameServers.World.TrojanRanks.IndexOf(player.ID));
+        }
+    }
+
+    /// <summary>A Trojan formation of three troops (front, middle, back), each opened.</summary>
+    static void Formation(World.Player p, byte front, byte middle, byte back)
+    {
+        RDBTrojanBattleArray array = p.MainInfo.Trojan.Battle.BattleArray;
+        array.Front.TroopId = front;
+        array.Middle.TroopId = middle;
+        array.Back.TroopId = back;
+        foreach (byte id in new[] { front, middle, back })
+            p.MainInfo.Tech_Tree.SetOpen(id, true);
+    }
+
     /// <summary>A player the Trojan horse is open to (switch 0, the dragon lair at parameter 89's N4,
     /// three troops opened, past the tutorial), with event points, in the event shop: the home bar's
     /// event button opens the event menu on the Trojan tab, whose shop button opens the shop.</summary>
