@@ -10,6 +10,41 @@ public partial class GameServer
     const int TutorialAllyID = 39;
 
     /// <summary>
+    /// A tutorial mission chosen (SendMsg_003_022: mission id; UI_MenuList's war entry sends 1 at
+    /// step 101, UI_MissionDetail missions 1-3 while flags 149 and 153 are unset) -> RcvMsg_003_022:
+    /// 0, then 1 while the world's flag 147 is unset (the first tutorial battle, which EnterWarMode
+    /// leads), else 0 (ClickEventAfter: the chosen mission's battle). The world keeps flags 147 and
+    /// 148 for tutorial missions 1 and 2 passed (the client locks them, SendMsg_009_004). 1 past
+    /// the tutorial's missions (id 0 or over 3, flag 149 or 153 set), 2 when the mission before is
+    /// not passed.
+    /// </summary>
+    void Rcv_003_022(Connection c, ByteArrayBuffer msg)
+    {
+        byte id = msg.ReadByte();
+        Log(c, string.Format("in  (3,22) tutorial mission {0}{1}", id, PlayerText(c)));
+        RNet_MainInfo m = c.Player.MainInfo;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        byte result = 0;
+        if (id == 0 || id > 3 || m.FlagS.GetFlag_Infinity(149) || m.FlagS.GetFlag_Infinity(153))
+            result = 1;
+        else if (id > 1 && !m.Mission.Pass(id - 1))
+            result = 2;
+        if (result != 0)
+        {
+            reply.WriteByte(result);
+            Send(c, 3, 22, reply, "result " + result + (result == 1 ? ", not a tutorial mission" : ", the mission before not passed"));
+            return;
+        }
+        byte returnsIdx = (byte)(id == 1 && !m.FlagS.GetFlag_Infinity(147) ? 1 : 0);
+        for (ushort flag = 147; flag <= 148; flag++)
+            if (m.Mission.Pass(flag - 146))
+                m.FlagS.SetFlag_Infinity(flag, true);
+        reply.WriteByte(0);
+        reply.WriteByte(returnsIdx);
+        Send(c, 3, 22, reply, string.Format("result 0, {0}", returnsIdx == 1 ? "1 enter the war" : "0 the mission's battle"));
+    }
+
+    /// <summary>
     /// Sets or clears one mark; false when the id has no bit in RDBBeginer's seven bytes.
     /// </summary>
     static bool SetMark(RDBBeginer beginer, ushort id, bool pass)

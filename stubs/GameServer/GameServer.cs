@@ -234,6 +234,7 @@ public partial class GameServer
             case 20 << 8 | 2: Rcv_020_002(c, msg); break;
             case 20 << 8 | 3: Rcv_020_003(c, msg); break;
             // Tutorial (GameServer.Tutorial.cs)
+            case 3 << 8 | 22: Rcv_003_022(c, msg); break;
             case 9 << 8 | 1: Rcv_009_001(c, msg); break;
             case 9 << 8 | 2: Rcv_009_002(c, msg); break;
             case 9 << 8 | 5: Rcv_009_005(c, msg); break;
