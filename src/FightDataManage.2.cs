@@ -422,7 +422,7 @@ public partial class FightDataManage : IGameReStart
                         _TempFightResult.MoraleUseNum = (byte)(_SendGeneralID == 0 ? 0 : 1);
                     }
                     // 士兵補充
-                    _TempFightResult.TroopNumsPlus = GlobalFunction.Int_To_Byte(Main.UIManager.UIBattleMutual.SHOP_Sprite_bbDelegate.Tag);
+                    _TempFightResult.TroopNumsPlus = GlobalFunction.Int_To_Byte(Main.UIManager.UIBattleMutual != null ? Main.UIManager.UIBattleMutual.SHOP_Sprite_bbDelegate.Tag : 0);
                     // 服務器記錄戰鬥數據
                     CountBattleSend(ref _TempFightResult);
 

@@ -12,11 +12,13 @@ public partial class GameServer
     /// <summary>
     /// A tutorial mission chosen (SendMsg_003_022: mission id; UI_MenuList's war entry sends 1 at
     /// step 101, UI_MissionDetail missions 1-3 while flags 149 and 153 are unset) -> RcvMsg_003_022:
-    /// 0, then 1 while the world's flag 147 is unset (the first tutorial battle, which EnterWarMode
-    /// leads), else 0 (ClickEventAfter: the chosen mission's battle). The world keeps flags 147 and
-    /// 148 for tutorial missions 1 and 2 passed (the client locks them, SendMsg_009_004). 1 past
-    /// the tutorial's missions (id 0 or over 3, flag 149 or 153 set), 2 when the mission before is
-    /// not passed.
+    /// 0, then 1 while the world's flag 147 is unset and mission 1 is asked (the first tutorial
+    /// battle, which EnterWarMode leads), else 0 (ClickEventAfter: the chosen mission's battle).
+    /// Missions 1-3 won in the tutorial are counted on the client only (FightDataManage.DoFake3_1),
+    /// so asking for mission n tells the world the tutorial missions before it were won: each is
+    /// passed with its mission.dat food, stone and gold, and flags 147/148 (which SendMsg_009_004
+    /// keeps from the server) are set. 1 past the tutorial's missions (id 0 or over 3, flag 149
+    /// or 153 set).
     /// </summary>
     void Rcv_003_022(Connection c, ByteArrayBuffer msg)
     {
@@ -24,24 +26,29 @@ public partial class GameServer
         Log(c, string.Format("in  (3,22) tutorial mission {0}{1}", id, PlayerText(c)));
         RNet_MainInfo m = c.Player.MainInfo;
         ByteArrayBuffer reply = new ByteArrayBuffer();
-        byte result = 0;
         if (id == 0 || id > 3 || m.FlagS.GetFlag_Infinity(149) || m.FlagS.GetFlag_Infinity(153))
-            result = 1;
-        else if (id > 1 && !m.Mission.Pass(id - 1))
-            result = 2;
-        if (result != 0)
         {
-            reply.WriteByte(result);
-            Send(c, 3, 22, reply, "result " + result + (result == 1 ? ", not a tutorial mission" : ", the mission before not passed"));
+            reply.WriteByte(1);
+            Send(c, 3, 22, reply, "result 1, not a tutorial mission");
             return;
         }
+        for (byte won = 1; won < id; won++)
+        {
+            MissionData mission;
+            if (m.Mission.Pass(won) || !_World.Missions.TryGetValue(won, out mission))
+                continue;
+            m.Mission.SetPass(won);
+            m.Food += mission.Food;
+            m.Stone += mission.Stone;
+            m.Gold += mission.Money;
+            m.FlagS.SetFlag_Infinity((ushort)(146 + won), true);
+        }
+        c.Player.MainInfo = m;
         byte returnsIdx = (byte)(id == 1 && !m.FlagS.GetFlag_Infinity(147) ? 1 : 0);
-        for (ushort flag = 147; flag <= 148; flag++)
-            if (m.Mission.Pass(flag - 146))
-                m.FlagS.SetFlag_Infinity(flag, true);
         reply.WriteByte(0);
         reply.WriteByte(returnsIdx);
-        Send(c, 3, 22, reply, string.Format("result 0, {0}", returnsIdx == 1 ? "1 enter the war" : "0 the mission's battle"));
+        Send(c, 3, 22, reply, string.Format("result 0, {0}, food {1} stone {2} gold {3}",
+            returnsIdx == 1 ? "1 enter the war" : "0 the mission's battle", m.Food, m.Stone, m.Gold));
     }
 
     /// <summary>
@@ -143,6 +150,7 @@ public partial class GameServer
         {
             m.FlagS.SetFlag_Infinity(201, true);
             m.Gold += _World.Parm(19).N1;
+            p.MainInfo = m;
         }
         m.Mail.AddAllianceMember(MemberOf(other));
         other.MainInfo.Mail.AddAllianceMember(MemberOf(p));

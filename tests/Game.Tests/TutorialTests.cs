@@ -8,10 +8,13 @@ public class TutorialTests
 {
     /// <summary>
     /// From the start: the opening panel, the replay battle, the naming, then step 3's panel (mail 78)
-    /// and the war entry it points at; the world keeps the marks and flags the steps passed.
+    /// and the war entry it points at (003_022 answers "enter the war"): mission 1's battle, its
+    /// panels (steps 74, 75, the boss's 6) and the troops they point at, the win, then mission 2
+    /// chosen on the mission map (step 80's panel); the world keeps the marks and flags the steps
+    /// passed, and mission 1 (won on the client only) passed with its reward once mission 2 is asked.
     /// </summary>
     [Fact]
-    public void ANewPlayerFollowsTheTutorialFromTheOpeningToTheWarEntry()
+    public void ANewPlayerFollowsTheTutorialFromTheOpeningToTheSecondMission()
     {
         using (PlayerSession game = new PlayerSession())
         {
@@ -31,6 +34,22 @@ public class TutorialTests
                 World.Player p = GameServers.World.FindByName(name);
                 Assert.True(p.MainInfo.Beginer.Pass(1) && p.MainInfo.Beginer.Pass(2) && !p.MainInfo.Beginer.Pass(3));
                 Assert.True(p.MainInfo.FlagS.GetFlag_Infinity(262) && p.MainInfo.FlagS.GetFlag_Infinity(239));
+            }
+            game.Send("tap ListItem_001");
+            game.ShowUntil("Lbl_Info_1 \"Message 60.\"");
+            game.Send("tap Sprite_BG_1");
+            game.ShowUntil("Lbl_Info_1 \"Message 61.\"", "Lbel_ListItem_Num_1 \"3\"");
+            game.Send("tap ListItem_001");
+            game.ShowUntil("Lbl_Info_1 \"Message 5.\"");
+            game.Send("tap Sprite_BG_1\nwait 1\ntap ListItem_001\nwait 1\ntap ListItem_001");
+            game.ShowUntil("UI_MissionDetail", "MissionObj001 [button]");
+            game.Send("tap MissionObj001");
+            game.ShowUntil("Lbl_Info_1 \"Message 65.\"");
+            lock (GameServers.World)
+            {
+                World.Player p = GameServers.World.FindByName(name);
+                Assert.True(p.MainInfo.Mission.Pass(1) && !p.MainInfo.Mission.Pass(2) && p.MainInfo.FlagS.GetFlag_Infinity(147));
+                Assert.Equal(2000 + GameServers.World.Missions[1].Food, p.MainInfo.Food);
             }
             Assert.DoesNotContain("Exception", game.Log);
         }
