@@ -228,6 +228,8 @@ public class ArmyTests
         {
             foreach (ushort flag in new ushort[] { 147, 148, 149, 150, 151, 153, 235, 237 })
                 pl.MainInfo.FlagS.SetFlag_Infinity(flag, true);
+            // The battle list holds troops 5 and 20 only, as this test counts them.
+            pl.MainInfo.TroopS.Quant[2] = pl.MainInfo.TroopS.Quant[12] = 0;
         }))
         {
             game.ShowUntil("ListItem_001 [button]", "\"戰鬥\"");
@@ -244,7 +246,7 @@ public class ArmyTests
             // Three lv 1 swordsmen: SecondToMoney(3 x 30 s) plus sale.dat's food share.
             game.ShowUntil("UI_RecoverTroop", "Lbl_Troops \"X3\"", "Lbl_Money \"3\"");
             game.Send("tap Btn_Get");
-            game.ShowUntil("UI_MissionDetail", "Lbl_TroopCamp \"30/42\"");
+            game.ShowUntil("UI_MissionDetail", "Lbl_TroopCamp \"24/42\"");
             lock (GameServers.World)
             {
                 Assert.Equal(20, p.MainInfo.TroopS.Quant[5]);
