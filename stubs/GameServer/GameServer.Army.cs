@@ -666,7 +666,8 @@ public partial class GameServer
     }
 
     /// <summary>
-    /// A general operation (SendMsg_016_002_00N: the kind first) -> RcvMsg_016_002. Kind 3 sells:
+    /// A general operation (SendMsg_016_002_00N: the kind first) -> RcvMsg_016_002. Kind 2 with
+    /// its way 1 strengthens (TrainGeneral). Kind 3 sells:
     /// a count and the server indexes; each general resting in the bag gives its SellGold
     /// (parameter 44 by general.dat's class, parameter 45 by level and skills) as stone; the reply
     /// is 0, 3, the count, the indexes and the stone. A general on duty or an empty slot: 1. The
@@ -675,7 +676,13 @@ public partial class GameServer
     void Rcv_016_002(Connection c, ByteArrayBuffer msg)
     {
         byte kind = msg.ReadByte();
-        Log(c, string.Format("in  (16,2) general kind {0}{1}", kind, PlayerText(c)));
+        byte way = kind == 2 ? msg.ReadByte() : (byte)0;
+        Log(c, string.Format("in  (16,2) general kind {0}{1}{2}", kind, kind == 2 ? " way " + way : string.Empty, PlayerText(c)));
+        if (kind == 2 && way == 1)
+        {
+            TrainGeneral(c, msg);
+            return;
+        }
         if (kind != 3)
         {
             Log(c, "(16,2) kind " + kind + ": no reply written for this kind");
@@ -711,6 +718,94 @@ public partial class GameServer
             reply.WriteUShort(index);
         reply.WriteInt(m.Stone);
         Send(c, 16, 2, reply, string.Format("result 0, {0} generals sold for {1} stone, stone {2}", sell.Length, stone, m.Stone));
+    }
+
+    /// <summary>
+    /// Strengthen (SendMsg_016_002_002 way 1: index, a count, the materials' indexes) -> the
+    /// general takes the materials' GainExp and levels as RDBGeneralSpace.GetLvAfterStrengthen
+    /// counts it (GeneralEXP.dat by class, up to MaxLv); the materials leave the bag. After the
+    /// strengthen tutorial (flag 270) it costs their CostGold in stone, as UI_General shows it.
+    /// Reply 0, 1, the index, the materials, the general, stone, gold; 1 for a general missing or
+    /// at the top, a material missing, not resting or given twice, or too little stone.
+    /// </summary>
+    void TrainGeneral(Connection c, ByteArrayBuffer msg)
+    {
+        ushort index = msg.ReadUShort();
+        ushort[] materials = new ushort[msg.ReadByte()];
+        for (int i = 0; i < materials.Length; i++)
+            materials[i] = msg.ReadUShort();
+        RNet_MainInfo m = c.Player.MainInfo;
+        RDBGeneralBag bag = m.GeneralBag;
+        bool ok = index < bag.GeneralS.Length && bag.HasGeneral(index) && bag.GeneralS[index].Lv < MaxLv(bag.GeneralS[index]) && materials.Length > 0;
+        int exp = 0, stone = 0;
+        for (int i = 0; i < materials.Length && ok; i++)
+        {
+            ushort at = materials[i];
+            ok = at != index && at < bag.GeneralS.Length && bag.HasGeneral(at) && bag.GetGeneralStatus(at) == EGeneralStatus.Rest && Array.IndexOf(materials, at) == i;
+            if (ok)
+            {
+                exp += GainExp(bag.GeneralS[at]);
+                GeneralData data = _World.GeneralOf(bag.GeneralS[at].ID);
+                stone += data.BaseGold + data.BaseGoldVar * 100 * bag.GeneralS[at].Lv;
+            }
+        }
+        if (!m.FlagS.GetFlag_Infinity(270))
+            stone = 0;
+        if (!ok || m.Stone < stone)
+        {
+            Fail(c, 16, 2, string.Format("strengthen {0} with {1}: {2}", index, string.Join(" ", materials), ok ? stone + " stone needed" : "a general missing, on duty or at the top"));
+            return;
+        }
+        RDBGeneralSpace g = bag.GeneralS[index];
+        int cls = _World.GeneralOf(g.ID).GeneralClass;
+        int have = g.Exp + exp, lv = g.Lv;
+        for (; lv < MaxLv(g) && cls >= 1 && cls <= 4; lv++)
+        {
+            int need = ClassExp(_World.GeneralExps[(byte)(lv + 1)], cls);
+            if (have < need)
+                break;
+            have -= need;
+        }
+        g.Lv = (byte)lv;
+        g.Exp = lv >= MaxLv(g) ? 0 : have;
+        foreach (ushort at in materials)
+            bag.GeneralS[at] = new RDBGeneralSpace(at);
+        m.Stone -= stone;
+        c.Player.MainInfo = m;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteByte(1);
+        reply.WriteUShort(index);
+        reply.WriteByte((byte)materials.Length);
+        foreach (ushort at in materials)
+            reply.WriteUShort(at);
+        g.Serialize(reply);
+        reply.WriteInt(m.Stone);
+        reply.WriteInt(m.Gold);
+        Send(c, 16, 2, reply, string.Format("result 0, general {0} +{1} exp: lv {2} exp {3}, {4} stone spent", index, exp, g.Lv, g.Exp, stone));
+    }
+
+    /// <summary>RDBGeneralSpace.MaxLv: 1 for class 5, else parameter 43's N1.</summary>
+    int MaxLv(RDBGeneralSpace g)
+    {
+        return _World.GeneralOf(g.ID).GeneralClass == 5 ? 1 : _World.Parm(43).N1;
+    }
+
+    static int ClassExp(GeneralExpData row, int cls)
+    {
+        return cls == 1 ? row.FirstClassExp : cls == 2 ? row.SecClassExp : cls == 3 ? row.ThirdClassExp : row.FourthClassExp;
+    }
+
+    /// <summary>
+    /// RDBGeneralSpace.GainExp: the exp of each level up to the general's by its class (parameter
+    /// 33's N3 for another class), parameter 34's N3 percent of it but for class 5.
+    /// </summary>
+    int GainExp(RDBGeneralSpace g)
+    {
+        int cls = _World.GeneralOf(g.ID).GeneralClass, exp = 0;
+        for (int j = 1; j <= g.Lv; j++)
+            exp += cls >= 1 && cls <= 4 ? ClassExp(_World.GeneralExps[(byte)j], cls) : (ushort)_World.Parm(33).N3;
+        return cls != 5 ? (int)(exp * _World.Parm(34).N3 / 100f) : exp;
     }
 
     /// <summary>RDBGeneralSpace.SellGold with the world's tables.</summary>

@@ -140,6 +140,8 @@ public partial class World
     public Dictionary<byte, NpcLevelData> NpcLevels;
     public SaleTimeMoney TimeMoney;
     public Dictionary<ushort, GeneralData> GeneralDataS;
+    // Army: GeneralEXP.dat, the exp of each general level by class.
+    public Dictionary<byte, GeneralExpData> GeneralExps;
     Dictionary<string, Player> _Accounts = new Dictionary<string, Player>();
     Dictionary<int, Player> _Players = new Dictionary<int, Player>();
     /// <summary>
@@ -183,6 +185,7 @@ public partial class World
 
         DataInfoS = Load<byte, DataInfo>(tables, "datainfo.dat", row => row.ID);
         GeneralDataS = Load<ushort, GeneralData>(tables, "general.dat", row => row.ID);
+        GeneralExps = Load<byte, GeneralExpData>(tables, "GeneralEXP.dat", row => row.ID);
         Items = Load<ushort, ItemData>(tables, "item.dat", row => row.ID);
         Achieve = Load<ushort, AchieveData>(tables, "achieve.dat", row => row.ID);
         Tasks = Load<byte, TaskData>(tables, "Tasks.dat", row => row.ID);

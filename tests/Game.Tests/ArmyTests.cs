@@ -252,4 +252,28 @@ public class ArmyTests
             }
         }
     }
+
+    /// <summary>The strengthen tutorial isn't done (flag 270), so it costs no stone.</summary>
+    [Fact]
+    public void StrengtheningAGeneralWithAnotherRaisesHisLevel()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, pl => { WithGenerals(16, 17)(pl); pl.MainInfo.GeneralBag.GeneralS[2].Lv = 5; }))
+        {
+            OpenGenerals(game, "UI_General", "Label_BagCount \"2/10\"");
+            game.Send("tap GeneralContent_001/Btn_General");
+            game.ShowUntil("Label_GeneralInfo_Name \"Arthur\"");
+            game.Send("tap Btn_TabMixture\nwait 1\ntap Btn_Mixture_L");
+            // Robin at level 5 gives GeneralEXP.dat's class-2 exp of levels 1-5 (parameter 34's share).
+            game.ShowUntil("Label_Mixture_Exp \"2640\"", "Label_Mixture_NewLV \"4\"");
+            game.Send("tap Btn_Mixture_R");
+            game.ShowUntil("Label_BagCount \"1/10\"", "Label_Mixture_LV \"Lv4");
+            lock (GameServers.World)
+            {
+                Assert.Equal(4, p.MainInfo.GeneralBag.GeneralS[1].Lv);
+                Assert.Equal(1190, p.MainInfo.GeneralBag.GeneralS[1].Exp);
+                Assert.False(p.MainInfo.GeneralBag.HasGeneral(2));
+            }
+        }
+    }
 }
