@@ -208,6 +208,16 @@ public class ArmyTests
             game.ShowUntil("Label_GeneralInfo_Right \"休息\"");
             lock (GameServers.World)
                 Assert.Equal(new ushort[] { 1, 0, 0, 0 }, p.MainInfo.GeneralBag.AtkGeneral);
+            // The left button moves him from the attack team to the defence slot.
+            game.Send("tap Btn_GeneralInfo_Left");
+            game.ShowUntil("Label_GeneralInfo_Left \"休息\"", "Label_GeneralInfo_Right \"出戰\"");
+            lock (GameServers.World)
+            {
+                Assert.Equal(new ushort[] { 0, 0, 0, 0 }, p.MainInfo.GeneralBag.AtkGeneral);
+                Assert.Equal(1, p.MainInfo.GeneralBag.DefGeneral);
+            }
+            game.Send("tap Btn_GeneralInfo_Right");
+            game.ShowUntil("Label_GeneralInfo_Right \"休息\"");
             folder = game.Persistent;
         }
         using (PlayerSession game = new PlayerSession(folder))
