@@ -1,7 +1,9 @@
-// Stands in for the game server's army side: troops (main 7: training rows, level ups), technology
-// (main 8) and dragon skills (main 18), kept in the player's RNet_MainInfo (TroopS, Tech_Tree ...).
-// Costs and times come from the tables the client reads (lvinfo.dat's NpcLevelData, lvdetail.dat's
-// LevelData, datainfo.dat, sale.dat's gold for time), loaded by World.
+// Stands in for the game server's army side: troops (main 7: training rows, level ups; 3,28 a
+// battle's lost troops bought back), technology (main 8), generals (main 16) and skills (main 18),
+// kept in the player's RNet_MainInfo (TroopS, Tech_Tree, GeneralBag ...). Costs and times come from
+// the tables the client reads (lvinfo.dat's NpcLevelData, lvdetail.dat's LevelData, datainfo.dat,
+// sale.dat's gold for time and resources, general.dat, GeneralEXP.dat, base.dat's parameters),
+// loaded by World.
 using System;
 using System.Collections.Generic;
 using System.Linq;
