@@ -859,8 +859,8 @@ public partial class GameServer
     /// Bag space or morale for gold (SendMsg_016_004: 1 bag; 2 morale and a count) ->
     /// RcvMsg_016_004: 0, the kind and the new BagPlusTimes or Morale (the client takes off
     /// parameter 74's N1 a bag step, N4 a morale point). The bag grows while its MaxCapacity
-    /// (parameter 73 by dragon level, plus N2 a step) is below N3; morale tops at 3. 1 when the
-    /// bag can't grow, the morale would pass 3, or the gold is short.
+    /// (parameter 73 by dragon level, plus N2 a step) is below N3; morale (a point back an hour)
+    /// tops at 3. 1 when the bag can't grow, the morale would pass 3, or the gold is short.
     /// </summary>
     void Rcv_016_004(Connection c, ByteArrayBuffer msg)
     {
@@ -870,6 +870,9 @@ public partial class GameServer
         RNet_MainInfo m = c.Player.MainInfo;
         RDBGeneralBag bag = m.GeneralBag;
         RParm price = _World.Parm(74), cap = _World.Parm(73);
+        // Morale comes back a point an hour after AddMoraleTime, as UI_General.UpdateMoraleTime counts it.
+        for (; bag.Morale < 3 && bag.AddMoraleTime.AddHours(1) <= DateTime.Now; bag.Morale++)
+            bag.AddMoraleTime = bag.AddMoraleTime.AddHours(1);
         int dragon = DragonLv(m);
         int capacity = Math.Min(cap.N1 + (dragon >= cap.N2 ? cap.N3 : 0) + (dragon >= cap.N4 ? cap.N3 : 0) + bag.BagPlusTimes * price.N2, 100);
         int gold = kind == 1 ? price.N1 : price.N4 * count;

@@ -286,4 +286,34 @@ public class ArmyTests
             }
         }
     }
+
+    /// <summary>Parameter 74: 10 gold a morale point, 20 a bag step of 5 more.</summary>
+    [Fact]
+    public void BuyingMoraleAndBagSpaceForGold()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, pl =>
+        {
+            WithGenerals(16)(pl);
+            pl.MainInfo.GeneralBag.Morale = 1;
+            pl.MainInfo.GeneralBag.AddMoraleTime = DateTime.Now;
+        }))
+        {
+            OpenGenerals(game, "UI_General", "Label_BagCount \"1/10\"", "Label_MoraleCount \"1/3\"");
+            game.Send("tap Btn_MoralePlus");
+            game.ShowUntil("Btn_Boost_Num \"20\"");
+            game.Send("tap Btn_Boost");
+            game.ShowUntil("Label_MoraleCount \"3/3\"", "Lbl_Open_Money \"80\"");
+            game.Send("tap Btn_BagPlus");
+            game.ShowUntil("Btn_Boost_Num \"20\"");
+            game.Send("tap Btn_Boost");
+            game.ShowUntil("Label_BagCount \"1/15\"", "Lbl_Open_Money \"60\"");
+            lock (GameServers.World)
+            {
+                Assert.Equal(3, p.MainInfo.GeneralBag.Morale);
+                Assert.Equal(1, p.MainInfo.GeneralBag.BagPlusTimes);
+                Assert.Equal(60, p.MainInfo.Gold);
+            }
+        }
+    }
 }
