@@ -208,6 +208,16 @@ public class ArmyTests
             game.ShowUntil("Label_GeneralInfo_Right \"休息\"");
             lock (GameServers.World)
                 Assert.Equal(new ushort[] { 1, 0, 0, 0 }, p.MainInfo.GeneralBag.AtkGeneral);
+            // The left button moves him from the attack team to the defence slot.
+            game.Send("tap Btn_GeneralInfo_Left");
+            game.ShowUntil("Label_GeneralInfo_Left \"休息\"", "Label_GeneralInfo_Right \"出戰\"");
+            lock (GameServers.World)
+            {
+                Assert.Equal(new ushort[] { 0, 0, 0, 0 }, p.MainInfo.GeneralBag.AtkGeneral);
+                Assert.Equal(1, p.MainInfo.GeneralBag.DefGeneral);
+            }
+            game.Send("tap Btn_GeneralInfo_Right");
+            game.ShowUntil("Label_GeneralInfo_Right \"休息\"");
             folder = game.Persistent;
         }
         using (PlayerSession game = new PlayerSession(folder))
@@ -251,6 +261,60 @@ public class ArmyTests
             {
                 Assert.Equal(20, p.MainInfo.TroopS.Quant[5]);
                 Assert.Equal(97, p.MainInfo.Gold);
+            }
+        }
+    }
+
+    /// <summary>The strengthen tutorial isn't done (flag 270), so it costs no stone.</summary>
+    [Fact]
+    public void StrengtheningAGeneralWithAnotherRaisesHisLevel()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, pl => { WithGenerals(16, 17)(pl); pl.MainInfo.GeneralBag.GeneralS[2].Lv = 5; }))
+        {
+            OpenGenerals(game, "UI_General", "Label_BagCount \"2/10\"");
+            game.Send("tap GeneralContent_001/Btn_General");
+            game.ShowUntil("Label_GeneralInfo_Name \"Arthur\"");
+            game.Send("tap Btn_TabMixture\nwait 1\ntap Btn_Mixture_L");
+            // Robin at level 5 gives GeneralEXP.dat's class-2 exp of levels 1-5 (parameter 34's share).
+            game.ShowUntil("Label_Mixture_Exp \"2640\"", "Label_Mixture_NewLV \"4\"");
+            game.Send("tap Btn_Mixture_R");
+            game.ShowUntil("Label_BagCount \"1/10\"", "Label_Mixture_LV \"Lv4");
+            lock (GameServers.World)
+            {
+                Assert.Equal(4, p.MainInfo.GeneralBag.GeneralS[1].Lv);
+                Assert.Equal(1190, p.MainInfo.GeneralBag.GeneralS[1].Exp);
+                Assert.False(p.MainInfo.GeneralBag.HasGeneral(2));
+            }
+        }
+    }
+
+    /// <summary>Parameter 74: 10 gold a morale point, 20 a bag step of 5 more.</summary>
+    [Fact]
+    public void BuyingMoraleAndBagSpaceForGold()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, pl =>
+        {
+            WithGenerals(16)(pl);
+            pl.MainInfo.GeneralBag.Morale = 1;
+            pl.MainInfo.GeneralBag.AddMoraleTime = DateTime.Now;
+        }))
+        {
+            OpenGenerals(game, "UI_General", "Label_BagCount \"1/10\"", "Label_MoraleCount \"1/3\"");
+            game.Send("tap Btn_MoralePlus");
+            game.ShowUntil("Btn_Boost_Num \"20\"");
+            game.Send("tap Btn_Boost");
+            game.ShowUntil("Label_MoraleCount \"3/3\"", "Lbl_Open_Money \"80\"");
+            game.Send("tap Btn_BagPlus");
+            game.ShowUntil("Btn_Boost_Num \"20\"");
+            game.Send("tap Btn_Boost");
+            game.ShowUntil("Label_BagCount \"1/15\"", "Lbl_Open_Money \"60\"");
+            lock (GameServers.World)
+            {
+                Assert.Equal(3, p.MainInfo.GeneralBag.Morale);
+                Assert.Equal(1, p.MainInfo.GeneralBag.BagPlusTimes);
+                Assert.Equal(60, p.MainInfo.Gold);
             }
         }
     }
