@@ -35,9 +35,9 @@ public class RDBGeneralBag : IByteArraySerialize
 	{	
 		// A zero entry in AtkGeneral or DefGeneral means the position is unassigned, because index
 		// 0 is never a valid general slot.
-		AtkGeneral = new ushort[4];
+		AtkGeneral = new ushort[Define.AtkGeneralMaxNum];
 		DefGeneral = 0;
-		GeneralS = new RDBGeneralSpace[101];
+		GeneralS = new RDBGeneralSpace[(int)Define.GeneralMaxNum];
 		for(int i = 0; i<GeneralS.Length; i++)
 		{
 			GeneralS[i] = new RDBGeneralSpace(i);
@@ -75,7 +75,7 @@ public class RDBGeneralBag : IByteArraySerialize
 	{
 		get
 		{
-			for (int i = 1; i < 101; i++)
+			for (int i = 1; i < Define.GeneralMaxNum; i++)
 			{
 				if (this.HasGeneral(i))
 				{
@@ -89,7 +89,7 @@ public class RDBGeneralBag : IByteArraySerialize
 	{
 		get
 		{
-			for (int i = 1; i < 101; i++)
+			for (int i = 1; i < Define.GeneralMaxNum; i++)
 			{
 				if (this.HasCanFightGeneral(i))
 				{
@@ -105,7 +105,7 @@ public class RDBGeneralBag : IByteArraySerialize
         get
         {
             int num = 0;
-            for (int i = 1; i < 101; i++)
+            for (int i = 1; i < Define.GeneralMaxNum; i++)
             {
                 if (this.HasCanFightGeneral(i) == true)
                 {
@@ -136,7 +136,7 @@ public class RDBGeneralBag : IByteArraySerialize
 	
 	public RDBGeneralSpace GetDefGeneral()
 	{
-		if (DefGeneral <= 0 || DefGeneral >= 101)
+		if (DefGeneral <= 0 || DefGeneral >= Define.GeneralMaxNum)
 		{
 			return null;
 		}
@@ -145,7 +145,7 @@ public class RDBGeneralBag : IByteArraySerialize
 	
 	public bool HasGeneral(int serverIndex)
 	{
-		if (serverIndex <= 0 || serverIndex >= 101)
+		if (serverIndex <= 0 || serverIndex >= Define.GeneralMaxNum)
 		{
 			return false;
 		}
@@ -154,7 +154,7 @@ public class RDBGeneralBag : IByteArraySerialize
 	
 	public bool HasCanFightGeneral(int serverIndex)
 	{
-		if (serverIndex <= 0 || serverIndex >= 101)
+		if (serverIndex <= 0 || serverIndex >= Define.GeneralMaxNum)
 		{
 			return false;
 		}
@@ -836,7 +836,7 @@ public class RDBGeneralBag : IByteArraySerialize
 	/// </summary>
 	public bool IsAttacking(int serverIndex)
 	{
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < Define.AtkGeneralMaxNum; i++)
 		{
 			if (serverIndex == AtkGeneral[i])
 			{
@@ -1147,7 +1147,7 @@ public class RDBGeneralBag : IByteArraySerialize
 	/// </summary>
 	public bool ChkIdx(ushort idx, bool bSkipZeroIdx = false)
 	{
-		if (idx >= 101)
+		if (idx >= Define.GeneralMaxNum)
 		{
 			return false;
 		}
