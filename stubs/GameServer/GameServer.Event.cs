@@ -646,3 +646,257 @@ public partial class GameServer
         return buf;
     }
 }
+
+public partial class GameServer
+{
+    /// <summary>
+    /// The Hall of Glory's challengers (SendMsg_030_001) -> RcvMsg_030_001: RNet_GloryBattleS (the
+    /// five the player keeps in GloryBattleID, empty slots filled) and RNet_GloryTreasureS (each
+    /// one's reward).
+    /// </summary>
+    void Rcv_030_001(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (30,1) Hall of Glory challengers" + PlayerText(c));
+        ChooseChallengers(c.Player);
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        WriteChallengers(reply, c.Player);
+        Send(c, 30, 1, reply, "result 0, challengers " + string.Join(",", c.Player.MainInfo.GloryBattleID.ID));
+    }
+
+    /// <summary>
+    /// Attacking a challenger (SendMsg_030_002: its slot, its dragon level) -> RcvMsg_030_002: a
+    /// win mark (none yet), the challenger's RNet_Pvpinfo (its city, nothing to plunder). The
+    /// world keeps the slot for 030_003 and counts the challenge (temporary flag 20001, three a
+    /// day as GlobalFunction.GetChallengeCount_By_FlagsID counts them). 1 for an empty slot or a
+    /// challenger the world hasn't, 2 when the three challenges are used.
+    /// </summary>
+    void Rcv_030_002(Connection c, ByteArrayBuffer msg)
+    {
+        byte index = msg.ReadByte();
+        byte dlv = msg.ReadByte();
+        Log(c, string.Format("in  (30,2) Hall of Glory attack slot {0} (dragon level {1}){2}", index, dlv, PlayerText(c)));
+        World.Player p = c.Player;
+        World.Player def = index < 5 ? _World.FindByID(p.MainInfo.GloryBattleID.ID[index]) : null;
+        byte result = 0;
+        if (def == null || def == p)
+            result = 1;
+        else if (_World.Progress(p, 20001) >= 3)
+            result = 2;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(result);
+        if (result != 0)
+        {
+            Send(c, 30, 2, reply, "result " + result);
+            return;
+        }
+        _World.AddProgress(p, 20001, 1);
+        p.GloryTarget = def.ID;
+        RNet_Pvpinfo info = new RNet_Pvpinfo();
+        info.clear();
+        info.Info = PvpUser(def);
+        info.Map = def.MainInfo.Map;
+        info.BattleSeed = Random.Shared.Next();
+        info.NowFood = p.MainInfo.Food;
+        info.MapRoleID = def.ID;
+        info.PvpEqiInfoAy = new RNet_PvpEqiInfo[0];
+        info.CombatGuildPassive = new byte[10];
+        info.BattleContinueData = new RNet_PvpDefMapState[0];
+        reply.WriteByte(0);
+        info.Serialize(reply);
+        Send(c, 30, 2, reply, string.Format("result 0, attacks {0} ({1} challenges used)", def.Info.GameName, _World.Progress(p, 20001)));
+    }
+
+    /// <summary>
+    /// A Hall of Glory battle's result (SendMsg_030_003: the challenger's id, RNet_FightResult,
+    /// RNet_Replay, defence points) -> RcvMsg_030_003: the challengers, RNet_Reward (the totals, the
+    /// glory score as AddPoint), the camp's fullness, no troop rows, the troops held, the
+    /// treasures, the magic bottles and the morale. The troops sent leave the camp; gloriousbattle.dat's
+    /// row of the challenger's dragon level gives winScore and its treasure (contentid1, value1) for
+    /// a win, loseScore for a loss. 1 for a challenger not the one attacked.
+    /// </summary>
+    void Rcv_030_003(Connection c, ByteArrayBuffer msg)
+    {
+        int id = msg.ReadInt();
+        RNet_FightResult result = new RNet_FightResult();
+        result.Deserialize(msg);
+        new RNet_Replay().Deserialize(msg);
+        msg.ReadInt();
+        Log(c, string.Format("in  (30,3) Hall of Glory result against {0}: win {1}{2}", id, result.Win, PlayerText(c)));
+        World.Player p = c.Player;
+        World.Player def = _World.FindByID(id);
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (def == null || p.GloryTarget != id)
+        {
+            reply.WriteByte(1);
+            Send(c, 30, 3, reply, "result 1, no such challenge");
+            return;
+        }
+        p.GloryTarget = 0;
+        RNet_MainInfo m = p.MainInfo;
+        foreach (RNet_DecTroop t in result.TotalDecTroopS)
+        {
+            int left = t.Num - p.TroopsSent.GetValueOrDefault(t.TroopID);
+            if (left > 0 && t.TroopID < m.TroopS.Quant.Length)
+                m.TroopS.Quant[t.TroopID] = (byte)Math.Max(0, m.TroopS.Quant[t.TroopID] - left);
+        }
+        p.TroopsSent.Clear();
+        GloriousBattleData row = GloryRow(DragonLv(def.MainInfo));
+        m.GloryScore += (uint)(result.Win ? row.winScore : row.loseScore);
+        p.MainInfo = m;
+        if (result.Win && row.contentid1 != 0)
+            _World.AddItem(p, row.contentid1, row.value1);
+        m = p.MainInfo;
+        reply.WriteByte(0);
+        RNet_GloryBattleS challengers = Challengers(p);
+        challengers.Serialize(reply);
+        RNet_Reward reward = Totals(m);
+        reward.AddPoint = (int)m.GloryScore;
+        if (result.Win && row.contentid1 != 0)
+        {
+            reward.ItemID = row.contentid1;
+            reward.ItemNum = m.ItemS.Quant[row.contentid1];
+        }
+        reward.Serialize(reply);
+        reply.WriteBool(m.TroopS.IS_TroopOverMax);
+        reply.WriteByte(0);
+        WriteNowTroop(reply, m.TroopS.Quant);
+        Treasures(challengers).Serialize(reply);
+        reply.WriteByte(m.ItemS.Quant[14]);
+        reply.WriteByte(m.GeneralBag.Morale);
+        reply.WriteDateTime(m.GeneralBag.AddMoraleTime);
+        Send(c, 30, 3, reply, string.Format("result 0, {0}: glory score {1}, gold {2}", result.Win ? "won" : "lost", m.GloryScore, m.Gold));
+    }
+
+    /// <summary>
+    /// The Hall of Glory's rank list (SendMsg_030_004) -> RcvMsg_030_004: the count, RNet_Rank of
+    /// each player by glory score (at most a hundred), then the player's own place (index).
+    /// </summary>
+    void Rcv_030_004(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (30,4) Hall of Glory rank list" + PlayerText(c));
+        List<World.Player> ranked = GloryRanks();
+        int count = Math.Min(100, ranked.Count);
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteUShort((ushort)count);
+        for (int i = 0; i < count; i++)
+        {
+            World.Player r = ranked[i];
+            new RNet_Rank { UserID = r.ID, GameName = r.Info.GameName, Rank = (ushort)(i + 1), PointS = (int)r.MainInfo.GloryScore, Lv = r.MainInfo.Lv, DragonLv = DragonLv(r.MainInfo), NPC_ID = r.MainInfo.Local_Npc_ICON_ID }.Serialize(reply);
+        }
+        if (count > 0)
+            reply.WriteInt(ranked.IndexOf(c.Player));
+        Send(c, 30, 4, reply, string.Format("result 0, {0} ranked, own place {1}", count, ranked.IndexOf(c.Player) + 1));
+    }
+
+    /// <summary>
+    /// The free refresh of the challengers (SendMsg_030_005) -> RcvMsg_030_005: new challengers,
+    /// their treasures and the next free refresh (an hour on); 254 with only that time while it
+    /// hasn't come.
+    /// </summary>
+    void Rcv_030_005(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (30,5) Hall of Glory refresh" + PlayerText(c));
+        RNet_MainInfo m = c.Player.MainInfo;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (m.GloriousFreeTime > DateTime.Now)
+        {
+            reply.WriteByte(254);
+            reply.WriteDateTime(m.GloriousFreeTime);
+            Send(c, 30, 5, reply, "result 254, free at " + m.GloriousFreeTime.ToString("HH:mm:ss"));
+            return;
+        }
+        Array.Clear(m.GloryBattleID.ID);
+        ChooseChallengers(c.Player);
+        m.GloriousFreeTime = DateTime.Now.AddHours(1);
+        c.Player.MainInfo = m;
+        reply.WriteByte(0);
+        WriteChallengers(reply, c.Player);
+        reply.WriteDateTime(m.GloriousFreeTime);
+        Send(c, 30, 5, reply, "result 0, challengers " + string.Join(",", m.GloryBattleID.ID));
+    }
+
+    /// <summary>
+    /// Fills a player's empty challenger slots: the other players nearest in dragon level, then the
+    /// missions in turn (mission.dat, UID below 10000: the client shows their boss).
+    /// </summary>
+    void ChooseChallengers(World.Player p)
+    {
+        int lv = DragonLv(p.MainInfo);
+        int[] slots = p.MainInfo.GloryBattleID.ID;
+        List<World.Player> others = new List<World.Player>(_World.Players);
+        others.RemoveAll(o => o == p);
+        others.Sort((a, b) => Math.Abs(DragonLv(a.MainInfo) - lv).CompareTo(Math.Abs(DragonLv(b.MainInfo) - lv)));
+        List<int> ids = others.ConvertAll(o => o.ID);
+        ids.RemoveAll(id => Array.IndexOf(slots, id) >= 0);
+        for (int i = 0; i < 5; i++)
+            foreach (byte id in new SortedSet<byte>(_World.Missions.Keys))
+                ids.Add(id);
+        for (int i = 0, next = 0; i < 5; i++)
+            if (slots[i] == 0 && next < ids.Count)
+                slots[i] = ids[next++];
+    }
+
+    /// <summary>
+    /// The challengers (id, icon, dragon level, place in the glory rank list) and their treasures.
+    /// </summary>
+    void WriteChallengers(ByteArrayBuffer reply, World.Player p)
+    {
+        RNet_GloryBattleS challengers = Challengers(p);
+        challengers.Serialize(reply);
+        Treasures(challengers).Serialize(reply);
+    }
+
+    RNet_GloryBattleS Challengers(World.Player p)
+    {
+        List<World.Player> ranked = GloryRanks();
+        RNet_GloryBattleS challengers = new RNet_GloryBattleS { Info = new RNet_GloryBattle[5] };
+        for (int i = 0; i < 5; i++)
+        {
+            int id = p.MainInfo.GloryBattleID.ID[i];
+            World.Player o = _World.FindByID(id);
+            MissionData mission;
+            if (o != null)
+                challengers.Info[i] = new RNet_GloryBattle { UID = o.ID, Local_Npc_ICON_ID = o.MainInfo.Local_Npc_ICON_ID, DragonLv = DragonLv(o.MainInfo), Rank = (byte)Math.Min(255, ranked.IndexOf(o) + 1) };
+            else if (id > 0 && id < 256 && _World.Missions.TryGetValue((byte)id, out mission))
+                challengers.Info[i] = new RNet_GloryBattle { UID = id, Local_Npc_ICON_ID = mission.PicName, DragonLv = mission.BossLv };
+        }
+        return challengers;
+    }
+
+    /// <summary>
+    /// Each challenger's treasure: contentid1 of gloriousbattle.dat's row of its dragon level.
+    /// </summary>
+    RNet_GloryTreasureS Treasures(RNet_GloryBattleS challengers)
+    {
+        RNet_GloryTreasureS treasures = new RNet_GloryTreasureS { Ary_GloryRewardID = new ushort[5] };
+        for (int i = 0; i < 5; i++)
+            if (challengers.Info[i].UID != 0)
+                treasures.Ary_GloryRewardID[i] = GloryRow(challengers.Info[i].DragonLv).contentid1;
+        return treasures;
+    }
+
+    /// <summary>
+    /// gloriousbattle.dat's row of a dragon level (found as the client's GetGloriousBattleDataByDLV
+    /// finds it, by the row's id), the highest row below it for a level the table hasn't.
+    /// </summary>
+    GloriousBattleData GloryRow(byte dlv)
+    {
+        GloriousBattleData found = new GloriousBattleData();
+        foreach (GloriousBattleData row in _World.Glory.Values)
+            if (row.id <= Math.Max(dlv, (byte)1) && row.id >= found.id)
+                found = row;
+        return found;
+    }
+
+    /// <summary>
+    /// The world's players by glory score, highest first.
+    /// </summary>
+    List<World.Player> GloryRanks()
+    {
+        List<World.Player> ranked = new List<World.Player>(_World.Players);
+        ranked.Sort((a, b) => b.MainInfo.GloryScore.CompareTo(a.MainInfo.GloryScore));
+        return ranked;
+    }
+}

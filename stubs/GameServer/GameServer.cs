@@ -193,6 +193,11 @@ public partial class GameServer
             case 22 << 8 | 3: Rcv_022_003(c, msg); break;
             case 22 << 8 | 4: Rcv_022_004(c, msg); break;
             case 22 << 8 | 5: Rcv_022_005(c, msg); break;
+            case 30 << 8 | 1: Rcv_030_001(c, msg); break;
+            case 30 << 8 | 2: Rcv_030_002(c, msg); break;
+            case 30 << 8 | 3: Rcv_030_003(c, msg); break;
+            case 30 << 8 | 4: Rcv_030_004(c, msg); break;
+            case 30 << 8 | 5: Rcv_030_005(c, msg); break;
             case 45 << 8 | 1: Rcv_045_001(c, msg); break;
             case 13 << 8 | 1: Rcv_013_001(c, msg); break;
             case 13 << 8 | 2: Rcv_013_002(c, msg); break;

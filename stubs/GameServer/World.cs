@@ -42,6 +42,8 @@ public partial class World
         public int TrojanTarget;
         public byte TrojanStreak;
         public List<RTrojan_BattleHistoryInfo> TrojanHistory = new List<RTrojan_BattleHistoryInfo>();
+        // The Hall of Glory challenger attacked, until the battle's result.
+        public int GloryTarget;
     }
 
     /// <summary>
@@ -110,6 +112,8 @@ public partial class World
     /// <summary>Events: the Trojan rank list's rewards (trojanaward.dat) and when they are paid next.</summary>
     public Dictionary<ushort, TrojanAwardData> TrojanAward;
     public DateTime TrojanReset = DateTime.Today.AddDays(1);
+    /// <summary>Events: the Hall of Glory's rows (gloriousbattle.dat, as the client keys them).</summary>
+    public Dictionary<byte, GloriousBattleData> Glory;
 
     /// <summary>
     /// Store, payment, daily gift, merge (GameServer.Store.cs): sale.dat, lvdetail.dat, gift.dat, drop.dat's
@@ -192,6 +196,7 @@ public partial class World
         Heroes = Load<byte, HeroData>(tables, "hero.dat", row => row.ID);
         TrojanShop = Load<ushort, TrojanShopData>(tables, "trojanshop.dat", row => row.ID);
         TrojanAward = Load<ushort, TrojanAwardData>(tables, "trojanaward.dat", row => row.ID);
+        Glory = Load<byte, GloriousBattleData>(tables, "gloriousbattle.dat", row => row.id);
         Merges = Load<ushort, MergeData>(tables, "merge.dat", row => row.ID);
 
         streamCutter stream = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "mission.dat")));

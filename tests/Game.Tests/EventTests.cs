@@ -146,6 +146,53 @@ public class EventTests
         }
     }
 
+    [Fact]
+    public void AHallOfGloryBattleIsFoughtAndScored()
+    {
+        World.Player player, rival = null;
+        int lose = 0;
+        using (PlayerSession game = PlayerSession.Returning(out player, p =>
+        {
+            lose = GameServers.World.Glory[1].loseScore;
+            // Past the tutorial (flags 147-149, 153, 237); the Hall of Glory is open from level 15
+            // with flag 529 (and 408 on the home bar).
+            foreach (ushort flag in new ushort[] { 147, 148, 149, 153, 237, 529, 408 })
+                p.MainInfo.FlagS.SetFlag_Infinity(flag, true);
+            p.MainInfo.Lv = 15;
+            p.MainInfo.TroopS.Quant[1] = 100;
+            rival = GameServers.World.Login(new RNet_AccountLogin { Account = "glory-" + Guid.NewGuid().ToString("N") });
+            rival.Info.GameName = "Glory" + rival.ID;
+            // The challengers the player was given last time: the rival first.
+            p.MainInfo.GloryBattleID.ID[0] = rival.ID;
+        }))
+        {
+            game.ShowUntil("Btn_Event [button]");
+            game.Send("tap Btn_Event");
+            game.ShowUntil("UI_EventMenu", "Tab1_GloriousBattle [button]");
+            game.Send("tap Tab1_GloriousBattle");
+            // Each challenger's treasure: gloriousbattle.dat's Glory Chest.
+            game.ShowUntil("ChallengerSlot0 [button]", "Lbl_AwardName \"Glory Chest\"");
+            game.Send("tap ChallengerSlot0");
+            game.Send("tap Btn_OK");
+            game.ShowUntil("UI_BattleSelect", "Lbl_DefName \"" + rival.Info.GameName + "\"");
+            game.Send("tap Btn_BattleStart");
+            game.Send("wait 2");
+            game.Send("tap ListItem_001");
+            game.ShowUntil("Lbl_ALive \"1\"");
+            game.Send("tap Btn_EndBattle");
+            game.ShowUntil("確定放棄戰鬥");
+            game.Send("tap Pnl_MB/Btn_OK");
+            // A battle given up is lost: gloriousbattle.dat's loseScore of the rival's dragon level.
+            game.ShowUntil("UI_BattleCount", "Lbl_Result \"失敗\"", "Lbl_Point \"" + lose + "\"");
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+        lock (GameServers.World)
+        {
+            Assert.Equal((uint)lose, player.MainInfo.GloryScore);
+            Assert.Equal(1, GameServers.World.Progress(player, 20001));
+        }
+    }
+
     /// <summary>A Trojan formation of three troops (front, middle, back), each opened.</summary>
     static void Formation(World.Player p, byte front, byte middle, byte back)
     {
