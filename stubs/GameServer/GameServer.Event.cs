@@ -666,7 +666,8 @@ public partial class GameServer
 
     /// <summary>
     /// Attacking a challenger (SendMsg_030_002: its slot, its dragon level) -> RcvMsg_030_002: a
-    /// win mark (none yet), the challenger's RNet_Pvpinfo (its city, nothing to plunder). The
+    /// win mark (none yet), the challenger's RNet_Pvpinfo (a player's city, or a mission's boss
+    /// whose city the client builds; nothing to plunder). The
     /// world keeps the slot for 030_003 and counts the challenge (temporary flag 20001, three a
     /// day as GlobalFunction.GetChallengeCount_By_FlagsID counts them). 1 for an empty slot or a
     /// challenger the world hasn't, 2 when the three challenges are used.
@@ -677,9 +678,12 @@ public partial class GameServer
         byte dlv = msg.ReadByte();
         Log(c, string.Format("in  (30,2) Hall of Glory attack slot {0} (dragon level {1}){2}", index, dlv, PlayerText(c)));
         World.Player p = c.Player;
-        World.Player def = index < 5 ? _World.FindByID(p.MainInfo.GloryBattleID.ID[index]) : null;
+        int id = index < 5 ? p.MainInfo.GloryBattleID.ID[index] : 0;
+        World.Player def = _World.FindByID(id);
+        MissionData mission = new MissionData();
+        bool npc = def == null && id > 0 && id < 256 && _World.Missions.TryGetValue((byte)id, out mission);
         byte result = 0;
-        if (def == null || def == p)
+        if ((def == null && !npc) || def == p)
             result = 1;
         else if (_World.Progress(p, 20001) >= 3)
             result = 2;
@@ -691,20 +695,21 @@ public partial class GameServer
             return;
         }
         _World.AddProgress(p, 20001, 1);
-        p.GloryTarget = def.ID;
+        p.GloryTarget = id;
         RNet_Pvpinfo info = new RNet_Pvpinfo();
         info.clear();
-        info.Info = PvpUser(def);
-        info.Map = def.MainInfo.Map;
+        // A mission (MapRoleID 0): the client builds its city from its own mission tables.
+        info.Info = npc ? new RDBPvpUser { UserID = id, GameName = mission.MissionName.Trim(), DragonLv = mission.BossLv, Lv = mission.BossLv } : PvpUser(def);
+        info.Map = npc ? new RDBMap() : def.MainInfo.Map;
+        info.MapRoleID = npc ? 0 : def.ID;
         info.BattleSeed = Random.Shared.Next();
         info.NowFood = p.MainInfo.Food;
-        info.MapRoleID = def.ID;
         info.PvpEqiInfoAy = new RNet_PvpEqiInfo[0];
         info.CombatGuildPassive = new byte[10];
         info.BattleContinueData = new RNet_PvpDefMapState[0];
         reply.WriteByte(0);
         info.Serialize(reply);
-        Send(c, 30, 2, reply, string.Format("result 0, attacks {0} ({1} challenges used)", def.Info.GameName, _World.Progress(p, 20001)));
+        Send(c, 30, 2, reply, string.Format("result 0, attacks {0} ({1} challenges used)", info.Info.GameName, _World.Progress(p, 20001)));
     }
 
     /// <summary>
@@ -725,8 +730,9 @@ public partial class GameServer
         Log(c, string.Format("in  (30,3) Hall of Glory result against {0}: win {1}{2}", id, result.Win, PlayerText(c)));
         World.Player p = c.Player;
         World.Player def = _World.FindByID(id);
+        MissionData mission;
         ByteArrayBuffer reply = new ByteArrayBuffer();
-        if (def == null || p.GloryTarget != id)
+        if (id == 0 || p.GloryTarget != id)
         {
             reply.WriteByte(1);
             Send(c, 30, 3, reply, "result 1, no such challenge");
@@ -741,7 +747,7 @@ public partial class GameServer
                 m.TroopS.Quant[t.TroopID] = (byte)Math.Max(0, m.TroopS.Quant[t.TroopID] - left);
         }
         p.TroopsSent.Clear();
-        GloriousBattleData row = GloryRow(DragonLv(def.MainInfo));
+        GloriousBattleData row = GloryRow(def != null ? DragonLv(def.MainInfo) : _World.Missions.TryGetValue((byte)id, out mission) ? mission.BossLv : (byte)0);
         m.GloryScore += (uint)(result.Win ? row.winScore : row.loseScore);
         p.MainInfo = m;
         if (result.Win && row.contentid1 != 0)
