@@ -63,7 +63,8 @@ public partial class GameServer
     /// Once a second: an ended window is cleared from its slot; when a window has started or ended
     /// every logged-in session gets the slots (RcvMsg_001_119: slots 1..25), and 001_255 (the
     /// client answers it with its own 001_255) for a cleared one. Past the Trojan reset time the
-    /// rank list's first places get trojanaward.dat's rows by mail, and the next reset is a day on.
+    /// rank list's first places get the items of trojanaward.dat's rows (those running) by mail,
+    /// and the next reset is a day on.
     /// </summary>
     void RunEvents()
     {
@@ -111,8 +112,11 @@ public partial class GameServer
                 return;
             _World.TrojanReset = DateTime.Today.AddDays(1);
             foreach (TrojanAwardData award in _World.TrojanAward.Values)
-                if (award.Rank >= 1 && award.Rank <= _World.TrojanRanks.Count && now >= award.StartDateTime && now <= award.EndDateTime)
-                    _World.SendMail(_World.FindByID(_World.TrojanRanks[award.Rank - 1]), award.Name, null, "Trojan horse", award.ItemID, award.ItemNumber);
+            {
+                World.Player winner = award.Rank >= 1 && award.Rank <= _World.TrojanRanks.Count ? _World.FindByID(_World.TrojanRanks[award.Rank - 1]) : null;
+                if (winner != null && award.ItemNumber > 0 && now >= award.StartDateTime && now <= award.EndDateTime)
+                    _World.SendMail(winner, award.Name, null, "Trojan horse", award.ItemID, award.ItemNumber);
+            }
         }
     }
 

@@ -143,6 +143,16 @@ public class EventTests
             Assert.Equal(points, player.MainInfo.Trojan.Item.Coin);
             Assert.Equal(90, player.MainInfo.Gold);
             Assert.Equal(0, GameServers.World.TrojanRanks.IndexOf(player.ID));
+            GameServers.World.TrojanReset = DateTime.Now;
+        }
+        // The reset pays the first place trojanaward.dat's rank 1 row by mail.
+        for (DateTime end = DateTime.Now.AddSeconds(5); DateTime.Now < end; System.Threading.Thread.Sleep(200))
+            lock (GameServers.World)
+                if (player.SqlMails.Count > 0) break;
+        lock (GameServers.World)
+        {
+            TrojanAwardData first = new System.Collections.Generic.List<TrojanAwardData>(GameServers.World.TrojanAward.Values).Find(a => a.Rank == 1);
+            Assert.Contains(player.SqlMails, m => m.Items[0].ID == first.ItemID && m.Items[0].Nums == first.ItemNumber);
         }
     }
 
