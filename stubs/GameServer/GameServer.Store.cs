@@ -1,7 +1,8 @@
 // Stands in for the game server's store, payment and daily gift replies: resource packs bought with
 // gems (priced from sale.dat and lvdetail.dat as OnlineStore prices them), the gems re-sent after a
-// paid purchase, the daily gift and the mailbox's login chest from gift.dat, once a day, the 30-day
-// login reward, and the inventory's fragments combined and equipment merged (item.dat, merge.dat).
+// paid purchase, the gacha (drop.dat's pool), the daily gift and the mailbox's login chest from
+// gift.dat, once a day, the 30-day login reward, the monthly pass (bought, and its daily reward), and
+// the inventory's fragments combined and equipment merged (item.dat, merge.dat).
 // It also stands in for the payment service the cash flows post a purchase to (HTTP on
 // 127.0.0.1:6062, AbstractCashFlow's test address): a purchase is credited only when the billing
 // stand-in signed it (GoogleIAB.Sign with the game's public key), its order hash is the game's, and
@@ -326,7 +327,7 @@ public partial class GameServer
     /// <summary>
     /// "1" for a purchase the billing stand-in didn't sign or an order hash that isn't the game's,
     /// "2" for an order credited before, "4" for an unknown account or product, else the product's
-    /// gems are credited, pushed to the player online (1,102), and "0".
+    /// gems are credited, pushed to the player online (1,102), a monthly pass started, and "0".
     /// </summary>
     string VerifyPurchase(Dictionary<string, string> order)
     {
@@ -355,7 +356,7 @@ public partial class GameServer
         World.Player p = _World.FindByAccount(uid);
         foreach (SaleProductData product in _World.SaleProducts.Values)
         {
-            if (p == null || product.Kind != 1 || GlobalFunction.GetRealProductID(product.ProductID) != productId)
+            if (p == null || (product.Kind != 1 && product.Kind != 17) || GlobalFunction.GetRealProductID(product.ProductID) != productId)
                 continue;
             _World.PaidOrders.Add(orderId);
             RNet_MainInfo m = p.MainInfo;
@@ -368,10 +369,34 @@ public partial class GameServer
             gems.WriteInt(m.Gold);
             if (p.Push != null)
                 p.Push(1, 102, gems);
+            if (product.Kind == 17)
+                MonthlyPassBought(p);
             return "0";
         }
         Console.WriteLine("[payment] order {0}: no account '{1}' or no product '{2}': 4", orderId, uid, productId);
         return "4";
+    }
+
+    /// <summary>
+    /// A monthly pass bought (sale.dat kind 17): its flag 91, paid now, due 30 days on (from the
+    /// running pass's due date), announced to the player online with RcvMsg_000_003 kind 1 (the
+    /// flag, on, the pay and due dates).
+    /// </summary>
+    void MonthlyPassBought(World.Player p)
+    {
+        DateTime now = DateTime.Now;
+        p.MainInfo.FlagS.SetFlag_Infinity(91, true);
+        p.MainInfo.MonthlyPass_PayDate = now;
+        p.MainInfo.MonthlyPass_DueDate = (p.MainInfo.MonthlyPass_DueDate > now ? p.MainInfo.MonthlyPass_DueDate : now).AddDays(30);
+        Console.WriteLine("[payment] player {0}: monthly pass due {1}", p.ID, p.MainInfo.MonthlyPass_DueDate);
+        ByteArrayBuffer push = new ByteArrayBuffer();
+        push.WriteByte(1);
+        push.WriteInt(91);
+        push.WriteByte(1);
+        push.WriteDouble(EngineTools.CSharpToDelphiTime(p.MainInfo.MonthlyPass_PayDate));
+        push.WriteDouble(EngineTools.CSharpToDelphiTime(p.MainInfo.MonthlyPass_DueDate));
+        if (p.Push != null)
+            p.Push(0, 3, push);
     }
 
     /// <summary>

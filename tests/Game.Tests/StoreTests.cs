@@ -25,6 +25,32 @@ public class StoreTests
         });
     }
 
+    /// <summary>
+    /// A real-money purchase asks for a Facebook sign-in first (UI_OnlineStore, Research 0): the
+    /// Facebook stand-in's one local user, prepared in World as a returning player with 100 gems,
+    /// signed in to UI_Main.
+    /// </summary>
+    static PlayerSession SignedInWithFacebook(out World.Player player, System.Action<World.Player> prepare)
+    {
+        GameServers.Start();
+        lock (GameServers.World)
+        {
+            player = GameServers.World.Login(new RNet_AccountLogin { Account = "100000000000001@fb" });
+            for (int id = 1; id <= 50; id++)
+                player.MainInfo.Beginer.SetPass(id);
+            player.MainInfo.Gold = 100;
+            player.MainInfo.FlagS.SetFlag_Infinity(153, true);
+            prepare(player);
+        }
+        PlayerSession game = new PlayerSession();
+        game.ShowUntil("Btn_LoginFB [button]");
+        game.Send("tap Btn_LoginFB");
+        game.ShowUntil("Btn_kakao_OK [button]");
+        game.Send("tap Btn_kakao_OK");
+        game.ShowUntil("UI_Main", "Lbl_Open_Money \"100\"");
+        return game;
+    }
+
     [Fact]
     public void GemsBuyTenPercentFoodAndAPeaceShieldAtTheTablesPrices()
     {
@@ -115,25 +141,14 @@ public class StoreTests
     [Fact]
     public void APurchaseIsUnpaidUntilTheTestPaysItThenTheServerCreditsTheVerifiedReceipt()
     {
-        // A real-money purchase asks for a Facebook sign-in first (UI_OnlineStore, Research 0): the
-        // Facebook stand-in's one local user, prepared in World as a returning player.
         World.Player player;
-        GameServers.Start();
-        lock (GameServers.World)
+        // The first top-up's gift not yet given (the monthly pass test uses the same account).
+        using (PlayerSession game = SignedInWithFacebook(out player, p =>
         {
-            player = GameServers.World.Login(new RNet_AccountLogin { Account = "100000000000001@fb" });
-            for (int id = 1; id <= 50; id++)
-                player.MainInfo.Beginer.SetPass(id);
-            player.MainInfo.Gold = 100;
-            player.MainInfo.FlagS.SetFlag_Infinity(153, true);
-        }
-        using (PlayerSession game = new PlayerSession())
+            p.MainInfo.FlagS.SetFlag_Infinity(410, false);
+            p.MainInfo.ItemS.Quant[6] = 0;
+        }))
         {
-            game.ShowUntil("Btn_LoginFB [button]");
-            game.Send("tap Btn_LoginFB");
-            game.ShowUntil("Btn_kakao_OK [button]");
-            game.Send("tap Btn_kakao_OK");
-            game.ShowUntil("UI_Main", "Lbl_Open_Money \"100\"");
             game.Send("tap Sprite_Open_Money");
             game.ShowUntil("ItemName \"50 Rubies\"", "PurchasePrice \"₩1,200\"");
             // Product 1 (50 rubies) is cell Product_006; the billing stand-in answers unpaid.
@@ -151,10 +166,46 @@ public class StoreTests
             lock (GameServers.World)
             {
                 Assert.Equal(150, player.MainInfo.Gold);
-                Assert.Contains("TEST.ORDER.1", GameServers.World.PaidOrders);
+                Assert.Contains(GameServers.World.PaidOrders, order => order.StartsWith("TEST.ORDER."));
                 Assert.True(player.MainInfo.FlagS.GetFlag_Infinity(410));
                 Assert.Equal(2, player.MainInfo.ItemS.Quant[6]);
             }
+        }
+    }
+
+    [Fact]
+    public void APaidMonthlyPassCreditsItsRubiesAndOpensThePassCellInTheMailbox()
+    {
+        World.Player player;
+        // No pass yet; the first top-up's gift (UI_PaidGift, flag 410) is the payment test's.
+        using (PlayerSession game = SignedInWithFacebook(out player, p =>
+        {
+            p.MainInfo.FlagS.SetFlag_Infinity(91, false);
+            p.MainInfo.MonthlyPass_DueDate = System.DateTime.MinValue;
+            p.MainInfo.FlagS.SetFlag_Infinity(410, true);
+        }))
+        {
+            game.Send("tap Sprite_Open_Money");
+            game.ShowUntil("ItemName \"50 Rubies\"");
+            game.Send("tap Btn_Tab2");
+            // sale.dat product 32 (kind 17), cell Product_005: 300 rubies and the pass.
+            game.ShowUntil("ItemName \"Monthly Pass\"");
+            GoogleIAB.PayNextPurchaseForTest(game.Persistent);
+            game.Send("tap Product_005/Purchase");
+            game.ShowUntil("RubyNumber \"400\"");
+            lock (GameServers.World)
+            {
+                Assert.Equal(400, player.MainInfo.Gold);
+                Assert.True(player.MainInfo.FlagS.GetFlag_Infinity(91));
+                Assert.Equal(System.DateTime.Now.AddDays(30), player.MainInfo.MonthlyPass_DueDate, System.TimeSpan.FromMinutes(1));
+            }
+            // The 000_003 push started the pass on the client: the mailbox shows its cell.
+            game.Send("key escape");
+            game.Send("tap Btn_Mail");
+            game.ShowUntil("UI_MailBox");
+            game.Send("tap Tab2_Message");
+            game.ShowUntil("Mail000", "Btn_MPOK [button]", "Lbl_MP_Msg3 \"[513637]※ 活動 : 還剩 [ad0000]30[-] 天\"");
+            Assert.DoesNotContain("Exception", game.Log);
         }
     }
 

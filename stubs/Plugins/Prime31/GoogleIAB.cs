@@ -19,7 +19,6 @@ public static class GoogleIAB
     static bool billingSetUp;
     static bool payNextPurchase;
     static string key;
-    static int orderCount;
     static readonly List<GooglePurchase> ownedPurchases = new List<GooglePurchase>();
 
     // For tests only: the next purchaseProduct answers paid.
@@ -76,10 +75,10 @@ public static class GoogleIAB
             return;
         }
         payNextPurchase = false;
-        orderCount++;
         GooglePurchase purchase = new GooglePurchase();
         purchase.productId = sku;
-        purchase.orderId = "TEST.ORDER." + orderCount;
+        // Each order id is new, as the store's are, whichever device or run made it.
+        purchase.orderId = "TEST.ORDER." + Guid.NewGuid().ToString("N");
         purchase.originalJson = JsonConvert.SerializeObject(new Dictionary<string, object> { { "orderId", purchase.orderId }, { "productId", sku }, { "purchaseState", 0 } });
         purchase.signature = Sign(key, purchase.originalJson);
         ownedPurchases.Add(purchase);
