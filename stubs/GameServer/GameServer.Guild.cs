@@ -1,7 +1,8 @@
 // Stands in for the game server's guild side (main 17): create, search, apply, accept or refuse,
 // leave, kick, hand over, bulletin, introduction, the message board and the guild info, kept in
 // the world's guilds; the costs are base.dat's parameter 132 (level, food, stone, gold), as the
-// client's UI_GuildInfo reads them.
+// client's UI_GuildInfo reads them. The guild story's battles (main 3, subs 25-27) fight
+// guildmap.dat's stages; their results are kept in the guild.
 using System;
 using System.Collections.Generic;
 using LanmeLor.Memory;
@@ -582,5 +583,182 @@ public partial class GameServer
         WriteGuild(reply, g);
         reply.WriteInt(c.Player.MainInfo.Gold);
         Send(c, 17, 34, reply, string.Format("result 0, reset {0}, gold {1}", g.Info.Base.Member[slot].ResetTimes, c.Player.MainInfo.Gold));
+    }
+
+    /// <summary>
+    /// The player's slot among the guild's members; -1 when not a member.
+    /// </summary>
+    static int MemberSlot(World.Guild g, World.Player p)
+    {
+        return g == null ? -1 : Array.FindIndex(g.Info.Base.Member, m => m.ID == p.ID);
+    }
+
+    /// <summary>
+    /// Marks a guild story stage cleared (RDBGuildStory keeps its clear bits private: byte id / 8,
+    /// bit id % 8 after the points and the 100 survive bytes, as GetMissionIsClear reads them).
+    /// </summary>
+    static void SetStoryClear(RDBGuildStory story, byte id)
+    {
+        ByteArrayBuffer data = new ByteArrayBuffer();
+        story.Serialize(data);
+        byte[] bytes = data.CopyBuff();
+        bytes[4 + 100 + id / 8] = bytes[4 + 100 + id / 8].SetBitsBoolean((byte)(id % 8), true);
+        data.Clear();
+        data.Write(bytes);
+        story.Deserialize(data);
+    }
+
+    /// <summary>
+    /// A guild story stage's battle (SendMsg_003_025: the stage id, the field's map as the client
+    /// builds it from the stage's FieldID) -> RcvMsg_003_025: 0 and RNet_Pvpinfo (UserID the stage,
+    /// whose name the client takes from guildmap.dat; the map sent; the guild's passive skills);
+    /// 1 without a guild, for a stage guildmap.dat doesn't have, one whose stage before it isn't
+    /// cleared, or when the member's attempts (parameter 85's N2) are used.
+    /// </summary>
+    void Rcv_003_025(Connection c, ByteArrayBuffer msg)
+    {
+        int id = msg.ReadInt();
+        RDBMap map = new RDBMap();
+        map.Deserialize(msg);
+        Log(c, string.Format("in  (3,25) guild story stage {0}{1}", id, PlayerText(c)));
+        World.Guild g = GuildOf(c.Player);
+        int slot = MemberSlot(g, c.Player);
+        GuildMapData stage;
+        if (slot < 0 || !_World.GuildMaps.TryGetValue((byte)id, out stage) || (id > 1 && !g.Info.Base.GuildStroyData.GetMissionIsClear(id - 1))
+            || g.Info.Base.Member[slot].StoryChallengeLimit >= _World.Parm(85).N2)
+        {
+            ByteArrayBuffer fail = new ByteArrayBuffer();
+            fail.WriteByte(1);
+            Send(c, 3, 25, fail, "result 1, no guild, no such stage, the stage before not cleared, or no attempts left");
+            return;
+        }
+        RNet_Pvpinfo info = new RNet_Pvpinfo();
+        info.clear();
+        info.Info = new RDBPvpUser { UserID = id, GameName = stage.MissionName, TroopSLv = c.Player.MainInfo.Tech_Tree.TroopSLv };
+        info.Map = map;
+        info.BattleSeed = Random.Shared.Next();
+        info.NowFood = c.Player.MainInfo.Food;
+        info.PvpEqiInfoAy = new RNet_PvpEqiInfo[0];
+        info.CombatGuildPassive = new byte[10];
+        for (int i = 0; i < 10; i++)
+            info.CombatGuildPassive[i] = g.Info.Base.PassiveSkill[i].Lv;
+        info.BattleContinueData = new RNet_PvpDefMapState[0];
+        g.StoryFights[c.Player.ID] = (byte)id;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        info.Serialize(reply);
+        Send(c, 3, 25, reply, string.Format("result 0, stage {0} '{1}' on field {2}", id, stage.MissionName, stage.FieldID));
+    }
+
+    /// <summary>
+    /// A guild story battle's result (SendMsg_003_026: the stage, RNet_FightResult, RNet_Replay,
+    /// troops and buildings destroyed, buildings' survive percent, dragon attacked, damage, time,
+    /// the field's defence points ...) -> RcvMsg_003_026: 1 when the player fights no such stage.
+    /// The attempt counts (RDBGuildMember.StoryChallengeLimit), the troops sent leave the camp, the
+    /// stage keeps its survive percent and the record is kept; a win clears the stage, adds
+    /// guildmap.dat's food, stone and gold and the field's defence points to the guild's story
+    /// points. The reply: RNet_Reward (the totals), the camp's fullness, no troop rows, the troops
+    /// held, the magic bottles, no general's reward, the morale, the battle's counts (DefPoint the
+    /// points added), the guild and the dragon soul.
+    /// </summary>
+    void Rcv_003_026(Connection c, ByteArrayBuffer msg)
+    {
+        int id = msg.ReadInt();
+        RNet_FightResult result = new RNet_FightResult();
+        result.Deserialize(msg);
+        new RNet_Replay().Deserialize(msg);
+        RNet_FightGuildStory_CountPointS_Data count = new RNet_FightGuildStory_CountPointS_Data
+        {
+            DieArmyNums = msg.ReadInt(),
+            DieBuildingNums = msg.ReadInt(),
+            BuildingSurvivePercent = msg.ReadByte(),
+            IsAttackDragon = msg.ReadByte(),
+            TotalDamage = msg.ReadInt(),
+            BattleUsingTime = msg.ReadInt(),
+            DefPoint = msg.ReadInt(),
+        };
+        World.Player p = c.Player;
+        Log(c, string.Format("in  (3,26) guild story stage {0}: win {1}, survive {2}%, defence {3}{4}", id, result.Win, count.BuildingSurvivePercent, count.DefPoint, PlayerText(c)));
+        World.Guild g = GuildOf(p);
+        byte fought;
+        if (g == null || !g.StoryFights.TryGetValue(p.ID, out fought) || fought != id)
+        {
+            ByteArrayBuffer fail = new ByteArrayBuffer();
+            fail.WriteByte(1);
+            Send(c, 3, 26, fail, "result 1, no guild story battle on that stage");
+            return;
+        }
+        g.StoryFights.Remove(p.ID);
+        RNet_MainInfo m = p.MainInfo;
+        foreach (RNet_DecTroop t in result.TotalDecTroopS)
+        {
+            int left = t.Num - p.TroopsSent.GetValueOrDefault(t.TroopID);
+            if (left > 0 && t.TroopID < m.TroopS.Quant.Length)
+                m.TroopS.Quant[t.TroopID] = (byte)Math.Max(0, m.TroopS.Quant[t.TroopID] - left);
+        }
+        p.TroopsSent.Clear();
+        RDBGuildStory story = g.Info.Base.GuildStroyData;
+        story.BuildingSurvivePercent[id - 1] = count.BuildingSurvivePercent;
+        if (!result.Win)
+            count.DefPoint = 0;
+        if (result.Win)
+        {
+            GuildMapData stage = _World.GuildMaps[(byte)id];
+            SetStoryClear(story, (byte)id);
+            story.stroypoint += count.DefPoint;
+            m.Food += stage.Food;
+            m.Stone += stage.Stone;
+            m.Gold += stage.Money;
+            _World.AddProgress(p, 10001, 1);
+        }
+        p.MainInfo = m;
+        g.Info.Base.Member[MemberSlot(g, p)].StoryChallengeLimit++;
+        g.StoryRecords.Add(new RNet_GuildStoryReplaySerial
+        {
+            SerialNo = g.StoryRecords.Count + 1, WarID = 1, PlayerID = p.ID, GameName = NameOf(p), MissionID = (byte)id,
+            aAddStoryPoint = count.DefPoint, TotalDamage = count.TotalDamage, BattleUsingTime = count.BattleUsingTime,
+            KillTroop = count.DieArmyNums, KillBuilding = count.DieBuildingNums, CreateTime = DateTime.Now,
+        });
+
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        Totals(m).Serialize(reply);
+        reply.WriteBool(m.TroopS.IS_TroopOverMax);
+        reply.WriteByte(0);
+        WriteNowTroop(reply, m.TroopS.Quant);
+        reply.WriteByte(m.ItemS.Quant[14]);
+        new RNet_GeneralReward { GeneralS = new RNet_GeneralExp[0] }.Serialize(reply);
+        reply.WriteByte(m.GeneralBag.Morale);
+        reply.WriteDateTime(m.GeneralBag.AddMoraleTime);
+        count.Serialize(reply);
+        WriteGuild(reply, g);
+        reply.WriteUShort(m.DragonSoul);
+        Send(c, 3, 26, reply, string.Format("result 0, stage {0} {1}, guild {2} story points {3}, attempts {4}",
+            id, result.Win ? "cleared" : "lost", g.Info.Base.ID, story.stroypoint, g.Info.Base.Member[MemberSlot(g, p)].StoryChallengeLimit));
+    }
+
+    /// <summary>
+    /// A guild story battle left before it is fought (SendMsg_003_027) -> RcvMsg_003_027: 0, the
+    /// slot index, two temporary flags (none), the camp's fullness and no troop rows; the stage is
+    /// no longer being fought and no attempt counts.
+    /// </summary>
+    void Rcv_003_027(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (3,27) guild story battle left" + PlayerText(c));
+        World.Guild g = GuildOf(c.Player);
+        if (g != null)
+            g.StoryFights.Remove(c.Player.ID);
+        c.Player.TroopsSent.Clear();
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteByte(0);
+        for (int i = 0; i < 2; i++)
+        {
+            reply.WriteUShort(0);
+            reply.WriteInt(0);
+        }
+        reply.WriteBool(c.Player.MainInfo.TroopS.IS_TroopOverMax);
+        reply.WriteByte(0);
+        Send(c, 3, 27, reply, "result 0, battle left");
     }
 }

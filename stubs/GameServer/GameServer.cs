@@ -162,6 +162,9 @@ public partial class GameServer
             case 10 << 8 | 1: Rcv_010_001(c, msg); break;
             case 11 << 8 | 1: Rcv_011_001(c, msg); break;
             case 11 << 8 | 2: Rcv_011_002(c, msg); break;
+            case 3 << 8 | 25: Rcv_003_025(c, msg); break;
+            case 3 << 8 | 26: Rcv_003_026(c, msg); break;
+            case 3 << 8 | 27: Rcv_003_027(c, msg); break;
             case 17 << 8 | 1: Rcv_017_001(c, msg); break;
             case 17 << 8 | 2: Rcv_017_002(c, msg); break;
             case 17 << 8 | 3: Rcv_017_003(c, msg); break;

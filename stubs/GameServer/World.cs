@@ -68,9 +68,14 @@ public partial class World
     {
         public RNet_GuildInfo Info;
         public List<RNet_GuildMessage> Messages = new List<RNet_GuildMessage>();
+        /// <summary>The guild story's battle records, oldest first, and each member's stage being fought.</summary>
+        public List<RNet_GuildStoryReplaySerial> StoryRecords = new List<RNet_GuildStoryReplaySerial>();
+        public Dictionary<int, byte> StoryFights = new Dictionary<int, byte>();
     }
     public Dictionary<int, Guild> Guilds = new Dictionary<int, Guild>();
     public int NextGuildID = 1001;
+    /// <summary>guildmap.dat's guild story stages, by id.</summary>
+    public Dictionary<byte, GuildMapData> GuildMaps = new Dictionary<byte, GuildMapData>();
 
     /// <summary>
     /// The starting city (RCreateRoleInit has no building list): castle, dragon lair, farm, gold
@@ -194,6 +199,8 @@ public partial class World
         ReadRows<MissionData>(stream, stream.getByte(), row => Missions[row.ID] = row);
 
         NpcLevels = Load<byte, NpcLevelData>(tables, "lvinfo.dat", row => row.npcID);
+        streamCutter guildmap = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "guildmap.dat")));
+        ReadRows<GuildMapData>(guildmap, guildmap.getByte(), row => GuildMaps[row.ID] = row);
 
         // No timed event is running: each slot has its id and no times.
         for (int i = 0; i < Event_Info.Length; i++)
