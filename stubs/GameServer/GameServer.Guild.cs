@@ -541,7 +541,7 @@ public partial class GameServer
     /// <summary>
     /// The guild story's battle records and the guild (SendMsg_017_032) -> RcvMsg_017_032: 1 without
     /// a guild (the client's failure path), else 0, a ushort count of RNet_GuildStoryReplaySerial
-    /// (this world records none yet) and RNet_GuildInfo with the story's stages.
+    /// (the guild's records, 003_026 keeps them) and RNet_GuildInfo with the story's stages.
     /// </summary>
     void Rcv_017_032(Connection c, ByteArrayBuffer msg)
     {
@@ -554,9 +554,11 @@ public partial class GameServer
         }
         ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(0);
-        reply.WriteUShort(0);
+        reply.WriteUShort((ushort)g.StoryRecords.Count);
+        foreach (RNet_GuildStoryReplaySerial record in g.StoryRecords)
+            record.Serialize(reply);
         WriteGuild(reply, g);
-        Send(c, 17, 32, reply, string.Format("result 0, guild {0} story points {1}", g.Info.Base.ID, g.Info.Base.GuildStroyData.stroypoint));
+        Send(c, 17, 32, reply, string.Format("result 0, guild {0} story points {1}, {2} records", g.Info.Base.ID, g.Info.Base.GuildStroyData.stroypoint, g.StoryRecords.Count));
     }
 
     /// <summary>
@@ -760,5 +762,40 @@ public partial class GameServer
         reply.WriteBool(c.Player.MainInfo.TroopS.IS_TroopOverMax);
         reply.WriteByte(0);
         Send(c, 3, 27, reply, "result 0, battle left");
+    }
+
+    /// <summary>
+    /// The guild rank list (SendMsg_017_016: the player's guild id, the sort: 0 score, the members'
+    /// contributions together, 1 level, 2 members) -> RcvMsg_017_016: 0, a ushort count of
+    /// RDBGuildRankData (Place from 0), then the row of the guild asked about (an empty row for none).
+    /// </summary>
+    void Rcv_017_016(Connection c, ByteArrayBuffer msg)
+    {
+        int id = msg.ReadInt();
+        byte sort = msg.ReadByte();
+        Log(c, string.Format("in  (17,16) guild ranks of guild {0} by {1}{2}", id, sort, PlayerText(c)));
+        List<RDBGuildRankData> rows = new List<RDBGuildRankData>();
+        foreach (World.Guild g in _World.Guilds.Values)
+        {
+            int score = 0;
+            foreach (RDBGuildMember m in g.Info.Base.Member)
+                score += m.Contribution;
+            rows.Add(new RDBGuildRankData { ID = g.Info.Base.ID, Name = g.Info.Base.Name, Lv = (byte)g.Info.Base.LV, MemberCount = (byte)g.Info.GetMemberCount(), Contribution = score });
+        }
+        Func<RDBGuildRankData, int> key = sort == 1 ? r => r.Lv : sort == 2 ? r => r.MemberCount : r => r.Contribution;
+        rows.Sort((x, y) => key(y) != key(x) ? key(y).CompareTo(key(x)) : x.ID.CompareTo(y.ID));
+        RDBGuildRankData own = new RDBGuildRankData { Name = string.Empty };
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteUShort((ushort)rows.Count);
+        for (int i = 0; i < rows.Count; i++)
+        {
+            rows[i].Place = (ushort)i;
+            rows[i].Serialize(reply);
+            if (rows[i].ID == id)
+                own = rows[i];
+        }
+        own.Serialize(reply);
+        Send(c, 17, 16, reply, string.Format("result 0, {0} guilds, guild {1} at place {2}", rows.Count, id, own.ID == 0 ? "none" : (own.Place + 1).ToString()));
     }
 }

@@ -179,6 +179,7 @@ public partial class GameServer
             case 17 << 8 | 12: Rcv_017_012(c, msg); break;
             case 17 << 8 | 14: Rcv_017_014(c, msg); break;
             case 17 << 8 | 15: Rcv_017_015(c, msg); break;
+            case 17 << 8 | 16: Rcv_017_016(c, msg); break;
             case 17 << 8 | 17: Rcv_017_017(c, msg); break;
             case 17 << 8 | 19: Rcv_017_019(c, msg); break;
             case 17 << 8 | 32: Rcv_017_032(c, msg); break;
