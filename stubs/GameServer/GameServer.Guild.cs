@@ -645,7 +645,7 @@ public partial class GameServer
         for (int i = 0; i < 10; i++)
             info.CombatGuildPassive[i] = g.Info.Base.PassiveSkill[i].Lv;
         info.BattleContinueData = new RNet_PvpDefMapState[0];
-        g.StoryFights[c.Player.ID] = (byte)id;
+        g.StoryFights[c.Player.ID] = info;
         ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(0);
         info.Serialize(reply);
@@ -659,7 +659,7 @@ public partial class GameServer
     /// The attempt counts (RDBGuildMember.StoryChallengeLimit), the troops sent leave the camp, the
     /// stage keeps its survive percent and the record is kept; a win clears the stage, adds
     /// guildmap.dat's food, stone and gold and the field's defence points to the guild's story
-    /// points. The reply: RNet_Reward (the totals), the camp's fullness, no troop rows, the troops
+    /// points; the replay is kept for 017_033. The reply: RNet_Reward (the totals), the camp's fullness, no troop rows, the troops
     /// held, the magic bottles, no general's reward, the morale, the battle's counts (DefPoint the
     /// points added), the guild and the dragon soul.
     /// </summary>
@@ -668,7 +668,8 @@ public partial class GameServer
         int id = msg.ReadInt();
         RNet_FightResult result = new RNet_FightResult();
         result.Deserialize(msg);
-        new RNet_Replay().Deserialize(msg);
+        RNet_Replay replay = new RNet_Replay();
+        replay.Deserialize(msg);
         RNet_FightGuildStory_CountPointS_Data count = new RNet_FightGuildStory_CountPointS_Data
         {
             DieArmyNums = msg.ReadInt(),
@@ -682,8 +683,8 @@ public partial class GameServer
         World.Player p = c.Player;
         Log(c, string.Format("in  (3,26) guild story stage {0}: win {1}, survive {2}%, defence {3}{4}", id, result.Win, count.BuildingSurvivePercent, count.DefPoint, PlayerText(c)));
         World.Guild g = GuildOf(p);
-        byte fought;
-        if (g == null || !g.StoryFights.TryGetValue(p.ID, out fought) || fought != id)
+        RNet_Pvpinfo fought;
+        if (g == null || !g.StoryFights.TryGetValue(p.ID, out fought) || fought.Info.UserID != id)
         {
             ByteArrayBuffer fail = new ByteArrayBuffer();
             fail.WriteByte(1);
@@ -715,11 +716,20 @@ public partial class GameServer
         }
         p.MainInfo = m;
         g.Info.Base.Member[MemberSlot(g, p)].StoryChallengeLimit++;
+        long serial = _World.Replays.Count + 1;
+        _World.Replays[serial] = new RDBReplay
+        {
+            Serial = serial, NodeNum = (ushort)replay.Node.Length, Node = replay.Node, DefMap = fought.Map, Atk = PvpUser(p), Def = fought.Info,
+            BattleSeed = fought.BattleSeed, AtkIsWin = result.Win, Time = result.Score_Time, Troop = result.Score_Troop, Build = result.Score_Build,
+            Star = result.Star, AtkPvpEqiInfoAy = new RNet_PvpEqiInfo[0], DefPvpEqiInfoAy = new RNet_PvpEqiInfo[0], BattleContinueData = new RNet_PvpDefMapState[0],
+            ReplayVersion = 1000000000, AtkGeneralInfo = new RNet_PvpGeneralInfo { SkillS = new ushort[4] }, DefGeneralInfo = result.DefGeneral,
+        };
         g.StoryRecords.Add(new RNet_GuildStoryReplaySerial
         {
             SerialNo = g.StoryRecords.Count + 1, WarID = 1, PlayerID = p.ID, GameName = NameOf(p), MissionID = (byte)id,
             aAddStoryPoint = count.DefPoint, TotalDamage = count.TotalDamage, BattleUsingTime = count.BattleUsingTime,
             KillTroop = count.DieArmyNums, KillBuilding = count.DieBuildingNums, CreateTime = DateTime.Now,
+            ReplaySerial = new rGuildBattleDataSerial { CurDate = (int)DateTime.Now.ToOADate(), Serial = (int)serial },
         });
 
         ByteArrayBuffer reply = new ByteArrayBuffer();
@@ -797,5 +807,73 @@ public partial class GameServer
         }
         own.Serialize(reply);
         Send(c, 17, 16, reply, string.Format("result 0, {0} guilds, guild {1} at place {2}", rows.Count, id, own.ID == 0 ? "none" : (own.Place + 1).ToString()));
+    }
+
+    /// <summary>
+    /// A guild story record's replay (SendMsg_017_033: the record's rGuildBattleDataSerial) ->
+    /// RcvMsg_017_033: 0 and RDBReplay; 101 (the client's "no replay") when the world keeps none
+    /// under that serial.
+    /// </summary>
+    void Rcv_017_033(Connection c, ByteArrayBuffer msg)
+    {
+        rGuildBattleDataSerial serial = new rGuildBattleDataSerial();
+        serial.Deserialize(msg);
+        Log(c, string.Format("in  (17,33) guild story replay {0} of day {1}{2}", serial.Serial, serial.CurDate, PlayerText(c)));
+        RDBReplay replay;
+        if (!_World.Replays.TryGetValue(serial.Serial, out replay))
+        {
+            SendResult(c, 33, 101, "no replay " + serial.Serial);
+            return;
+        }
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        replay.Serialize(reply);
+        Send(c, 17, 33, reply, string.Format("result 0, replay {0}, {1} nodes", serial.Serial, replay.NodeNum));
+    }
+
+    /// <summary>
+    /// A guild member's city to spar with (Shell_Member's challenge, SendMsg_017_013: the member id)
+    /// -> RcvMsg_017_013: 0 and RNet_Pvpinfo (the member and the city, nothing to take); 150
+    /// (RcvResult_017, nothing shown) when the id is the player or no member of the player's guild.
+    /// </summary>
+    void Rcv_017_013(Connection c, ByteArrayBuffer msg)
+    {
+        int id = msg.ReadInt();
+        Log(c, string.Format("in  (17,13) spar with member {0}{1}", id, PlayerText(c)));
+        World.Guild g = GuildOf(c.Player);
+        World.Player member = _World.FindByID(id);
+        if (g == null || member == null || member == c.Player || member.MainInfo.GuildID != g.Info.Base.ID)
+        {
+            SendResult(c, 13, 150, "no such member of the player's guild");
+            return;
+        }
+        RNet_Pvpinfo info = new RNet_Pvpinfo();
+        info.clear();
+        info.Info = PvpUser(member);
+        info.Map = member.MainInfo.Map;
+        info.BattleSeed = Random.Shared.Next();
+        info.NowFood = c.Player.MainInfo.Food;
+        info.MapRoleID = member.ID;
+        info.PvpEqiInfoAy = new RNet_PvpEqiInfo[0];
+        info.CombatGuildPassive = new byte[10];
+        info.BattleContinueData = new RNet_PvpDefMapState[0];
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        info.Serialize(reply);
+        Send(c, 17, 13, reply, string.Format("result 0, member {0} '{1}'", id, NameOf(member)));
+    }
+
+    /// <summary>
+    /// Dragon soul other members shared (SendMsg_017_031, as the soul alchemy opens) ->
+    /// RcvMsg_017_031: 1 (nothing to take: this world shares none) and today's alchemy count
+    /// (temporary flag 20023).
+    /// </summary>
+    void Rcv_017_031(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (17,31) shared dragon soul" + PlayerText(c));
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(1);
+        reply.WriteInt(_World.Progress(c.Player, 20023));
+        Send(c, 17, 31, reply, "result 1, no shared soul, alchemy today " + _World.Progress(c.Player, 20023));
     }
 }

@@ -177,12 +177,15 @@ public partial class GameServer
             case 17 << 8 | 10: Rcv_017_010(c, msg); break;
             case 17 << 8 | 11: Rcv_017_011(c, msg); break;
             case 17 << 8 | 12: Rcv_017_012(c, msg); break;
+            case 17 << 8 | 13: Rcv_017_013(c, msg); break;
             case 17 << 8 | 14: Rcv_017_014(c, msg); break;
             case 17 << 8 | 15: Rcv_017_015(c, msg); break;
             case 17 << 8 | 16: Rcv_017_016(c, msg); break;
             case 17 << 8 | 17: Rcv_017_017(c, msg); break;
             case 17 << 8 | 19: Rcv_017_019(c, msg); break;
+            case 17 << 8 | 31: Rcv_017_031(c, msg); break;
             case 17 << 8 | 32: Rcv_017_032(c, msg); break;
+            case 17 << 8 | 33: Rcv_017_033(c, msg); break;
             case 17 << 8 | 34: Rcv_017_034(c, msg); break;
             case 3 << 8 | 29: Rcv_003_029(c, msg); break;
             case 3 << 8 | 30: Rcv_003_030(c, msg); break;

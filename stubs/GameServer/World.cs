@@ -70,7 +70,7 @@ public partial class World
         public List<RNet_GuildMessage> Messages = new List<RNet_GuildMessage>();
         /// <summary>The guild story's battle records, oldest first, and each member's stage being fought.</summary>
         public List<RNet_GuildStoryReplaySerial> StoryRecords = new List<RNet_GuildStoryReplaySerial>();
-        public Dictionary<int, byte> StoryFights = new Dictionary<int, byte>();
+        public Dictionary<int, RNet_Pvpinfo> StoryFights = new Dictionary<int, RNet_Pvpinfo>();
     }
     public Dictionary<int, Guild> Guilds = new Dictionary<int, Guild>();
     public int NextGuildID = 1001;
