@@ -876,4 +876,48 @@ public partial class GameServer
         reply.WriteInt(_World.Progress(c.Player, 20023));
         Send(c, 17, 31, reply, "result 1, no shared soul, alchemy today " + _World.Progress(c.Player, 20023));
     }
+
+    /// <summary>
+    /// Dragon soul put into a guild skill (mSkill_Shell's upgrade, SendMsg_017_018: the skill id,
+    /// 1-15 active and 16-25 passive as RDBGuild.UpdateSkillInfo counts them, and the soul, one a
+    /// point of experience) -> RcvMsg_017_018: 162 and the soul when the player holds less; 150
+    /// (nothing shown) without a guild, for a skill skills.dat doesn't have or one above the guild's
+    /// level; else the soul is taken, the skill gains a level each time its experience reaches
+    /// skills.dat's Exp at that level, and 0, the skill's cooldown, id and RDBSkillInfo, the
+    /// member's contribution and the soul follow.
+    /// </summary>
+    void Rcv_017_018(Connection c, ByteArrayBuffer msg)
+    {
+        int id = msg.ReadInt();
+        int times = msg.ReadInt();
+        Log(c, string.Format("in  (17,18) guild skill {0}, {1} soul{2}", id, times, PlayerText(c)));
+        World.Guild g = GuildOf(c.Player);
+        GuildSkillData data;
+        if (g == null || id < 1 || id > 25 || times < 1 || !_World.GuildSkills.TryGetValue((ushort)id, out data) || data.GLv > g.Info.Base.LV)
+        {
+            SendResult(c, 18, 150, "no guild, or no such skill at the guild's level");
+            return;
+        }
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (c.Player.MainInfo.DragonSoul < times)
+        {
+            reply.WriteByte(162);
+            reply.WriteUShort(c.Player.MainInfo.DragonSoul);
+            Send(c, 17, 18, reply, "result 162, dragon soul " + c.Player.MainInfo.DragonSoul);
+            return;
+        }
+        c.Player.MainInfo.DragonSoul -= (ushort)times;
+        RDBSkillInfo skill = id <= 15 ? g.Info.Base.ActiveSkill[id - 1] : g.Info.Base.PassiveSkill[id - 16];
+        int exp = skill.Exp + times;
+        while (skill.Lv < data.Exp.Length && data.Exp[skill.Lv] > 0 && exp >= data.Exp[skill.Lv])
+            exp -= data.Exp[skill.Lv++];
+        skill.Exp = (ushort)exp;
+        reply.WriteByte(0);
+        reply.WriteDouble(g.Info.Base.SkillCoolTime[id - 1]);
+        reply.WriteInt(id);
+        skill.Serialize(reply);
+        reply.WriteInt(g.Info.Base.Member[MemberSlot(g, c.Player)].Contribution);
+        reply.WriteUShort(c.Player.MainInfo.DragonSoul);
+        Send(c, 17, 18, reply, string.Format("result 0, skill {0} lv {1} exp {2}, dragon soul {3}", id, skill.Lv, skill.Exp, c.Player.MainInfo.DragonSoul));
+    }
 }

@@ -182,6 +182,7 @@ public partial class GameServer
             case 17 << 8 | 15: Rcv_017_015(c, msg); break;
             case 17 << 8 | 16: Rcv_017_016(c, msg); break;
             case 17 << 8 | 17: Rcv_017_017(c, msg); break;
+            case 17 << 8 | 18: Rcv_017_018(c, msg); break;
             case 17 << 8 | 19: Rcv_017_019(c, msg); break;
             case 17 << 8 | 31: Rcv_017_031(c, msg); break;
             case 17 << 8 | 32: Rcv_017_032(c, msg); break;

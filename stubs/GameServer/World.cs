@@ -76,6 +76,8 @@ public partial class World
     public int NextGuildID = 1001;
     /// <summary>guildmap.dat's guild story stages, by id.</summary>
     public Dictionary<byte, GuildMapData> GuildMaps = new Dictionary<byte, GuildMapData>();
+    /// <summary>skills.dat's guild skills (their levels' experience), by id.</summary>
+    public Dictionary<ushort, GuildSkillData> GuildSkills;
 
     /// <summary>
     /// The starting city (RCreateRoleInit has no building list): castle, dragon lair, farm, gold
@@ -201,6 +203,7 @@ public partial class World
         NpcLevels = Load<byte, NpcLevelData>(tables, "lvinfo.dat", row => row.npcID);
         streamCutter guildmap = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "guildmap.dat")));
         ReadRows<GuildMapData>(guildmap, guildmap.getByte(), row => GuildMaps[row.ID] = row);
+        GuildSkills = Load<ushort, GuildSkillData>(tables, "skills.dat", row => row.ID);
 
         // No timed event is running: each slot has its id and no times.
         for (int i = 0; i < Event_Info.Length; i++)
