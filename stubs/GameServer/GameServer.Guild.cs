@@ -596,18 +596,19 @@ public partial class GameServer
     }
 
     /// <summary>
-    /// Marks a guild story stage cleared (RDBGuildStory keeps its clear bits private: byte id / 8,
-    /// bit id % 8 after the points and the 100 survive bytes, as GetMissionIsClear reads them).
+    /// Sets or clears bit id % 8 of byte offset + id / 8 of a record whose bits are private: a
+    /// stage's clear bit in RDBGuildStory (offset 104, after the points and the 100 survive bytes),
+    /// a stage's treasure in RDBGuildStory_Reward (offset 0), as their getters read them.
     /// </summary>
-    static void SetStoryClear(RDBGuildStory story, byte id)
+    static void SetBit(IByteArraySerialize record, int offset, int id, bool flag)
     {
         ByteArrayBuffer data = new ByteArrayBuffer();
-        story.Serialize(data);
+        record.Serialize(data);
         byte[] bytes = data.CopyBuff();
-        bytes[4 + 100 + id / 8] = bytes[4 + 100 + id / 8].SetBitsBoolean((byte)(id % 8), true);
+        bytes[offset + id / 8] = bytes[offset + id / 8].SetBitsBoolean((byte)(id % 8), flag);
         data.Clear();
         data.Write(bytes);
-        story.Deserialize(data);
+        record.Deserialize(data);
     }
 
     /// <summary>
@@ -659,7 +660,7 @@ public partial class GameServer
     /// The attempt counts (RDBGuildMember.StoryChallengeLimit), the troops sent leave the camp, the
     /// stage keeps its survive percent and the record is kept; a win clears the stage, adds
     /// guildmap.dat's food, stone and gold and the field's defence points to the guild's story
-    /// points; the replay is kept for 017_033. The reply: RNet_Reward (the totals), the camp's fullness, no troop rows, the troops
+    /// points and gives the member the stage's treasure (017_035); the replay is kept for 017_033. The reply: RNet_Reward (the totals), the camp's fullness, no troop rows, the troops
     /// held, the magic bottles, no general's reward, the morale, the battle's counts (DefPoint the
     /// points added), the guild and the dragon soul.
     /// </summary>
@@ -707,7 +708,8 @@ public partial class GameServer
         if (result.Win)
         {
             GuildMapData stage = _World.GuildMaps[(byte)id];
-            SetStoryClear(story, (byte)id);
+            SetBit(story, 104, id, true);
+            SetBit(g.Info.Base.Member[MemberSlot(g, p)].StoryRewardData, 0, id, true);
             story.stroypoint += count.DefPoint;
             m.Food += stage.Food;
             m.Stone += stage.Stone;
@@ -919,5 +921,45 @@ public partial class GameServer
         reply.WriteInt(g.Info.Base.Member[MemberSlot(g, c.Player)].Contribution);
         reply.WriteUShort(c.Player.MainInfo.DragonSoul);
         Send(c, 17, 18, reply, string.Format("result 0, skill {0} lv {1} exp {2}, dragon soul {3}", id, skill.Lv, skill.Exp, c.Player.MainInfo.DragonSoul));
+    }
+
+    /// <summary>
+    /// Open a guild story treasure (SendMsg_017_035: the kind, 1 a chapter's gold treasure, 2 a
+    /// stage's treasure, 3 a challenge card; the treasure's id) -> RcvMsg_017_035: 1 when the member
+    /// has no such treasure (this world gives stage treasures only, one a stage won); else the
+    /// treasure is taken, guildmap.dat's DropID row of drop.dat is given, and 0, the kind, the id,
+    /// RNet_StruggleReward (the totals and the items) and the guild follow.
+    /// </summary>
+    void Rcv_017_035(Connection c, ByteArrayBuffer msg)
+    {
+        byte kind = msg.ReadByte();
+        byte id = msg.ReadByte();
+        Log(c, string.Format("in  (17,35) guild story treasure kind {0} id {1}{2}", kind, id, PlayerText(c)));
+        World.Guild g = GuildOf(c.Player);
+        int slot = MemberSlot(g, c.Player);
+        GuildMapData stage;
+        RDropItemData drop;
+        if (slot < 0 || kind != 2 || !g.Info.Base.Member[slot].StoryRewardData.GetNormalReward(id) || !_World.GuildMaps.TryGetValue(id, out stage) || !_World.DropItems.TryGetValue(stage.DropID, out drop))
+        {
+            SendResult(c, 35, 1, "the member has no such treasure");
+            return;
+        }
+        SetBit(g.Info.Base.Member[slot].StoryRewardData, 0, id, false);
+        List<RNet_Reward_Treasure> items = new List<RNet_Reward_Treasure>();
+        foreach (RDropItemInfo info in drop.DropItemInfo)
+        {
+            if (info.ContentID == 0)
+                continue;
+            _World.AddItem(c.Player, info.ContentID, info.Value);
+            items.Add(new RNet_Reward_Treasure { ChestKind = 2, Kind = 1, ID = info.ContentID, Num = info.Value });
+        }
+        RNet_MainInfo m = c.Player.MainInfo;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteByte(kind);
+        reply.WriteByte(id);
+        new RNet_StruggleReward { Food = m.Food, Stone = m.Stone, Money = m.Gold, TreasureNum = (byte)items.Count, TreasureS = items.ToArray() }.Serialize(reply);
+        WriteGuild(reply, g);
+        Send(c, 17, 35, reply, string.Format("result 0, stage {0}'s treasure: {1} items of drop {2}", id, items.Count, stage.DropID));
     }
 }

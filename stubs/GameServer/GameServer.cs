@@ -188,6 +188,7 @@ public partial class GameServer
             case 17 << 8 | 32: Rcv_017_032(c, msg); break;
             case 17 << 8 | 33: Rcv_017_033(c, msg); break;
             case 17 << 8 | 34: Rcv_017_034(c, msg); break;
+            case 17 << 8 | 35: Rcv_017_035(c, msg); break;
             case 3 << 8 | 29: Rcv_003_029(c, msg); break;
             case 3 << 8 | 30: Rcv_003_030(c, msg); break;
             case 19 << 8 | 1: Rcv_019_001(c, msg); break;
