@@ -1436,14 +1436,16 @@ public class UIManage : IGameReStart, IProgress {
     /// <summary>
     /// The numbers that mission and battle code of another version uses for a screen this version
     /// has: 90 the boss's prize box (UI_Fudai), 91 the mail tooltip (UI_MessageBox's SetupTipS),
-    /// 100 the replay's count (UI_ReplayCount, after its SetCountData), 104 the battle's loading
-    /// screen (UI_Loading). Any other number is its own.
+    /// 93 the guild hall, closed as the guild story's field opens (UI_GuildInfo), 100 the replay's
+    /// count (UI_ReplayCount, after its SetCountData), 104 the battle's loading screen (UI_Loading).
+    /// Any other number is its own.
     /// </summary>
     private static int ScreenNumber(int UINumber)
     {
         switch (UINumber) {
             case 90: return (int)UI_NUM.UI_FUDAI;
             case 91: return (int)UI_NUM.UI_MESSAGE_BOX;
+            case 93: return (int)UI_NUM.UI_ALLIANCE;
             case 100: return (int)UI_NUM.UI_REPLAY_COUNT;
             case 104: return (int)UI_NUM.UI_LOADING;
             default: return UINumber;
