@@ -1,7 +1,8 @@
 // Stands in for the game server's guild side (main 17): create, search, apply, accept or refuse,
 // leave, kick, hand over, bulletin, introduction, the message board and the guild info, kept in
 // the world's guilds; the costs are base.dat's parameter 132 (level, food, stone, gold), as the
-// client's UI_GuildInfo reads them.
+// client's UI_GuildInfo reads them. The guild story's battles (main 3, subs 25-27) fight
+// guildmap.dat's stages; their results are kept in the guild.
 using System;
 using System.Collections.Generic;
 using LanmeLor.Memory;
@@ -540,7 +541,7 @@ public partial class GameServer
     /// <summary>
     /// The guild story's battle records and the guild (SendMsg_017_032) -> RcvMsg_017_032: 1 without
     /// a guild (the client's failure path), else 0, a ushort count of RNet_GuildStoryReplaySerial
-    /// (this world records none yet) and RNet_GuildInfo with the story's stages.
+    /// (the guild's records, 003_026 keeps them) and RNet_GuildInfo with the story's stages.
     /// </summary>
     void Rcv_017_032(Connection c, ByteArrayBuffer msg)
     {
@@ -553,9 +554,11 @@ public partial class GameServer
         }
         ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(0);
-        reply.WriteUShort(0);
+        reply.WriteUShort((ushort)g.StoryRecords.Count);
+        foreach (RNet_GuildStoryReplaySerial record in g.StoryRecords)
+            record.Serialize(reply);
         WriteGuild(reply, g);
-        Send(c, 17, 32, reply, string.Format("result 0, guild {0} story points {1}", g.Info.Base.ID, g.Info.Base.GuildStroyData.stroypoint));
+        Send(c, 17, 32, reply, string.Format("result 0, guild {0} story points {1}, {2} records", g.Info.Base.ID, g.Info.Base.GuildStroyData.stroypoint, g.StoryRecords.Count));
     }
 
     /// <summary>
@@ -582,5 +585,381 @@ public partial class GameServer
         WriteGuild(reply, g);
         reply.WriteInt(c.Player.MainInfo.Gold);
         Send(c, 17, 34, reply, string.Format("result 0, reset {0}, gold {1}", g.Info.Base.Member[slot].ResetTimes, c.Player.MainInfo.Gold));
+    }
+
+    /// <summary>
+    /// The player's slot among the guild's members; -1 when not a member.
+    /// </summary>
+    static int MemberSlot(World.Guild g, World.Player p)
+    {
+        return g == null ? -1 : Array.FindIndex(g.Info.Base.Member, m => m.ID == p.ID);
+    }
+
+    /// <summary>
+    /// Sets or clears bit id % 8 of byte offset + id / 8 of a record whose bits are private: a
+    /// stage's clear bit in RDBGuildStory (offset 104, after the points and the 100 survive bytes),
+    /// a stage's treasure in RDBGuildStory_Reward (offset 0), as their getters read them.
+    /// </summary>
+    static void SetBit(IByteArraySerialize record, int offset, int id, bool flag)
+    {
+        ByteArrayBuffer data = new ByteArrayBuffer();
+        record.Serialize(data);
+        byte[] bytes = data.CopyBuff();
+        bytes[offset + id / 8] = bytes[offset + id / 8].SetBitsBoolean((byte)(id % 8), flag);
+        data.Clear();
+        data.Write(bytes);
+        record.Deserialize(data);
+    }
+
+    /// <summary>
+    /// A guild story stage's battle (SendMsg_003_025: the stage id, the field's map as the client
+    /// builds it from the stage's FieldID) -> RcvMsg_003_025: 0 and RNet_Pvpinfo (UserID the stage,
+    /// whose name the client takes from guildmap.dat; the map sent; the guild's passive skills);
+    /// 1 without a guild, for a stage guildmap.dat doesn't have, one whose stage before it isn't
+    /// cleared, or when the member's attempts (parameter 85's N2) are used.
+    /// </summary>
+    void Rcv_003_025(Connection c, ByteArrayBuffer msg)
+    {
+        int id = msg.ReadInt();
+        RDBMap map = new RDBMap();
+        map.Deserialize(msg);
+        Log(c, string.Format("in  (3,25) guild story stage {0}{1}", id, PlayerText(c)));
+        World.Guild g = GuildOf(c.Player);
+        int slot = MemberSlot(g, c.Player);
+        GuildMapData stage;
+        if (slot < 0 || !_World.GuildMaps.TryGetValue((byte)id, out stage) || (id > 1 && !g.Info.Base.GuildStroyData.GetMissionIsClear(id - 1))
+            || g.Info.Base.Member[slot].StoryChallengeLimit >= _World.Parm(85).N2)
+        {
+            ByteArrayBuffer fail = new ByteArrayBuffer();
+            fail.WriteByte(1);
+            Send(c, 3, 25, fail, "result 1, no guild, no such stage, the stage before not cleared, or no attempts left");
+            return;
+        }
+        RNet_Pvpinfo info = new RNet_Pvpinfo();
+        info.clear();
+        info.Info = new RDBPvpUser { UserID = id, GameName = stage.MissionName, TroopSLv = c.Player.MainInfo.Tech_Tree.TroopSLv };
+        info.Map = map;
+        info.BattleSeed = Random.Shared.Next();
+        info.NowFood = c.Player.MainInfo.Food;
+        info.PvpEqiInfoAy = new RNet_PvpEqiInfo[0];
+        info.CombatGuildPassive = new byte[10];
+        for (int i = 0; i < 10; i++)
+            info.CombatGuildPassive[i] = g.Info.Base.PassiveSkill[i].Lv;
+        info.BattleContinueData = new RNet_PvpDefMapState[0];
+        g.StoryFights[c.Player.ID] = info;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        info.Serialize(reply);
+        Send(c, 3, 25, reply, string.Format("result 0, stage {0} '{1}' on field {2}", id, stage.MissionName, stage.FieldID));
+    }
+
+    /// <summary>
+    /// A guild story battle's result (SendMsg_003_026: the stage, RNet_FightResult, RNet_Replay,
+    /// troops and buildings destroyed, buildings' survive percent, dragon attacked, damage, time,
+    /// the field's defence points ...) -> RcvMsg_003_026: 1 when the player fights no such stage.
+    /// The attempt counts (RDBGuildMember.StoryChallengeLimit), the troops sent leave the camp, the
+    /// stage keeps its survive percent and the record is kept; a win clears the stage, adds
+    /// guildmap.dat's food, stone and gold and the field's defence points to the guild's story
+    /// points and gives the member the stage's treasure (017_035); the replay is kept for 017_033. The reply: RNet_Reward (the totals), the camp's fullness, no troop rows, the troops
+    /// held, the magic bottles, no general's reward, the morale, the battle's counts (DefPoint the
+    /// points added), the guild and the dragon soul.
+    /// </summary>
+    void Rcv_003_026(Connection c, ByteArrayBuffer msg)
+    {
+        int id = msg.ReadInt();
+        RNet_FightResult result = new RNet_FightResult();
+        result.Deserialize(msg);
+        RNet_Replay replay = new RNet_Replay();
+        replay.Deserialize(msg);
+        RNet_FightGuildStory_CountPointS_Data count = new RNet_FightGuildStory_CountPointS_Data
+        {
+            DieArmyNums = msg.ReadInt(),
+            DieBuildingNums = msg.ReadInt(),
+            BuildingSurvivePercent = msg.ReadByte(),
+            IsAttackDragon = msg.ReadByte(),
+            TotalDamage = msg.ReadInt(),
+            BattleUsingTime = msg.ReadInt(),
+            DefPoint = msg.ReadInt(),
+        };
+        World.Player p = c.Player;
+        Log(c, string.Format("in  (3,26) guild story stage {0}: win {1}, survive {2}%, defence {3}{4}", id, result.Win, count.BuildingSurvivePercent, count.DefPoint, PlayerText(c)));
+        World.Guild g = GuildOf(p);
+        RNet_Pvpinfo fought;
+        if (g == null || !g.StoryFights.TryGetValue(p.ID, out fought) || fought.Info.UserID != id)
+        {
+            ByteArrayBuffer fail = new ByteArrayBuffer();
+            fail.WriteByte(1);
+            Send(c, 3, 26, fail, "result 1, no guild story battle on that stage");
+            return;
+        }
+        g.StoryFights.Remove(p.ID);
+        RNet_MainInfo m = p.MainInfo;
+        foreach (RNet_DecTroop t in result.TotalDecTroopS)
+        {
+            int left = t.Num - p.TroopsSent.GetValueOrDefault(t.TroopID);
+            if (left > 0 && t.TroopID < m.TroopS.Quant.Length)
+                m.TroopS.Quant[t.TroopID] = (byte)Math.Max(0, m.TroopS.Quant[t.TroopID] - left);
+        }
+        p.TroopsSent.Clear();
+        RDBGuildStory story = g.Info.Base.GuildStroyData;
+        story.BuildingSurvivePercent[id - 1] = count.BuildingSurvivePercent;
+        if (!result.Win)
+            count.DefPoint = 0;
+        if (result.Win)
+        {
+            GuildMapData stage = _World.GuildMaps[(byte)id];
+            SetBit(story, 104, id, true);
+            SetBit(g.Info.Base.Member[MemberSlot(g, p)].StoryRewardData, 0, id, true);
+            story.stroypoint += count.DefPoint;
+            m.Food += stage.Food;
+            m.Stone += stage.Stone;
+            m.Gold += stage.Money;
+            _World.AddProgress(p, 10001, 1);
+        }
+        p.MainInfo = m;
+        g.Info.Base.Member[MemberSlot(g, p)].StoryChallengeLimit++;
+        long serial = _World.Replays.Count + 1;
+        _World.Replays[serial] = new RDBReplay
+        {
+            Serial = serial, NodeNum = (ushort)replay.Node.Length, Node = replay.Node, DefMap = fought.Map, Atk = PvpUser(p), Def = fought.Info,
+            BattleSeed = fought.BattleSeed, AtkIsWin = result.Win, Time = result.Score_Time, Troop = result.Score_Troop, Build = result.Score_Build,
+            Star = result.Star, AtkPvpEqiInfoAy = new RNet_PvpEqiInfo[0], DefPvpEqiInfoAy = new RNet_PvpEqiInfo[0], BattleContinueData = new RNet_PvpDefMapState[0],
+            ReplayVersion = 1000000000, AtkGeneralInfo = new RNet_PvpGeneralInfo { SkillS = new ushort[4] }, DefGeneralInfo = result.DefGeneral,
+        };
+        g.StoryRecords.Add(new RNet_GuildStoryReplaySerial
+        {
+            SerialNo = g.StoryRecords.Count + 1, WarID = 1, PlayerID = p.ID, GameName = NameOf(p), MissionID = (byte)id,
+            aAddStoryPoint = count.DefPoint, TotalDamage = count.TotalDamage, BattleUsingTime = count.BattleUsingTime,
+            KillTroop = count.DieArmyNums, KillBuilding = count.DieBuildingNums, CreateTime = DateTime.Now,
+            ReplaySerial = new rGuildBattleDataSerial { CurDate = (int)DateTime.Now.ToOADate(), Serial = (int)serial },
+        });
+
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        Totals(m).Serialize(reply);
+        reply.WriteBool(m.TroopS.IS_TroopOverMax);
+        reply.WriteByte(0);
+        WriteNowTroop(reply, m.TroopS.Quant);
+        reply.WriteByte(m.ItemS.Quant[14]);
+        new RNet_GeneralReward { GeneralS = new RNet_GeneralExp[0] }.Serialize(reply);
+        reply.WriteByte(m.GeneralBag.Morale);
+        reply.WriteDateTime(m.GeneralBag.AddMoraleTime);
+        count.Serialize(reply);
+        WriteGuild(reply, g);
+        reply.WriteUShort(m.DragonSoul);
+        Send(c, 3, 26, reply, string.Format("result 0, stage {0} {1}, guild {2} story points {3}, attempts {4}",
+            id, result.Win ? "cleared" : "lost", g.Info.Base.ID, story.stroypoint, g.Info.Base.Member[MemberSlot(g, p)].StoryChallengeLimit));
+    }
+
+    /// <summary>
+    /// A guild story battle left before it is fought (SendMsg_003_027) -> RcvMsg_003_027: 0, the
+    /// slot index, two temporary flags (none), the camp's fullness and no troop rows; the stage is
+    /// no longer being fought and no attempt counts.
+    /// </summary>
+    void Rcv_003_027(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (3,27) guild story battle left" + PlayerText(c));
+        World.Guild g = GuildOf(c.Player);
+        if (g != null)
+            g.StoryFights.Remove(c.Player.ID);
+        c.Player.TroopsSent.Clear();
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteByte(0);
+        for (int i = 0; i < 2; i++)
+        {
+            reply.WriteUShort(0);
+            reply.WriteInt(0);
+        }
+        reply.WriteBool(c.Player.MainInfo.TroopS.IS_TroopOverMax);
+        reply.WriteByte(0);
+        Send(c, 3, 27, reply, "result 0, battle left");
+    }
+
+    /// <summary>
+    /// The guild rank list (SendMsg_017_016: the player's guild id, the sort: 0 score, the members'
+    /// contributions together, 1 level, 2 members) -> RcvMsg_017_016: 0, a ushort count of
+    /// RDBGuildRankData (Place from 0), then the row of the guild asked about (an empty row for none).
+    /// </summary>
+    void Rcv_017_016(Connection c, ByteArrayBuffer msg)
+    {
+        int id = msg.ReadInt();
+        byte sort = msg.ReadByte();
+        Log(c, string.Format("in  (17,16) guild ranks of guild {0} by {1}{2}", id, sort, PlayerText(c)));
+        List<RDBGuildRankData> rows = new List<RDBGuildRankData>();
+        foreach (World.Guild g in _World.Guilds.Values)
+        {
+            int score = 0;
+            foreach (RDBGuildMember m in g.Info.Base.Member)
+                score += m.Contribution;
+            rows.Add(new RDBGuildRankData { ID = g.Info.Base.ID, Name = g.Info.Base.Name, Lv = (byte)g.Info.Base.LV, MemberCount = (byte)g.Info.GetMemberCount(), Contribution = score });
+        }
+        Func<RDBGuildRankData, int> key = sort == 1 ? r => r.Lv : sort == 2 ? r => r.MemberCount : r => r.Contribution;
+        rows.Sort((x, y) => key(y) != key(x) ? key(y).CompareTo(key(x)) : x.ID.CompareTo(y.ID));
+        RDBGuildRankData own = new RDBGuildRankData { Name = string.Empty };
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteUShort((ushort)rows.Count);
+        for (int i = 0; i < rows.Count; i++)
+        {
+            rows[i].Place = (ushort)i;
+            rows[i].Serialize(reply);
+            if (rows[i].ID == id)
+                own = rows[i];
+        }
+        own.Serialize(reply);
+        Send(c, 17, 16, reply, string.Format("result 0, {0} guilds, guild {1} at place {2}", rows.Count, id, own.ID == 0 ? "none" : (own.Place + 1).ToString()));
+    }
+
+    /// <summary>
+    /// A guild story record's replay (SendMsg_017_033: the record's rGuildBattleDataSerial) ->
+    /// RcvMsg_017_033: 0 and RDBReplay; 101 (the client's "no replay") when the world keeps none
+    /// under that serial.
+    /// </summary>
+    void Rcv_017_033(Connection c, ByteArrayBuffer msg)
+    {
+        rGuildBattleDataSerial serial = new rGuildBattleDataSerial();
+        serial.Deserialize(msg);
+        Log(c, string.Format("in  (17,33) guild story replay {0} of day {1}{2}", serial.Serial, serial.CurDate, PlayerText(c)));
+        RDBReplay replay;
+        if (!_World.Replays.TryGetValue(serial.Serial, out replay))
+        {
+            SendResult(c, 33, 101, "no replay " + serial.Serial);
+            return;
+        }
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        replay.Serialize(reply);
+        Send(c, 17, 33, reply, string.Format("result 0, replay {0}, {1} nodes", serial.Serial, replay.NodeNum));
+    }
+
+    /// <summary>
+    /// A guild member's city to spar with (Shell_Member's challenge, SendMsg_017_013: the member id)
+    /// -> RcvMsg_017_013: 0 and RNet_Pvpinfo (the member and the city, nothing to take); 150
+    /// (RcvResult_017, nothing shown) when the id is the player or no member of the player's guild.
+    /// </summary>
+    void Rcv_017_013(Connection c, ByteArrayBuffer msg)
+    {
+        int id = msg.ReadInt();
+        Log(c, string.Format("in  (17,13) spar with member {0}{1}", id, PlayerText(c)));
+        World.Guild g = GuildOf(c.Player);
+        World.Player member = _World.FindByID(id);
+        if (g == null || member == null || member == c.Player || member.MainInfo.GuildID != g.Info.Base.ID)
+        {
+            SendResult(c, 13, 150, "no such member of the player's guild");
+            return;
+        }
+        RNet_Pvpinfo info = new RNet_Pvpinfo();
+        info.clear();
+        info.Info = PvpUser(member);
+        info.Map = member.MainInfo.Map;
+        info.BattleSeed = Random.Shared.Next();
+        info.NowFood = c.Player.MainInfo.Food;
+        info.MapRoleID = member.ID;
+        info.PvpEqiInfoAy = new RNet_PvpEqiInfo[0];
+        info.CombatGuildPassive = new byte[10];
+        info.BattleContinueData = new RNet_PvpDefMapState[0];
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        info.Serialize(reply);
+        Send(c, 17, 13, reply, string.Format("result 0, member {0} '{1}'", id, NameOf(member)));
+    }
+
+    /// <summary>
+    /// Dragon soul other members shared (SendMsg_017_031, as the soul alchemy opens) ->
+    /// RcvMsg_017_031: 1 (nothing to take: this world shares none) and today's alchemy count
+    /// (temporary flag 20023).
+    /// </summary>
+    void Rcv_017_031(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (17,31) shared dragon soul" + PlayerText(c));
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(1);
+        reply.WriteInt(_World.Progress(c.Player, 20023));
+        Send(c, 17, 31, reply, "result 1, no shared soul, alchemy today " + _World.Progress(c.Player, 20023));
+    }
+
+    /// <summary>
+    /// Dragon soul put into a guild skill (mSkill_Shell's upgrade, SendMsg_017_018: the skill id,
+    /// 1-15 active and 16-25 passive as RDBGuild.UpdateSkillInfo counts them, and the soul, one a
+    /// point of experience) -> RcvMsg_017_018: 162 and the soul when the player holds less; 150
+    /// (nothing shown) without a guild, for a skill skills.dat doesn't have or one above the guild's
+    /// level; else the soul is taken, the skill gains a level each time its experience reaches
+    /// skills.dat's Exp at that level, and 0, the skill's cooldown, id and RDBSkillInfo, the
+    /// member's contribution and the soul follow.
+    /// </summary>
+    void Rcv_017_018(Connection c, ByteArrayBuffer msg)
+    {
+        int id = msg.ReadInt();
+        int times = msg.ReadInt();
+        Log(c, string.Format("in  (17,18) guild skill {0}, {1} soul{2}", id, times, PlayerText(c)));
+        World.Guild g = GuildOf(c.Player);
+        GuildSkillData data;
+        if (g == null || id < 1 || id > 25 || times < 1 || !_World.GuildSkills.TryGetValue((ushort)id, out data) || data.GLv > g.Info.Base.LV)
+        {
+            SendResult(c, 18, 150, "no guild, or no such skill at the guild's level");
+            return;
+        }
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (c.Player.MainInfo.DragonSoul < times)
+        {
+            reply.WriteByte(162);
+            reply.WriteUShort(c.Player.MainInfo.DragonSoul);
+            Send(c, 17, 18, reply, "result 162, dragon soul " + c.Player.MainInfo.DragonSoul);
+            return;
+        }
+        c.Player.MainInfo.DragonSoul -= (ushort)times;
+        RDBSkillInfo skill = id <= 15 ? g.Info.Base.ActiveSkill[id - 1] : g.Info.Base.PassiveSkill[id - 16];
+        int exp = skill.Exp + times;
+        while (skill.Lv < data.Exp.Length && data.Exp[skill.Lv] > 0 && exp >= data.Exp[skill.Lv])
+            exp -= data.Exp[skill.Lv++];
+        skill.Exp = (ushort)exp;
+        reply.WriteByte(0);
+        reply.WriteDouble(g.Info.Base.SkillCoolTime[id - 1]);
+        reply.WriteInt(id);
+        skill.Serialize(reply);
+        reply.WriteInt(g.Info.Base.Member[MemberSlot(g, c.Player)].Contribution);
+        reply.WriteUShort(c.Player.MainInfo.DragonSoul);
+        Send(c, 17, 18, reply, string.Format("result 0, skill {0} lv {1} exp {2}, dragon soul {3}", id, skill.Lv, skill.Exp, c.Player.MainInfo.DragonSoul));
+    }
+
+    /// <summary>
+    /// Open a guild story treasure (SendMsg_017_035: the kind, 1 a chapter's gold treasure, 2 a
+    /// stage's treasure, 3 a challenge card; the treasure's id) -> RcvMsg_017_035: 1 when the member
+    /// has no such treasure (this world gives stage treasures only, one a stage won); else the
+    /// treasure is taken, guildmap.dat's DropID row of drop.dat is given, and 0, the kind, the id,
+    /// RNet_StruggleReward (the totals and the items) and the guild follow.
+    /// </summary>
+    void Rcv_017_035(Connection c, ByteArrayBuffer msg)
+    {
+        byte kind = msg.ReadByte();
+        byte id = msg.ReadByte();
+        Log(c, string.Format("in  (17,35) guild story treasure kind {0} id {1}{2}", kind, id, PlayerText(c)));
+        World.Guild g = GuildOf(c.Player);
+        int slot = MemberSlot(g, c.Player);
+        GuildMapData stage;
+        RDropItemData drop;
+        if (slot < 0 || kind != 2 || !g.Info.Base.Member[slot].StoryRewardData.GetNormalReward(id) || !_World.GuildMaps.TryGetValue(id, out stage) || !_World.DropItems.TryGetValue(stage.DropID, out drop))
+        {
+            SendResult(c, 35, 1, "the member has no such treasure");
+            return;
+        }
+        SetBit(g.Info.Base.Member[slot].StoryRewardData, 0, id, false);
+        List<RNet_Reward_Treasure> items = new List<RNet_Reward_Treasure>();
+        foreach (RDropItemInfo info in drop.DropItemInfo)
+        {
+            if (info.ContentID == 0)
+                continue;
+            _World.AddItem(c.Player, info.ContentID, info.Value);
+            items.Add(new RNet_Reward_Treasure { ChestKind = 2, Kind = 1, ID = info.ContentID, Num = info.Value });
+        }
+        RNet_MainInfo m = c.Player.MainInfo;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteByte(kind);
+        reply.WriteByte(id);
+        new RNet_StruggleReward { Food = m.Food, Stone = m.Stone, Money = m.Gold, TreasureNum = (byte)items.Count, TreasureS = items.ToArray() }.Serialize(reply);
+        WriteGuild(reply, g);
+        Send(c, 17, 35, reply, string.Format("result 0, stage {0}'s treasure: {1} items of drop {2}", id, items.Count, stage.DropID));
     }
 }
