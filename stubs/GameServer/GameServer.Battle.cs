@@ -44,11 +44,10 @@ public partial class GameServer
 
     /// <summary>
     /// A mission's result (SendMsg_003_001: mission id, defence points, RNet_FightResult) ->
-    /// RcvMsg_003_001: 1 for a mission mission.dat doesn't have; else the troops sent leave the
-    /// camp (less those 007_010 took), a win passes the mission
-    /// with its stars, adds the row's food, stone and gold and its drop.dat row's treasures, counts
-    /// a battle won (achievement kind 1, task 1), and the reply holds the world's troops,
-    /// RNet_Reward (the totals, the treasures), the troop rows, the magic bottles, no general's reward and the morale.
+    /// RcvMsg_003_001: 1 for a mission mission.dat doesn't have; else a win passes the mission with
+    /// its stars and counts task 1, BattleReward gives what the battle gives, and the reply holds
+    /// the world's troops, RNet_Reward (the totals, the treasures), the troop rows and the battle's
+    /// end (WriteBattleEnd).
     /// </summary>
     void Rcv_003_001(Connection c, ByteArrayBuffer msg)
     {
@@ -65,31 +64,15 @@ public partial class GameServer
             Send(c, 3, 1, reply, "result 1, no such mission");
             return;
         }
-        RNet_MainInfo m = c.Player.MainInfo;
-        // The troops the battle sent leave the camp, less those 007_010 already took.
-        foreach (RNet_DecTroop t in result.TotalDecTroopS)
-        {
-            int left = t.Num - c.Player.TroopsSent.GetValueOrDefault(t.TroopID);
-            if (left > 0 && t.TroopID < m.TroopS.Quant.Length)
-                m.TroopS.Quant[t.TroopID] = (byte)System.Math.Max(0, m.TroopS.Quant[t.TroopID] - left);
-        }
-        c.Player.TroopsSent.Clear();
         if (result.Win)
         {
-            m.Mission.SetPass(id);
-            if (result.Star > m.Mission.Rank(id) && result.Star < 4)
-                m.Mission.StarS[result.Star, id / 8] = m.Mission.StarS[result.Star, id / 8].SetBitsBoolean((byte)(id % 8), true);
-            m.Food += mission.Food;
-            m.Stone += mission.Stone;
-            m.Gold += mission.Money;
-            c.Player.MainInfo = m;
-            _World.AddProgress(c.Player, 10001, 1);
+            c.Player.MainInfo.Mission.SetPass(id);
+            if (result.Star > c.Player.MainInfo.Mission.Rank(id) && result.Star < 4)
+                c.Player.MainInfo.Mission.StarS[result.Star, id / 8] = c.Player.MainInfo.Mission.StarS[result.Star, id / 8].SetBitsBoolean((byte)(id % 8), true);
             _World.AddProgress(c.Player, 10011, 1);
         }
-        List<RNet_Reward_Treasure> drops = result.Win ? Drop(c.Player, mission.DropID) : new List<RNet_Reward_Treasure>();
-        m = c.Player.MainInfo;
-        RNet_Reward totals = Totals(m);
-        totals.TreasureS = drops.ToArray();
+        RNet_Reward totals = BattleReward(c.Player, result, mission);
+        RNet_MainInfo m = c.Player.MainInfo;
 
         reply.WriteByte(0);
         reply.WriteByte(id);
@@ -102,11 +85,84 @@ public partial class GameServer
         reply.WriteBool(m.TroopS.IS_TroopOverMax);
         reply.WriteByte(0);
         WriteNowTroop(reply, m.TroopS.Quant);
+        WriteBattleEnd(reply, m);
+        Send(c, 3, 1, reply, string.Format("result 0, mission {0} {1}, food {2} stone {3} gold {4}, {5} treasures", id, result.Win ? "passed" : "lost", m.Food, m.Stone, m.Gold, totals.TreasureS.Length));
+    }
+
+    /// <summary>
+    /// A battle on a mission's map ended: the troops it sent leave the camp (less those 007_010
+    /// took); a win adds the row's food, stone and gold and its drop.dat row's treasures and counts
+    /// a battle won (achievement kind 1). The totals after it, with the treasures.
+    /// </summary>
+    RNet_Reward BattleReward(World.Player p, RNet_FightResult result, MissionData mission)
+    {
+        RDBTroopS_Quant quant = p.MainInfo.TroopS.Quant;
+        foreach (RNet_DecTroop t in result.TotalDecTroopS)
+        {
+            int left = t.Num - p.TroopsSent.GetValueOrDefault(t.TroopID);
+            if (left > 0 && t.TroopID < quant.Length)
+                quant[t.TroopID] = (byte)Math.Max(0, quant[t.TroopID] - left);
+        }
+        p.TroopsSent.Clear();
+        List<RNet_Reward_Treasure> drops = new List<RNet_Reward_Treasure>();
+        if (result.Win)
+        {
+            p.MainInfo.Food += mission.Food;
+            p.MainInfo.Stone += mission.Stone;
+            p.MainInfo.Gold += mission.Money;
+            _World.AddProgress(p, 10001, 1);
+            drops = Drop(p, mission.DropID);
+        }
+        RNet_Reward totals = Totals(p.MainInfo);
+        totals.TreasureS = drops.ToArray();
+        return totals;
+    }
+
+    /// <summary>A battle result's last fields: the magic bottles, no general's reward, the morale.</summary>
+    static void WriteBattleEnd(ByteArrayBuffer reply, RNet_MainInfo m)
+    {
         reply.WriteByte(m.ItemS.Quant[14]);
         new RNet_GeneralReward { GeneralS = new RNet_GeneralExp[0] }.Serialize(reply);
         reply.WriteByte(m.GeneralBag.Morale);
         reply.WriteDateTime(m.GeneralBag.AddMoraleTime);
-        Send(c, 3, 1, reply, string.Format("result 0, mission {0} {1}, food {2} stone {3} gold {4}, {5} treasures", id, result.Win ? "passed" : "lost", m.Food, m.Stone, m.Gold, drops.Count));
+    }
+
+    /// <summary>
+    /// An explore's enemy fought (UI_Explore's enemy tile, the battle on Parm 222-225's mission map;
+    /// SendMsg_003_015: the tile's kind, the mission id, defence points, RNet_FightResult, troops
+    /// and buildings fallen) -> RcvMsg_003_015: the troops, RNet_Reward (a win gives the mission
+    /// row's reward, as 003_001, and passes nothing), the troop rows, no flags, the battle's end;
+    /// 1 for a mission mission.dat doesn't have.
+    /// </summary>
+    void Rcv_003_015(Connection c, ByteArrayBuffer msg)
+    {
+        byte kind = msg.ReadByte();
+        byte id = msg.ReadByte();
+        msg.ReadInt();
+        RNet_FightResult result = new RNet_FightResult();
+        result.Deserialize(msg);
+        Log(c, string.Format("in  (3,15) explore enemy {0} on mission {1}'s map, win {2}{3}", kind, id, result.Win, PlayerText(c)));
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        MissionData mission;
+        if (!_World.Missions.TryGetValue(id, out mission))
+        {
+            reply.WriteByte(1);
+            Send(c, 3, 15, reply, "result 1, no such mission");
+            return;
+        }
+        RNet_Reward totals = BattleReward(c.Player, result, mission);
+        RNet_MainInfo m = c.Player.MainInfo;
+        reply.WriteByte(0);
+        m.TroopS.Quant.Serialize(reply);
+        totals.Serialize(reply);
+        reply.WriteBool(m.TroopS.IS_TroopOverMax);
+        reply.WriteByte(0);
+        WriteNowTroop(reply, m.TroopS.Quant);
+        reply.WriteUShort(0);
+        reply.WriteInt(0);
+        reply.WriteByte(0);
+        WriteBattleEnd(reply, m);
+        Send(c, 3, 15, reply, string.Format("result 0, explore enemy {0}, food {1} stone {2} gold {3}, {4} treasures", result.Win ? "beaten" : "not beaten", m.Food, m.Stone, m.Gold, totals.TreasureS.Length));
     }
 
     /// <summary>

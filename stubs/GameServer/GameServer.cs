@@ -134,6 +134,7 @@ public partial class GameServer
             case 3 << 8 | 11: Rcv_003_011(c, msg); break;
             case 3 << 8 | 7: Rcv_003_007(c, msg); break;
             case 3 << 8 | 14: Rcv_003_014(c, msg); break;
+            case 3 << 8 | 15: Rcv_003_015(c, msg); break;
             case 3 << 8 | 18: Rcv_003_018(c, msg); break;
             case 3 << 8 | 19: Rcv_003_019(c, msg); break;
             case 3 << 8 | 20: Rcv_003_020(c, msg); break;
