@@ -56,14 +56,10 @@ public partial class GameServer
         RNet_FightResult result = new RNet_FightResult();
         result.Deserialize(msg);
         Log(c, string.Format("in  (3,1) mission {0} result win {1} stars {2}, defence {3}{4}", id, result.Win, result.Star, defPoint, PlayerText(c)));
-        ByteArrayBuffer reply = new ByteArrayBuffer();
         MissionData mission;
-        if (!_World.Missions.TryGetValue(id, out mission))
-        {
-            reply.WriteByte(1);
-            Send(c, 3, 1, reply, "result 1, no such mission");
+        if (NoMission(c, 1, id, out mission))
             return;
-        }
+        ByteArrayBuffer reply = new ByteArrayBuffer();
         if (result.Win)
         {
             c.Player.MainInfo.Mission.SetPass(id);
@@ -87,6 +83,17 @@ public partial class GameServer
         WriteNowTroop(reply, m.TroopS.Quant);
         WriteBattleEnd(reply, m);
         Send(c, 3, 1, reply, string.Format("result 0, mission {0} {1}, food {2} stone {3} gold {4}, {5} treasures", id, result.Win ? "passed" : "lost", m.Food, m.Stone, m.Gold, totals.TreasureS.Length));
+    }
+
+    /// <summary>A battle's mission that mission.dat doesn't have: the reply's 1, sent.</summary>
+    bool NoMission(Connection c, byte subno, byte id, out MissionData mission)
+    {
+        if (_World.Missions.TryGetValue(id, out mission))
+            return false;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(1);
+        Send(c, 3, subno, reply, "result 1, no mission " + id);
+        return true;
     }
 
     /// <summary>
@@ -142,14 +149,10 @@ public partial class GameServer
         RNet_FightResult result = new RNet_FightResult();
         result.Deserialize(msg);
         Log(c, string.Format("in  (3,15) explore enemy {0} on mission {1}'s map, win {2}{3}", kind, id, result.Win, PlayerText(c)));
-        ByteArrayBuffer reply = new ByteArrayBuffer();
         MissionData mission;
-        if (!_World.Missions.TryGetValue(id, out mission))
-        {
-            reply.WriteByte(1);
-            Send(c, 3, 15, reply, "result 1, no such mission");
+        if (NoMission(c, 15, id, out mission))
             return;
-        }
+        ByteArrayBuffer reply = new ByteArrayBuffer();
         RNet_Reward totals = BattleReward(c.Player, result, mission);
         RNet_MainInfo m = c.Player.MainInfo;
         reply.WriteByte(0);
