@@ -114,7 +114,7 @@ public class BattleTests
             {
                 game.Send(taps + "wait 1");
                 string screen = game.ShowUntil("UI_Explore");
-                if (screen.Contains("Lbl_M_Description \"派遣部隊前往此區 (") && !screen.Contains("Btn_Explore [button]\n        Btn_Explore_Icon ICON_016"))
+                if (screen.Contains("Lbl_M_Description \"派遣部隊前往此區 ("))
                 {
                     if (!screen.Contains("/5)\\n"))
                     {
