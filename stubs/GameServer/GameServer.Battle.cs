@@ -1,5 +1,7 @@
 // Stands in for the game server's battle side: troops sent onto a battlefield, a mission's result
-// with its reward from mission.dat's row, and a mission left before its battle; explore (UI_Explore).
+// with its reward from mission.dat's and drop.dat's rows, a mission left before its battle or started
+// again, a raid left or retried; explore (UI_Explore): tiles, the lucky and the super map's explores,
+// an explore enemy's fight.
 using System;
 using System.Collections.Generic;
 using LanmeLor.Memory;
