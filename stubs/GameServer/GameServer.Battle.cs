@@ -358,6 +358,7 @@ public partial class GameServer
         byte costType = msg.ReadByte();
         Log(c, string.Format("in  (3,14) explore tile kind {0}, paid with {1}{2}", kind, costType == 0 ? "food" : "stone", PlayerText(c)));
         World.Player p = c.Player;
+        ExploreToday(p);
         RParm times = _World.Parm(215), cost = _World.Parm(219);
         int count = _World.Progress(p, (ushort)cost.N4);
         ByteArrayBuffer reply = new ByteArrayBuffer();
@@ -415,6 +416,7 @@ public partial class GameServer
         World.Player p = c.Player;
         bool free = msg.ReadByte() == 1 && num == 1 && DateTime.Now >= p.MainInfo.Explore_Spec_FreeTime;
         Log(c, string.Format("in  (3,19) {0} super explores{1}{2}", num, free ? ", free" : string.Empty, PlayerText(c)));
+        ExploreToday(p);
         RParm super = _World.Parm(231), many = _World.Parm(245);
         SaleProductData sale;
         _World.SaleProducts.TryGetValue(37, out sale);
@@ -496,6 +498,27 @@ public partial class GameServer
     {
         string found = reward.TreasureS.Length == 0 ? "nothing" : reward.TreasureS[0].Num + "x item " + reward.TreasureS[0].ID;
         return string.Format("result 0, found {0}, luck {1}, food {2} stone {3} gold {4}", found, p.MainInfo.Explore_Lucky, p.MainInfo.Food, p.MainInfo.Stone, p.MainInfo.Gold);
+    }
+
+    /// <summary>
+    /// A new day clears the explore's day counts (the flags of Parm 219.N4, 216.N4 and 231.N3, their
+    /// slots freed as the client frees them), as UI_Explore's "come back tomorrow" says; the main
+    /// info (002_002) and the explores ask it first.
+    /// </summary>
+    void ExploreToday(World.Player p)
+    {
+        if (p.ExploreDay == DateTime.Today)
+            return;
+        p.ExploreDay = DateTime.Today;
+        int[] counts = { _World.Parm(219).N4, _World.Parm(216).N4, _World.Parm(231).N3 };
+        foreach (RDBFlagTmpType t in p.MainInfo.FlagS.FlagS_Temporary)
+        {
+            if (t.EvntID != 0 && Array.IndexOf(counts, (int)t.EvntID) >= 0)
+            {
+                t.EvntID = 0;
+                t.EvntStatus = 0;
+            }
+        }
     }
 
     /// <summary>A temporary flag as the replies carry it: its id and the world's count.</summary>

@@ -370,6 +370,7 @@ public partial class GameServer
         msg.ReadStringByByte();
         byte page = msg.ReadByte();
         Log(c, string.Format("in  (2,2) main info page {0}{1}", page, PlayerText(c)));
+        ExploreToday(c.Player);
         RNet_MainInfo m = c.Player.MainInfo;
         ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(0);

@@ -38,6 +38,8 @@ public partial class World
         public HashSet<string> UsedCoupons = new HashSet<string>();
         /// <summary>Troops of the battle going on that already left the camp (007_010), by troop id.</summary>
         public Dictionary<byte, int> TroopsSent = new Dictionary<byte, int>();
+        /// <summary>Explore: the day the explore's day counts are of (GameServer.ExploreToday).</summary>
+        public DateTime ExploreDay;
         // Events: the Trojan rival of the fight running, the wins in a row, the fights' records.
         public int TrojanTarget;
         public byte TrojanStreak;
