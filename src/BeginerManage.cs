@@ -502,6 +502,12 @@ public class BeginerManage : IGameReStart
                     return false;
                 }
                 break;
+            case (ushort)BeginerStepIDType.STEP_73:
+                if (Main.SaveData.FlagS.GetFlag_Infinity(147))
+                {
+                    return false;
+                }
+                break;
             case (ushort)BeginerStepIDType.STEP_74:
                 if (this._IsBeginStep74Finish)
                 {
@@ -1990,6 +1996,12 @@ public class BeginerManage : IGameReStart
                     Vector3 targetPosition = GlobalFunction.WorldLocalPostion_To_CameraLocalPostion(new Vector3(80f, 0f, -10f));
                     GameObject gameObject = Main.UIManager.UIBattleSelect.Btn_BattleStart.gameObject;
                     this.Light = Main.RenderManager.ShowUILightObject(81, 0, gameObject, gameObject.transform.position + targetPosition, gameObject.transform.position + targetPosition, 0);
+                }
+                break;
+            case BeginerStepIDType.STEP_73:
+                {
+                    UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.MessageBox, (ushort)BeginerStepIDType.STEP_73);
+                    Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                 }
                 break;
             case BeginerStepIDType.STEP_74:

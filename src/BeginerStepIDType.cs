@@ -78,6 +78,7 @@ public enum BeginerStepIDType : ushort
     STEP_70 = 70,
     STEP_71 = 71,
     STEP_72 = 72,
+    STEP_73 = 73,
     STEP_74 = 74,
     STEP_75 = 75,
     STEP_76 = 76,
