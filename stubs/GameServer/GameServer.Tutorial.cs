@@ -1,6 +1,6 @@
-// Stands in for the game server's tutorial side: the step marks (RDBBeginer) kept one at a time
-// and sent whole, the skip, the tutorial's invitation code, its scripted battle command (the
-// tutorial ally, member 39). The NPC look (004_005) is answered in GameServer.Pvp.cs.
+// Stands in for the game server's tutorial side: the mission gate (003_022), the step marks
+// (RDBBeginer) kept one at a time and sent whole, the skip, the tutorial's invitation code, its
+// scripted battle command (the tutorial ally, member 39). The NPC look (004_005) is answered in GameServer.Pvp.cs.
 using System;
 using LanmeLor.Memory;
 
