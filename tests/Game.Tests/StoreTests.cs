@@ -262,8 +262,8 @@ public class StoreTests
                 lock (GameServers.World)
                     wearer = player.MainInfo.Equipment.ItemAy[0].WhoEquip;
             }
-            // The troop list's first cell: troop 5, the first that base.dat opens to a new player.
-            Assert.Equal(5, wearer);
+            // The troop list's first cell: troop 2, the lowest of base.dat's troops for a new player.
+            Assert.Equal(2, wearer);
             Assert.DoesNotContain("Exception", game.Log);
         }
     }
