@@ -421,8 +421,8 @@ public partial class FightDataManage : IGameReStart
                         _TempFightResult.MagicBottleUseNum = GlobalFunction.Int_To_Byte(_MagicBottleUseNum);
                         _TempFightResult.MoraleUseNum = (byte)(_SendGeneralID == 0 ? 0 : 1);
                     }
-                    // 士兵補充
-                    _TempFightResult.TroopNumsPlus = GlobalFunction.Int_To_Byte(Main.UIManager.UIBattleMutual.SHOP_Sprite_bbDelegate.Tag);
+                    // 士兵補充 (none without the panel: a replay never opens it)
+                    _TempFightResult.TroopNumsPlus = Main.UIManager.UIBattleMutual == null ? (byte)0 : GlobalFunction.Int_To_Byte(Main.UIManager.UIBattleMutual.SHOP_Sprite_bbDelegate.Tag);
                     // 服務器記錄戰鬥數據
                     CountBattleSend(ref _TempFightResult);
 

@@ -47,18 +47,27 @@ public class PvpTests
         return rival;
     }
 
+    /// <summary>The war entry, then its PvP raid: UI_BattleSelect shows the opponent found.</summary>
+    static void OpenRaid(PlayerSession game, params string[] select)
+    {
+        game.ShowUntil("ListItem_001 [button]", "\"戰鬥\"");
+        game.Send("tap ListItem_001");
+        game.ShowUntil("UI_MissionDetail", "Btn_PVP [button]");
+        game.Send("tap Btn_PVP");
+        string[] texts = new string[select.Length + 1];
+        texts[0] = "UI_BattleSelect";
+        select.CopyTo(texts, 1);
+        game.ShowUntil(texts);
+    }
+
     [Fact]
     public void ARaidWonOnTheWorldsOtherPlayerTakesTheirStoresAndIsKeptForBothSides()
     {
         World.Player player, rival = null;
         using (PlayerSession game = PlayerSession.Returning(out player, p => rival = Raid(p, 4321, 5000, 4000)))
         {
-            game.ShowUntil("ListItem_001 [button]", "\"戰鬥\"");
-            game.Send("tap ListItem_001");
-            game.ShowUntil("UI_MissionDetail", "Btn_PVP [button]");
-            game.Send("tap Btn_PVP");
             // The defender's stores offered: parameter 9's 30 percent of them.
-            game.ShowUntil("UI_BattleSelect", "Lbl_DefName \"" + rival.Info.GameName + "\"", "Lbl_DefFood \"+1500\"", "Lbl_DefStone \"+1200\"", "Lbl_AtkFood \"1985\"");
+            OpenRaid(game, "Lbl_DefName \"" + rival.Info.GameName + "\"", "Lbl_DefFood \"+1500\"", "Lbl_DefStone \"+1200\"", "Lbl_AtkFood \"1985\"");
             game.Send("tap Btn_BattleStart");
             // Troops walk the road from the gate to the podium and slay the dragon there.
             for (int i = 0; i < 15; i++)
@@ -79,17 +88,62 @@ public class PvpTests
         }
     }
 
+    /// <summary>The game on the saved account of a player already in the world, past the tutorial, in UI_Main.</summary>
+    static PlayerSession LogIn(World.Player p)
+    {
+        lock (GameServers.World)
+        {
+            for (int id = 1; id <= 50; id++)
+                p.MainInfo.Beginer.SetPass(id);
+            p.MainInfo.FlagS.SetFlag_Infinity(153, true);
+        }
+        string folder = System.IO.Directory.CreateTempSubdirectory("game-").FullName;
+        System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "SystemFile.xml"), string.Format(
+            "<SystemFile><Account>{0}</Account><PlayerID>{1}</PlayerID><CommunityBind>LoginType_None</CommunityBind></SystemFile>", p.Account, p.ID));
+        PlayerSession game = new PlayerSession(folder);
+        game.ShowUntil("Btn_LoginGen [button]");
+        game.Send("tap Btn_LoginGen");
+        game.ShowUntil("UI_Main", "Lbl_Open_Food");
+        return game;
+    }
+
+    /// <summary>A raid given up after one troop (kept for both sides, as a won one), then the defender's mail: its replay.</summary>
+    [Fact]
+    public void TheRaidedPlayerReplaysTheRaidFromTheMail()
+    {
+        World.Player player, rival = null;
+        using (PlayerSession game = PlayerSession.Returning(out player, p => rival = Raid(p, 2345, 5000, 4000)))
+        {
+            OpenRaid(game, "Lbl_DefName \"" + rival.Info.GameName + "\"");
+            game.Send("tap Btn_BattleStart");
+            game.Send("wait 2");
+            game.Send("tap ListItem_001");
+            game.ShowUntil("Lbl_ALive \"1\"");
+            game.Send("tap Btn_EndBattle");
+            game.ShowUntil("確定放棄戰鬥");
+            game.Send("tap Btn_OK");
+            game.ShowUntil("UI_BattleCount");
+        }
+        using (PlayerSession game = LogIn(rival))
+        {
+            game.Send("tap Btn_Mail");
+            game.ShowUntil("UI_MailBox", "Tab1_RevengeRecord [button]");
+            game.Send("tap Tab1_RevengeRecord");
+            game.ShowUntil("BattleEnemyName \"" + player.Info.GameName + "\"");
+            game.Send("tap BattleReplay");
+            // The battle plays again from its record, up to the attacker's giving up, and its count shows.
+            game.ShowUntil("UI_ReplayCount", "Lbl_AtkName \"" + player.Info.GameName + "\"", "Lbl_DefName \"" + rival.Info.GameName + "\"");
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+    }
+
     [Fact]
     public void FindingTheNextOpponentWithoutFoodShowsTheGamesMessage()
     {
         World.Player player, rival = null;
         using (PlayerSession game = PlayerSession.Returning(out player, p => { rival = Raid(p, 1234, 5000, 4000); p.MainInfo.Food = 15; }))
         {
-            game.ShowUntil("ListItem_001 [button]", "\"戰鬥\"");
-            game.Send("tap ListItem_001");
-            game.ShowUntil("UI_MissionDetail", "Btn_PVP [button]");
-            game.Send("tap Btn_PVP");
-            game.ShowUntil("UI_BattleSelect", "Lbl_Find_Next_Food \"15\"", "Lbl_AtkFood \"0\"");
+            OpenRaid(game, "Lbl_Find_Next_Food \"15\"", "Lbl_AtkFood \"0\"");
             game.Send("tap Btn_Find_Next");
             game.ShowUntil("UI_MessageBox", "所需糧食不足");
             lock (GameServers.World)
