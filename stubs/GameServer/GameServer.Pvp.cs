@@ -241,30 +241,18 @@ public partial class GameServer
     /// </summary>
     void Rcv_003_006(Connection c, ByteArrayBuffer msg)
     {
-        int defID = msg.ReadInt();
-        RNet_FightResult result = new RNet_FightResult();
-        result.Deserialize(msg);
-        RNet_Replay replay = new RNet_Replay();
-        replay.Deserialize(msg);
-        Log(c, string.Format("in  (3,6) raid on player {0}: win {1} stars {2}, {3} replay nodes{4}", defID, result.Win, result.Star, replay.Node.Length, PlayerText(c)));
         World.Player me = c.Player;
-        World.Player def = _World.FindByID(defID);
-        KeyValuePair<int, RNet_Pvpinfo> raid;
-        ByteArrayBuffer reply = new ByteArrayBuffer();
-        if (def == null || !_World.Raids.TryGetValue(me.ID, out raid) || raid.Key != defID)
-        {
-            reply.WriteByte(1);
-            Send(c, 3, 6, reply, "result 1, no raid on that player");
+        World.Player def = EndRaid(c, 6, msg, out RNet_FightResult result, out RNet_Replay replay, out RNet_Pvpinfo raid);
+        if (def == null)
             return;
-        }
-        _World.Raids.Remove(me.ID);
+        ByteArrayBuffer reply = new ByteArrayBuffer();
         RNet_MainInfo m = me.MainInfo;
         int food = 0, stone = 0;
         if (result.Win)
         {
             float share = _World.Parm(9).N4 / 100f;
-            food = Math.Min(def.MainInfo.Food, (int)Math.Ceiling(raid.Value.CanGetWareFood * share));
-            stone = Math.Min(def.MainInfo.Stone, (int)Math.Ceiling(raid.Value.CanGetWareStone * share));
+            food = Math.Min(def.MainInfo.Food, (int)Math.Ceiling(raid.CanGetWareFood * share));
+            stone = Math.Min(def.MainInfo.Stone, (int)Math.Ceiling(raid.CanGetWareStone * share));
             def.MainInfo.Food -= food;
             def.MainInfo.Stone -= stone;
             // The defender's losses, which UI_Retrieve gives back a share of (parameter 8's flags).
@@ -276,17 +264,9 @@ public partial class GameServer
             me.MainInfo = m;
             _World.AddProgress(me, 10001, 1);
         }
-        KeepRecord(me, def, raid.Value, result, replay, food, stone);
+        KeepRecord(me, def, raid, result, replay, food, stone);
 
-        reply.WriteByte(0);
-        Totals(m).Serialize(reply);
-        reply.WriteInt(0);
-        reply.WriteByte(1);
-        reply.WriteUShort(10001);
-        reply.WriteInt(_World.Progress(me, 10001));
-        reply.WriteBool(m.TroopS.IS_TroopOverMax);
-        reply.WriteByte(0);
-        reply.WriteStringByByte(def.Info.GameName);
+        WriteResultHead(reply, me, def);
         m.Struggle.Serialize(reply);
         new RNet_StruggleReward { TreasureS = new RNet_Reward_Treasure[0] }.Serialize(reply);
         m.LimitChest.Serialize(reply);
@@ -296,13 +276,70 @@ public partial class GameServer
             reply.WriteUShort(0);
             reply.WriteInt(0);
         }
+        WriteMorale(reply, m);
+        Send(c, 3, 6, reply, string.Format("result 0, {0}: took food {1} stone {2}; attacker food {3} stone {4}, defender food {5} stone {6}",
+            result.Win ? "won" : "lost", food, stone, m.Food, m.Stone, def.MainInfo.Food, def.MainInfo.Stone));
+    }
+
+    /// <summary>
+    /// The head of a raid's or a challenge's result (SendMsg_003_006/013: the defender's id,
+    /// RNet_FightResult, RNet_Replay): the defender of the raid the player is on, which ends;
+    /// null, with the reply 1, when the player is on none against that id.
+    /// </summary>
+    World.Player EndRaid(Connection c, byte subno, ByteArrayBuffer msg, out RNet_FightResult result, out RNet_Replay replay, out RNet_Pvpinfo raid)
+    {
+        int defID = msg.ReadInt();
+        result = new RNet_FightResult();
+        result.Deserialize(msg);
+        replay = new RNet_Replay();
+        replay.Deserialize(msg);
+        string kind = subno == 6 ? "raid" : "challenge";
+        Log(c, string.Format("in  (3,{0}) {1} on player {2}: win {3} stars {4}, {5} replay nodes{6}", subno, kind, defID, result.Win, result.Star, replay.Node.Length, PlayerText(c)));
+        World.Player def = _World.FindByID(defID);
+        KeyValuePair<int, RNet_Pvpinfo> kept;
+        raid = default(RNet_Pvpinfo);
+        if (def == null || !_World.Raids.TryGetValue(c.Player.ID, out kept) || kept.Key != defID)
+        {
+            ByteArrayBuffer reply = new ByteArrayBuffer();
+            reply.WriteByte(1);
+            Send(c, 3, subno, reply, "result 1, no " + kind + " on that player");
+            return null;
+        }
+        _World.Raids.Remove(c.Player.ID);
+        raid = kept.Value;
+        return def;
+    }
+
+    /// <summary>
+    /// The start of a raid's or a challenge's result: 0, RNet_Reward (the totals), no retry (the
+    /// defender's troops), the win count's flag, the troops' state, no training rows and the
+    /// defender's name.
+    /// </summary>
+    void WriteResultHead(ByteArrayBuffer reply, World.Player me, World.Player def)
+    {
+        RNet_MainInfo m = me.MainInfo;
+        reply.WriteByte(0);
+        Totals(m).Serialize(reply);
+        reply.WriteInt(0);
+        reply.WriteByte(1);
+        reply.WriteUShort(10001);
+        reply.WriteInt(_World.Progress(me, 10001));
+        reply.WriteBool(m.TroopS.IS_TroopOverMax);
+        reply.WriteByte(0);
+        reply.WriteStringByByte(def.Info.GameName);
+    }
+
+    /// <summary>
+    /// The end of a raid's or a challenge's result: the dragon style, the magic bottles, no
+    /// general's reward and the morale.
+    /// </summary>
+    static void WriteMorale(ByteArrayBuffer reply, RNet_MainInfo m)
+    {
         reply.WriteByte(m.DragonStyle);
         reply.WriteByte(m.ItemS.Quant[14]);
         new RNet_GeneralReward { GeneralS = new RNet_GeneralExp[0] }.Serialize(reply);
         reply.WriteByte(m.GeneralBag.Morale);
         reply.WriteDateTime(m.GeneralBag.AddMoraleTime);
-        Send(c, 3, 6, reply, string.Format("result 0, {0}: took food {1} stone {2}; attacker food {3} stone {4}, defender food {5} stone {6}",
-            result.Win ? "won" : "lost", food, stone, m.Food, m.Stone, def.MainInfo.Food, def.MainInfo.Stone));
     }
 
     /// <summary>
@@ -470,6 +507,76 @@ public partial class GameServer
         reply.WriteByte(0);
         Offer(c.Player, atk).Serialize(reply);
         Send(c, 3, 9, reply, string.Format("result 0, revenge on player {0} '{1}'", atk.ID, atk.Info.GameName));
+    }
+
+    /// <summary>
+    /// A challenge (SendMsg_003_012: from 0 the mail's revenge list, whose index targets the
+    /// record's attacker, or 1 a visited player's id; the attack, 1 careful or 2 bold) ->
+    /// RcvMsg_003_012: 0, sub 0, from and attack, the stock left of the item it costs (parameter
+    /// 37: careful N2 of item N1, bold N4 of item N3), the target's RNet_Pvpinfo and the last
+    /// attack on the player. 1 for no such target, 2 for too few items. Asking the reward choice
+    /// (attack 0) gets no reply: no table here holds the two rewards the choice offers.
+    /// </summary>
+    void Rcv_003_012(Connection c, ByteArrayBuffer msg)
+    {
+        byte from = msg.ReadByte();
+        byte type = msg.ReadByte();
+        int target = msg.ReadInt();
+        Log(c, string.Format("in  (3,12) challenge from {0}, attack {1}, target {2}{3}", from, type, target, PlayerText(c)));
+        RNet_MainInfo m = c.Player.MainInfo;
+        if (type != 1 && type != 2)
+        {
+            Log(c, "(3,12) no reply written: the reward choice has no table here");
+            return;
+        }
+        RDBBattleRecord[] records = m.Mail.RevengeRecord;
+        World.Player def = from == 1 ? _World.FindByID(target) : target < records.Length ? _World.FindByID(records[target].Atk_ID) : null;
+        RParm cost = _World.Parm(37);
+        int item = type == 1 ? cost.N1 : cost.N3, count = type == 1 ? cost.N2 : cost.N4;
+        byte result = def == null || def == c.Player ? (byte)1 : m.ItemS.Quant[item] < count ? (byte)2 : (byte)0;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(result);
+        if (result != 0)
+        {
+            Send(c, 3, 12, reply, result == 1 ? "result 1, no such target" : "result 2, too few items");
+            return;
+        }
+        m.ItemS.Quant[item] = (byte)(m.ItemS.Quant[item] - count);
+        c.Player.MainInfo = m;
+        reply.WriteByte(0);
+        reply.WriteByte(from);
+        reply.WriteByte(type);
+        reply.WriteByte(m.ItemS.Quant[item]);
+        Offer(c.Player, def).Serialize(reply);
+        m.LastAtkRP.Serialize(reply);
+        Send(c, 3, 12, reply, string.Format("result 0, challenge on player {0} '{1}', item {2} left {3}", def.ID, def.Info.GameName, item, m.ItemS.Quant[item]));
+    }
+
+    /// <summary>
+    /// A challenge's result (SendMsg_003_013: the target's id, RNet_FightResult, RNet_Replay,
+    /// troops and buildings lost, defence points, from, 107) -> RcvMsg_003_013: 1 when the player
+    /// is on no challenge of that player. The record goes to both sides as a raid's does; a win
+    /// counts a won battle and takes nothing (a challenge's prize is the reward its choice
+    /// offered, none on this path). The reply: RNet_Reward (the totals), the defender's troops
+    /// (none), the win count's flag, the troops' state, no training rows, the defender's name, no
+    /// plunder, the troops held, the dragon style, the magic bottles, no general's reward and the morale.
+    /// </summary>
+    void Rcv_003_013(Connection c, ByteArrayBuffer msg)
+    {
+        World.Player me = c.Player;
+        World.Player def = EndRaid(c, 13, msg, out RNet_FightResult result, out RNet_Replay replay, out RNet_Pvpinfo raid);
+        if (def == null)
+            return;
+        if (result.Win)
+            _World.AddProgress(me, 10001, 1);
+        KeepRecord(me, def, raid, result, replay, 0, 0);
+        RNet_MainInfo m = me.MainInfo;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        WriteResultHead(reply, me, def);
+        new RNet_StruggleReward { TreasureS = new RNet_Reward_Treasure[0] }.Serialize(reply);
+        WriteNowTroop(reply, m.TroopS.Quant);
+        WriteMorale(reply, m);
+        Send(c, 3, 13, reply, string.Format("result 0, {0} on player {1} '{2}'", result.Win ? "won" : "lost", def.ID, def.Info.GameName));
     }
 
     /// <summary>

@@ -132,6 +132,8 @@ public partial class GameServer
             case 3 << 8 | 8: Rcv_003_008(c, msg); break;
             case 3 << 8 | 9: Rcv_003_009(c, msg); break;
             case 3 << 8 | 11: Rcv_003_011(c, msg); break;
+            case 3 << 8 | 12: Rcv_003_012(c, msg); break;
+            case 3 << 8 | 13: Rcv_003_013(c, msg); break;
             case 4 << 8 | 4: Rcv_004_004(c, msg); break;
             case 4 << 8 | 5: Rcv_004_005(c, msg); break;
             case 4 << 8 | 7: Rcv_004_007(c, msg); break;

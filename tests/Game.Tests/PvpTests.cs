@@ -12,21 +12,66 @@ public class PvpTests
         return rival;
     }
 
+    /// <summary>More points than any player of the world has (the first row of the rank list).</summary>
+    static int TopPoints()
+    {
+        int top = 0;
+        foreach (World.Player q in GameServers.World.Players)
+            top = Math.Max(top, q.MainInfo.PointS);
+        return top + 1000;
+    }
+
     [Fact]
     public void TheRankListShowsTheWorldsPlayersByScoreAndVisitsARivalsCity()
     {
         World.Player player, rival = null;
-        using (PlayerSession game = PlayerSession.Returning(out player, p => { p.MainInfo.PointS = 1; rival = Rival(900000); }))
+        using (PlayerSession game = PlayerSession.Returning(out player, p => { p.MainInfo.PointS = 1; rival = Rival(TopPoints()); }))
         {
-            game.ShowUntil("UI_MenuList", "ListItem_004");
-            game.Send("tap ListItem_004");
-            game.ShowUntil("UI_OtherBtnPanel", "Btn_Rank [button]");
-            game.Send("tap Btn_Rank");
-            string screen = game.ShowUntil("UI_Rank", "UnitCell_000", "UnitInfo1PlayerName_Lbl \"" + rival.Info.GameName + "\"");
-            Assert.Contains("UnitInfo3Score_Lbl \"900000\"", screen);
-            game.Send("tap UnitCell_000/VisitButton");
-            screen = game.ShowUntil("UI_BackHome", "Lbl_PlayerName \"" + rival.Info.GameName + "\"");
-            Assert.Contains("Lbl_Open_Score \"900000\"", screen);
+            string screen = VisitFromRank(game, rival);
+            Assert.Contains("Lbl_Open_Score \"" + rival.MainInfo.PointS + "\"", screen);
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+    }
+
+    /// <summary>The rank list from the "..." menu, its first row the rival (the world's most points), then the rival's city.</summary>
+    static string VisitFromRank(PlayerSession game, World.Player rival)
+    {
+        game.ShowUntil("UI_MenuList", "ListItem_004");
+        game.Send("tap ListItem_004");
+        game.ShowUntil("UI_OtherBtnPanel", "Btn_Rank [button]");
+        game.Send("tap Btn_Rank");
+        string screen = game.ShowUntil("UI_Rank", "UnitCell_000", "UnitInfo1PlayerName_Lbl \"" + rival.Info.GameName + "\"");
+        Assert.Contains("UnitInfo3Score_Lbl \"" + rival.MainInfo.PointS + "\"", screen);
+        game.Send("tap UnitCell_000/VisitButton");
+        return game.ShowUntil("UI_BackHome", "Lbl_PlayerName \"" + rival.Info.GameName + "\"");
+    }
+
+    [Fact]
+    public void AChallengeFromAVisitedCityCostsItsItemsAndIsKeptForBothSides()
+    {
+        World.Player player, rival = null;
+        using (PlayerSession game = PlayerSession.Returning(out player, p =>
+        {
+            rival = Raid(p, 1, 5000, 4000);
+            rival.MainInfo.PointS = TopPoints();
+            p.MainInfo.ItemS.Quant[3] = 7;
+        }))
+        {
+            VisitFromRank(game, rival);
+            // The careful attack: parameter 37's 5 of item 3.
+            game.Send("tap Btn_BattleStart");
+            game.ShowUntil("UI_BattleInfo", "Lbl_DefName \"" + rival.Info.GameName + "\"");
+            lock (GameServers.World)
+                Assert.Equal(2, player.MainInfo.ItemS.Quant[3]);
+            // One troop, then given up: the result is kept for both sides.
+            game.Send("tap Btn_BattleStart\nwait 2\ntap ListItem_001");
+            game.ShowUntil("Lbl_ALive \"1\"");
+            game.Send("tap Btn_EndBattle");
+            game.ShowUntil("確定放棄戰鬥");
+            game.Send("tap Btn_OK");
+            game.ShowUntil("UI_BattleCount");
+            lock (GameServers.World)
+                Assert.Equal(player.ID, rival.MainInfo.Mail.RevengeRecord[0].Atk_ID);
             Assert.DoesNotContain("Exception", game.Log);
         }
     }
