@@ -140,6 +140,8 @@ public partial class GameServer
             case 3 << 8 | 19: Rcv_003_019(c, msg); break;
             case 3 << 8 | 20: Rcv_003_020(c, msg); break;
             case 3 << 8 | 21: Rcv_003_021(c, msg); break;
+            case 3 << 8 | 12: Rcv_003_012(c, msg); break;
+            case 3 << 8 | 13: Rcv_003_013(c, msg); break;
             case 4 << 8 | 4: Rcv_004_004(c, msg); break;
             case 4 << 8 | 5: Rcv_004_005(c, msg); break;
             case 4 << 8 | 7: Rcv_004_007(c, msg); break;
