@@ -567,27 +567,27 @@ public static partial class GlobalFunction
         switch (AttackerType)
         {
             // 騎兵 vs 步兵 × 0.3
-            case (byte)3:
-                if (BeAtkerType == (byte)1)
+            case (byte)GameData.Troop_Kind.Cavalry:
+                if (BeAtkerType == (byte)GameData.Troop_Kind.Infantry)
                     return (ushort)Mathf.CeilToInt(Damage * 0.3f);
                 break;
             // 弓兵 vs 騎兵 × 0.5
-            case (byte)4:
-                if (BeAtkerType == (byte)3)
+            case (byte)GameData.Troop_Kind.Archer:
+                if (BeAtkerType == (byte)GameData.Troop_Kind.Cavalry)
                     return (ushort)Mathf.CeilToInt(Damage * 0.5f);
                 break;
             // 步兵 vs 弓兵 × 0.3
-            case (byte)1:
-                if (BeAtkerType == (byte)4)
+            case (byte)GameData.Troop_Kind.Infantry:
+                if (BeAtkerType == (byte)GameData.Troop_Kind.Archer)
                     return (ushort)Mathf.CeilToInt(Damage * 0.3f);
                 break;
             // 征伐同盟
-            case (byte)40:
-            case (byte)41:
-            case (byte)42:
-                if (BeAtkerType == (byte)43)
+            case (byte)GameData.Troop_Kind.AllianceInfantry:
+            case (byte)GameData.Troop_Kind.AllianceSpearman:
+            case (byte)GameData.Troop_Kind.AllianceArcher:
+                if (BeAtkerType == (byte)GameData.Troop_Kind.AllianceCavalry)
                     return (ushort)Mathf.CeilToInt(Damage * 0.3f);
-                if (BeAtkerType == (byte)44)
+                if (BeAtkerType == (byte)GameData.Troop_Kind.AllianceCrossbowman)
                     return (ushort)Mathf.CeilToInt(Damage * 0.3f);
                 break;
             default:
@@ -604,18 +604,18 @@ public static partial class GlobalFunction
         switch (AttackerType)
         {
             // 步兵 vs 騎兵
-            case (byte)1:
-                if (BeAtkerType == (byte)3)
+            case (byte)GameData.Troop_Kind.Infantry:
+                if (BeAtkerType == (byte)GameData.Troop_Kind.Cavalry)
                     return true;
                 break;
             // 騎兵 vs 弓兵
-            case (byte)3:
-                if (BeAtkerType == (byte)4)
+            case (byte)GameData.Troop_Kind.Cavalry:
+                if (BeAtkerType == (byte)GameData.Troop_Kind.Archer)
                     return true;
                 break;
             // 弓兵 vs 步兵
-            case (byte)4:
-                if (BeAtkerType == (byte)1)
+            case (byte)GameData.Troop_Kind.Archer:
+                if (BeAtkerType == (byte)GameData.Troop_Kind.Infantry)
                     return true;
                 break;
             default:
@@ -665,7 +665,7 @@ public static partial class GlobalFunction
                     {
                         case 1:
                             //敵方
-                            if (BeAtkerKind != (byte)5)
+                            if (BeAtkerKind != (byte)GameData.Fight_Army_Kind.Coin)
                             {
                                 // Result starts at 0 and is a ushort, so subtracting wraps round
                                 // to a large value rather than going negative.
@@ -674,42 +674,42 @@ public static partial class GlobalFunction
                             break;
                         case 2:
                             //敵方
-                            if (BeAtkerKind != (byte)5)
+                            if (BeAtkerKind != (byte)GameData.Fight_Army_Kind.Coin)
                             {
                                 Result -= vEffectData.Set5;
                             }
                             break;
                         case 13:
                             //自己
-                            if (BeAtkerKind != (byte)5)
+                            if (BeAtkerKind != (byte)GameData.Fight_Army_Kind.Coin)
                             {
                                 Result += (ushort)(Damege * vEffectData.Set5 / 10000);
                             }
                             break;
                         case 14:
                             //自己
-                            if (BeAtkerKind != (byte)5)
+                            if (BeAtkerKind != (byte)GameData.Fight_Army_Kind.Coin)
                             {
                                 Result += vEffectData.Set5;
                             }
                             break;
                         case 15:
                             //攻方
-                            if (BeAtkerKind == (byte)1 || BeAtkerKind == (byte)2)
+                            if (BeAtkerKind == (byte)GameData.Fight_Army_Kind.Player || BeAtkerKind == (byte)GameData.Fight_Army_Kind.SmartAI)
                             {
                                 Result = (ushort)(Damege * vEffectData.Set5 / 10000);
                             }
                             break;
                         case 16:
                             //攻方
-                            if (BeAtkerKind == (byte)1 || BeAtkerKind == (byte)2)
+                            if (BeAtkerKind == (byte)GameData.Fight_Army_Kind.Player || BeAtkerKind == (byte)GameData.Fight_Army_Kind.SmartAI)
                             {
                                 Result += vEffectData.Set5;
                             }
                             break;
                         case 17:
                             //防方
-                            if (BeAtkerKind == (byte)3 || BeAtkerKind == (byte)4)
+                            if (BeAtkerKind == (byte)GameData.Fight_Army_Kind.Enemy || BeAtkerKind == (byte)GameData.Fight_Army_Kind.Building)
                             {
                                 // Result is still 0 at this point, so this scaling leaves 0; the
                                 // same holds for the Result*Set4 cases under types 3 and 4.
@@ -718,7 +718,7 @@ public static partial class GlobalFunction
                             break;
                         case 18:
                             //防方
-                            if (BeAtkerKind == (byte)3 || BeAtkerKind == (byte)4)
+                            if (BeAtkerKind == (byte)GameData.Fight_Army_Kind.Enemy || BeAtkerKind == (byte)GameData.Fight_Army_Kind.Building)
                             {
                                 Result += vEffectData.Set5;
                             }
@@ -731,21 +731,21 @@ public static partial class GlobalFunction
                     {
                         case 1:
                             //敵方
-                            if (BeAtkerKind != (byte)5)
+                            if (BeAtkerKind != (byte)GameData.Fight_Army_Kind.Coin)
                             {
                                 Result -= (ushort)(Damege * vEffectData.Set4 / 100 * employmentEffect / 100f);
                             }
                             break;
                         case 2:
                             //敵方
-                            if (BeAtkerKind != (byte)5)
+                            if (BeAtkerKind != (byte)GameData.Fight_Army_Kind.Coin)
                             {
                                 Result -= (ushort)(vEffectData.Set4 * employmentEffect / 100f);
                             }
                             break;
                         case 13:
                             //自己
-                            if (BeAtkerKind != (byte)5)
+                            if (BeAtkerKind != (byte)GameData.Fight_Army_Kind.Coin)
                             {
                                 Result = (ushort)(Result + Result * vEffectData.Set4 / 100 * employmentEffect / 100f);
 
@@ -753,35 +753,35 @@ public static partial class GlobalFunction
                             break;
                         case 15:
                             //攻方
-                            if (BeAtkerKind == (byte)1 || BeAtkerKind == (byte)2)
+                            if (BeAtkerKind == (byte)GameData.Fight_Army_Kind.Player || BeAtkerKind == (byte)GameData.Fight_Army_Kind.SmartAI)
                             {
                                 Result = (ushort)(Result + Result * vEffectData.Set4 / 100 * employmentEffect / 100f);
                             }
                             break;
                         case 17:
                             //防方
-                            if (BeAtkerKind == (byte)3 || BeAtkerKind == (byte)4)
+                            if (BeAtkerKind == (byte)GameData.Fight_Army_Kind.Enemy || BeAtkerKind == (byte)GameData.Fight_Army_Kind.Building)
                             {
                                 Result = (ushort)(Result + Result * vEffectData.Set4 / 100 * employmentEffect / 100f);
                             }
                             break;
                         case 14:
                             //自己
-                            if (BeAtkerKind != (byte)5)
+                            if (BeAtkerKind != (byte)GameData.Fight_Army_Kind.Coin)
                             {
                                 Result += (ushort)(vEffectData.Set4 * employmentEffect / 100f);
                             }
                             break;
                         case 16:
                             //攻方
-                            if (BeAtkerKind == (byte)1 || BeAtkerKind == (byte)2)
+                            if (BeAtkerKind == (byte)GameData.Fight_Army_Kind.Player || BeAtkerKind == (byte)GameData.Fight_Army_Kind.SmartAI)
                             {
                                 Result += (ushort)(vEffectData.Set4 * employmentEffect / 100f);
                             }
                             break;
                         case 18:
                             //防方
-                            if (BeAtkerKind == (byte)3 || BeAtkerKind == (byte)4)
+                            if (BeAtkerKind == (byte)GameData.Fight_Army_Kind.Enemy || BeAtkerKind == (byte)GameData.Fight_Army_Kind.Building)
                             {
                                 Result += (ushort)(vEffectData.Set4 * employmentEffect / 100f);
                             }

@@ -144,10 +144,10 @@ public static partial class GlobalFunction
             switch (DI.ArmyType)
             {
                 // Build
-                case (byte)22: Final += Main.TableManager.GetLevelData(10).towergold; break;
-                case (byte)19: Final += Main.TableManager.GetLevelData(10).smallgold; break;
-                case (byte)20: Final += Main.TableManager.GetLevelData(10).midgold; break;
-                case (byte)21: Final += Main.TableManager.GetLevelData(10).biggold; break;
+                case (byte)BuilType.TOWER: Final += Main.TableManager.GetLevelData(10).towergold; break;
+                case (byte)BuilType.SMALLCAMP: Final += Main.TableManager.GetLevelData(10).smallgold; break;
+                case (byte)BuilType.MIDCAMP: Final += Main.TableManager.GetLevelData(10).midgold; break;
+                case (byte)BuilType.BIGCAMP: Final += Main.TableManager.GetLevelData(10).biggold; break;
                 default:
                     return Final;
             }
@@ -171,10 +171,10 @@ public static partial class GlobalFunction
             switch (DI.ArmyType)
             {
                 // Build
-                case (byte)22: Final += Main.TableManager.GetLevelData(level).towergold; break;
-                case (byte)19: Final += Main.TableManager.GetLevelData(level).smallgold; break;
-                case (byte)20: Final += Main.TableManager.GetLevelData(level).midgold; break;
-                case (byte)21: Final += Main.TableManager.GetLevelData(level).biggold; break;
+                case (byte)BuilType.TOWER: Final += Main.TableManager.GetLevelData(level).towergold; break;
+                case (byte)BuilType.SMALLCAMP: Final += Main.TableManager.GetLevelData(level).smallgold; break;
+                case (byte)BuilType.MIDCAMP: Final += Main.TableManager.GetLevelData(level).midgold; break;
+                case (byte)BuilType.BIGCAMP: Final += Main.TableManager.GetLevelData(level).biggold; break;
                 default:
                     return Final;
             }
@@ -258,31 +258,31 @@ public static partial class GlobalFunction
 
         switch (info.ArmyType)
         {
-            case (byte)19:
+            case (byte)ArmyType.SMALL_CAMP:
                 if (ldNew.smallcamp > ldPrev.smallcamp)
                 {
                     return true;
                 }
                 break;
-            case (byte)20:
+            case (byte)ArmyType.MIDDLE_CAMP:
                 if (ldNew.midcamp > ldPrev.midcamp)
                 {
                     return true;
                 }
                 break;
-            case (byte)21:
+            case (byte)ArmyType.BIG_CAMP:
                 if (ldNew.bigcamp > ldPrev.bigcamp)
                 {
                     return true;
                 }
                 break;
-            case (byte)15:
+            case (byte)ArmyType.FOOD_WAREHOUSE:
                 if (ldNew.farmystore > ldPrev.farmystore)
                 {
                     return true;
                 }
                 break;
-            case (byte)14:
+            case (byte)ArmyType.STONE_WAREHOUSE:
                 if (ldNew.sarmystore > ldPrev.sarmystore)
                 {
                     return true;
@@ -330,9 +330,9 @@ public static partial class GlobalFunction
         DataInfo Info = bu.TableData;
         switch (Info.ArmyType)
         {
-            case (byte)21:
-            case (byte)20:
-            case (byte)19:
+            case (byte)ArmyType.BIG_CAMP:
+            case (byte)ArmyType.MIDDLE_CAMP:
+            case (byte)ArmyType.SMALL_CAMP:
             
             Main.RenderManager.ShowLightObject((ushort)150, 1, GlobalFunction.Get_UIMain_Position((byte)4), bu.Position,
                 () =>
@@ -343,8 +343,8 @@ public static partial class GlobalFunction
 						on_AtTarget();
                 });
                 return true;
-            case (byte)15:
-            case (byte)14:
+            case (byte)ArmyType.FOOD_WAREHOUSE:
+            case (byte)ArmyType.STONE_WAREHOUSE:
 				
                 Main.RenderManager.ShowLightObject((ushort)150, 1, GlobalFunction.Get_UIMain_Position((byte)5), bu.Position,
                 () =>

@@ -569,31 +569,31 @@ public class RenderTalk : ObjectInterface, RenderInterface
             case TalkType.soldierCity:
                 switch (armyType)
                 {
-                    case (byte)1:
+                    case (byte)SoldierType.Knight:
                         SArea = Main.TableManager.GetParm(202).N3;
                         TArea = Main.TableManager.GetParm(202).N4;
                         break;
-                    case (byte)2:
+                    case (byte)SoldierType.Archer_Melee:
                         SArea = Main.TableManager.GetParm(203).N1;
                         TArea = Main.TableManager.GetParm(203).N2;
                         break;
-                    case (byte)3:
+                    case (byte)SoldierType.Archer_Long:
                         SArea = Main.TableManager.GetParm(203).N3;
                         TArea = Main.TableManager.GetParm(203).N4;
                         break;
-                    case (byte)4:
+                    case (byte)SoldierType.Dragon_Melee:
                         SArea = Main.TableManager.GetParm(204).N1;
                         TArea = Main.TableManager.GetParm(204).N2;
                         break;
-                    case (byte)5:
+                    case (byte)SoldierType.Dragon_Long:
                         SArea = Main.TableManager.GetParm(204).N3;
                         TArea = Main.TableManager.GetParm(204).N4;
                         break;
-                    case (byte)6:
+                    case (byte)SoldierType.Siege_Melee:
                         SArea = Main.TableManager.GetParm(205).N1;
                         TArea = Main.TableManager.GetParm(205).N2;
                         break;
-                    case (byte)7:
+                    case (byte)SoldierType.Siege_Long:
                         SArea = Main.TableManager.GetParm(205).N3;
                         TArea = Main.TableManager.GetParm(205).N4;
                         break;

@@ -781,7 +781,7 @@ public class SceneManage : IGameReStart, IProgress
                     tempNPCUnit = new NPCUnit_WORKER();
                 else if (tempInfo.ArmyType == 7)
                     tempNPCUnit = new NPCUnit_BOMBER();
-                else if (tempInfo.ArmyType == 31)
+                else if (tempInfo.ArmyType == (int)EArmyType.Flag)
                     tempNPCUnit = new NPCUnit_FLAG();
                 else
                     tempNPCUnit = new NPCUnit();
@@ -799,7 +799,7 @@ public class SceneManage : IGameReStart, IProgress
         // replay they are shown red instead.
         switch (NPCID)
         {
-            case (byte)72://教主
+            case (byte)EHeroDragon.hero1://教主
                 tempNPCUnit.RCObject.SetDragon(true);
                 tempNPCUnit.Color = DragonColor_Gold;
                 tempNPCUnit.SetFootLight(100f);
@@ -810,7 +810,7 @@ public class SceneManage : IGameReStart, IProgress
 
                 break;
 
-            case (byte)73://圖騰
+            case (byte)EHeroDragon.hero2://圖騰
                 tempNPCUnit.RCObject.SetDragon(true);
                 tempNPCUnit.Color = DragonColor_Silver;
                 tempNPCUnit.SetFootLight(100f);
@@ -821,7 +821,7 @@ public class SceneManage : IGameReStart, IProgress
 
                 break;
 
-            case (byte)74://神祭
+            case (byte)EHeroDragon.hero3://神祭
                 tempNPCUnit.RCObject.SetDragon(true);
                 tempNPCUnit.Color = DragonColor_Black;
                 tempNPCUnit.SetFootLight(100f);
@@ -845,7 +845,7 @@ public class SceneManage : IGameReStart, IProgress
         if (Main.FightDataManager.BattleKind != FightDataManage.Kind.Replay)
         {
             // Speech bubbles are only set up outside replays and never for the three hero dragons.
-            if (NPCID != (byte)72 && NPCID != (byte)73 && NPCID != (byte)74)
+            if (NPCID != (byte)EHeroDragon.hero1 && NPCID != (byte)EHeroDragon.hero2 && NPCID != (byte)EHeroDragon.hero3)
             {
                 tempNPCUnit.TalkObject.InitTalk(0, 0, RenderTalk.TalkType.soldierAtk);
                 tempNPCUnit.TalkObject.SetTalk(RenderTalk.TalkType.soldierAtk, Main.TableManager.GetDataInfo(NPCID).ArmyType);
@@ -921,7 +921,7 @@ public class SceneManage : IGameReStart, IProgress
                     tempNPCUnit = new NPCUnit_WORKER();
                 else if (tempInfo.ArmyType == 7)
                     tempNPCUnit = new NPCUnit_BOMBER();
-                else if (tempInfo.ArmyType == 31)
+                else if (tempInfo.ArmyType == (int)EArmyType.Flag)
                     tempNPCUnit = new NPCUnit_FLAG();
                 else
                     tempNPCUnit = new NPCUnit();
@@ -980,16 +980,16 @@ public class SceneManage : IGameReStart, IProgress
         var tempSoldier = Main.TableManager.GetDataInfo(NPCID);
 
         // Troops of a PowerPodium start hidden. Only a dragon-type hero there becomes the boss.
-        if (tempMotherBuild.ArmyType == 33)
+        if (tempMotherBuild.ArmyType == (int)EArmyType.PowerPodium)
         {
             tempNPCUnit.Viewable = false;
 
-            if (tempSoldier.Kind == 3 && tempSoldier.ArmyType == 8)
+            if (tempSoldier.Kind == (int)EDataKind.Kind_Hero && tempSoldier.ArmyType == (int)EArmyType.Dragon)
             {
                 tempNPCUnit.IsBoss = true;
             }
         }
-        else if (tempMotherBuild.ArmyType == 32)
+        else if (tempMotherBuild.ArmyType == (int)EArmyType.Castle)
         {
             // In the home city the castle troop takes the player's defending general. In battle it
             // uses the live PvP general, or falls back to the general stored with a replay.
@@ -1042,7 +1042,7 @@ public class SceneManage : IGameReStart, IProgress
         {
             tempNPCUnit.Viewable = true;
             // Castle troops keep red in the home city, and all other defenders there turn blue.
-            if (tempMotherBuild.ArmyType != 32)
+            if (tempMotherBuild.ArmyType != (int)EArmyType.Castle)
                 tempNPCUnit.Color = Color_Blue;
 
             tempNPCUnit.TalkObject.InitTalk(0, 0, RenderTalk.TalkType.soldierCity);
@@ -1050,9 +1050,9 @@ public class SceneManage : IGameReStart, IProgress
         }
         else if (Main.GameStatus == EGameStatus.Battle)
         {
-            if (tempMotherBuild.ArmyType != 33 &&
-               tempSoldier.Kind != 3 &&
-               tempSoldier.ArmyType != 8 &&
+            if (tempMotherBuild.ArmyType != (int)EArmyType.PowerPodium &&
+               tempSoldier.Kind != (int)EDataKind.Kind_Hero &&
+               tempSoldier.ArmyType != (int)EArmyType.Dragon &&
                Main.FightDataManager.BattleKind != FightDataManage.Kind.Replay)
             {
                 tempNPCUnit.TalkObject.InitTalk(0, 0, RenderTalk.TalkType.soldierDef);
@@ -1063,13 +1063,13 @@ public class SceneManage : IGameReStart, IProgress
             // the defender's side they are blue instead.
             if (Main.FightDataManager.BattleKind == FightDataManage.Kind.Alliance)
             {
-                if (tempMotherBuild.ArmyType != 32)
+                if (tempMotherBuild.ArmyType != (int)EArmyType.Castle)
                     tempNPCUnit.Color = Color_Green;
             }
             else if (Main.FightDataManager.BattleKind == FightDataManage.Kind.Replay && 
                 Main.FightDataManager.battleRecordIndex != int.MinValue && 
                 Main.FightDataManager.battleRecordType == 1 &&
-                tempMotherBuild.ArmyType != 32)
+                tempMotherBuild.ArmyType != (int)EArmyType.Castle)
             {
                 tempNPCUnit.Color = Color_Blue;
             }
@@ -1135,7 +1135,7 @@ public class SceneManage : IGameReStart, IProgress
                     tempNPCUnit = new NPCUnit_WORKER();
                 else if (tempInfo.ArmyType == 7)
                     tempNPCUnit = new NPCUnit_BOMBER();
-                else if (tempInfo.ArmyType == 31)
+                else if (tempInfo.ArmyType == (int)EArmyType.Flag)
                     tempNPCUnit = new NPCUnit_FLAG();
                 else
                     tempNPCUnit = new NPCUnit();
@@ -1216,7 +1216,7 @@ public class SceneManage : IGameReStart, IProgress
                     tempNPCUnit = new NPCUnit_WORKER();
                 else if (tempInfo.ArmyType == 7)
                     tempNPCUnit = new NPCUnit_BOMBER();
-                else if (tempInfo.ArmyType == 31)
+                else if (tempInfo.ArmyType == (int)EArmyType.Flag)
                     tempNPCUnit = new NPCUnit_FLAG();
                 else
                     tempNPCUnit = new NPCUnit();
@@ -1405,7 +1405,7 @@ public class SceneManage : IGameReStart, IProgress
                     tempNPCUnit = new NPCUnit_WORKER();
                 else if (tempInfo.ArmyType == 7)
                     tempNPCUnit = new NPCUnit_BOMBER();
-                else if (tempInfo.ArmyType == 31)
+                else if (tempInfo.ArmyType == (int)EArmyType.Flag)
                     tempNPCUnit = new NPCUnit_FLAG();
                 else
                     tempNPCUnit = new NPCUnit();
@@ -1472,7 +1472,7 @@ public class SceneManage : IGameReStart, IProgress
         if (Main.GameStatus == EGameStatus.Battle || Main.GameStatus == EGameStatus.Main)
         {
             // In Battle and Main a PowerPodium becomes the destination point and is hidden.
-            if (the_DataInfo.ArmyType == 33)
+            if (the_DataInfo.ArmyType == (int)EArmyType.PowerPodium)
             {
                 _EndPoint.X = x;
                 _EndPoint.Y = y;
@@ -1482,7 +1482,7 @@ public class SceneManage : IGameReStart, IProgress
 
         }
         // Traps are hidden only during battle, so the home city still shows them.
-        if (Main.GameStatus == EGameStatus.Battle && the_DataInfo.ArmyType == 34)
+        if (Main.GameStatus == EGameStatus.Battle && the_DataInfo.ArmyType == (int)EArmyType.Traps)
         {
             tempBuild.Viewable = false;
         }
@@ -1775,21 +1775,21 @@ public class SceneManage : IGameReStart, IProgress
 
         // Food and Stone buildings show a collect bubble in the home city and a legality bubble in
         // Build mode. A PowerPodium gets a ground light in the home city.
-        if (the_DataInfo.ArmyType == 15)
+        if (the_DataInfo.ArmyType == (int)EArmyType.Food)
         {
             if (Main.GameStatus == EGameStatus.Main)
                 tempBuild.TalkObject.InitTalk(24, 9, RenderTalk.TalkType.collectFood);
             else if (Main.GameStatus == EGameStatus.Build)
                 tempBuild.TalkObject.InitTalk(24, 9, RenderTalk.TalkType.buildLegel);
         }
-        else if (the_DataInfo.ArmyType == 14)
+        else if (the_DataInfo.ArmyType == (int)EArmyType.Stone)
         {
             if (Main.GameStatus == EGameStatus.Main)
                 tempBuild.TalkObject.InitTalk(24, 9, RenderTalk.TalkType.collectGold);
             else if (Main.GameStatus == EGameStatus.Build)
                 tempBuild.TalkObject.InitTalk(24, 9, RenderTalk.TalkType.buildLegel);
         }
-        else if (the_DataInfo.ArmyType == 33)
+        else if (the_DataInfo.ArmyType == (int)EArmyType.PowerPodium)
         {
             if (Main.GameStatus == EGameStatus.Main)
                 Main.RenderManager.ShowGroundLightObject((ushort)140, 0, tempBuild.Position, tempBuild.Position, 0);
@@ -1798,7 +1798,7 @@ public class SceneManage : IGameReStart, IProgress
             tempBuild.TalkObject.InitTalk(24, 9, RenderTalk.TalkType.buildLegel);
 
         // The castle's UnitID is remembered so GetCastle can find it directly.
-        if (ID == (byte)101)
+        if (ID == (byte)EBuildingType.Castle)
         {
             _CastleUnitID = tempBuild.UnitID;
         }
@@ -2127,7 +2127,7 @@ public class SceneManage : IGameReStart, IProgress
             return;
         if (castle.ServerIndex < 0 || castle.ServerIndex >= Main.SaveData.Map.BuildS.Length)
             return;
-        if (castle.TableData.ID != (byte)101)
+        if (castle.TableData.ID != (byte)EBuildingType.Castle)
             return;
 
         RDBGeneralSpace general = Main.SaveData.GetGeneral(serverIdx);
@@ -2145,9 +2145,9 @@ public class SceneManage : IGameReStart, IProgress
         }
 
         DataInfo npcInfo = Main.TableManager.GetDataInfo(generalData.NpcID);
-        if (npcInfo.Kind != 2 && npcInfo.Kind != 0)
+        if (npcInfo.Kind != (int)EDataKind.Kind_General && npcInfo.Kind != (int)EDataKind.Kind_None)
             return;
-        if (npcInfo.ArmyType == 31)
+        if (npcInfo.ArmyType == (int)EArmyType.Flag)
             return;
 
         for (int i = 0; i < castle.TableData.TroopNumOfBuild; i++)
@@ -2535,7 +2535,7 @@ public class SceneManage : IGameReStart, IProgress
                 // Road fix pieces are placed for every tile, even ones that are later skipped for
                 // scenery.
                 byte FixKind = CheckRoadFixKind(ref _Map.RoadS, i, j);
-                if (FixKind != (byte)0)
+                if (FixKind != (byte)RoadFixKind.None)
                     AddRoadFixUnit(FixKind, i, j);
 
                 // Road tiles and tiles taken by a building get no trees.
@@ -2544,7 +2544,7 @@ public class SceneManage : IGameReStart, IProgress
                 if (_RoutingTable[i, j].BlockBuildID != 0)
                     continue;
 
-                if (FixKind == (byte)0)
+                if (FixKind == (byte)RoadFixKind.None)
                 {
                     // The thresholds are cumulative bands: up to 5 gives 200, up to 35 gives 202,
                     // up to 65 gives 203, up to 70 gives 201, up to 72 the animated 205, and up to
@@ -2579,7 +2579,7 @@ public class SceneManage : IGameReStart, IProgress
                 {
                     // Partially enclosed tiles draw from a smaller range with their own bands, and
                     // fully enclosed tiles always get 208.
-                    if (FixKind != (byte)12)
+                    if (FixKind != (byte)RoadFixKind.Full)
                     {
                         int rand = GlobalFunction.CityRandom(0, 30);
                         if (rand <= 2)
@@ -2645,7 +2645,7 @@ public class SceneManage : IGameReStart, IProgress
             DataInfo bldInfo = Main.TableManager.GetDataInfo(Build.ID);
 
             // With bHideDragon set, traps and podiums are placed but kept hidden.
-            if (bHideDragon && (bldInfo.ArmyType == (byte)34 || bldInfo.ArmyType == (byte)33))
+            if (bHideDragon && (bldInfo.ArmyType == (byte)EArmyType.Traps || bldInfo.ArmyType == (byte)EArmyType.PowerPodium))
                 beu.Viewable = false;
         }
         Main.BuildingManager.CheckRoadConnect();
@@ -2711,7 +2711,7 @@ public class SceneManage : IGameReStart, IProgress
 
             // The podium hero 71 is added unless its edit unit exists and is hidden. It is also
             // added when no edit unit is found.
-            if (tempData.ArmyType == 33)
+            if (tempData.ArmyType == (int)EArmyType.PowerPodium)
             {
                 BuildEditUnit BuildingObject = GetBuildUnitBySerial(_Map.BuildS[i].Serial);
                 if (BuildingObject != null)
@@ -2730,9 +2730,9 @@ public class SceneManage : IGameReStart, IProgress
             //假如戰鬥時發現是PVE，請在地圖炸彈號搭與至少一支兵
             if (Main.GameStatus == EGameStatus.Battle && Main.FightDataManager.ReplayVersion >= (ushort)103)
             {
-                if (_Map.BuildS[i].ID == (byte)251 ||
-                    _Map.BuildS[i].ID == (byte)252 ||
-                    _Map.BuildS[i].ID == (byte)253)
+                if (_Map.BuildS[i].ID == (byte)EBuildingType.Stealnest1 ||
+                    _Map.BuildS[i].ID == (byte)EBuildingType.Stealnest2 ||
+                    _Map.BuildS[i].ID == (byte)EBuildingType.Stealnest3)
                 {
                     DataInfo Tempa = Main.TableManager.GetDataInfo(_Map.BuildS[i].ID);
                     for (int u = 0; u < Tempa.TroopNumOfBuild; u++)
@@ -3027,9 +3027,9 @@ public class SceneManage : IGameReStart, IProgress
         switch (ActType)
         {
             // Knight and walking moves read KnightWeight. All other action types read DepthWeight.
-            case 3:
+            case CGDefine.ActionType.Knight_Go:
                 return _RoutingTable[BlockX, BlockY].KnightWeight;
-            case 2://移動中
+            case CGDefine.ActionType.Walk_Go://移動中
                 return _RoutingTable[BlockX, BlockY].KnightWeight;
             default:
                 return _RoutingTable[BlockX, BlockY].DepthWeight;
@@ -3265,7 +3265,7 @@ public class SceneManage : IGameReStart, IProgress
 
     byte CheckRoadFixKind(ref RDBRoadS Roads, byte x, byte y)
     {
-        byte RetValue = (byte)0;
+        byte RetValue = (byte)RoadFixKind.None;
 
         if (x < 0)
             return RetValue;
@@ -3298,83 +3298,83 @@ public class SceneManage : IGameReStart, IProgress
         {
             //檢查實體道路，如果為實體道路之實體包裹
             if (LU && LL && LR && RD)
-                RetValue = (byte)12;//12
+                RetValue = (byte)RoadFixKind.Full;//12
 
             //檢查如果是單面封蓋
             else if (RD && LL && LR)
-                RetValue = (byte)15;//15
+                RetValue = (byte)RoadFixKind.BLock_RD;//15
 
             else if (LU && LL && LR)
-                RetValue = (byte)20;//20
+                RetValue = (byte)RoadFixKind.BLock_LU;//20
 
             else if (RD && LU && LL)
-                RetValue = (byte)17;//17
+                RetValue = (byte)RoadFixKind.BLock_LR;//17
 
             else if (RD && LU && LR)
-                RetValue = (byte)18;//18
+                RetValue = (byte)RoadFixKind.BLock_LL;//18
 
 
             //檢查實體道路之轉角
             else if (LU && RD)
-                RetValue = (byte)23;//23
+                RetValue = (byte)RoadFixKind.Line_LU_RD;//23
 
             else if (LL && LR)
-                RetValue = (byte)22;//22
+                RetValue = (byte)RoadFixKind.Line_LL_LR;//22
 
             else if (RD && LL)
-                RetValue = (byte)11;//11
+                RetValue = (byte)RoadFixKind.Arc_LL_RD;//11
 
             else if (RD && LR)
-                RetValue = (byte)14;//14
+                RetValue = (byte)RoadFixKind.Arc_LR_RD;//14
 
             //檢查實體道路，雙面轉方向
             else if (LU && LL)
-                RetValue = (byte)24;//24
+                RetValue = (byte)RoadFixKind.Arc_LL_LU;//24
 
             else if (LU && LR)
-                RetValue = (byte)19;//19
+                RetValue = (byte)RoadFixKind.Arc_LR_LU;//19
 
             //檢查實體道路，單面轉方向
             else if (LU)
-                RetValue = (byte)21;//21
+                RetValue = (byte)RoadFixKind.End_LU;//21
 
             else if (LL)
-                RetValue = (byte)25;//25
+                RetValue = (byte)RoadFixKind.End_LL;//25
 
             else if (LR)
-                RetValue = (byte)16;//16
+                RetValue = (byte)RoadFixKind.End_LR;//16
 
 
             else if (RD)
-                RetValue = (byte)13;//13
+                RetValue = (byte)RoadFixKind.End_RD;//13
         }
         else
         {
             //檢查空地的牆線
             if (!RD && !LL && !LR && LU)
-                RetValue = (byte)26;//上牆
+                RetValue = (byte)EdgeFixKindType.Up;//上牆
 
             else if (!LU && !LL && !LR && RD)
-                RetValue = (byte)27;//下牆
+                RetValue = (byte)EdgeFixKindType.Down;//下牆
 
             else if (!RD && !LU && !LL && LR)
-                RetValue = (byte)28;//右牆
+                RetValue = (byte)EdgeFixKindType.Right;//右牆
 
             else if (!RD && !LU && !LR && LL)
-                RetValue = (byte)29;//左牆
+                RetValue = (byte)EdgeFixKindType.Left;//左牆
 
             //檢查水管
             else if (!RD && !LL && LU && LR)
-                RetValue = (byte)30;//橫水管
+                RetValue = (byte)EdgeFixKindType.Pipeline_Horizontal;//橫水管
 
             else if (!RD && !LR && LU && LL)
-                RetValue = (byte)31;//直水管
+                RetValue = (byte)EdgeFixKindType.Pipeline_Vertical;//直水管
 
             else if (!LU && !LL && RD && LR)
-                RetValue = (byte)32;//橫水管
+                RetValue = (byte)EdgeFixKindType.Pipeline_Horizontal_Down;//橫水管
 
             else if (!LU && !LR && RD && LL)
-                RetValue = (byte)33;//直水管
+                RetValue = (byte)EdgeFixKindType.Pipeline_Vertical_Down;//直水管
 
             //檢查邊緣，避免剩餘地板出現一些不明的水管
             else
@@ -3399,24 +3399,24 @@ public class SceneManage : IGameReStart, IProgress
                 // A left-right pair on the y = 0 border gives the bottom edge, and on any other
                 // border the left edge.
                 if (y == 0)//下牆
-                    FixKind = (byte)37;
+                    FixKind = (byte)EdgeFixKindType.Edge_Down;
                 else//左牆
-                    FixKind = (byte)35;
+                    FixKind = (byte)EdgeFixKindType.Edge_Left;
             }
             else if (Check_Up && !Check_Left && !Check_Right && Check_Down)
             {
                 if (x == 0)//右牆
-                    FixKind = (byte)36;
+                    FixKind = (byte)EdgeFixKindType.Edge_Right;
                 else //上牆
-                    FixKind = (byte)34;
+                    FixKind = (byte)EdgeFixKindType.Edge_Up;
             }
             //橫水管
             else if (Check_Up && Check_Left && Check_Right && !Check_Down)
-                FixKind = (byte)37;
+                FixKind = (byte)EdgeFixKindType.Edge_Down;
             else if (Check_Up && !Check_Left && Check_Right && Check_Down)
-                FixKind = (byte)36;
+                FixKind = (byte)EdgeFixKindType.Edge_Right;
             else if (Check_Up && Check_Left && !Check_Right && Check_Down)
-                FixKind = (byte)34;
+                FixKind = (byte)EdgeFixKindType.Edge_Up;
             //中水管
             else if (!Check_Up)
             {
@@ -3426,7 +3426,7 @@ public class SceneManage : IGameReStart, IProgress
                     {
                         if (Check_Down)
                         {//上水管
-                            FixKind = (byte)35;
+                            FixKind = (byte)EdgeFixKindType.Edge_Left;
                         }
                     }
                 }
@@ -3468,13 +3468,13 @@ public class SceneManage : IGameReStart, IProgress
             {
                 if (Main.GameStatus == EGameStatus.Battle || Main.GameStatus == EGameStatus.Main)
                 {
-                    if (ArmyType == (byte)34)
+                    if (ArmyType == (byte)EArmyType.Traps)
                         _RoutingTable[MapPos.X + i, MapPos.Y + j].BlockTrapID = UnitID;
                     else
                     {
                         // A PowerPodium returns on its very first cell without marking anything,
                         // so in Battle and Main it never occupies the routing table.
-                        if (ArmyType == (byte)33)
+                        if (ArmyType == (byte)EArmyType.PowerPodium)
                         {
                             return true;
                         }

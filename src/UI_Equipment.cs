@@ -1120,7 +1120,7 @@ public class UI_Equipment : UIBase
         //清空狀態
         TroopIconList.Clear();
         //不顯示野蠻人部隊
-        for(byte i = (byte)1 ; i <= (byte)40; i ++)
+        for(byte i = (byte)eArmyID.HG_Captain ; i <= (byte)eArmyID.SA_HellShadow; i ++)
         {
             RaceKind = GetTroopKind(i);
 

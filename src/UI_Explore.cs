@@ -1594,8 +1594,8 @@ public class UI_Explore : UIBase
             if (isSetDir)
             {
                 byte setDir = GlobalFunction.GetFortDir(finishPos, startPos);
-                RCObjectAry[i].SetAction((byte)2, setDir,
-                                          (byte)1);
+                RCObjectAry[i].SetAction((byte)UnitAction.Run, setDir,
+                                          (byte)UnitDimType.A1);
             }
             else
             {
@@ -1637,8 +1637,8 @@ public class UI_Explore : UIBase
         for (int i = 0; i < RCObjectAry.Length; i++)
         {
             byte setDir = GlobalFunction.GetFortDir(finishPos, startPos);
-            RCObjectAry[i].SetAction( (byte)0, setDir,
-                (byte)1);
+            RCObjectAry[i].SetAction( (byte)UnitAction.Idle, setDir,
+                (byte)UnitDimType.A1);
         }
     }
     #endregion

@@ -1788,7 +1788,7 @@ public class UI_Hint : UIBase
         if ( IR.Kind != 0 ) return;
         if ( BE.troopInside[ 0 ] == TroopID ) return;
         //沒準備好不顯示
-        if ( IR.ArmyType == (byte)35 ) return;
+        if ( IR.ArmyType == (byte)NPCDATA.ARMY_TYPE.Arrayer ) return;
 
         // Fills every usable slot with the same troop. Slots past TroopNumOfBuild keep their
         // values.

@@ -809,13 +809,13 @@ public class UI_Main : UIBase
                 int ArmyType = Main.TableManager.GetDataInfo(temp.Data.ID).ArmyType;
                 switch (ArmyType)
                 {
-                    case 19:
+                    case (int)BuildingType.SMALL_ARMY:
                         personalAttackMax += Main.TableManager.GetLevelData(temp.Data.Lv).smallcamp;
                         break;
-                    case 20:
+                    case (int)BuildingType.MID_ARMY:
                         personalAttackMax += Main.TableManager.GetLevelData(temp.Data.Lv).midcamp;
                         break;
-                    case 21:
+                    case (int)BuildingType.BIG_ARMY:
                         personalAttackMax += Main.TableManager.GetLevelData(temp.Data.Lv).bigcamp;
                         break;
                 }
@@ -856,10 +856,10 @@ public class UI_Main : UIBase
                 int ArmyType = Main.TableManager.GetDataInfo(temp.Data.ID).ArmyType;
                 switch (ArmyType)
                 {
-                    case 14:
+                    case (int)BuildingType.ARMYSTORAGE_ARMY:
                         totalCampMax += Main.TableManager.GetLevelData(temp.Data.Lv).sarmystore;
                         break;
-                    case 15:
+                    case (int)BuildingType.FOODSTORAGE_ARMY:
                         totalCampMax += Main.TableManager.GetLevelData(temp.Data.Lv).farmystore;
                         break;
                 }

@@ -78,13 +78,13 @@ public class UI_Strengthen : UIBase
     {
         get
         {
-            if (armyType == 15)
+            if (armyType == ConstMapData.FarmArmyID)
             {
                 LevelData temp = Main.TableManager.GetLevelData(LV);
                 return temp.foutput;
             }
 
-            if (armyType == 14)
+            if (armyType == ConstMapData.StoneArmyID)
             {
                 return Main.TableManager.GetLevelData(LV).soutput;
             }
@@ -925,7 +925,7 @@ public class UI_Strengthen : UIBase
         ResetLayout();
         switch (armyType)
         {
-            case 15:
+            case ConstMapData.FarmArmyID:
                 currentBuffID = Main.SaveData.Find_BuildBuffInfoS(unitData.serial);
                 GlobalFunction.SetSprite(Title_Icon, "P106");
                 GlobalFunction.SetSprite(NBtn_Icon, "SALE005");
@@ -936,7 +936,7 @@ public class UI_Strengthen : UIBase
                 VBtn_Icon.cachedTransform.localScale = orinScale * Multiple;
                 Info_Lbl.text = "農場  等級" + LV;
                 break;
-            case 14:
+            case ConstMapData.StoneArmyID:
                 currentBuffID = Main.SaveData.Find_BuildBuffInfoS(unitData.serial);
                 currentID = id;
                 NBtn_Icon.cachedTransform.localScale = orinScale;
