@@ -43,7 +43,7 @@ public static partial class GlobalFunction
         List<String> cashlist = new List<String>();
         foreach (KeyValuePair<byte, SaleProductData> item in Main.TableManager.SaleProductDataTable)
         {
-            if (item.Value.Kind != (byte)1 && item.Value.Kind != (byte)17)
+            if (item.Value.Kind != (byte)PayType.IAP && item.Value.Kind != (byte)PayType.NormalProduct)
                 continue;
             cashlist.Add(GlobalFunction.GetRealProductID(item.Value.ProductID));
         }
@@ -74,7 +74,7 @@ public static partial class GlobalFunction
         List<String> cashlist = new List<String>();
         foreach (KeyValuePair<byte, SaleProductData> item in Main.TableManager.SaleProductDataTable)
         {
-            if (item.Value.Kind != (byte)1 && item.Value.Kind != (byte)17)
+            if (item.Value.Kind != (byte)PayType.IAP && item.Value.Kind != (byte)PayType.NormalProduct)
                 continue;
             cashlist.Add(GlobalFunction.GetRealProductID(item.Value.ProductID));
         }
@@ -792,28 +792,28 @@ public static partial class GlobalFunction
         ItemData tItem = Main.TableManager.GetItemData(ItemID);
         switch (tItem.Species)
         {
-            case (byte)12:
+            case (byte)ItemType.Equip:
                 iItemNums = Main.SaveData.Equipment.GetEquipNumsByID(tItem.ID);
                 break;
-            case (byte)14:
+            case (byte)ItemType.Item2:
                 iItemNums = Main.SaveData.ItemS2.Quant[tItem.ID - 200 + 1];
                 break;
-            case (byte)1:
+            case (byte)ItemType.Food:
                 iItemNums = Main.SaveData.Food;
                 break;
-            case (byte)2:
+            case (byte)ItemType.Stone:
                 iItemNums = Main.SaveData.Stone;
                 break;
-            case (byte)3:
+            case (byte)ItemType.Gold:
                 iItemNums = Main.SaveData.Gold;
                 break;
-            case (byte)8:
+            case (byte)ItemType.Soilder:
                 int t = tItem.ID;
                 if (t > 500)
                     t -= 500;
                 iItemNums = Main.SaveData.TroopS.Quant[t];
                 break;
-            case (byte)17:
+            case (byte)ItemType.General:
                 for (int i = 0; i < Main.SaveData.GeneralBag.GeneralS.Length; i++)
                 {
                     if (Main.SaveData.GeneralBag.GeneralS[i].ID == ItemID)
@@ -822,8 +822,8 @@ public static partial class GlobalFunction
                     }
                 }
                 break;
-            case (byte)11:
-                if (tItem.Parm3 == (byte)2)
+            case (byte)ItemType.Coin:
+                if (tItem.Parm3 == (byte)CoinType.Copper)
                 {
                     iItemNums = Main.SaveData.CoinBag.CoinS[tItem.Parm2].CopperCoin;
                 }

@@ -182,19 +182,19 @@ public static partial class GlobalFunction
         int resCost = 0;
         switch (ItemID)
         {
-            case 1:
-            case 2:
+            case ITEM.ITEM1:
+            case ITEM.ITEM2:
                 resCost = Count;
                 break;
-            case 5:
+            case ITEM.ITEM5:
                 // ITEM5 and ITEM6 are percentages of the storage cap. Example: Count 10 with
                 // MaxFood 5000 costs 500. The result is cut toward zero, and unknown items cost 0.
                 resCost = (int)(Main.SaveData.MaxFood * ((float)Count / 100));
                 break;
-            case 6:
+            case ITEM.ITEM6:
                 resCost = (int)(Main.SaveData.MaxStone * ((float)Count / 100));
                 break;
-            case 3:
+            case ITEM.ITEM3:
                 resCost = Count;
                 break;
             default:

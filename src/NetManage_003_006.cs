@@ -319,7 +319,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 }
             }
 
-            if (_reward.ItemID == (ushort)9)
+            if (_reward.ItemID == (ushort)Items.ReduceBuildTimeHalfHour)
             {
                 //黑科技
                 SceneManage.Instance.UpdatableBuildCheck();

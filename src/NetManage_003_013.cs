@@ -310,7 +310,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
 
                     // Compares the item id narrowed to a byte, unlike the PVP handler, which
                     // compares the full id.
-                    if (GlobalFunction.Ushort_To_Byte(_reward.ItemID) == (ushort)9)
+                    if (GlobalFunction.Ushort_To_Byte(_reward.ItemID) == (ushort)Items.ReduceBuildTimeHalfHour)
                     {
                         //黑科技
                         SceneManage.Instance.UpdatableBuildCheck();

@@ -880,7 +880,7 @@ public class PlayerData : IMobileNetInfo, IGameReStart
                         Stone += ResearchItem.Num[i];
                         break;
 
-                    case (Byte)9:
+                    case (Byte)enumItemCategory.ITEM:
                         // Item counts are bytes. The sum is compared as an int, so a total of 255
                         // or more is stored as 255 instead of wrapping.
                         if (ItemS.Quant[UI_MailBox.GetResearchItemId] + ResearchItem.Num[i].Ushort_To_Byte() < 255)
@@ -893,7 +893,7 @@ public class PlayerData : IMobileNetInfo, IGameReStart
                         }
                         break;
 
-                    case (Byte)8:
+                    case (Byte)enumItemCategory.TROOP:
                         // Troop ids above 500 are shifted down by 500 into the troop table range.
                         // This changes the static id itself.
                         if (UI_MailBox.GetResearchItemId > 500)
@@ -904,7 +904,7 @@ public class PlayerData : IMobileNetInfo, IGameReStart
                         TroopS.AddTroopQuant(UI_MailBox.GetResearchItemId, ResearchItem.Num[i].Ushort_To_Byte());
                         break;
 
-                    case (Byte)12:
+                    case (Byte)enumItemCategory.EQUIPMENT:
                         Equipment.AddEquipment((UInt16)UI_MailBox.GetResearchItemId, ((UInt16)ResearchItem.Num[i]).Ushort_To_Byte());
                         break;
 
@@ -936,8 +936,8 @@ public class PlayerData : IMobileNetInfo, IGameReStart
             ItemData data = Main.TableManager.GetItemData(Reward.TreasureS[i].ID);
             switch (data.Species)
             {
-                case (byte)9://道具
-                case (byte)13:
+                case (byte)enumItemCategory.ITEM://道具
+                case (byte)enumItemCategory.CHRISTMAS_TOOLS:
 
                     if (ItemS.Quant[Reward.TreasureS[i].ID] + Reward.TreasureS[i].Num.Int_To_Byte() < 255)
                     {
@@ -950,25 +950,25 @@ public class PlayerData : IMobileNetInfo, IGameReStart
 
                     break;
 
-                case (byte)8://兵營
+                case (byte)enumItemCategory.TROOP://兵營
                     // The troop slot comes from the item's Parm1, not from the item id.
                     this.TroopS.Quant[Main.TableManager.GetItemData(Reward.TreasureS[i].ID).Parm1] += Reward.TreasureS[i].Num.Int_To_Byte();
                     break;
 
-                case (byte)12:
+                case (byte)enumItemCategory.EQUIPMENT:
                     this.Equipment.AddEquipment(Reward.TreasureS[i].ID, (Reward.TreasureS[i].Num).Int_To_Byte());
                     break;
 
-                case (byte)14://道具二 傳奇守衛的相關素材
+                case (byte)enumItemCategory.ITEM2://道具二 傳奇守衛的相關素材
                     ItemS2.AddItem(Reward.TreasureS[i].ID, (Reward.TreasureS[i].Num).Int_To_Byte());
                     break;
 
-                case (byte)17://抽卡券
+                case (byte)enumItemCategory.GENERAL_ITEM://抽卡券
                     // Each entry adds exactly one general, whatever its Num is.
                     GeneralBag.AddGeneral(Reward.TreasureS[i].ID, 0, 1, 0);
                     break;
 
-                case (byte)18://商品
+                case (byte)enumItemCategory.COMMODITY://商品
                     GlobalFunction.AddCommItem(Reward.TreasureS[i].ID, Reward.TreasureS[i].Num, false);
                     break;
             }
@@ -1033,19 +1033,19 @@ public class PlayerData : IMobileNetInfo, IGameReStart
 
                     switch (itemdata.Species)
                     {
-                        case (byte)12:
+                        case (byte)enumItemCategory.EQUIPMENT:
                             this.Equipment.AddEquipment(Reward.TreasureS[i].ID, (Reward.TreasureS[i].Num).Int_To_Byte());
                             break;
-                        case (byte)14:
+                        case (byte)enumItemCategory.ITEM2:
                             ItemS2.AddItem(Reward.TreasureS[i].ID, (Reward.TreasureS[i].Num).Int_To_Byte());
                             break;
-                        case (byte)8:
+                        case (byte)enumItemCategory.TROOP:
                             TroopS.AddTroopQuant(Reward.TreasureS[i].ID - 500, (Reward.TreasureS[i].Num).Int_To_Byte());
                             break;
-                        case (byte)17://抽卡券
+                        case (byte)enumItemCategory.GENERAL_ITEM://抽卡券
                             GeneralBag.AddGeneral(Reward.TreasureS[i].ID, 0, 1, 0);
                             break;
-                        case (byte)18://傭兵令
+                        case (byte)enumItemCategory.COMMODITY://傭兵令
                             GlobalFunction.AddCommItem(Reward.TreasureS[i].ID, Reward.TreasureS[i].Num, false);
                             
                             break;

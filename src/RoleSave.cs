@@ -537,7 +537,7 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
     {
         // An empty slot holds the null item ID. Most table-based properties below return 0 or
         // empty for it.
-        get { return ID != (UInt16)0; }
+        get { return ID != (UInt16)E_ItemID.IMPTYPEID_NULL; }
     }
 
     public Boolean HasSkill

@@ -2854,7 +2854,7 @@ public class SceneManage : IGameReStart, IProgress
             // waiting, is at max level, or is already upgrading. Its icon is then removed.
             if (StoneCondition > Main.SaveData.Stone ||
                 DrgonLVCondition > LVUPDRAGON ||
-                CrystalCondition > Main.SaveData.ItemS.Quant[(byte)1] ||
+                CrystalCondition > Main.SaveData.ItemS.Quant[(byte)ItemExKind.crystal] ||
                 WaitBuildLightList.ContainsKey(Build.Serial) == true ||
                 Build.IsLvMax == true ||
                 IsInLevelUps(Build.Serial) == true)

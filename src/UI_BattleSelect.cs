@@ -275,7 +275,7 @@ public class UI_BattleSelect : UIBase
             return;
         }
 
-        if (mItemData.Species == (byte)12)
+        if (mItemData.Species == (byte)ITEM_SPECIES.ITEM_SPECIES_EQUIPMENT)
         {
             Sprite_RepeatBattleIcon.gameObject.SetActive(true);
             Sprite_BG1.gameObject.SetActive(true);
@@ -302,7 +302,7 @@ public class UI_BattleSelect : UIBase
                     break;
             }
         }
-        else if (mItemData.Species == (byte)13)
+        else if (mItemData.Species == (byte)ITEM_SPECIES.ITEM_SPECIES_EVO_STONE)
         {
             Sprite_RepeatBattleIcon.gameObject.SetActive(true);
             Sprite_BG1.gameObject.SetActive(true);

@@ -1021,7 +1021,7 @@ public class UI_Explore : UIBase
             ItemData iData = Main.TableManager.GetItemData( GlobalFunction.Int_To_Ushort(row[i + 1]) );
             switch (iData.Species)
             {    
-            case 12:
+            case ItemSpecies.Equipment:
                 found = true;
                 Sprite_A_EQBGC[i].cachedGameObject.SetActive(true);
                 Sprite_A_EQBGC_F[i].cachedGameObject.SetActive(false);
@@ -1032,7 +1032,7 @@ public class UI_Explore : UIBase
                 Sprite_A_EQBG[i].cachedTransform.localScale = new Vector3( Sprite_A_EQBG[i].cachedTransform.localScale.x * 0.647f, Sprite_A_EQBG[i].cachedTransform.localScale.y * 0.647f, 1f);
                 GlobalFunction.SetEqiStarAndBG(iData.ID, Sprite_A_Star01[i], Sprite_A_Star02[i], Sprite_A_Star03[i], Sprite_A_Icon[i], Sprite_A_EQBG[i]);
                 break;
-            case 14:
+            case ItemSpecies.Debris:
                 found = true;
                 Sprite_A_EQBGC[i].cachedGameObject.SetActive(false);
                 Sprite_A_EQBGC_F[i].cachedGameObject.SetActive(true);
@@ -2368,14 +2368,14 @@ public class UI_Explore : UIBase
         ItemData iData =
             Main.TableManager.GetItemData(GlobalFunction.Int_To_Ushort(hit.Tag));
         GlobalFunction.SetActiveCarefully(Empty_SBI_Icon,
-            iData.Species == 12);
+            iData.Species == ItemSpecies.Equipment);
         GlobalFunction.SetActiveCarefully(Empty_EQInfo,
-            iData.Species == 12);
+            iData.Species == ItemSpecies.Equipment);
         GlobalFunction.SetActiveCarefully(Lbl_SBI_EQInfo.cachedGameObject,
-            iData.Species != 12);
+            iData.Species != ItemSpecies.Equipment);
         // The name moves left for non-equipment items, which have no icon beside it.
         Lbl_SBI_Name.cachedTransform.localPosition =
-            iData.Species != 12
+            iData.Species != ItemSpecies.Equipment
             ? DEFAULT_SBI_NAME_LOCALPOS + DIFF_SBI_NAME_LOCALPOS
             : DEFAULT_SBI_NAME_LOCALPOS;
         // 決定顯示方式
@@ -2383,7 +2383,7 @@ public class UI_Explore : UIBase
                                        Sprite_SBI_Star1, Sprite_SBI_Star2,
                                        Sprite_SBI_Star3, Sprite_SBI_Icon,
                                        Sprite_SBI_IconBG);
-        if (iData.Species == 12)
+        if (iData.Species == ItemSpecies.Equipment)
         {
             GlobalFunction.SetSprite_and_Value_For_Equipment(iData, Lbl_SBI_Name,
                                                              Sprite_SBI_PlusAT1,
@@ -2396,14 +2396,14 @@ public class UI_Explore : UIBase
                                                              Lbl_SBI_PlusAT2,
                                                              Lbl_SBI_Desr);
         }
-        else if (iData.Species == 14)
+        else if (iData.Species == ItemSpecies.Debris)
         {
             GlobalFunction.SetSprite_and_Value_For_Debris(iData, Lbl_SBI_Name, 
                                                           null, null,
                                                           null,
                                                           null, null);
         }
-        if (iData.Species == 14)
+        if (iData.Species == ItemSpecies.Debris)
         {
             Lbl_SBI_EQInfo.text = GlobalFunction.TirmTrailingSpace(iData.Description);
         }

@@ -1545,7 +1545,7 @@ public class UI_Inventory : UIBase
                 // For items of type ItemType_X65Metal the icon colour is left as it is, and only
                 // the background is reset. Every other item type also has its icon restored to the
                 // base colour.
-                if (Main.TableManager.GetItemData(_selectedCell.ItemID).Species != (byte)31)
+                if (Main.TableManager.GetItemData(_selectedCell.ItemID).Species != (byte)FWItemManager.FWItemType.ItemType_X65Metal)
                 {
                     _selectedCell.itemIcon.color = _selectedCell.baseColor;
                 }

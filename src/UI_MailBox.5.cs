@@ -32,7 +32,7 @@ public partial class UI_MailBox : UIBase
 		ItemData cItem = Main.TableManager.GetItemData(data.ItemID);
 		// Conversation-text items go to the general bag, so a full bag opens that screen and stops
 		// before the reward is marked as taken.
-		if (cItem.Species == (byte)17 && Main.SaveData.GeneralBag.IsOverflow)
+		if (cItem.Species == (byte)ITEM_SPECIAL_EFFECT.OPEN_CONVERSATION_TEXT && Main.SaveData.GeneralBag.IsOverflow)
 		{
 			Main.UIManager.ShowGameUI( (byte)UI_NUM.UI_MESSAGE_BOX );
 			Main.UIManager.UIMessageBox.SetupGeneralBtn();
@@ -57,7 +57,7 @@ public partial class UI_MailBox : UIBase
 
 		ItemData itemData = Main.TableManager.GetItemData(data.ItemID);
 		// Conversation-text items are not added here. An ItemID of 0 means the day has no item.
-		if (itemData.Species != (byte)17 && data.ItemID != 0)
+		if (itemData.Species != (byte)ITEM_SPECIAL_EFFECT.OPEN_CONVERSATION_TEXT && data.ItemID != 0)
 			GlobalFunction.AddCommItem(data.ItemID, data.ItemAmount);
 
 		Main.NetManage.SendMsg_004_003();
@@ -100,8 +100,8 @@ public partial class UI_MailBox : UIBase
 				byte iType = Main.TableManager.GetItemData(treasureData.ID).Species;
 				switch (iType)
 				{
-					case (byte)9:
-					case (byte)17:
+					case (byte)ITEM_SPECIAL_EFFECT.DROP_ITEM:
+					case (byte)ITEM_SPECIAL_EFFECT.OPEN_CONVERSATION_TEXT:
 						// Drop and conversation items are shown one card per unit, so Num 3 adds
 						// three entries of amount 1.
 						for (int num = 0; num < treasureData.Num; num++)
@@ -209,7 +209,7 @@ public partial class UI_MailBox : UIBase
 				continue;
 
 			cItem = Main.TableManager.GetItemData(GlobalFunction.Int_To_Ushort(Message.Items[i].ID));
-			if (cItem.Species == (byte)17 && Main.SaveData.GeneralBag.IsOverflow)
+			if (cItem.Species == (byte)ITEM_SPECIAL_EFFECT.OPEN_CONVERSATION_TEXT && Main.SaveData.GeneralBag.IsOverflow)
 			{
 				Main.UIManager.ShowGameUI((byte)UI_NUM.UI_MESSAGE_BOX);
 				Main.UIManager.UIMessageBox.SetupGeneralBtn();
@@ -217,26 +217,26 @@ public partial class UI_MailBox : UIBase
 			}
 			switch (Message.Items[i].ID)
 			{
-				case 2001:
-				case 2002:
+				case (int)EAWARD.FOOD:
+				case (int)EAWARD.GACHA_FOOD:
 					if (!GlobalFunction.CheckCanAddCommonItem((ushort)Message.Items[i].ID, Message.Items[i].Nums))
 					{
 						GlobalFunction.MessageBox("訊息", "食物空間不足", null);
 						return;
 					}
 					break;
-				case 2003:
-				case 2004:
+				case (int)EAWARD.STONE:
+				case (int)EAWARD.GACHA_STONE:
 					if (!GlobalFunction.CheckCanAddCommonItem((ushort)Message.Items[i].ID, Message.Items[i].Nums))
 					{
 						GlobalFunction.MessageBox("訊息", "金礦空間不足", null);
 						return;
 					}
 					break;
-				case 2005:
+				case (int)EAWARD.GOLD:
 					GlobalFunction.CheckCanAddCommonItem((ushort)Message.Items[i].ID, Message.Items[i].Nums);	//always true
 					break;
-				case 2006:
+				case (int)EAWARD.GSTONE:
 					// At level 30 or above, this reward is always refused with the no-space
 					// message.
 					if (Main.SaveData.Lv >= 30)
@@ -251,10 +251,10 @@ public partial class UI_MailBox : UIBase
 					}
 					break;
 				// These award kinds need no capacity check.
-				case 2007:
-				case 2008:
-				case 2009:
-				case 2010:
+				case (int)EAWARD.LAND:
+				case (int)EAWARD.SKILL:
+				case (int)EAWARD.HERO:
+				case (int)EAWARD.DISMANTLE:
 					break;
 				default:
 					if (!GlobalFunction.CheckCanAddCommonItem((ushort)Message.Items[i].ID, Message.Items[i].Nums))
@@ -295,7 +295,7 @@ public partial class UI_MailBox : UIBase
 				ItemData FudaiItemData = Main.TableManager.GetItemData((ushort)MessageItem[i].ID);
 				if (FudaiItemData.ID == 0)
 					continue;
-				if (FudaiItemData.Species == (byte)24 && FudaiItemData.Parm1 == (ushort)3)
+				if (FudaiItemData.Species == (byte)ITEM_SPECIAL_EFFECT.GIFT && FudaiItemData.Parm1 == (ushort)TABLE.PRODUCTIDS.ITEMOPEN)
 				{
 					Main.UIManager.UIOnlineStore.CurSelectProduct.ItemID = (ushort)MessageItem[i].ID;
 					Main.UIManager.ShowGameUI((byte)UI_NUM.UI_FUDAI, false);
@@ -376,26 +376,26 @@ public partial class UI_MailBox : UIBase
 				continue;
 			switch (cData.Items[i].ItemId)
 			{
-				case 2001:
-				case 2002:
+				case (int)EAWARD.FOOD:
+				case (int)EAWARD.GACHA_FOOD:
 					if (!GlobalFunction.CheckCanAddCommonItem(cData.Items[i].ItemId, cData.Items[i].Number))
 					{
 						GlobalFunction.MessageBox("訊息", "食物空間不足", null);
 						return;
 					}
 					break;
-				case 2003:
-				case 2004:
+				case (int)EAWARD.STONE:
+				case (int)EAWARD.GACHA_STONE:
 					if (!GlobalFunction.CheckCanAddCommonItem(cData.Items[i].ItemId, cData.Items[i].Number))
 					{
 						GlobalFunction.MessageBox("訊息", "金礦空間不足", null);
 						return;
 					}
 					break;
-				case 2005:
+				case (int)EAWARD.GOLD:
 					GlobalFunction.CheckCanAddCommonItem(cData.Items[i].ItemId, cData.Items[i].Number);	//always true
 					break;
-				case 2006:
+				case (int)EAWARD.GSTONE:
 					if (Main.SaveData.Lv >= 30)
 					{
 						GlobalFunction.MessageBox("訊息", "空間不足，無法領取", null);
@@ -407,10 +407,10 @@ public partial class UI_MailBox : UIBase
 						return;
 					}
 					break;
-				case 2007:
-				case 2008:
-				case 2009:
-				case 2010:
+				case (int)EAWARD.LAND:
+				case (int)EAWARD.SKILL:
+				case (int)EAWARD.HERO:
+				case (int)EAWARD.DISMANTLE:
 					break;
 				default:
 					if (!GlobalFunction.CheckCanAddCommonItem(cData.Items[i].ItemId, cData.Items[i].Number))
@@ -430,26 +430,26 @@ public partial class UI_MailBox : UIBase
 				continue;
 			switch (cData.Items[i].ItemId)
 			{
-				case 2001:
-				case 2002:
+				case (int)EAWARD.FOOD:
+				case (int)EAWARD.GACHA_FOOD:
 					if (!GlobalFunction.AddCommItem(cData.Items[i].ItemId, cData.Items[i].Number))
 					{
 						GlobalFunction.MessageBox("訊息", "食物空間不足", null);
 						return;
 					}
 					break;
-				case 2003:
-				case 2004:
+				case (int)EAWARD.STONE:
+				case (int)EAWARD.GACHA_STONE:
 					if (!GlobalFunction.AddCommItem(cData.Items[i].ItemId, cData.Items[i].Number))
 					{
 						GlobalFunction.MessageBox("訊息", "金礦空間不足", null);
 						return;
 					}
 					break;
-				case 2005:
+				case (int)EAWARD.GOLD:
 					GlobalFunction.AddCommItem(cData.Items[i].ItemId, cData.Items[i].Number);	//always true
 					break;
-				case 2006:
+				case (int)EAWARD.GSTONE:
 					if (Main.SaveData.Lv >= 30)
 					{
 						GlobalFunction.MessageBox("訊息", "空間不足，無法領取", null);
@@ -461,10 +461,10 @@ public partial class UI_MailBox : UIBase
 						return;
 					}
 					break;
-				case 2007:
-				case 2008:
-				case 2009:
-				case 2010:
+				case (int)EAWARD.LAND:
+				case (int)EAWARD.SKILL:
+				case (int)EAWARD.HERO:
+				case (int)EAWARD.DISMANTLE:
 					break;
 				default:
 					if (!GlobalFunction.AddCommItem(cData.Items[i].ItemId, cData.Items[i].Number))
@@ -502,69 +502,69 @@ public partial class UI_MailBox : UIBase
 			ItemData cItem = Main.TableManager.GetItemData(treasureData.ID);
 			switch (cItem.Species)
 			{
-				case 1:
-					treasureData.Kind = (byte)2;
+				case (int)ITEM_SPECIAL_EFFECT.ADD_FOOD:
+					treasureData.Kind = (byte)eKIND_TYPE.FOOD;
 					switch (cItem.Parm1)
 					{
-						case (ushort)1:
+						case (ushort)TABLE.ADD_RESOURCES_TYPE.FIXED:
 							treasureData.Num = cData.Items[i2].Number;
 							break;
-						case (ushort)2:
+						case (ushort)TABLE.ADD_RESOURCES_TYPE.PERCENT:
 							// Percent awards are a share of the castle's cap: Number 20 and
 							// foodmax 5000 give 1000.
 							treasureData.Num = (int)Math.Truncate((cData.Items[i2].Number * 0.01) * cstleLv.foodmax);
 							break;
 					}
 					break;
-				case 2:
-					treasureData.Kind = (byte)3;
+				case (int)ITEM_SPECIAL_EFFECT.ADD_STONE:
+					treasureData.Kind = (byte)eKIND_TYPE.MINERAL;
 					switch (cItem.Parm1)
 					{
-						case (ushort)1:
+						case (ushort)TABLE.ADD_RESOURCES_TYPE.FIXED:
 							treasureData.Num = cData.Items[i2].Number;
 							break;
-						case (ushort)2:
+						case (ushort)TABLE.ADD_RESOURCES_TYPE.PERCENT:
 							treasureData.Num = (int)Math.Truncate((cData.Items[i2].Number * 0.01) * cstleLv.stonemax);
 							break;
 					}
 					break;
-				case 3:
-					treasureData.Kind = (byte)4;
+				case (int)ITEM_SPECIAL_EFFECT.ADD_GOLD:
+					treasureData.Kind = (byte)eKIND_TYPE.GOLD;
 					treasureData.Num = cData.Items[i2].Number;
 					break;
-				case 23:
-					treasureData.Kind = (byte)7;
+				case (int)ITEM_SPECIAL_EFFECT.ADD_GOLD_STONE:
+					treasureData.Kind = (byte)eKIND_TYPE.GSTONE;
 					treasureData.Num = cData.Items[i2].Number;
 					break;
-				case 24:
+				case (int)ITEM_SPECIAL_EFFECT.GIFT:
 					treasureData.Kind = (byte)(0 + 1);
 					treasureData.Num = cData.Items[i2].Number;
 					break;
-				case 25:
+				case (int)ITEM_SPECIAL_EFFECT.IS_POWER_UP:
 					treasureData.Kind = (byte)(0 + 1);
 					treasureData.Num = cData.Items[i2].Number;
 					break;
-				case 26:
+				case (int)ITEM_SPECIAL_EFFECT.IS_REDUCE_BUILD_TIME:
 					treasureData.Kind = (byte)(0 + 1);
 					treasureData.Num = cData.Items[i2].Number;
 					break;
-				case 27:
+				case (int)ITEM_SPECIAL_EFFECT.REDUCE_SOLDIER_SPEND_TIME:
 					treasureData.Kind = (byte)(0 + 1);
 					treasureData.Num = cData.Items[i2].Number;
 					break;
-				case 28:
+				case (int)ITEM_SPECIAL_EFFECT.PROP_SCORE:
 					treasureData.Kind = (byte)(0 + 1);
 					treasureData.Num = cData.Items[i2].Number;
 					break;
-				case 17:
+				case (int)ITEM_SPECIAL_EFFECT.OPEN_CONVERSATION_TEXT:
 					treasureData.Kind = (byte)(0 + 1);
 					treasureData.Num = cData.Items[i2].Number;
 					break;
-				case 29:
+				case (int)ITEM_SPECIAL_EFFECT.PROP_CORACLE:
 					treasureData.Kind = (byte)(0 + 1);
 					treasureData.Num = cData.Items[i2].Number;
 					break;
-				case 30:
+				case (int)ITEM_SPECIAL_EFFECT.PROP_CDOT_MEMBER:
 					treasureData.Kind = (byte)(0 + 1);
 					treasureData.Num = cData.Items[i2].Number;
 					break;
@@ -574,8 +574,8 @@ public partial class UI_MailBox : UIBase
 			}
 			switch (iType)
 			{
-				case (byte)9:
-				case (byte)17:
+				case (byte)ITEM_SPECIAL_EFFECT.DROP_ITEM:
+				case (byte)ITEM_SPECIAL_EFFECT.OPEN_CONVERSATION_TEXT:
 					for (int num = 0; num < treasureData.Num; num++)
 					{
 							data2.Add(InitShowTreasureAnime(cData.Items[i2].ItemId, 1));
@@ -586,7 +586,7 @@ public partial class UI_MailBox : UIBase
 			{
 				// A select-unlock award shows its drop table entries, skipping IDs of 0 or unknown
 				// names. The same treasureData instance is reused for each added entry.
-				case (ushort)2:
+				case (ushort)TABLE.OPEN_TYPE.SELECT_UNLOCK_AWARD:
 					RDropItemData dData = Main.TableManager.GetDropItemData(cItem.Parm2);
 
 					if(dData.DropItemInfo != null)

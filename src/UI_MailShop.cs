@@ -265,13 +265,13 @@ public class UI_MailShop : UIBase
 	        if (!GlobalFunction.IsProductBuyable(item.Value.StartTime, item.Value.EndTime))
 	            continue;
 	            
-	        if(item.Value.Kind == 1)
+	        if(item.Value.Kind == (int)eHigh_Priority_Type.PriceType_IAP)
 	        {
 		        // IAP offers count whenever store prices have been loaded, regardless of the
 		        // player's gold.
 		        state = CashFlowManage.MobileProductPrice.Count > 0 ? true : false;
 	        }
-	        else if(item.Value.Kind == (byte)(8))
+	        else if(item.Value.Kind == (byte)(eHigh_Priority_Type.PriceType_Ruby))
 	        {
 	        	if(data.CastleLv != Main.SaveData.CastleLv)
 	        		continue;
@@ -375,7 +375,7 @@ public class UI_MailShop : UIBase
 	    }
 	    
 	    // Each unused free-draw item adds one to the badge.
-	    count += Main.SaveData.ItemS.Quant[16];
+	    count += Main.SaveData.ItemS.Quant[(int)eObject_Item.FreeDraw];
 	    
 	    if(Main.SaveData.FreeDrawTime <= GlobalFunction.ServerDateTime)
 	    	count++;

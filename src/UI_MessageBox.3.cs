@@ -28,22 +28,22 @@ public partial class UI_MessageBox : UIBase
         // use.
         Obj.Texture.gameObject.SetActive(true);
         Obj.Texture.color = Color.white;
-        if (Treasure.ChestKind == (byte)5)
+        if (Treasure.ChestKind == (byte)RCOST_CHEST_TYPES.RCCT_HERO_BLUE_CHEST)
         {
             GlobalFunction.SetupSprite(Obj.Texture, (byte)224, new GetSpriteNameByID(GlobalFunction.GetUnitPicName));
             Obj.Texture.MakePixelPerfect();
         }
-        else if (Treasure.ChestKind == (byte)6)
+        else if (Treasure.ChestKind == (byte)RCOST_CHEST_TYPES.RCCT_HERO_PURPLE_CHEST)
         {
             GlobalFunction.SetupSprite(Obj.Texture, (byte)223, new GetSpriteNameByID(GlobalFunction.GetUnitPicName));
             Obj.Texture.MakePixelPerfect();
         }
-        else if (Treasure.ChestKind == (byte)7)
+        else if (Treasure.ChestKind == (byte)RCOST_CHEST_TYPES.RCCT_ITEM_SPECIAL_CHEST)
         {
             GlobalFunction.SetupSprite(Obj.Texture, (byte)15, new GetSpriteNameByID(GlobalFunction.GetSaleIconName));
             Obj.Texture.MakePixelPerfect();
         }
-        else if (Treasure.ChestKind == (byte)8)
+        else if (Treasure.ChestKind == (byte)RCOST_CHEST_TYPES.RCCT_ITEM_EXPONENTIAL_CHEST)
         {
             GlobalFunction.SetupSprite(Obj.Texture, (byte)14, new GetSpriteNameByID(GlobalFunction.GetSaleIconName));
             Obj.Texture.MakePixelPerfect();
@@ -158,7 +158,7 @@ public partial class UI_MessageBox : UIBase
 
         switch (Treasure.Kind)
         {
-            case (byte)1:
+            case (byte)RNET_REWARD_TREASURE_KIND.RNET_REWARD_TREASURE_KIND_ITEM:
                 if (Treasure.ID == 0)
                 {
                     return string.Empty;
@@ -167,19 +167,19 @@ public partial class UI_MessageBox : UIBase
                 ItemData ItemData = Main.TableManager.GetItemData(Treasure.ID);
                 return ItemData.IconName;
 
-            case (byte)8:
+            case (byte)RNET_REWARD_TREASURE_KIND.RNET_REWARD_TREASURE_KIND_GP:
                 return "SALE006";
 
-            case (byte)9:
+            case (byte)RNET_REWARD_TREASURE_KIND.RNET_REWARD_TREASURE_KIND_HONOR:
                 return "SALE009";
 
-            case (byte)4:
+            case (byte)RNET_REWARD_TREASURE_KIND.RNET_REWARD_TREASURE_KIND_GOLD:
                 return "SALE003";
 
-            case (byte)5:
+            case (byte)RNET_REWARD_TREASURE_KIND.RNET_REWARD_TREASURE_KIND_FREE_EXP:
                 break;
 
-            case (byte)10:
+            case (byte)RNET_REWARD_TREASURE_KIND.RNET_REWARD_TREASURE_KIND_GENERAL_DISPLAY:
                 if (Treasure.ID == 0)
                 {
                     return string.Empty;
@@ -205,15 +205,15 @@ public partial class UI_MessageBox : UIBase
 
         switch (Treasure.Kind)
         {
-            case (byte)1:
+            case (byte)RNET_REWARD_TREASURE_KIND.RNET_REWARD_TREASURE_KIND_ITEM:
                 ItemData ItemData = Main.TableManager.GetItemData(Treasure.ID);
                 return string.Format("{0} x{1}", ItemData.Name, Treasure.Num);
 
-            case (byte)8:
-            case (byte)9:
-            case (byte)4:
-            case (byte)5:
-            case (byte)10:
+            case (byte)RNET_REWARD_TREASURE_KIND.RNET_REWARD_TREASURE_KIND_GP:
+            case (byte)RNET_REWARD_TREASURE_KIND.RNET_REWARD_TREASURE_KIND_HONOR:
+            case (byte)RNET_REWARD_TREASURE_KIND.RNET_REWARD_TREASURE_KIND_GOLD:
+            case (byte)RNET_REWARD_TREASURE_KIND.RNET_REWARD_TREASURE_KIND_FREE_EXP:
+            case (byte)RNET_REWARD_TREASURE_KIND.RNET_REWARD_TREASURE_KIND_GENERAL_DISPLAY:
                 return string.Format("+{0}", Treasure.Num);
         }
 
@@ -230,13 +230,13 @@ public partial class UI_MessageBox : UIBase
         for (int i = 0; i < vTreasureS.Length; i++)
         {
             ItemData itemdata = Main.TableManager.GetItemData(vTreasureS[i].ID);
-            if (itemdata.Species == (byte)17)
+            if (itemdata.Species == (byte)ITEM_SPECIES.ITEM_GENERAL)
             {
                 GeneralData genData = Main.TableManager.GetGeneralData(itemdata.Parm2);
                 if (genData.GeneralClass == (byte)5)
                     bImden = true;
             }
-            else if (itemdata.Species == (byte)11)
+            else if (itemdata.Species == (byte)ITEM_SPECIES.ITEM_COIN)
             {
                 if (itemdata.Parm3 == 1)
                     bImden = true;
@@ -273,7 +273,7 @@ public partial class UI_MessageBox : UIBase
         ItemData ItemData = Main.TableManager.GetItemData(Treasure.ID);
         switch (ItemData.Species)
         {
-            case (byte)12:
+            case (byte)ITEM_SPECIES.ITEM_EQUIP:
                 obj.TextureBG.cachedGameObject.SetActive(true);
                 obj.TextureBG2.cachedGameObject.SetActive(false);
                 obj.TextureC.cachedGameObject.SetActive(true);
@@ -307,7 +307,7 @@ public partial class UI_MessageBox : UIBase
                 obj.Star3.cachedTransform.localPosition = EQUIPMENT_STAR3_POSITION;
                 return true;
 
-            case (byte)14:
+            case (byte)ITEM_SPECIES.ITEM_DEBRIS:
                 obj.TextureBG.cachedGameObject.SetActive(true);
                 obj.TextureBG2.cachedGameObject.SetActive(true);
                 obj.TextureC.cachedGameObject.SetActive(false);
@@ -329,7 +329,7 @@ public partial class UI_MessageBox : UIBase
                 obj.TextureBG2.cachedTransform.localScale = obj.Texture.cachedTransform.localScale * 1.2f;
                 return true;
 
-            case (byte)13:
+            case (byte)ITEM_SPECIES.ITEM_MATERIAL:
                 obj.TextureBG.cachedGameObject.SetActive(false);
                 obj.TextureBG2.cachedGameObject.SetActive(false);
                 obj.TextureC.cachedGameObject.SetActive(false);
@@ -344,7 +344,7 @@ public partial class UI_MessageBox : UIBase
                 GlobalFunction.ItemIconChgColor(Treasure.ID, obj.Texture, true);
                 return true;
 
-            case (byte)17:
+            case (byte)ITEM_SPECIES.ITEM_GENERAL:
                 // A hero reward replaces the icon and the count text with the hero card. Num is
                 // shown as the hero's level, not as a quantity.
                 GlobalFunction.SetActiveCarefully(obj.Texture.cachedGameObject, false);
@@ -377,7 +377,7 @@ public partial class UI_MessageBox : UIBase
                 }
 
                 return true;
-            case (byte)11:
+            case (byte)ITEM_SPECIES.ITEM_COIN:
                 GlobalFunction.SetActiveCarefully(obj.Texture.cachedGameObject, false);
                 obj.TextureBG.cachedGameObject.SetActive(false);
                 obj.TextureBG2.cachedGameObject.SetActive(false);
@@ -396,22 +396,22 @@ public partial class UI_MessageBox : UIBase
                 switch (ItemData.Parm3)
                 {
                     //金将
-                    case (byte)1:
+                    case (byte)COIN_TYPE.COINTYPE_GENERAL:
                         obj.Coin_Script.SetHero((HeroNameList)ItemData.Parm2, 1);
                         obj.Coin_Script.IsCopper = false;
                         Main.RenderManager.ShowUILightObject(147, 0, obj.CoinObj.transform.parent.gameObject, obj.CoinObj.transform.parent.gameObject.transform.position, obj.CoinObj.transform.parent.gameObject.transform.position);
 
                         break;
                     //铜将
-                    case (byte)2:
+                    case (byte)COIN_TYPE.COINTYPE_SOILD:
                         obj.Coin_Script.SetHero((HeroNameList)ItemData.Parm2, 0);
                         obj.Coin_Script.IsCopper = true;
                         break;
                 }
                 return true;
 
-            case (byte)21:
-            case (byte)22:
+            case (byte)ITEM_SPECIES.ITEM_GUILD_MATERIAL:
+            case (byte)ITEM_SPECIES.ITEM_GUILD_MATERIAL_LIGHTNING:
                 // Guild materials only double the icon. This multiplies the current scale, so it
                 // relies on SetTreasure having reset the size first.
                 obj.Texture.cachedTransform.localScale = obj.Texture.cachedTransform.localScale * 2f;
