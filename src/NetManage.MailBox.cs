@@ -53,7 +53,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)14, (byte)15, ret, msg);
+            NetFailResult((byte)CHANNELID.CHANNEL_MAIL, (byte)NetMsg.msg_ch14.mail_cont, ret, msg);
         }
     }
 
@@ -104,7 +104,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)14, (byte)16, ret, msg);
+            NetFailResult((byte)CHANNELID.CHANNEL_MAIL, (byte)NetMsg.msg_ch14.mail_plzplzplz, ret, msg);
         }
     }
 
@@ -138,7 +138,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)14, 17, ret, msg);
+            NetFailResult((byte)CHANNELID.CHANNEL_MAIL, 17, ret, msg);
         }
     }
 
@@ -243,7 +243,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)14, (byte)18, ret, msg);
+            NetFailResult((byte)CHANNELID.CHANNEL_MAIL, (byte)NetMsg.msg_ch14.mail_result, ret, msg);
         }
     }
 
@@ -270,7 +270,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)14, (byte)19, ret, msg);
+            NetFailResult((byte)CHANNELID.CHANNEL_MAIL, (byte)NetMsg.msg_ch14.mail_seven, ret, msg);
         }
     }
 
@@ -333,7 +333,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)14, (byte)20, ret, msg);
+            NetFailResult((byte)CHANNELID.CHANNEL_MAIL, (byte)NetMsg.msg_ch14.mail_surrender, ret, msg);
         }
     }
 
@@ -376,7 +376,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)14, (byte)21, ret, msg);
+            NetFailResult((byte)CHANNELID.CHANNEL_MAIL, (byte)NetMsg.msg_ch14.msg_fight, ret, msg);
         }
     }
 
@@ -418,7 +418,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)14, (byte)22, ret, msg);
+            NetFailResult((byte)CHANNELID.CHANNEL_MAIL, (byte)NetMsg.msg_ch14.msg_getmp, ret, msg);
         }
     }
 
@@ -441,7 +441,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)14, (byte)23, ret, msg);
+            NetFailResult((byte)CHANNELID.CHANNEL_MAIL, (byte)NetMsg.msg_ch14.msg_getfrend, ret, msg);
         }
     }
 
@@ -491,7 +491,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                             // bSend014_024 is cleared on every failure path, here and below. It
                             // stays set on success.
                             bSend014_024 = false;
-                            NetFailResult((byte)14, (byte)24, ret, msg);
+                            NetFailResult((byte)CHANNELID.CHANNEL_MAIL, (byte)NetMsg.msg_ch14.mail_makejoin, ret, msg);
                             break;
         }
         // Codes 101, 102, 104 and 106 get a message box. The default branch leaves the string
@@ -520,7 +520,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)15, (byte)1, ret, msg);
+            NetFailResult((byte)CHANNELID.CHANNEL_SOCIAL, (byte)NetMsg.msg_ch15.InvitationCon_Tg, ret, msg);
         }
     }
 
@@ -536,7 +536,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)15, (byte)2, ret, msg);
+            NetFailResult((byte)CHANNELID.CHANNEL_SOCIAL, (byte)NetMsg.msg_ch15.InvitationCon_ID, ret, msg);
         }
     }
 
@@ -577,7 +577,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)15, (byte)3, ret, msg);
+            NetFailResult((byte)CHANNELID.CHANNEL_SOCIAL, (byte)NetMsg.msg_ch15.InvitationCon_Tt, ret, msg);
         }
     }
 
@@ -599,7 +599,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)15, (byte)4, ret, msg);
+            NetFailResult((byte)CHANNELID.CHANNEL_SOCIAL, (byte)NetMsg.msg_ch15.msg_getmp2, ret, msg);
         }
     }
 
@@ -646,7 +646,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 GlobalFunction.MessageBox("信件", string.Format("收禮已達每日上限({0}個)", 100));
                 break;
             default:
-                NetFailResult((byte)15, (byte)5, ret, msg);
+                NetFailResult((byte)CHANNELID.CHANNEL_SOCIAL, (byte)NetMsg.msg_ch15.msg_recv, ret, msg);
                 break;
         }
     }
@@ -676,7 +676,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 Main.UIManager.UIKakao.UpdateContent();
                 break;
             default:
-                NetFailResult((byte)15, (byte)6, ret, msg);
+                NetFailResult((byte)CHANNELID.CHANNEL_SOCIAL, (byte)NetMsg.msg_ch15.msg_send, ret, msg);
                 break;
         }
     }
@@ -785,7 +785,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)16, (byte)1, ret, msg);
+            NetFailResult((byte)CHANNELID.CHANNEL_OPENING, (byte)NetMsg.msg_ch16.msg_open, ret, msg);
         }
     }
 }

@@ -329,7 +329,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)3, (byte)6, result, msg);
+            NetFailResult((byte)MsgMainType.Pvp, (byte)ToServer_PVP.PvpFight, result, msg);
         }
     }
 }

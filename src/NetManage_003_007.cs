@@ -52,7 +52,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)3, (byte)7, result, msg);
+            NetFailResult((byte)MsgMainType.Pvp, (byte)ToServer_PVP.PvpRetry, result, msg);
         }
     }
 }

@@ -36,7 +36,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)3, (byte)8, result, msg);
+            NetFailResult((byte)MsgMainType.Pvp, (byte)ToServer_PVP.InterceptReplay, result, msg);
         }
 
     }

@@ -50,7 +50,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)3, (byte)9, result, msg);
+            NetFailResult((byte)MsgMainType.Pvp, (byte)ToServer_PVP.PvpFightRevenge, result, msg);
         }
     }
 }

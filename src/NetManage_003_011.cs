@@ -18,13 +18,13 @@ public partial class NetManage : MobileNetBase, IGameReStart
             byte subMsgID = msg.ReadByte();
             switch (subMsgID)
             {
-                case (byte)1:
+                case (byte)SubMsgID.Misc_Retrieve:
 
                     // Only the retrieve kind is stored; no screen refresh happens here.
                     Main.UIManager.UIRetrieve.RetrieveKind = msg.ReadByte();
 
                     break;
-                case (byte)2:
+                case (byte)SubMsgID.Misc_RetrieveAction:
 
                     Main.UIManager.UIRetrieve.GoldRefund = msg.ReadInt();
                     Main.UIManager.UIRetrieve.FoodRefund = msg.ReadInt();
@@ -38,7 +38,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)3, (byte)11, result, msg);
+            NetFailResult((byte)MsgMainType.Pvp, (byte)ToServer_PVP.Misc_Retrieve, result, msg);
         }
     }
 }

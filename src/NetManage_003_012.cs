@@ -111,7 +111,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)3, (byte)12, result, msg);
+            NetFailResult((byte)MsgMainType.Pvp, (byte)ToServer_PVP.Misc_Challenge, result, msg);
         }
     }
 }

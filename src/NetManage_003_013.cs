@@ -318,7 +318,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)3, (byte)13, result, msg);
+            NetFailResult((byte)MsgMainType.Pvp, (byte)ToServer_PVP.Misc_ChallengeResult, result, msg);
         }
     }
 }

@@ -57,7 +57,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)3, (byte)14, result, msg);
+            NetFailResult((byte)MsgMainType.Pvp, (byte)ToServer_PVP.ExploreReward, result, msg);
         }
     }
 }

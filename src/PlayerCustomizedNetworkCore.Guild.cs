@@ -265,7 +265,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         else
         {
             // On failure, the rest of the message is passed to the shared failure handler.
-            NetFailResult(16, 2, type2, msg);
+            NetFailResult((int)Protocol.Equipment, (int)EquipmentMsg.EquipmentOpResult, type2, msg);
         }
     }
 
@@ -316,7 +316,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult(16, 3, result, msg);
+            NetFailResult((int)Protocol.Equipment, (int)EquipmentMsg.AssignGeneralOpResult, result, msg);
         }
     }
 
@@ -356,7 +356,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                     Main.SaveData.Gold -= Main.TableManager.GetParm(74).N4 * (Mathf.Abs(workTimes - Main.SaveData.GeneralBag.Morale));                    
                     Main.UIManager.UIGeneral.UpdateContent();
 
-                    this.RunDelegate(16, 4);
+                    this.RunDelegate((int)Protocol.Equipment, (int)EquipmentMsg.AddMoralByCurrencyNoteResult);
                     break;
             }
 
@@ -365,7 +365,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult(16, 4, result, msg);
+            NetFailResult((int)Protocol.Equipment, (int)EquipmentMsg.AddMoralByCurrencyNoteResult, result, msg);
         }
     }
 
@@ -422,7 +422,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
             // runs only for codes it does not handle.
             default:
                 if (!RcvResult_017(result))
-                    NetFailResult(17, 1, result, msg);
+                    NetFailResult((int)Protocol.Guild, (int)GuildMsg.CreateGuildResult, result, msg);
                 break;
         }        
     }
@@ -437,7 +437,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 // The new name is read to consume it from the buffer, but it is not stored here.
                 Name = msg.ReadStringByByte();
  
-                this.RunDelegate(17, 2);
+                this.RunDelegate((int)Protocol.Guild, (int)GuildMsg.AlterGuildNameResult);
                 break;
             case 1:
                 SendMsg_017_012();
@@ -452,7 +452,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
 
             default:
                 if (!RcvResult_017(result))
-                    NetFailResult(17, 2, result, msg);
+                    NetFailResult((int)Protocol.Guild, (int)GuildMsg.AlterGuildNameResult, result, msg);
                 break;
         }       
     }
@@ -484,7 +484,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 break;
             default:
                 if (!RcvResult_017(result))
-                    NetFailResult(17, 3, result, msg);
+                    NetFailResult((int)Protocol.Guild, (int)GuildMsg.SearchGuildResult, result, msg);
                 break;
         }
     }
@@ -512,7 +512,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 break;
             default:
                 if (!RcvResult_017(result))
-                    NetFailResult(17, 4, result, msg);
+                    NetFailResult((int)Protocol.Guild, (int)GuildMsg.JoinGuildResult, result, msg);
                 break;
         }      
     }
@@ -529,7 +529,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         else
         {   
             if (!RcvResult_017(result))
-                NetFailResult(17, 5, result, msg);
+                NetFailResult((int)Protocol.Guild, (int)GuildMsg.LeaveGuildResult, result, msg);
         }
     }
 
@@ -544,7 +544,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         else
         {
             if (!RcvResult_017(result))
-                NetFailResult(17, 6, result, msg);
+                NetFailResult((int)Protocol.Guild, (int)GuildMsg.ManageGuildResult, result, msg);
         }
     }
 
@@ -562,7 +562,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         else
         {
             if (!RcvResult_017(result))
-                NetFailResult(17, 7, result, msg);
+                NetFailResult((int)Protocol.Guild, (int)GuildMsg.SendGoldToPresidentResult, result, msg);
         }            
     }
 
@@ -590,7 +590,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         else
         {   
             if (!RcvResult_017(result))
-                NetFailResult(17, 8, result, msg);
+                NetFailResult((int)Protocol.Guild, (int)GuildMsg.InviteGuildResult, result, msg);
         }
     }
 
@@ -605,7 +605,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         else
         {
             if (!RcvResult_017(result))
-                NetFailResult(17, 9, result, msg);
+                NetFailResult((int)Protocol.Guild, (int)GuildMsg.JoinOrKickGuildResult, result, msg);
         }
     }
 
@@ -632,7 +632,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 break;
             default:
                 if (!RcvResult_017(result))
-                    NetFailResult(17, 10, result, msg);
+                    NetFailResult((int)Protocol.Guild, (int)GuildMsg.GetGlobalGuildMsgResult, result, msg);
                 break;
         }
     }
@@ -650,16 +650,16 @@ public partial class NetManage : MobileNetBase, IGameReStart
                     msgs.Deserialize(msg);
                     g.Add(msgs);
                 }
-                this.RunDelegate(17, 11, g);
+                this.RunDelegate((int)Protocol.Guild, (int)GuildMsg.GetGuildMsgResult, g);
                 break;
             // "No guild" and "no message" are passed to the delegate as the result code instead of
             // a list.
             case 1:    // no guild
             case 2:    // no message.
-                this.RunDelegate(17, 11, result);
+                this.RunDelegate((int)Protocol.Guild, (int)GuildMsg.GetGuildMsgResult, result);
                 break;
             default:
-                NetFailResult(17, 11, result, msg);
+                NetFailResult((int)Protocol.Guild, (int)GuildMsg.GetGuildMsgResult, result, msg);
                 break;
         }
     }
@@ -676,19 +676,19 @@ public partial class NetManage : MobileNetBase, IGameReStart
 
             Main.SaveData.GuildInfo = guildInfo;
 
-            this.RunDelegate(17, 12, guildInfo);
+            this.RunDelegate((int)Protocol.Guild, (int)GuildMsg.GetGuildInfoResult, guildInfo);
             // Returning here skips the error branches below.
             return;
         }
         else if (result == 1)
         {
             // 彈跳訊息
-            this.RunDelegate(17, 12);
+            this.RunDelegate((int)Protocol.Guild, (int)GuildMsg.GetGuildInfoResult);
         }
         else
         {
             if (!RcvResult_017(result))
-                NetFailResult(17, 12, result, msg);
+                NetFailResult((int)Protocol.Guild, (int)GuildMsg.GetGuildInfoResult, result, msg);
         }
     }
 
@@ -714,7 +714,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         else
         {
             if (!RcvResult_017(result))
-                NetFailResult(17, 13, result, msg);
+                NetFailResult((int)Protocol.Guild, (int)GuildMsg.ReadyToGuildBattleResult, result, msg);
         }
     }
 
@@ -741,7 +741,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         {
 
             if (!RcvResult_017(result))
-                NetFailResult(17, 12, result, msg);
+                NetFailResult((int)Protocol.Guild, (int)GuildMsg.GetGuildInfoResult, result, msg);
         }
     }
 
@@ -756,7 +756,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult(17, 15, result, msg);
+            NetFailResult((int)Protocol.Guild, (int)GuildMsg.GetGuildInfoByGlobalChatResult, result, msg);
         }
     }
 
@@ -843,7 +843,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 MainSceneManager.kindRefresh = (int)MainSceneManager.RefreshKind.None;
             }
 
-            this.RunDelegate(17, 17, passive);
+            this.RunDelegate((int)Protocol.Guild, (int)GuildMsg.GetGuildAllSkillInfoResult, passive);
         }
     }
 
@@ -881,7 +881,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
 
                     Main.SaveData.GuildInfo.Base.UpdateSkillInfo(SkillIdx, skillInfo);
 
-                    this.RunDelegate(17, 18, (ushort)SkillIdx);
+                    this.RunDelegate((int)Protocol.Guild, (int)GuildMsg.LevelUpGuildSkillResult, (ushort)SkillIdx);
                     break;
                 }
             // On Over, only the remaining dragon soul follows, and the upgrade is reported as
@@ -1001,7 +1001,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
             GlobalFunction.MessageBox(rewardData.TreasureS, false, true, false, () =>
             {
                 Main.UIManager.UIGuildInfo.RefreshResourceBar();
-                RunDelegate(17, 31);
+                RunDelegate((int)Protocol.Guild, (int)GuildMsg.GuildActDragonCandyChangeResult);
             }, "恭喜獲得其他會員分享的龍魂");
         }
     }
@@ -1065,7 +1065,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult(17, 32, code, msg);
+            NetFailResult((int)Protocol.Guild, (int)GuildMsg.GetGuildBossResult, code, msg);
         }
     }
     void RcvMsg_017_033(ByteArrayBuffer msg)
@@ -1095,7 +1095,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult(17, 33, code, msg);
+            NetFailResult((int)Protocol.Guild, (int)GuildMsg.GetGuildStoryReplayInfoResult, code, msg);
         }
     }
     #endregion

@@ -1817,7 +1817,7 @@ public class UI_GuildInfo : UIBase
 
         // The response handler is registered through SetMsgAction and ActionAfterRcv before the
         // request is sent, so the reply for this control id runs the closure below.
-        GlobalFunction.SetMsgAction((byte)17, (byte)17);
+        GlobalFunction.SetMsgAction((byte)ePACKET_ID.UPSERVER_CTRL, (byte)eUPSERVER_CTRL.Guild);
         Main.NetManage.ActionAfterRcv = (object obj) =>
         {
             RDBSkillInfo[] SkillArray;
@@ -2420,7 +2420,7 @@ public class UI_GuildInfo : UIBase
         // removed.
         if (DragonAct != 0) Btn_Alchemy_Full.onClick = null;
 
-        GlobalFunction.SetMsgAction((byte)17, (byte)31);
+        GlobalFunction.SetMsgAction((byte)ePACKET_ID.UPSERVER_CTRL, (byte)eUPSERVER_CTRL.f17_GUILD_ALCHEMY);
         // The reply redraws the whole panel by calling this method again.
         Main.NetManage.ActionAfterRcv = (object vObj) =>
         {
@@ -2448,7 +2448,7 @@ public class UI_GuildInfo : UIBase
                 // Step 0 sends only the name check. The reply moves the flow to step 1, and the
                 // confirm button then needs an intro of at least 10 characters.
                 if (Input_C_Name.text == string.Empty) return;
-                GlobalFunction.SetMsgAction((byte)17, (byte)2);
+                GlobalFunction.SetMsgAction((byte)ePACKET_ID.UPSERVER_CTRL, (byte)eUPSERVER_CTRL.f17_GUILD_NAME_CHECK);
                 Main.NetManage.ActionAfterRcv = (object vObj) =>
                 {
                     CreateGuildProcess = 1;
@@ -2469,7 +2469,7 @@ public class UI_GuildInfo : UIBase
                 // itself through CreateGuild_By_Money.
                 if (ChkCreateGuildCondition())
                 {
-                    GlobalFunction.SetMsgAction((byte)17, (byte)1);
+                    GlobalFunction.SetMsgAction((byte)ePACKET_ID.UPSERVER_CTRL, (byte)eUPSERVER_CTRL.f17_GUILD_CREATE);
                     Main.NetManage.ActionAfterRcv = (object vObj) =>
                     {
                         // The reply carries the new guild record. Storing it before CheckGuild
@@ -2692,7 +2692,7 @@ public class UI_GuildInfo : UIBase
         {
             // Resetting to page 0 makes the reply rebuild the whole list instead of merging.
             MessageNo = 0;
-            GlobalFunction.SetMsgAction((byte)17, (byte)11);
+            GlobalFunction.SetMsgAction((byte)ePACKET_ID.UPSERVER_CTRL, (byte)eUPSERVER_CTRL.f17_GUILD_CHAT);
             Main.NetManage.ActionAfterRcv = (object vObj) =>
             {
                 if (vObj is List<RNet_GuildMessage>)
