@@ -5378,7 +5378,7 @@ public class BeginerManage : IGameReStart
         this.isLock = isLock;
         this._NowDoStep = Step;
         switch (missionId) {
-            case 112:
+            case TechID_Ref.EnemyOne_ReadyBoom:
                 switch ((BeginerStepIDType)Step) {
                     case BeginerStepIDType.Education1Step1:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);
@@ -5391,7 +5391,7 @@ public class BeginerManage : IGameReStart
                         Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                         break;
                 } break;
-            case 113:
+            case TechID_Ref.EnemyOne_CriMerry:
              switch ((BeginerStepIDType)Step) {
                     case BeginerStepIDType.Education1Step1:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);
@@ -5404,7 +5404,7 @@ public class BeginerManage : IGameReStart
                         Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                         break;
              } break;
-            case 114:
+            case TechID_Ref.EnemyOne_CallMoreMerry:
              switch ((BeginerStepIDType)Step) {
                     case BeginerStepIDType.Education1Step1:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);
@@ -5417,7 +5417,7 @@ public class BeginerManage : IGameReStart
                         Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                         break;
              } break;
-            case 115:
+            case TechID_Ref.EnemyOne_TotalBEBOboom1:
              switch ((BeginerStepIDType)Step) {
                     case BeginerStepIDType.Education1Step1:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);
@@ -5430,7 +5430,7 @@ public class BeginerManage : IGameReStart
                         Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                         break;
              } break;
-            case 116:
+            case TechID_Ref.EnemyTwo_Crialive:
                 switch ((BeginerStepIDType)Step) {
                     case BeginerStepIDType.Education1Step1:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);
@@ -5443,7 +5443,7 @@ public class BeginerManage : IGameReStart
                         Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                         break;
                 } break;
-            case 117:
+            case TechID_Ref.EnemyTwo_TotalBEBOboom1:
                 switch ((BeginerStepIDType)Step) {
                     case BeginerStepIDType.Education1Step1:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);
@@ -5464,7 +5464,7 @@ public class BeginerManage : IGameReStart
                         Main.UIManager.UIMenuList.ReSetBattleList();
                         break;
                 } break;
-            case 118:
+            case TechID_Ref.EnemyThree_TotalBEBOboom2:
                 switch ((BeginerStepIDType)Step) {
                     case BeginerStepIDType.Education1Step1:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);
@@ -5477,7 +5477,7 @@ public class BeginerManage : IGameReStart
                         Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                         break;
                 } break;
-            case 119:
+            case TechID_Ref.EnemyTwo_TotalBEBOboom2:
                 switch ((BeginerStepIDType)Step) {
                     case BeginerStepIDType.Education1Step1:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);

@@ -861,21 +861,21 @@ public partial class FightDataManage : IGameReStart
             // step.
             if (Main.BeginerManager.BeginerCheck(99))
             {
-                if (Main.BeginerManager.BeginerCheck(330))
+                if (Main.BeginerManager.BeginerCheck(BeginnerManager.Status.BeginerCheck1))
                 {
-                    Main.BeginerManager.BeginerDo(330, false);
+                    Main.BeginerManager.BeginerDo(BeginnerManager.Status.BeginerCheck1, false);
                 }
-                else if (Main.BeginerManager.BeginerCheck(331))
+                else if (Main.BeginerManager.BeginerCheck(BeginnerManager.Status.BeginerCheck2))
                 {
-                    Main.BeginerManager.BeginerDo(330, false);
+                    Main.BeginerManager.BeginerDo(BeginnerManager.Status.BeginerCheck1, false);
                 }
-                else if (Main.BeginerManager.BeginerCheck(332))
+                else if (Main.BeginerManager.BeginerCheck(BeginnerManager.Status.BeginerSiegeEx))
                 {
-                    Main.BeginerManager.BeginerDo(330, false);
+                    Main.BeginerManager.BeginerDo(BeginnerManager.Status.BeginerCheck1, false);
                 }
-                else if (Main.BeginerManager.BeginerCheck(333))
+                else if (Main.BeginerManager.BeginerCheck(BeginnerManager.Status.BeginerCheck3))
                 {
-                    Main.BeginerManager.BeginerDo(330, false);
+                    Main.BeginerManager.BeginerDo(BeginnerManager.Status.BeginerCheck1, false);
                 }
             }
         }

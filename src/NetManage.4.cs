@@ -919,7 +919,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
             // step is active.
             if (isWin)
             {
-                if (Main.BeginerManager.BeginerCheck(322) && mission_idx <= 5)
+                if (Main.BeginerManager.BeginerCheck(BeginerCondition.eSolveFoodProduce) && mission_idx <= 5)
                     Main.FightDataManager.MakeBestFightResult();
 
                 Main.SaveData.SetMissionPassed(mission_idx);

@@ -309,9 +309,9 @@ public partial class NetManage : MobileNetBase, IGameReStart {
 
                 // Until the first troop upgrade mission has passed, a successful upgrade completes
                 // both troop tutorial talks.
-                if (!Main.SaveData.Beginer.Pass(31)) {
-                    Main.BeginerManager.BeginerFinish(307, new object[] { });
-                    Main.BeginerManager.BeginerFinish(308, new object[] { });
+                if (!Main.SaveData.Beginer.Pass((int)FixedMission.TroopSLv001)) {
+                    Main.BeginerManager.BeginerFinish((int)BeginnerTalk.Troop001, new object[] { });
+                    Main.BeginerManager.BeginerFinish((int)BeginnerTalk.Troop002, new object[] { });
                 }
 
                 Main.NetManage.SendMsg_004_008();
@@ -559,11 +559,11 @@ public partial class NetManage : MobileNetBase, IGameReStart {
 
             // Tech_2 is finished only while its check still holds, so repeating this reply does
             // not finish it twice.
-            if (Main.BeginerManager.BeginerCheck(305)) {
-                Main.BeginerManager.BeginerFinish(305);
+            if (Main.BeginerManager.BeginerCheck((int)BeginnerTalk.Tech_2)) {
+                Main.BeginerManager.BeginerFinish((int)BeginnerTalk.Tech_2);
             }
-            if (Main.BeginerManager.BeginerCheck(304) && Main.BeginerManager.BeginerCheck(306)) {
-                Main.BeginerManager.BeginerDo(306);
+            if (Main.BeginerManager.BeginerCheck((int)BeginnerTalk.EducationUnlock) && Main.BeginerManager.BeginerCheck((int)BeginnerTalk.Tech_5_17)) {
+                Main.BeginerManager.BeginerDo((int)BeginnerTalk.Tech_5_17);
             }
 
             if (isDiamondUpgrade == (byte)1) {

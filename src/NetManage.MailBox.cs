@@ -38,9 +38,9 @@ public partial class NetManage : MobileNetBase, IGameReStart
             Main.UIManager.UIMailBox.TabUnitTable(UI_MailBox.TabTypes.Alliance);
 
             //---
-            if (Main.BeginerManager.BeginerCheck(323))
+            if (Main.BeginerManager.BeginerCheck(BeginerHandlingKind.Alliance_Donate))
             {
-                Main.BeginerManager.BeginerDo(323, true);
+                Main.BeginerManager.BeginerDo(BeginerHandlingKind.Alliance_Donate, true);
             }
             // Only member 40 clears the helper point flag and asks for the alliance info again.
             // The reply, RcvMsg_014_023, replaces the whole Mail save data.
@@ -122,13 +122,13 @@ public partial class NetManage : MobileNetBase, IGameReStart
 
             if (Main.UIManager.UIMailBox != null)
             {
-                if (Main.BeginerManager.BeginerCheck(324))
+                if (Main.BeginerManager.BeginerCheck(BeginerHandlingKind.Alliance_Preview))
                 {
-                    Main.BeginerManager.BeginerFinish(324);
+                    Main.BeginerManager.BeginerFinish(BeginerHandlingKind.Alliance_Preview);
                 }
-                if (Main.BeginerManager.BeginerCheck(325))
+                if (Main.BeginerManager.BeginerCheck(BeginerHandlingKind.Change_Research))
                 {
-                    Main.BeginerManager.BeginerDo(325, true);
+                    Main.BeginerManager.BeginerDo(BeginerHandlingKind.Change_Research, true);
                 }
                 Main.UIManager.UIMailBox.UpdateResources();
             }
@@ -165,10 +165,10 @@ public partial class NetManage : MobileNetBase, IGameReStart
             // Touch input is unlocked and the game status is set back to Main on both the success
             // path and the code 100 path.
             Main.ContralManager.IsLockTouch = false;
-            if (Main.BeginerManager.BeginerCheck(323))
+            if (Main.BeginerManager.BeginerCheck(BeginerHandlingKind.Alliance_Donate))
             {
                 Main.BeginerManager.IsLock = false;
-                Main.BeginerManager.BeginerFinish(323);
+                Main.BeginerManager.BeginerFinish(BeginerHandlingKind.Alliance_Donate);
             }
             //---
             Main.RenderManager.ShowLightObject((ushort)100, (byte)(1), Main.UIManager.UIMailBox.gameObject.transform.position + new Vector3(0, 0, -0.1f), Main.UIManager.UIMailBox.gameObject.transform.position + new Vector3(0, 0, -0.1f), null, Main.UIManager.UIMailBox.gameObject);
@@ -764,11 +764,11 @@ public partial class NetManage : MobileNetBase, IGameReStart
             // reward box is dismissed, and only while that step is active.
             GlobalFunction.MessageBox(_StruggleReward.TreasureS, true, delegate()
                                 {
-                                    if (Main.BeginerManager.BeginerCheck(326))
+                                    if (Main.BeginerManager.BeginerCheck(BeginerHandlingKind.GachaEnd))
                                     {
                                         Main.UIManager.ResetUIAniamtion();
                                         Main.UIManager.CloseGameUI((byte)UI_NUM.UI_FUDAI);
-                                        Main.BeginerManager.BeginerDo(326, true);
+                                        Main.BeginerManager.BeginerDo(BeginerHandlingKind.GachaEnd, true);
                                     }
                                 }, MsgBox_TreasureTypes.Gacha);
 

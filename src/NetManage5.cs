@@ -637,7 +637,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 Main.SaveData.Mail.Alliance.Deserialize_MasterName(msg);
                 // Players who have finished the first intro get an in-place mailbox refresh.
                 // Players still in the tutorial have it closed and advanced instead.
-                if (Main.SaveData.Beginer.Pass(1))
+                if (Main.SaveData.Beginer.Pass(BeginnerTutorial.FirstShowIntro))
                 {
                     if (Main.UIManager.UIMailBox != null && Main.UIManager.UIMailBox.Opened)
                     {
@@ -649,7 +649,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 else
                 {
                     Main.UIManager.CloseGameUI(26);
-                    Main.BeginerManager.BeginerFinish(309);
+                    Main.BeginerManager.BeginerFinish(BeginnerTutorial.FirstFBFriendIntro);
                 }
                 string a = CONSTSTRING.UI_MB_UNTITLED;
                 string b = CONSTSTRING.UI_MAILBOX_ALLIANCE_INVIATION_SUCCESS;
@@ -725,7 +725,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                     {
                         if (Main.UIManager.UIBeginer != null)
                         {
-                            Main.BeginerManager.BeginerFinish(309);
+                            Main.BeginerManager.BeginerFinish(BeginnerTutorial.FirstFBFriendIntro);
                         }
                     };
                     GlobalFunction.MessageBox(a, b, act);
@@ -773,9 +773,9 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 {
                     if (Main.UIManager.UIBeginer != null)
                     {
-                        Main.BeginerManager.BeginerFinish(309);
-                        if (Main.BeginerManager.BeginerCheck(311))       //起始副本過關後
-                            Main.BeginerManager.BeginerDo(311, true);
+                        Main.BeginerManager.BeginerFinish(BeginnerTutorial.FirstFBFriendIntro);
+                        if (Main.BeginerManager.BeginerCheck(BeginnerTutorial.GuildPanelFinish))       //起始副本過關後
+                            Main.BeginerManager.BeginerDo(BeginnerTutorial.GuildPanelFinish, true);
                     }
                 };
 

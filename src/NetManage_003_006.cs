@@ -218,7 +218,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 // Only the first treasure entry decides the beginner step.
                 if (_reward.TreasureS[0].Kind == (byte)1 && Main.BeginerManager.BeginerCheck(303))
                 {
-                    Main.BeginerManager.BeginerFinish(303);
+                    Main.BeginerManager.BeginerFinish(BeginnerEvent.PVPTreasure);
                 }
             }
 

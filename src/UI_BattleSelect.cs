@@ -491,13 +491,13 @@ public class UI_BattleSelect : UIBase
         // 1 to 3 in the accident step and for tech education missions. Every other case turns the
         // battle tab on.
         if (Main.BeginerManager.BeginerCheck(
-                334))
+                (int)ManagementCore.BeginerManage.BeginnerStep.openbattle))
         {
             if (Main.FightDataManager.BattleKind == FightDataManage.Kind.Mission &&
                 Main.FightDataManager.GetMissionID() >= 1 &&
                 Main.FightDataManager.GetMissionID() <= 3 &&
                 Main.BeginerManager.BeginerCheck(
-                    335))
+                    (int)ManagementCore.BeginerManage.BeginnerStep.openaccident))
             {
             }
             else if (GlobalFunction.CheckTechEducationMission(

@@ -558,10 +558,10 @@ public class UI_Equipment : UIBase
             case UI_AnimationStatus.Close:
                 // If the equipment tutorial step is still pending at close, it is completed along
                 // with the unit level-up step, and the server is notified.
-                if (Main.BeginerManager.BeginerCheck(336))
+                if (Main.BeginerManager.BeginerCheck((int)eGameStep.Equipment))
                 {
-                    Main.BeginerManager.BeginerFinish(337);
-                    Main.BeginerManager.BeginerFinish(336);
+                    Main.BeginerManager.BeginerFinish((int)eGameStep.UnitLvUp);
+                    Main.BeginerManager.BeginerFinish((int)eGameStep.Equipment);
                     Main.NetManage.SendMsg_009_003();
                 }
                 break;
@@ -1514,15 +1514,15 @@ public class UI_Equipment : UIBase
             // Pressing any equip button also completes the equipment and unit level-up tutorial
             // steps and notifies the server. The same completion happens when the screen finishes
             // closing.
-            if (Main.BeginerManager.BeginerCheck(336))
+            if (Main.BeginerManager.BeginerCheck((int)eGameStep.Equipment))
             {
-                Main.BeginerManager.BeginerFinish(337);
-                Main.BeginerManager.BeginerFinish(336);
+                Main.BeginerManager.BeginerFinish((int)eGameStep.UnitLvUp);
+                Main.BeginerManager.BeginerFinish((int)eGameStep.Equipment);
                 Main.NetManage.SendMsg_009_003();
             }
-            if (!Main.SaveData.Beginer.Pass(22))
+            if (!Main.SaveData.Beginer.Pass((int)eMainTask.goto_armory))
             {
-                Main.SaveData.Beginer.SetPass(22);
+                Main.SaveData.Beginer.SetPass((int)eMainTask.goto_armory);
             }
             if (EquipBtnClick != null)
             {

@@ -250,9 +250,9 @@ public class UI_GeneralDefend : UIBase
 
         // The defence tutorial is marked finished the first time this screen opens while it is
         // still pending.
-        if (Main.BeginerManager.BeginerCheck(329))
+        if (Main.BeginerManager.BeginerCheck(Beginer.TUTORIAL_DEFENCE))
         {
-            Main.BeginerManager.BeginerFinish(329);
+            Main.BeginerManager.BeginerFinish(Beginer.TUTORIAL_DEFENCE);
         }
 	}
 

@@ -1362,7 +1362,7 @@ public class UI_GuildStory : UIBase
         FreshNormalTreasure();
         FreshChallengeTreasure();
         // The skill shortcut button is hidden while this beginner lock check returns true.
-        if (Main.BeginerManager.BeginerCheck((ushort)328))
+        if (Main.BeginerManager.BeginerCheck((ushort)BeginerOpenLockType.SKILLSHOTCUT))
         {
             Btn_SkillLaunch_Delegate.gameObject.SetActive(false);
         }
@@ -2144,7 +2144,7 @@ public class UI_GuildStory : UIBase
         {
             Main.MissionManager.ClearGuildStoryField();
             Main.MainSceneManager.MainMode();
-            if (Main.BeginerManager.BeginerCheck((ushort)327, false))
+            if (Main.BeginerManager.BeginerCheck((ushort)BeginerOpenLockType.GUILD, false))
             {
                 return;
             }

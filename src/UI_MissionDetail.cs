@@ -1933,17 +1933,17 @@ public class UI_MissionDetail : UIBase
 
         // Tutorial gating: while the third mission click is pending, only the mission list is
         // usable. During the map-view step, Back is allowed too.
-        if (Main.BeginerManager.BeginerCheck(319)) //教學戰
+        if (Main.BeginerManager.BeginerCheck(BeginnerGuide_GUIDE_FIELD.FIELD_TUTORIAL_CMD)) //教學戰
         {
-            if (Main.BeginerManager.BeginerCheck(317))
+            if (Main.BeginerManager.BeginerCheck(BeginnerGuide_GUIDE_FIELD.FIELD_CLICK_MISSION_2))
             {
                 Btn_Back_Delegate.gameObject.SetActive(false);
                 Btn_ChangeMap_Delegate.gameObject.SetActive(false);
                 EnablePvpBtn(false, true);
                 EnableRetryBtn(false, true);
             }
-            else if (!Main.BeginerManager.BeginerCheck(317) &&
-                         Main.BeginerManager.BeginerCheck(318)) //地圖開啟
+            else if (!Main.BeginerManager.BeginerCheck(BeginnerGuide_GUIDE_FIELD.FIELD_CLICK_MISSION_2) &&
+                         Main.BeginerManager.BeginerCheck(BeginnerGuide_GUIDE_FIELD.FIELD_ON_FIELD_VIEW)) //地圖開啟
             {
                 Btn_Back_Delegate.gameObject.SetActive(true);
                 Btn_ChangeMap_Delegate.gameObject.SetActive(false);
@@ -2515,9 +2515,9 @@ public class UI_MissionDetail : UIBase
         {
             // During the tutorial each of missions 1-3 can be clicked only at its own step, and
             // mission 6 is blocked. Flag IF237 lifts these limits.
-            if (!Main.BeginerManager.BeginerCheck(315) && MissionID == 1) return;
-            if (!Main.BeginerManager.BeginerCheck(316) && MissionID == 2) return;
-            if (!Main.BeginerManager.BeginerCheck(317) && MissionID == 3) return;
+            if (!Main.BeginerManager.BeginerCheck(BeginnerGuide_GUIDE_FIELD.FIELD_CLICK_MISSION_0) && MissionID == 1) return;
+            if (!Main.BeginerManager.BeginerCheck(BeginnerGuide_GUIDE_FIELD.FIELD_CLICK_MISSION_1) && MissionID == 2) return;
+            if (!Main.BeginerManager.BeginerCheck(BeginnerGuide_GUIDE_FIELD.FIELD_CLICK_MISSION_2) && MissionID == 3) return;
             if (MissionID == 6) return;
         }
 
@@ -2642,7 +2642,7 @@ public class UI_MissionDetail : UIBase
         canAddPoints = vPointS;
 
 
-        if (Main.BeginerManager.BeginerCheck(321)) Main.BeginerManager.BeginerFinish(321);
+        if (Main.BeginerManager.BeginerCheck(BeginnerGuide_GUIDE_FIELD.TEMP_TUTORIAL_ACTION_GIVE_SOLD_AND_WEA)) Main.BeginerManager.BeginerFinish(BeginnerGuide_GUIDE_FIELD.TEMP_TUTORIAL_ACTION_GIVE_SOLD_AND_WEA);
 
         Main.MissionManager.ClearMissionField();
         // PVP event battles reuse the mission battle object, using the last won mission as the
@@ -2655,7 +2655,7 @@ public class UI_MissionDetail : UIBase
     #region Action About
     private void StartMissionBattle(byte MissionID, bool ResChk = true)
     {
-        if (Main.BeginerManager.BeginerCheck(321)) Main.BeginerManager.BeginerFinish(321);
+        if (Main.BeginerManager.BeginerCheck(BeginnerGuide_GUIDE_FIELD.TEMP_TUTORIAL_ACTION_GIVE_SOLD_AND_WEA)) Main.BeginerManager.BeginerFinish(BeginnerGuide_GUIDE_FIELD.TEMP_TUTORIAL_ACTION_GIVE_SOLD_AND_WEA);
 
         Main.MissionManager.ClearMissionField();
         MissionBattleObj mbo = new MissionBattleObj(MissionID, 0, 0);
@@ -2689,8 +2689,8 @@ public class UI_MissionDetail : UIBase
                 }
             }
 
-            if (Main.BeginerManager.BeginerCheck(314)) Main.BeginerManager.BeginerFinish(314);
-            else if (Main.BeginerManager.BeginerCheck(313)) Main.BeginerManager.BeginerFinish(313);
+            if (Main.BeginerManager.BeginerCheck(BeginnerGuide_GUIDE_FIELD.DELIVER_TRANSPORT_ZONE_AT_FIELD_FOR_GUIDE_CODE)) Main.BeginerManager.BeginerFinish(BeginnerGuide_GUIDE_FIELD.DELIVER_TRANSPORT_ZONE_AT_FIELD_FOR_GUIDE_CODE);
+            else if (Main.BeginerManager.BeginerCheck(BeginnerGuide_GUIDE_FIELD.ATTACKER_BACK_TO_DEFENSE_FOR_NEW_GUIDE_CODE)) Main.BeginerManager.BeginerFinish(BeginnerGuide_GUIDE_FIELD.ATTACKER_BACK_TO_DEFENSE_FOR_NEW_GUIDE_CODE);
         }
     }
 
@@ -3241,16 +3241,16 @@ public class UI_MissionDetail : UIBase
         switch (SecTimeMark)
         {
             case SecTimeMsgKind.PVP:
-                if (Main.BeginerManager.BeginerCheck(320))
-                    Main.BeginerManager.BeginerFinish(320);
+                if (Main.BeginerManager.BeginerCheck(BeginnerGuide_GUIDE_FIELD.SHOW_QUICK_EQUIP_FOR_GUIDE_CODE))
+                    Main.BeginerManager.BeginerFinish(BeginnerGuide_GUIDE_FIELD.SHOW_QUICK_EQUIP_FOR_GUIDE_CODE);
 
                 // 取得殖民星ID資料
                 Main.NetManage.SendMsg_003_002();
                 Main.SaveData.ShieldTime = DateTime.MinValue;
                 break;
             case SecTimeMsgKind.PVP_EVENT:
-                if (Main.BeginerManager.BeginerCheck(320))
-                    Main.BeginerManager.BeginerFinish(320);
+                if (Main.BeginerManager.BeginerCheck(BeginnerGuide_GUIDE_FIELD.SHOW_QUICK_EQUIP_FOR_GUIDE_CODE))
+                    Main.BeginerManager.BeginerFinish(BeginnerGuide_GUIDE_FIELD.SHOW_QUICK_EQUIP_FOR_GUIDE_CODE);
 
                 // 取得殖民星ID資料
                 Main.NetManage.SendMsg_003_016(lastWinId);
