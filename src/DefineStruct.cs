@@ -768,7 +768,7 @@ public class rEquipmentInfo : IByteArraySerialize
         {
             NewEquipNums[Main.TableManager.GetItemData(EquipID).Parm2]++;
             Main.SaveData.FlagS.SetFlag_Infinity(1100 + iConIndex, true);
-            Main.SaveData.FlagS.SetFlag_Temporary((UInt16)(20032));
+            Main.SaveData.FlagS.SetFlag_Temporary((UInt16)(OtherStaticFlagTemporary.ST_Getting_1st_Equip));
         }
 
         return true;

@@ -787,10 +787,10 @@ public class FbManage : IGameReStart, SocialInterface
             else
             {
                 //Share Success
-                if (Main.SaveData.FlagS.GetFlag_Infinity(405) == true) { }
+                if (Main.SaveData.FlagS.GetFlag_Infinity((int)FlagVal.INGAME_FIRSTSHAREPOST) == true) { }
                 else 
                 {
-                    Main.SaveData.FlagS.SetFlag_Infinity(405, true);
+                    Main.SaveData.FlagS.SetFlag_Infinity((int)FlagVal.INGAME_FIRSTSHAREPOST, true);
                     Main.NetManage.SendMsg_015_002();
                 }
             }

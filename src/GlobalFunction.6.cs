@@ -555,21 +555,21 @@ public static partial class GlobalFunction
         switch (techID)
         {
             case 1: //遠盾
-                return 20034;
+                return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_01;
             case 6: //軽甲
-                return 20036;
+                return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_03;
             case 11: //連弩
-                return 20037;
+                return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_04;
             case 16: //弓騎
-                return 20038;
+                return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_05;
             case 21: //精弓
-                return 20040;
+                return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_07;
             case 26: //重盾
-                return 20035;
+                return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_02;
             case 31: //重装
-                return 20039;
+                return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_06;
             case 36: //邪騎
-                return 20041;
+                return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_08;
         }
 
         // -1 means the tech has no tutorial flag; 0 means no mission or no NPC.

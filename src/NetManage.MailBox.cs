@@ -72,9 +72,9 @@ public partial class NetManage : MobileNetBase, IGameReStart
 
             // Item 701 is granted once, only the first time research is used. Setting the flag
             // first keeps any later reply from granting it again.
-            if (Main.SaveData.FlagS.GetFlag_Infinity((ushort)403) == false)
+            if (Main.SaveData.FlagS.GetFlag_Infinity((ushort)InfinityFlag_Typed.past_UsedResearch) == false)
             {
-                Main.SaveData.FlagS.SetFlag_Infinity((ushort)403, true);
+                Main.SaveData.FlagS.SetFlag_Infinity((ushort)InfinityFlag_Typed.past_UsedResearch, true);
                 GlobalFunction.AddCommItem(701, 1);
             }
             Main.UIManager.UIMailBox.TabUnitTable(UI_MailBox.TabTypes.Research);
@@ -203,7 +203,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                         // The next screen, UI 18, opens only while tutorial step 46 is not passed
                         // and the research-used flag is set.
                         if (Main.SaveData.Beginer.Pass(46) == false
-                            && Main.SaveData.FlagS.GetFlag_Infinity((ushort)403) == true)
+                            && Main.SaveData.FlagS.GetFlag_Infinity((ushort)InfinityFlag_Typed.past_UsedResearch) == true)
                         {
                             Main.UIManager.ShowGameUI((byte)(ushort)18);
                         }
@@ -294,7 +294,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                     // Flag 536 is set whenever a surrender is accepted.
                     Main.SaveData.FlagS.SetFlag_Infinity(536, true);
                     //---
-                    if (Main.SaveData.FlagS.GetFlag_Infinity((ushort)404) == false)
+                    if (Main.SaveData.FlagS.GetFlag_Infinity((ushort)InfinityFlag_Typed.past_SubdueADB) == false)
                     {
                         // The slider is filled only while past_SubdueADB is unset. Claiming the
                         // reward in kind 2 sets that flag.
@@ -326,7 +326,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                     FlagTmp.EvntID = 10022;
                     FlagTmp.EvntStatus = 0;
                     Main.SaveData.FlagS.SetFlag_Temporary(FlagTmp);
-                    Main.SaveData.FlagS.SetFlag_Infinity((ushort)404, true);
+                    Main.SaveData.FlagS.SetFlag_Infinity((ushort)InfinityFlag_Typed.past_SubdueADB, true);
                     Main.UIManager.UIMailBox.RefreshADB();
                     break;
             }

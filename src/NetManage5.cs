@@ -95,17 +95,17 @@ public partial class NetManage : MobileNetBase, IGameReStart
             }
             else if (Main.UIManager.UIOnlineStore.CurSelectProduct.ID == 21)
             {   //購買第一座升級格
-                Main.SaveData.FlagS.SetFlag_Infinity((byte)66, true);
+                Main.SaveData.FlagS.SetFlag_Infinity((byte)NewUserStorageFlagId.BuyTechCourse1, true);
                 GlobalFunction.ReFreshMainUI(false);
             }
             else if (Main.UIManager.UIOnlineStore.CurSelectProduct.ID == 22)
             {   //購買第二座升級格
-                Main.SaveData.FlagS.SetFlag_Infinity((byte)67, true);
+                Main.SaveData.FlagS.SetFlag_Infinity((byte)NewUserStorageFlagId.BuyTechCourse2, true);
                 GlobalFunction.ReFreshMainUI(false);
             }
             else if (Main.UIManager.UIOnlineStore.CurSelectProduct.ID == 23)
             {   //購買第三座升級格
-                Main.SaveData.FlagS.SetFlag_Infinity((byte)68, true);
+                Main.SaveData.FlagS.SetFlag_Infinity((byte)NewUserStorageFlagId.BuyTechCourse3, true);
                 GlobalFunction.ReFreshMainUI(false);
             }
             else if (Main.UIManager.UIOnlineStore.CurSelectProduct.ID == 45)
@@ -122,15 +122,15 @@ public partial class NetManage : MobileNetBase, IGameReStart
             switch (Main.UIManager.UIOnlineStore.CurSelectProduct.ID)
             {
                 case 24:
-                    Main.SaveData.FlagS.SetFlag_Infinity((byte)69, true);
+                    Main.SaveData.FlagS.SetFlag_Infinity((byte)NewUserStorageFlagId.BuyTroopTrainCourse4ID, true);
                     isBuyTroopProduct = true;
                     break;
                 case 25:
-                    Main.SaveData.FlagS.SetFlag_Infinity((byte)70, true);
+                    Main.SaveData.FlagS.SetFlag_Infinity((byte)NewUserStorageFlagId.BuyTroopTrainCourse5ID, true);
                     isBuyTroopProduct = true;
                     break;
                 case 26:
-                    Main.SaveData.FlagS.SetFlag_Infinity((byte)71, true);
+                    Main.SaveData.FlagS.SetFlag_Infinity((byte)NewUserStorageFlagId.BuyTroopTrainCourse6ID, true);
                     isBuyTroopProduct = true;
 
                     // The page switch only happens when product 26 has a table price of zero. A
@@ -150,19 +150,19 @@ public partial class NetManage : MobileNetBase, IGameReStart
                     GoogleAnalytics.instance.LogEvent("Event", "消耗鑽石", "介面消費", "第二產兵頁", OnlineStore.Inst.GetPriceByID(Main.TableManager.CurrentSaleResourceData, 26));
                     break;
                 case 27:
-                    Main.SaveData.FlagS.SetFlag_Infinity((byte)72, true);
+                    Main.SaveData.FlagS.SetFlag_Infinity((byte)NewUserStorageFlagId.BuyTroopTrainCourse7ID, true);
                     isBuyTroopProduct = true;
                     break;
                 case 28:
-                    Main.SaveData.FlagS.SetFlag_Infinity((byte)73, true);
+                    Main.SaveData.FlagS.SetFlag_Infinity((byte)NewUserStorageFlagId.BuyTroopTrainCourse8ID, true);
                     isBuyTroopProduct = true;
                     break;
                 case 29:
-                    Main.SaveData.FlagS.SetFlag_Infinity((byte)74, true);
+                    Main.SaveData.FlagS.SetFlag_Infinity((byte)NewUserStorageFlagId.BuyTroopTrainCourse9ID, true);
                     isBuyTroopProduct = true;
                     break;
                 case 30:
-                    Main.SaveData.FlagS.SetFlag_Infinity((byte)75, true);
+                    Main.SaveData.FlagS.SetFlag_Infinity((byte)NewUserStorageFlagId.BuyTroopTrainCourse10ID, true);
                     isBuyTroopProduct = true;
                     break;
                 default:
@@ -622,10 +622,10 @@ public partial class NetManage : MobileNetBase, IGameReStart
 
                 // This first-diamond flag is set once. FirstGet marks that the reward screen still
                 // needs to show it.
-                if (Main.SaveData.FlagS.GetFlag_Infinity((byte)201) == false)
+                if (Main.SaveData.FlagS.GetFlag_Infinity((byte)FlagID.FirstGetDiamond) == false)
                 {
                     Main.SaveData.Mail.Alliance.FirstGet = true;
-                    Main.SaveData.FlagS.SetFlag_Infinity((byte)201, true);
+                    Main.SaveData.FlagS.SetFlag_Infinity((byte)FlagID.FirstGetDiamond, true);
                 }
 
                 // The master ID, icon, Facebook ID and master name follow the gold value in this
@@ -676,10 +676,10 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 }
                 Main.SaveData.Gold = _gold;
 
-                if (Main.SaveData.FlagS.GetFlag_Infinity((byte)201) == false)
+                if (Main.SaveData.FlagS.GetFlag_Infinity((byte)FlagID.FirstGetDiamond) == false)
                 {
                     Main.SaveData.Mail.Alliance.FirstGet = true;
-                    Main.SaveData.FlagS.SetFlag_Infinity((byte)201, true);
+                    Main.SaveData.FlagS.SetFlag_Infinity((byte)FlagID.FirstGetDiamond, true);
                 }
                 if (Main.UIManager.UIMailBox != null)
                 {
@@ -1007,9 +1007,9 @@ public partial class NetManage : MobileNetBase, IGameReStart
         {
             // The first alliance battle sets a permanent flag and refreshes the red marks only
             // once.
-            if (Main.SaveData.FlagS.GetFlag_Infinity((byte)202) == false)
+            if (Main.SaveData.FlagS.GetFlag_Infinity((byte)FlagID.FirstJoinAllianceWar) == false)
             {
-                Main.SaveData.FlagS.SetFlag_Infinity((byte)202, true);
+                Main.SaveData.FlagS.SetFlag_Infinity((byte)FlagID.FirstJoinAllianceWar, true);
                 Main.UIManager.UIMailShop.UpdateRedMark();
                 Main.UIManager.UIMailBox.UpdateTabMark();
             }

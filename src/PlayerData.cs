@@ -573,13 +573,13 @@ public class PlayerData : IMobileNetInfo, IGameReStart
         // three flags unset, only indices 0 and 1 are searched.
         int _MAX = _Save.Map.LvUpInfoS.Length;
 
-        if (!Main.SaveData.FlagS.GetFlag_Infinity(66))
+        if (!Main.SaveData.FlagS.GetFlag_Infinity((int)FLAGSINFINITY.HorusComplete))
             _MAX--;
 
-        if (!Main.SaveData.FlagS.GetFlag_Infinity(67))
+        if (!Main.SaveData.FlagS.GetFlag_Infinity((int)FLAGSINFINITY.ArmsComplete))
             _MAX--;
 
-        if (!Main.SaveData.FlagS.GetFlag_Infinity(68))
+        if (!Main.SaveData.FlagS.GetFlag_Infinity((int)FLAGSINFINITY.StoneComplete))
             _MAX--;
 
         for (int i = 0; i < _MAX; i++)

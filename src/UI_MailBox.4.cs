@@ -435,7 +435,7 @@ public partial class UI_MailBox : UIBase
             {
                 SwitchADB_UI(false);
 
-                var _FlagT = Main.SaveData.FlagS.GetFlagT_Info(20031);
+                var _FlagT = Main.SaveData.FlagS.GetFlagT_Info((int)eFlagChar.DragonService);
                 var _Parm = Main.TableManager.GetParm(29);
                 // The slider is event status over the table's N1, e.g. status 3 with N1 = 10 gives
                 // 0.3; an N1 of 0 or less falls back to dividing by 1, so the value can exceed 1.

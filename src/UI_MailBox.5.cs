@@ -158,7 +158,7 @@ public partial class UI_MailBox : UIBase
 			return;
 
 		RDBFlagTmpType Flag;
-		Main.SaveData.FlagS.GetFlag_Temporary(Main.SaveData.FlagS.FindFlagT_Idx(20043), out Flag);
+		Main.SaveData.FlagS.GetFlag_Temporary(Main.SaveData.FlagS.FindFlagT_Idx((int)PopUpLevel.KK_ACCEPT_GAME_MESSAGE), out Flag);
 		// EvntStatus counts gifts accepted today against the limit of 100 shown in the message.
 		if (Flag.EvntStatus >= 100)
 		{
@@ -324,7 +324,7 @@ public partial class UI_MailBox : UIBase
 	{
 		// The monthly pass bonus needs the pass to be unlocked and not expired, and it can only be
 		// claimed once per period, as tracked by GET_MP_N_TIME.
-		if (!Main.SaveData.FlagS.GetFlag_Infinity(91))
+		if (!Main.SaveData.FlagS.GetFlag_Infinity((int)USER_FLAG.UNLOCK2_MP))
 			return;
 		if (GlobalFunction.ServerDateTime > Main.SaveData.MonthlyPass_DueDate)
 			return;

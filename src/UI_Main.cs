@@ -528,8 +528,8 @@ public class UI_Main : UIBase
         // The daily gift can be claimed only while today's claim count is below the table limit N2
         // and the countdown has reached server time. ShowGift applies the same tests to decide
         // whether the button is visible.
-        Main.SaveData.FlagS.GetFlag_Temporary(Main.SaveData.FlagS.FindFlagT_Idx(20033), out DBFlag, false);
-        if (DBFlag.EvntStatus >= Main.TableManager.GetParm(251).N2)
+        Main.SaveData.FlagS.GetFlag_Temporary(Main.SaveData.FlagS.FindFlagT_Idx((int)DailygiftFlag.idx), out DBFlag, false);
+        if (DBFlag.EvntStatus >= Main.TableManager.GetParm((int)DailygiftFlag.Parm).N2)
             return;
         if (GlobalFunction.ServerDateTime < Main.SaveData.DailyGiftTime)
             return;
@@ -962,11 +962,11 @@ public class UI_Main : UIBase
         int SlotCount = Main.SaveData.Build_LvUpS.Length;
         // Each extra slot stays locked until its flag is set. Every unset flag removes one slot
         // from the shown total. For example, 5 stored slots with one flag set show as 3.
-        if (!Main.SaveData.FlagS.GetFlag_Infinity(66))
+        if (!Main.SaveData.FlagS.GetFlag_Infinity((int)FreeExtendLevelUpSlotFlag.idx))
             SlotCount--;
-        if (!Main.SaveData.FlagS.GetFlag_Infinity(67))
+        if (!Main.SaveData.FlagS.GetFlag_Infinity((int)DailyExtendLevelUpSlotFlag.idx))
             SlotCount--;        
-        if (!Main.SaveData.FlagS.GetFlag_Infinity(68))
+        if (!Main.SaveData.FlagS.GetFlag_Infinity((int)LevelUpOverFlowFlag.idx))
             SlotCount--;
         Lbl_Open_LVUP.text = string.Format(CONSTSTRING.UI_MAIN_LVUP, NoEmptySlot, SlotCount);
     }
@@ -1144,8 +1144,8 @@ public class UI_Main : UIBase
     void ShowGift()
     {
         RDBFlagTmpType DBFlag;
-        Main.SaveData.FlagS.GetFlag_Temporary(Main.SaveData.FlagS.FindFlagT_Idx(20033), out DBFlag, false);
-        if (DBFlag.EvntStatus >= Main.TableManager.GetParm(251).N2 ||
+        Main.SaveData.FlagS.GetFlag_Temporary(Main.SaveData.FlagS.FindFlagT_Idx((int)DailygiftFlag.idx), out DBFlag, false);
+        if (DBFlag.EvntStatus >= Main.TableManager.GetParm((int)DailygiftFlag.Parm).N2 ||
             Main.BeginerManager.IsFinishBeginer() == false || Main.GameStatus != EGameStatus.Main)
         {
             GlobalFunction.SetActiveCarefully(Btn_DailyGift_Delegate.gameObject, false);
@@ -1265,7 +1265,7 @@ public class UI_Main : UIBase
     {
         // After its flag is set, the paid-prize button stays hidden for good. Before the tutorial
         // ends, and outside main status, it is also hidden.
-        if (Main.SaveData.FlagS.GetFlag_Infinity(410) || Main.BeginerManager.IsFinishBeginer() == false || Main.GameStatus != EGameStatus.Main)
+        if (Main.SaveData.FlagS.GetFlag_Infinity((int)ClickPaidPrizeFlag.idx) || Main.BeginerManager.IsFinishBeginer() == false || Main.GameStatus != EGameStatus.Main)
         {
             GlobalFunction.SetActiveCarefully(Btn_PaidPrize_Delegate.gameObject, false);
             return;

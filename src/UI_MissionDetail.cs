@@ -2081,7 +2081,7 @@ public class UI_MissionDetail : UIBase
             Lbl_food_Retry.text = currentPVPCost.ToString();
         }
 
-        if (Main.SaveData.FlagS.GetFlag_Infinity(2))
+        if (Main.SaveData.FlagS.GetFlag_Infinity(FLAG.IF002))
         {
             Btn_ChangeMap.gameObject.SetActive(true);
         }
@@ -2511,7 +2511,7 @@ public class UI_MissionDetail : UIBase
         if (Main.SaveData.MissionRank(MD.PreID) < MD.PreRank) //前置沒到好的星
             return;
 
-        if (Main.BeginerManager.BeginerCheck(319) && !Main.SaveData.FlagS.GetFlag_Infinity(237))
+        if (Main.BeginerManager.BeginerCheck(BeginnerGuide_GUIDE_FIELD.FIELD_TUTORIAL_CMD) && !Main.SaveData.FlagS.GetFlag_Infinity(FLAG.IF237))
         {
             // During the tutorial each of missions 1-3 can be clicked only at its own step, and
             // mission 6 is blocked. Flag IF237 lifts these limits.
@@ -2527,7 +2527,7 @@ public class UI_MissionDetail : UIBase
         // the battle starts locally in ClickEventAfter.
         if (MissionID <= 3)
         {
-            if (!Main.SaveData.FlagS.GetFlag_Infinity(149) && !Main.SaveData.FlagS.GetFlag_Infinity(153))
+            if (!Main.SaveData.FlagS.GetFlag_Infinity(FLAG.IF149) && !Main.SaveData.FlagS.GetFlag_Infinity(FLAG.IF153))
             {
                 Main.NetManage.SendMsg_003_022(MissionID);
                 return;
