@@ -660,15 +660,15 @@ public static partial class GlobalFunction
         {
             switch (eData.GeneralClass)
             {
-                case (byte)1:
-                case (byte)2:
-                case (byte)3:
+                case (byte)GENERAL_CLASS_LEVEL.Iron:
+                case (byte)GENERAL_CLASS_LEVEL.Bronze:
+                case (byte)GENERAL_CLASS_LEVEL.Silver:
                     classIcon.cachedTransform.localScale = new Vector3(85, 55, 1);
                     break;
-                case (byte)4:
+                case (byte)GENERAL_CLASS_LEVEL.Golden:
                     classIcon.cachedTransform.localScale = new Vector3(85, 55, 1);
                     break;
-                case (byte)5:
+                case (byte)GENERAL_CLASS_LEVEL.Hero:
                     classIcon.cachedTransform.localScale = new Vector3(52, 45, 1);
                     break;
             }
@@ -681,7 +681,7 @@ public static partial class GlobalFunction
     {
         // Heroes always show Max. A level above the cap in parameter row 76 N1 is logged and shown
         // as Max in red.
-        if (classLevel == (byte)5)
+        if (classLevel == (byte)GENERAL_CLASS_LEVEL.Hero)
         {
             label.text = string.Format("Lv{0}" + awokenText, "Max");
             if (colorChange) label.color = GLOBALCONST.MAX_GENERAL_LV_COLOR;
@@ -798,15 +798,15 @@ public static partial class GlobalFunction
     {
         switch (level)
         {
-            case (byte)1:
+            case (byte)GENERAL_CLASS_LEVEL.Iron:
                 return "ICON_027";
-            case (byte)2:
+            case (byte)GENERAL_CLASS_LEVEL.Bronze:
                 return "ICON_026";
-            case (byte)3:
+            case (byte)GENERAL_CLASS_LEVEL.Silver:
                 return "ICON_025";
-            case (byte)4:
+            case (byte)GENERAL_CLASS_LEVEL.Golden:
                 return "ICON_025";
-            case (byte)5:
+            case (byte)GENERAL_CLASS_LEVEL.Hero:
                 return "ICON_008";
             default:
                 return string.Empty;
@@ -1085,13 +1085,13 @@ public static partial class GlobalFunction
         switch (classType)
         {
             case 1:
-                return (byte)3;
+                return (byte)TROOP_CLASS_LEVEL.Silver;
             case 2:
             case 3:
-                return (byte)2;
+                return (byte)TROOP_CLASS_LEVEL.Bronze;
             case 0:
             case 4:
-                return (byte)1;
+                return (byte)TROOP_CLASS_LEVEL.Iron;
         }
 
         return 0;

@@ -1371,15 +1371,15 @@ public class PlayerData : IMobileNetInfo, IGameReStart
         // This sort reorders the bag's own sorted view. The top three become front, middle and
         // back. A legion-class general is skipped, which leaves that position unset.
         mGeneralBag.Sort(ESortType.Trojan);
-        if (mGeneralBag.SortGeneralS[0].HasGeneral && mGeneralBag.SortGeneralS[0].ClassLevel != 6)
+        if (mGeneralBag.SortGeneralS[0].HasGeneral && mGeneralBag.SortGeneralS[0].ClassLevel != (int)GeneralClassData.ERecordRole.LEGION)
         {
             back.Front.GeneralSId = (ushort)mGeneralBag.SortGeneralS[0].ServerIndex;
         }
-        if (mGeneralBag.SortGeneralS[1].HasGeneral && mGeneralBag.SortGeneralS[1].ClassLevel != 6)
+        if (mGeneralBag.SortGeneralS[1].HasGeneral && mGeneralBag.SortGeneralS[1].ClassLevel != (int)GeneralClassData.ERecordRole.LEGION)
         {
             back.Middle.GeneralSId = (ushort)mGeneralBag.SortGeneralS[1].ServerIndex;
         }
-        if (mGeneralBag.SortGeneralS[2].HasGeneral && mGeneralBag.SortGeneralS[2].ClassLevel != 6)
+        if (mGeneralBag.SortGeneralS[2].HasGeneral && mGeneralBag.SortGeneralS[2].ClassLevel != (int)GeneralClassData.ERecordRole.LEGION)
         {
             back.Back.GeneralSId = (ushort)mGeneralBag.SortGeneralS[2].ServerIndex;
         }

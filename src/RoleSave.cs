@@ -547,7 +547,7 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
             if (!HasGeneral) return false;
             for (int i = 0; i < SkillS.Length; i++)
             {
-                if (SkillS[i] != (UInt16)0)
+                if (SkillS[i] != (UInt16)E_GeneralSkillID.IMP_GENERAL_NULL)
                     return true;
             }
             return false;
@@ -564,7 +564,7 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
             if (!HasGeneral) return Result;
             for (int i = 0; i < SkillS.Length; i++)
             {
-                if (SkillS[i] == (UInt16)0) continue;
+                if (SkillS[i] == (UInt16)E_GeneralSkillID.IMP_GENERAL_NULL) continue;
                 Result++;
             }
             return Result;
@@ -582,7 +582,7 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
             for (int i = 0; i < LearnSkillBuffAy.Length; i++)
             {
                 // Counts only filled learn slots; empty slots in between are skipped.
-                if (LearnSkillBuffAy[i].SkillID == (UInt16)0) continue;
+                if (LearnSkillBuffAy[i].SkillID == (UInt16)E_GeneralSkillID.IMP_GENERAL_NULL) continue;
                 cnt++;
             }
             return cnt;
@@ -622,12 +622,12 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
             // Only the first and second ranks have an evolution cost. Any other rank gives 0.
             switch (ClassLevel)
             {
-                case (byte)1:
+                case (byte)GeneralRank.FIRSTRANK:
                     {
                         RParm DefParam = Main.TableManager.GetParm(31);
                         return DefParam.N2;
                     }
-                case (byte)2:
+                case (byte)GeneralRank.SECRANK:
                     {
                         return Main.TableManager.GetParm(31).N4;
                     }
@@ -648,12 +648,12 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
             // check for those.
             switch (ClassLevel)
             {
-                case (byte)1:
+                case (byte)GeneralRank.FIRSTRANK:
                     {
                         RParm DefParam = Main.TableManager.GetParm(31);
                         return DefParam.N1;
                     }
-                case (byte)2:
+                case (byte)GeneralRank.SECRANK:
                     {
                         return Main.TableManager.GetParm(31).N3;
                     }
@@ -672,7 +672,7 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
         {
             if (Lv < EvolutionNeedLv) return false;
             // Third rank and above never evolve, even when the level requirement is 0.
-            if (ClassLevel >= (byte)3) return false;
+            if (ClassLevel >= (byte)GeneralRank.THIRDRANK) return false;
             return true;
         }
     }
@@ -684,7 +684,7 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
     {
         get
         {
-            if (ClassLevel >= (byte)3) return false;
+            if (ClassLevel >= (byte)GeneralRank.THIRDRANK) return false;
             // The minimum level for skill learning comes from a shared parameter row.
             if(Lv < Main.TableManager.GetParm(32).N2) return false;
             return true;
@@ -837,15 +837,15 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
             GeneralData Data = ReadTable();
             switch (Data.GeneralClass)
             {
-                case (byte)1:
+                case (byte)GeneralRank.FIRSTRANK:
                     {
                         return next.FirstClassExp - Exp;
                     }
-                case (byte)2:
+                case (byte)GeneralRank.SECRANK:
                     {
                         return next.SecClassExp - Exp;
                     }
-                case (byte)3:
+                case (byte)GeneralRank.THIRDRANK:
                     {
                         return next.ThirdClassExp - Exp;
                     }
@@ -884,22 +884,22 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
                 GeneralData Data = ReadTable();
                 switch (Data.GeneralClass)
                 {
-                    case (byte)1:
+                    case (byte)GeneralRank.FIRSTRANK:
                         {
                             TackleExp += MeExp.FirstClassExp;
                             break;
                         }
-                    case (byte)2:
+                    case (byte)GeneralRank.SECRANK:
                         {
                             TackleExp += MeExp.SecClassExp;
                             break;
                         }
-                    case (byte)3:
+                    case (byte)GeneralRank.THIRDRANK:
                         {
                             TackleExp += MeExp.ThirdClassExp;
                             break;
                         }
-                    case (byte)4:
+                    case (byte)GeneralRank.FOURTHRANK:
                         {
                             TackleExp += MeExp.FourthClassExp;
                             break;
@@ -912,7 +912,7 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
                     }
                 }
             }
-            if (ReadTable().GeneralClass != (byte)5)
+            if (ReadTable().GeneralClass != (byte)GeneralRank.MAXRANK)
                 return (Int32)(TackleExp * Main.TableManager.GetParm(34).N3 / 100f);
             else return TackleExp;
         }
@@ -922,7 +922,7 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
     {
         get {
             // Max-rank generals are capped at level 1.
-            if(ClassLevel == (byte)5) return 1;
+            if(ClassLevel == (byte)GeneralRank.MAXRANK) return 1;
             return Main.TableManager.GetParm(43).N1; 
         }
     }
@@ -952,25 +952,25 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
             // Ranks not listed keep a base of 0 and get only the level and skill bonuses.
             switch (ClassLevel)
             {
-                case (byte)1:
+                case (byte)GeneralRank.FIRSTRANK:
                     {
                         RParm DefParam = Main.TableManager.GetParm(44);
                         InitialValue = DefParam.N1;
                         break;
                     }
-                case (byte)2:
+                case (byte)GeneralRank.SECRANK:
                     {
                         RParm DefParam = Main.TableManager.GetParm(44);
                         InitialValue = DefParam.N2;
                         break;
                     }
-                case (byte)3:
+                case (byte)GeneralRank.THIRDRANK:
                     {
                         RParm DefParam = Main.TableManager.GetParm(44);
                         InitialValue = DefParam.N3;
                         break;
                     }
-                case (byte)4:
+                case (byte)GeneralRank.FOURTHRANK:
                     {
                         RParm DefParam = Main.TableManager.GetParm(44);
                         InitialValue = DefParam.N4;
@@ -1004,7 +1004,7 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
     {
         // Returns the first empty learn slot, or -1 when all ten are filled.
         for (int i = 0; i < LearnSkillBuffAy.Length; i++)
-            if (LearnSkillBuffAy[i].SkillID == (UInt16)0)
+            if (LearnSkillBuffAy[i].SkillID == (UInt16)E_GeneralSkillID.IMP_GENERAL_NULL)
                 return i;
         return -1;
 
@@ -1031,22 +1031,22 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
                 GeneralExpData MeExp = Main.TableManager.GetGeneralExpData((byte)(j + 1));
                 switch (ClassLevel)
                 {
-                    case (byte)1:
+                    case (byte)GeneralRank.FIRSTRANK:
                         {
                             needExp = MeExp.FirstClassExp;                            
                             break;
                         }
-                    case (byte)2:
+                    case (byte)GeneralRank.SECRANK:
                         {
                             needExp = MeExp.SecClassExp;                            
                             break;
                         }
-                    case (byte)3:
+                    case (byte)GeneralRank.THIRDRANK:
                         {
                             needExp = MeExp.ThirdClassExp;                            
                             break;
                         }
-                    case (byte)4:
+                    case (byte)GeneralRank.FOURTHRANK:
                         {
                             needExp = MeExp.FourthClassExp;                            
                             break;

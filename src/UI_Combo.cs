@@ -643,7 +643,7 @@ public class UI_Combo : UIBase
                 if (isLegend == true)
                 {
                     {
-                        if (GeneralClass == (byte)4)
+                        if (GeneralClass == (byte)GeneralKind.King)
                         {
                             if (isDie == true)
                             { return Main.TableManager.GetMailData((ushort)NGUITools.RandomRange(667, 668)).message; }
@@ -674,7 +674,7 @@ public class UI_Combo : UIBase
             case 2://military_category_warrior		步兵
                 if (isLegend == true)
                 {
-                    if (GeneralClass == (byte)4)
+                    if (GeneralClass == (byte)GeneralKind.King)
                     {
                         if (isDie == true)
                         { return Main.TableManager.GetMailData((ushort)NGUITools.RandomRange(675, 676)).message; }
@@ -703,7 +703,7 @@ public class UI_Combo : UIBase
             case 3://military_category_archer			弓手
                 if (isLegend == true)
                 {
-                    if (GeneralClass == (byte)4)
+                    if (GeneralClass == (byte)GeneralKind.King)
                     {
                         if (isDie == true)
                         { return Main.TableManager.GetMailData((ushort)NGUITools.RandomRange(665, 666)).message; }
@@ -732,7 +732,7 @@ public class UI_Combo : UIBase
             case 6://military_category_wizard			魔法
                 if (isLegend == true)
                 {
-                    if (GeneralClass == (byte)4)
+                    if (GeneralClass == (byte)GeneralKind.King)
                     {
                         if (isDie == true)
                         { return Main.TableManager.GetMailData((ushort)NGUITools.RandomRange(673, 674)).message; }
@@ -754,7 +754,7 @@ public class UI_Combo : UIBase
             case 7://military_category_sapper			工兵
                 if (isLegend == true)
                 {
-                    if (GeneralClass == (byte)4)
+                    if (GeneralClass == (byte)GeneralKind.King)
                     {
                         return string.Empty;
                     }
@@ -773,7 +773,7 @@ public class UI_Combo : UIBase
             case 5://military_category_lancer			騎兵
                 if (isLegend == true)
                 {
-                    if (GeneralClass == (byte)4)
+                    if (GeneralClass == (byte)GeneralKind.King)
                     {
                         if (isDie == true)
                         { return Main.TableManager.GetMailData((ushort)NGUITools.RandomRange(669, 670)).message; }
@@ -795,7 +795,7 @@ public class UI_Combo : UIBase
             case 4://military_category_scout			斥侯
                 if (isLegend == true)
                 {
-                    if (GeneralClass == (byte)4)
+                    if (GeneralClass == (byte)GeneralKind.King)
                     {
                         if (isDie == true)
                         { return Main.TableManager.GetMailData((ushort)NGUITools.RandomRange(671, 672)).message; }
@@ -979,17 +979,17 @@ public class UI_Combo : UIBase
         NPCtalk_Crown.cachedGameObject.SetActive (true);
         switch (GeneralClass)
         {
-            case (byte)1: // 流亡者(沒有可執行的任務)
+            case (byte)GeneralKind.Rogue: // 流亡者(沒有可執行的任務)
                 GlobalFunction.SetSprite(this.NPCtalk_Crown, "ICON_027");
                 break;
-            case (byte)2: // 傭兵
+            case (byte)GeneralKind.Dictator: // 傭兵
                 GlobalFunction.SetSprite(this.NPCtalk_Crown, "ICON_026");
                 break;
             case 3:					// 勇士(完成所有主線任務)
-            case (byte)4:// 國王
+            case (byte)GeneralKind.King:// 國王
                 GlobalFunction.SetSprite(this.NPCtalk_Crown, "ICON_025");
                 break;
-			case (byte)0: // 訓練中
+			case (byte)GeneralKind.None: // 訓練中
 			default:
 				NPCtalk_Crown.cachedGameObject.SetActive (false);	
 				break;

@@ -805,7 +805,7 @@ public class UI_Equipment : UIBase
 
                 //還要檢查tag有沒有超出界線
 
-                if (index >= 24)
+                if (index >= (int)Equipment_Tag.byAtt)
                 {
                     continue;
                 }
@@ -905,7 +905,7 @@ public class UI_Equipment : UIBase
 
 
          //判斷有沒有攻擊能力加成，如果沒有，就不顯示，有的話，就顯示
-                if (attrs[24] <= 0)
+                if (attrs[(int)Equipment_Tag.byAtt] <= 0)
                 {
                     Lbl_DmgPlus.gameObject.SetActive(false);
                 }
@@ -914,13 +914,13 @@ public class UI_Equipment : UIBase
                     Lbl_DmgPlus.gameObject.SetActive(true);
                     // Whole numbers show without a decimal. For example, 12 shows as "傷害 + 12%",
                     // while 12.5 gives 5 from the modulo test and shows as "傷害 + 12.5%".
-                    if ((attrs[24] * 10f % 10f) == 0f)
+                    if ((attrs[(int)Equipment_Tag.byAtt] * 10f % 10f) == 0f)
                 {
-                    Lbl_DmgPlus.text = string.Format("傷害 + {0}%", (int)attrs[24]);
+                    Lbl_DmgPlus.text = string.Format("傷害 + {0}%", (int)attrs[(int)Equipment_Tag.byAtt]);
                 }
                 else
                 {
-                    Lbl_DmgPlus.text = string.Format("傷害 + {0:0.0}%", attrs[24]);
+                    Lbl_DmgPlus.text = string.Format("傷害 + {0:0.0}%", attrs[(int)Equipment_Tag.byAtt]);
                 }
                     }
 
@@ -1362,21 +1362,21 @@ public class UI_Equipment : UIBase
             // Owner 0 means unequipped.
             if (indextroop == 0)
             {
-                Change_eEquipmentStatus = (byte)0;
+                Change_eEquipmentStatus = (byte)eEquipmentStatus.TROOP_NONE;
             }
             else if (indextroop == CurEquipTroopID)
             {
-                Change_eEquipmentStatus = (byte)1;
+                Change_eEquipmentStatus = (byte)eEquipmentStatus.TROOP_CURRENT;
             }
             else if (!Main.SaveData.Tech_Tree.Opened(indextroop) 
                 && Main.SaveData.TroopS.Quant[indextroop] == 0)
             {
-                Change_eEquipmentStatus = (byte)0;
+                Change_eEquipmentStatus = (byte)eEquipmentStatus.TROOP_NONE;
             
             }
             else
             {
-                Change_eEquipmentStatus = (byte)2;
+                Change_eEquipmentStatus = (byte)eEquipmentStatus.TROOP_OTHER;
             }
 
 
@@ -1390,7 +1390,7 @@ public class UI_Equipment : UIBase
 
              
 
-                case (byte)0:
+                case (byte)eEquipmentStatus.TROOP_NONE:
                     //換狀態後隱藏
                     tmpCell.cellBtnEquipTroop.gameObject.SetActive(false);
                     tmpCell.cellBtnSideCheck.gameObject.SetActive(false);
@@ -1400,7 +1400,7 @@ public class UI_Equipment : UIBase
                     tmpCell.cellButtonBG.transform.localScale = cellBtnScale_Set;
                     GlobalFunction.SetSprite(tmpCell.cellButtonBG, cellBtnSprite_Set, string.Empty);
                     break;
-                case (byte)1:
+                case (byte)eEquipmentStatus.TROOP_CURRENT:
                     //換狀態後
                     tmpCell.cellBtnEquipTroop.gameObject.SetActive(false);
                     tmpCell.cellBtnSideCheck.gameObject.SetActive(true);
@@ -1415,7 +1415,7 @@ public class UI_Equipment : UIBase
                     break;
 
 
-                case (byte)2:
+                case (byte)eEquipmentStatus.TROOP_OTHER:
                     
                     //數量
                     tmpCell.itemNumber.text = (Main.SaveData.Equipment.ItemAy[ItemID - 701].Quant - 1).ToString();

@@ -295,17 +295,17 @@ public class UI_GeneralDefend : UIBase
 		// commander.
 		switch (gData.GeneralClass)
 		{
-		case 1:
+		case (int)GeneralPower.Power_C:
 			GlobalFunction.SetSprite(Sprite_Class, "ICON_027", string.Empty);
 			break;
-		case 2:
+		case (int)GeneralPower.Power_B:
 			GlobalFunction.SetSprite(Sprite_Class, "ICON_026", string.Empty);
 			break;
-		case 3:
-		case 4:
+		case (int)GeneralPower.Power_A:
+		case (int)GeneralPower.Power_EX:
 			GlobalFunction.SetSprite(Sprite_Class, "ICON_025", string.Empty);
 			break;
-		case 5:
+		case (int)GeneralPower.Power_S:
 			GlobalFunction.SetSprite(Sprite_Class, "ICON_008", string.Empty);
 			break;
 		}

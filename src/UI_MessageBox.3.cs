@@ -233,7 +233,7 @@ public partial class UI_MessageBox : UIBase
             if (itemdata.Species == (byte)ITEM_SPECIES.ITEM_GENERAL)
             {
                 GeneralData genData = Main.TableManager.GetGeneralData(itemdata.Parm2);
-                if (genData.GeneralClass == (byte)5)
+                if (genData.GeneralClass == (byte)SOLDIER_GENERAL_CLASS.GENERAL_SPECIAL_FEMALE)
                     bImden = true;
             }
             else if (itemdata.Species == (byte)ITEM_SPECIES.ITEM_COIN)
@@ -368,8 +368,8 @@ public partial class UI_MessageBox : UIBase
                 // to the card's parent so it follows the slot.
                 switch (genData.GeneralClass)
                 {
-                    case (byte)4:
-                    case (byte)5:
+                    case (byte)SOLDIER_GENERAL_CLASS.GENERAL_NORMAL_GOLD:
+                    case (byte)SOLDIER_GENERAL_CLASS.GENERAL_SPECIAL_FEMALE:
                         Main.RenderManager.ShowUILightObject(147, 0, obj.GeneralObj.transform.parent.gameObject, obj.GeneralObj.transform.parent.gameObject.transform.position, obj.GeneralObj.transform.parent.gameObject.transform.position);
                         break;
                     default:
