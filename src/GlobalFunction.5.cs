@@ -321,7 +321,7 @@ public static partial class GlobalFunction
                 Main.RenderManager.ShowLightObject((ushort)150, 1, GlobalFunction.Get_UIMain_Position((byte)3), bu.Position,
                 () =>
                 {
-                    GlobalFunction.Play_UIMain_Animation((byte)3);
+                    GlobalFunction.Play_UIMain_Animation((byte)EMainUIUpdate_Method.Gold);
                     Main.BuildingManager.Plus_Gold += 1;
                     ReFreshMainUI(false);
                 });
@@ -337,7 +337,7 @@ public static partial class GlobalFunction
             Main.RenderManager.ShowLightObject((ushort)150, 1, GlobalFunction.Get_UIMain_Position((byte)4), bu.Position,
                 () =>
                 {
-                    Play_UIMain_Animation((byte)4);
+                    Play_UIMain_Animation((byte)EMainUIUpdate_Method.TroopAtk);
                     ReFreshMainUI(false);
 					if (on_AtTarget != null)
 						on_AtTarget();
@@ -349,7 +349,7 @@ public static partial class GlobalFunction
                 Main.RenderManager.ShowLightObject((ushort)150, 1, GlobalFunction.Get_UIMain_Position((byte)5), bu.Position,
                 () =>
                 {
-                    Play_UIMain_Animation((byte)5);
+                    Play_UIMain_Animation((byte)EMainUIUpdate_Method.TroopCamp);
                     ReFreshMainUI(false);
 					if (on_AtTarget != null)
 						on_AtTarget();

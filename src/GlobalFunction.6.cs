@@ -260,7 +260,7 @@ public static partial class GlobalFunction
         byte tARMY_TYPE = Main.TableManager.GetDataInfo(aTroopID).ArmyType;
 
         //====增加第九類
-        if ((aTroopID) >= (byte)36)
+        if ((aTroopID) >= (byte)TECH_TREE_TAB_03._03_36)
         {
             tARMY_TYPE = (byte)GLOBALCONST.ARMY_TYPE.ARMY_09;
         }
@@ -460,14 +460,14 @@ public static partial class GlobalFunction
     {
         switch (techID)
         {
-            case 1: //遠盾
-            case 6: //軽甲
-            case 11: //連弩
-            case 16: //弓騎
-            case 21: //精弓
-            case 26: //重盾
-            case 31: //重装
-            case 36: //邪騎
+            case TECH_TREE_TAB_03._03_01: //遠盾
+            case TECH_TREE_TAB_03._03_06: //軽甲
+            case TECH_TREE_TAB_03._03_11: //連弩
+            case TECH_TREE_TAB_03._03_16: //弓騎
+            case TECH_TREE_TAB_03._03_21: //精弓
+            case TECH_TREE_TAB_03._03_26: //重盾
+            case TECH_TREE_TAB_03._03_31: //重装
+            case TECH_TREE_TAB_03._03_36: //邪騎
                 {
                     return true;
                 }
@@ -480,14 +480,14 @@ public static partial class GlobalFunction
     {
         switch (missionID)
         {
-            case 112: //遠盾
-            case 113: //重盾
-            case 114: //軽甲
-            case 115: //連弩
-            case 116: //弓騎
-            case 117: //重装
-            case 118: //精弓
-            case 119: //邪騎
+            case MISSIONTEST.TECH_EDU_1: //遠盾
+            case MISSIONTEST.TECH_EDU_2: //重盾
+            case MISSIONTEST.TECH_EDU_3: //軽甲
+            case MISSIONTEST.TECH_EDU_4: //連弩
+            case MISSIONTEST.TECH_EDU_5: //弓騎
+            case MISSIONTEST.TECH_EDU_6: //重装
+            case MISSIONTEST.TECH_EDU_7: //精弓
+            case MISSIONTEST.TECH_EDU_8: //邪騎
                 {
                     return true;
                 }
@@ -504,22 +504,22 @@ public static partial class GlobalFunction
     {
         switch (techID)
         {
-            case 1: //遠盾
-                return (byte)112;
-            case 6: //軽甲
-                return (byte)114;
-            case 11: //連弩
-                return (byte)115;
-            case 16: //弓騎
-                return (byte)116;
-            case 21: //精弓
-                return (byte)118;
-            case 26: //重盾
-                return (byte)113;
-            case 31: //重装
-                return (byte)117;
-            case 36: //邪騎
-                return (byte)119;
+            case TECH_TREE_TAB_03._03_01: //遠盾
+                return (byte)MISSIONTEST.TECH_EDU_1;
+            case TECH_TREE_TAB_03._03_06: //軽甲
+                return (byte)MISSIONTEST.TECH_EDU_3;
+            case TECH_TREE_TAB_03._03_11: //連弩
+                return (byte)MISSIONTEST.TECH_EDU_4;
+            case TECH_TREE_TAB_03._03_16: //弓騎
+                return (byte)MISSIONTEST.TECH_EDU_5;
+            case TECH_TREE_TAB_03._03_21: //精弓
+                return (byte)MISSIONTEST.TECH_EDU_7;
+            case TECH_TREE_TAB_03._03_26: //重盾
+                return (byte)MISSIONTEST.TECH_EDU_2;
+            case TECH_TREE_TAB_03._03_31: //重装
+                return (byte)MISSIONTEST.TECH_EDU_6;
+            case TECH_TREE_TAB_03._03_36: //邪騎
+                return (byte)MISSIONTEST.TECH_EDU_8;
         }
 
         return 0;
@@ -529,21 +529,21 @@ public static partial class GlobalFunction
     {
         switch (missionID)
         {
-            case 112: //遠盾
+            case MISSIONTEST.TECH_EDU_1: //遠盾
                 return (byte)1;
-            case 114: //軽甲
+            case MISSIONTEST.TECH_EDU_3: //軽甲
                 return (byte)6;
-            case 115: //連弩
+            case MISSIONTEST.TECH_EDU_4: //連弩
                 return (byte)11;
-            case 116: //弓騎
+            case MISSIONTEST.TECH_EDU_5: //弓騎
                 return (byte)16;
-            case 118: //精弓
+            case MISSIONTEST.TECH_EDU_7: //精弓
                 return (byte)21;
-            case 113: //重盾
+            case MISSIONTEST.TECH_EDU_2: //重盾
                 return (byte)26;
-            case 117: //重装
+            case MISSIONTEST.TECH_EDU_6: //重装
                 return (byte)31;
-            case 119: //邪騎
+            case MISSIONTEST.TECH_EDU_8: //邪騎
                 return (byte)36;
         }
 
@@ -554,21 +554,21 @@ public static partial class GlobalFunction
     {
         switch (techID)
         {
-            case 1: //遠盾
+            case TECH_TREE_TAB_03._03_01: //遠盾
                 return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_01;
-            case 6: //軽甲
+            case TECH_TREE_TAB_03._03_06: //軽甲
                 return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_03;
-            case 11: //連弩
+            case TECH_TREE_TAB_03._03_11: //連弩
                 return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_04;
-            case 16: //弓騎
+            case TECH_TREE_TAB_03._03_16: //弓騎
                 return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_05;
-            case 21: //精弓
+            case TECH_TREE_TAB_03._03_21: //精弓
                 return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_07;
-            case 26: //重盾
+            case TECH_TREE_TAB_03._03_26: //重盾
                 return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_02;
-            case 31: //重装
+            case TECH_TREE_TAB_03._03_31: //重装
                 return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_06;
-            case 36: //邪騎
+            case TECH_TREE_TAB_03._03_36: //邪騎
                 return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_08;
         }
 
@@ -585,11 +585,11 @@ public static partial class GlobalFunction
         // missions but are not required here.
         switch (techID)
         {
-            case 11: //連弩
-            case 16: //弓騎
-            case 21: //精弓
-            case 31: //重装
-            case 36: //邪騎
+            case TECH_TREE_TAB_03._03_11: //連弩
+            case TECH_TREE_TAB_03._03_16: //弓騎
+            case TECH_TREE_TAB_03._03_21: //精弓
+            case TECH_TREE_TAB_03._03_31: //重装
+            case TECH_TREE_TAB_03._03_36: //邪騎
                 {
                     return true;
                 }
@@ -719,7 +719,7 @@ public static partial class GlobalFunction
         byte npcId = eData.NpcID;
         int techId = npcId % 5;
 
-        if (techId < (byte)1 || techId > (byte)3 || eData.GeneralClass >= (byte)3)
+        if (techId < (byte)NPC_TECH_ID.TECH_ID_1 || techId > (byte)NPC_TECH_ID.TECH_ID_3 || eData.GeneralClass >= (byte)GENERAL_CLASS_LEVEL.Silver)
         {
             if (icon1 != null) SetActiveCarefully(icon1.cachedGameObject, false);
             if (icon2 != null) SetActiveCarefully(icon2.cachedGameObject, false);
@@ -746,14 +746,14 @@ public static partial class GlobalFunction
         // and P013.
         switch (techId)
         {
-            case (byte)1:
-            case (byte)3:
+            case (byte)NPC_TECH_ID.TECH_ID_1:
+            case (byte)NPC_TECH_ID.TECH_ID_3:
                 {
                     upgradeNpcId1 = npcId + 1;
                     upgradeNpcId2 = npcId + 2;
                 }
                 break;
-            case (byte)2:
+            case (byte)NPC_TECH_ID.TECH_ID_2:
                 {
                     upgradeNpcId1 = npcId + 2;
                     upgradeNpcId2 = npcId + 3;
