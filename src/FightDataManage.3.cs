@@ -11,7 +11,7 @@ public partial class FightDataManage : IGameReStart
     /// </summary>
     public IEnumerator ViewCityCoroutine(Kind BattleKind, object O)
     {
-        Main.UIManager.ShowGameUI(104, true, false);
+        Main.UIManager.ShowGameUI(UIType.GameScene, true, false);
         // Yields one frame after the first ShowGameUI so the game scene can come up before battle
         // data is cleared and reloaded.
         yield return 0;
@@ -23,7 +23,7 @@ public partial class FightDataManage : IGameReStart
         ClearTempBattleData();
 
         Main.SoundManager.PlayBattleBGM();
-        Main.UIManager.ShowGameUI(104, true, false);
+        Main.UIManager.ShowGameUI(UIType.GameScene, true, false);
 
         _BattleKind = BattleKind; //記著目前的戰鬥型態
 
@@ -106,7 +106,7 @@ public partial class FightDataManage : IGameReStart
                 Main.UIManager.CloseGameUI((int)UI_NUM.UI_MISSION_DETAIL);
                 Main.UIManager.CloseGameUI((int)UI_NUM.UI_MESSAGE_BOX);
                 Main.UIManager.CloseGameUI(105);
-                Main.UIManager.CloseGameUI(106);
+                Main.UIManager.CloseGameUI(UIType.MessageBoxGetItem);
                 Main.MainSceneManager.ClearMainMode();
                 RNet_Pvpinfo Ctmp = (RNet_Pvpinfo)O;
                 _NowID = Ctmp.Info.UserID;
@@ -125,7 +125,7 @@ public partial class FightDataManage : IGameReStart
                 LoadBattleCityData(guild_pvp);
                 break;
             case Kind.BattleSelf:
-                Main.UIManager.CloseGameUI(106);
+                Main.UIManager.CloseGameUI(UIType.PlayerPvPInfo);
                 RNet_Pvpinfo BattleSelf = (RNet_Pvpinfo)O;
                 _NowID = BattleSelf.Info.UserID;
                 _NowBattleRandomSeed = BattleSelf.BattleSeed;
@@ -157,7 +157,7 @@ public partial class FightDataManage : IGameReStart
                 Main.UIManager.CloseGameUI((int)UI_NUM.UI_FUDAI);
                 Main.UIManager.CloseGameUI((int)UI_NUM.UI_MISSION_DETAIL);
                 Main.UIManager.CloseGameUI((int)UI_NUM.UI_MESSAGE_BOX);
-                Main.UIManager.CloseGameUI(105);
+                Main.UIManager.CloseGameUI(UIType.Gacha);
                 Main.UIManager.CloseGameUI(106);
                 Main.MainSceneManager.ClearMainMode();
                 // Trojan war skips LoadBattleCityData and ShowBattleCity; ShowTrojanWar handles
@@ -722,8 +722,8 @@ public partial class FightDataManage : IGameReStart
         // UI_BattleInfo shows the sides SetBattleInfo gave it: here the Trojan sides' names and forces.
         UI_BattleInfo.SetBattleInfo(new RDBPvpUser { UserID = Attacker.RankInfo.ID, GameName = Attacker.RankInfo.GameName, PointS = Attacker.GetForceValue() }, new RDBPvpUser { UserID = Defender.RankInfo.ID, GameName = Defender.RankInfo.GameName, PointS = Defender.GetForceValue() }, false, new RClient_CanGetRes(0, 0, 0, 0));
         Main.UIManager.ShowGameUI((int)UI_NUM.UI_BATTLE_INFO, true, false);
-        Main.UIManager.ShowGameUI(103, true, false);
-        Main.UIManager.CloseGameUI(101);
+        Main.UIManager.ShowGameUI(UIType.BattleInfo, true, false);
+        Main.UIManager.CloseGameUI(UIType.BattleBuff);
 
         Main.SceneManager.ShowBattleCity(0/*GroundType*/);
         // The cache is filled before StartBattle, because the Trojanwar buff branch reads these
@@ -821,13 +821,13 @@ public partial class FightDataManage : IGameReStart
             Main.UIManager.ShowGameUI((int)UI_NUM.UI_MENU_LIST, true, false);
         }
         Main.UIManager.ShowGameUI((int)UI_NUM.UI_BATTLE_INFO, true, false);
-        Main.UIManager.ShowGameUI(103, true, false);
-        Main.UIManager.CloseGameUI(101);
+        Main.UIManager.ShowGameUI(UIType.BattleInfo, true, false);
+        Main.UIManager.CloseGameUI(UIType.BattleBuff);
 
         //因為戰鬥重播時看不到，對話會有問題，暫時隱藏戰場快捷鈕
         if (_BattleKind != Kind.Replay && _BattleKind != Kind.GuildStroyBattle)
         {
-            Main.UIManager.ShowGameUI(102, true, false);
+            Main.UIManager.ShowGameUI(UIType.BattleQuick, true, false);
         }
 
         UI_BattleTime.SetUIStyle(0);

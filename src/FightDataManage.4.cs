@@ -384,7 +384,7 @@ public partial class FightDataManage : IGameReStart
         MagicNode.Count = 0;
         MagicNode.TroopID = 0;
 
-        Main.UIManager.CloseGameUI(95);
+        Main.UIManager.CloseGameUI(UIID.UI_DragonPowerGet);
         Main.UIManager.CloseGameUI(94);
 
         // Opening a UI and then closing it right away makes sure the UI exists while leaving it
@@ -508,8 +508,8 @@ public partial class FightDataManage : IGameReStart
     {
         Main.UIManager.CloseGameUI((int)UI_NUM.UI_BATTLE_SELECT);
         Main.UIManager.CloseGameUI((int)UI_NUM.UI_SKILL_LAUNCH);
-        Main.UIManager.CloseGameUI(99);
-        Main.UIManager.CloseGameUI(94);
+        Main.UIManager.CloseGameUI(UIID.UI_Bag);
+        Main.UIManager.CloseGameUI(UIID.UI_SkillLaunch);
         Main.UIManager.CloseGameUI((int)UI_NUM.UI_BATTLE_TIME);
 		Main.UIManager.CloseGameUI((int)UI_NUM.UI_BATTLE_MUTUAL);
 
@@ -719,12 +719,12 @@ public partial class FightDataManage : IGameReStart
 
         if (BeginerAmbushReplay == 1)
         {
-            Main.UIManager.ShowGameUI(100, true, false);
-            Main.UIManager.CloseGameUI(100);
+            Main.UIManager.ShowGameUI(UIID.UI_ReplayShareButton, true, false);
+            Main.UIManager.CloseGameUI(UIID.UI_ReplayShareButton);
         }
         else
         {
-            Main.UIManager.ShowGameUI(100, true, false);
+            Main.UIManager.ShowGameUI(UIID.UI_ReplayShareButton, true, false);
         }
 
         if (BeginerAmbushReplay == 1)
@@ -763,20 +763,20 @@ public partial class FightDataManage : IGameReStart
         ClearBattleData();
         Main.UIManager.CloseGameUI((int)UI_NUM.UI_BATTLE_SELECT);
         Main.UIManager.CloseGameUI((int)UI_NUM.UI_SKILL_LAUNCH);
-        Main.UIManager.CloseGameUI(99);
+        Main.UIManager.CloseGameUI(UIID.UI_Bag);
         Main.UIManager.CloseGameUI((int)UI_NUM.UI_REPLAY_COUNT);
         Main.UIManager.CloseGameUI((int)UI_NUM.UI_BATTLE_COUNT);
-        Main.UIManager.CloseGameUI(94);
-        Main.UIManager.CloseGameUI(95);
+        Main.UIManager.CloseGameUI(UIID.UI_SkillLaunch);
+        Main.UIManager.CloseGameUI(UIID.UI_ReplayMenu);
         Main.UIManager.CloseGameUI((int)UI_NUM.UI_BATTLE_TIME);
-        Main.UIManager.CloseGameUI(100);
+        Main.UIManager.CloseGameUI(UIID.UI_ReplayCount);
         Main.UIManager.CloseGameUI((int)UI_NUM.UI_PLAY_AGAIN);
-        Main.UIManager.CloseGameUI(97);
+        Main.UIManager.CloseGameUI(UIID.UI_BattleCount);
         Main.UIManager.CloseGameUI(98);
         Main.UIManager.CloseGameUI((int)UI_NUM.UI_BATTLE_MESSAGE);
 		Main.UIManager.CloseGameUI((int)UI_NUM.UI_BATTLE_MUTUAL);
 
-        Main.UIManager.ShowGameUI(96, true, false);
+        Main.UIManager.ShowGameUI(UIID.UI_Footer, true, false);
         
         
         

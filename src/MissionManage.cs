@@ -200,7 +200,7 @@ public class MissionManage : IGameReStart, IProgress
 		//副本選擇UI
 		Main.UIManager.CloseGameUI ((int)UI_NUM.UI_MENU_LIST);
 
-		Main.UIManager.CloseGameUI (92);
+		Main.UIManager.CloseGameUI (UIFactory.UIID.Top);
 	
 		
 
@@ -277,11 +277,11 @@ public class MissionManage : IGameReStart, IProgress
 		Main.GameStatus = EGameStatus.Field;
 		
 		Main.UIManager.ShowGameUI ((int)UI_NUM.UI_LOADING, true, false);
-		Main.UIManager.CloseGameUI (92);
+		Main.UIManager.CloseGameUI (UIFactory.UIID.Top);
 		// Resets UI animation and clears the main mode before the city loads for the guild story.
 		Main.UIManager.ResetUIAniamtion();
 		//工會大廳UI
-		Main.UIManager.CloseGameUI (93);
+		Main.UIManager.CloseGameUI (UIFactory.UIID.GuildTop);
 		Main.MainSceneManager.ClearMainMode();
 		
 		Main.SoundManager.PlayMainBGM ();

@@ -24,7 +24,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
             // The mail, marquee and equipment screens and the main mode are cleared before the
             // replay city is shown.
             Main.UIManager.CloseGameUI((int)UI_NUM.UI_MAILBOX);
-            Main.UIManager.CloseGameUI(82);
+            Main.UIManager.CloseGameUI(UI_ENUM.MailBox);
             Main.UIManager.CloseGameUI((int)UI_NUM.UI_EQUIPMENT);
             Main.MainSceneManager.ClearMainMode();
 

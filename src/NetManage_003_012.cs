@@ -38,7 +38,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                         int Num = msg.ReadInt();
 
                         Main.UIManager.UIChallenge.SetRewardIcon(ID_1, ID_2);
-                        Main.UIManager.ShowGameUI(81, true);
+                        Main.UIManager.ShowGameUI(UI_ENUM.CageChoice, true);
                     }
                     else
                     {

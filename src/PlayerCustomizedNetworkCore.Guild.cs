@@ -1083,7 +1083,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
 
             Main.UIManager.CloseGameUI((int)UI_NUM.UI_GENERAL_DETAIL);
             Main.UIManager.CloseGameUI((int)UI_NUM.UI_ALLIANCESTORY);
-            Main.UIManager.CloseGameUI(89);
+            Main.UIManager.CloseGameUI(Enum_UI.CardDetail);
             Main.MissionManager.ClearGuildStoryField();
 
             Main.FightDataManager.ViewCity(FightDataManage.Kind.Replay, replay, FightDataManage.ExitKind.GuildStroyBattle);

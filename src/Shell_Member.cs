@@ -300,7 +300,7 @@ public class Shell_Member
         GlobalFunction.MessageBox("公會", Main.TableManager.GetMailData(532).message
             , delegate
             {
-                Main.UIManager.CloseGameUI(83);
+                Main.UIManager.CloseGameUI(GAMEUI.FRDPublicInfo);
                 Main.NetManage.SendMsg_017_013(mData.MemberId);
                 return;
             }
@@ -363,7 +363,7 @@ public class Shell_Member
         GlobalFunction.MessageBox(CONSTSTRING.UI_MAILBOX_ALLIANCE_LEVY, vContent
         , delegate
         {
-            GlobalFunction.SetMsgAction(14, 24);
+            GlobalFunction.SetMsgAction(GAMEUI.MessageBox, SMessageActionType.AllianceMember_Invite);
             Main.NetManage.Rcv014002_OpenMsgBox = true;
             // Set before sending so the member tab refreshes when the reply arrives.
             Main.NetManage.ActionAfterRcv = delegate(object obj)

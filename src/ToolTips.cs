@@ -17,7 +17,7 @@ public class ToolTips : MonoBehaviour
 	}
     private void ShowTipS(GameObject sender)
     {
-        Main.UIManager.ShowGameUI(91, true, false);
+        Main.UIManager.ShowGameUI(GameUIManager.GameUIType.NewMailTipS, true, false);
 
         Vector3 Scale = GlobalFunction.UI_Root.GetComponent<UIRoot>().transform.localScale;
 

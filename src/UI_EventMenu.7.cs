@@ -46,13 +46,13 @@ public partial class UI_EventMenu : UIBase {
 	void OnClick_General(object sender, object e)
 	{
 		openToTrojan = true;
-        Main.UIManager.ShowGameUI(84, true, false);
+        Main.UIManager.ShowGameUI(RUIType.UIAwardGeneralInfoUsing, true, false);
 	}
 
 	void OnClick_Troop(object sender, object e)
 	{
 		openToTrojan = true;
-        Main.UIManager.ShowGameUI(85, true, false);
+        Main.UIManager.ShowGameUI(RUIType.UIInstance_Team, true, false);
 	}
 
 	void Refresh_TrojanWarList()

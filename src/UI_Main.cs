@@ -941,7 +941,7 @@ public class UI_Main : UIBase
         // 自動刷為關閉狀態的 > Style 3
         if (Main.UIManager.UIMenuList != null && Main.UIManager.UIMenuList.Opened 
             && UI_MenuList.Style == (int)UI_MenuList.Style_Value.LvUp 
-            && Main.UIManager.CurOpenUI_ID == (int)88)
+            && Main.UIManager.CurOpenUI_ID == (int)UIPage.Page.MENU_UPPAGE)
         {
             Main.UIManager.UIMenuList.DoMove();
         }

@@ -3466,7 +3466,7 @@ public class UI_MissionDetail : UIBase
         }
 
         Main.UIManager.UIOnlineStore.CurSelectProduct.ItemID = pvpdata.dragonID;
-        Main.UIManager.ShowGameUI(90, false);
+        Main.UIManager.ShowGameUI(CONST_UINAME.TowerPopup, false);
 
         return true;
     }

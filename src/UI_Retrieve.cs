@@ -519,7 +519,7 @@ public class UI_Retrieve : UIBase
         {
             base.Close();
             if (Main.GameStatus != EGameStatus.ReStartGame)
-                Main.UIManager.ShowGameUI(107, true);
+                Main.UIManager.ShowGameUI(EScreenPage.ClickCard, true);
             else
                 this.Set_to_Defalt_State();
         }            
@@ -550,7 +550,7 @@ public class UI_Retrieve : UIBase
             else
                base.Close(AniPlayer);
             if (Main.GameStatus != EGameStatus.ReStartGame)
-                Main.UIManager.ShowGameUI(107, true);
+                Main.UIManager.ShowGameUI(EScreenPage.ClickCard, true);
             else
                 this.Set_to_Defalt_State();
         }
