@@ -112,7 +112,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
             _generalReward.Deserialize(msg);
 
             //開啟寶箱 增幅加倍效果延續
-            if (StruggleRewardData.Kind == (byte)1)
+            if (StruggleRewardData.Kind == (byte)FightResultKind.Treasure)
             {
                 // Only treasure-kind results get the saved chest type stamped on each entry.
                 if (StruggleRewardData.TreasureS != null && StruggleRewardData.TreasureS.Length != 0)
@@ -216,7 +216,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
             if (_reward.TreasureS != null && _reward.TreasureS.Length != 0)
             {
                 // Only the first treasure entry decides the beginner step.
-                if (_reward.TreasureS[0].Kind == (byte)1 && Main.BeginerManager.BeginerCheck(303))
+                if (_reward.TreasureS[0].Kind == (byte)FightResultKind.Treasure && Main.BeginerManager.BeginerCheck(BeginnerEvent.PVPTreasure))
                 {
                     Main.BeginerManager.BeginerFinish(BeginnerEvent.PVPTreasure);
                 }
@@ -229,7 +229,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
             // flagged as revenged.
             if (Main.FightDataManager.battleRecordIndex != int.MinValue)
             {
-                if (Main.FightDataManager.battleRecordType == (byte)1)
+                if (Main.FightDataManager.battleRecordType == (byte)BattleRecordType.defense)
                 {
                     Main.SaveData.Mail.RevengeRecord[Main.FightDataManager.battleRecordIndex].IsRevenge = true;
                 }
@@ -307,7 +307,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
             {
                 AchieveData achieveData = Main.TableManager.GetAchieveData(j);
 
-                if (achieveData.Kind != (byte)90)
+                if (achieveData.Kind != (byte)AchievementKind.ArenaPK)
                     continue;
 
                 //代表成就達成

@@ -20,7 +20,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
             byte killProtection = msg.ReadByte();
             System.DateTime coldDownRetryTime;
 
-            if (killProtection == (byte)1)
+            if (killProtection == (byte)PVP_KillProtection.ShieldMember)
             {
                 // Only a shielded target carries a cooldown time in the message.
                 coldDownRetryTime = msg.ReadDateTime();
@@ -32,7 +32,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
 
                 GlobalFunction.MessageBox(CONSTSTRING.UI_MAILBOX_MESSAGE, CONSTSTRING.UI_MAILBOX_TARGET_SHIELD);
             }
-            else if (killProtection == (byte)2)
+            else if (killProtection == (byte)PVP_KillProtection.OnlineMember)
             {
                 GlobalFunction.MessageBox(CONSTSTRING.UI_MAILBOX_MESSAGE, CONSTSTRING.UI_MAILBOX_TARGET_ONLINE);
             }

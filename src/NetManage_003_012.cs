@@ -25,7 +25,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                     byte FailKind = msg.ReadByte();
                     // With no failure, only the two reward choices are shown and no fight data is
                     // read.
-                    if (FailKind == (byte)0)
+                    if (FailKind == (byte)Challenge_FailKind.None)
                     {
                         //set reward
                         ushort ID_1 = msg.ReadUShort();

@@ -180,17 +180,17 @@ public partial class NetManage : MobileNetBase, IGameReStart
                     // as revenged.
                     switch (Main.FightDataManager.ChallengeFrom)
                     {
-                        case (byte)1:
+                        case (byte)Challenge_FromKind.Rank:
                             Main.FightDataManager.ShowBattleCount(_rewardData);
                             break;
-                        case (byte)0:
+                        case (byte)Challenge_FromKind.Attack:
                             Main.FightDataManager.ShowBattleCount(_rewardData);
                             
                             Main.SaveData.FakeBattleMailCount += 1;
                             Main.UIManager.UIMailShop.UpdateRedMark();
                             if (Main.FightDataManager.battleRecordIndex != int.MinValue)
                             {
-                                if (Main.FightDataManager.battleRecordType == (byte)1)
+                                if (Main.FightDataManager.battleRecordType == (byte)BattleRecordType.defense)
                                 {
                                     Main.SaveData.Mail.RevengeRecord[Main.FightDataManager.battleRecordIndex].IsRevenge = true;
                                 }
@@ -208,7 +208,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                         {
                             // For a rank challenge the target's cached score is reduced by the
                             // points the player gained, and the list is resorted.
-                            if (Main.UIManager.UIChallenge.from == (byte)1)
+                            if (Main.UIManager.UIChallenge.from == (byte)Challenge_FromKind.Rank)
                             {
                                 for (int i = 0; i < Main.MainSceneManager.VisitCityPlayerData.Length; i++)
                                 {
@@ -296,7 +296,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                     {
                         AchieveData achieveData = Main.TableManager.GetAchieveData(i);
 
-                        if (achieveData.Kind != (byte)90)
+                        if (achieveData.Kind != (byte)AchievementKind.ArenaPK)
                             continue;
 
                         //代表成就達成

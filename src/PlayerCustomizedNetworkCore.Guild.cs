@@ -1079,7 +1079,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
 
             // A replay with no version, 0 or less, is treated as the V100 format.
             if (replay.ReplayVersion <= 0)
-                replay.ReplayVersion = 100;
+                replay.ReplayVersion = NGUICommon.REPLAY_VERSION_V100;
 
             Main.UIManager.CloseGameUI((int)UI_NUM.UI_GENERAL_DETAIL);
             Main.UIManager.CloseGameUI((int)UI_NUM.UI_ALLIANCESTORY);

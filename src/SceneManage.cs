@@ -758,11 +758,11 @@ public class SceneManage : IGameReStart, IProgress
         // ArmyType: 8 is dragon, 1 to 7 the listed classes, and Flag has its own class.
         switch (Main.FightDataManager.ReplayVersion)
         {
-            case (ushort)101:
-            case (ushort)100:
+            case (ushort)FightVersion.Beginner:
+            case (ushort)FightVersion.Old:
                 tempNPCUnit = new NPCUnit();
                 break;
-            case (ushort)102:
+            case (ushort)FightVersion.Normal:
             default:
                 tempInfo = Main.TableManager.GetDataInfo(NPCID);
                 if (tempInfo.ArmyType == 8)
@@ -836,7 +836,7 @@ public class SceneManage : IGameReStart, IProgress
                 // Ordinary attackers are red only in a replay recorded from the defender's side,
                 // and blue otherwise.
                 if (Main.FightDataManager.BattleKind == FightDataManage.Kind.Replay &&
-                    Main.FightDataManager.battleRecordType == 1)
+                    Main.FightDataManager.battleRecordType == (int)JsonAtkDef.defender)
                     tempNPCUnit.Color = Color_Red;
 
                 break;
@@ -898,11 +898,11 @@ public class SceneManage : IGameReStart, IProgress
 
         switch (Main.FightDataManager.ReplayVersion)
         {
-            case (ushort)101:
-            case (ushort)100:
+            case (ushort)FightVersion.Beginner:
+            case (ushort)FightVersion.Old:
                 tempNPCUnit = new NPCUnit();
                 break;
-            case (ushort)102:
+            case (ushort)FightVersion.Normal:
             default:
                 tempInfo = Main.TableManager.GetDataInfo(NPCID);
                 if (tempInfo.ArmyType == 8)
@@ -1011,7 +1011,7 @@ public class SceneManage : IGameReStart, IProgress
                     // replays, so here tempBool stays false.
                     if (Main.FightDataManager.BattleKind == FightDataManage.Kind.Replay &&
                     Main.FightDataManager.battleRecordIndex != int.MinValue &&
-                    Main.FightDataManager.battleRecordType == 1)
+                    Main.FightDataManager.battleRecordType == (int)JsonAtkDef.defender)
                         tempBool = true;
 
                     tempNPCUnit.SetGeneral(tempDB, tempBool);
@@ -1022,7 +1022,7 @@ public class SceneManage : IGameReStart, IProgress
                     bool tempBool = false;
                     if (Main.FightDataManager.BattleKind == FightDataManage.Kind.Replay &&
                         Main.FightDataManager.battleRecordIndex != int.MinValue &&
-                        Main.FightDataManager.battleRecordType == 1)
+                        Main.FightDataManager.battleRecordType == (int)JsonAtkDef.defender)
                         tempBool = true;
 
                     tempNPCUnit.SetGeneral(tempDB, tempBool);
@@ -1068,7 +1068,7 @@ public class SceneManage : IGameReStart, IProgress
             }
             else if (Main.FightDataManager.BattleKind == FightDataManage.Kind.Replay && 
                 Main.FightDataManager.battleRecordIndex != int.MinValue && 
-                Main.FightDataManager.battleRecordType == 1 &&
+                Main.FightDataManager.battleRecordType == (int)JsonAtkDef.defender &&
                 tempMotherBuild.ArmyType != (int)EArmyType.Castle)
             {
                 tempNPCUnit.Color = Color_Blue;
@@ -1112,11 +1112,11 @@ public class SceneManage : IGameReStart, IProgress
 
         switch (Main.FightDataManager.ReplayVersion)
         {
-            case (ushort)101:
-            case (ushort)100:
+            case (ushort)FightVersion.Beginner:
+            case (ushort)FightVersion.Old:
                 tempNPCUnit = new NPCUnit();
                 break;
-            case (ushort)102:
+            case (ushort)FightVersion.Normal:
             default:
                 tempInfo = Main.TableManager.GetDataInfo(tempGeneral.NpcID);
                 if (tempInfo.ArmyType == 8)
@@ -1193,11 +1193,11 @@ public class SceneManage : IGameReStart, IProgress
 
         switch (Main.FightDataManager.ReplayVersion)
         {
-            case (ushort)101:
-            case (ushort)100:
+            case (ushort)FightVersion.Beginner:
+            case (ushort)FightVersion.Old:
                 tempNPCUnit = new NPCUnit();
                 break;
-            case (ushort)102:
+            case (ushort)FightVersion.Normal:
             default:
                 tempInfo = Main.TableManager.GetDataInfo(NPCID);
                 if (tempInfo.ArmyType == 8)
@@ -1329,7 +1329,7 @@ public class SceneManage : IGameReStart, IProgress
 
                         // In a replay viewed from the defender's side the boss is shown blue,
                         // whatever style colour was set above.
-                        if (Main.FightDataManager.battleRecordType == 1)
+                        if (Main.FightDataManager.battleRecordType == (int)JsonAtkDef.defender)
                             tempNPCUnit.Color = Color_Blue;
                     }
                     break;
@@ -1382,11 +1382,11 @@ public class SceneManage : IGameReStart, IProgress
 
         switch (Main.FightDataManager.ReplayVersion)
         {
-            case (ushort)101:
-            case (ushort)100:
+            case (ushort)FightVersion.Beginner:
+            case (ushort)FightVersion.Old:
                 tempNPCUnit = new NPCUnit();
                 break;
-            case (ushort)102:
+            case (ushort)FightVersion.Normal:
             default:
                 DataInfo tempInfo = Main.TableManager.GetDataInfo(NPCID);
                 if (tempInfo.ArmyType == 8)
@@ -1428,7 +1428,7 @@ public class SceneManage : IGameReStart, IProgress
                 break;
             case FightDataManage.Kind.Replay:
                 if (Main.FightDataManager.battleRecordIndex != int.MinValue &&
-                    Main.FightDataManager.battleRecordType == 1)
+                    Main.FightDataManager.battleRecordType == (int)JsonAtkDef.defender)
                     tempNPCUnit.Color = Color_Blue;
                 break;
         }
@@ -2728,7 +2728,7 @@ public class SceneManage : IGameReStart, IProgress
             }
 
             //假如戰鬥時發現是PVE，請在地圖炸彈號搭與至少一支兵
-            if (Main.GameStatus == EGameStatus.Battle && Main.FightDataManager.ReplayVersion >= (ushort)103)
+            if (Main.GameStatus == EGameStatus.Battle && Main.FightDataManager.ReplayVersion >= (ushort)FightVersion.StealNestTroop)
             {
                 if (_Map.BuildS[i].ID == (byte)EBuildingType.Stealnest1 ||
                     _Map.BuildS[i].ID == (byte)EBuildingType.Stealnest2 ||

@@ -2825,7 +2825,7 @@ public partial class UI_Rank : UIBase
             Main.UIManager.CloseGameUI(51);
         }
         Main.UIManager.UIChallenge.from = 1;
-        Main.UIManager.UIChallenge.type = (byte)1;
+        Main.UIManager.UIChallenge.type = (byte)ATTACKTYPE_ENUM.PLAYER;
         Main.UIManager.UIChallenge.targetID = VisitTargetID;
         Main.NetManage.SendMsg_003_012(Main.UIManager.UIChallenge.from,Main.UIManager.UIChallenge.type,Main.UIManager.UIChallenge.targetID);
 	}
