@@ -43,7 +43,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                     else
                     {
                         //set info
-                        RParm _MCP = Main.TableManager.GetParm(7);
+                        RParm _MCP = Main.TableManager.GetParm((int)ParmIndex.MILESTONE_COMPLETE_PART);
 
                         // Item_Num is the new stock of the consumed item for the chosen option.
                         byte Item_Num = msg.ReadByte();

@@ -624,12 +624,12 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
             {
                 case (byte)GeneralRank.FIRSTRANK:
                     {
-                        RParm DefParam = Main.TableManager.GetParm(31);
+                        RParm DefParam = Main.TableManager.GetParm((int)DefaultParmID.PID_BUILD_PERSONS);
                         return DefParam.N2;
                     }
                 case (byte)GeneralRank.SECRANK:
                     {
-                        return Main.TableManager.GetParm(31).N4;
+                        return Main.TableManager.GetParm((int)DefaultParmID.PID_BUILD_PERSONS).N4;
                     }
                 default:
                     return 0;
@@ -650,12 +650,12 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
             {
                 case (byte)GeneralRank.FIRSTRANK:
                     {
-                        RParm DefParam = Main.TableManager.GetParm(31);
+                        RParm DefParam = Main.TableManager.GetParm((int)DefaultParmID.PID_BUILD_PERSONS);
                         return DefParam.N1;
                     }
                 case (byte)GeneralRank.SECRANK:
                     {
-                        return Main.TableManager.GetParm(31).N3;
+                        return Main.TableManager.GetParm((int)DefaultParmID.PID_BUILD_PERSONS).N3;
                     }
                 default:
                     return 0;
@@ -686,7 +686,7 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
         {
             if (ClassLevel >= (byte)GeneralRank.THIRDRANK) return false;
             // The minimum level for skill learning comes from a shared parameter row.
-            if(Lv < Main.TableManager.GetParm(32).N2) return false;
+            if(Lv < Main.TableManager.GetParm((int)DefaultParmID.PID_BUILD_MONEY).N2) return false;
             return true;
         }
     }
@@ -907,13 +907,13 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
                     default:{
                         // Unknown ranks add a fixed parameter value per level instead of a table
                         // cost.
-                        TackleExp += (ushort)(Main.TableManager.GetParm(33).N3);
+                        TackleExp += (ushort)(Main.TableManager.GetParm((int)DefaultParmID.PID_MAX_HP).N3);
                         break;
                     }
                 }
             }
             if (ReadTable().GeneralClass != (byte)GeneralRank.MAXRANK)
-                return (Int32)(TackleExp * Main.TableManager.GetParm(34).N3 / 100f);
+                return (Int32)(TackleExp * Main.TableManager.GetParm((int)DefaultParmID.PID_BUILD_THICK_GOLD).N3 / 100f);
             else return TackleExp;
         }
     }
@@ -923,7 +923,7 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
         get {
             // Max-rank generals are capped at level 1.
             if(ClassLevel == (byte)GeneralRank.MAXRANK) return 1;
-            return Main.TableManager.GetParm(43).N1; 
+            return Main.TableManager.GetParm((int)DefaultParmID.PID_BUILD_BIG_DARKSTONE).N1; 
         }
     }
 
@@ -954,30 +954,30 @@ public class RDBGeneralSpace : LanmeLor.Memory.IByteArraySerialize
             {
                 case (byte)GeneralRank.FIRSTRANK:
                     {
-                        RParm DefParam = Main.TableManager.GetParm(44);
+                        RParm DefParam = Main.TableManager.GetParm((int)DefaultParmID.PID_BUILD_DARKSTONE);
                         InitialValue = DefParam.N1;
                         break;
                     }
                 case (byte)GeneralRank.SECRANK:
                     {
-                        RParm DefParam = Main.TableManager.GetParm(44);
+                        RParm DefParam = Main.TableManager.GetParm((int)DefaultParmID.PID_BUILD_DARKSTONE);
                         InitialValue = DefParam.N2;
                         break;
                     }
                 case (byte)GeneralRank.THIRDRANK:
                     {
-                        RParm DefParam = Main.TableManager.GetParm(44);
+                        RParm DefParam = Main.TableManager.GetParm((int)DefaultParmID.PID_BUILD_DARKSTONE);
                         InitialValue = DefParam.N3;
                         break;
                     }
                 case (byte)GeneralRank.FOURTHRANK:
                     {
-                        RParm DefParam = Main.TableManager.GetParm(44);
+                        RParm DefParam = Main.TableManager.GetParm((int)DefaultParmID.PID_BUILD_DARKSTONE);
                         InitialValue = DefParam.N4;
                         break;
                     }
             }
-            return InitialValue + Lv * Main.TableManager.GetParm(45).N1 + SkillNum * Main.TableManager.GetParm(45).N2;
+            return InitialValue + Lv * Main.TableManager.GetParm((int)DefaultParmID.PID_BUILD_LORD).N1 + SkillNum * Main.TableManager.GetParm((int)DefaultParmID.PID_BUILD_LORD).N2;
         }
     }
 

@@ -243,7 +243,7 @@ public class UI_BattleSelect : UIBase
         {
             Btn_BattleStart.gameObject.SetActive(true);
 
-            RParm mRParm = Main.TableManager.GetParm((byte)4);
+            RParm mRParm = Main.TableManager.GetParm((byte)ParameterDataBase.ParmId.ParmId_PVERepeatStoneRate);
 
             // Repeat cost is a share of the player's stone capacity, with N1 read as parts per ten
             // thousand and rounded up. For example, MaxStone 5000 and N1 250 give 5000 * 250 /

@@ -100,22 +100,22 @@ public partial class UI_MailBox : UIBase
 
             // Alliance parameter values are read once when the window is built, so later table
             // changes are not seen until it is rebuilt.
-            Table_Aillace_4Star_N1 = Main.TableManager.GetParm(15).N1;
-            Table_Aillace_4Star_N2 = Main.TableManager.GetParm(15).N2;
-            Table_Aillace_4Star_N3 = Main.TableManager.GetParm(15).N3;
+            Table_Aillace_4Star_N1 = Main.TableManager.GetParm((int)eParameter.Alliace_4Star).N1;
+            Table_Aillace_4Star_N2 = Main.TableManager.GetParm((int)eParameter.Alliace_4Star).N2;
+            Table_Aillace_4Star_N3 = Main.TableManager.GetParm((int)eParameter.Alliace_4Star).N3;
 
-            Table_Aillace_Ation_N1 = Main.TableManager.GetParm(16).N1;
-            Table_Aillace_Ation_N2 = Main.TableManager.GetParm(16).N2;
-            Table_Aillace_Ation_N3 = Main.TableManager.GetParm(16).N3;
+            Table_Aillace_Ation_N1 = Main.TableManager.GetParm((int)eParameter.Alliace_Age).N1;
+            Table_Aillace_Ation_N2 = Main.TableManager.GetParm((int)eParameter.Alliace_Age).N2;
+            Table_Aillace_Ation_N3 = Main.TableManager.GetParm((int)eParameter.Alliace_Age).N3;
 
-            Table_Aillace_FirstGift_N1 = Main.TableManager.GetParm(19).N1;
+            Table_Aillace_FirstGift_N1 = Main.TableManager.GetParm((int)eParameter.Alliance_FirstReward).N1;
 
-            Table_Aillace_Warehouse_N1 = Main.TableManager.GetParm(20).N1;
-            Table_Aillace_Warehouse_N2 = Main.TableManager.GetParm(20).N2;
+            Table_Aillace_Warehouse_N1 = Main.TableManager.GetParm((int)eParameter.Alliance_WarehouseChange).N1;
+            Table_Aillace_Warehouse_N2 = Main.TableManager.GetParm((int)eParameter.Alliance_WarehouseChange).N2;
 
-            Table_Aillace_MemberCount_N1 = Main.TableManager.GetParm(27).N1;
+            Table_Aillace_MemberCount_N1 = Main.TableManager.GetParm((int)eParameter.Alliance_MemberCount).N1;
 
-            Table_Research_N2 = Main.TableManager.GetParm(28).N2;
+            Table_Research_N2 = Main.TableManager.GetParm((int)eParameter.Alliance_ResearchPointDeduction).N2;
 
 
             // Cell child objects are later found by name in cloned cells, so each name is captured
@@ -436,12 +436,12 @@ public partial class UI_MailBox : UIBase
                 SwitchADB_UI(false);
 
                 var _FlagT = Main.SaveData.FlagS.GetFlagT_Info((int)eFlagChar.DragonService);
-                var _Parm = Main.TableManager.GetParm(29);
+                var _Parm = Main.TableManager.GetParm((int)eParameter.DEMO_Dragon_Class_Service);
                 // The slider is event status over the table's N1, e.g. status 3 with N1 = 10 gives
                 // 0.3; an N1 of 0 or less falls back to dividing by 1, so the value can exceed 1.
                 if (_Parm.N1 > 0)
                 {
-                    Sld_ADB.sliderValue = (float)_FlagT.EvntStatus / (float)Main.TableManager.GetParm(29).N1;
+                    Sld_ADB.sliderValue = (float)_FlagT.EvntStatus / (float)Main.TableManager.GetParm((int)eParameter.DEMO_Dragon_Class_Service).N1;
                 }
                 else
                 {

@@ -1817,18 +1817,18 @@ public class UI_MissionDetail : UIBase
         // applies.
         if (Main.SaveData.FlagS.GetFlag_Temporary(idx, out rDBFlagTmpType, false))
         {
-            if (Main.SaveData.DrogenLv >= Main.TableManager.GetParm(30).N4)
+            if (Main.SaveData.DrogenLv >= Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N4)
             {
                 // The number of battles beyond the free daily allowance N1, counting the one about
                 // to be fought. With N1 = 10 and EvntStatus = 10 this gives 1: the first paid-up
                 // battle.
-                int overdeaths = rDBFlagTmpType.EvntStatus - (int)Main.TableManager.GetParm(30).N1 + 1;
+                int overdeaths = rDBFlagTmpType.EvntStatus - (int)Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N1 + 1;
                 // The warning pops up only once per screen instance, on the first battle over the
                 // allowance.
                 if (overdeaths == 1 && bHintOverCountRes)
                 {
                         GlobalFunction.MessageBox(CONSTSTRING.UI_IMMTCREATE_HINT,
-                        String.Format("每日PVP超過 {0} 場後，每場所需消耗的糧食將會逐漸提升", Main.TableManager.GetParm(30).N1));
+                        String.Format("每日PVP超過 {0} 場後，每場所需消耗的糧食將會逐漸提升", Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N1));
                         bHintOverCountRes = false;
                 }
                     
@@ -1843,10 +1843,10 @@ public class UI_MissionDetail : UIBase
                         // Each extra battle multiplies the cost by N2 percent, and the result is
                         // capped at N3. For example, a base of 100 with N2 = 150 gives 150, then
                         // 225, and so on until it reaches N3.
-                        pvpfoodtmp *= (Main.TableManager.GetParm(30).N2 / 100);
-                        if (pvpfoodtmp >= Main.TableManager.GetParm(30).N3)
+                        pvpfoodtmp *= (Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N2 / 100);
+                        if (pvpfoodtmp >= Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N3)
                         {
-                            pvpfoodtmp = Main.TableManager.GetParm(30).N3;
+                            pvpfoodtmp = Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N3;
                             break;
                         }
                     }
@@ -2035,13 +2035,13 @@ public class UI_MissionDetail : UIBase
         }
         if (Main.SaveData.FlagS.GetFlag_Temporary(idx, out rDBFlagTmpType, false))
         {
-            if (Main.SaveData.DrogenLv >= Main.TableManager.GetParm(30).N4)
+            if (Main.SaveData.DrogenLv >= Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N4)
             {
-                int overdeaths = rDBFlagTmpType.EvntStatus - (int)Main.TableManager.GetParm(30).N1 + 1;
+                int overdeaths = rDBFlagTmpType.EvntStatus - (int)Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N1 + 1;
                 if (overdeaths == 1 && bHintOverCountRes)
                 {
                     GlobalFunction.MessageBox(CONSTSTRING.UI_IMMTCREATE_HINT,
-                    String.Format("每日PVP超過 {0} 場後，每場所需消耗的糧食將會逐漸提升", Main.TableManager.GetParm(30).N1));
+                    String.Format("每日PVP超過 {0} 場後，每場所需消耗的糧食將會逐漸提升", Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N1));
                     bHintOverCountRes = false;
                 }
 
@@ -2051,10 +2051,10 @@ public class UI_MissionDetail : UIBase
                     double pvpfoodtmp = LvData.pvpfood;
                     for (int i = 1; i <= overdeaths; ++i)
                     {
-                        pvpfoodtmp *= (Main.TableManager.GetParm(30).N2 / 100);
-                        if (pvpfoodtmp >= Main.TableManager.GetParm(30).N3)
+                        pvpfoodtmp *= (Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N2 / 100);
+                        if (pvpfoodtmp >= Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N3)
                         {
-                            pvpfoodtmp = Main.TableManager.GetParm(30).N3;
+                            pvpfoodtmp = Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N3;
                             break;
                         }
                     }
@@ -2380,7 +2380,7 @@ public class UI_MissionDetail : UIBase
 
 
 
-        RParm para = Main.TableManager.GetParm(18);
+        RParm para = Main.TableManager.GetParm(WEIRD_NUMBER._18_War_Hint_pop_up_items_Limit);
         // The troop count turns red at or below N1 percent of camp capacity. For example, capacity
         // 200 with N1 = 30 gives a threshold of 60.
         float hidecnt = TroopCampMaxlimit * para.N1 / 100;
@@ -3084,11 +3084,11 @@ public class UI_MissionDetail : UIBase
 
         switch (r)
         {
-            case 1: return (byte)Main.TableManager.GetParm(17).N1;
-            case 2: return (byte)Main.TableManager.GetParm(17).N2;
-            case 3: return (byte)Main.TableManager.GetParm(17).N3;
-            case 4: return (byte)Main.TableManager.GetParm(17).N4;
-            default: return (byte)Main.TableManager.GetParm(17).N1;
+            case 1: return (byte)Main.TableManager.GetParm(WEIRD_NUMBER._17_Invade_Style_Set).N1;
+            case 2: return (byte)Main.TableManager.GetParm(WEIRD_NUMBER._17_Invade_Style_Set).N2;
+            case 3: return (byte)Main.TableManager.GetParm(WEIRD_NUMBER._17_Invade_Style_Set).N3;
+            case 4: return (byte)Main.TableManager.GetParm(WEIRD_NUMBER._17_Invade_Style_Set).N4;
+            default: return (byte)Main.TableManager.GetParm(WEIRD_NUMBER._17_Invade_Style_Set).N1;
         }
     }
     #endregion
@@ -3439,7 +3439,7 @@ public class UI_MissionDetail : UIBase
         if (Sender == null) return false;
         if (Sender != (object)Boss_Block) return false;
 
-        int mapnowindex = Main.TableManager.GetParm(14).N3;
+        int mapnowindex = Main.TableManager.GetParm(WEIRD_NUMBER._14_BOSS_ID_List).N3;
         // Below the current boss entry's first level, the first entry whose mapLast covers the
         // level is used instead.
         if (_StruggleData.MapLevel < Main.TableManager.GetPVPMapItemData(GlobalFunction.Int_To_Byte(mapnowindex)).mapFirst)

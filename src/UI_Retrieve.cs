@@ -499,15 +499,15 @@ public class UI_Retrieve : UIBase
         int l = Main.SaveData.FlagS.GetFlagT_Info(Main.TableManager.GetParm(8).N3).EvntStatus;
         // The gold tier reads its percentages from BackResurceTimes_G, while the silver and copper
         // tiers read theirs from BackResurce_S and BackResurce_C.
-        GoldData[0] = (int)Math.Ceiling(g * Main.TableManager.GetParm(13).N1 / 100f);
-        GoldData[1] = (int)Math.Ceiling(m * Main.TableManager.GetParm(13).N2 / 100f);
-        GoldData[2] = (int)Math.Ceiling(l * Main.TableManager.GetParm(13).N3 / 100f);
-        SilverData[0] = (int)Math.Ceiling(g * Main.TableManager.GetParm(11).N1 / 100f);
-        SilverData[1] = (int)Math.Ceiling(m * Main.TableManager.GetParm(11).N2 / 100f);
-        SilverData[2] = (int)Math.Ceiling(l * Main.TableManager.GetParm(11).N3 / 100f);
-        CopperData[0] = (int)Math.Ceiling(g * Main.TableManager.GetParm(12).N1 / 100f);
-        CopperData[1] = (int)Math.Ceiling(m * Main.TableManager.GetParm(12).N2 / 100f);
-        CopperData[2] = (int)Math.Ceiling(l * Main.TableManager.GetParm(12).N3 / 100f);
+        GoldData[0] = (int)Math.Ceiling(g * Main.TableManager.GetParm((int)EParm.BackResurceTimes_G).N1 / 100f);
+        GoldData[1] = (int)Math.Ceiling(m * Main.TableManager.GetParm((int)EParm.BackResurceTimes_G).N2 / 100f);
+        GoldData[2] = (int)Math.Ceiling(l * Main.TableManager.GetParm((int)EParm.BackResurceTimes_G).N3 / 100f);
+        SilverData[0] = (int)Math.Ceiling(g * Main.TableManager.GetParm((int)EParm.BackResurce_S).N1 / 100f);
+        SilverData[1] = (int)Math.Ceiling(m * Main.TableManager.GetParm((int)EParm.BackResurce_S).N2 / 100f);
+        SilverData[2] = (int)Math.Ceiling(l * Main.TableManager.GetParm((int)EParm.BackResurce_S).N3 / 100f);
+        CopperData[0] = (int)Math.Ceiling(g * Main.TableManager.GetParm((int)EParm.BackResurce_C).N1 / 100f);
+        CopperData[1] = (int)Math.Ceiling(m * Main.TableManager.GetParm((int)EParm.BackResurce_C).N2 / 100f);
+        CopperData[2] = (int)Math.Ceiling(l * Main.TableManager.GetParm((int)EParm.BackResurce_C).N3 / 100f);
     }
     /// <summary>
     /// While the cards are still flashing, closing is refused unless the game is restarting. In
