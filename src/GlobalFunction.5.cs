@@ -304,12 +304,12 @@ public static partial class GlobalFunction
     {
         if (Main.SaveData.DrogenLv >= 2 && Main.GameStatus == EGameStatus.Build)
         {
-            int iIndex = Main.SaveData.FlagS.FindFlagT_Idx((ushort)20042);
+            int iIndex = Main.SaveData.FlagS.FindFlagT_Idx((ushort)EVENT_ID.PersonalFinance);
             RDBFlagTmpType FlagT = new RDBFlagTmpType();
 
             if (!Main.SaveData.FlagS.GetFlag_Temporary(iIndex, out FlagT, false))
             {
-                FlagT.EvntID = Int_To_Ushort((ushort)20042);
+                FlagT.EvntID = Int_To_Ushort((ushort)EVENT_ID.PersonalFinance);
                 FlagT.EvntStatus = 0;
             }
 

@@ -2847,8 +2847,8 @@ public class SceneManage : IGameReStart, IProgress
             int StoneCondition = GlobalFunction.GetLvUpStone(Build.ID, Build.LV);
             int CrystalCondition = GlobalFunction.GetLvUpCrystal(Build.ID, Build.LV);
             ushort discount;
-            if (GlobalFunction.CheckHaveEvent((byte)6, out discount))
-                StoneCondition = (int)Math.Ceiling(StoneCondition * Main.Event_Info[(byte)6].Discount[discount]);
+            if (GlobalFunction.CheckHaveEvent((byte)EventKind.BuildingCostDown, out discount))
+                StoneCondition = (int)Math.Ceiling(StoneCondition * Main.Event_Info[(byte)EventKind.BuildingCostDown].Discount[discount]);
 
             // A building is blocked if it lacks stone, dragon level or crystals, is already
             // waiting, is at max level, or is already upgrading. Its icon is then removed.

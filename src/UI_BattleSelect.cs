@@ -343,7 +343,7 @@ public class UI_BattleSelect : UIBase
             ushort SubIndex;
 
             if (GlobalFunction.CheckHaveEvent(
-                    (byte)12, 
+                    (byte)Nsc.GameEvent.EventFoodDiscount, 
                     out SubIndex) == true)
             {
                 // The food cost is scaled by the event discount factor and rounded up. For
@@ -351,7 +351,7 @@ public class UI_BattleSelect : UIBase
                 PvpFood = (int)Math.Ceiling(
                           PvpFood *
                           Main.Event_Info
-                          [(byte)12].Discount[SubIndex]);
+                          [(byte)Nsc.GameEvent.EventFoodDiscount].Discount[SubIndex]);
             }
 
             Lbl_Find_Next_Food.text = PvpFood.ToString();
@@ -384,13 +384,13 @@ public class UI_BattleSelect : UIBase
             ushort SubIndex;
 
             if (GlobalFunction.CheckHaveEvent(
-                    (byte)12,
+                    (byte)Nsc.GameEvent.EventFoodDiscount,
                     out SubIndex) == true)
             {
                 PvpFood = (int)Math.Ceiling(
                           PvpFood *
                           Main.Event_Info
-                          [(byte)12].Discount[SubIndex]);
+                          [(byte)Nsc.GameEvent.EventFoodDiscount].Discount[SubIndex]);
             }
 
             Lbl_Find_Next_Food.text = PvpFood.ToString();

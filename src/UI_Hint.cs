@@ -536,8 +536,8 @@ public class UI_Hint : UIBase
             LvUpPassSecond = Mathf.Max( LvUpTotalSecond - LvUpNeedSecond, 0 );
             int num = GlobalFunction.SecondToMoney( LvUpNeedSecond );
             ushort idx;
-            if ( GlobalFunction.CheckHaveEvent( 10, out idx ) )
-                num = (int)Math.Ceiling( num * Main.Event_Info[ 10 ].Discount[ idx ] );
+            if ( GlobalFunction.CheckHaveEvent( EVENT_TYPE.FLASH_BUILDING, out idx ) )
+                num = (int)Math.Ceiling( num * Main.Event_Info[ (int)EVENT_TYPE.FLASH_BUILDING ].Discount[ idx ] );
             Lbl_Money.text = string.Format( "{0}", num );
 
             if ( Main.SaveData.Gold < num )
@@ -1022,13 +1022,13 @@ public class UI_Hint : UIBase
                     LvUpTotalSecond = GlobalFunction.GetLvUpMinute( bd.ID, BE.Data.Lv ) * 60;
 
                     ushort idx;
-                    if ( GlobalFunction.CheckHaveEvent( 5, out idx ) )
+                    if ( GlobalFunction.CheckHaveEvent( EVENT_TYPE.SHORTEN_TIME, out idx ) )
                     {
                         // The shorten-time event scales the total duration, and the ceiling rounds
                         // up to a whole second. For example, 3600 s × 0.8 gives 2880. The same
                         // Discount value is shown as a percent, so 0.8 shows "80%".
-                        LvUpTotalSecond = (int)Math.Ceiling( LvUpTotalSecond * Main.Event_Info[ 5 ].Discount[ idx ] );
-                        int Discout = (int)( 100 * Main.Event_Info[ 5 ].Discount[ (int)idx ] );
+                        LvUpTotalSecond = (int)Math.Ceiling( LvUpTotalSecond * Main.Event_Info[ (int)EVENT_TYPE.SHORTEN_TIME ].Discount[ idx ] );
+                        int Discout = (int)( 100 * Main.Event_Info[ (int)EVENT_TYPE.SHORTEN_TIME ].Discount[ (int)idx ] );
                         string tDiscout = string.Format( "{0}%", Discout ) + "縮短時間";
                         Lbl_Timer_Buff.text = tDiscout;
                         Slider_Timer_Buff.gameObject.SetActive( true );
@@ -1044,8 +1044,8 @@ public class UI_Hint : UIBase
                     // multiplies it and rounds up, so a price never drops below the discounted
                     // fraction. For example, 101 × 0.5 gives 51.
                     int num = GlobalFunction.SecondToMoney( LvUpNeedSecond );
-                    if ( GlobalFunction.CheckHaveEvent( 10, out idx ) )
-                        num = (int)Math.Ceiling( num * Main.Event_Info[ 10 ].Discount[ idx ] );
+                    if ( GlobalFunction.CheckHaveEvent( EVENT_TYPE.FLASH_BUILDING, out idx ) )
+                        num = (int)Math.Ceiling( num * Main.Event_Info[ (int)EVENT_TYPE.FLASH_BUILDING ].Discount[ idx ] );
                     Lbl_Money.text = string.Format( "{0}", num );
 
                     // Red means the player's gold is below the current finish price.
@@ -1208,11 +1208,11 @@ public class UI_Hint : UIBase
                             Btn_L.gameObject.SetActive( false );
 
                         ushort idx;
-                        if ( GlobalFunction.CheckHaveEvent( 6, out idx ) )
+                        if ( GlobalFunction.CheckHaveEvent( EVENT_TYPE.BUILDING_DISCOUNT, out idx ) )
                         {
                             // The event stores a price multiplier, and the label shows the saving.
                             // For example, a multiplier of 0.7 shows "30%折扣".
-                            int Discout = (int)( ( 1 - Main.Event_Info[ 6 ].Discount[ idx ] ) * 100 );
+                            int Discout = (int)( ( 1 - Main.Event_Info[ (int)EVENT_TYPE.BUILDING_DISCOUNT ].Discount[ idx ] ) * 100 );
                             string tDiscout = string.Format( "{0}%", Discout ) + "折扣";
                             Lbl_Btn_L_Buff.text = tDiscout;
                             Btn_L_Buff.gameObject.SetActive( true );
@@ -1263,11 +1263,11 @@ public class UI_Hint : UIBase
                     Btn_Finish.gameObject.SetActive( true );
 
                     ushort idx;
-                    if ( GlobalFunction.CheckHaveEvent( 10, out idx ) )
+                    if ( GlobalFunction.CheckHaveEvent( EVENT_TYPE.FLASH_BUILDING, out idx ) )
                     {
                         // Same reading as the upgrade discount: a multiplier of 0.6 shows "40%折扣"
                         // on the finish button.
-                        int Discout = (int)( ( 1 - Main.Event_Info[ 10 ].Discount[ idx ] ) * 100 );
+                        int Discout = (int)( ( 1 - Main.Event_Info[ (int)EVENT_TYPE.FLASH_BUILDING ].Discount[ idx ] ) * 100 );
                         string tDiscout = string.Format( "{0}%", Discout ) + "折扣";
                         Lbl_Btn_Finish_Buff.text = tDiscout;
                         Btn_Finish_Buff.gameObject.SetActive( true );
@@ -1431,8 +1431,8 @@ public class UI_Hint : UIBase
         int NeedSecond = GlobalFunction.DateTimeToTimeGapSecond( GlobalFunction.ServerDateTime, Main.SaveData.Build_LvUpS[ LvId ].EndTime );
         int num = GlobalFunction.SecondToMoney( NeedSecond );
         ushort idx;
-        if ( GlobalFunction.CheckHaveEvent( 10, out idx ) )
-            num = (int)Math.Ceiling( num * Main.Event_Info[ 10 ].Discount[ idx ] );
+        if ( GlobalFunction.CheckHaveEvent( EVENT_TYPE.FLASH_BUILDING, out idx ) )
+            num = (int)Math.Ceiling( num * Main.Event_Info[ (int)EVENT_TYPE.FLASH_BUILDING ].Discount[ idx ] );
         // The price is recomputed here rather than read from the label, so a click between
         // one-second refreshes still charges the current amount.
         if ( Main.SaveData.Gold < num )
@@ -1623,8 +1623,8 @@ public class UI_Hint : UIBase
 
         LvUpTotalSecond = GlobalFunction.GetLvUpMinute( bd.ID, BE.Data.Lv ) * 60;
         ushort idx;
-        if ( GlobalFunction.CheckHaveEvent( 5, out idx ) )
-            LvUpTotalSecond = (int)Math.Ceiling( LvUpTotalSecond * Main.Event_Info[ 5 ].Discount[ idx ] );
+        if ( GlobalFunction.CheckHaveEvent( EVENT_TYPE.SHORTEN_TIME, out idx ) )
+            LvUpTotalSecond = (int)Math.Ceiling( LvUpTotalSecond * Main.Event_Info[ (int)EVENT_TYPE.SHORTEN_TIME ].Discount[ idx ] );
 
         // Reads the remaining time through LvUpIndex, the index stored when the hint was last
         // built.

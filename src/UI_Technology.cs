@@ -948,11 +948,11 @@ public class UI_Technology : UIBase
 			if(info.ID == 0)continue;
 			int NeedStone = info.Technology_NeedStone;
 			ushort value;
-			if(GlobalFunction.CheckHaveEvent(11, out value))
+			if(GlobalFunction.CheckHaveEvent(EVENT.EARTHQUAKE, out value))
 			{
 				// The earthquake discount rounds the cost up. For example, 155 stone at 0.7 is
 				// 108.5, which becomes 109.
-				NeedStone = (int)System.Math.Ceiling(NeedStone * Main.Event_Info[11].Discount[value]);
+				NeedStone = (int)System.Math.Ceiling(NeedStone * Main.Event_Info[EVENT.EARTHQUAKE].Discount[value]);
 			}
 			if( (Main.SaveData.IsTechTreeOpend(info.ID) == false) && 
 				(drogen >= info.Technology_NeedFortLevel) && 

@@ -628,11 +628,11 @@ public sealed partial class UI_Troop : UIBase
                 int NeedMoney_Int = GlobalFunction.SecondToMoney(NeedSecond_Int);
 
                 ushort idx;
-                if (GlobalFunction.CheckHaveEvent(10, out idx))
+                if (GlobalFunction.CheckHaveEvent(EventCategory.ImmediateUpgrade, out idx))
                 {
                     // The event discount is a multiplier and the price rounds up, so a discount
                     // never makes a nonzero price free: 7 gems at 0.5 gives 3.5, charged as 4.
-                    NeedMoney_Int = (int)Math.Ceiling(NeedMoney_Int * Main.Event_Info[10].Discount[idx]);
+                    NeedMoney_Int = (int)Math.Ceiling(NeedMoney_Int * Main.Event_Info[(int)EventCategory.ImmediateUpgrade].Discount[idx]);
                 }
 
                 // The price is stored as a ushort, so the int result is narrowed here; the label
