@@ -318,7 +318,7 @@ public static partial class GlobalFunction
                 FlagT.EvntStatus++;
                 Main.SaveData.FlagS.SetFlag_Temporary(FlagT);
 
-                Main.RenderManager.ShowLightObject((ushort)150, 1, GlobalFunction.Get_UIMain_Position((byte)3), bu.Position,
+                Main.RenderManager.ShowLightObject((ushort)CreateParticleType.Coin, 1, GlobalFunction.Get_UIMain_Position((byte)EMainUIUpdate_Method.Gold), bu.Position,
                 () =>
                 {
                     GlobalFunction.Play_UIMain_Animation((byte)EMainUIUpdate_Method.Gold);
@@ -334,7 +334,7 @@ public static partial class GlobalFunction
             case (byte)ArmyType.MIDDLE_CAMP:
             case (byte)ArmyType.SMALL_CAMP:
             
-            Main.RenderManager.ShowLightObject((ushort)150, 1, GlobalFunction.Get_UIMain_Position((byte)4), bu.Position,
+            Main.RenderManager.ShowLightObject((ushort)CreateParticleType.Coin, 1, GlobalFunction.Get_UIMain_Position((byte)EMainUIUpdate_Method.TroopAtk), bu.Position,
                 () =>
                 {
                     Play_UIMain_Animation((byte)EMainUIUpdate_Method.TroopAtk);
@@ -346,7 +346,7 @@ public static partial class GlobalFunction
             case (byte)ArmyType.FOOD_WAREHOUSE:
             case (byte)ArmyType.STONE_WAREHOUSE:
 				
-                Main.RenderManager.ShowLightObject((ushort)150, 1, GlobalFunction.Get_UIMain_Position((byte)5), bu.Position,
+                Main.RenderManager.ShowLightObject((ushort)CreateParticleType.Coin, 1, GlobalFunction.Get_UIMain_Position((byte)EMainUIUpdate_Method.TroopCamp), bu.Position,
                 () =>
                 {
                     Play_UIMain_Animation((byte)EMainUIUpdate_Method.TroopCamp);

@@ -56,7 +56,7 @@ public partial class NetManage : MobileNetBase, IGameReStart {
             GlobalFunction.RefreshTroop();
             GlobalFunction.ReFreshMainUI(false);
 
-            Main.SoundManager.PlaySound(130);
+            Main.SoundManager.PlaySound(EGameSound_List.EGAMESOUND_SOLDIER_START1);
 
         } catch (System.Exception e) {
             AddDebugLog("[Error][Troop 7-1]" + e.ToString());
@@ -239,7 +239,7 @@ public partial class NetManage : MobileNetBase, IGameReStart {
                 GlobalFunction.RefreshMenulistLight();
 
                 GlobalFunction.ReFreshMainUI(false);
-                Main.SoundManager.PlaySound(131);
+                Main.SoundManager.PlaySound(EGameSound_List.EGAMESOUND_GENERAL_GOLD1);
 
                 // Each diamond spend is counted, then 4-8 is sent once local state is updated.
                 AddDiamondCostTimes();
@@ -299,7 +299,7 @@ public partial class NetManage : MobileNetBase, IGameReStart {
                 GlobalFunction.RefreshTroop();
                 GlobalFunction.ReFreshMainUI(false);
 
-                Main.SoundManager.PlaySound(131);
+                Main.SoundManager.PlaySound(EGameSound_List.EGAMESOUND_GENERAL_GOLD1);
 
                 // The diamond spend counter increments only when the server reports a value of 1
                 // for the diamond flag.
@@ -544,9 +544,9 @@ public partial class NetManage : MobileNetBase, IGameReStart {
             re_TmpFlag.EvntStatus = EvntStatus;
             Main.SaveData.FlagS.SetFlag_Temporary(re_TmpFlag);
 
-            Main.RenderManager.ShowUILightObject(149, 1, GlobalFunction.UI_Root, GlobalFunction.UI_Root.transform.position, GlobalFunction.UI_Root.transform.position);
+            Main.RenderManager.ShowUILightObject(RES_UI_LIGHTOBJ.LO_EXOPLOIT, 1, GlobalFunction.UI_Root, GlobalFunction.UI_Root.transform.position, GlobalFunction.UI_Root.transform.position);
 
-            Main.SoundManager.PlaySound(132);
+            Main.SoundManager.PlaySound(EGameSound_List.EGAMESOUND_TECH_START1);
 
             // TalkNum has to be read to keep the buffer aligned, even though this handler does not
             // use it.
@@ -615,9 +615,9 @@ public partial class NetManage : MobileNetBase, IGameReStart {
             re_TmpFlag.EvntStatus = EvntStatus;
             Main.SaveData.FlagS.SetFlag_Temporary(re_TmpFlag);
 
-            Main.RenderManager.ShowUILightObject(149, 1, GlobalFunction.UI_Root, GlobalFunction.UI_Root.transform.position, GlobalFunction.UI_Root.transform.position);
+            Main.RenderManager.ShowUILightObject(RES_UI_LIGHTOBJ.LO_EXOPLOIT, 1, GlobalFunction.UI_Root, GlobalFunction.UI_Root.transform.position, GlobalFunction.UI_Root.transform.position);
 
-            Main.SoundManager.PlaySound(132);
+            Main.SoundManager.PlaySound(EGameSound_List.EGAMESOUND_TECH_START1);
 
             int TalkNum = msg.ReadUShort();
             Main.SaveData.Gold = msg.ReadInt();

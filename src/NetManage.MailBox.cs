@@ -171,7 +171,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 Main.BeginerManager.BeginerFinish(BeginerHandlingKind.Alliance_Donate);
             }
             //---
-            Main.RenderManager.ShowLightObject((ushort)100, (byte)(1), Main.UIManager.UIMailBox.gameObject.transform.position + new Vector3(0, 0, -0.1f), Main.UIManager.UIMailBox.gameObject.transform.position + new Vector3(0, 0, -0.1f), null, Main.UIManager.UIMailBox.gameObject);
+            Main.RenderManager.ShowLightObject((ushort)100, (byte)(GameDefine.ECameraType.UI), Main.UIManager.UIMailBox.gameObject.transform.position + new Vector3(0, 0, -0.1f), Main.UIManager.UIMailBox.gameObject.transform.position + new Vector3(0, 0, -0.1f), null, Main.UIManager.UIMailBox.gameObject);
 
             GameObject ItemInfoObj = new GameObject();
             // This name must match the GameObject.Find lookup in OnClose, or the effect object is
@@ -180,7 +180,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
             ItemInfoObj.transform.parent = Main.UIManager.UIMailBox.transform;
             ItemInfoObj.transform.localPosition = new Vector3(0f, 0f, -100f);
             ItemInfoObj.transform.localScale = Vector3.one;
-            ItemInfoObj.layer = 5;
+            ItemInfoObj.layer = (int)GameDefine.ELayer.UI;
             MergeGainItem itemStory = new MergeGainItem(ItemInfoObj, IDTemp);
             // The gain effect is parented under the mailbox and placed at z -100, so it draws in
             // front of the mailbox on the UI layer.

@@ -124,7 +124,7 @@ public class UI_AchievementMessage : UIBase
 		
 		// The light effect is placed 0.1 in front of the panel on z so it draws over the window.
 		Main.RenderManager.ShowUI_TOP2D_LightObject(63, 1, gameObject, gameObject.transform.position + new Vector3(0f, 0f, -0.1f), gameObject.transform.position + new Vector3(0f, 0f, -0.1f), 0);
-		Main.SoundManager.PlaySound(17);
+		Main.SoundManager.PlaySound(SoundManager.eSound.UI_Open);
 	}
 
 	public override void Open(UIButtonPlayAnimation AniPlayer)
@@ -134,7 +134,7 @@ public class UI_AchievementMessage : UIBase
 		SetCommunityUI();
 		
 		Main.RenderManager.ShowUI_TOP2D_LightObject(63, 1, gameObject, gameObject.transform.position + new Vector3(0f, 0f, -0.1f), gameObject.transform.position + new Vector3(0f, 0f, -0.1f), 0);
-		Main.SoundManager.PlaySound(17);
+		Main.SoundManager.PlaySound(SoundManager.eSound.UI_Open);
 	}
 		/// <summary>
 		/// Returns false when the explore panel or a message box is open, so the achievement list

@@ -72,7 +72,7 @@ public partial class UI_MessageBox : UIBase
         {
             // The effect sits one unit further along z than the slot, so it renders behind the
             // slot's sprites.
-            Main.RenderManager.ShowUILightObject(148,
+            Main.RenderManager.ShowUILightObject(ASSET_UILIGHTOBJECT_INDEX.ASSET_UILIGHTOBJECT_UI_TREASURE,
                     1,
                     TreasureAry[i].TScaleObj.gameObject,
                     TreasureAry[i].TScaleObj.gameObject.transform.position + new Vector3(0, 0, 1),
@@ -249,7 +249,7 @@ public partial class UI_MessageBox : UIBase
             // its unit, no longer exists.
             if (FlowerLight == null || FlowerLight.UIUnit == null)
             {
-                FlowerLight = Main.RenderManager.ShowUILightObject(146, 0, Pnl_Chest.gameObject, Pnl_Chest.gameObject.transform.position, Pnl_Chest.gameObject.transform.position, 0);
+                FlowerLight = Main.RenderManager.ShowUILightObject(ASSET_UILIGHTOBJECT_INDEX.ASSET_UILIGHTOBJECT_UI_FLOWERS, 0, Pnl_Chest.gameObject, Pnl_Chest.gameObject.transform.position, Pnl_Chest.gameObject.transform.position, 0);
                 // z of -10 places the flowers in front of the chest panel's contents.
                 FlowerLight.UIUnit.cachedTransform.localPosition = new Vector3(0, 0, -10);
             }
@@ -370,7 +370,7 @@ public partial class UI_MessageBox : UIBase
                 {
                     case (byte)SOLDIER_GENERAL_CLASS.GENERAL_NORMAL_GOLD:
                     case (byte)SOLDIER_GENERAL_CLASS.GENERAL_SPECIAL_FEMALE:
-                        Main.RenderManager.ShowUILightObject(147, 0, obj.GeneralObj.transform.parent.gameObject, obj.GeneralObj.transform.parent.gameObject.transform.position, obj.GeneralObj.transform.parent.gameObject.transform.position);
+                        Main.RenderManager.ShowUILightObject(ASSET_UILIGHTOBJECT_INDEX.ASSET_UILIGHTOBJECT_UI_MANY_BULINE, 0, obj.GeneralObj.transform.parent.gameObject, obj.GeneralObj.transform.parent.gameObject.transform.position, obj.GeneralObj.transform.parent.gameObject.transform.position);
                         break;
                     default:
                         break;
@@ -399,7 +399,7 @@ public partial class UI_MessageBox : UIBase
                     case (byte)COIN_TYPE.COINTYPE_GENERAL:
                         obj.Coin_Script.SetHero((HeroNameList)ItemData.Parm2, 1);
                         obj.Coin_Script.IsCopper = false;
-                        Main.RenderManager.ShowUILightObject(147, 0, obj.CoinObj.transform.parent.gameObject, obj.CoinObj.transform.parent.gameObject.transform.position, obj.CoinObj.transform.parent.gameObject.transform.position);
+                        Main.RenderManager.ShowUILightObject(ASSET_UILIGHTOBJECT_INDEX.ASSET_UILIGHTOBJECT_UI_MANY_BULINE, 0, obj.CoinObj.transform.parent.gameObject, obj.CoinObj.transform.parent.gameObject.transform.position, obj.CoinObj.transform.parent.gameObject.transform.position);
 
                         break;
                     //铜将

@@ -493,7 +493,7 @@ public class UI_PaidGift : UIBase {
 		// space. The same point is passed for both position arguments.
 		Vector3	CentreDisplay_LuaPos = GlobalFunction.WorldLocalPostion_To_CameraLocalPostion(new Vector3(-300f,    0f,     0f));
 
-		_light = Main.RenderManager.ShowUILightObjectNot_In_List(134,
+		_light = Main.RenderManager.ShowUILightObjectNot_In_List((int)RenderManager.UILight.PaidGift,
 																	0,
 																	this.Pnl_PaidGift.gameObject,
 																	CentreDisplay_LuaPos,

@@ -625,26 +625,26 @@ public class UI_ReplayCount : UIBase {
 
     private void ShowStar_1()
     {
-        Main.RenderManager.ShowUILightObject(151, 1, Sprite_star_1.gameObject, Sprite_star_1.gameObject.transform.position - Vector3.forward, Sprite_star_1.gameObject.transform.position - Vector3.forward, 0);
-        Main.SoundManager.PlaySound((ushort)133);
+        Main.RenderManager.ShowUILightObject((int)SystemUnit.CityPVEStar_1, 1, Sprite_star_1.gameObject, Sprite_star_1.gameObject.transform.position - Vector3.forward, Sprite_star_1.gameObject.transform.position - Vector3.forward, 0);
+        Main.SoundManager.PlaySound((ushort)SystemSound.Star);
     }
 
     private void ShowStar_2()
     {
-        Main.RenderManager.ShowUILightObject(152, 1, Sprite_star_2.gameObject, Sprite_star_2.gameObject.transform.position - Vector3.forward, Sprite_star_2.gameObject.transform.position - Vector3.forward, 0);
-        Main.SoundManager.PlaySound((ushort)133);
+        Main.RenderManager.ShowUILightObject((int)SystemUnit.CityPVEStar_2, 1, Sprite_star_2.gameObject, Sprite_star_2.gameObject.transform.position - Vector3.forward, Sprite_star_2.gameObject.transform.position - Vector3.forward, 0);
+        Main.SoundManager.PlaySound((ushort)SystemSound.Star);
     }
 
     private void ShowStar_3()
     {
-        Main.RenderManager.ShowUILightObject(153, 1, Sprite_star_3.gameObject, Sprite_star_3.gameObject.transform.position - Vector3.forward, Sprite_star_3.gameObject.transform.position - Vector3.forward, 0);
-        Main.SoundManager.PlaySound((ushort)133);
+        Main.RenderManager.ShowUILightObject((int)SystemUnit.CityPVEStar_3, 1, Sprite_star_3.gameObject, Sprite_star_3.gameObject.transform.position - Vector3.forward, Sprite_star_3.gameObject.transform.position - Vector3.forward, 0);
+        Main.SoundManager.PlaySound((ushort)SystemSound.Star);
     }
 
     private void ShowStar_4()
     {
-        Main.RenderManager.ShowUILightObject(154, 1, Sprite_star_4.gameObject, Sprite_star_4.gameObject.transform.position - Vector3.forward, Sprite_star_4.gameObject.transform.position - Vector3.forward, 0);
-        Main.SoundManager.PlaySound((ushort)133);
+        Main.RenderManager.ShowUILightObject((int)SystemUnit.CityPVEStar_4, 1, Sprite_star_4.gameObject, Sprite_star_4.gameObject.transform.position - Vector3.forward, Sprite_star_4.gameObject.transform.position - Vector3.forward, 0);
+        Main.SoundManager.PlaySound((ushort)SystemSound.Star);
     }
 
 	private void ShowStars()
@@ -695,7 +695,7 @@ public class UI_ReplayCount : UIBase {
 
     private void CountResource()
     {
-        Main.SoundManager.PlaySound((ushort)134);
+        Main.SoundManager.PlaySound((ushort)SystemSound.CountUp);
 
         if (_Reward.AtkIsWin)
         {
@@ -780,7 +780,7 @@ public class UI_ReplayCount : UIBase {
 
     private void CountPoint()
     {
-        Main.SoundManager.PlaySound((ushort)134);
+        Main.SoundManager.PlaySound((ushort)SystemSound.CountUp);
 
         _ShowingAtkPoint += Mathf.CeilToInt((_Reward.Atk_Point * Time.deltaTime)) + 1;
         if (_ShowingAtkPoint > _Reward.Atk_Point)

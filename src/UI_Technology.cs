@@ -1011,7 +1011,7 @@ public class UI_Technology : UIBase
 		// A null e marks a real tap. Programmatic page changes pass false.
 		if(e == null)
 		{
-			Main.SoundManager.PlaySound((ushort)14);
+			Main.SoundManager.PlaySound((ushort)SOUND.CLICK_POSITIVE);
 			
 			if(Main.BeginerManager.BeginerCheck(47))Main.BeginerManager.BeginerFinish(47); 
 		}
