@@ -692,19 +692,19 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 string Msg = string.Empty;
                 switch (_Cres)
                 {
-                    case (byte)1:
+                    case (byte)ServerMsg.Cres_UNexistIvitationMessage:
                         Msg = "無效的邀請碼";
                         break;
 
-                    case (byte)2:
+                    case (byte)ServerMsg.Cres_AllianceMasterFull:
                         Msg = "對方聯盟成員已滿";
                         break;
 
-                    case (byte)3:
+                    case (byte)ServerMsg.Cres_BlockForbidJoinIvitation:
 						Msg = "你不可加入此人";
                         break;
 
-                    case (byte)4:
+                    case (byte)ServerMsg.Cres_AlreadyJoinForbidden:
                         Msg = CONSTSTRING.UI_MAILBOX_ALLIANCE_INVIATION_FAIL;
                         break;
 
@@ -734,29 +734,29 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 Main.UIManager.UIBeginer.Lbl_btn_Submit2.text = "提交";
             }
         }
-        else if(_Res == (byte)1 ||
-                _Res == (byte)2 || 
-                _Res == (byte)3 ||
-                _Res == (byte)4)
+        else if(_Res == (byte)ServerMsg.Cres_UNexistIvitationMessage ||
+                _Res == (byte)ServerMsg.Cres_AllianceMasterFull || 
+                _Res == (byte)ServerMsg.Cres_BlockForbidJoinIvitation ||
+                _Res == (byte)ServerMsg.Cres_AlreadyJoinForbidden)
         {
             // The same four refusal codes can also arrive as the top-level result, without a gold
             // payload. They are mapped to the same texts as the second code.
             string error = string.Empty;
             switch (_Res)
             {
-                case (byte)1:
+                case (byte)ServerMsg.Cres_UNexistIvitationMessage:
                     error = "無效的邀請碼";
                     break;
 
-                case (byte)2:
+                case (byte)ServerMsg.Cres_AllianceMasterFull:
                     error = "對方聯盟成員已滿";
                     break;
 
-                case (byte)3:
+                case (byte)ServerMsg.Cres_BlockForbidJoinIvitation:
                     error = "你不可加入此人";
                     break;
 
-                case (byte)4:
+                case (byte)ServerMsg.Cres_AlreadyJoinForbidden:
                     error = CONSTSTRING.UI_MAILBOX_ALLIANCE_INVIATION_FAIL;
                     break;
             }

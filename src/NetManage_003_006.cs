@@ -13,7 +13,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
     {
         byte result = msg.ReadByte();
 
-        if (result == (byte)0)
+        if (result == (byte)NetResultCategory.Succese)
         {
             // Cleared before any reads so the fight is no longer treated as in progress, even if a
             // later step throws.

@@ -11,7 +11,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
     {
         byte result = msg.ReadByte();
 
-        if (result == (byte)0)
+        if (result == (byte)NetResultCategory.Succese)
         {
             // Set before the protection check, so it stays Retry even when the target is shielded
             // or online and no fight starts.

@@ -9,7 +9,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
     private void RcvMsg_003_008(ByteArrayBuffer msg)
     {
         byte result = msg.ReadByte();
-        if (result == (byte)0)
+        if (result == (byte)NetResultCategory.Succese)
         {
             RDBReplay info = new RDBReplay();
             info.Deserialize(msg);

@@ -13,7 +13,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
     {
         byte result = msg.ReadByte();
 
-        if (result == (byte)0)
+        if (result == (byte)NetResultCategory.Succese)
         {
             byte subMsgID = msg.ReadByte();
             switch (subMsgID)

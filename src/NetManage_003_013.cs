@@ -15,7 +15,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
     {
         byte result = msg.ReadByte();
 
-        if (result == (byte)0)
+        if (result == (byte)NetResultCategory.Succese)
         {
                     // Cleared at the start so a failed read later does not leave the challenge
                     // marked as active.

@@ -277,7 +277,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
     {
         byte result = msg.ReadByte();
 
-        if (result == (byte)0)
+        if (result == (byte)Error.OK)
         {
 
             ushort[] generalIdx = new ushort[5];
@@ -328,7 +328,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
     {
         byte result = msg.ReadByte();
 
-        if (result == (byte)0)
+        if (result == (byte)Error.OK)
         {
             byte status = msg.ReadByte();
             byte workTimes = 0;
@@ -383,7 +383,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
 
         switch (result)
         {
-            case (byte)0:
+            case (byte)Error.OK:
 
                 RNet_NowResources n = new RNet_NowResources();
                 n.Deserialize(msg);
@@ -521,7 +521,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
     {
         byte result = msg.ReadByte();
 
-        if (result == (byte)0)
+        if (result == (byte)Error.OK)
         {
             // The message is read only to consume it from the buffer.
             string leaveMsg = msg.ReadStringByUShort();
@@ -537,7 +537,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
     {
         byte result = msg.ReadByte();
 
-        if (result == (byte)0)
+        if (result == (byte)Error.OK)
         {
             Main.UIManager.UIGuildInfo.Act_RecMsg_017_006();
         }
@@ -552,7 +552,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
     {
         byte result = msg.ReadByte();
 
-        if (result == (byte)0)
+        if (result == (byte)Error.OK)
         {
             // The gold value is consumed from the buffer but not applied to save data.
             int nowGold = msg.ReadInt();
@@ -570,7 +570,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
     {
         byte result = msg.ReadByte();
 
-        if (result == (byte)0)
+        if (result == (byte)Error.OK)
         {
             //主畫面有新郵件的貼圖
             byte kind = msg.ReadByte();
@@ -579,7 +579,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
             Main.UIManager.UIMenuList.RefreshNewMail();
             Main.UIManager.UIGuildInfo.RefreshResourceBar();
         }
-        else if (result == (byte)161)
+        else if (result == (byte)Error.CanJoinGuildTarget)
         {
             // 彈跳訊息
             Main.UIManager.ShowGameUI((int)UI_NUM.UI_MESSAGE_BOX, true, false);
@@ -598,7 +598,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
     {
         byte result = msg.ReadByte();
 
-        if (result == (byte)0)
+        if (result == (byte)Error.OK)
         {
             string kickMsg = msg.ReadStringByUShort();
         }
@@ -785,7 +785,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
     {
         byte result = msg.ReadByte();
 
-        if (result == (byte)0)
+        if (result == (byte)Error.OK)
         {
             int count = msg.ReadUShort();
             RDBSkillInfo[] active = new RDBSkillInfo[count];
@@ -853,7 +853,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
 
         switch (result)
         {
-            case (byte)0:
+            case (byte)Error.OK:
                 {
                     // Reply fields arrive in this order: cooldown, skill index, skill info, the
                     // player's contribution, then dragon soul.
@@ -886,7 +886,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 }
             // On Over, only the remaining dragon soul follows, and the upgrade is reported as
             // failed for lack of dragon soul.
-            case (byte)162:
+            case (byte)Error.Over:
                 {
                     Main.SaveData.DragonSoul = msg.ReadUShort();
                     GlobalFunction.MessageBox("公會技能升級失敗", "龍魂不足", () => { }, () => { });
@@ -900,7 +900,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
     void RcvMsg_017_019(ByteArrayBuffer msg)
     {
         byte result = msg.ReadByte();
-        if (result == (byte)0)
+        if (result == (byte)Error.OK)
         {
             if (msg.ReadBool())
             {
@@ -972,7 +972,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
 
                 break;
             case 2:
-                GlobalFunction.MessageBox("公會活動訊息", "金礦不足", () => { }, (ushort)0);
+                GlobalFunction.MessageBox("公會活動訊息", "金礦不足", () => { }, (ushort)Error.OK);
                 break;
             default:
 

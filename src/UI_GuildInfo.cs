@@ -2477,7 +2477,7 @@ public class UI_GuildInfo : UIBase
                         Main.SaveData.GuildInfo = (RNet_GuildInfo)vObj;
                         CheckGuild();
                     };
-                    Main.NetManage.SendMsg_017_001(createGuild, (byte)1);
+                    Main.NetManage.SendMsg_017_001(createGuild, (byte)eGuildResultCode.SucceedCrtCaption);
                 }
                 break;
         }
@@ -2563,7 +2563,7 @@ public class UI_GuildInfo : UIBase
         string vName = Input_C_Name.text;
         string vIntro = Lbl_C_Intro.text.ToString();
         var createGuild = new RNet_CreateGuild { Name = vName, Introduction = vIntro };
-        Main.NetManage.SendMsg_017_001(createGuild, (byte)2);
+        Main.NetManage.SendMsg_017_001(createGuild, (byte)eGuildResultCode.SucceedCrtCurrency);
     }
 
     private void Event_Btn_Ann_Confirm(GameObject sender)
@@ -2706,7 +2706,7 @@ public class UI_GuildInfo : UIBase
                     // the local guild and returns to the create flow; any other code shows the
                     // wait notice.
                     byte cudef = (byte)vObj;
-                    if (cudef == (byte)163)// 被踢掉
+                    if (cudef == (byte)eGuildResultCode.KickSelf)// 被踢掉
                     {
                         Main.SaveData.GuildInfo = default(RNet_GuildInfo);
                         CheckGuild();
