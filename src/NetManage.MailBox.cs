@@ -301,7 +301,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                         Main.UIManager.UIMailBox.Sld_ADB.sliderValue = 1.0f;
                     }
                     Main.UIManager.UIMailBox.RefreshADB();
-                    Main.UIManager.UIMailBox.ResetPnl_AD_TalkRender((byte)1);                  
+                    Main.UIManager.UIMailBox.ResetPnl_AD_TalkRender((byte)EADBTalkIdx.subdued);                  
                     break;
                 case 2://領取招降
                     RNet_StruggleReward tmpStruggleReward = new RNet_StruggleReward();

@@ -32,7 +32,7 @@ public partial class UI_MailBox : UIBase
                 for (int i = 0; i < RawSqlMails.Length; i++)
                 {
                     //過濾出未讀取的
-                    if (RawSqlMails[i].MailState != 0)
+                    if (RawSqlMails[i].MailState != (int)eMAILSTAT.UNREAD)
                         continue;
                     //過濾出時間有效的
                     if (RawSqlMails[i].DisableTime <= GlobalFunction.ServerDateTime)

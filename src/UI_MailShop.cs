@@ -259,7 +259,7 @@ public class UI_MailShop : UIBase
 	    bool state = false;
 	    foreach (KeyValuePair<byte, SaleProductData> item in Main.TableManager.SaleProductDataTable)
 	    {
-	        if (item.Value.MsgKind == 0)
+	        if (item.Value.MsgKind == (int)eMsgKind.Def)
 	            continue;
 	 
 	        if (!GlobalFunction.IsProductBuyable(item.Value.StartTime, item.Value.EndTime))

@@ -65,8 +65,8 @@ public class mApply_Shell : myShell
         }
 
         // Both buttons share Act_Btn; the Agree or Deny tag passed here tells them apart.
-        UIButtonDelegate.Get(Btn_OA_Y.gameObject, 1).OnClick_Event = new UIButtonDelegate.eventHandler(Act_Btn);
-        UIButtonDelegate.Get(Btn_OA_N.gameObject, 2).OnClick_Event = new UIButtonDelegate.eventHandler(Act_Btn);
+        UIButtonDelegate.Get(Btn_OA_Y.gameObject, (int)eMsg_OM_Item.Agree).OnClick_Event = new UIButtonDelegate.eventHandler(Act_Btn);
+        UIButtonDelegate.Get(Btn_OA_N.gameObject, (int)eMsg_OM_Item.Deny).OnClick_Event = new UIButtonDelegate.eventHandler(Act_Btn);
     }
 
     /// <summary>
@@ -85,18 +85,18 @@ public class mApply_Shell : myShell
     {
         switch (((UIButtonDelegate)Sender).Tag)
         {
-            case 1:/*加入申請*/
+            case (int)eMsg_OM_Item.Agree:/*加入申請*/
                 // Approval is sent at once with no dialog; only rejection asks for confirmation.
-                Main.NetManage.SendMsg_017_008(1, mData.JoinId);
+                Main.NetManage.SendMsg_017_008((int)EDEF.On, mData.JoinId);
                 After_Act_Btn(true, Lbl_OA_Name.text);
                 break;
-            case 2:/*退出申請*/         
+            case (int)eMsg_OM_Item.Deny:/*退出申請*/         
                 Main.UIManager.ShowGameUI((int)UI_NUM.UI_MESSAGE_BOX, true, false);
                 Main.UIManager.UIMessageBox.Setup("公會"
                     , "確認剔除這個會員??"
                     , delegate
                     {
-                        Main.NetManage.SendMsg_017_008(0, mData.JoinId);
+                        Main.NetManage.SendMsg_017_008((int)EDEF.Off, mData.JoinId);
                         After_Act_Btn(false, Lbl_OA_Name.text);
                         return;
                     }
