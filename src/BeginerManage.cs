@@ -5390,7 +5390,7 @@ public class BeginerManage : IGameReStart
         this.isLock = isLock;
         this._NowDoStep = Step;
         switch (missionId) {
-            case 112:
+            case TechID_Ref.EnemyOne_ReadyBoom:
                 switch ((BeginerStepIDType)Step) {
                     case BeginerStepIDType.Education1Step1:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);
@@ -5403,7 +5403,7 @@ public class BeginerManage : IGameReStart
                         Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                         break;
                 } break;
-            case 113:
+            case TechID_Ref.EnemyOne_CriMerry:
              switch ((BeginerStepIDType)Step) {
                     case BeginerStepIDType.Education1Step1:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);
@@ -5416,7 +5416,7 @@ public class BeginerManage : IGameReStart
                         Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                         break;
              } break;
-            case 114:
+            case TechID_Ref.EnemyOne_CallMoreMerry:
              switch ((BeginerStepIDType)Step) {
                     case BeginerStepIDType.Education1Step1:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);
@@ -5429,7 +5429,7 @@ public class BeginerManage : IGameReStart
                         Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                         break;
              } break;
-            case 115:
+            case TechID_Ref.EnemyOne_TotalBEBOboom1:
              switch ((BeginerStepIDType)Step) {
                     case BeginerStepIDType.Education1Step1:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);
@@ -5442,7 +5442,7 @@ public class BeginerManage : IGameReStart
                         Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                         break;
              } break;
-            case 116:
+            case TechID_Ref.EnemyTwo_Crialive:
                 switch ((BeginerStepIDType)Step) {
                     case BeginerStepIDType.Education1Step1:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);
@@ -5455,7 +5455,7 @@ public class BeginerManage : IGameReStart
                         Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                         break;
                 } break;
-            case 117:
+            case TechID_Ref.EnemyTwo_TotalBEBOboom1:
                 switch ((BeginerStepIDType)Step) {
                     case BeginerStepIDType.Education1Step1:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);
@@ -5476,7 +5476,7 @@ public class BeginerManage : IGameReStart
                         Main.UIManager.UIMenuList.ReSetBattleList();
                         break;
                 } break;
-            case 118:
+            case TechID_Ref.EnemyThree_TotalBEBOboom2:
                 switch ((BeginerStepIDType)Step) {
                     case BeginerStepIDType.Education1Step1:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);
@@ -5489,7 +5489,7 @@ public class BeginerManage : IGameReStart
                         Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
                         break;
                 } break;
-            case 119:
+            case TechID_Ref.EnemyTwo_TotalBEBOboom2:
                 switch ((BeginerStepIDType)Step) {
                     case BeginerStepIDType.Education1Step1:
                         UI_Beginer.SetUIStyle(UI_Beginer.UIStyle.Info, Step);

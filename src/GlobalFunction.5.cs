@@ -43,7 +43,7 @@ public static partial class GlobalFunction
         List<String> cashlist = new List<String>();
         foreach (KeyValuePair<byte, SaleProductData> item in Main.TableManager.SaleProductDataTable)
         {
-            if (item.Value.Kind != (byte)1 && item.Value.Kind != (byte)17)
+            if (item.Value.Kind != (byte)PayType.IAP && item.Value.Kind != (byte)PayType.NormalProduct)
                 continue;
             cashlist.Add(GlobalFunction.GetRealProductID(item.Value.ProductID));
         }
@@ -74,7 +74,7 @@ public static partial class GlobalFunction
         List<String> cashlist = new List<String>();
         foreach (KeyValuePair<byte, SaleProductData> item in Main.TableManager.SaleProductDataTable)
         {
-            if (item.Value.Kind != (byte)1 && item.Value.Kind != (byte)17)
+            if (item.Value.Kind != (byte)PayType.IAP && item.Value.Kind != (byte)PayType.NormalProduct)
                 continue;
             cashlist.Add(GlobalFunction.GetRealProductID(item.Value.ProductID));
         }
@@ -144,10 +144,10 @@ public static partial class GlobalFunction
             switch (DI.ArmyType)
             {
                 // Build
-                case (byte)22: Final += Main.TableManager.GetLevelData(10).towergold; break;
-                case (byte)19: Final += Main.TableManager.GetLevelData(10).smallgold; break;
-                case (byte)20: Final += Main.TableManager.GetLevelData(10).midgold; break;
-                case (byte)21: Final += Main.TableManager.GetLevelData(10).biggold; break;
+                case (byte)BuilType.TOWER: Final += Main.TableManager.GetLevelData(10).towergold; break;
+                case (byte)BuilType.SMALLCAMP: Final += Main.TableManager.GetLevelData(10).smallgold; break;
+                case (byte)BuilType.MIDCAMP: Final += Main.TableManager.GetLevelData(10).midgold; break;
+                case (byte)BuilType.BIGCAMP: Final += Main.TableManager.GetLevelData(10).biggold; break;
                 default:
                     return Final;
             }
@@ -171,10 +171,10 @@ public static partial class GlobalFunction
             switch (DI.ArmyType)
             {
                 // Build
-                case (byte)22: Final += Main.TableManager.GetLevelData(level).towergold; break;
-                case (byte)19: Final += Main.TableManager.GetLevelData(level).smallgold; break;
-                case (byte)20: Final += Main.TableManager.GetLevelData(level).midgold; break;
-                case (byte)21: Final += Main.TableManager.GetLevelData(level).biggold; break;
+                case (byte)BuilType.TOWER: Final += Main.TableManager.GetLevelData(level).towergold; break;
+                case (byte)BuilType.SMALLCAMP: Final += Main.TableManager.GetLevelData(level).smallgold; break;
+                case (byte)BuilType.MIDCAMP: Final += Main.TableManager.GetLevelData(level).midgold; break;
+                case (byte)BuilType.BIGCAMP: Final += Main.TableManager.GetLevelData(level).biggold; break;
                 default:
                     return Final;
             }
@@ -258,31 +258,31 @@ public static partial class GlobalFunction
 
         switch (info.ArmyType)
         {
-            case (byte)19:
+            case (byte)ArmyType.SMALL_CAMP:
                 if (ldNew.smallcamp > ldPrev.smallcamp)
                 {
                     return true;
                 }
                 break;
-            case (byte)20:
+            case (byte)ArmyType.MIDDLE_CAMP:
                 if (ldNew.midcamp > ldPrev.midcamp)
                 {
                     return true;
                 }
                 break;
-            case (byte)21:
+            case (byte)ArmyType.BIG_CAMP:
                 if (ldNew.bigcamp > ldPrev.bigcamp)
                 {
                     return true;
                 }
                 break;
-            case (byte)15:
+            case (byte)ArmyType.FOOD_WAREHOUSE:
                 if (ldNew.farmystore > ldPrev.farmystore)
                 {
                     return true;
                 }
                 break;
-            case (byte)14:
+            case (byte)ArmyType.STONE_WAREHOUSE:
                 if (ldNew.sarmystore > ldPrev.sarmystore)
                 {
                     return true;
@@ -304,12 +304,12 @@ public static partial class GlobalFunction
     {
         if (Main.SaveData.DrogenLv >= 2 && Main.GameStatus == EGameStatus.Build)
         {
-            int iIndex = Main.SaveData.FlagS.FindFlagT_Idx((ushort)20042);
+            int iIndex = Main.SaveData.FlagS.FindFlagT_Idx((ushort)EVENT_ID.PersonalFinance);
             RDBFlagTmpType FlagT = new RDBFlagTmpType();
 
             if (!Main.SaveData.FlagS.GetFlag_Temporary(iIndex, out FlagT, false))
             {
-                FlagT.EvntID = Int_To_Ushort((ushort)20042);
+                FlagT.EvntID = Int_To_Ushort((ushort)EVENT_ID.PersonalFinance);
                 FlagT.EvntStatus = 0;
             }
 
@@ -318,10 +318,10 @@ public static partial class GlobalFunction
                 FlagT.EvntStatus++;
                 Main.SaveData.FlagS.SetFlag_Temporary(FlagT);
 
-                Main.RenderManager.ShowLightObject((ushort)150, 1, GlobalFunction.Get_UIMain_Position((byte)3), bu.Position,
+                Main.RenderManager.ShowLightObject((ushort)CreateParticleType.Coin, 1, GlobalFunction.Get_UIMain_Position((byte)EMainUIUpdate_Method.Gold), bu.Position,
                 () =>
                 {
-                    GlobalFunction.Play_UIMain_Animation((byte)3);
+                    GlobalFunction.Play_UIMain_Animation((byte)EMainUIUpdate_Method.Gold);
                     Main.BuildingManager.Plus_Gold += 1;
                     ReFreshMainUI(false);
                 });
@@ -330,26 +330,26 @@ public static partial class GlobalFunction
         DataInfo Info = bu.TableData;
         switch (Info.ArmyType)
         {
-            case (byte)21:
-            case (byte)20:
-            case (byte)19:
+            case (byte)ArmyType.BIG_CAMP:
+            case (byte)ArmyType.MIDDLE_CAMP:
+            case (byte)ArmyType.SMALL_CAMP:
             
-            Main.RenderManager.ShowLightObject((ushort)150, 1, GlobalFunction.Get_UIMain_Position((byte)4), bu.Position,
+            Main.RenderManager.ShowLightObject((ushort)CreateParticleType.Coin, 1, GlobalFunction.Get_UIMain_Position((byte)EMainUIUpdate_Method.TroopAtk), bu.Position,
                 () =>
                 {
-                    Play_UIMain_Animation((byte)4);
+                    Play_UIMain_Animation((byte)EMainUIUpdate_Method.TroopAtk);
                     ReFreshMainUI(false);
 					if (on_AtTarget != null)
 						on_AtTarget();
                 });
                 return true;
-            case (byte)15:
-            case (byte)14:
+            case (byte)ArmyType.FOOD_WAREHOUSE:
+            case (byte)ArmyType.STONE_WAREHOUSE:
 				
-                Main.RenderManager.ShowLightObject((ushort)150, 1, GlobalFunction.Get_UIMain_Position((byte)5), bu.Position,
+                Main.RenderManager.ShowLightObject((ushort)CreateParticleType.Coin, 1, GlobalFunction.Get_UIMain_Position((byte)EMainUIUpdate_Method.TroopCamp), bu.Position,
                 () =>
                 {
-                    Play_UIMain_Animation((byte)5);
+                    Play_UIMain_Animation((byte)EMainUIUpdate_Method.TroopCamp);
                     ReFreshMainUI(false);
 					if (on_AtTarget != null)
 						on_AtTarget();
@@ -792,28 +792,28 @@ public static partial class GlobalFunction
         ItemData tItem = Main.TableManager.GetItemData(ItemID);
         switch (tItem.Species)
         {
-            case (byte)12:
+            case (byte)ItemType.Equip:
                 iItemNums = Main.SaveData.Equipment.GetEquipNumsByID(tItem.ID);
                 break;
-            case (byte)14:
+            case (byte)ItemType.Item2:
                 iItemNums = Main.SaveData.ItemS2.Quant[tItem.ID - 200 + 1];
                 break;
-            case (byte)1:
+            case (byte)ItemType.Food:
                 iItemNums = Main.SaveData.Food;
                 break;
-            case (byte)2:
+            case (byte)ItemType.Stone:
                 iItemNums = Main.SaveData.Stone;
                 break;
-            case (byte)3:
+            case (byte)ItemType.Gold:
                 iItemNums = Main.SaveData.Gold;
                 break;
-            case (byte)8:
+            case (byte)ItemType.Soilder:
                 int t = tItem.ID;
                 if (t > 500)
                     t -= 500;
                 iItemNums = Main.SaveData.TroopS.Quant[t];
                 break;
-            case (byte)17:
+            case (byte)ItemType.General:
                 for (int i = 0; i < Main.SaveData.GeneralBag.GeneralS.Length; i++)
                 {
                     if (Main.SaveData.GeneralBag.GeneralS[i].ID == ItemID)
@@ -822,8 +822,8 @@ public static partial class GlobalFunction
                     }
                 }
                 break;
-            case (byte)11:
-                if (tItem.Parm3 == (byte)2)
+            case (byte)ItemType.Coin:
+                if (tItem.Parm3 == (byte)CoinType.Copper)
                 {
                     iItemNums = Main.SaveData.CoinBag.CoinS[tItem.Parm2].CopperCoin;
                 }

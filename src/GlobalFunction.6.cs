@@ -182,19 +182,19 @@ public static partial class GlobalFunction
         int resCost = 0;
         switch (ItemID)
         {
-            case 1:
-            case 2:
+            case ITEM.ITEM1:
+            case ITEM.ITEM2:
                 resCost = Count;
                 break;
-            case 5:
+            case ITEM.ITEM5:
                 // ITEM5 and ITEM6 are percentages of the storage cap. Example: Count 10 with
                 // MaxFood 5000 costs 500. The result is cut toward zero, and unknown items cost 0.
                 resCost = (int)(Main.SaveData.MaxFood * ((float)Count / 100));
                 break;
-            case 6:
+            case ITEM.ITEM6:
                 resCost = (int)(Main.SaveData.MaxStone * ((float)Count / 100));
                 break;
-            case 3:
+            case ITEM.ITEM3:
                 resCost = Count;
                 break;
             default:
@@ -260,7 +260,7 @@ public static partial class GlobalFunction
         byte tARMY_TYPE = Main.TableManager.GetDataInfo(aTroopID).ArmyType;
 
         //====增加第九類
-        if ((aTroopID) >= (byte)36)
+        if ((aTroopID) >= (byte)TECH_TREE_TAB_03._03_36)
         {
             tARMY_TYPE = (byte)GLOBALCONST.ARMY_TYPE.ARMY_09;
         }
@@ -460,14 +460,14 @@ public static partial class GlobalFunction
     {
         switch (techID)
         {
-            case 1: //遠盾
-            case 6: //軽甲
-            case 11: //連弩
-            case 16: //弓騎
-            case 21: //精弓
-            case 26: //重盾
-            case 31: //重装
-            case 36: //邪騎
+            case TECH_TREE_TAB_03._03_01: //遠盾
+            case TECH_TREE_TAB_03._03_06: //軽甲
+            case TECH_TREE_TAB_03._03_11: //連弩
+            case TECH_TREE_TAB_03._03_16: //弓騎
+            case TECH_TREE_TAB_03._03_21: //精弓
+            case TECH_TREE_TAB_03._03_26: //重盾
+            case TECH_TREE_TAB_03._03_31: //重装
+            case TECH_TREE_TAB_03._03_36: //邪騎
                 {
                     return true;
                 }
@@ -480,14 +480,14 @@ public static partial class GlobalFunction
     {
         switch (missionID)
         {
-            case 112: //遠盾
-            case 113: //重盾
-            case 114: //軽甲
-            case 115: //連弩
-            case 116: //弓騎
-            case 117: //重装
-            case 118: //精弓
-            case 119: //邪騎
+            case MISSIONTEST.TECH_EDU_1: //遠盾
+            case MISSIONTEST.TECH_EDU_2: //重盾
+            case MISSIONTEST.TECH_EDU_3: //軽甲
+            case MISSIONTEST.TECH_EDU_4: //連弩
+            case MISSIONTEST.TECH_EDU_5: //弓騎
+            case MISSIONTEST.TECH_EDU_6: //重装
+            case MISSIONTEST.TECH_EDU_7: //精弓
+            case MISSIONTEST.TECH_EDU_8: //邪騎
                 {
                     return true;
                 }
@@ -504,22 +504,22 @@ public static partial class GlobalFunction
     {
         switch (techID)
         {
-            case 1: //遠盾
-                return (byte)112;
-            case 6: //軽甲
-                return (byte)114;
-            case 11: //連弩
-                return (byte)115;
-            case 16: //弓騎
-                return (byte)116;
-            case 21: //精弓
-                return (byte)118;
-            case 26: //重盾
-                return (byte)113;
-            case 31: //重装
-                return (byte)117;
-            case 36: //邪騎
-                return (byte)119;
+            case TECH_TREE_TAB_03._03_01: //遠盾
+                return (byte)MISSIONTEST.TECH_EDU_1;
+            case TECH_TREE_TAB_03._03_06: //軽甲
+                return (byte)MISSIONTEST.TECH_EDU_3;
+            case TECH_TREE_TAB_03._03_11: //連弩
+                return (byte)MISSIONTEST.TECH_EDU_4;
+            case TECH_TREE_TAB_03._03_16: //弓騎
+                return (byte)MISSIONTEST.TECH_EDU_5;
+            case TECH_TREE_TAB_03._03_21: //精弓
+                return (byte)MISSIONTEST.TECH_EDU_7;
+            case TECH_TREE_TAB_03._03_26: //重盾
+                return (byte)MISSIONTEST.TECH_EDU_2;
+            case TECH_TREE_TAB_03._03_31: //重装
+                return (byte)MISSIONTEST.TECH_EDU_6;
+            case TECH_TREE_TAB_03._03_36: //邪騎
+                return (byte)MISSIONTEST.TECH_EDU_8;
         }
 
         return 0;
@@ -529,21 +529,21 @@ public static partial class GlobalFunction
     {
         switch (missionID)
         {
-            case 112: //遠盾
+            case MISSIONTEST.TECH_EDU_1: //遠盾
                 return (byte)1;
-            case 114: //軽甲
+            case MISSIONTEST.TECH_EDU_3: //軽甲
                 return (byte)6;
-            case 115: //連弩
+            case MISSIONTEST.TECH_EDU_4: //連弩
                 return (byte)11;
-            case 116: //弓騎
+            case MISSIONTEST.TECH_EDU_5: //弓騎
                 return (byte)16;
-            case 118: //精弓
+            case MISSIONTEST.TECH_EDU_7: //精弓
                 return (byte)21;
-            case 113: //重盾
+            case MISSIONTEST.TECH_EDU_2: //重盾
                 return (byte)26;
-            case 117: //重装
+            case MISSIONTEST.TECH_EDU_6: //重装
                 return (byte)31;
-            case 119: //邪騎
+            case MISSIONTEST.TECH_EDU_8: //邪騎
                 return (byte)36;
         }
 
@@ -554,22 +554,22 @@ public static partial class GlobalFunction
     {
         switch (techID)
         {
-            case 1: //遠盾
-                return 20034;
-            case 6: //軽甲
-                return 20036;
-            case 11: //連弩
-                return 20037;
-            case 16: //弓騎
-                return 20038;
-            case 21: //精弓
-                return 20040;
-            case 26: //重盾
-                return 20035;
-            case 31: //重装
-                return 20039;
-            case 36: //邪騎
-                return 20041;
+            case TECH_TREE_TAB_03._03_01: //遠盾
+                return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_01;
+            case TECH_TREE_TAB_03._03_06: //軽甲
+                return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_03;
+            case TECH_TREE_TAB_03._03_11: //連弩
+                return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_04;
+            case TECH_TREE_TAB_03._03_16: //弓騎
+                return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_05;
+            case TECH_TREE_TAB_03._03_21: //精弓
+                return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_07;
+            case TECH_TREE_TAB_03._03_26: //重盾
+                return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_02;
+            case TECH_TREE_TAB_03._03_31: //重装
+                return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_06;
+            case TECH_TREE_TAB_03._03_36: //邪騎
+                return (int)SYSTEM_FLAG_CODE.HAVE_TROOP_TECH_08;
         }
 
         // -1 means the tech has no tutorial flag; 0 means no mission or no NPC.
@@ -585,11 +585,11 @@ public static partial class GlobalFunction
         // missions but are not required here.
         switch (techID)
         {
-            case 11: //連弩
-            case 16: //弓騎
-            case 21: //精弓
-            case 31: //重装
-            case 36: //邪騎
+            case TECH_TREE_TAB_03._03_11: //連弩
+            case TECH_TREE_TAB_03._03_16: //弓騎
+            case TECH_TREE_TAB_03._03_21: //精弓
+            case TECH_TREE_TAB_03._03_31: //重装
+            case TECH_TREE_TAB_03._03_36: //邪騎
                 {
                     return true;
                 }
@@ -660,15 +660,15 @@ public static partial class GlobalFunction
         {
             switch (eData.GeneralClass)
             {
-                case (byte)1:
-                case (byte)2:
-                case (byte)3:
+                case (byte)GENERAL_CLASS_LEVEL.Iron:
+                case (byte)GENERAL_CLASS_LEVEL.Bronze:
+                case (byte)GENERAL_CLASS_LEVEL.Silver:
                     classIcon.cachedTransform.localScale = new Vector3(85, 55, 1);
                     break;
-                case (byte)4:
+                case (byte)GENERAL_CLASS_LEVEL.Golden:
                     classIcon.cachedTransform.localScale = new Vector3(85, 55, 1);
                     break;
-                case (byte)5:
+                case (byte)GENERAL_CLASS_LEVEL.Hero:
                     classIcon.cachedTransform.localScale = new Vector3(52, 45, 1);
                     break;
             }
@@ -681,7 +681,7 @@ public static partial class GlobalFunction
     {
         // Heroes always show Max. A level above the cap in parameter row 76 N1 is logged and shown
         // as Max in red.
-        if (classLevel == (byte)5)
+        if (classLevel == (byte)GENERAL_CLASS_LEVEL.Hero)
         {
             label.text = string.Format("Lv{0}" + awokenText, "Max");
             if (colorChange) label.color = GLOBALCONST.MAX_GENERAL_LV_COLOR;
@@ -719,7 +719,7 @@ public static partial class GlobalFunction
         byte npcId = eData.NpcID;
         int techId = npcId % 5;
 
-        if (techId < (byte)1 || techId > (byte)3 || eData.GeneralClass >= (byte)3)
+        if (techId < (byte)NPC_TECH_ID.TECH_ID_1 || techId > (byte)NPC_TECH_ID.TECH_ID_3 || eData.GeneralClass >= (byte)GENERAL_CLASS_LEVEL.Silver)
         {
             if (icon1 != null) SetActiveCarefully(icon1.cachedGameObject, false);
             if (icon2 != null) SetActiveCarefully(icon2.cachedGameObject, false);
@@ -746,14 +746,14 @@ public static partial class GlobalFunction
         // and P013.
         switch (techId)
         {
-            case (byte)1:
-            case (byte)3:
+            case (byte)NPC_TECH_ID.TECH_ID_1:
+            case (byte)NPC_TECH_ID.TECH_ID_3:
                 {
                     upgradeNpcId1 = npcId + 1;
                     upgradeNpcId2 = npcId + 2;
                 }
                 break;
-            case (byte)2:
+            case (byte)NPC_TECH_ID.TECH_ID_2:
                 {
                     upgradeNpcId1 = npcId + 2;
                     upgradeNpcId2 = npcId + 3;
@@ -798,15 +798,15 @@ public static partial class GlobalFunction
     {
         switch (level)
         {
-            case (byte)1:
+            case (byte)GENERAL_CLASS_LEVEL.Iron:
                 return "ICON_027";
-            case (byte)2:
+            case (byte)GENERAL_CLASS_LEVEL.Bronze:
                 return "ICON_026";
-            case (byte)3:
+            case (byte)GENERAL_CLASS_LEVEL.Silver:
                 return "ICON_025";
-            case (byte)4:
+            case (byte)GENERAL_CLASS_LEVEL.Golden:
                 return "ICON_025";
-            case (byte)5:
+            case (byte)GENERAL_CLASS_LEVEL.Hero:
                 return "ICON_008";
             default:
                 return string.Empty;
@@ -1085,13 +1085,13 @@ public static partial class GlobalFunction
         switch (classType)
         {
             case 1:
-                return (byte)3;
+                return (byte)TROOP_CLASS_LEVEL.Silver;
             case 2:
             case 3:
-                return (byte)2;
+                return (byte)TROOP_CLASS_LEVEL.Bronze;
             case 0:
             case 4:
-                return (byte)1;
+                return (byte)TROOP_CLASS_LEVEL.Iron;
         }
 
         return 0;

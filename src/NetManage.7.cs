@@ -56,7 +56,7 @@ public partial class NetManage : MobileNetBase, IGameReStart {
             GlobalFunction.RefreshTroop();
             GlobalFunction.ReFreshMainUI(false);
 
-            Main.SoundManager.PlaySound(130);
+            Main.SoundManager.PlaySound(EGameSound_List.EGAMESOUND_SOLDIER_START1);
 
         } catch (System.Exception e) {
             AddDebugLog("[Error][Troop 7-1]" + e.ToString());
@@ -239,7 +239,7 @@ public partial class NetManage : MobileNetBase, IGameReStart {
                 GlobalFunction.RefreshMenulistLight();
 
                 GlobalFunction.ReFreshMainUI(false);
-                Main.SoundManager.PlaySound(131);
+                Main.SoundManager.PlaySound(EGameSound_List.EGAMESOUND_GENERAL_GOLD1);
 
                 // Each diamond spend is counted, then 4-8 is sent once local state is updated.
                 AddDiamondCostTimes();
@@ -299,7 +299,7 @@ public partial class NetManage : MobileNetBase, IGameReStart {
                 GlobalFunction.RefreshTroop();
                 GlobalFunction.ReFreshMainUI(false);
 
-                Main.SoundManager.PlaySound(131);
+                Main.SoundManager.PlaySound(EGameSound_List.EGAMESOUND_GENERAL_GOLD1);
 
                 // The diamond spend counter increments only when the server reports a value of 1
                 // for the diamond flag.
@@ -309,9 +309,9 @@ public partial class NetManage : MobileNetBase, IGameReStart {
 
                 // Until the first troop upgrade mission has passed, a successful upgrade completes
                 // both troop tutorial talks.
-                if (!Main.SaveData.Beginer.Pass(31)) {
-                    Main.BeginerManager.BeginerFinish(307, new object[] { });
-                    Main.BeginerManager.BeginerFinish(308, new object[] { });
+                if (!Main.SaveData.Beginer.Pass((int)FixedMission.TroopSLv001)) {
+                    Main.BeginerManager.BeginerFinish((int)BeginnerTalk.Troop001, new object[] { });
+                    Main.BeginerManager.BeginerFinish((int)BeginnerTalk.Troop002, new object[] { });
                 }
 
                 Main.NetManage.SendMsg_004_008();
@@ -544,9 +544,9 @@ public partial class NetManage : MobileNetBase, IGameReStart {
             re_TmpFlag.EvntStatus = EvntStatus;
             Main.SaveData.FlagS.SetFlag_Temporary(re_TmpFlag);
 
-            Main.RenderManager.ShowUILightObject(149, 1, GlobalFunction.UI_Root, GlobalFunction.UI_Root.transform.position, GlobalFunction.UI_Root.transform.position);
+            Main.RenderManager.ShowUILightObject(RES_UI_LIGHTOBJ.LO_EXOPLOIT, 1, GlobalFunction.UI_Root, GlobalFunction.UI_Root.transform.position, GlobalFunction.UI_Root.transform.position);
 
-            Main.SoundManager.PlaySound(132);
+            Main.SoundManager.PlaySound(EGameSound_List.EGAMESOUND_TECH_START1);
 
             // TalkNum has to be read to keep the buffer aligned, even though this handler does not
             // use it.
@@ -559,11 +559,11 @@ public partial class NetManage : MobileNetBase, IGameReStart {
 
             // Tech_2 is finished only while its check still holds, so repeating this reply does
             // not finish it twice.
-            if (Main.BeginerManager.BeginerCheck(305)) {
-                Main.BeginerManager.BeginerFinish(305);
+            if (Main.BeginerManager.BeginerCheck((int)BeginnerTalk.Tech_2)) {
+                Main.BeginerManager.BeginerFinish((int)BeginnerTalk.Tech_2);
             }
-            if (Main.BeginerManager.BeginerCheck(304) && Main.BeginerManager.BeginerCheck(306)) {
-                Main.BeginerManager.BeginerDo(306);
+            if (Main.BeginerManager.BeginerCheck((int)BeginnerTalk.EducationUnlock) && Main.BeginerManager.BeginerCheck((int)BeginnerTalk.Tech_5_17)) {
+                Main.BeginerManager.BeginerDo((int)BeginnerTalk.Tech_5_17);
             }
 
             if (isDiamondUpgrade == (byte)1) {
@@ -615,9 +615,9 @@ public partial class NetManage : MobileNetBase, IGameReStart {
             re_TmpFlag.EvntStatus = EvntStatus;
             Main.SaveData.FlagS.SetFlag_Temporary(re_TmpFlag);
 
-            Main.RenderManager.ShowUILightObject(149, 1, GlobalFunction.UI_Root, GlobalFunction.UI_Root.transform.position, GlobalFunction.UI_Root.transform.position);
+            Main.RenderManager.ShowUILightObject(RES_UI_LIGHTOBJ.LO_EXOPLOIT, 1, GlobalFunction.UI_Root, GlobalFunction.UI_Root.transform.position, GlobalFunction.UI_Root.transform.position);
 
-            Main.SoundManager.PlaySound(132);
+            Main.SoundManager.PlaySound(EGameSound_List.EGAMESOUND_TECH_START1);
 
             int TalkNum = msg.ReadUShort();
             Main.SaveData.Gold = msg.ReadInt();

@@ -13,7 +13,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
     {
         byte result = msg.ReadByte();
 
-        if (result == (byte)0)
+        if (result == (byte)NetResultCategory.Succese)
         {
             // Cleared before any reads so the fight is no longer treated as in progress, even if a
             // later step throws.
@@ -112,7 +112,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
             _generalReward.Deserialize(msg);
 
             //開啟寶箱 增幅加倍效果延續
-            if (StruggleRewardData.Kind == (byte)1)
+            if (StruggleRewardData.Kind == (byte)FightResultKind.Treasure)
             {
                 // Only treasure-kind results get the saved chest type stamped on each entry.
                 if (StruggleRewardData.TreasureS != null && StruggleRewardData.TreasureS.Length != 0)
@@ -216,9 +216,9 @@ public partial class NetManage : MobileNetBase, IGameReStart
             if (_reward.TreasureS != null && _reward.TreasureS.Length != 0)
             {
                 // Only the first treasure entry decides the beginner step.
-                if (_reward.TreasureS[0].Kind == (byte)1 && Main.BeginerManager.BeginerCheck(303))
+                if (_reward.TreasureS[0].Kind == (byte)FightResultKind.Treasure && Main.BeginerManager.BeginerCheck(BeginnerEvent.PVPTreasure))
                 {
-                    Main.BeginerManager.BeginerFinish(303);
+                    Main.BeginerManager.BeginerFinish(BeginnerEvent.PVPTreasure);
                 }
             }
 
@@ -229,7 +229,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
             // flagged as revenged.
             if (Main.FightDataManager.battleRecordIndex != int.MinValue)
             {
-                if (Main.FightDataManager.battleRecordType == (byte)1)
+                if (Main.FightDataManager.battleRecordType == (byte)BattleRecordType.defense)
                 {
                     Main.SaveData.Mail.RevengeRecord[Main.FightDataManager.battleRecordIndex].IsRevenge = true;
                 }
@@ -307,7 +307,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
             {
                 AchieveData achieveData = Main.TableManager.GetAchieveData(j);
 
-                if (achieveData.Kind != (byte)90)
+                if (achieveData.Kind != (byte)AchievementKind.ArenaPK)
                     continue;
 
                 //代表成就達成
@@ -319,7 +319,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 }
             }
 
-            if (_reward.ItemID == (ushort)9)
+            if (_reward.ItemID == (ushort)Items.ReduceBuildTimeHalfHour)
             {
                 //黑科技
                 SceneManage.Instance.UpdatableBuildCheck();
@@ -329,7 +329,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)3, (byte)6, result, msg);
+            NetFailResult((byte)MsgMainType.Pvp, (byte)ToServer_PVP.PvpFight, result, msg);
         }
     }
 }

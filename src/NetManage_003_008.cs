@@ -9,7 +9,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
     private void RcvMsg_003_008(ByteArrayBuffer msg)
     {
         byte result = msg.ReadByte();
-        if (result == (byte)0)
+        if (result == (byte)NetResultCategory.Succese)
         {
             RDBReplay info = new RDBReplay();
             info.Deserialize(msg);
@@ -24,7 +24,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
             // The mail, marquee and equipment screens and the main mode are cleared before the
             // replay city is shown.
             Main.UIManager.CloseGameUI((int)UI_NUM.UI_MAILBOX);
-            Main.UIManager.CloseGameUI(82);
+            Main.UIManager.CloseGameUI(UI_ENUM.MailBox);
             Main.UIManager.CloseGameUI((int)UI_NUM.UI_EQUIPMENT);
             Main.MainSceneManager.ClearMainMode();
 
@@ -36,7 +36,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)3, (byte)8, result, msg);
+            NetFailResult((byte)MsgMainType.Pvp, (byte)ToServer_PVP.InterceptReplay, result, msg);
         }
 
     }

@@ -11,7 +11,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
     {
         byte result = msg.ReadByte();
 
-        if (result == (byte)0)
+        if (result == (byte)NetResultCategory.Succese)
         {
             byte subMsgID = msg.ReadByte();
             switch (subMsgID)
@@ -25,7 +25,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                     byte FailKind = msg.ReadByte();
                     // With no failure, only the two reward choices are shown and no fight data is
                     // read.
-                    if (FailKind == (byte)0)
+                    if (FailKind == (byte)Challenge_FailKind.None)
                     {
                         //set reward
                         ushort ID_1 = msg.ReadUShort();
@@ -38,12 +38,12 @@ public partial class NetManage : MobileNetBase, IGameReStart
                         int Num = msg.ReadInt();
 
                         Main.UIManager.UIChallenge.SetRewardIcon(ID_1, ID_2);
-                        Main.UIManager.ShowGameUI(81, true);
+                        Main.UIManager.ShowGameUI(UI_ENUM.CageChoice, true);
                     }
                     else
                     {
                         //set info
-                        RParm _MCP = Main.TableManager.GetParm(7);
+                        RParm _MCP = Main.TableManager.GetParm((int)ParmIndex.MILESTONE_COMPLETE_PART);
 
                         // Item_Num is the new stock of the consumed item for the chosen option.
                         byte Item_Num = msg.ReadByte();
@@ -111,7 +111,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)3, (byte)12, result, msg);
+            NetFailResult((byte)MsgMainType.Pvp, (byte)ToServer_PVP.Misc_Challenge, result, msg);
         }
     }
 }

@@ -11,7 +11,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
     {
         byte result = msg.ReadByte();
 
-        if (result == (byte)0)
+        if (result == (byte)NetResultCategory.Succese)
         {
             RNet_StruggleReward _StruggleRewardData = new RNet_StruggleReward();
             _StruggleRewardData.Deserialize(msg);
@@ -57,7 +57,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         }
         else
         {
-            NetFailResult((byte)3, (byte)14, result, msg);
+            NetFailResult((byte)MsgMainType.Pvp, (byte)ToServer_PVP.ExploreReward, result, msg);
         }
     }
 }

@@ -250,9 +250,9 @@ public class UI_GeneralDefend : UIBase
 
         // The defence tutorial is marked finished the first time this screen opens while it is
         // still pending.
-        if (Main.BeginerManager.BeginerCheck(329))
+        if (Main.BeginerManager.BeginerCheck(Beginer.TUTORIAL_DEFENCE))
         {
-            Main.BeginerManager.BeginerFinish(329);
+            Main.BeginerManager.BeginerFinish(Beginer.TUTORIAL_DEFENCE);
         }
 	}
 
@@ -295,17 +295,17 @@ public class UI_GeneralDefend : UIBase
 		// commander.
 		switch (gData.GeneralClass)
 		{
-		case 1:
+		case (int)GeneralPower.Power_C:
 			GlobalFunction.SetSprite(Sprite_Class, "ICON_027", string.Empty);
 			break;
-		case 2:
+		case (int)GeneralPower.Power_B:
 			GlobalFunction.SetSprite(Sprite_Class, "ICON_026", string.Empty);
 			break;
-		case 3:
-		case 4:
+		case (int)GeneralPower.Power_A:
+		case (int)GeneralPower.Power_EX:
 			GlobalFunction.SetSprite(Sprite_Class, "ICON_025", string.Empty);
 			break;
-		case 5:
+		case (int)GeneralPower.Power_S:
 			GlobalFunction.SetSprite(Sprite_Class, "ICON_008", string.Empty);
 			break;
 		}
