@@ -99,11 +99,9 @@ public partial class GameServer
     }
 
     /// <summary>
-    /// A battle on a mission's map ended: the troops it sent leave the camp (less those 007_010
-    /// took); a win adds the row's food, stone and gold and its drop.dat row's treasures and counts
-    /// a battle won (achievement kind 1). The totals after it, with the treasures.
+    /// A battle ended: the troops it lost leave the camp, less those 007_010 already took.
     /// </summary>
-    RNet_Reward BattleReward(World.Player p, RNet_FightResult result, MissionData mission)
+    static void TroopsLost(World.Player p, RNet_FightResult result)
     {
         RDBTroopS_Quant quant = p.MainInfo.TroopS.Quant;
         foreach (RNet_DecTroop t in result.TotalDecTroopS)
@@ -113,6 +111,16 @@ public partial class GameServer
                 quant[t.TroopID] = (byte)Math.Max(0, quant[t.TroopID] - left);
         }
         p.TroopsSent.Clear();
+    }
+
+    /// <summary>
+    /// A battle on a mission's map ended: the troops it sent leave the camp (less those 007_010
+    /// took); a win adds the row's food, stone and gold and its drop.dat row's treasures and counts
+    /// a battle won (achievement kind 1). The totals after it, with the treasures.
+    /// </summary>
+    RNet_Reward BattleReward(World.Player p, RNet_FightResult result, MissionData mission)
+    {
+        TroopsLost(p, result);
         List<RNet_Reward_Treasure> drops = new List<RNet_Reward_Treasure>();
         if (result.Win)
         {

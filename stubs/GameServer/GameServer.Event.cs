@@ -744,13 +744,7 @@ public partial class GameServer
         }
         p.GloryTarget = 0;
         RNet_MainInfo m = p.MainInfo;
-        foreach (RNet_DecTroop t in result.TotalDecTroopS)
-        {
-            int left = t.Num - p.TroopsSent.GetValueOrDefault(t.TroopID);
-            if (left > 0 && t.TroopID < m.TroopS.Quant.Length)
-                m.TroopS.Quant[t.TroopID] = (byte)Math.Max(0, m.TroopS.Quant[t.TroopID] - left);
-        }
-        p.TroopsSent.Clear();
+        TroopsLost(p, result);
         GloriousBattleData row = GloryRow(def != null ? DragonLv(def.MainInfo) : _World.Missions.TryGetValue((byte)id, out mission) ? mission.BossLv : (byte)0);
         m.GloryScore += (uint)(result.Win ? row.winScore : row.loseScore);
         p.MainInfo = m;

@@ -694,13 +694,7 @@ public partial class GameServer
         }
         g.StoryFights.Remove(p.ID);
         RNet_MainInfo m = p.MainInfo;
-        foreach (RNet_DecTroop t in result.TotalDecTroopS)
-        {
-            int left = t.Num - p.TroopsSent.GetValueOrDefault(t.TroopID);
-            if (left > 0 && t.TroopID < m.TroopS.Quant.Length)
-                m.TroopS.Quant[t.TroopID] = (byte)Math.Max(0, m.TroopS.Quant[t.TroopID] - left);
-        }
-        p.TroopsSent.Clear();
+        TroopsLost(p, result);
         RDBGuildStory story = g.Info.Base.GuildStroyData;
         story.BuildingSurvivePercent[id - 1] = count.BuildingSurvivePercent;
         if (!result.Win)
