@@ -91,4 +91,61 @@ public class TutorialTests
         lock (GameServers.World)
             Assert.True(player.MainInfo.Beginer.Pass(5) && player.MainInfo.Beginer.Pass(6));
     }
+
+    /// <summary>
+    /// A player past the lair (marks 1-6) and the build steps (marks 11-16, 24, 29) is led to the
+    /// technology and the troops: step 11's panel points at "...", whose Technology button opens
+    /// the tree; step 12 points at tech 26, step 13 at its OK (008_001); the tree's Back starts step
+    /// 14, pointing at the troops entry; the troop screen's steps 15-17 point at the support tab,
+    /// unit 26 (007_001; step 38 passes with it) and the finish-now button (007_004); back in the
+    /// city step 95 begins. The world keeps tech 26 open, the trained unit and marks 8 and 9.
+    /// </summary>
+    [Fact]
+    public void APlayerPastTheBuildStepsIsLedToResearchAndTrainTheFirstWorker()
+    {
+        World.Player player;
+        using (PlayerSession game = PlayerSession.Returning(out player, p =>
+        {
+            p.MainInfo.Beginer.MarkS = new byte[7];
+            foreach (ushort mark in new ushort[] { 1, 2, 3, 4, 5, 6, 11, 12, 13, 14, 15, 16, 24, 29 })
+                p.MainInfo.Beginer.SetPass(mark);
+            foreach (ushort flag in new ushort[] { 262, 239, 147, 148, 149 })
+                p.MainInfo.FlagS.SetFlag_Infinity(flag, true);
+            Array.Find(p.MainInfo.Map.BuildS, b => b.ID == 103).LV = 2;
+        }))
+        {
+            game.ShowUntil("Lbl_Info_1 \"Message 8.\"", "ListItem_004 [button]");
+            game.Send("tap ListItem_004");
+            game.ShowUntil("UI_OtherBtnPanel", "Btn_Technology [button]");
+            game.Send("tap Btn_Technology");
+            // Node 25 is datainfo.dat's tech 26: dragon level 2.
+            Assert.DoesNotContain("Message 8.", game.ShowUntil("UI_Technology", "Lbl_LV_25 \"2\""));
+            game.Send("tap Technology_25");
+            game.ShowUntil("UI_LvupDetail", "Lbl_Stone \"800\"", "Btn_OK [button]");
+            game.Send("tap Btn_OK");
+            game.ShowUntil("UI_Technology", "Lbl_Stone \"1200\"");
+            game.Send("tap Btn_Back");
+            game.ShowUntil("Lbl_Info_1 \"Message 9.\"", "Lbl_ListItem_2 \"部隊\"");
+            game.Send("tap ListItem_002");
+            game.ShowUntil("UI_Troop", "Tab3_Support [button]");
+            game.Send("tap Tab3_Support");
+            game.ShowUntil("UnitIcon P026");
+            game.Send("tap UnitCell_000/UnitButton");
+            game.ShowUntil("TrainingSlotIcon P026", "Lbl_Info_6 \"Message 21.\"", "FoodNumber \"1980\"");
+            game.Send("tap ImmediateTrainingButton");
+            game.ShowUntil("Lbl_TroopCamp \"31/42\"");
+            game.Send("tap BackButton");
+            game.ShowUntil("Lbl_Info_13_Message \"Message 79.\"");
+            lock (GameServers.World)
+            {
+                RNet_MainInfo m = player.MainInfo;
+                Assert.True(m.Tech_Tree.Opened(26));
+                Assert.Equal(1, m.TroopS.Quant[26]);
+                Assert.Equal(1200, m.Stone);
+                Assert.True(m.Beginer.Pass(8) && m.Beginer.Pass(9) && !m.Beginer.Pass(10));
+                Assert.True(m.FlagS.GetFlag_Infinity(146) && !m.FlagS.GetFlag_Infinity(237));
+            }
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+    }
 }
