@@ -91,4 +91,51 @@ public class TutorialTests
         lock (GameServers.World)
             Assert.True(player.MainInfo.Beginer.Pass(5) && player.MainInfo.Beginer.Pass(6));
     }
+
+    /// <summary>
+    /// A player past the battles, the lair, the build and the troops (marks 1-50, flags 262, 239 and
+    /// 146-151, tech 26 open, the lair at level 2) is led to the tutorial's end: step 95's panel
+    /// (mail 79), the mailbox's gift tab that step 109 opens, the daily reward taken, step 110's
+    /// panel (mails 80 and 81), then the task entry the menu marks "!" and the one-time tab that
+    /// step 98 points at; the world keeps flags 237, 238 and 152 (finished; 153, skipped, unset)
+    /// and the city is free: no tutorial panel, the build entry and the mail bar shown.
+    /// </summary>
+    [Fact]
+    public void APlayerPastTheTroopsIsLedToTheTutorialsEnd()
+    {
+        World.Player player;
+        using (PlayerSession game = PlayerSession.Returning(out player, p =>
+        {
+            foreach (ushort flag in new ushort[] { 262, 239, 146, 147, 148, 149, 150, 151 })
+                p.MainInfo.FlagS.SetFlag_Infinity(flag, true);
+            p.MainInfo.Tech_Tree.SetOpen(26, true);
+            Array.Find(p.MainInfo.Map.BuildS, b => b.ID == 103).LV = 2;
+        }))
+        {
+            game.ShowUntil("Lbl_Info_13_Message \"Message 79.\"", "Sprite_BG_13 [button]");
+            game.Send("tap Sprite_BG_13");
+            game.ShowUntil("UI_MailBox", "Get [button]", "GetLabel \"領取\"");
+            game.Send("tap Get");
+            game.ShowUntil("Lbl_Info_13_Message \"Message 80.\\nMessage 81.\"", "Lbl_Treasure \"Food Crate x1\"");
+            game.Send("tap Sprite_BG_13");
+            game.ShowUntil("UI_MessageBox", "SSprite_BG [button]");
+            game.Send("tap SSprite_BG");
+            game.ShowUntil("Lbl_ListItem_3 \"任務\"", "Lbl_NewMail_3 \"!\"");
+            game.Send("tap ListItem_003");
+            game.ShowUntil("UI_Task", "Tab2_BattleRecordLabel \"一次性\"");
+            game.Send("tap Tab2_BattleRecord");
+            game.ShowUntil("Tab2_BattleRecordSprite BTN_003_N");
+            game.Send("tap BackButton\nwait 2");
+            string city = game.ShowUntil("Lbl_ListItem_0 \"建設\"", "Btn_Mail [button]");
+            Assert.DoesNotContain("UI_Beginer", city);
+            Assert.DoesNotContain("UI_Task", city);
+            lock (GameServers.World)
+            {
+                foreach (ushort flag in new ushort[] { 237, 238, 152 })
+                    Assert.True(player.MainInfo.FlagS.GetFlag_Infinity(flag), "flag " + flag);
+                Assert.False(player.MainInfo.FlagS.GetFlag_Infinity(153));
+            }
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+    }
 }
