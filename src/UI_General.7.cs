@@ -115,6 +115,12 @@ public sealed partial class UI_General : UIBase
 			if (atkG[i] == 0)
 			{
 				OnChangeGeneralClick(i);
+				// Tutorial step 114 points at this button: the general sent to attack finishes it
+				// (flag 268), and step 115 points at the attack slot it took.
+				if (Main.BeginerManager.BeginerCheck(114))
+					Main.BeginerManager.BeginerFinish(114);
+				if (Main.BeginerManager.BeginerCheck(115))
+					Main.BeginerManager.BeginerDo(115, true);
 				return;
 			}
 		}

@@ -17,6 +17,10 @@ public class UI_OtherBtnPanel : UIBase
         _Items.AddRange(gameObject.GetComponentsInChildren<UIButtonDelegate>(true));
         for (int i = 0; i < _Items.Count; i++)
             _Items[i].OnClick_Event = Main.UIManager.UIMenuList.MainOnClick;
+        // The main menu has no general entry (MainOnClick's default: coming soon); this panel's
+        // general button, which tutorial step 112 points at, opens the general screen as the
+        // camp's does (UI_Troop.OnGeneralClick).
+        GetObjByTag(UI_MenuList.UI_MAINTAG_GENERAL).GetComponent<UIButtonDelegate>().OnClick_Event = (sender, e) => Main.UIManager.ShowGameUI((int)UI_NUM.UI_GENERAL, true, false);
     }
 
     /// <summary>

@@ -94,11 +94,14 @@ public class TutorialTests
 
     /// <summary>
     /// A player past the battles, the lair, the build and the troops (marks 1-50, flags 262, 239 and
-    /// 146-151, tech 26 open, the lair at level 2) is led to the tutorial's end: step 95's panel
-    /// (mail 79), the mailbox's gift tab that step 109 opens, the daily reward taken, step 110's
-    /// panel (mails 80 and 81), then the task entry the menu marks "!" and the one-time tab that
-    /// step 98 points at; the world keeps flags 237, 238 and 152 (finished; 153, skipped, unset)
-    /// and the city is free: no tutorial panel, the build entry and the mail bar shown.
+    /// 146-151, tech 26 open, the lair at level 2), with a general resting in the bag, is led to the
+    /// tutorial's end: step 95's panel (mail 79), the mailbox's gift tab that step 109 opens, the
+    /// daily reward taken, step 110's panel (mails 80 and 81), the task entry the menu marks "!" and
+    /// the one-time tab that step 98 points at (flag 152, finished); as the task window closes, the
+    /// general steps: 111 (the menu's "..."), the panel's general button, 113 (the general), 114 (to
+    /// the attack team, flag 268), 115, 116 (back), then 141 (the war entry, flag 351). Back from
+    /// the mission map the city is free: no tutorial panel, the build entry and the mail bar shown;
+    /// the world keeps the flags (153, skipped, unset) and the general in the attack team.
     /// </summary>
     [Fact]
     public void APlayerPastTheTroopsIsLedToTheTutorialsEnd()
@@ -110,6 +113,8 @@ public class TutorialTests
                 p.MainInfo.FlagS.SetFlag_Infinity(flag, true);
             p.MainInfo.Tech_Tree.SetOpen(26, true);
             Array.Find(p.MainInfo.Map.BuildS, b => b.ID == 103).LV = 2;
+            p.MainInfo.GeneralBag.GeneralS[1].ID = 16;
+            p.MainInfo.GeneralBag.GeneralS[1].Lv = 1;
         }))
         {
             game.ShowUntil("Lbl_Info_13_Message \"Message 79.\"", "Sprite_BG_13 [button]");
@@ -125,15 +130,29 @@ public class TutorialTests
             game.ShowUntil("UI_Task", "Tab2_BattleRecordLabel \"一次性\"");
             game.Send("tap Tab2_BattleRecord");
             game.ShowUntil("Tab2_BattleRecordSprite BTN_003_N");
-            game.Send("tap BackButton\nwait 2");
-            string city = game.ShowUntil("Lbl_ListItem_0 \"建設\"", "Btn_Mail [button]");
+            game.Send("tap BackButton");
+            game.ShowUntil("Lbl_Info_1 \"Message 84.\"");
+            game.Send("tap ListItem_004");
+            game.ShowUntil("UI_OtherBtnPanel", "Btn_General [button]");
+            game.Send("tap Btn_General");
+            game.ShowUntil("UI_General", "Lbl_Info_1 \"Message 85.\"");
+            game.Send("tap GeneralContent_000/Btn_General");
+            game.ShowUntil("Lbl_Info_1 \"Message 86.\"", "Label_GeneralInfo_Right \"出戰\"");
+            game.Send("tap Btn_GeneralInfo_Right");
+            game.ShowUntil("Lbl_Info_1 \"Message 87.\"");
+            game.Send("tap Sprite_BG_1");
+            game.ShowUntil("Lbl_Info_1 \"Message 88.\"");
+            game.Send("tap BackButton\nwait 2\ntap ListItem_001");
+            game.ShowUntil("UI_MissionDetail", "Btn_Back [button]");
+            game.Send("tap Btn_Back\nwait 3");
+            string city = game.ShowUntil("Lbl_ListItem_0 \"建設\"", "Btn_Mail [button]", "Lbl_Open_Food");
             Assert.DoesNotContain("UI_Beginer", city);
-            Assert.DoesNotContain("UI_Task", city);
             lock (GameServers.World)
             {
-                foreach (ushort flag in new ushort[] { 237, 238, 152 })
+                foreach (ushort flag in new ushort[] { 237, 238, 152, 268, 351 })
                     Assert.True(player.MainInfo.FlagS.GetFlag_Infinity(flag), "flag " + flag);
                 Assert.False(player.MainInfo.FlagS.GetFlag_Infinity(153));
+                Assert.Equal(1, player.MainInfo.GeneralBag.AtkGeneral[0]);
             }
             Assert.DoesNotContain("Exception", game.Log);
         }
