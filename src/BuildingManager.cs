@@ -1842,6 +1842,9 @@ public class BuildingManager : IGameReStart
         Main.UIManager.ShowGameUI (68, true, false);
 
         Main.UIManager.CloseGameUI (68);
+        // UI_Hint made as UI_Mode is: build mode's taps hint through it (HintRoad, HintBuilding).
+        Main.UIManager.ShowGameUI (4, true, false);
+        Main.UIManager.CloseGameUI (4);
         Main.UIManager.ShowGameUI (1, true, false);
         Main.UIManager.CloseGameUI (67);
         GlobalFunction.SetActiveCarefully (Main.UIManager.UIMain.Btn_BuyBuildS.gameObject, false);

@@ -1464,9 +1464,11 @@ public class UI_Hint : UIBase
         //Beginner
         if ( Main.BeginerManager.BeginerCheck( 10 ) )
         {
-            // The tutorial lock is released before the finish call, so the step can complete.
+            // The tutorial lock is released before the finish call, so the step can complete;
+            // step 21 (build mode) follows, as after an upgrade that ends in time (RcvMsg_005_002).
             Main.BeginerManager.IsLock = false;
             Main.BeginerManager.BeginerFinish( 10 );
+            Main.BeginerManager.BeginerDo( 21, true );
         }
     }
 

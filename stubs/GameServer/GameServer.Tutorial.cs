@@ -89,7 +89,7 @@ public partial class GameServer
 
     /// <summary>
     /// One mark's update (SendMsg_009_002: ushort mark id, byte value) -> RcvMsg_009_002: 0; 2 for
-    /// an id past the marks.
+    /// an id past the marks. Mark 16 passes the build chain with it (PassBuildChain).
     /// </summary>
     void Rcv_009_002(Connection c, ByteArrayBuffer msg)
     {
@@ -97,6 +97,8 @@ public partial class GameServer
         byte value = msg.ReadByte();
         Log(c, string.Format("in  (9,2) tutorial mark {0}={1}{2}", id, value, PlayerText(c)));
         byte result = SetMark(c.Player.MainInfo.Beginer, id, value != 0) ? (byte)0 : (byte)2;
+        if (id == BuildChainMark && value != 0)
+            PassBuildChain(c.Player.MainInfo.Beginer);
         ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(result);
         Send(c, 9, 2, reply, "result " + result);
@@ -193,5 +195,19 @@ public partial class GameServer
         reply.WriteByte(0);
         ally.Serialize(reply);
         Send(c, 14, 14, reply, string.Format("result 0, member {0}, {1} members", ally.MemberID, mail.Alliance.MemberCount));
+    }
+
+    /// <summary>STEP_27's mark, the only one of the build steps (21-27, 36, 41) the client sends.</summary>
+    const ushort BuildChainMark = 16;
+
+    /// <summary>
+    /// The marks BeginerManage.BeginnerBuildFinish passes on the client with STEP_27's and never sends:
+    /// steps 22-26 (marks 11-15), 36 (24) and 41 (29); the world passes them too, so that the next
+    /// login's MainSceneCheck goes on past the build steps (STEP_21 asks for mark 11).
+    /// </summary>
+    static void PassBuildChain(RDBBeginer beginer)
+    {
+        foreach (ushort mark in new ushort[] { 11, 12, 13, 14, 15, 24, 29 })
+            SetMark(beginer, mark, true);
     }
 }

@@ -91,16 +91,20 @@ public partial class World
     /// <summary>
     /// The starting city (RCreateRoleInit has no building list): castle, dragon lair, farm, gold
     /// mine, small camp and the power podium (113, ArmyType 33: the dragon's post, where a raid
-    /// ends), as (ID, X, Y) on the 24 x 24 grid; the mission maps lay castle and podium so.
+    /// ends), as (ID, X, Y, Dir) on the 24 x 24 grid, laid out as build mode's GlobalFunction.CheckCityIsLegal
+    /// takes it within the lair's level 2 roads (lvdetail.dat: 40): the buildings that stand on road
+    /// (BuildPos 0: castle, lair, camp, podium) on road under their whole area, joined to the start
+    /// (11, 0) by the gate road (11, 0..5), which the farm and mine face (Dir 3, their left side).
+    /// The tutorial's build steps point at the road at (10, 2) and a tower at (9, 3): that stays free.
     /// </summary>
     static readonly byte[,] StartBuildS =
     {
-        { 101, 10, 10 },
-        { 103, 15, 10 },
-        { 105, 6, 6 },
-        { 104, 16, 6 },
-        { 110, 6, 12 },
-        { 113, 11, 6 },
+        { 101, 10, 6, 4 },
+        { 103, 14, 8, 4 },
+        { 105, 12, 3, 3 },
+        { 104, 12, 1, 3 },
+        { 110, 8, 8, 4 },
+        { 113, 11, 5, 4 },
     };
 
     public rDbToGS_SwitchInfo SwitchInfo = new rDbToGS_SwitchInfo();
@@ -482,16 +486,11 @@ public partial class World
             b.X = StartBuildS[i, 1];
             b.Y = StartBuildS[i, 2];
             b.GetResTime = now;
-            // The roads GlobalFunction.CheckCityIsLegal asks for: BuildPos 0 stands on a road at
-            // (X, Y), facing no strip (Dir 4, as BuildEditUnit.doLegalCheck passes it); any other
-            // faces Dir 0, the column right of it.
+            b.Dir = StartBuildS[i, 3];
             DataInfo info = DataInfoS[b.ID];
-            b.Dir = info.BuildPos == 0 ? (byte)4 : (byte)0;
-            if (info.BuildPos == 0)
-                m.Map.RoadS[b.X, b.Y] = 1;
-            else
+            for (int x = 0; info.BuildPos == 0 && x < info.BuildSize; x++)
                 for (int y = 0; y < info.BuildSize; y++)
-                    m.Map.RoadS[b.X + info.BuildSize, b.Y + y] = 1;
+                    m.Map.RoadS[b.X + x, b.Y + y] = 1;
         }
         // base.dat's open technology and troops; the camp holds Parm 3's N1 plus what the gold mines
         // (ArmyType 14) and farms (15) store at their level, as UI_Main counts it. The attack cap
@@ -506,11 +505,10 @@ public partial class World
             m.TroopS.Quant[troop[0]] = troop[2];
         }
         m.TroopS.Max_TroopCamp = CampMax(m);
-        // The road the tutorial's build step (BeginerManage STEP_22) points at and extends, and
-        // the road from the gate (SceneManage's troop start, 11,0) to the podium, as raiders walk it.
-        m.Map.RoadS[10, 2] = 1;
+        // The gate road, and the road the tutorial's build step (BeginerManage STEP_22) points at and extends.
         for (int y = 0; y < 6; y++)
             m.Map.RoadS[11, y] = 1;
+        m.Map.RoadS[10, 2] = 1;
         p.MainInfo = m;
 
         _Players[p.ID] = p;

@@ -6,8 +6,9 @@ public class CityTests
 {
     /// <summary>
     /// A player past the tutorial (flag 153) with the dragon lair at level 6, farms and mines open to
-    /// build, a city the build mode takes as legal (castle, lair and camp stand on road and face no
-    /// way, every road joined to the start at (11, 0)), a free spot for a farm at (12, 5) with its
+    /// build, a city the build mode takes as legal (castle (10, 10), lair (15, 10) and camp (6, 12)
+    /// stand on road and face no way, the farm (6, 6) and mine (16, 6) face the road right of them,
+    /// every road joined to the start at (11, 0)), a free spot for a farm at (12, 5) with its
     /// road at (14, 5..6); the farm at (6, 6) last collected five hours ago.
     /// </summary>
     public static void PastTheTutorial(World.Player p, int food, int stone)
@@ -17,10 +18,16 @@ public class CityTests
         m.Tech_Tree.SetOpen(104, true);
         m.Tech_Tree.SetOpen(105, true);
         m.Map.BuildS[1].LV = 6;
-        foreach (int i in new[] { 0, 1, 4 })
-            m.Map.BuildS[i].Dir = 4;
+        byte[,] at = { { 10, 10, 4 }, { 15, 10, 4 }, { 6, 6, 0 }, { 16, 6, 0 }, { 6, 12, 4 }, { 11, 6, 4 } };
+        for (int i = 0; i < at.GetLength(0); i++)
+        {
+            m.Map.BuildS[i].X = at[i, 0];
+            m.Map.BuildS[i].Y = at[i, 1];
+            m.Map.BuildS[i].Dir = at[i, 2];
+        }
+        m.Map.RoadS = new RDBRoadS();
         m.Map.BuildS[2].GetResTime = DateTime.Now.AddHours(-5);
-        int[,] roads = { { 11, 0, 11, 4 }, { 8, 4, 18, 4 }, { 8, 5, 8, 5 }, { 18, 5, 18, 5 }, { 10, 5, 10, 9 }, { 15, 5, 15, 9 }, { 6, 8, 8, 8 }, { 6, 9, 6, 11 }, { 14, 5, 14, 6 }, { 10, 10, 13, 13 }, { 15, 10, 17, 12 }, { 6, 12, 7, 13 } };
+        int[,] roads = { { 11, 0, 11, 6 }, { 8, 6, 8, 7 }, { 18, 6, 18, 7 }, { 8, 4, 18, 4 }, { 8, 5, 8, 5 }, { 18, 5, 18, 5 }, { 10, 5, 10, 9 }, { 15, 5, 15, 9 }, { 6, 8, 8, 8 }, { 6, 9, 6, 11 }, { 14, 5, 14, 6 }, { 10, 10, 13, 13 }, { 15, 10, 17, 12 }, { 6, 12, 7, 13 } };
         for (int i = 0; i < roads.GetLength(0); i++)
             for (int x = roads[i, 0]; x <= roads[i, 2]; x++)
                 for (int y = roads[i, 1]; y <= roads[i, 3]; y++)

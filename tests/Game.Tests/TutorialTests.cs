@@ -91,4 +91,51 @@ public class TutorialTests
         lock (GameServers.World)
             Assert.True(player.MainInfo.Beginer.Pass(5) && player.MainInfo.Beginer.Pass(6));
     }
+
+    /// <summary>
+    /// A player past the dragon lair's upgrade (marks 1-3, 5, 6 and flags as test 2 leaves them, the
+    /// lair at level 2) is led by step 21's pointer into build mode, taps the road it lights (22),
+    /// extends it (23), drags the arrow tower to its ghost at (9, 3) (25; the road links it, 26),
+    /// reads the panels of steps 36 and 41 and confirms (27, 005_007); back in the city step 11's
+    /// panel begins. The world keeps the tower (building, at level 0), its road, what it cost
+    /// (datainfo.dat) and the build steps' marks.
+    /// </summary>
+    [Fact]
+    public void APlayerPastTheLairUpgradeIsLedToBuildAnArrowTower()
+    {
+        World.Player player;
+        using (PlayerSession game = PlayerSession.Returning(out player, p =>
+        {
+            p.MainInfo.Beginer.MarkS = new byte[7];
+            foreach (ushort mark in new ushort[] { 1, 2, 3, 5, 6 })
+                p.MainInfo.Beginer.SetPass(mark);
+            foreach (ushort flag in new ushort[] { 262, 239, 147, 148, 149 })
+                p.MainInfo.FlagS.SetFlag_Infinity(flag, true);
+            Array.Find(p.MainInfo.Map.BuildS, b => b.ID == 103).LV = 2;
+        }))
+        {
+            game.ShowUntil("Lbl_Info_1 \"Message 13.\"", "ListItem_000 [button]");
+            game.Send("tap ListItem_000");
+            game.ShowUntil("UI_EndBuilding", "Lbl_Info_1 \"Message 14.\"", "Lbel_ListItem_Num_0 \"36 / 40\"");
+            game.Send("tap Ground 10 2\nwait 1\ntap Ground 9 2");
+            game.ShowUntil("Lbl_Info_4 \"Message 15.\"", "Lbel_ListItem_Num_0 \"37 / 40\"");
+            game.Send("drag ListItem_003 9 3");
+            game.ShowUntil("Lbl_Info_5_1 \"Message 20.\"", "Sprite_Quant1 P107");
+            game.Send("tap Sprite_BG_5");
+            game.ShowUntil("Lbl_Info_7 \"Message 25.\"");
+            game.Send("tap Sprite_BG_7\nwait 1\ntap Btn_Build");
+            game.ShowUntil("Lbl_Info_1 \"Message 8.\"", "Lbl_Open_Food \"1500\"", "Lbl_Open_Stone \"1200\"");
+            lock (GameServers.World)
+            {
+                RDBBuild tower = Array.Find(player.MainInfo.Map.BuildS, b => b.ID == 107);
+                Assert.True(tower.X == 9 && tower.Y == 3 && tower.LV == 0 && player.MainInfo.Map.Find_BuildLvUpInfoS(tower.Serial) >= 0);
+                Assert.Equal(1, player.MainInfo.Map.RoadS[9, 2]);
+                Assert.Equal(2000 - GameServers.World.GetDataInfo(107).Build_NeedFood, player.MainInfo.Food);
+            }
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+        lock (GameServers.World)
+            foreach (ushort mark in new ushort[] { 11, 12, 13, 14, 15, 16, 24, 29 })
+                Assert.True(player.MainInfo.Beginer.Pass(mark), "mark " + mark);
+    }
 }
