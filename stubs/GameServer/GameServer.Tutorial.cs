@@ -32,18 +32,8 @@ public partial class GameServer
             Send(c, 3, 22, reply, "result 1, not a tutorial mission");
             return;
         }
-        for (byte won = 1; won < id; won++)
-        {
-            MissionData mission;
-            if (m.Mission.Pass(won) || !_World.Missions.TryGetValue(won, out mission))
-                continue;
-            m.Mission.SetPass(won);
-            m.Food += mission.Food;
-            m.Stone += mission.Stone;
-            m.Gold += mission.Money;
-            m.FlagS.SetFlag_Infinity((ushort)(146 + won), true);
-        }
-        c.Player.MainInfo = m;
+        PassTutorialMissions(c.Player, id);
+        m = c.Player.MainInfo;
         byte returnsIdx = (byte)(id == 1 && !m.FlagS.GetFlag_Infinity(147) ? 1 : 0);
         reply.WriteByte(0);
         reply.WriteByte(returnsIdx);
@@ -193,5 +183,29 @@ public partial class GameServer
         reply.WriteByte(0);
         ally.Serialize(reply);
         Send(c, 14, 14, reply, string.Format("result 0, member {0}, {1} members", ally.MemberID, mail.Alliance.MemberCount));
+    }
+
+    /// <summary>
+    /// The tutorial missions before <paramref name="id"/> won (counted on the client only,
+    /// FightDataManage.DoFake3_1): each not passed yet is passed with three stars as the client
+    /// counts it, its mission.dat food, stone and gold, and its flag (146 + its id, 147-149) set. The mission gate (003_022) calls it for
+    /// the missions before the one asked, the tutorial's flag 149 (009_004, mission 3 won) for all three.
+    /// </summary>
+    void PassTutorialMissions(World.Player p, byte id)
+    {
+        RNet_MainInfo m = p.MainInfo;
+        for (byte won = 1; won < id; won++)
+        {
+            MissionData mission;
+            if (m.Mission.Pass(won) || !_World.Missions.TryGetValue(won, out mission))
+                continue;
+            m.Mission.SetPass(won);
+            m.Mission.SetStar(won, 3);
+            m.Food += mission.Food;
+            m.Stone += mission.Stone;
+            m.Gold += mission.Money;
+            m.FlagS.SetFlag_Infinity((ushort)(146 + won), true);
+        }
+        p.MainInfo = m;
     }
 }

@@ -471,7 +471,8 @@ public partial class GameServer
 
     /// <summary>
     /// A tutorial flag kept for good (SendMsg_009_004) -> RcvMsg_009_004: 2 past the flags' last
-    /// id (1600), 3 when it is set already, else it is set.
+    /// id (1600), 3 when it is set already, else it is set; flag 149 (the tutorial's mission 3 won)
+    /// passes the tutorial missions with their rewards (PassTutorialMissions).
     /// </summary>
     void Rcv_009_004(Connection c, ByteArrayBuffer msg)
     {
@@ -485,6 +486,8 @@ public partial class GameServer
             result = 3;
         else
             flags.SetFlag_Infinity(flag, true);
+        if (flag == 149 && result == 0)
+            PassTutorialMissions(c.Player, 4);
         ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(result);
         Send(c, 9, 4, reply, string.Format("result {0}, flag {1}", result, flag));

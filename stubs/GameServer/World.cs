@@ -465,6 +465,9 @@ public partial class World
         m.Gold = init.Gold;
         m.PointS = init.Point;
         m.Explore_Lucky = (byte)init.Explore_Lucky;
+        // The dragon's skill starts at level 1: GlobalFunction.GetDragonSkillID counts effect.dat rows
+        // from Parm 67's N3 at level 1 (level 0 names no skill to cast).
+        m.DragonSkillLv = 1;
         m.ShieldTime = now.AddHours(init.Shield);
         m.TokenTime = now;
         m.RoleCreateTime = now;

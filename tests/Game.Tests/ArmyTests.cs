@@ -132,12 +132,12 @@ public class ArmyTests
             game.Send("tap Ground 15 10");
             game.ShowUntil("UI_Hint", "Btn_DSkill [button]");
             game.Send("tap Btn_DSkill");
-            game.ShowUntil("UI_DSkill", "Lbl_DSkillTitle \"燄之龍息 LV0\"", "Lbl_DLvMoney \"1\"");
+            game.ShowUntil("UI_DSkill", "Lbl_DSkillTitle \"燄之龍息 LV1\"", "Lbl_DLvMoney \"1\"");
             game.Send("tap Sprite_DSkill");
-            game.ShowUntil("Lbl_DSkillTitle \"燄之龍息 LV1\"", "Lbl_Open_Stone \"1999\"");
+            game.ShowUntil("Lbl_DSkillTitle \"燄之龍息 LV2\"", "Lbl_Open_Stone \"1999\"");
             lock (GameServers.World)
             {
-                Assert.Equal(1, p.MainInfo.DragonSkillLv);
+                Assert.Equal(2, p.MainInfo.DragonSkillLv);
                 Assert.Equal(1999, p.MainInfo.Stone);
             }
         }

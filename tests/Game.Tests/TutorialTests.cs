@@ -91,4 +91,71 @@ public class TutorialTests
         lock (GameServers.World)
             Assert.True(player.MainInfo.Beginer.Pass(5) && player.MainInfo.Beginer.Pass(6));
     }
+
+    /// <summary>
+    /// A player past mission 1 (marks 1-3, flags 262, 239, 147) is led through missions 2 and 3:
+    /// the war entry (step 100), mission 2 on the map (79), its panels (80, 81) and the dragon's
+    /// skill they point at, cast on the road (82), the troops and the win; mission 3 (83), its
+    /// panels (84-86) and the hero's skill (85), the win (103: flag 149 to the server), the map's
+    /// panel (87) and the back button it points at (52), up to the dragon lair's panel (step 7).
+    /// The world keeps flags 148 and 149 and missions 2 and 3 passed with their food and stone.
+    /// </summary>
+    [Fact]
+    public void APlayerPastTheFirstMissionIsLedThroughMissionsTwoAndThreeToTheDragonLair()
+    {
+        World.Player player;
+        int food = 0, stone = 0;
+        using (PlayerSession game = PlayerSession.Returning(out player, p =>
+        {
+            p.MainInfo.Beginer.MarkS = new byte[7];
+            for (ushort mark = 1; mark <= 3; mark++)
+                p.MainInfo.Beginer.SetPass(mark);
+            foreach (ushort flag in new ushort[] { 262, 239, 147 })
+                p.MainInfo.FlagS.SetFlag_Infinity(flag, true);
+            p.MainInfo.Mission.SetPass(1);
+            p.MainInfo.Mission.SetStar(1, 3);
+            food = p.MainInfo.Food + GameServers.World.Missions[2].Food + GameServers.World.Missions[3].Food;
+            stone = p.MainInfo.Stone + GameServers.World.Missions[2].Stone + GameServers.World.Missions[3].Stone;
+        }))
+        {
+            game.ShowUntil("ListItem_001 [button]", "Lbl_ListItem_1 \"戰鬥\"");
+            game.Send("tap ListItem_001");
+            game.ShowUntil("UI_MissionDetail", "MissionObj001 [button]");
+            game.Send("tap MissionObj001");
+            game.ShowUntil("Lbl_Info_1 \"Message 65.\"");
+            game.Send("tap Sprite_BG_1");
+            game.ShowUntil("Lbl_Info_14 \"Message 66.\\n\\nMessage 67.\"", "Sprite_ListItem_0 GS_014", "Lbel_ListItem_Num_0 \"免費\"");
+            game.Send("tap ListItem_000");
+            game.Send("wait 1\ntap Ground 11 3");
+            game.ShowUntil("Lbel_ListItem_Num_0 \"1\"");
+            game.Send("tap ListItem_003\nwait 1\ntap ListItem_003\nwait 1\ntap ListItem_002\nwait 1\ntap ListItem_004");
+            game.ShowUntil("Lbl_Result \"勝利\"");
+            game.ShowUntil("UI_MissionDetail", "MissionObj002 [button]");
+            lock (GameServers.World)
+                Assert.False(player.MainInfo.Mission.Pass(2));
+            game.Send("tap MissionObj002");
+            game.ShowUntil("Lbl_Info_1 \"Message 68.\"");
+            game.Send("tap Sprite_BG_1");
+            game.ShowUntil("Lbl_Info_1 \"Message 102.\"", "Sprite_ListItem_0 HERO_03");
+            game.Send("tap ListItem_000");
+            game.ShowUntil("Lbl_Info_1 \"Message 103.\"");
+            game.Send("tap Sprite_BG_1");
+            game.Send("wait 1\ntap ListItem_004\nwait 1\ntap ListItem_004\nwait 1\ntap ListItem_003\nwait 1\ntap ListItem_005");
+            game.ShowUntil("Lbl_Result \"勝利\"");
+            game.ShowUntil("Lbl_Info_1 \"Message 104.\"");
+            game.Send("tap Sprite_BG_1");
+            game.ShowUntil("Lbl_Info_1 \"Message 71.\"", "Btn_Back [button]");
+            game.Send("tap Btn_Back");
+            game.ShowUntil("Lbl_Info_1 \"Message 6.\"", "Lbl_Open_Food \"" + food + "\"");
+            lock (GameServers.World)
+            {
+                RNet_MainInfo m = player.MainInfo;
+                Assert.True(m.FlagS.GetFlag_Infinity(148) && m.FlagS.GetFlag_Infinity(149));
+                Assert.True(m.Mission.Pass(2) && m.Mission.Pass(3));
+                Assert.Equal(food, m.Food);
+                Assert.Equal(stone, m.Stone);
+            }
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+    }
 }
