@@ -95,9 +95,10 @@ public class TutorialTests
     /// <summary>
     /// A player past mission 1 (marks 1-3, flags 262, 239, 147) is led through missions 2 and 3:
     /// the war entry (step 100), mission 2 on the map (79), its panels (80, 81) and the dragon's
-    /// skill they point at, cast on the road (82), the troops and the win; mission 3 (83), its
-    /// panels (84-86) and the hero's skill (85), the win (103: flag 149 to the server), the map's
-    /// panel (87) and the back button it points at (52), up to the dragon lair's panel (step 7).
+    /// skill they point at, cast on the road's end near the rider step 82 points at, the troops
+    /// and the win; mission 3 (83), its panels (84-86) and the hero's skill (85), the win (103:
+    /// flag 149 to the server), the map's panel (87) and the back button it points at (52), up to
+    /// the dragon lair's panel (step 7).
     /// The world keeps flags 148 and 149 and missions 2 and 3 passed with their food and stone.
     /// </summary>
     [Fact]
@@ -126,7 +127,7 @@ public class TutorialTests
             game.Send("tap Sprite_BG_1");
             game.ShowUntil("Lbl_Info_14 \"Message 66.\\n\\nMessage 67.\"", "Sprite_ListItem_0 GS_014", "Lbel_ListItem_Num_0 \"免費\"");
             game.Send("tap ListItem_000");
-            game.Send("wait 1\ntap Ground 11 3");
+            game.Send("wait 1\ntap Ground 11 6");
             game.ShowUntil("Lbel_ListItem_Num_0 \"1\"");
             game.Send("tap ListItem_003\nwait 1\ntap ListItem_003\nwait 1\ntap ListItem_002\nwait 1\ntap ListItem_004");
             game.ShowUntil("Lbl_Result \"勝利\"");
