@@ -231,8 +231,8 @@ public class MainSceneManager : IGameReStart
     private static bool _NewAchieveOpen = false;
 
     /// <summary>
-    /// A new achievement is reached: the achievement message shows in the city once the one
-    /// before it has closed.
+    /// An achievement may have been reached: the city shows the message of one not yet shown once
+    /// the one before it has closed.
     /// </summary>
     public static void SetNewAchieveOpen(bool Open)
     {
@@ -396,8 +396,16 @@ public class MainSceneManager : IGameReStart
         if (_NewAchieveOpen && onShow && Main.GameStatus == EGameStatus.Main)
         {
             _NewAchieveOpen = false;
-            onShow = false;
-            Main.UIManager.ShowGameUI((int)UI_NUM.UI_ACHIEVEMENT_MESSAGE, true, false);
+            // One reached achievement not yet shown at a time; the next is looked for once it closes.
+            foreach (KeyValuePair<int, AchieveData> item in Main.TableManager.GetNewAchieveData())
+            {
+                _NewAchieveOpen = true;
+                onShow = false;
+                AddShowedData(item.Key, item.Value);
+                Main.UIManager.ShowGameUI((int)UI_NUM.UI_ACHIEVEMENT_MESSAGE, true, false);
+                Main.UIManager.UIAchievementMessage.LoadAchieveMessageData(item.Value);
+                break;
+            }
         }
     }
 

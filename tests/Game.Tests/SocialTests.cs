@@ -226,6 +226,7 @@ public class SocialTests
             p.MainInfo.FlagS.SetFlag_Infinity(153, true);
             p.MainInfo.FlagS.SetFlag_Infinity(405, false);
             p.MainInfo.FlagS.SetFlag_Infinity(535, false);
+            p.MainInfo.Lv = 5;
             // Today's daily gift not yet claimed (its count, temporary flag 20033).
             p.MainInfo.DailyGiftTime = System.DateTime.MinValue;
             foreach (RDBFlagTmpType t in p.MainInfo.FlagS.FlagS_Temporary)
@@ -240,11 +241,11 @@ public class SocialTests
             game.Send("tap Btn_LoginFB");
             game.ShowUntil("Btn_kakao_OK [button]");
             game.Send("tap Btn_kakao_OK");
-            // The daily gift's count (a temporary flag) brings the achievement message; signed in with
-            // Facebook, it offers its share (UI_AchievementMessage.SetCommunityUI).
+            // The daily gift's count (a temporary flag) brings the message of the achievement reached
+            // (level 5); signed in with Facebook, it offers its share (UI_AchievementMessage.SetCommunityUI).
             game.ShowUntil("UI_Main", "Btn_DailyGift [button]");
             game.Send("tap Btn_DailyGift");
-            game.ShowUntil("UI_AchievementMessage", "Btn_FBShare [button]", "Lbl_FB_Txt \"分享並領取\"");
+            game.ShowUntil("Lbl_Message_Title \"Rising Lord I\"", "Btn_FBShare [button]", "Lbl_FB_Txt \"分享並領取\"");
             game.Send("tap Btn_FBShare");
             for (int i = 0; i < 10 && !p.MainInfo.FlagS.GetFlag_Infinity(535); i++)
                 System.Threading.Thread.Sleep(1000);

@@ -240,7 +240,8 @@ public class TutorialTests
             game.Send("tap Btn_OK");
             game.ShowUntil("UI_Technology", "Lbl_Stone \"1200\"");
             game.Send("tap Btn_Back");
-            game.ShowUntil("Lbl_Info_1 \"Message 9.\"", "Lbl_ListItem_2 \"部隊\"");
+            // No achievement is reached, so no achievement message opens after the research.
+            Assert.DoesNotContain("UI_AchievementMessage", game.ShowUntil("Lbl_Info_1 \"Message 9.\"", "Lbl_ListItem_2 \"部隊\""));
             game.Send("tap ListItem_002");
             game.ShowUntil("UI_Troop", "Tab3_Support [button]");
             game.Send("tap Tab3_Support");
