@@ -7,6 +7,19 @@ using Xunit;
 public class TutorialTests
 {
     /// <summary>
+    /// A returning player whose tutorial stands where a stretch begins: only the marks and the
+    /// flags given passed.
+    /// </summary>
+    static void PassedOnly(World.Player p, ushort[] marks, ushort[] flags)
+    {
+        p.MainInfo.Beginer.MarkS = new byte[7];
+        foreach (ushort mark in marks)
+            p.MainInfo.Beginer.SetPass(mark);
+        foreach (ushort flag in flags)
+            p.MainInfo.FlagS.SetFlag_Infinity(flag, true);
+    }
+
+    /// <summary>
     /// From the start: the opening panel, the replay battle, the naming, then step 3's panel (mail 78)
     /// and the war entry it points at (003_022 answers "enter the war"): mission 1's battle, its
     /// panels (steps 74, 75, the boss's 6) and the troops they point at, the win, then mission 2
@@ -71,11 +84,7 @@ public class TutorialTests
         int food = 0, stone = 0;
         using (PlayerSession game = PlayerSession.Returning(out player, p =>
         {
-            p.MainInfo.Beginer.MarkS = new byte[7];
-            for (ushort mark = 1; mark <= 3; mark++)
-                p.MainInfo.Beginer.SetPass(mark);
-            foreach (ushort flag in new ushort[] { 262, 239, 147 })
-                p.MainInfo.FlagS.SetFlag_Infinity(flag, true);
+            PassedOnly(p, new ushort[] { 1, 2, 3 }, new ushort[] { 262, 239, 147 });
             p.MainInfo.Mission.SetPass(1);
             p.MainInfo.Mission.SetStar(1, 3);
             food = p.MainInfo.Food + GameServers.World.Missions[2].Food + GameServers.World.Missions[3].Food;
@@ -134,11 +143,7 @@ public class TutorialTests
         World.Player player;
         using (PlayerSession game = PlayerSession.Returning(out player, p =>
         {
-            p.MainInfo.Beginer.MarkS = new byte[7];
-            for (ushort mark = 1; mark <= 3; mark++)
-                p.MainInfo.Beginer.SetPass(mark);
-            foreach (ushort flag in new ushort[] { 262, 239, 147, 148, 149 })
-                p.MainInfo.FlagS.SetFlag_Infinity(flag, true);
+            PassedOnly(p, new ushort[] { 1, 2, 3 }, new ushort[] { 262, 239, 147, 148, 149 });
             p.MainInfo.Stone = 6000;
             p.MainInfo.ItemS.Quant[1] = 10;
         }))
@@ -174,11 +179,7 @@ public class TutorialTests
         World.Player player;
         using (PlayerSession game = PlayerSession.Returning(out player, p =>
         {
-            p.MainInfo.Beginer.MarkS = new byte[7];
-            foreach (ushort mark in new ushort[] { 1, 2, 3, 5, 6 })
-                p.MainInfo.Beginer.SetPass(mark);
-            foreach (ushort flag in new ushort[] { 262, 239, 147, 148, 149 })
-                p.MainInfo.FlagS.SetFlag_Infinity(flag, true);
+            PassedOnly(p, new ushort[] { 1, 2, 3, 5, 6 }, new ushort[] { 262, 239, 147, 148, 149 });
             Array.Find(p.MainInfo.Map.BuildS, b => b.ID == 103).LV = 2;
         }))
         {
@@ -221,11 +222,7 @@ public class TutorialTests
         World.Player player;
         using (PlayerSession game = PlayerSession.Returning(out player, p =>
         {
-            p.MainInfo.Beginer.MarkS = new byte[7];
-            foreach (ushort mark in new ushort[] { 1, 2, 3, 4, 5, 6, 11, 12, 13, 14, 15, 16, 24, 29 })
-                p.MainInfo.Beginer.SetPass(mark);
-            foreach (ushort flag in new ushort[] { 262, 239, 147, 148, 149 })
-                p.MainInfo.FlagS.SetFlag_Infinity(flag, true);
+            PassedOnly(p, new ushort[] { 1, 2, 3, 4, 5, 6, 11, 12, 13, 14, 15, 16, 24, 29 }, new ushort[] { 262, 239, 147, 148, 149 });
             Array.Find(p.MainInfo.Map.BuildS, b => b.ID == 103).LV = 2;
         }))
         {
