@@ -132,7 +132,8 @@ public class ArmyTests
             game.Send("tap Ground 15 10");
             game.ShowUntil("UI_Hint", "Btn_DSkill [button]");
             game.Send("tap Btn_DSkill");
-            game.ShowUntil("UI_DSkill", "Lbl_DSkillTitle \"燄之龍息 LV1\"", "Lbl_DLvMoney \"1\"");
+            // effect.dat's row of the level points at mail.dat's text of the skill (42).
+            game.ShowUntil("UI_DSkill", "Lbl_DSkillTitle \"燄之龍息 LV1\"", "Lbl_DLvMoney \"1\"", "Lbl_DSkillInfo \"The dragon breathes fire on a tile");
             game.Send("tap Sprite_DSkill");
             game.ShowUntil("Lbl_DSkillTitle \"燄之龍息 LV2\"", "Lbl_Open_Stone \"1999\"");
             lock (GameServers.World)
