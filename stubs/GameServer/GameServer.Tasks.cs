@@ -65,8 +65,9 @@ public partial class GameServer
 
     /// <summary>
     /// A task's reward (SendMsg_004_007: the task id) -> RcvMsg_004_007: RNet_StruggleReward, the food
-    /// and stone totals and each reward item as a treasure in a chest (kind 1). 1 for an unknown task, 2 when
-    /// it is claimed already, 3 when its flag isn't reached.
+    /// and stone totals after Item1count's and Item2count's share of the castle's room, as UI_Task shows
+    /// them, and Item3 as a treasure in a chest (kind 1). 1 for an unknown task, 2 when it is claimed
+    /// already, 3 when its flag isn't reached.
     /// </summary>
     void Rcv_004_007(Connection c, ByteArrayBuffer msg)
     {
@@ -91,16 +92,18 @@ public partial class GameServer
         }
 
         flags.SetFlag_Infinity(row.AwardFlagID, true);
-        ushort[,] items = { { row.Item1, row.Item1count }, { row.Item2, row.Item2count }, { row.Item3, row.Item3count } };
+        // Task 10 counts the other tasks claimed.
+        if (id != 10 && _World.Tasks.ContainsKey(10))
+            _World.AddProgress(p, _World.Tasks[10].FlagID, 1);
+        LevelData level = _World.Levels[CastleLv(p.MainInfo)];
+        p.MainInfo.Food = Math.Max(p.MainInfo.Food, Math.Min(p.MainInfo.Food + level.foodmax * row.Item1count / 100, level.foodmax));
+        p.MainInfo.Stone = Math.Max(p.MainInfo.Stone, Math.Min(p.MainInfo.Stone + level.stonemax * row.Item2count / 100, level.stonemax));
         RNet_StruggleReward reward = new RNet_StruggleReward();
         reward.TreasureS = new RNet_Reward_Treasure[0];
-        for (int i = 0; i < items.GetLength(0); i++)
+        if (row.Item3 != 0 && row.Item3count != 0)
         {
-            if (items[i, 0] == 0 || items[i, 1] == 0)
-                continue;
-            _World.AddItem(p, items[i, 0], items[i, 1]);
-            Array.Resize(ref reward.TreasureS, reward.TreasureS.Length + 1);
-            reward.TreasureS[reward.TreasureS.Length - 1] = new RNet_Reward_Treasure { ChestKind = 1, Kind = 1, ID = items[i, 0], Num = items[i, 1] };
+            _World.AddItem(p, row.Item3, row.Item3count);
+            reward.TreasureS = new RNet_Reward_Treasure[] { new RNet_Reward_Treasure { ChestKind = 1, Kind = 1, ID = row.Item3, Num = row.Item3count } };
         }
         reward.Food = p.MainInfo.Food;
         reward.Stone = p.MainInfo.Stone;

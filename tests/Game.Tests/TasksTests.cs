@@ -50,14 +50,16 @@ public class TasksTests
         using (PlayerSession game = PlayerSession.Returning(out player, p => GameServers.World.AddProgress(p, GameServers.World.Tasks[1].FlagID, 1)))
         {
             game.Send("tap ListItem_003");
-            game.ShowUntil("UI_Task", "TaskTitle \"Win a battle\"", "OK [button]");
+            // The daily tab: task 10 first, then every daily task; a task's food is its share of the castle's food room.
+            game.ShowUntil("UI_Task", "TaskTitle \"Daily tasks\"", "TaskTitle \"Win a battle\"", "TaskTitle \"Train troops\"", "TaskFoodNumber \"50\"", "OK [button]");
             game.Send("tap OK");
-            game.ShowUntil("Lbl_Treasure \"Food Crate x1\"");
+            game.ShowUntil("Lbl_Open_Food \"2050\"", "(1/3)");
         }
         lock (GameServers.World)
         {
             Assert.True(player.MainInfo.FlagS.GetFlag_Infinity(GameServers.World.Tasks[1].AwardFlagID));
-            Assert.Equal(2001, player.MainInfo.Food);
+            Assert.Equal(2050, player.MainInfo.Food);
+            Assert.Equal(1, GameServers.World.Progress(player, GameServers.World.Tasks[10].FlagID));
         }
     }
 
