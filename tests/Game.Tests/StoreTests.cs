@@ -214,27 +214,31 @@ public class StoreTests
     {
         // item.dat 201 (fragment, Parm1 701), 701 and 702 (swords' equipment); merge.dat row 3: 701 + one 201 -> 702.
         World.Player player;
-        using (PlayerSession game = WithABlade(out player, 12))
+        using (PlayerSession game = WithABlade(out player, 22))
         {
             game.Send("tap ListItem_004");
             game.ShowUntil("Btn_PlayerInventory");
             game.Send("tap Btn_PlayerInventory");
             game.ShowUntil("UI_PlayerInventory");
-            // The fragments' tab: parameter 233's ten fragments make one Bronze Blade (020_003).
+            // The fragments' tab: parameter 233's ten fragments make one Bronze Blade (020_003), twice in the tab.
             game.Send("tap Btn_Tab4");
-            game.ShowUntil("Lbl_EquipNum \"12\"");
-            game.Send("tap Equip201/Btn_Equip");
-            game.Send("tap Btn_Compose");
-            game.ShowUntil("成為 [FF0000]Bronze Blade");
-            game.Send("tap Btn_OK");
-            game.ShowUntil("MergeGainSprite ICON_701");
+            foreach (string left in new[] { "12", "2" })
+            {
+                game.ShowUntil("Lbl_EquipNum \"" + (int.Parse(left) + 10) + "\"");
+                game.Send("tap Equip201/Btn_Equip");
+                game.Send("tap Btn_Compose");
+                game.ShowUntil("成為 [FF0000]Bronze Blade");
+                game.Send("tap Btn_OK");
+                game.ShowUntil("MergeGainSprite ICON_701");
+                game.Send("tap MergeGainItemBlackBG");
+                game.ShowUntil("Lbl_EquipNum \"" + left + "\"");
+            }
             lock (GameServers.World)
             {
                 Assert.Equal(2, player.MainInfo.ItemS2.Quant[2]);
-                Assert.Equal(2, player.MainInfo.Equipment.ItemAy[0].Quant);
+                Assert.Equal(3, player.MainInfo.Equipment.ItemAy[0].Quant);
             }
             // The materials' tab: a blade and a fragment merge into a Steel Blade (020_002).
-            game.Send("tap MergeGainItemBlackBG");
             game.Send("tap Btn_Tab3");
             game.ShowUntil("Equip701");
             game.Send("tap Equip701/Btn_Equip");
@@ -247,7 +251,7 @@ public class StoreTests
             lock (GameServers.World)
             {
                 Assert.Equal(1, player.MainInfo.ItemS2.Quant[2]);
-                Assert.Equal(1, player.MainInfo.Equipment.ItemAy[0].Quant);
+                Assert.Equal(2, player.MainInfo.Equipment.ItemAy[0].Quant);
                 Assert.Equal(1, player.MainInfo.Equipment.ItemAy[1].Quant);
                 Assert.True(player.MainInfo.FlagS.GetFlag_Infinity(1101));
             }
