@@ -285,8 +285,9 @@ public partial class GameServer
     /// <summary>
     /// A buy in the event shop (SendMsg_022_001: the shop row id) -> RcvMsg_022_001: the item id, the
     /// count, the event points left, RNet_StruggleReward (the resource totals; a chest item's
-    /// treasure), then the flags changed (none). 1 for a row trojanshop.dat hasn't or out of its
-    /// time, 2 for too few event points.
+    /// treasure), then the flags changed: a row with an Exchange limit sets the next of flags 542-544,
+    /// which UI_EventShop counts as the shop's exchanges. 1 for a row trojanshop.dat hasn't or out of
+    /// its time, 2 for too few event points, 3 when the exchanges reach the row's limit.
     /// </summary>
     void Rcv_022_001(Connection c, ByteArrayBuffer msg)
     {
@@ -296,11 +297,17 @@ public partial class GameServer
         RDBTrojanItem points = p.MainInfo.Trojan.Item;
         double now = EngineTools.CSharpToDelphiTime(DateTime.Now);
         TrojanShopData row;
+        // The shop's exchanges so far, as UI_EventShop.NowGetNum counts them: flags 542-544.
+        ushort got = 0;
+        while (got < 3 && p.MainInfo.FlagS.GetFlag_Infinity(542 + got))
+            got++;
         byte result = 0;
         if (!_World.TrojanShop.TryGetValue(id, out row) || now < row.Start_Time || now > row.End_Time)
             result = 1;
         else if (points.Coin < row.CoinNum)
             result = 2;
+        else if (row.Exchange > 0 && got >= row.Exchange)
+            result = 3;
         ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(result);
         if (result != 0)
@@ -319,8 +326,15 @@ public partial class GameServer
         reply.WriteByte(row.ItemNum);
         reply.WriteInt(points.Coin);
         reward.Serialize(reply);
-        reply.WriteByte(0);
-        Send(c, 22, 1, reply, string.Format("result 0, item {0} x{1}, {2} points left", row.ItemID, row.ItemNum, points.Coin));
+        bool counted = row.Exchange > 0 && got < 3;
+        reply.WriteByte(counted ? (byte)1 : (byte)0);
+        if (counted)
+        {
+            p.MainInfo.FlagS.SetFlag_Infinity(542 + got, true);
+            reply.WriteUShort((ushort)(542 + got));
+            reply.WriteBool(true);
+        }
+        Send(c, 22, 1, reply, string.Format("result 0, item {0} x{1}, {2} points left, exchanges {3}", row.ItemID, row.ItemNum, points.Coin, counted ? got + 1 : got));
     }
 
     /// <summary>
