@@ -171,8 +171,8 @@ public partial class GameServer
 
     /// <summary>
     /// Friends' ranks (SendMsg_010_005: kind, count, the friends' social ids) -> RcvMsg_010_005:
-    /// 0, then each friend who plays in this world (a Facebook login's account "ID@fb") as its id
-    /// and RNet_Rank, its rank being its place by points among these friends and the player.
+    /// 0, then each friend who plays in this world (a Facebook login's account "ID@fb") and the player
+    /// as its id and RNet_Rank, its rank being its place by points among them.
     /// </summary>
     void Rcv_010_005(Connection c, ByteArrayBuffer msg)
     {
@@ -190,6 +190,11 @@ public partial class GameServer
             friends.Add(f);
         }
         Log(c, string.Format("in  (10,5) friends' ranks, kind {0}, {1} ids{2}", kind, count, PlayerText(c)));
+        // The player too, with the social id of its account, so that the client places it among them.
+        long self;
+        long.TryParse(c.Player.Account.Replace("@fb", string.Empty), out self);
+        ids.Add(self);
+        friends.Add(c.Player);
         ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(0);
         reply.WriteUShort((ushort)friends.Count);
@@ -199,7 +204,7 @@ public partial class GameServer
             RNet_Rank r = new RNet_Rank();
             r.UserID = f.ID;
             r.GameName = f.Info.GameName;
-            r.Rank = (ushort)(friends.FindAll(o => o.MainInfo.PointS > f.MainInfo.PointS).Count + (c.Player.MainInfo.PointS > f.MainInfo.PointS ? 2 : 1));
+            r.Rank = (ushort)(friends.FindAll(o => o.MainInfo.PointS > f.MainInfo.PointS).Count + 1);
             r.PointS = f.MainInfo.PointS;
             r.Lv = f.MainInfo.Lv;
             r.DragonLv = DragonLv(f.MainInfo);
@@ -207,7 +212,7 @@ public partial class GameServer
             reply.WriteLong(ids[i]);
             r.Serialize(reply);
         }
-        Send(c, 10, 5, reply, string.Format("result 0, {0} friends play here", friends.Count));
+        Send(c, 10, 5, reply, string.Format("result 0, {0} friends play here and the player", friends.Count - 1));
     }
 
     /// <summary>

@@ -174,6 +174,7 @@ public class SocialTests
             p.MainInfo.FlagS.SetFlag_Infinity(153, true);
             // Flag 409: the home bar shows the invite button (UI_MailShop) instead of the community one.
             p.MainInfo.FlagS.SetFlag_Infinity(409, true);
+            p.MainInfo.PointS = 300;
             World.Player friend = GameServers.World.FindByAccount("100000000000002@fb") ?? GameServers.World.Login(new RNet_AccountLogin { Account = "100000000000002@fb" });
             friend.Info.GameName = "FriendTwo";
             friend.MainInfo.PointS = 500;
@@ -207,7 +208,8 @@ public class SocialTests
             game.Send("tap Btn_Rank");
             game.ShowUntil("Tab2_Facebook [button]");
             game.Send("tap Tab2_Facebook");
-            game.ShowUntil("UnitInfo1PlayerName_Lbl \"FriendTwo\"", "UnitInfo3Score_Lbl \"500\"");
+            // The player's 300 points rank below the friend's 500: second among them.
+            game.ShowUntil("UnitInfo1PlayerName_Lbl \"FriendTwo\"", "UnitInfo3Score_Lbl \"500\"", "UnitLocalInfo3Score_Lbl \"300\"", "UnitLocalTopIconRank WORD_2nd");
 
             Assert.DoesNotContain("Exception:", game.Log);
         }
