@@ -556,9 +556,13 @@ public class RDBMap : IByteArraySerialize
         {
             return false;
         }
-        // A fresh record marks the slot as empty (ID 0). Upgrade timers that refer to this serial
-        // are left as they are.
+        // A fresh record marks the slot as empty (ID 0); an upgrade timer of this serial frees its slot.
         BuildS[iIndex] = new RDBBuild();
+        int tmp = Find_BuildLvUpInfoS(iSerial);
+        if (tmp != -1)
+        {
+            LvUpInfoS[tmp] = new RDBBuild_LvUp();
+        }
 
         return true;
     }

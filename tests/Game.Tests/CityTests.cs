@@ -179,9 +179,11 @@ public class CityTests
             boosted = GameServers.World.Levels[2].soutput;
             // The lair's upgrade ends on its own in a few seconds; the mine is at level 2, just
             // collected (no bubble), with a normal boost of 100% for an hour that has ended (one
-            // level 2 hour's stone more, lvdetail.dat).
+            // level 2 hour's stone more, lvdetail.dat); the camp is still under construction (level 0).
             LairUpgrading(pl, DateTime.Now.AddSeconds(5));
             RNet_MainInfo m = pl.MainInfo;
+            m.Map.BuildS[4].LV = 0;
+            m.Map.LvUpInfoS[0] = new RDBBuild_LvUp { Index = 4, Serial = m.Map.BuildS[4].Serial, EndTime = DateTime.Now.AddHours(1) };
             m.Map.BuildS[3].LV = 2;
             m.Map.BuildS[3].GetResTime = DateTime.Now.AddHours(1);
             RDBBuild_Buff buff = m.Map.BuffInfoS[0];
@@ -236,6 +238,16 @@ public class CityTests
                 Assert.Null(At(p, 6, 12));
                 Assert.Equal(3700, p.MainInfo.Food);
             }
+            // The camp's upgrade slot went with it: the farm's upgrade takes a slot, one of two in use.
+            game.Send("tap Ground 6 6");
+            game.ShowUntil("UI_Hint", "Lbl_Level \"LV 1\"");
+            game.Send("tap Btn_L");
+            game.ShowUntil("UI_LvupDetail", "Btn_OK [button]");
+            game.Send("tap Btn_OK");
+            game.ShowUntil("Lbl_Open_LVUP \"1/2\"");
+            lock (GameServers.World)
+                Assert.True(p.MainInfo.Map.Find_BuildLvUpInfoS(At(p, 6, 6).Serial) >= 0);
+            Assert.DoesNotContain("Exception", game.Log);
         }
     }
 }
