@@ -147,11 +147,12 @@ public class UI_GeneralCommon : UIBase
     /// </summary>
     public void UpdateContent()
     {
+        // The old cells go at once, so that the grid's Reposition below lays out only the new ones.
         for (int i = 0; i < _ChooseContents.Count; i++)
-            Destroy(_ChooseContents[i].root);
+            DestroyImmediate(_ChooseContents[i].root);
         _ChooseContents.Clear();
         for (int i = 0; i < _SkillContents.Count; i++)
-            Destroy(_SkillContents[i].root);
+            DestroyImmediate(_SkillContents[i].root);
         _SkillContents.Clear();
 
         bool skill = _ContentType == EContentType.Skill;

@@ -147,17 +147,19 @@ public class ArmyTests
     public void SellingAGeneralFromTheCampsGeneralScreenGivesItsPriceInStone()
     {
         World.Player p;
-        // Two general cards (item.dat 16 Arthur, 17 Robin) resting in the bag.
-        using (PlayerSession game = PlayerSession.Returning(out p, WithGenerals(16, 17)))
+        // Four general cards (item.dat 16 Arthur, 17 Robin, 18 Merlin, 16 Arthur) resting in the bag.
+        using (PlayerSession game = PlayerSession.Returning(out p, WithGenerals(16, 17, 18, 16)))
         {
-            OpenGenerals(game, "UI_General", "Label_BagCount \"2/10\"");
+            OpenGenerals(game, "UI_General", "Label_BagCount \"4/10\"");
             game.Send("tap Btn_MainInfo_Sell");
             game.ShowUntil("UI_GeneralCommon", "Lbl_Name \"Robin\"");
             game.Send("tap ChooseContent001/Btn_Choose");
             game.Send("tap Btn_Sell_Ok");
-            // Robin, class 2 at level 1: parameter 44's N2 plus parameter 45's N1.
-            string screen = game.ShowUntil("Lbl_Name \"Arthur\"", "Lbl_ResChgObj(Clone) \"210\"");
+            // Robin, class 2 at level 1: parameter 44's N2 plus parameter 45's N1. The three left stay listed.
+            string screen = game.ShowUntil("Lbl_ResChgObj(Clone) \"210\"");
             Assert.DoesNotContain("Robin", screen);
+            Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(screen, "ChooseContent00\\d").Count);
+            Assert.Contains("Lbl_Name \"Merlin\"", screen);
             lock (GameServers.World)
             {
                 Assert.False(p.MainInfo.GeneralBag.HasGeneral(2));
