@@ -74,7 +74,10 @@ public class CityTests
             lock (GameServers.World)
                 Assert.True(p.MainInfo.Map.Find_BuildLvUpInfoS(At(p, 16, 6).Serial) >= 0);
             game.Send("tap Btn_Finish");
-            game.ShowUntil("Lbl_Level \"LV 2\"");
+            // Finished, the mine shows no upgrade time or price any more.
+            string finished = game.ShowUntil("Lbl_Level \"LV 2\"");
+            Assert.DoesNotContain("Lbl_TimeBar", finished);
+            Assert.DoesNotContain("Lbl_Money", finished);
             lock (GameServers.World)
             {
                 Assert.Equal(2, At(p, 16, 6).LV);
