@@ -33,11 +33,11 @@ public static class EVENT
 }
 
 /// <summary>
-/// Event flag id of the personal finance.
+/// Event flag id of the personal finance: build mode's coins counted, as SendMsg_005_013 reports them (flag 10027).
 /// </summary>
 public enum EVENT_ID
 {
-    PersonalFinance = 20042,
+    PersonalFinance = 10027,
 }
 
 /// <summary>

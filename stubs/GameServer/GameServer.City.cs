@@ -49,15 +49,15 @@ public partial class GameServer
         return true;
     }
 
-    /// <summary>What 5.2, 5.4, 5.7 and 5.11 replies carry after the buildings: troop caps, the temporary flag, no troop rows.</summary>
-    static void WriteCampAndFlag(ByteArrayBuffer reply, World.Player p)
+    /// <summary>What 5.2, 5.4, 5.7 and 5.11 replies carry after the buildings: troop caps, build mode's coin flag 10027, no troop rows.</summary>
+    void WriteCampAndFlag(ByteArrayBuffer reply, World.Player p)
     {
         RNet_Troop_Atk_Camp camp = new RNet_Troop_Atk_Camp();
         camp.Max_TroopAttack = p.MainInfo.TroopS.Max_TroopAttack;
         camp.Max_TroopCamp = p.MainInfo.TroopS.Max_TroopCamp;
         camp.Serialize(reply);
         reply.WriteUShort(10027);
-        reply.WriteInt(p.CityFlag);
+        reply.WriteInt(_World.Progress(p, 10027));
         reply.WriteBool(p.MainInfo.TroopS.IS_TroopOverMax);
         reply.WriteByte(0);
     }
@@ -503,7 +503,9 @@ public partial class GameServer
     /// food, stone, gold, troop caps, flag, 0 (no diamonds), the stone spent. Recycled buildings go,
     /// moved ones move, the roads are replaced (no more than the dragon lair's level allows), and each
     /// new building costs its datainfo.dat food and stone and stands at level 0 in an upgrade slot
-    /// until its level 1 time (lvinfo.dat) has passed; a recycled one gives its cost back.
+    /// until its level 1 time (lvinfo.dat) has passed; a recycled one gives its cost back (and frees
+    /// its upgrade slot). Each new building gives a gold, as GlobalFunction.SetShowLight counts it:
+    /// from dragon lair level 2, while flag 10027 counts fewer than 3.
     /// </summary>
     void Rcv_005_007(Connection c, ByteArrayBuffer msg)
     {
@@ -575,6 +577,9 @@ public partial class GameServer
         m.Food -= food;
         m.Stone = Math.Max(m.Stone - stone, 0);
         m.Gold -= gold;
+        int coins = DragonLv(m) < 2 ? 0 : Math.Max(Math.Min(set.AddNum, 3 - _World.Progress(c.Player, 10027)), 0);
+        _World.AddProgress(c.Player, 10027, coins);
+        m.Gold += coins;
         ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(0);
         map.Serialize(reply);
@@ -584,23 +589,25 @@ public partial class GameServer
         WriteCampAndFlag(reply, c.Player);
         reply.WriteByte((byte)(gold > 0 ? 1 : 0));
         reply.WriteInt(Math.Max(stone, 0));
-        Send(c, 5, 7, reply, string.Format("result 0, food {0} stone {1}, {2} recycled, {3} moved, added{4}", m.Food, m.Stone, set.DeleteNum, set.MoveNum, added.Length == 0 ? " none" : added));
+        Send(c, 5, 7, reply, string.Format("result 0, food {0} stone {1} gold {2} (coins +{3}), {4} recycled, {5} moved, added{6}", m.Food, m.Stone, m.Gold, coins, set.DeleteNum, set.MoveNum, added.Length == 0 ? " none" : added));
     }
 
     /// <summary>
-    /// The tower task's temporary flag (SendMsg_005_013: flag 10027 and the client's status) ->
-    /// RcvMsg_005_013: the flag as the world keeps it.
+    /// Build mode's coins (SendMsg_005_013: flag 10027 and the coins the client counted, at most 3) ->
+    /// RcvMsg_005_013: the flag as the world keeps it; the coins counted past the world's are a gold each.
     /// </summary>
     void Rcv_005_013(Connection c, ByteArrayBuffer msg)
     {
         ushort flag = msg.ReadUShort();
         int status = msg.ReadInt();
         Log(c, string.Format("in  (5,13) flag {0} status {1}{2}", flag, status, PlayerText(c)));
-        c.Player.CityFlag = status;
+        int coins = Math.Max(Math.Min(status, 3) - _World.Progress(c.Player, 10027), 0);
+        _World.AddProgress(c.Player, 10027, coins);
+        c.Player.MainInfo.Gold += coins;
         ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(0);
         reply.WriteUShort(flag);
-        reply.WriteInt(status);
-        Send(c, 5, 13, reply, string.Format("result 0, flag {0} = {1}", flag, status));
+        reply.WriteInt(_World.Progress(c.Player, 10027));
+        Send(c, 5, 13, reply, string.Format("result 0, flag {0} = {1}, gold +{2} = {3}", flag, _World.Progress(c.Player, 10027), coins, c.Player.MainInfo.Gold));
     }
 }

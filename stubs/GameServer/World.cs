@@ -37,8 +37,6 @@ public partial class World
         // connection's push (set at login) for 000_004.
         public List<RNet_SqlMailMessage> SqlMails = new List<RNet_SqlMailMessage>();
         public Action<byte, byte, ByteArrayBuffer> Push;
-        // City jobs (GameServer.City.cs): the temporary flag their replies carry (10027, as 5.13 sets it).
-        public int CityFlag;
         // Social jobs: the coupon codes used.
         public HashSet<string> UsedCoupons = new HashSet<string>();
         /// <summary>Troops of the battle going on that already left the camp (007_010), by troop id.</summary>

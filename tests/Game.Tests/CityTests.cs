@@ -78,18 +78,22 @@ public class CityTests
             string finished = game.ShowUntil("Lbl_Level \"LV 2\"");
             Assert.DoesNotContain("Lbl_TimeBar", finished);
             Assert.DoesNotContain("Lbl_Money", finished);
+            int before;
             lock (GameServers.World)
             {
                 Assert.Equal(2, At(p, 16, 6).LV);
                 Assert.Equal(2800, p.MainInfo.Stone);
+                before = p.MainInfo.Gold;
             }
 
-            // Build a farm at (12, 5): 100 food and 300 stone (datainfo.dat), under construction at level 0.
+            // Build a farm at (12, 5): 100 food and 300 stone (datainfo.dat), under construction at level 0;
+            // placing it gives build mode's coin, a gold (counted on flag 10027).
             game.Send("tap ListItem_000");
             game.ShowUntil("UI_EndBuilding", "Btn_Build [button]", "Sprite_ListItem_2 P105");
             game.Send("drag ListItem_002 12 5");
+            game.ShowUntil("Lbl_Open_Money \"" + (before + 1) + "\"");
             game.Send("tap Btn_Build");
-            game.ShowUntil("Lbl_Open_Food \"2900\"", "Lbl_Open_Stone \"2500\"");
+            game.ShowUntil("Lbl_Open_Food \"2900\"", "Lbl_Open_Stone \"2500\"", "Lbl_Open_Money \"" + (before + 1) + "\"");
             game.Send("tap Ground 12 5");
             game.ShowUntil("Lbl_Level \"LV 0\"", "Lbl_TimeBar \"時間:");
             lock (GameServers.World)
@@ -99,6 +103,8 @@ public class CityTests
                 Assert.Equal(0, farm.LV);
                 Assert.True(p.MainInfo.Map.Find_BuildLvUpInfoS(farm.Serial) >= 0);
                 Assert.Equal(2900, p.MainInfo.Food);
+                Assert.Equal(before + 1, p.MainInfo.Gold);
+                Assert.Equal(1, GameServers.World.Progress(p, 10027));
             }
 
             // Both upgrade slots busy (the lair, the farm): the mine's next level is bought at once with gold.
