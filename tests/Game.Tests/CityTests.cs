@@ -74,19 +74,26 @@ public class CityTests
             lock (GameServers.World)
                 Assert.True(p.MainInfo.Map.Find_BuildLvUpInfoS(At(p, 16, 6).Serial) >= 0);
             game.Send("tap Btn_Finish");
-            game.ShowUntil("Lbl_Level \"LV 2\"");
+            // Finished, the mine shows no upgrade time or price any more.
+            string finished = game.ShowUntil("Lbl_Level \"LV 2\"");
+            Assert.DoesNotContain("Lbl_TimeBar", finished);
+            Assert.DoesNotContain("Lbl_Money", finished);
+            int before;
             lock (GameServers.World)
             {
                 Assert.Equal(2, At(p, 16, 6).LV);
                 Assert.Equal(2800, p.MainInfo.Stone);
+                before = p.MainInfo.Gold;
             }
 
-            // Build a farm at (12, 5): 100 food and 300 stone (datainfo.dat), under construction at level 0.
+            // Build a farm at (12, 5): 100 food and 300 stone (datainfo.dat), under construction at level 0;
+            // placing it gives build mode's coin, a gold (counted on flag 10027).
             game.Send("tap ListItem_000");
             game.ShowUntil("UI_EndBuilding", "Btn_Build [button]", "Sprite_ListItem_2 P105");
             game.Send("drag ListItem_002 12 5");
+            game.ShowUntil("Lbl_Open_Money \"" + (before + 1) + "\"");
             game.Send("tap Btn_Build");
-            game.ShowUntil("Lbl_Open_Food \"2900\"", "Lbl_Open_Stone \"2500\"");
+            game.ShowUntil("Lbl_Open_Food \"2900\"", "Lbl_Open_Stone \"2500\"", "Lbl_Open_Money \"" + (before + 1) + "\"");
             game.Send("tap Ground 12 5");
             game.ShowUntil("Lbl_Level \"LV 0\"", "Lbl_TimeBar \"時間:");
             lock (GameServers.World)
@@ -96,6 +103,8 @@ public class CityTests
                 Assert.Equal(0, farm.LV);
                 Assert.True(p.MainInfo.Map.Find_BuildLvUpInfoS(farm.Serial) >= 0);
                 Assert.Equal(2900, p.MainInfo.Food);
+                Assert.Equal(before + 1, p.MainInfo.Gold);
+                Assert.Equal(1, GameServers.World.Progress(p, 10027));
             }
 
             // Both upgrade slots busy (the lair, the farm): the mine's next level is bought at once with gold.
@@ -179,9 +188,11 @@ public class CityTests
             boosted = GameServers.World.Levels[2].soutput;
             // The lair's upgrade ends on its own in a few seconds; the mine is at level 2, just
             // collected (no bubble), with a normal boost of 100% for an hour that has ended (one
-            // level 2 hour's stone more, lvdetail.dat).
+            // level 2 hour's stone more, lvdetail.dat); the camp is still under construction (level 0).
             LairUpgrading(pl, DateTime.Now.AddSeconds(5));
             RNet_MainInfo m = pl.MainInfo;
+            m.Map.BuildS[4].LV = 0;
+            m.Map.LvUpInfoS[0] = new RDBBuild_LvUp { Index = 4, Serial = m.Map.BuildS[4].Serial, EndTime = DateTime.Now.AddHours(1) };
             m.Map.BuildS[3].LV = 2;
             m.Map.BuildS[3].GetResTime = DateTime.Now.AddHours(1);
             RDBBuild_Buff buff = m.Map.BuffInfoS[0];
@@ -236,6 +247,16 @@ public class CityTests
                 Assert.Null(At(p, 6, 12));
                 Assert.Equal(3700, p.MainInfo.Food);
             }
+            // The camp's upgrade slot went with it: the farm's upgrade takes a slot, one of two in use.
+            game.Send("tap Ground 6 6");
+            game.ShowUntil("UI_Hint", "Lbl_Level \"LV 1\"");
+            game.Send("tap Btn_L");
+            game.ShowUntil("UI_LvupDetail", "Btn_OK [button]");
+            game.Send("tap Btn_OK");
+            game.ShowUntil("Lbl_Open_LVUP \"1/2\"");
+            lock (GameServers.World)
+                Assert.True(p.MainInfo.Map.Find_BuildLvUpInfoS(At(p, 6, 6).Serial) >= 0);
+            Assert.DoesNotContain("Exception", game.Log);
         }
     }
 }
