@@ -770,6 +770,9 @@ public class MainSceneManager : IGameReStart
 
         if (Main.SaveData.GuildID > 0)
         {
+            // A guild member's list waits for the guild info (the 017_012 reply asked at login).
+            if (Main.SaveData.GuildInfo.Base == null)
+                return;
             for (int i = 0; i < 15; i++)
             {
                 byte Lv = Main.SaveData.GuildInfo.Base.ActiveSkill[i].Lv;
