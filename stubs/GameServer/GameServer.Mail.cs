@@ -409,6 +409,7 @@ public partial class GameServer
             m.FlagS.SetFlag_Infinity(403, true);
             SetItemCount(ref m, 701, Math.Min(255, ItemCount(m, 701) + 1));
         }
+        c.Player.MainInfo = m;
         reply.WriteByte(0);
         research.Serialize(reply);
         reply.WriteInt(m.Gold);

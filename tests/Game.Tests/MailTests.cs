@@ -206,7 +206,10 @@ public class MailTests
             game.Send("tap Btn_OK");
             game.ShowUntil("RubyNumber \"90\"");
             lock (world)
+            {
                 Assert.DoesNotContain((ushort)0, p.MainInfo.ResearchID.ID);
+                Assert.Equal(90, p.MainInfo.Gold);
+            }
         }
     }
 }
