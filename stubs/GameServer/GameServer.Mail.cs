@@ -69,11 +69,21 @@ public partial class GameServer
 
     /// <summary>
     /// The mail index (SendMsg_013_001, no payload) -> RcvMsg_013_001: RDBMail (it opens the mailbox).
+    /// The server mails the world holds unclaimed (those kept while the player was offline too) are
+    /// told as World.SendMail tells an online player: 001_104 of no flags and no items, on which the
+    /// client asks for them (013_010). Not at login: the client's 013_010 reply needs the mailbox
+    /// that the home bar makes once the city is up.
     /// </summary>
     void Rcv_013_001(Connection c, ByteArrayBuffer msg)
     {
         Log(c, "in  (13,1) mail index" + PlayerText(c));
         SendMailbox(c, 13, 1);
+        if (!c.Player.SqlMails.Exists(m => m.MailState == 0))
+            return;
+        ByteArrayBuffer refresh = new ByteArrayBuffer();
+        refresh.WriteByte(0);
+        refresh.WriteByte(0);
+        Send(c, 1, 104, refresh, string.Format("push, player {0}: {1} server mails held", c.Player.ID, c.Player.SqlMails.Count));
     }
 
     /// <summary>The reply of result 0 and the player's RDBMail.</summary>

@@ -30,6 +30,7 @@ public class MailTests
             RDBBattleRecord raid = new RDBBattleRecord() { Atk_ID = 9, Atk_GameName = "Player9", Def_ID = q.ID, AtkIsWin = true, Chg_Food = 100 };
             raid.PvpTime = System.DateTime.Now.CSharpToDelphiTime();
             GameServers.World.SendMail(Prepare(q), "Player9 raided your city", raid);
+            GameServers.World.SendMail(q, "Rubies for you", null, "GM", 3, 50);
         }))
         {
             World world = GameServers.World;
@@ -38,23 +39,21 @@ public class MailTests
             game.Send("tap Tab1_RevengeRecord");
             game.ShowUntil("BattleEnemyName \"Player9\"");
             game.Send("tap Tab2_Message");
-            game.ShowUntil("MessageLabel \"Player9 raided your city\"");
-            game.Send("tap MessageBtn");
-            game.ShowUntil("EmptyHint \"");
-            lock (world)
-            {
-                Assert.Equal(0, p.MainInfo.Mail.MailText_Count());
-                world.SendMail(p, "Rubies for you", null, "GM", 3, 50);
-            }
-            OpenMessages(game);
-            game.ShowUntil("MessageLabel \"Rubies for you\"");
-            game.Send("tap MessageBtn");
+            // The world's mails come first, then the messages.
+            game.ShowUntil("Mail000", "MessageLabel \"Rubies for you\"", "MessageLabel \"Player9 raided your city\"");
+            game.Send("tap Mail000/MessageContent/MessageBtn");
             game.ShowUntil("RubyNumber \"150\"");
             lock (world)
             {
                 Assert.Equal(150, p.MainInfo.Gold);
                 Assert.Equal(1, p.SqlMails[0].MailState);
             }
+            OpenMessages(game);
+            game.ShowUntil("MessageLabel \"Player9 raided your city\"");
+            game.Send("tap MessageBtn");
+            game.ShowUntil("EmptyHint \"");
+            lock (world)
+                Assert.Equal(0, p.MainInfo.Mail.MailText_Count());
             folder = game.Persistent;
         }
         using (PlayerSession game = new PlayerSession(folder))
