@@ -356,8 +356,8 @@ public partial class GameServer
     /// prizes (flag Parm 216.N4), the lucky count, no third flag. Today's first Parm 215.N1 explores
     /// cost Parm 219's share of the castle's food or stone room, the rest up to 215.N2 sale row 33's
     /// gems; a treasure (kinds 1, 2) finds Parm 217.N1's item while the day's prizes are under
-    /// 217.N2; a bomb (118) finds nothing; every explore adds 217.N3 to the luck. 1 past the day's
-    /// explores or for too little to pay.
+    /// 217.N2; a bomb (118) finds nothing and takes the stone held when it is less than the price;
+    /// every explore adds 217.N3 to the luck. 1 past the day's explores or for too little to pay.
     /// </summary>
     void Rcv_003_014(Connection c, ByteArrayBuffer msg)
     {
@@ -370,7 +370,7 @@ public partial class GameServer
         RParm times = _World.Parm(215), cost = _World.Parm(219);
         int count = _World.Progress(p, (ushort)cost.N4);
         ByteArrayBuffer reply = new ByteArrayBuffer();
-        if (count >= times.N2 || !PayExplore(ref p.MainInfo, count, costType))
+        if (count >= times.N2 || !PayExplore(ref p.MainInfo, count, costType, kind == 118))
         {
             reply.WriteByte(1);
             Send(c, 3, 14, reply, string.Format("result 1, {0} explores today of {1}, or too little to pay", count, times.N2));
@@ -389,7 +389,8 @@ public partial class GameServer
 
     /// <summary>
     /// The lucky explore (UI_Explore's ore button at 100 luck, SendMsg_003_018) -> RcvMsg_003_018:
-    /// RNet_StruggleReward (an explore's find, kind 1) and the luck, back to 0; 1 below 100 luck.
+    /// RNet_StruggleReward (an explore's find, kind 1, outside the day's prizes, as the reply carries
+    /// no count of them) and the luck, back to 0; 1 below 100 luck.
     /// </summary>
     void Rcv_003_018(Connection c, ByteArrayBuffer msg)
     {
@@ -402,7 +403,7 @@ public partial class GameServer
             Send(c, 3, 18, reply, "result 1, luck under 100");
             return;
         }
-        RNet_StruggleReward reward = ExploreReward(p, 1, 1);
+        RNet_StruggleReward reward = ExploreReward(p, 1, 1, false);
         p.MainInfo.Explore_Lucky = 0;
         reply.WriteByte(0);
         reward.Serialize(reply);
@@ -455,9 +456,11 @@ public partial class GameServer
     /// <summary>
     /// The explore's price as UI_Explore.RefreshReward shows it: under Parm 215.N1 explores today,
     /// Parm 219's share (N1 + N2 a count, at most N3 percent) of the castle level's food or stone
-    /// room; after, sale row 33's gems. False when the player holds too little.
+    /// room; after, sale row 33's gems. A bomb, which UI_Explore sends at once (its tap refuses
+    /// only no stone, and only when Parm 215.N3 names the stone), takes what is held when that is
+    /// less. False when the player holds too little.
     /// </summary>
-    bool PayExplore(ref RNet_MainInfo m, int count, byte costType)
+    bool PayExplore(ref RNet_MainInfo m, int count, byte costType, bool bomb)
     {
         if (count >= _World.Parm(215).N1)
         {
@@ -471,8 +474,10 @@ public partial class GameServer
         RParm cost = _World.Parm(219);
         int pct = Math.Min(cost.N1 + cost.N2 * count, cost.N3);
         LevelData lv = _World.Levels[CastleLv(m)];
-        int need = (int)((costType == 0 ? lv.foodmax : lv.stonemax) * (pct / 100.0f));
-        if ((costType == 0 ? m.Food : m.Stone) < need)
+        int need = (int)((costType == 0 ? lv.foodmax : lv.stonemax) * (pct / 100.0f)), held = costType == 0 ? m.Food : m.Stone;
+        if (bomb)
+            need = Math.Min(need, held);
+        if (held < need)
             return false;
         if (costType == 0)
             m.Food -= need;
@@ -482,20 +487,22 @@ public partial class GameServer
     }
 
     /// <summary>
-    /// What explores find: n (at most) of Parm 217.N1's item while the day's prizes (flag Parm
-    /// 216.N4) stay within 217.N2, in the kind's chest (1 the super map's, else 2, as
+    /// What explores find: n (at most) of Parm 217.N1's item, when counted while the day's prizes
+    /// (flag Parm 216.N4) stay within 217.N2, in the kind's chest (1 the super map's, else 2, as
     /// UI_Explore.SetReward sets them), the luck raised by 217.N3 (at most 100); the totals after it.
     /// </summary>
-    RNet_StruggleReward ExploreReward(World.Player p, byte kind, int n)
+    RNet_StruggleReward ExploreReward(World.Player p, byte kind, int n, bool counted = true)
     {
         RParm prize = _World.Parm(217);
         ushort flag = (ushort)_World.Parm(216).N4;
-        n = Math.Min(n, prize.N2 - _World.Progress(p, flag));
+        if (counted)
+            n = Math.Min(n, prize.N2 - _World.Progress(p, flag));
         List<RNet_Reward_Treasure> found = new List<RNet_Reward_Treasure>();
         if (n > 0 && _World.Items.ContainsKey((ushort)prize.N1))
         {
             _World.AddItem(p, (ushort)prize.N1, n);
-            _World.AddProgress(p, flag, n);
+            if (counted)
+                _World.AddProgress(p, flag, n);
             found.Add(new RNet_Reward_Treasure { ChestKind = kind == 1 ? kind : (byte)2, Kind = 1, ID = (ushort)prize.N1, Num = n });
         }
         p.MainInfo.Explore_Lucky = (byte)Math.Min(100, p.MainInfo.Explore_Lucky + prize.N3);
