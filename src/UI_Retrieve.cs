@@ -511,13 +511,15 @@ public class UI_Retrieve : UIBase
     }
     /// <summary>
     /// While the cards are still flashing, closing is refused unless the game is restarting. In
-    /// that restart case the screen is reset so that it can be shown again later.
+    /// that restart case the screen is reset so that it can be shown again later. Closing applies
+    /// the refunds the server gave (AddRes).
     /// </summary>
     public override void Close()
     {
         if(Status != UIStatus.Flush || Main.GameStatus == EGameStatus.ReStartGame)
         {
             base.Close();
+            AddRes();
             if (Main.GameStatus != EGameStatus.ReStartGame)
                 Main.UIManager.ShowGameUI(EScreenPage.ClickCard, true);
             else
@@ -549,6 +551,7 @@ public class UI_Retrieve : UIBase
                base.Close();
             else
                base.Close(AniPlayer);
+            AddRes();
             if (Main.GameStatus != EGameStatus.ReStartGame)
                 Main.UIManager.ShowGameUI(EScreenPage.ClickCard, true);
             else

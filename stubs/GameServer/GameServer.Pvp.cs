@@ -236,7 +236,7 @@ public partial class GameServer
     /// that player. A win takes what UI_BattleInfo shows (parameter 9's N4 percent of the stores
     /// offered) from the defender, kept as its losses, and counts a won battle; the record goes to both mailboxes and the
     /// replay is kept. The reply: RNet_Reward (the totals), no retry, the win count's flag, the
-    /// troops' state, the defender's name, the plunder state, the troops held, no fixed flags, the
+    /// troops' state, the defender's name, the plunder state and record, the troops held, no fixed flags, the
     /// dragon style, the magic bottles, no general's reward and the morale.
     /// </summary>
     void Rcv_003_006(Connection c, ByteArrayBuffer msg)
@@ -268,7 +268,7 @@ public partial class GameServer
 
         WriteResultHead(reply, me, def);
         m.Struggle.Serialize(reply);
-        new RNet_StruggleReward { TreasureS = new RNet_Reward_Treasure[0] }.Serialize(reply);
+        Plunder(m).Serialize(reply);
         m.LimitChest.Serialize(reply);
         WriteNowTroop(reply, m.TroopS.Quant);
         for (int i = 0; i < 2; i++)
@@ -283,8 +283,9 @@ public partial class GameServer
 
     /// <summary>
     /// The head of a raid's or a challenge's result (SendMsg_003_006/013: the defender's id,
-    /// RNet_FightResult, RNet_Replay): the defender of the raid the player is on, which ends;
-    /// null, with the reply 1, when the player is on none against that id.
+    /// RNet_FightResult, RNet_Replay): the defender of the raid the player is on, which ends, and
+    /// the attacker's fallen troops leave the camp (TroopsLost); null, with the reply 1, when the
+    /// player is on none against that id.
     /// </summary>
     World.Player EndRaid(Connection c, byte subno, ByteArrayBuffer msg, out RNet_FightResult result, out RNet_Replay replay, out RNet_Pvpinfo raid)
     {
@@ -306,6 +307,7 @@ public partial class GameServer
             return null;
         }
         _World.Raids.Remove(c.Player.ID);
+        TroopsLost(c.Player, result);
         raid = kept.Value;
         return def;
     }
@@ -327,6 +329,15 @@ public partial class GameServer
         reply.WriteBool(m.TroopS.IS_TroopOverMax);
         reply.WriteByte(0);
         reply.WriteStringByByte(def.Info.GameName);
+    }
+
+    /// <summary>
+    /// A raid's or a challenge's plunder record: the totals after it, which the city takes as the
+    /// war screen closes (UI_MissionDetail.RefreshStruggleReward), no treasure.
+    /// </summary>
+    static RNet_StruggleReward Plunder(RNet_MainInfo m)
+    {
+        return new RNet_StruggleReward { Food = m.Food, Stone = m.Stone, Money = m.Gold, TreasureS = new RNet_Reward_Treasure[0] };
     }
 
     /// <summary>
@@ -509,8 +520,9 @@ public partial class GameServer
     /// record's attacker, or 1 a visited player's id; the attack, 1 careful or 2 bold) ->
     /// RcvMsg_003_012: 0, sub 0, from and attack, the stock left of the item it costs (parameter
     /// 37: careful N2 of item N1, bold N4 of item N3), the target's RNet_Pvpinfo and the last
-    /// attack on the player. 1 for no such target, 2 for too few items. Asking the reward choice
-    /// (attack 0) gets no reply: no table here holds the two rewards the choice offers.
+    /// attack on the player; a revenge's record is marked revenged. 1 for no such target, 2 for too few items. Attack 0 (the mail's
+    /// revenge) asks the choice: 0, sub 0, from, 0 and the two rewards it offers (parameters 35 and
+    /// 36's N1, as UI_Challenge shows them), then a count the client skips.
     /// </summary>
     void Rcv_003_012(Connection c, ByteArrayBuffer msg)
     {
@@ -519,9 +531,17 @@ public partial class GameServer
         int target = msg.ReadInt();
         Log(c, string.Format("in  (3,12) challenge from {0}, attack {1}, target {2}{3}", from, type, target, PlayerText(c)));
         RNet_MainInfo m = c.Player.MainInfo;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
         if (type != 1 && type != 2)
         {
-            Log(c, "(3,12) no reply written: the reward choice has no table here");
+            reply.WriteByte(0);
+            reply.WriteByte(0);
+            reply.WriteByte(from);
+            reply.WriteByte(0);
+            reply.WriteUShort((ushort)_World.Parm(35).N1);
+            reply.WriteUShort((ushort)_World.Parm(36).N1);
+            reply.WriteInt(0);
+            Send(c, 3, 12, reply, string.Format("result 0, the choice: careful item {0}, bold item {1}", _World.Parm(35).N1, _World.Parm(36).N1));
             return;
         }
         RDBBattleRecord[] records = m.Mail.RevengeRecord;
@@ -529,7 +549,6 @@ public partial class GameServer
         RParm cost = _World.Parm(37);
         int item = type == 1 ? cost.N1 : cost.N3, count = type == 1 ? cost.N2 : cost.N4;
         byte result = def == null || def == c.Player ? (byte)1 : m.ItemS.Quant[item] < count ? (byte)2 : (byte)0;
-        ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(result);
         if (result != 0)
         {
@@ -537,6 +556,8 @@ public partial class GameServer
             return;
         }
         m.ItemS.Quant[item] = (byte)(m.ItemS.Quant[item] - count);
+        if (from == 0)
+            records[target].IsRevenge = true;
         c.Player.MainInfo = m;
         reply.WriteByte(0);
         reply.WriteByte(from);
@@ -553,8 +574,8 @@ public partial class GameServer
     /// is on no challenge of that player. The record goes to both sides as a raid's does; a win
     /// counts a won battle and takes nothing (a challenge's prize is the reward its choice
     /// offered, none on this path). The reply: RNet_Reward (the totals), the defender's troops
-    /// (none), the win count's flag, the troops' state, no training rows, the defender's name, no
-    /// plunder, the troops held, the dragon style, the magic bottles, no general's reward and the morale.
+    /// (none), the win count's flag, the troops' state, no training rows, the defender's name, the
+    /// plunder record, the troops held, the dragon style, the magic bottles, no general's reward and the morale.
     /// </summary>
     void Rcv_003_013(Connection c, ByteArrayBuffer msg)
     {
@@ -568,7 +589,7 @@ public partial class GameServer
         RNet_MainInfo m = me.MainInfo;
         ByteArrayBuffer reply = new ByteArrayBuffer();
         WriteResultHead(reply, me, def);
-        new RNet_StruggleReward { TreasureS = new RNet_Reward_Treasure[0] }.Serialize(reply);
+        Plunder(m).Serialize(reply);
         WriteNowTroop(reply, m.TroopS.Quant);
         WriteMorale(reply, m);
         Send(c, 3, 13, reply, string.Format("result 0, {0} on player {1} '{2}'", result.Win ? "won" : "lost", def.ID, def.Info.GameName));
