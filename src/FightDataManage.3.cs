@@ -106,7 +106,7 @@ public partial class FightDataManage : IGameReStart
                 Main.UIManager.CloseGameUI((int)UI_NUM.UI_MISSION_DETAIL);
                 Main.UIManager.CloseGameUI((int)UI_NUM.UI_MESSAGE_BOX);
                 Main.UIManager.CloseGameUI(105);
-                Main.UIManager.CloseGameUI(UIType.MessageBoxGetItem);
+                Main.UIManager.CloseGameUI(UIType.PlayerPvPInfo);
                 Main.MainSceneManager.ClearMainMode();
                 RNet_Pvpinfo Ctmp = (RNet_Pvpinfo)O;
                 _NowID = Ctmp.Info.UserID;
@@ -158,7 +158,7 @@ public partial class FightDataManage : IGameReStart
                 Main.UIManager.CloseGameUI((int)UI_NUM.UI_MISSION_DETAIL);
                 Main.UIManager.CloseGameUI((int)UI_NUM.UI_MESSAGE_BOX);
                 Main.UIManager.CloseGameUI(UIType.Gacha);
-                Main.UIManager.CloseGameUI(106);
+                Main.UIManager.CloseGameUI(UIType.PlayerPvPInfo);
                 Main.MainSceneManager.ClearMainMode();
                 // Trojan war skips LoadBattleCityData and ShowBattleCity; ShowTrojanWar handles
                 // its own UI and start.

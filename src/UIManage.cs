@@ -1435,19 +1435,24 @@ public class UIManage : IGameReStart, IProgress {
 
     /// <summary>
     /// The numbers that mission and battle code of another version uses for a screen this version
-    /// has: 90 the boss's prize box (UI_Fudai), 91 the mail tooltip (UI_MessageBox's SetupTipS),
-    /// 93 the guild hall, closed as the guild story's field opens (UI_GuildInfo), 100 the replay's
-    /// count (UI_ReplayCount, after its SetCountData), 104 the battle's loading screen (UI_Loading).
-    /// Any other number is its own.
+    /// has: 81 the challenge's reward choice (UI_Challenge), 90 the boss's prize box (UI_Fudai), 91
+    /// the mail tooltip (UI_MessageBox's SetupTipS), 92 the battle's top, closed as the mission
+    /// field opens (UI_BattleInfo), 93 the guild hall, closed as the guild story's field opens
+    /// (UI_GuildInfo), 100 the replay's count (UI_ReplayCount, after its SetCountData), 104 the
+    /// battle's loading screen (UI_Loading), 106 the visited player's info, closed as a battle's
+    /// city opens (UI_BackHome). Any other number is its own.
     /// </summary>
     private static int ScreenNumber(int UINumber)
     {
         switch (UINumber) {
+            case 81: return (int)UI_NUM.UI_CHALLENGE;
             case 90: return (int)UI_NUM.UI_FUDAI;
             case 91: return (int)UI_NUM.UI_MESSAGE_BOX;
+            case 92: return (int)UI_NUM.UI_BATTLE_INFO;
             case 93: return (int)UI_NUM.UI_ALLIANCE;
             case 100: return (int)UI_NUM.UI_REPLAY_COUNT;
             case 104: return (int)UI_NUM.UI_LOADING;
+            case 106: return (int)UI_NUM.UI_BACKHOME;
             default: return UINumber;
         }
     }

@@ -146,12 +146,13 @@ public class UI_BackHome : UIBase
 			return;
 		}
 
-		// Returning home only acts while in VisitCity status; the main UI and rank list are closed
-		// before main mode starts.
+		// Returning home only acts while in VisitCity status; the visit's main screen (this one,
+		// UI_Main's own labels for the visited player) and rank list are closed before main mode
+		// starts.
 		if (Main.GameStatus == EGameStatus.VisitCity)
 		{
 			Main.MainSceneManager.ClearMainMode();
-			Main.UIManager.CloseGameUI((int)UI_NUM.UI_MAIN);
+			Main.UIManager.CloseGameUI((int)UI_NUM.UI_BACKHOME);
 			Main.UIManager.CloseGameUI((int)UI_NUM.UI_RANK);
 			Main.MainSceneManager.MainMode();
 		}
