@@ -65,7 +65,7 @@ public class BattleTests
             game.Send("tap Btn_EndBattle");
             game.ShowUntil("確定放棄戰鬥?");
             game.Send("tap Btn_OK");
-            game.ShowUntil("UI_MissionDetail", "MissionObj000 [button]");
+            Assert.DoesNotContain("UI_BattleInfo", game.ShowUntil("UI_MissionDetail", "MissionObj000 [button]"));
         }
         lock (GameServers.World)
         {

@@ -29,6 +29,9 @@ public class PvpTests
         {
             string screen = VisitFromRank(game, rival);
             Assert.Contains("Lbl_Open_Score \"" + rival.MainInfo.PointS + "\"", screen);
+            // Back home: the visit's screen closes.
+            game.Send("tap Btn_Back");
+            Assert.DoesNotContain("UI_BackHome", game.ShowUntil("UI_Main", "Lbl_Open_Food"));
             Assert.DoesNotContain("Exception", game.Log);
         }
     }
@@ -60,7 +63,7 @@ public class PvpTests
             VisitFromRank(game, rival);
             // The careful attack: parameter 37's 5 of item 3.
             game.Send("tap Btn_BattleStart");
-            game.ShowUntil("UI_BattleInfo", "Lbl_DefName \"" + rival.Info.GameName + "\"");
+            Assert.DoesNotContain("UI_BackHome", game.ShowUntil("UI_BattleInfo", "Lbl_DefName \"" + rival.Info.GameName + "\""));
             lock (GameServers.World)
                 Assert.Equal(2, player.MainInfo.ItemS.Quant[3]);
             // One troop, then given up: the result is kept for both sides.
@@ -71,7 +74,11 @@ public class PvpTests
             game.Send("tap Btn_OK");
             game.ShowUntil("UI_BattleCount");
             lock (GameServers.World)
+            {
                 Assert.Equal(player.ID, rival.MainInfo.Mail.RevengeRecord[0].Atk_ID);
+                // The troop sent fell: it leaves the camp.
+                Assert.Equal(99, player.MainInfo.TroopS.Quant[1]);
+            }
             Assert.DoesNotContain("Exception", game.Log);
         }
     }
@@ -118,6 +125,11 @@ public class PvpTests
             for (int i = 0; i < 15; i++)
                 game.Send("wait 1\ntap ListItem_001");
             game.ShowUntil("UI_BattleCount", "Lbl_Result \"勝利\"");
+            // The war screen closed, the mission map's back: the city shows the stores the raid left.
+            game.Send("wait 3\ntap SSprite_BG\nwait 3\ntap SSprite_BG");
+            game.ShowUntil("UI_MissionDetail", "Btn_Back [button]");
+            game.Send("tap Btn_Back");
+            game.ShowUntil("UI_Main", "Lbl_Open_Food \"3485\"", "Lbl_Open_Stone \"3200\"");
             lock (GameServers.World)
             {
                 Assert.Equal(1985 + 1500, player.MainInfo.Food);
@@ -128,6 +140,35 @@ public class PvpTests
                 Assert.Equal(player.ID, rival.MainInfo.Mail.RevengeRecord[0].Atk_ID);
                 Assert.True(rival.MainInfo.Mail.RevengeRecord[0].AtkIsWin);
                 Assert.Equal(1500, rival.MainInfo.Mail.RevengeRecord[0].Chg_Food);
+            }
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+    }
+
+    [Fact]
+    public void ARevengeFromTheMailOffersTheChallengesChoiceThenAttacksTheRaider()
+    {
+        World.Player player, raider = null;
+        using (PlayerSession game = PlayerSession.Returning(out player, p =>
+        {
+            raider = Raid(p, 1, 5000, 4000);
+            p.MainInfo.ItemS.Quant[3] = 7;
+            p.MainInfo.Mail.AddRevengeRecord(new RDBBattleRecord { AtkIsWin = true, Atk_ID = raider.ID, Atk_GameName = raider.Info.GameName, Def_ID = p.ID, Def_GameName = p.Info.GameName });
+        }))
+        {
+            game.Send("tap Btn_Mail");
+            game.ShowUntil("UI_MailBox", "Tab1_RevengeRecord [button]");
+            game.Send("tap Tab1_RevengeRecord");
+            game.ShowUntil("BattleEnemyName \"" + raider.Info.GameName + "\"");
+            game.Send("tap BattleRevenge");
+            // The choice of parameters 35 and 36's rewards; the careful attack costs parameter 37's 5 of item 3.
+            game.ShowUntil("UI_Challenge", "SSprite_Careful_Reward ICON_001", "SSprite_Brave_Reward ICON_002");
+            game.Send("tap SSprite_Btn_BG");
+            game.ShowUntil("UI_BattleInfo", "Lbl_DefName \"" + raider.Info.GameName + "\"");
+            lock (GameServers.World)
+            {
+                Assert.Equal(2, player.MainInfo.ItemS.Quant[3]);
+                Assert.True(player.MainInfo.Mail.RevengeRecord[0].IsRevenge);
             }
             Assert.DoesNotContain("Exception", game.Log);
         }
@@ -229,6 +270,9 @@ public class PvpTests
                 Assert.Equal(0, GameServers.World.Progress(player, 20062));
                 Assert.Contains("Lbl_Food \"+" + (player.MainInfo.Food - 1000) + "\"", screen);
             }
+            // Closed, the city shows the food given back.
+            game.Send("tap SSprite_BBG");
+            game.ShowUntil("UI_Main", "Lbl_Open_Food \"" + player.MainInfo.Food + "\"", "Lbl_Open_Stone \"" + player.MainInfo.Stone + "\"");
             Assert.DoesNotContain("Exception", game.Log);
         }
     }
