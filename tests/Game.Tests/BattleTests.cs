@@ -89,7 +89,8 @@ public class BattleTests
     /// <summary>
     /// The explore map from the main menu's "..." list; each round taps every tile: the first chest
     /// in the grid's order opens its box (a treasure's, or an enemy's, which is closed again) or, a
-    /// bomb, is explored at once. Then the treasure is explored with food.
+    /// bomb, is explored at once. Then the treasure is explored with food. First, at full luck, the
+    /// lucky explore finds the prize outside the day's count (its reply carries none).
     /// </summary>
     [Fact]
     public void ExploringATreasureFindsTheDaysPrize()
@@ -100,12 +101,15 @@ public class BattleTests
             PastTheTutorial(pl, 1, 20);
             foreach (RDBBuild b in pl.MainInfo.Map.BuildS)
                 if (b.ID == 103) b.LV = 5;
+            pl.MainInfo.Explore_Lucky = 100;
         }))
         {
             game.ShowUntil("ListItem_004 [button]");
             game.Send("tap ListItem_004");
             game.ShowUntil("Btn_Explore [button]");
             game.Send("tap Btn_Explore");
+            game.ShowUntil("UI_Explore", "Lbl_RewardNum \"0/5\"", "Lbl_GoldT \"100%\"");
+            game.Send("tap Btn_GoldT");
             game.ShowUntil("UI_Explore", "Lbl_RewardNum \"0/5\"", "Lbl_GoldT \"0%\"");
             string taps = string.Empty;
             for (int i = 0; i < 24; i++)
@@ -125,11 +129,11 @@ public class BattleTests
                 }
                 game.Send("wait 3");
             }
-            game.ShowUntil("Lbl_Treasure \"Speed Scroll x1\"");
+            game.ShowUntil("Lbl_Treasure \"Speed Scroll x1\"", "Lbl_RewardNum \"1/5\"");
         }
         lock (GameServers.World)
         {
-            Assert.Equal(1, p.MainInfo.ItemS.Quant[4]);
+            Assert.Equal(2, p.MainInfo.ItemS.Quant[4]);
             // The treasure paid with food: 1 % (Parm 219) of the castle's 5000 food room; bombs pay stone.
             Assert.Equal(1950, p.MainInfo.Food);
             Assert.Equal(1, GameServers.World.Progress(p, 10030));
