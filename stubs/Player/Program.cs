@@ -67,7 +67,7 @@ static class Program
                         Drag(name, x, y);
                         break;
                     case "type":
-                        if (parts.Length < 3 || !UIStandIn.Type(parts[1], parts[2])) output.WriteLine("no such input");
+                        if (parts.Length < 2 || !UIStandIn.Type(parts[1], parts.Length > 2 ? parts[2] : string.Empty)) output.WriteLine("no such input");
                         break;
                     case "key":
                         if (parts.Length > 1 && parts[1] == "escape") Input.QueueKey(KeyCode.Escape);
@@ -79,7 +79,7 @@ static class Program
                         Application.Quit();
                         break;
                     default:
-                        output.WriteLine("commands: show, tap NAME, tap Ground X Y, drag NAME X Y, type NAME TEXT, key escape, wait SECONDS, quit");
+                        output.WriteLine("commands: show, tap NAME, tap Ground X Y, drag NAME X Y, type NAME [TEXT], key escape, wait SECONDS, quit");
                         break;
                 }
                 output.Flush();
