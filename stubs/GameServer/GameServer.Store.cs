@@ -208,7 +208,8 @@ public partial class GameServer
     /// The daily gift (SendMsg_004_009, nothing to read) -> RcvMsg_004_009: 0, the next gift's
     /// time (tomorrow), the day's count (temporary flag 20033) and the RNet_StruggleReward of
     /// gift.dat's next day (food and ore as a percentage of the castle level's caps, its gems and
-    /// item). 1 before the next gift's time, 2 past parameter 251's N2 gifts a day.
+    /// item, a general card to the bag). 1 before the next gift's time, 2 past parameter 251's N2
+    /// gifts a day.
     /// </summary>
     void Rcv_004_009(Connection c, ByteArrayBuffer msg)
     {
@@ -247,7 +248,10 @@ public partial class GameServer
         reward.TreasureS = new RNet_Reward_Treasure[0];
         if (gift.ItemID != 0)
         {
-            m.ItemS.Quant[gift.ItemID] = (byte)Math.Min(m.ItemS.Quant[gift.ItemID] + gift.ItemAmount, 255);
+            if (_World.Items[gift.ItemID].Species == 17)
+                m.GeneralBag.AddGeneral(gift.ItemID);
+            else
+                m.ItemS.Quant[gift.ItemID] = (byte)Math.Min(m.ItemS.Quant[gift.ItemID] + gift.ItemAmount, 255);
             reward.TreasureS = new[] { new RNet_Reward_Treasure { ChestKind = 4, Kind = 1, ID = gift.ItemID, Num = gift.ItemAmount } };
         }
         c.Player.MainInfo = m;
@@ -683,7 +687,8 @@ public partial class GameServer
     /// item's new count, and the chest's day, mark and claim day as RDBOnlineReward.GetReward
     /// leaves them (a claimed day moves on after 4:00 of another day, day 7 back to day 1). A
     /// food, ore or gem item is added to the stock and sent as no item, because the handler sets
-    /// an item's count from one byte. 1 when today's chest is taken.
+    /// an item's count from one byte; a general card goes to the bag and is sent with its number,
+    /// which the handler adds (AddCommItem). 1 when today's chest is taken.
     /// </summary>
     void Rcv_004_003(Connection c, ByteArrayBuffer msg)
     {
@@ -726,6 +731,12 @@ public partial class GameServer
             ItemData item = _World.Items[gift.ItemID];
             if (item.Species >= 1 && item.Species <= 3)
                 _World.AddItem(c.Player, gift.ItemID, gift.ItemAmount);
+            else if (item.Species == 17)
+            {
+                _World.AddItem(c.Player, gift.ItemID, gift.ItemAmount);
+                r.ItemID = gift.ItemID;
+                r.ItemNum = gift.ItemAmount;
+            }
             else
             {
                 SetItemCount(ref m, gift.ItemID, ItemCount(m, gift.ItemID) + gift.ItemAmount);

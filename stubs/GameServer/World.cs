@@ -310,7 +310,8 @@ public partial class World
 
     /// <summary>
     /// Gives n of an item as GlobalFunction.AddCommItem does: food, stone and gold items add to the
-    /// resource, any other to the item's count (at most 255). Returns the item's new count.
+    /// resource, a general card one general to the bag's first free slot (its slot, 0 with the bag
+    /// full), any other to the item's count (at most 255). Returns the item's new count.
     /// </summary>
     public int AddItem(Player p, ushort id, int n)
     {
@@ -324,6 +325,8 @@ public partial class World
                 return p.MainInfo.Stone += n;
             case 3:
                 return p.MainInfo.Gold += n;
+            case 17:
+                return p.MainInfo.GeneralBag.AddGeneral(id);
             default:
                 return p.MainInfo.ItemS.Quant[id] = (byte)Math.Min(255, p.MainInfo.ItemS.Quant[id] + n);
         }

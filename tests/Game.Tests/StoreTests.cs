@@ -122,11 +122,11 @@ public class StoreTests
         {
             game.ShowUntil("Lbl_DailyGift \"領取\"");
             game.Send("tap Btn_DailyGift");
-            // gift.dat day 1: food and ore 10% of the castle's caps, one Food Crate.
-            string screen = game.ShowUntil("Lbl_Treasure \"Food Crate x1\"", "Lbl_Open_Food \"2500\"", "Lbl_Open_Stone \"2500\"");
+            // gift.dat day 1: food and ore 10% of the castle's caps, the general Arthur (item 16).
+            string screen = game.ShowUntil("Label_GachaGeneralName \"Arthur\"", "Lbl_Open_Food \"2500\"", "Lbl_Open_Stone \"2500\"");
             lock (GameServers.World)
             {
-                Assert.Equal(1, player.MainInfo.ItemS.Quant[1]);
+                Assert.Equal(16, player.MainInfo.GeneralBag.GeneralS[1].ID);
                 Assert.Equal(1, player.GiftDays);
             }
             // Parameter 251 allows one gift a day: the button is gone and a second tap reaches nothing.
@@ -273,14 +273,15 @@ public class StoreTests
             game.Send("tap Btn_Mail");
             game.ShowUntil("UI_MailBox");
             game.Send("tap Tab3_Gift");
-            // gift.dat day 1: 10% of the castle's food and ore caps and a Food Crate (one food more).
+            // gift.dat day 1: 10% of the castle's food and ore caps and the general Arthur (item 16).
             game.ShowUntil("GiftDayNumber \"1\"", "GetLabel \"領取\"");
             game.Send("tap Mail0/GiftContent/Get");
-            string screen = game.ShowUntil("FoodNumber \"2501\"", "StoneNumber \"2500\"");
+            string screen = game.ShowUntil("FoodNumber \"2500\"", "StoneNumber \"2500\"");
             Assert.DoesNotContain("GetLabel \"領取\"", screen);
             lock (GameServers.World)
             {
-                Assert.Equal(2501, player.MainInfo.Food);
+                Assert.Equal(16, player.MainInfo.GeneralBag.GeneralS[1].ID);
+                Assert.Equal(2500, player.MainInfo.Food);
                 Assert.Equal(2500, player.MainInfo.Stone);
                 Assert.Equal(1, player.MainInfo.OnlineReward.Mark);
             }
