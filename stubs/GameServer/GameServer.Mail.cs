@@ -78,12 +78,13 @@ public partial class GameServer
     {
         Log(c, "in  (13,1) mail index" + PlayerText(c));
         SendMailbox(c, 13, 1);
-        if (!c.Player.SqlMails.Exists(m => m.MailState == 0))
+        int held = c.Player.SqlMails.FindAll(m => m.MailState == 0).Count;
+        if (held == 0)
             return;
         ByteArrayBuffer refresh = new ByteArrayBuffer();
         refresh.WriteByte(0);
         refresh.WriteByte(0);
-        Send(c, 1, 104, refresh, string.Format("push, player {0}: {1} server mails held", c.Player.ID, c.Player.SqlMails.Count));
+        Send(c, 1, 104, refresh, string.Format("push, player {0}: {1} server mails held", c.Player.ID, held));
     }
 
     /// <summary>The reply of result 0 and the player's RDBMail.</summary>
