@@ -41,6 +41,8 @@ public class MailTests
             game.Send("tap Tab2_Message");
             // The world's mails come first, then the messages.
             game.ShowUntil("Mail000", "MessageLabel \"Rubies for you\"", "MessageLabel \"Player9 raided your city\"");
+            // The server mail's claim button reads the view's caption (the message's reads 確認).
+            game.ShowUntil("MessageBtnLabel \"領取\"", "MessageBtnLabel \"確認\"");
             game.Send("tap Mail000/MessageContent/MessageBtn");
             game.ShowUntil("RubyNumber \"150\"");
             lock (world)
