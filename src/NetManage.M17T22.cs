@@ -421,7 +421,7 @@ public partial class NetManage : MobileNetBase, IGameReStart {
 			{
 				// If the merge window was never built, it is opened and closed at once so UIMerge
 				// exists for the Seltype 0 path below.
-				Main.UIManager.ShowGameUI(60);//顯示合成介面
+				Main.UIManager.ShowGameUI(60, false);//顯示合成介面
 				Main.UIManager.CloseGameUI(60);
 			}
 			UI_PlayerInventory.Clear_Already_See_Mail();

@@ -47,10 +47,10 @@ public class EventTests
         World.Player player;
         using (PlayerSession game = OpenEventShop(out player, 25))
         {
-            // trojanshop.dat's row 1: a Food Crate for 20 points, the first of its five exchanges.
-            game.ShowUntil("Label_Get \"兌換(0/5)\"");
+            // trojanshop.dat's row 1: a Food Crate for 20 points, the first of its three exchanges.
+            game.ShowUntil("Label_Get \"兌換(0/3)\"");
             game.Send("tap ListItem_003/Btn_Get");
-            game.ShowUntil("Lbl_Message \"兌換成功\"", "Label_coin \"X5\"", "Label_Get \"兌換(1/5)\"");
+            game.ShowUntil("Lbl_Message \"兌換成功\"", "Label_coin \"X5\"", "Label_Get \"兌換(1/3)\"");
         }
         lock (GameServers.World)
         {

@@ -269,6 +269,40 @@ public class StoreTests
     }
 
     [Fact]
+    public void FiveFragmentsSummonABronzeBladeInTheInventorysSummonTab()
+    {
+        // merge.dat row 4 (aType 1): five Blade Fragments (201) summon a Bronze Blade (701), 020_002 work type 1.
+        World.Player player;
+        using (PlayerSession game = PlayerSession.Returning(out player, p =>
+        {
+            p.MainInfo.FlagS.SetFlag_Infinity(153, true);
+            p.MainInfo.ItemS2.Quant[2] = 5;
+        }))
+        {
+            game.Send("tap ListItem_004");
+            game.ShowUntil("Btn_PlayerInventory");
+            game.Send("tap Btn_PlayerInventory");
+            game.ShowUntil("UI_PlayerInventory");
+            game.Send("tap Btn_Tab5");
+            game.ShowUntil("Summon701", "Lbl_SBI_Name \"Bronze Blade\"", "Lbl_SMI1_Num \"5/5\"");
+            game.Send("tap Btn_SendSummon");
+            game.ShowUntil("招募 [FF0000]Bronze Blade");
+            game.Send("tap Btn_OK");
+            // Light 97 ends in the inventory: the blade gained, the fragments taken.
+            game.ShowUntil("UI_PlayerInventory", "MergeGainSprite ICON_701", "Lbl_SMI1_Num \"0/5\"");
+            game.Send("tap MergeGainItemBlackBG");
+            game.Send("tap Btn_Tab3");
+            game.ShowUntil("Equip701", "Lbl_EquipNum \"1\"");
+            lock (GameServers.World)
+            {
+                Assert.Equal(0, player.MainInfo.ItemS2.Quant[2]);
+                Assert.Equal(1, player.MainInfo.Equipment.ItemAy[0].Quant);
+            }
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+    }
+
+    [Fact]
     public void TheMailboxGiftTabsFirstLoginChestIsClaimedOnce()
     {
         World.Player player;
