@@ -4628,6 +4628,7 @@ public class BeginerManage : IGameReStart
         switch ((BeginerStepIDType)Step)
         {
             case BeginerStepIDType.STEP_2:
+            case BeginerStepIDType.STEP_18:
             case BeginerStepIDType.STEP_35:
             case BeginerStepIDType.STEP_36:
             case BeginerStepIDType.STEP_41:

@@ -231,4 +231,30 @@ public class TutorialTests
             Assert.DoesNotContain("Exception", game.Log);
         }
     }
+
+    /// <summary>
+    /// A player past the tutorial (its flags, mark 10 unset) opens the mission map: step 18's panel (mail 10);
+    /// tapped, it is done (mark 10, kept by the world) and the map opens again without it.
+    /// </summary>
+    [Fact]
+    public void Step18sPanelAfterTheTutorialShowsOnce()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, pl =>
+        {
+            pl.MainInfo.Beginer.MarkS[1] ^= 1 << 2;
+            foreach (ushort flag in new ushort[] { 146, 147, 148, 149, 152, 237, 238, 239, 262, 268, 280, 351 })
+                pl.MainInfo.FlagS.SetFlag_Infinity(flag, true);
+        }))
+        {
+            game.Send("tap ListItem_001");
+            game.ShowUntil("UI_MissionDetail", "Lbl_Info_1 \"Message 10.\"");
+            game.Send("tap Sprite_BG_1\nwait 2\ntap Btn_Back");
+            game.ShowUntil("UI_Main", "Lbl_ListItem_1 \"戰鬥\"");
+            game.Send("tap ListItem_001");
+            Assert.DoesNotContain("UI_Beginer", game.ShowUntil("UI_MissionDetail", "MissionObj000 [button]"));
+            lock (GameServers.World)
+                Assert.True(p.MainInfo.Beginer.Pass(10));
+        }
+    }
 }
