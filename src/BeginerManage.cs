@@ -4629,6 +4629,7 @@ public class BeginerManage : IGameReStart
         {
             case BeginerStepIDType.STEP_2:
             case BeginerStepIDType.STEP_18:
+            case BeginerStepIDType.STEP_30:
             case BeginerStepIDType.STEP_35:
             case BeginerStepIDType.STEP_36:
             case BeginerStepIDType.STEP_41:

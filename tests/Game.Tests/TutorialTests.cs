@@ -237,12 +237,14 @@ public class TutorialTests
     /// tapped, it is done (mark 10, kept by the world) and the map opens again without it.
     /// </summary>
     [Fact]
-    public void Step18sPanelAfterTheTutorialShowsOnce()
+    public void Steps18And30sPanelsAfterTheTutorialShowOnce()
     {
         World.Player p;
         using (PlayerSession game = PlayerSession.Returning(out p, pl =>
         {
             pl.MainInfo.Beginer.MarkS[1] ^= 1 << 2;
+            pl.MainInfo.Beginer.MarkS[2] ^= 1 << 2;
+            pl.MainInfo.Tech_Tree.SetOpen(6, true);
             foreach (ushort flag in new ushort[] { 146, 147, 148, 149, 152, 237, 238, 239, 262, 268, 280, 351 })
                 pl.MainInfo.FlagS.SetFlag_Infinity(flag, true);
         }))
@@ -252,9 +254,13 @@ public class TutorialTests
             game.Send("tap Sprite_BG_1\nwait 2\ntap Btn_Back");
             game.ShowUntil("UI_Main", "Lbl_ListItem_1 \"戰鬥\"");
             game.Send("tap ListItem_001");
+            game.ShowUntil("UI_MissionDetail", "UI_Beginer");
+            game.Send("tap Sprite_BG_1\nwait 2\ntap Btn_Back");
+            game.ShowUntil("UI_Main", "Lbl_ListItem_1 \"戰鬥\"");
+            game.Send("tap ListItem_001");
             Assert.DoesNotContain("UI_Beginer", game.ShowUntil("UI_MissionDetail", "MissionObj000 [button]"));
             lock (GameServers.World)
-                Assert.True(p.MainInfo.Beginer.Pass(10));
+                Assert.True(p.MainInfo.Beginer.Pass(10) && p.MainInfo.Beginer.Pass(18));
         }
     }
 }
