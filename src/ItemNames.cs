@@ -57,11 +57,11 @@ public enum ItemType
 /// </summary>
 public static class ITEM
 {
-    public const int ITEM1 = 1;
-    public const int ITEM2 = 2;
-    public const int ITEM3 = 3;
-    public const int ITEM5 = 5;
-    public const int ITEM6 = 6;
+    public const int ITEM1 = 20001;
+    public const int ITEM2 = 20002;
+    public const int ITEM3 = 20003;
+    public const int ITEM5 = 20005;
+    public const int ITEM6 = 20006;
 }
 
 /// <summary>

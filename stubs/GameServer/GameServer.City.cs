@@ -49,6 +49,12 @@ public partial class GameServer
         return true;
     }
 
+    /// <summary>The crystals (item slot 1) lvdetail.dat's dlvupcrystal asks for the dragon lair's next level.</summary>
+    byte Crystal(RDBBuild b)
+    {
+        return _World.GetDataInfo(b.ID).ArmyType == 13 && _World.Levels.TryGetValue((byte)(b.LV + 1), out LevelData level) ? level.dlvupcrystal : (byte)0;
+    }
+
     /// <summary>What 5.2, 5.4, 5.7 and 5.11 replies carry after the buildings: troop caps, build mode's coin flag 10027, no troop rows.</summary>
     void WriteCampAndFlag(ByteArrayBuffer reply, World.Player p)
     {
@@ -76,8 +82,8 @@ public partial class GameServer
     }
 
     /// <summary>
-    /// An upgrade (SendMsg_005_001: index, serial, kind 1) -> RcvMsg_005_001: RDBBuild_LvUpS, the stone
-    /// item count, stone, the stone spent, gold, 0 (no diamonds). The stone is taken and the building
+    /// An upgrade (SendMsg_005_001: index, serial, kind 1) -> RcvMsg_005_001: RDBBuild_LvUpS, the crystals
+    /// (item slot 1), stone, the stone spent, gold, 0 (no diamonds). The stone (and the lair's crystals) is taken and the building
     /// put in a free upgrade slot until now plus its time.
     /// </summary>
     void Rcv_005_001(Connection c, ByteArrayBuffer msg)
@@ -94,13 +100,14 @@ public partial class GameServer
             Fail(c, 5, 1, "no such building or at its top level");
         else if (m.Map.Find_BuildLvUpInfoS(serial) >= 0 || slot < 0)
             Fail(c, 5, 1, "already upgrading or no free upgrade slot");
-        else if ((kind == 1 ? m.Stone < stone : m.Gold < MissingStoneGold(m, stone)) || kind > 2 || DragonLv(m) < dragonLv)
-            Fail(c, 5, 1, string.Format("kind {0}, stone {1} of {2}, gold {3}, dragon lair {4} of {5}", kind, m.Stone, stone, m.Gold, DragonLv(m), dragonLv));
+        else if ((kind == 1 ? m.Stone < stone : m.Gold < MissingStoneGold(m, stone)) || kind > 2 || DragonLv(m) < dragonLv || m.ItemS.Quant[1] < Crystal(b))
+            Fail(c, 5, 1, string.Format("kind {0}, stone {1} of {2}, gold {3}, dragon lair {4} of {5}, crystals {6} of {7}", kind, m.Stone, stone, m.Gold, DragonLv(m), dragonLv, m.ItemS.Quant[1], Crystal(b)));
         else
         {
             int gold = MissingStoneGold(m, stone);
             m.Gold -= gold;
             m.Stone = Math.Max(m.Stone - stone, 0);
+            m.ItemS.Quant[1] -= Crystal(b);
             m.Map.LvUpInfoS[slot].Index = index;
             m.Map.LvUpInfoS[slot].Serial = serial;
             m.Map.LvUpInfoS[slot].EndTime = DateTime.Now.AddSeconds(seconds);

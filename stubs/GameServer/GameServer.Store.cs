@@ -526,7 +526,7 @@ public partial class GameServer
         ushort[] ids = { row.BaseItemID, row.StuffID1, row.StuffID2, row.StuffID3, row.StuffID4, row.StuffID5, row.StuffID6 };
         int[] counts = { 1, row.StuffCount1, row.StuffCount2, row.StuffCount3, row.StuffCount4, row.StuffCount5, row.StuffCount6 };
         LevelData level = _World.Levels[CastleLv(m)];
-        int ore = row.StuffID7 == 6 ? (int)(level.stonemax * (row.StuffCount7 / 100f)) : row.StuffID7 == 2 ? row.StuffCount7 : 0;
+        int ore = row.StuffID7 == 20006 ? (int)(level.stonemax * (row.StuffCount7 / 100f)) : row.StuffID7 == 20002 ? row.StuffCount7 : 0;
         int gems = 0;
         if (kind == 2 && ore > m.Stone)
             gems = Math.Max(_World.SaleResources[CastleLv(m)].MetalFull * (int)Math.Ceiling((ore - m.Stone) / (float)level.stonemax * 100) / 100, 1);

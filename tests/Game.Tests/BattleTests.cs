@@ -46,9 +46,9 @@ public class BattleTests
         lock (GameServers.World)
         {
             Assert.True(p.MainInfo.Mission.Pass(1));
-            // The row's food and stone, and one crate of its drop (drop.dat row 1: a food or a gold ore crate).
+            // The row's food and stone, and one of its drop (drop.dat row 1: a crystal, item 1, or 500 ore, item 20002).
             MissionData mission = GameServers.World.Missions[1];
-            Assert.Equal(food + stone + mission.Food + mission.Stone + 1, p.MainInfo.Food + p.MainInfo.Stone);
+            Assert.Equal(food + stone + mission.Food + mission.Stone + (p.MainInfo.ItemS.Quant[1] == 1 ? 0 : 500), p.MainInfo.Food + p.MainInfo.Stone);
             Assert.Equal(1, GameServers.World.Progress(p, 10001));
             Assert.Equal(17, p.MainInfo.TroopS.Quant[1]);
         }

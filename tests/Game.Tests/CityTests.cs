@@ -63,6 +63,37 @@ public class CityTests
     }
 
     [Fact]
+    public void AchievementsCrystalsPayTheLairsThirdLevel()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, pl => { PastTheTutorial(pl, 3000, 12000); pl.MainInfo.Map.BuildS[1].LV = 2; pl.MainInfo.Lv = 10; }))
+        {
+            // achieve.dat rows 1 and 2 (player levels 5 and 10) give 1 and 2 crystals (item 1).
+            game.Send("tap ListItem_004");
+            game.ShowUntil("Btn_Achievement [button]");
+            game.Send("tap Btn_Achievement");
+            game.ShowUntil("UI_Achievement", "Btn_Get [button]", "Lbl_Description \"Reach player level 5.\"");
+            game.Send("tap Btn_Get");
+            game.ShowUntil("Lbl_Description \"Reach player level 10.\"");
+            game.Send("tap Btn_Get");
+            game.ShowUntil("Lbl_ProcessStr \"10 / 20\"");
+            game.Send("tap Btn_Back");
+            // lvdetail.dat's level 3: 10800 stone and 3 crystals.
+            game.Send("tap Ground 15 10");
+            game.ShowUntil("UI_Hint", "Lbl_Level \"LV 2\"");
+            game.Send("tap Btn_L");
+            game.ShowUntil("UI_LvupDetail", "Lbl_Stone \"10800\"", "Lbl_Item \"3\"");
+            game.Send("tap Btn_OK");
+            game.ShowUntil("Lbl_Open_Stone \"1200\"");
+        }
+        lock (GameServers.World)
+        {
+            Assert.True(p.MainInfo.Map.Find_BuildLvUpInfoS(p.MainInfo.Map.BuildS[1].Serial) >= 0);
+            Assert.Equal(0, p.MainInfo.ItemS.Quant[1]);
+        }
+    }
+
+    [Fact]
     public void UpgradingAMineAndBuildingAFarmTakeStoneAndFoodAndShowTheirLevels()
     {
         World.Player p;

@@ -47,7 +47,7 @@ public class EventTests
         World.Player player;
         using (PlayerSession game = OpenEventShop(out player, 25))
         {
-            // trojanshop.dat's row 1: a Food Crate for 20 points, the first of its five exchanges.
+            // trojanshop.dat's row 1: a Food Crate (200 food, item 20001) for 20 points, the first of its five exchanges.
             game.ShowUntil("Label_Get \"兌換(0/5)\"");
             game.Send("tap ListItem_003/Btn_Get");
             game.ShowUntil("Lbl_Message \"兌換成功\"", "Label_coin \"X5\"", "Label_Get \"兌換(1/5)\"");
@@ -55,7 +55,7 @@ public class EventTests
         lock (GameServers.World)
         {
             Assert.Equal(5, player.MainInfo.Trojan.Item.Coin);
-            Assert.Equal(2001, player.MainInfo.Food);
+            Assert.Equal(2200, player.MainInfo.Food);
             Assert.True(player.MainInfo.FlagS.GetFlag_Infinity(542));
         }
     }

@@ -30,7 +30,7 @@ public class MailTests
             RDBBattleRecord raid = new RDBBattleRecord() { Atk_ID = 9, Atk_GameName = "Player9", Def_ID = q.ID, AtkIsWin = true, Chg_Food = 100 };
             raid.PvpTime = System.DateTime.Now.CSharpToDelphiTime();
             GameServers.World.SendMail(Prepare(q), "Player9 raided your city", raid);
-            GameServers.World.SendMail(q, "Rubies for you", null, "GM", 3, 50);
+            GameServers.World.SendMail(q, "Rubies for you", null, "GM", 20001, 300, 20002, 400, 20003, 50);
         }))
         {
             World world = GameServers.World;
@@ -40,12 +40,14 @@ public class MailTests
             game.ShowUntil("BattleEnemyName \"Player9\"");
             game.Send("tap Tab2_Message");
             // The world's mails come first, then the messages.
-            game.ShowUntil("Mail000", "MessageLabel \"Rubies for you\"", "MessageLabel \"Player9 raided your city\"");
+            game.ShowUntil("Mail000", "MessageLabel \"Rubies for you\"", "MessageLabel \"Player9 raided your city\"", "Sprite_MsgItem1 ICON_008", "Lbl_MsgItem1 \"300\"", "Sprite_MsgItem2 ICON_009", "Sprite_MsgItem3 ICON_016");
             game.Send("tap Mail000/MessageContent/MessageBtn");
-            game.ShowUntil("RubyNumber \"150\"");
+            game.ShowUntil("RubyNumber \"150\"", "FoodNumber \"2300\"", "StoneNumber \"2400\"", "Lbl_Treasure \"+50\"");
             lock (world)
             {
                 Assert.Equal(150, p.MainInfo.Gold);
+                Assert.Equal(2300, p.MainInfo.Food);
+                Assert.Equal(2400, p.MainInfo.Stone);
                 Assert.Equal(1, p.SqlMails[0].MailState);
             }
             OpenMessages(game);
@@ -75,7 +77,7 @@ public class MailTests
         {
             World world = GameServers.World;
             lock (world)
-                world.SendMail(p, "Stones for you", null, "GM", 2, 500);
+                world.SendMail(p, "Stones for you", null, "GM", 20002, 500);
             OpenMessages(game);
             game.ShowUntil("MessageLabel \"Stones for you\"");
             lock (world)
@@ -114,7 +116,7 @@ public class MailTests
             q.MainInfo.ARMP = 50;
             for (int i = 0; i < 6; i++)
             {
-                q.MainInfo.ResearchID.ID[i] = (ushort)(1 + i % 3);
+                q.MainInfo.ResearchID.ID[i] = (ushort)(20001 + i % 3);
                 q.MainInfo.ResearchID.Num[i] = 5;
                 q.MainInfo.ResearchID.CastleLv[i] = 1;
             }
@@ -128,7 +130,7 @@ public class MailTests
             game.Send("tap AllianceHelperBtn");
             game.ShowUntil("HelperTimeLabel");
             game.Send("tap AllianceReserchNotChooseBG");
-            game.ShowUntil("Lbl_ItemName \"Ruby Pouch\"");
+            game.ShowUntil("Lbl_ItemName \"Rubies\"");
             game.Send("tap Research3/Btn_Cell");
             game.Send("tap Btn_ChooseOk");
             game.ShowUntil("AllianceReserchItemNum");
@@ -171,7 +173,7 @@ public class MailTests
         using (PlayerSession game = PlayerSession.Returning(out p, q =>
         {
             Prepare(q).MainInfo.Gold = 100;
-            q.MainInfo.ResearchID.ID[0] = 1;
+            q.MainInfo.ResearchID.ID[0] = 20001;
             q.MainInfo.ResearchID.Num[0] = 500;
             q.MainInfo.ResearchID.CastleLv[0] = 1;
             q.MainInfo.ResearchID.SelectIndex = 1;

@@ -162,7 +162,7 @@ public class PvpTests
             game.ShowUntil("BattleEnemyName \"" + raider.Info.GameName + "\"");
             game.Send("tap BattleRevenge");
             // The choice of parameters 35 and 36's rewards; the careful attack costs parameter 37's 5 of item 3.
-            game.ShowUntil("UI_Challenge", "SSprite_Careful_Reward ICON_001", "SSprite_Brave_Reward ICON_002");
+            game.ShowUntil("UI_Challenge", "SSprite_Careful_Reward ICON_001", "SSprite_Brave_Reward ICON_002", "Lbl_Careful_Cost_Num \"7/5\"");
             game.Send("tap SSprite_Btn_BG");
             game.ShowUntil("UI_BattleInfo", "Lbl_DefName \"" + raider.Info.GameName + "\"");
             lock (GameServers.World)

@@ -243,9 +243,10 @@ public class StoreTests
             game.ShowUntil("Equip701");
             game.Send("tap Equip701/Btn_Equip");
             game.Send("tap Btn_Merge");
-            game.ShowUntil("Lbl_RI_Name \"[0033CC]Steel Blade\"", "Lbl_MI6_Number \"2/1\"");
+            // merge.dat row 3's cost: 500 ore (item 20002).
+            game.ShowUntil("Lbl_RI_Name \"[0033CC]Steel Blade\"", "Lbl_MI6_Number \"2/1\"", "Lbl_DoBtnDesr \"500\"");
             game.Send("tap Btn_DO");
-            game.ShowUntil("合成 [FF0000]Steel Blade");
+            game.ShowUntil("消耗 [FF0000]500 金礦[-] 和一些物品來合成 [FF0000]Steel Blade");
             game.Send("tap Btn_OK");
             game.ShowUntil("MergeGainSprite ICON_702");
             lock (GameServers.World)
@@ -254,6 +255,7 @@ public class StoreTests
                 Assert.Equal(2, player.MainInfo.Equipment.ItemAy[0].Quant);
                 Assert.Equal(1, player.MainInfo.Equipment.ItemAy[1].Quant);
                 Assert.True(player.MainInfo.FlagS.GetFlag_Infinity(1101));
+                Assert.Equal(1500, player.MainInfo.Stone);
             }
             // A fragment short of ten: the game's own message, nothing asked of the server.
             game.Send("tap MergeGainItemBlackBG");
@@ -341,16 +343,16 @@ public class StoreTests
             game.Send("tap Btn_Mail");
             game.ShowUntil("UI_MailBox");
             game.Send("tap Tab2_Message");
-            // Parameter 220: one Food Crate (item 1) and one Gold Ore Crate (item 2) a day.
-            game.ShowUntil("Mail000", "Btn_MPOK [button]", "Lbl_MP_Item1Msg \"[052d7a]x1[-]\"", "Lbl_MP_Item2Msg \"[052d7a]x1[-]\"");
+            // Parameter 220: 1000 food (item 20001) and 1000 ore (item 20002) a day.
+            game.ShowUntil("Mail000", "Btn_MPOK [button]", "Lbl_MP_Item1Msg \"[052d7a]x1000[-]\"", "Lbl_MP_Item2Msg \"[052d7a]x1000[-]\"");
             game.Send("tap Btn_MPOK");
-            string screen = game.ShowUntil("Lbl_Done \"已領取\"");
+            string screen = game.ShowUntil("Lbl_Done \"已領取\"", "FoodNumber \"3000\"", "StoneNumber \"3000\"");
             Assert.DoesNotContain("Btn_MPOK", screen);
             lock (GameServers.World)
             {
                 Assert.True(player.MainInfo.FlagS.GetFlag_Infinity(532));
-                Assert.Equal(1, player.MainInfo.ItemS.Quant[1]);
-                Assert.Equal(1, player.MainInfo.ItemS.Quant[2]);
+                Assert.Equal(3000, player.MainInfo.Food);
+                Assert.Equal(3000, player.MainInfo.Stone);
             }
             Assert.DoesNotContain("Exception", game.Log);
         }
