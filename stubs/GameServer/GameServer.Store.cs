@@ -503,7 +503,7 @@ public partial class GameServer
     /// <summary>
     /// A merge (SendMsg_020_002: work type 0 from UI_Merge or 1 from the inventory's summon tab,
     /// merge.dat's row, 1 paying its ore or 2 paying the missing ore in gems) -> RcvMsg_020_002: 0,
-    /// the work type, the equipment made, the ore item (2) and the ore left, the gems, and the
+    /// the work type, the equipment made, the ore item (20002) and the ore left, the gems, and the
     /// temporary flag 20032 (equipment gained). The row's base item and stuffs are taken, its
     /// StuffID7 ore cost (GlobalFunction.CalcResCost; UI_Merge reads 20002/20006 as ore) paid, and
     /// one ItemID added. 1 for an unknown row or too few items, ore or gems.
@@ -558,7 +558,7 @@ public partial class GameServer
         reply.WriteByte(0);
         reply.WriteByte(work);
         reply.WriteUShort(row.ItemID);
-        reply.WriteUShort(2);
+        reply.WriteUShort(20002);
         reply.WriteInt(m.Stone);
         reply.WriteInt(m.Gold);
         reply.WriteUShort(20032);

@@ -248,7 +248,7 @@ public class StoreTests
             game.Send("tap Btn_DO");
             game.ShowUntil("消耗 [FF0000]500 金礦[-] 和一些物品來合成 [FF0000]Steel Blade");
             game.Send("tap Btn_OK");
-            game.ShowUntil("MergeGainSprite ICON_702");
+            game.ShowUntil("MergeGainSprite ICON_702", "Lbl_Open_Stone \"1500\"");
             lock (GameServers.World)
             {
                 Assert.Equal(1, player.MainInfo.ItemS2.Quant[2]);
