@@ -503,7 +503,7 @@ public partial class GameServer
     /// <summary>
     /// A merge (SendMsg_020_002: work type 0 from UI_Merge or 1 from the inventory's summon tab,
     /// merge.dat's row, 1 paying its ore or 2 paying the missing ore in gems) -> RcvMsg_020_002: 0,
-    /// the work type, the equipment made, the ore item (2) and the ore left, the gems, and the
+    /// the work type, the equipment made, the ore item (20002) and the ore left, the gems, and the
     /// temporary flag 20032 (equipment gained). The row's base item and stuffs are taken, its
     /// StuffID7 ore cost (GlobalFunction.CalcResCost; UI_Merge reads 20002/20006 as ore) paid, and
     /// one ItemID added. 1 for an unknown row or too few items, ore or gems.
@@ -526,7 +526,7 @@ public partial class GameServer
         ushort[] ids = { row.BaseItemID, row.StuffID1, row.StuffID2, row.StuffID3, row.StuffID4, row.StuffID5, row.StuffID6 };
         int[] counts = { 1, row.StuffCount1, row.StuffCount2, row.StuffCount3, row.StuffCount4, row.StuffCount5, row.StuffCount6 };
         LevelData level = _World.Levels[CastleLv(m)];
-        int ore = row.StuffID7 == 6 ? (int)(level.stonemax * (row.StuffCount7 / 100f)) : row.StuffID7 == 2 ? row.StuffCount7 : 0;
+        int ore = row.StuffID7 == 20006 ? (int)(level.stonemax * (row.StuffCount7 / 100f)) : row.StuffID7 == 20002 ? row.StuffCount7 : 0;
         int gems = 0;
         if (kind == 2 && ore > m.Stone)
             gems = Math.Max(_World.SaleResources[CastleLv(m)].MetalFull * (int)Math.Ceiling((ore - m.Stone) / (float)level.stonemax * 100) / 100, 1);
@@ -558,7 +558,7 @@ public partial class GameServer
         reply.WriteByte(0);
         reply.WriteByte(work);
         reply.WriteUShort(row.ItemID);
-        reply.WriteUShort(2);
+        reply.WriteUShort(20002);
         reply.WriteInt(m.Stone);
         reply.WriteInt(m.Gold);
         reply.WriteUShort(20032);
