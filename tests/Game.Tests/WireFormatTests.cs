@@ -249,7 +249,7 @@ public class WireFormatTests
             server.Write(3, 4, reply.CopyBuff(), false);
             Pump(client, () => events.Count == 3);
 
-            Assert.Equal(new[] { "connect", "handler hi", "analyzer 3_4" }, events);
+            Assert.Equal(new[] { "connect", "analyzer 3_4", "handler hi" }, events);
             client.Close();
         }
     }

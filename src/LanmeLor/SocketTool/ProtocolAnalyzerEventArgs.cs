@@ -3,7 +3,7 @@ using System;
 namespace LanmeLor.SocketTool
 {
     /// <summary>
-    /// Raised by SockectClient.OnProtocolAnalyzer after a received message was handled.
+    /// Raised by SockectClient.OnProtocolAnalyzer as a received message is unpacked, before its handler (a reply's handler runs with the net no longer busy).
     /// </summary>
     public class ProtocolAnalyzerEventArgs : EventArgs
     {

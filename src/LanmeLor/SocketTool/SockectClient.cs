@@ -74,7 +74,7 @@ namespace LanmeLor.SocketTool
         public event NetEvent OnError;
 
         /// <summary>
-        /// After each received message, e is a ProtocolAnalyzerEventArgs.
+        /// For each received message, before its handler, e is a ProtocolAnalyzerEventArgs.
         /// </summary>
         public event NetEvent OnProtocolAnalyzer;
         #endregion
@@ -403,7 +403,13 @@ namespace LanmeLor.SocketTool
                 OnReceive(this, EventArgs.Empty);
             }
 
-            if (PreUnPackProc(msg.MainNo, msg.SubNo, msg.Command))
+            bool unpacked = PreUnPackProc(msg.MainNo, msg.SubNo, msg.Command);
+            if (OnProtocolAnalyzer != null)
+            {
+                OnProtocolAnalyzer(this, new ProtocolAnalyzerEventArgs(msg.MainNo, msg.SubNo));
+            }
+
+            if (unpacked)
             {
                 TNetMessageProc proc;
                 if (_Events.TryGetValue((ushort)(msg.MainNo << 8 | msg.SubNo), out proc))
@@ -414,11 +420,6 @@ namespace LanmeLor.SocketTool
                 {
                     AddLog(string.Format("[SockectClient] no event for {0}_{1}", msg.MainNo, msg.SubNo));
                 }
-            }
-
-            if (OnProtocolAnalyzer != null)
-            {
-                OnProtocolAnalyzer(this, new ProtocolAnalyzerEventArgs(msg.MainNo, msg.SubNo));
             }
         }
     }
