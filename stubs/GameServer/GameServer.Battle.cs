@@ -456,9 +456,10 @@ public partial class GameServer
     /// <summary>
     /// The explore's price as UI_Explore.RefreshReward shows it: under Parm 215.N1 explores today,
     /// Parm 219's share (N1 + N2 a count, at most N3 percent) of the castle level's food or stone
-    /// room; after, sale row 33's gems. A bomb, which UI_Explore sends at once (its tap refuses
-    /// only no stone, and only when Parm 215.N3 names the stone), takes what is held when that is
-    /// less. False when the player holds too little.
+    /// room, what is held short of it bought with gems as UI_Explore.Translate_MetalToMoney prices
+    /// it (Explore_By_Money); after, sale row 33's gems. A bomb, which UI_Explore sends at once (its
+    /// tap refuses only no stone, and only when Parm 215.N3 names the stone), takes what is held when
+    /// that is less. False when the player holds too few gems.
     /// </summary>
     bool PayExplore(ref RNet_MainInfo m, int count, byte costType, bool bomb)
     {
@@ -474,11 +475,13 @@ public partial class GameServer
         RParm cost = _World.Parm(219);
         int pct = Math.Min(cost.N1 + cost.N2 * count, cost.N3);
         LevelData lv = _World.Levels[CastleLv(m)];
-        int need = (int)((costType == 0 ? lv.foodmax : lv.stonemax) * (pct / 100.0f)), held = costType == 0 ? m.Food : m.Stone;
-        if (bomb)
-            need = Math.Min(need, held);
-        if (held < need)
+        SaleResourceData price = _World.SaleResources[CastleLv(m)];
+        int room = costType == 0 ? lv.foodmax : lv.stonemax, need = (int)(room * (pct / 100.0f)), held = costType == 0 ? m.Food : m.Stone;
+        int gems = bomb || held >= need ? 0 : Math.Max((costType == 0 ? price.FoodFull : price.MetalFull) * (int)Math.Ceiling((need - held) / (float)room * 100) / 100, 1);
+        if (m.Gold < gems)
             return false;
+        m.Gold -= gems;
+        need = Math.Min(need, held);
         if (costType == 0)
             m.Food -= need;
         else

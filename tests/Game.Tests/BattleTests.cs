@@ -89,8 +89,9 @@ public class BattleTests
     /// <summary>
     /// The explore map from the main menu's "..." list; each round taps every tile: the first chest
     /// in the grid's order opens its box (a treasure's, or an enemy's, which is closed again) or, a
-    /// bomb, is explored at once. Then the treasure is explored with food. First, at full luck, the
-    /// lucky explore finds the prize outside the day's count (its reply carries none).
+    /// bomb, is explored at once. Then the treasure is explored with food, 20 short of its 50 bought
+    /// with gems. First, at full luck, the lucky explore finds the prize outside the day's count (its
+    /// reply carries none).
     /// </summary>
     [Fact]
     public void ExploringATreasureFindsTheDaysPrize()
@@ -102,6 +103,8 @@ public class BattleTests
             foreach (RDBBuild b in pl.MainInfo.Map.BuildS)
                 if (b.ID == 103) b.LV = 5;
             pl.MainInfo.Explore_Lucky = 100;
+            pl.MainInfo.Food = 30;
+            pl.MainInfo.Gold = 120;
         }))
         {
             game.ShowUntil("ListItem_004 [button]");
@@ -123,19 +126,23 @@ public class BattleTests
                     if (!screen.Contains("/5)\\n"))
                     {
                         game.Send("tap Btn_Explore");
+                        game.ShowUntil("UI_MessageBox", "Btn_Boost_Num \"1\"");
+                        game.Send("tap Btn_Boost");
                         break;
                     }
                     game.Send("tap Btn_M_Back");
                 }
                 game.Send("wait 3");
             }
-            game.ShowUntil("Lbl_Treasure \"Speed Scroll x1\"", "Lbl_RewardNum \"1/5\"");
+            game.ShowUntil("Lbl_Treasure \"Speed Scroll x1\"", "Lbl_RewardNum \"1/5\"", "Lbl_FoodNumber \"0\"", "Lbl_RubyNumber \"119\"");
         }
         lock (GameServers.World)
         {
             Assert.Equal(2, p.MainInfo.ItemS.Quant[4]);
-            // The treasure paid with food: 1 % (Parm 219) of the castle's 5000 food room; bombs pay stone.
-            Assert.Equal(1950, p.MainInfo.Food);
+            // The treasure paid with food: 1 % (Parm 219) of the castle's 5000 food room, the 20 short for
+            // sale.dat's FoodFull share (1 gem); bombs pay stone.
+            Assert.Equal(0, p.MainInfo.Food);
+            Assert.Equal(119, p.MainInfo.Gold);
             Assert.Equal(1, GameServers.World.Progress(p, 10030));
             Assert.Equal(GameServers.World.Progress(p, 1) * 10, p.MainInfo.Explore_Lucky);
         }
