@@ -520,7 +520,8 @@ public partial class GameServer
     /// record's attacker, or 1 a visited player's id; the attack, 1 careful or 2 bold) ->
     /// RcvMsg_003_012: 0, sub 0, from and attack, the stock left of the item it costs (parameter
     /// 37: careful N2 of item N1, bold N4 of item N3), the target's RNet_Pvpinfo and the last
-    /// attack on the player; a revenge's record is marked revenged. 1 for no such target, 2 for too few items. Attack 0 (the mail's
+    /// attack on the player; a revenge's record is marked revenged. 1 for no such target (or a record revenged already, as
+    /// 003_009 refuses it), 2 for too few items. Attack 0 (the mail's
     /// revenge) asks the choice: 0, sub 0, from, 0 and the two rewards it offers (parameters 35 and
     /// 36's N1, as UI_Challenge shows them), then a count the client skips.
     /// </summary>
@@ -545,7 +546,7 @@ public partial class GameServer
             return;
         }
         RDBBattleRecord[] records = m.Mail.RevengeRecord;
-        World.Player def = from == 1 ? _World.FindByID(target) : target < records.Length ? _World.FindByID(records[target].Atk_ID) : null;
+        World.Player def = from == 1 ? _World.FindByID(target) : target < records.Length && !records[target].IsRevenge ? _World.FindByID(records[target].Atk_ID) : null;
         RParm cost = _World.Parm(37);
         int item = type == 1 ? cost.N1 : cost.N3, count = type == 1 ? cost.N2 : cost.N4;
         byte result = def == null || def == c.Player ? (byte)1 : m.ItemS.Quant[item] < count ? (byte)2 : (byte)0;
