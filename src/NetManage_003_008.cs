@@ -23,9 +23,9 @@ public partial class NetManage : MobileNetBase, IGameReStart
 
             // The mail, marquee and equipment screens and the main mode are cleared before the
             // replay city is shown.
-            Main.UIManager.CloseGameUI((int)UI_NUM.UI_MAILBOX);
             Main.UIManager.CloseGameUI(UI_ENUM.MailBox);
-            Main.UIManager.CloseGameUI((int)UI_NUM.UI_EQUIPMENT);
+            Main.UIManager.CloseGameUI(UI_ENUM.Marquee);
+            Main.UIManager.CloseGameUI(UI_ENUM.EquipmentList);
             Main.MainSceneManager.ClearMainMode();
 
             Main.FightDataManager.ViewCity(FightDataManage.Kind.Replay, info);

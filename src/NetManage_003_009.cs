@@ -42,7 +42,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 info.clear();
                 info.Deserialize(msg);
 
-                Main.UIManager.CloseGameUI((int)UI_NUM.UI_MAILBOX);
+                Main.UIManager.CloseGameUI(UI_ENUM.MailBox);
                 Main.MainSceneManager.ClearMainMode();
 
                 Main.FightDataManager.ViewCity(FightDataManage.Kind.PVP, info);

@@ -40,12 +40,14 @@ public static class UIFactory
 }
 
 /// <summary>
-/// Screen numbers of the cage choice and the mail box.
+/// Screen numbers of the cage choice, the mail box, the marquee (no screen in this version) and the equipment list.
 /// </summary>
 public static class UI_ENUM
 {
     public const int CageChoice = 81;
-    public const int MailBox = 82;
+    public const int MailBox = (int)UI_NUM.UI_MAILBOX;
+    public const int Marquee = 82;
+    public const int EquipmentList = (int)UI_NUM.UI_EQUIPMENT;
 }
 
 /// <summary>
