@@ -145,25 +145,36 @@ public class PvpTests
         }
     }
 
+    /// <summary>
+    /// A raid's record in the player's mail (revenged already or not) and 7 of item 3; its revenge from the
+    /// mail, the choice of parameters 35 and 36's rewards, then the careful attack (parameter 37's 5 of item 3).
+    /// </summary>
+    static PlayerSession Revenge(bool revenged, out World.Player player, out World.Player raider)
+    {
+        World.Player atk = null;
+        PlayerSession game = PlayerSession.Returning(out player, p =>
+        {
+            atk = Raid(p, 1, 5000, 4000);
+            p.MainInfo.ItemS.Quant[3] = 7;
+            p.MainInfo.Mail.AddRevengeRecord(new RDBBattleRecord { AtkIsWin = true, IsRevenge = revenged, Atk_ID = atk.ID, Atk_GameName = atk.Info.GameName, Def_ID = p.ID, Def_GameName = p.Info.GameName });
+        });
+        raider = atk;
+        game.Send("tap Btn_Mail");
+        game.ShowUntil("UI_MailBox", "Tab1_RevengeRecord [button]");
+        game.Send("tap Tab1_RevengeRecord");
+        game.ShowUntil("BattleEnemyName \"" + raider.Info.GameName + "\"");
+        game.Send("tap BattleRevenge");
+        game.ShowUntil("UI_Challenge", "SSprite_Careful_Reward ICON_001", "SSprite_Brave_Reward ICON_002");
+        game.Send("tap SSprite_Btn_BG");
+        return game;
+    }
+
     [Fact]
     public void ARevengeFromTheMailOffersTheChallengesChoiceThenAttacksTheRaider()
     {
-        World.Player player, raider = null;
-        using (PlayerSession game = PlayerSession.Returning(out player, p =>
+        World.Player player, raider;
+        using (PlayerSession game = Revenge(false, out player, out raider))
         {
-            raider = Raid(p, 1, 5000, 4000);
-            p.MainInfo.ItemS.Quant[3] = 7;
-            p.MainInfo.Mail.AddRevengeRecord(new RDBBattleRecord { AtkIsWin = true, Atk_ID = raider.ID, Atk_GameName = raider.Info.GameName, Def_ID = p.ID, Def_GameName = p.Info.GameName });
-        }))
-        {
-            game.Send("tap Btn_Mail");
-            game.ShowUntil("UI_MailBox", "Tab1_RevengeRecord [button]");
-            game.Send("tap Tab1_RevengeRecord");
-            game.ShowUntil("BattleEnemyName \"" + raider.Info.GameName + "\"");
-            game.Send("tap BattleRevenge");
-            // The choice of parameters 35 and 36's rewards; the careful attack costs parameter 37's 5 of item 3.
-            game.ShowUntil("UI_Challenge", "SSprite_Careful_Reward ICON_001", "SSprite_Brave_Reward ICON_002");
-            game.Send("tap SSprite_Btn_BG");
             game.ShowUntil("UI_BattleInfo", "Lbl_DefName \"" + raider.Info.GameName + "\"");
             lock (GameServers.World)
             {
@@ -171,6 +182,18 @@ public class PvpTests
                 Assert.True(player.MainInfo.Mail.RevengeRecord[0].IsRevenge);
             }
             Assert.DoesNotContain("Exception", game.Log);
+        }
+    }
+
+    [Fact]
+    public void ARevengeFromARecordRevengedAlreadyIsRefusedWithTheGamesBox()
+    {
+        World.Player player, raider;
+        using (PlayerSession game = Revenge(true, out player, out raider))
+        {
+            game.ShowUntil("UI_MessageBox", "系統自動重新整理");
+            lock (GameServers.World)
+                Assert.Equal(7, player.MainInfo.ItemS.Quant[3]);
         }
     }
 
@@ -273,6 +296,51 @@ public class PvpTests
             // Closed, the city shows the food given back.
             game.Send("tap SSprite_BBG");
             game.ShowUntil("UI_Main", "Lbl_Open_Food \"" + player.MainInfo.Food + "\"", "Lbl_Open_Stone \"" + player.MainInfo.Stone + "\"");
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+    }
+}
+
+/// <summary>Runs alone: every other player of the world is shielded for it, then unshielded again.</summary>
+[Collection("Player")]
+public class PvpAloneTests
+{
+    [Fact]
+    public void ARaidWithNoOpponentShowsTheGamesBoxAndRestartsIntoTheCity()
+    {
+        World.Player player;
+        System.Collections.Generic.List<World.Player> shielded = new System.Collections.Generic.List<World.Player>();
+        using (PlayerSession game = PlayerSession.Returning(out player, p =>
+        {
+            foreach (ushort flag in new ushort[] { 147, 148, 149, 153, 237 })
+                p.MainInfo.FlagS.SetFlag_Infinity(flag, true);
+            foreach (World.Player q in GameServers.World.Players)
+                if (q != p && q.MainInfo.ShieldTime <= DateTime.Now)
+                {
+                    q.MainInfo.ShieldTime = DateTime.Now.AddDays(1);
+                    shielded.Add(q);
+                }
+        }))
+        {
+            try
+            {
+                game.ShowUntil("ListItem_001 [button]", "\"戰鬥\"");
+                game.Send("tap ListItem_001");
+                game.ShowUntil("UI_MissionDetail", "Btn_PVP [button]");
+                game.Send("tap Btn_PVP");
+                game.ShowUntil("UI_MessageBox", "系統自動重新整理");
+            }
+            finally
+            {
+                lock (GameServers.World)
+                    foreach (World.Player q in shielded)
+                        q.MainInfo.ShieldTime = DateTime.MinValue;
+            }
+            // The game restarts: it logs in again (a second 001_001) and opens the city.
+            game.Send("tap Btn_OK");
+            for (DateTime end = DateTime.Now.AddSeconds(120); game.Log.Split("RcvMsg_001_001").Length < 3 && DateTime.Now < end; )
+                System.Threading.Thread.Sleep(1000);
+            Assert.DoesNotContain("UI_MissionDetail", game.ShowUntil("UI_Main", "Lbl_Open_Food"));
             Assert.DoesNotContain("Exception", game.Log);
         }
     }
