@@ -249,14 +249,14 @@ public class TutorialTests
                 pl.MainInfo.FlagS.SetFlag_Infinity(flag, true);
         }))
         {
-            game.Send("tap ListItem_001");
-            game.ShowUntil("UI_MissionDetail", "Lbl_Info_1 \"Message 10.\"");
-            game.Send("tap Sprite_BG_1\nwait 2\ntap Btn_Back");
-            game.ShowUntil("UI_Main", "Lbl_ListItem_1 \"戰鬥\"");
-            game.Send("tap ListItem_001");
-            game.ShowUntil("UI_MissionDetail", "UI_Beginer");
-            game.Send("tap Sprite_BG_1\nwait 2\ntap Btn_Back");
-            game.ShowUntil("UI_Main", "Lbl_ListItem_1 \"戰鬥\"");
+            // Step 18's panel ("Message 10."), then step 30's, each at an opening of the mission map.
+            foreach (string panel in new[] { "Lbl_Info_1 \"Message 10.\"", "UI_Beginer" })
+            {
+                game.Send("tap ListItem_001");
+                game.ShowUntil("UI_MissionDetail", panel);
+                game.Send("tap Sprite_BG_1\nwait 2\ntap Btn_Back");
+                game.ShowUntil("UI_Main", "Lbl_ListItem_1 \"戰鬥\"");
+            }
             game.Send("tap ListItem_001");
             Assert.DoesNotContain("UI_Beginer", game.ShowUntil("UI_MissionDetail", "MissionObj000 [button]"));
             lock (GameServers.World)
