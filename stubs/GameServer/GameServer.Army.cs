@@ -647,7 +647,7 @@ public partial class GameServer
         int lv = m.DragonSkillLv;
         int dragon = lv <= 1 ? 1 : (lv - 1) / parm.N1 + 1;
         int stone = Math.Max(1, (int)(parm.N2 + Math.Pow(lv, 3) * (parm.N3 / 100f)));
-        int gold = kind == 2 ? MetalGold(m, stone) : 0;
+        int gold = kind == 2 ? ResourceGold(m, stone, false) : 0;
         byte result = lv >= 30 * parm.N1 || kind < 1 || kind > 2 ? (byte)1 : dragon > DragonLv(m) ? (byte)2 : (kind == 1 ? m.Stone < stone : m.Gold < gold) ? (byte)3 : (byte)0;
         ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(result);
@@ -926,9 +926,7 @@ public partial class GameServer
             seconds += lv.traintime * t.Num;
             back.Add(t);
         }
-        byte castle = CastleLv(m);
-        float percent = food / (float)_World.Levels[castle].foodmax * 100;
-        int gold = SecondToMoney(seconds) + Math.Max(_World.SaleResources[castle].FoodFull * (int)Math.Ceiling(percent) / 100, 1);
+        int gold = SecondToMoney(seconds) + ResourceGold(m, food, true);
         if (m.Gold < gold)
         {
             Fail(c, 3, 28, string.Format("{0} gold needed, the player has {1}", gold, m.Gold));

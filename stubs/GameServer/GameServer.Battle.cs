@@ -475,9 +475,8 @@ public partial class GameServer
         RParm cost = _World.Parm(219);
         int pct = Math.Min(cost.N1 + cost.N2 * count, cost.N3);
         LevelData lv = _World.Levels[CastleLv(m)];
-        SaleResourceData price = _World.SaleResources[CastleLv(m)];
-        int room = costType == 0 ? lv.foodmax : lv.stonemax, need = (int)(room * (pct / 100.0f)), held = costType == 0 ? m.Food : m.Stone;
-        int gems = bomb || held >= need ? 0 : Math.Max((costType == 0 ? price.FoodFull : price.MetalFull) * (int)Math.Ceiling((need - held) / (float)room * 100) / 100, 1);
+        int need = (int)((costType == 0 ? lv.foodmax : lv.stonemax) * (pct / 100.0f)), held = costType == 0 ? m.Food : m.Stone;
+        int gems = bomb || held >= need ? 0 : ResourceGold(m, need - held, costType == 0);
         if (m.Gold < gems)
             return false;
         m.Gold -= gems;

@@ -352,7 +352,7 @@ public partial class GameServer
             Fail(c, 5, 11, "no such building, at its top level or upgrading");
             return;
         }
-        gold = MetalGold(m, stone) + (seconds <= 0 ? 0 : (int)Math.Ceiling(seconds * SaleMoneyRate()));
+        gold = ResourceGold(m, stone, false) + (seconds <= 0 ? 0 : (int)Math.Ceiling(seconds * SaleMoneyRate()));
         if (m.Gold < gold || DragonLv(m) < dragonLv)
         {
             Fail(c, 5, 11, string.Format("gold {0} of {1}, dragon lair {2} of {3}", m.Gold, gold, DragonLv(m), dragonLv));
@@ -403,14 +403,15 @@ public partial class GameServer
     /// </summary>
     int MissingStoneGold(RNet_MainInfo m, int need)
     {
-        return need <= m.Stone ? 0 : MetalGold(m, need - m.Stone);
+        return need <= m.Stone ? 0 : ResourceGold(m, need - m.Stone, false);
     }
 
-    int MetalGold(RNet_MainInfo m, int metal)
+    /// <summary>The gems for an amount of food (FoodFull, the food store) or stone (MetalFull, the stone store), priced so.</summary>
+    int ResourceGold(RNet_MainInfo m, int amount, bool food)
     {
         byte lv = CastleLv(m);
-        float percent = metal / (float)_World.Levels[lv].stonemax * 100;
-        return Math.Max(_World.SaleResources[lv].MetalFull * (int)Math.Ceiling(percent) / 100, 1);
+        float percent = amount / (float)(food ? _World.Levels[lv].foodmax : _World.Levels[lv].stonemax) * 100;
+        return Math.Max((food ? _World.SaleResources[lv].FoodFull : _World.SaleResources[lv].MetalFull) * (int)Math.Ceiling(percent) / 100, 1);
     }
 
     float SaleMoneyRate()

@@ -528,8 +528,8 @@ public partial class GameServer
         LevelData level = _World.Levels[CastleLv(m)];
         int ore = row.StuffID7 == 20006 ? (int)(level.stonemax * (row.StuffCount7 / 100f)) : row.StuffID7 == 20002 ? row.StuffCount7 : 0;
         int gems = 0;
-        if (kind == 2 && ore > m.Stone)
-            gems = Math.Max(_World.SaleResources[CastleLv(m)].MetalFull * (int)Math.Ceiling((ore - m.Stone) / (float)level.stonemax * 100) / 100, 1);
+        if (kind == 2)
+            gems = MissingStoneGold(m, ore);
         for (int i = 0; i < ids.Length; i++)
         {
             if (ids[i] != 0 && ItemCount(m, ids[i]) < counts[i])
