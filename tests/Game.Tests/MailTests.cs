@@ -44,7 +44,7 @@ public class MailTests
             // The server mail's claim button reads the view's caption (the message's reads 確認).
             game.ShowUntil("MessageBtnLabel \"領取\"", "MessageBtnLabel \"確認\"");
             game.Send("tap Mail000/MessageContent/MessageBtn");
-            game.ShowUntil("RubyNumber \"150\"", "FoodNumber \"2300\"", "StoneNumber \"2400\"", "Lbl_Treasure \"+50\"");
+            game.ShowUntil("RubyNumber \"150\"", "FoodNumber \"2300\"", "StoneNumber \"2400\"", "Lbl_Treasure \"+300\"", "Sprite_Treasure SALE006", "Lbl_Treasure \"+400\"", "Sprite_Treasure SALE009", "Lbl_Treasure \"+50\"");
             lock (world)
             {
                 Assert.Equal(150, p.MainInfo.Gold);
