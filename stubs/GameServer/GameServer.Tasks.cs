@@ -66,7 +66,8 @@ public partial class GameServer
     /// <summary>
     /// A task's reward (SendMsg_004_007: the task id) -> RcvMsg_004_007: RNet_StruggleReward, the food
     /// and stone totals after Item1count's and Item2count's share of the castle's room, as UI_Task shows
-    /// them, and Item3 as a treasure in a chest (kind 1). 1 for an unknown task, 2 when it is claimed
+    /// them; its treasures the food and ore gained (item 20001 kind 2, 20002 kind 3, as the mailbox builds
+    /// them), then Item3 (kind 1), the third the client tags. 1 for an unknown task, 2 when it is claimed
     /// already, 3 when its flag isn't reached.
     /// </summary>
     void Rcv_004_007(Connection c, ByteArrayBuffer msg)
@@ -96,14 +97,17 @@ public partial class GameServer
         if (id != 10 && _World.Tasks.ContainsKey(10))
             _World.AddProgress(p, _World.Tasks[10].FlagID, 1);
         LevelData level = _World.Levels[CastleLv(p.MainInfo)];
+        int food = p.MainInfo.Food, stone = p.MainInfo.Stone;
         p.MainInfo.Food = Math.Max(p.MainInfo.Food, Math.Min(p.MainInfo.Food + level.foodmax * row.Item1count / 100, level.foodmax));
         p.MainInfo.Stone = Math.Max(p.MainInfo.Stone, Math.Min(p.MainInfo.Stone + level.stonemax * row.Item2count / 100, level.stonemax));
         RNet_StruggleReward reward = new RNet_StruggleReward();
-        reward.TreasureS = new RNet_Reward_Treasure[0];
+        reward.TreasureS = new RNet_Reward_Treasure[row.Item3 != 0 && row.Item3count != 0 ? 3 : 2];
+        reward.TreasureS[0] = new RNet_Reward_Treasure { ChestKind = 2, Kind = 2, ID = 20001, Num = p.MainInfo.Food - food };
+        reward.TreasureS[1] = new RNet_Reward_Treasure { ChestKind = 2, Kind = 3, ID = 20002, Num = p.MainInfo.Stone - stone };
         if (row.Item3 != 0 && row.Item3count != 0)
         {
             _World.AddItem(p, row.Item3, row.Item3count);
-            reward.TreasureS = new RNet_Reward_Treasure[] { new RNet_Reward_Treasure { ChestKind = 1, Kind = 1, ID = row.Item3, Num = row.Item3count } };
+            reward.TreasureS[2] = new RNet_Reward_Treasure { ChestKind = 1, Kind = 1, ID = row.Item3, Num = row.Item3count };
         }
         reward.Food = p.MainInfo.Food;
         reward.Stone = p.MainInfo.Stone;

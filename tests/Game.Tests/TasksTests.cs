@@ -53,7 +53,7 @@ public class TasksTests
             // The daily tab: task 10 first, then every daily task; a task's food is its share of the castle's food room.
             game.ShowUntil("UI_Task", "TaskTitle \"Daily tasks\"", "TaskTitle \"Win a battle\"", "TaskTitle \"Train troops\"", "TaskFoodNumber \"50\"", "OK [button]");
             game.Send("tap OK");
-            game.ShowUntil("Lbl_Open_Food \"2050\"", "(1/3)");
+            game.ShowUntil("Lbl_Open_Food \"2050\"", "(1/3)", "Lbl_Treasure \"+50\"", "Sprite_Treasure SALE006");
         }
         lock (GameServers.World)
         {
