@@ -1,5 +1,5 @@
-// Stands in for the game server's achievements and tasks: an achievement's reward (035_001), the main
-// screen's news (035_002) and a task's reward (004_007), checked against the player's progress as
+// Stands in for the game server's achievements and tasks: an achievement's reward (035_001), the rating
+// prompt's choice (035_002) and a task's reward (004_007), checked against the player's progress as
 // achieve.dat and Tasks.dat count it (player and dragon levels, the world's progress flags).
 using System;
 using LanmeLor.Memory;
@@ -50,13 +50,16 @@ public partial class GameServer
     }
 
     /// <summary>
-    /// The main screen's news has been seen (SendMsg_035_002: 0 castle, 1 farm, 2 mine) ->
-    /// RcvMsg_035_002: result, then the kind.
+    /// The rating prompt's choice (SendMsg_035_002 from UI_Beginer.CloseFeedBack: 0 close, 1 later, 2 rate)
+    /// -> RcvMsg_035_002: result, then the kind. The world keeps the flag the client set for it (62, 61, 49),
+    /// so the next login's main info carries it.
     /// </summary>
     void Rcv_035_002(Connection c, ByteArrayBuffer msg)
     {
         byte kind = msg.ReadByte();
-        Log(c, string.Format("in  (35,2) news kind {0}{1}", kind, PlayerText(c)));
+        Log(c, string.Format("in  (35,2) rating prompt kind {0}{1}", kind, PlayerText(c)));
+        if (kind <= 2)
+            c.Player.MainInfo.FlagS.SetFlag_Infinity(new ushort[] { 62, 61, 49 }[kind], true);
         ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(kind <= 2 ? (byte)0 : (byte)1);
         reply.WriteByte(kind);

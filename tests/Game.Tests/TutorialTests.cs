@@ -24,12 +24,14 @@ public class TutorialTests
     /// (mails 80 and 81), the task entry and the one-time tab step 98 points at (flag 152); the
     /// general steps: 111 ("..."), the general button, 113 (the general), 114 (to the attack team,
     /// flag 268), 115, 116 (back), then 141 (the war entry, flag 351). Back from the mission map
-    /// the city is free: the game's own feedback prompt for the battles won, put off, then no
-    /// tutorial panel. The world keeps what each stretch did.
+    /// the city is free: the game's own feedback prompt for the battles won, put off (035_002 kind 1,
+    /// flag 61), then no tutorial panel. The world keeps what each stretch did; the next login shows
+    /// no prompt.
     /// </summary>
     [Fact]
     public void ANewPlayerFollowsTheTutorialFromTheOpeningToTheFreeCity()
     {
+        string folder;
         using (PlayerSession game = new PlayerSession())
         {
             game.ShowUntil("Btn_LoginFast [button]");
@@ -223,12 +225,21 @@ public class TutorialTests
             Assert.DoesNotContain("UI_Beginer", city);
             lock (GameServers.World)
             {
-                foreach (ushort flag in new ushort[] { 237, 238, 152, 268, 351 })
+                foreach (ushort flag in new ushort[] { 237, 238, 152, 268, 351, 61 })
                     Assert.True(player.MainInfo.FlagS.GetFlag_Infinity(flag), "flag " + flag);
                 Assert.False(player.MainInfo.FlagS.GetFlag_Infinity(153));
                 Assert.Equal(1, player.MainInfo.GeneralBag.AtkGeneral[0]);
             }
             Assert.DoesNotContain("Exception", game.Log);
+            folder = game.Persistent;
+        }
+        using (PlayerSession game = new PlayerSession(folder))
+        {
+            game.ShowUntil("Btn_LoginGen [button]");
+            game.Send("tap Btn_LoginGen");
+            game.ShowUntil("UI_Main", "Lbl_Open_Food");
+            game.Send("wait 3");
+            Assert.DoesNotContain("Btn_feedBack_NoThankQ", game.ShowUntil("Lbl_ListItem_0 \"建設\"", "Btn_Mail [button]"));
         }
     }
 
