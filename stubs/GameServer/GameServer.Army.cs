@@ -25,7 +25,7 @@ public partial class GameServer
     {
         if (seconds <= 0)
             return 0;
-        return (int)Math.Ceiling(seconds * (float)_World.TimeMoney.Money / _World.TimeMoney.UnitTime);
+        return (int)Math.Ceiling(seconds * SaleMoneyRate());
     }
 
     /// <summary>Kind 1 pays stone alone; kind 2 pays the stone missing in gold (MissingStoneGold).</summary>

@@ -232,7 +232,7 @@ public class ArmyTests
         }
     }
 
-    /// <summary>A mission won by three swordsmen sent at its dragon; the count offers them back.</summary>
+    /// <summary>A mission won by twelve swordsmen sent at its dragon; the count offers them back for the gold the player has.</summary>
     [Fact]
     public void RecoveringTheTroopsABattleLostBuysThemBack()
     {
@@ -243,6 +243,10 @@ public class ArmyTests
                 pl.MainInfo.FlagS.SetFlag_Infinity(flag, true);
             // The battle list holds troops 5 and 20 only, as this test counts them.
             pl.MainInfo.TroopS.Quant[2] = pl.MainInfo.TroopS.Quant[12] = 0;
+            pl.MainInfo.TroopS.Quant[5] = 12;
+            RNet_MainInfo m = pl.MainInfo;
+            m.Gold = 8;
+            pl.MainInfo = m;
         }))
         {
             game.ShowUntil("ListItem_001 [button]", "\"戰鬥\"");
@@ -251,19 +255,19 @@ public class ArmyTests
             game.Send("tap MissionObj000");
             game.ShowUntil("UI_BattleTime", "Lbl_EndBattle_Text \"放棄\"");
             game.Send("wait 12");
-            for (int i = 0; i < 3; i++)
-                game.Send("tap ListItem_001\nwait 2");
+            for (int i = 0; i < 12; i++)
+                game.Send("tap ListItem_001\nwait 1");
             game.ShowUntil("UI_BattleCount", "Lbl_Result \"勝利\"");
             // The first tap ends the count's playback, the second offers the troops back.
             game.Send("wait 3\ntap SSprite_BG\nwait 3\ntap SSprite_BG");
-            // Three lv 1 swordsmen: SecondToMoney(3 x 30 s) plus sale.dat's food share.
-            game.ShowUntil("UI_RecoverTroop", "Lbl_Troops \"X3\"", "Lbl_Money \"3\"");
+            // Twelve lv 1 swordsmen: SecondToMoney(12 x 30 s), 7 at the float 1/60 a second, plus sale.dat's food share.
+            game.ShowUntil("UI_RecoverTroop", "Lbl_Troops \"X12\"", "Lbl_Money \"8\"");
             game.Send("tap Btn_Get");
-            game.ShowUntil("UI_MissionDetail", "Lbl_TroopCamp \"24/42\"");
+            game.ShowUntil("UI_MissionDetail", "Lbl_TroopCamp \"16/42\"");
             lock (GameServers.World)
             {
-                Assert.Equal(20, p.MainInfo.TroopS.Quant[5]);
-                Assert.Equal(97, p.MainInfo.Gold);
+                Assert.Equal(12, p.MainInfo.TroopS.Quant[5]);
+                Assert.Equal(0, p.MainInfo.Gold);
             }
         }
     }
