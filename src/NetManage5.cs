@@ -270,6 +270,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
             {
                 Main.UIManager.ShowGameUI(19);
             }
+            Main.UIManager.UIMailBox.UpdateContent();
 
             // A pending request from chat to view the alliance tab is honored once the mailbox
             // exists, and then cleared so it does not fire again.

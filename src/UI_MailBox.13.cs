@@ -12,6 +12,7 @@ public partial class UI_MailBox : UIBase
         UIButtonDelegate tab = Sender as UIButtonDelegate;
         if (tab == null)
             return;
+        _currentTab = null;
         Tab_OnClick(tab.Tag);
     }
 
@@ -48,8 +49,9 @@ public partial class UI_MailBox : UIBase
             }
         }
 
-        // Loading a tab updates its content, and the alliance content selects its tab again
-        // (UI_MailBox.7): only a change of tab loads it.
+        // A tap clears the tab shown (above), so it loads its tab even when shown; a selection
+        // from code, as the alliance content's own while it loads (UI_MailBox.7), loads only a
+        // change of tab.
         var before = _currentTab;
         switch (type)
         {

@@ -155,7 +155,7 @@ public partial class UI_MailBox : UIBase {
                 _content.FixAllianceDragPanelBug(lastIndex);
                 _content.AllianceMailGrid.Reposition();
 
-                _content.Tab_OnClick(_content.Tab5_AllianceDelegate, null);
+                _content.Tab_OnClick(_content.Tab5_AllianceDelegate.Tag);
 
                 // SelectIndex is 1-based, and 1..6 means a research item is chosen. The ID,
                 // CastleLv and Num arrays are read at SelectIndex-1, so a value of 0 or above 6

@@ -130,6 +130,9 @@ public class PvpTests
             game.ShowUntil("UI_MissionDetail", "Btn_Back [button]");
             game.Send("tap Btn_Back");
             game.ShowUntil("UI_Main", "Lbl_Open_Food \"3485\"", "Lbl_Open_Stone \"3200\"");
+            // The home bar's mail opens on the attack tab, the raid listed.
+            game.Send("tap Btn_Mail");
+            game.ShowUntil("UI_MailBox", "BattleEnemyName \"" + rival.Info.GameName + "\"");
             lock (GameServers.World)
             {
                 Assert.Equal(1985 + 1500, player.MainInfo.Food);
