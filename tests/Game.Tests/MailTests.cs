@@ -80,6 +80,8 @@ public class MailTests
             World world = GameServers.World;
             lock (world)
                 world.SendMail(p, "Stones for you", null, "GM", 20002, 500);
+            // The home bar counts the mail once its 013_010 reply is read; a tap while the game waits for it is dropped.
+            game.ShowUntil("Lable_NewMail \"3\"");
             OpenMessages(game);
             game.ShowUntil("MessageLabel \"Stones for you\"");
             lock (world)
