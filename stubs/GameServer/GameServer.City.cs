@@ -223,7 +223,7 @@ public partial class GameServer
             return;
         }
         int seconds = (int)(m.Map.LvUpInfoS[slot].EndTime - DateTime.Now).TotalSeconds;
-        int gold = seconds <= 0 ? 0 : (int)Math.Ceiling(seconds * (SaleMoneyRate()));
+        int gold = SecondToMoney(seconds);
         if (m.Gold < gold)
         {
             Fail(c, 5, 4, string.Format("gold {0} of {1}", m.Gold, gold));
@@ -352,7 +352,7 @@ public partial class GameServer
             Fail(c, 5, 11, "no such building, at its top level or upgrading");
             return;
         }
-        gold = ResourceGold(m, stone, false) + (seconds <= 0 ? 0 : (int)Math.Ceiling(seconds * SaleMoneyRate()));
+        gold = ResourceGold(m, stone, false) + SecondToMoney(seconds);
         if (m.Gold < gold || DragonLv(m) < dragonLv)
         {
             Fail(c, 5, 11, string.Format("gold {0} of {1}, dragon lair {2} of {3}", m.Gold, gold, DragonLv(m), dragonLv));
