@@ -104,10 +104,11 @@ public partial class GameServer
         p.MainInfo.Food = Math.Max(p.MainInfo.Food, Math.Min(p.MainInfo.Food + level.foodmax * row.Item1count / 100, level.foodmax));
         p.MainInfo.Stone = Math.Max(p.MainInfo.Stone, Math.Min(p.MainInfo.Stone + level.stonemax * row.Item2count / 100, level.stonemax));
         RNet_StruggleReward reward = new RNet_StruggleReward();
-        reward.TreasureS = new RNet_Reward_Treasure[row.Item3 != 0 && row.Item3count != 0 ? 3 : 2];
+        bool item = row.Item3 != 0 && row.Item3count != 0;
+        reward.TreasureS = new RNet_Reward_Treasure[item ? 3 : 2];
         reward.TreasureS[0] = new RNet_Reward_Treasure { ChestKind = 2, Kind = 2, ID = 20001, Num = p.MainInfo.Food - food };
         reward.TreasureS[1] = new RNet_Reward_Treasure { ChestKind = 2, Kind = 3, ID = 20002, Num = p.MainInfo.Stone - stone };
-        if (row.Item3 != 0 && row.Item3count != 0)
+        if (item)
         {
             _World.AddItem(p, row.Item3, row.Item3count);
             reward.TreasureS[2] = new RNet_Reward_Treasure { ChestKind = 1, Kind = 1, ID = row.Item3, Num = row.Item3count };
