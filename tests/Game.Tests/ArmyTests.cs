@@ -80,9 +80,7 @@ public class ArmyTests
         {
             PastTutorial(pl);
             SetDragonLv(pl, 5);
-            RNet_MainInfo m = pl.MainInfo;
-            m.Gold = 0;
-            pl.MainInfo = m;
+            pl.MainInfo.Gold = 0;
         }))
         {
             game.Send("tap ListItem_002");
@@ -244,9 +242,7 @@ public class ArmyTests
             // The battle list holds troops 5 and 20 only, as this test counts them.
             pl.MainInfo.TroopS.Quant[2] = pl.MainInfo.TroopS.Quant[12] = 0;
             pl.MainInfo.TroopS.Quant[5] = 12;
-            RNet_MainInfo m = pl.MainInfo;
-            m.Gold = 8;
-            pl.MainInfo = m;
+            pl.MainInfo.Gold = 8;
         }))
         {
             game.ShowUntil("ListItem_001 [button]", "\"戰鬥\"");
