@@ -51,9 +51,14 @@ public class TasksTests
         {
             game.Send("tap ListItem_003");
             // The daily tab: task 10 first, then every daily task; a task's food is its share of the castle's food room.
-            game.ShowUntil("UI_Task", "TaskTitle \"Daily tasks\"", "TaskTitle \"Win a battle\"", "TaskTitle \"Train troops\"", "TaskFoodNumber \"50\"", "OK [button]");
+            string tasks = game.ShowUntil("UI_Task", "TaskTitle \"Daily tasks\"", "TaskTitle \"Win a battle\"", "TaskTitle \"Train troops\"", "TaskFoodNumber \"50\"", "OK [button]");
+            // No task is claimed yet: no row shows "完成" (done), not even the one with OK.
+            Assert.DoesNotContain("TaskCompleteLable \"完成\"", tasks);
             game.Send("tap OK");
-            game.ShowUntil("Lbl_Open_Food \"2050\"", "(1/3)", "Lbl_Treasure \"+50\"", "Sprite_Treasure SALE006");
+            tasks = game.ShowUntil("Lbl_Open_Food \"2050\"", "(1/3)", "Lbl_Treasure \"+50\"", "Sprite_Treasure SALE006", "TaskCompleteLable \"完成\"");
+            // The claimed task's row alone shows it.
+            foreach (string row in tasks.Split("TAskUnit_"))
+                Assert.Equal(row.Contains("TaskTitle \"Win a battle\""), row.Contains("TaskCompleteLable \"完成\""));
         }
         lock (GameServers.World)
         {
