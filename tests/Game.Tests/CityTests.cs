@@ -169,6 +169,7 @@ public class CityTests
             PastTheTutorial(pl, 3000, 100);
             for (int id = 1; id <= 10; id++)
                 pl.MainInfo.Tech_Tree.SetOpen(id, true);
+            pl.MainInfo.Gold = 40;
         }))
         {
             UpgradeTheMine(game);
@@ -190,6 +191,19 @@ public class CityTests
                 Assert.Equal(0, p.MainInfo.Stone);
                 Assert.Equal(gold - price, p.MainInfo.Gold);
             }
+            // The castle's next level lacks 6000 stone, 42 gems, more than the player has left: the plain box
+            // that says so keeps no price or stone of the offer (Setup hides Btn_Boost and the stone's row).
+            game.Send("tap Ground 10 10");
+            game.ShowUntil("UI_Hint", "Sprite_BG_Delegate [button]");
+            game.Send("tap Btn_L");
+            game.ShowUntil("UI_LvupDetail", "Lbl_Stone \"6000\"");
+            game.Send("tap Btn_OK");
+            game.ShowUntil("UI_MessageBox", CONSTSTRING.UPGRADEMODE_ERROR_DIAMONDS, "Btn_Boost_Num \"42\"", "SSprite_BuyStoneIcon ICON_009");
+            game.Send("tap Btn_Boost");
+            screen = game.ShowUntil("Lbl_Message \"" + CONSTSTRING.UI_HINT_UPGRADECLICK_006 + "\"");
+            Assert.DoesNotContain("Btn_Boost_Num", screen);
+            Assert.DoesNotContain("SSprite_BuyStoneIcon", screen);
+            game.Send("tap SSprite_BG");
             // The castle's guards (5.5): its first slot opens the troop list (the troops open in the
             // tech tree); troop 1 is picked and sent when the hint closes.
             game.Send("tap Ground 10 10");
