@@ -327,6 +327,10 @@ public class MainSceneManager : IGameReStart
         Main.SceneManager.LoadMainCity();
         UpdateCollectTalk();
 
+        // A battle's info closes as the city opens (the mission field closes it too), and the chat that a
+        // menu list of no style closed (a replay's) comes back with that list and the home bar, before the main screen.
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_BATTLE_INFO);
+        Main.UIManager.ShowGameUI((int)UI_NUM.UI_CHAT, true, false);
         Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true, false);
         // The city's menu list opens on its main list (a list with no style closes itself).
         UI_MenuList.SetUIStyle((int)UI_MenuList.StyleSet.Default);

@@ -246,6 +246,10 @@ public class PvpTests
             game.Send("tap BattleReplay");
             // The battle plays again from its record, up to the attacker's giving up, and its count shows.
             game.ShowUntil("UI_ReplayCount", "Lbl_AtkName \"" + player.Info.GameName + "\"", "Lbl_DefName \"" + rival.Info.GameName + "\"");
+            // Then back in the city by itself, as after a live battle: the battle's info closed, the chat there.
+            string city = game.ShowUntil("UI_MenuList", "UI_MailShop", "UI_Main");
+            Assert.DoesNotContain("UI_BattleInfo", city);
+            Assert.Contains("UI_Chat", city);
             Assert.DoesNotContain("Exception", game.Log);
         }
     }
