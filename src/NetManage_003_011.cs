@@ -29,6 +29,11 @@ public partial class NetManage : MobileNetBase, IGameReStart
                     Main.UIManager.UIRetrieve.GoldRefund = msg.ReadInt();
                     Main.UIManager.UIRetrieve.FoodRefund = msg.ReadInt();
                     Main.UIManager.UIRetrieve.RankRefund = msg.ReadInt();
+                    // The losses taken, the raids won on this player are no longer new, as the
+                    // server keeps them: the loss message names none of them again.
+                    foreach (RDBBattleRecord record in Main.SaveData.Mail.RevengeRecord)
+                        if (record.Def_ID == Main.SaveData.PlayerID && record.AtkIsWin)
+                            record.IsNew = false;
 
                     //開轉動畫...回傳
                     Main.UIManager.UIRetrieve.StartRotate();

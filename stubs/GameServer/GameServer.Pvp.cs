@@ -632,8 +632,9 @@ public partial class GameServer
     /// Retrieving raid losses (UI_Retrieve, SendMsg_003_011: 1 draw the tier, 2 take it) ->
     /// RcvMsg_003_011: 1 and the tier drawn (1 copper, 2 silver, 3 gold), or 2 and the new stone,
     /// food and points totals, as UI_Retrieve.CalcRes reckons the tier's share (parameters 12, 11,
-    /// 13) of the losses kept in parameter 8's flags, which then clear. 1 when nothing was lost or
-    /// no tier was drawn.
+    /// 13) of the losses kept in parameter 8's flags, which then clear, and the raids won on the
+    /// player are no longer new (UI_PvP_LoseMessage, which leads here, names none of them at the
+    /// next login or mailbox). 1 when nothing was lost or no tier was drawn.
     /// </summary>
     void Rcv_003_011(Connection c, ByteArrayBuffer msg)
     {
@@ -669,6 +670,9 @@ public partial class GameServer
                 _World.AddProgress(c.Player, (ushort)lost[i + 1], -loss[i]);
         }
         _World.RetrieveTiers.Remove(c.Player.ID);
+        foreach (RDBBattleRecord r in c.Player.MainInfo.Mail.RevengeRecord)
+            if (r.Def_ID == c.Player.ID && r.AtkIsWin)
+                r.IsNew = false;
         RNet_MainInfo m = c.Player.MainInfo;
         m.Stone += back[0];
         m.Food += back[1];

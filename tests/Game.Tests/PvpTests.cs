@@ -296,11 +296,26 @@ public class PvpTests
                 Assert.Equal(player.MainInfo.Food - 1000, 2 * (player.MainInfo.Stone - 1000));
                 Assert.Equal(0, GameServers.World.Progress(player, 20062));
                 Assert.Contains("Lbl_Food \"+" + (player.MainInfo.Food - 1000) + "\"", screen);
+                // The raid is no longer new.
+                Assert.False(player.MainInfo.Mail.RevengeRecord[0].IsNew);
             }
             // Closed, the city shows the food given back.
             game.Send("tap SSprite_BBG");
             game.ShowUntil("UI_Main", "Lbl_Open_Food \"" + player.MainInfo.Food + "\"", "Lbl_Open_Stone \"" + player.MainInfo.Stone + "\"");
+            // The war map and back, in the same session: the city opens with no loss message.
+            game.Send("tap ListItem_001");
+            game.ShowUntil("UI_MissionDetail", "Btn_Back [button]");
+            game.Send("tap Btn_Back\nwait 3");
+            Assert.DoesNotContain("UI_PvP_LoseMessage", game.ShowUntil("UI_Main", "Lbl_Open_Food"));
             Assert.DoesNotContain("Exception", game.Log);
+        }
+        // The next login opens the city with no loss message and no restart box.
+        using (PlayerSession game = LogIn(player))
+        {
+            game.Send("wait 3");
+            string screen = game.ShowUntil("UI_Main", "Lbl_Open_Food");
+            Assert.DoesNotContain("UI_PvP_LoseMessage", screen);
+            Assert.DoesNotContain("系統自動重新整理", screen);
         }
     }
 }
