@@ -426,8 +426,9 @@ public static partial class GlobalFunction
     public static bool CheckIsSkill(ushort SkillID)
     {
         // Each skill family is a contiguous enum range, so these checks depend on the SKILL enum
-        // order staying the same.
-        if (SkillID >= (ushort)1 && SkillID <= (ushort)299)
+        // order staying the same. Skills start past the troops' NPC ids (1-100, CheckCanSendTroop),
+        // since a replay node holds either in one field.
+        if (SkillID >= (ushort)101 && SkillID <= (ushort)299)
         {
             return true;
         }

@@ -406,6 +406,8 @@ public partial class GameServer
             Chg_Stone = stone,
             Dec_Food = food,
             Dec_Stone = stone,
+            // The replay sends up to this many troops (FightDataManage.StartBattle): the attacker's cap, as its client clamps it.
+            Max_TroopAttack = Math.Min(atk.MainInfo.TroopS.Max_TroopAttack, _World.Parm(1).N2),
             MapRoleID = raid.MapRoleID,
             AtkPvpEqiInfoAy = new RNet_PvpEqiInfo[0],
             DefPvpEqiInfoAy = new RNet_PvpEqiInfo[0],

@@ -244,8 +244,11 @@ public class PvpTests
             game.Send("tap Tab1_RevengeRecord");
             game.ShowUntil("BattleEnemyName \"" + player.Info.GameName + "\"");
             game.Send("tap BattleReplay");
-            // The battle plays again from its record, up to the attacker's giving up, and its count shows.
+            // The battle plays again from its record: the troop goes out again (its node is no dragon skill, which
+            // would spend magic bottles), up to the attacker's giving up, and its count shows.
+            game.ShowUntil("UI_BattleTime", "Lbl_ALive \"1\"");
             game.ShowUntil("UI_ReplayCount", "Lbl_AtkName \"" + player.Info.GameName + "\"", "Lbl_DefName \"" + rival.Info.GameName + "\"");
+            Assert.DoesNotContain("水瓶不足", game.Log);
             Assert.DoesNotContain("Exception", game.Log);
         }
     }
