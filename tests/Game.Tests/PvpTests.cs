@@ -244,12 +244,15 @@ public class PvpTests
             game.Send("tap Tab1_RevengeRecord");
             game.ShowUntil("BattleEnemyName \"" + player.Info.GameName + "\"");
             game.Send("tap BattleReplay");
-            // The battle plays again from its record, up to the attacker's giving up, and its count shows.
+            // The battle plays again from its record: the troop goes out again (its node is no dragon skill, which
+            // would spend magic bottles), up to the attacker's giving up, and its count shows.
+            game.ShowUntil("UI_BattleTime", "Lbl_ALive \"1\"");
             game.ShowUntil("UI_ReplayCount", "Lbl_AtkName \"" + player.Info.GameName + "\"", "Lbl_DefName \"" + rival.Info.GameName + "\"");
             // Then back in the city by itself, as after a live battle: the battle's info closed, the chat there.
             string city = game.ShowUntil("UI_MenuList", "UI_MailShop", "UI_Main");
             Assert.DoesNotContain("UI_BattleInfo", city);
             Assert.Contains("UI_Chat", city);
+            Assert.DoesNotContain("水瓶不足", game.Log);
             Assert.DoesNotContain("Exception", game.Log);
         }
     }
