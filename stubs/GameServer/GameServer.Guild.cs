@@ -660,7 +660,7 @@ public partial class GameServer
     /// The attempt counts (RDBGuildMember.StoryChallengeLimit), the troops sent leave the camp, the
     /// stage keeps its survive percent and the record is kept; a win clears the stage, adds
     /// guildmap.dat's food, stone and gold and the field's defence points to the guild's story
-    /// points and gives the member the stage's treasure (017_035); the replay is kept for 017_033. The reply: RNet_Reward (the totals), the camp's fullness, no troop rows, the troops
+    /// points and gives the member the stage's treasure (017_035); the replay, with the member's troop cap that it sends up to, is kept for 017_033. The reply: RNet_Reward (the totals), the camp's fullness, no troop rows, the troops
     /// held, the magic bottles, no general's reward, the morale, the battle's counts (DefPoint the
     /// points added), the guild and the dragon soul.
     /// </summary>
@@ -717,7 +717,7 @@ public partial class GameServer
         {
             Serial = serial, NodeNum = (ushort)replay.Node.Length, Node = replay.Node, DefMap = fought.Map, Atk = PvpUser(p), Def = fought.Info,
             BattleSeed = fought.BattleSeed, AtkIsWin = result.Win, Time = result.Score_Time, Troop = result.Score_Troop, Build = result.Score_Build,
-            Star = result.Star, AtkPvpEqiInfoAy = new RNet_PvpEqiInfo[0], DefPvpEqiInfoAy = new RNet_PvpEqiInfo[0], BattleContinueData = new RNet_PvpDefMapState[0],
+            Star = result.Star, Max_TroopAttack = Math.Min(p.MainInfo.TroopS.Max_TroopAttack, _World.Parm(1).N2), AtkPvpEqiInfoAy = new RNet_PvpEqiInfo[0], DefPvpEqiInfoAy = new RNet_PvpEqiInfo[0], BattleContinueData = new RNet_PvpDefMapState[0],
             ReplayVersion = 1000000000, AtkGeneralInfo = new RNet_PvpGeneralInfo { SkillS = new ushort[4] }, DefGeneralInfo = result.DefGeneral,
         };
         g.StoryRecords.Add(new RNet_GuildStoryReplaySerial
@@ -807,7 +807,7 @@ public partial class GameServer
 
     /// <summary>
     /// A guild story record's replay (SendMsg_017_033: the record's rGuildBattleDataSerial) ->
-    /// RcvMsg_017_033: 0 and RDBReplay; 101 (the client's "no replay") when the world keeps none
+    /// RcvMsg_017_033: 0 and RDBReplay (WriteReplay); 101 (the client's "no replay") when the world keeps none
     /// under that serial.
     /// </summary>
     void Rcv_017_033(Connection c, ByteArrayBuffer msg)
@@ -823,7 +823,7 @@ public partial class GameServer
         }
         ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(0);
-        replay.Serialize(reply);
+        WriteReplay(reply, replay);
         Send(c, 17, 33, reply, string.Format("result 0, replay {0}, {1} nodes", serial.Serial, replay.NodeNum));
     }
 
