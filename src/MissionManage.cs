@@ -286,6 +286,12 @@ public class MissionManage : IGameReStart, IProgress
 		
 		Main.SoundManager.PlayMainBGM ();
 		Main.SceneManager.LoadMainCity ();
+		// The home bar, the chat and the menu list (its main list), which a replay's list of no style closed, come back
+		// with the story as with the city (screen 96, the footer a battle's end shows, is none here).
+		Main.UIManager.ShowGameUI ((int)UI_NUM.UI_CHAT, true, false);
+		UI_MenuList.SetUIStyle ((int)UI_MenuList.StyleSet.Default);
+		Main.UIManager.ShowGameUI ((int)UI_NUM.UI_MENU_LIST, true, false);
+		Main.UIManager.ShowGameUI ((int)UI_NUM.UI_MAILSHOP, true, false);
 		
 		Main.UIManager.ShowGameUI ((int)UI_NUM.UI_ALLIANCESTORY, true, false);
 	}

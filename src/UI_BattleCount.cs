@@ -389,11 +389,12 @@ public class UI_BattleCount : UIBase
     }
 
     /// <summary>
-    /// UI_PlayAgain's replay on a guild story replay: asks for the same replay again, as the guild
-    /// story screen does.
+    /// UI_PlayAgain's replay on a guild story replay: closes the count and asks for the same replay
+    /// again, as the guild story screen closes itself and asks.
     /// </summary>
     public void PlayGuildReplayAgain()
     {
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_BATTLE_COUNT);
         Main.NetManage.SendMsg_017_033(_GuildReplayData.ReplaySerial);
     }
 }
