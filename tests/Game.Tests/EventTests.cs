@@ -21,7 +21,10 @@ public class EventTests
             // A short turn of the coin wheel stops on the hero in its window: with thirty copper
             // coins the screen asks for the summon, then sets the hero to guard the city.
             game.Send("drag UI_Select 10 10");
-            game.ShowUntil("Lbl_Hero_Name \"Silver Dragon\"", "Lbl_Ribbon \"裝備中\"");
+            // The hero's own skills (hero.dat's effect_ID1/effect_ID2, effect.dat's rows of its level) and their texts.
+            game.ShowUntil("Lbl_Hero_Name \"Silver Dragon\"", "Lbl_Ribbon \"裝備中\"",
+                "Lbl_Skill_Attack_Intro \"The Silver Dragon rains frost: each enemy soldier and building takes damage for a while.\"",
+                "Lbl_Skill_Defend_Intro \"The Silver Dragon guards the city: its soldiers and buildings regain health for a while.\"");
             game.Send("tap Btn_GoIntensify");
             game.Send("tap Btn_AddSource");
             game.ShowUntil("Lbl_Intensify_Percent \"下一個等級 [00999D]5\"");
