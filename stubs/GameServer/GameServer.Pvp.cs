@@ -636,7 +636,8 @@ public partial class GameServer
     /// food and points totals, as UI_Retrieve.CalcRes reckons the tier's share (parameters 12, 11,
     /// 13) of the losses kept in parameter 8's flags, which then clear, and the raids won on the
     /// player are no longer new (UI_PvP_LoseMessage, which leads here, names none of them at the
-    /// next login or mailbox). 1 when nothing was lost or no tier was drawn.
+    /// next login or mailbox). 1 when no raid won on the player is new (UI_PvP_LoseMessage, whose
+    /// close opens the retrieve for any such raid, also one that took nothing) or no tier was drawn.
     /// </summary>
     void Rcv_003_011(Connection c, ByteArrayBuffer msg)
     {
@@ -647,7 +648,7 @@ public partial class GameServer
         RParm lost = _World.Parm(8);
         int[] loss = { _World.Progress(c.Player, (ushort)lost.N1), _World.Progress(c.Player, (ushort)lost.N2), _World.Progress(c.Player, (ushort)lost.N3) };
         ByteArrayBuffer reply = new ByteArrayBuffer();
-        if (loss[0] + loss[1] + loss[2] == 0 || (kind == 2 && tier == 0))
+        if (!Array.Exists(c.Player.MainInfo.Mail.RevengeRecord, r => r.Def_ID == c.Player.ID && r.AtkIsWin && r.IsNew) || (kind == 2 && tier == 0))
         {
             reply.WriteByte(1);
             Send(c, 3, 11, reply, "result 1, nothing to retrieve");

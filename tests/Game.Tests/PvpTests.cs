@@ -271,25 +271,42 @@ public class PvpTests
         }
     }
 
+    /// <summary>
+    /// A raid the world kept on p (as 003_006 keeps a won one) with p's stores after it: the record, the losses in
+    /// parameter 8's flags 20061 (stone) and 20062 (food); buildings upgraded (flag 10002, parameter 210's counter)
+    /// let the loss message's close open the retrieve, none the paid gift. Returns the raider.
+    /// </summary>
+    static World.Player Raided(World.Player p, int stone, int food, int lostStone, int lostFood, int upgrades)
+    {
+        World.Player raider = Rival(1);
+        foreach (ushort flag in new ushort[] { 147, 148, 149, 153, 237 })
+            p.MainInfo.FlagS.SetFlag_Infinity(flag, true);
+        p.MainInfo.Food = food;
+        p.MainInfo.Stone = stone;
+        p.MainInfo.Mail.AddRevengeRecord(new RDBBattleRecord { AtkIsWin = true, IsNew = true, Atk_ID = raider.ID, Atk_GameName = raider.Info.GameName, Def_ID = p.ID, Def_GameName = p.Info.GameName, Chg_Stone = lostStone, Chg_Food = lostFood });
+        GameServers.World.AddProgress(p, 20061, lostStone);
+        GameServers.World.AddProgress(p, 20062, lostFood);
+        GameServers.World.AddProgress(p, 10002, upgrades);
+        return raider;
+    }
+
+    /// <summary>The next login opens the city with no loss message and no restart box.</summary>
+    static void LogsInWithoutTheLossMessage(World.Player p)
+    {
+        using (PlayerSession game = LogIn(p))
+        {
+            game.Send("wait 3");
+            string screen = game.ShowUntil("UI_Main", "Lbl_Open_Food");
+            Assert.DoesNotContain("UI_PvP_LoseMessage", screen);
+            Assert.DoesNotContain("系統自動重新整理", screen);
+        }
+    }
+
     [Fact]
     public void ARaidedPlayerSeesTheRaidAtLoginAndRetrievesPartOfTheLosses()
     {
         World.Player player, raider = null;
-        using (PlayerSession game = PlayerSession.Returning(out player, p =>
-        {
-            // A raid the world kept (as 003_006 keeps a won one): the record, the losses in
-            // parameter 8's flags 20061 (stone) and 20062 (food); flag 10002 (parameter 210) lets
-            // the retrieve open rather than the paid gift.
-            raider = Rival(1);
-            foreach (ushort flag in new ushort[] { 147, 148, 149, 153, 237 })
-                p.MainInfo.FlagS.SetFlag_Infinity(flag, true);
-            p.MainInfo.Food = 1000;
-            p.MainInfo.Stone = 1000;
-            p.MainInfo.Mail.AddRevengeRecord(new RDBBattleRecord { AtkIsWin = true, IsNew = true, Atk_ID = raider.ID, Atk_GameName = raider.Info.GameName, Def_ID = p.ID, Def_GameName = p.Info.GameName });
-            GameServers.World.AddProgress(p, 20061, 1000);
-            GameServers.World.AddProgress(p, 20062, 2000);
-            GameServers.World.AddProgress(p, 10002, 1);
-        }))
+        using (PlayerSession game = PlayerSession.Returning(out player, p => raider = Raided(p, 1000, 1000, 1000, 2000, 1)))
         {
             game.ShowUntil("UI_PvP_LoseMessage", raider.Info.GameName);
             game.Send("tap Sprite_BG_1");
@@ -316,14 +333,29 @@ public class PvpTests
             Assert.DoesNotContain("UI_PvP_LoseMessage", game.ShowUntil("UI_Main", "Lbl_Open_Food"));
             Assert.DoesNotContain("Exception", game.Log);
         }
-        // The next login opens the city with no loss message and no restart box.
-        using (PlayerSession game = LogIn(player))
+        LogsInWithoutTheLossMessage(player);
+    }
+
+    /// <summary>A raid that took nothing from a player with no food and no stone, who has upgraded a building.</summary>
+    [Fact]
+    public void ARaidThatTookNothingOpensTheRetrieveAndTheGameGoesOn()
+    {
+        World.Player player, raider = null;
+        using (PlayerSession game = PlayerSession.Returning(out player, p => raider = Raided(p, 0, 0, 0, 0, 1)))
         {
-            game.Send("wait 3");
-            string screen = game.ShowUntil("UI_Main", "Lbl_Open_Food");
-            Assert.DoesNotContain("UI_PvP_LoseMessage", screen);
-            Assert.DoesNotContain("系統自動重新整理", screen);
+            game.ShowUntil("UI_PvP_LoseMessage", raider.Info.GameName);
+            game.Send("tap Sprite_BG_1");
+            Assert.DoesNotContain("系統自動重新整理", game.ShowUntil("UI_Retrieve", "Btn_C [button]"));
+            game.Send("tap Btn_C");
+            // The card gives back nothing.
+            game.ShowUntil("UI_Retrieve", "Lbl_Food \"+0\"", "Lbl_Gold \"+0\"");
+            lock (GameServers.World)
+                Assert.False(player.MainInfo.Mail.RevengeRecord[0].IsNew);
+            game.Send("tap SSprite_BBG");
+            Assert.DoesNotContain("系統自動重新整理", game.ShowUntil("UI_Main", "Lbl_Open_Food \"0\"", "Lbl_Open_Stone \"0\""));
+            Assert.DoesNotContain("Exception", game.Log);
         }
+        LogsInWithoutTheLossMessage(player);
     }
 }
 
