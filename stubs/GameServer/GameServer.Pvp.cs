@@ -686,4 +686,25 @@ public partial class GameServer
         reply.WriteInt(m.PointS);
         Send(c, 3, 11, reply, string.Format("result 0, back stone {0} food {1} points {2}", back[0], back[1], back[2]));
     }
+
+    /// <summary>
+    /// After a login's main info (Rcv_002_002), which carries the raids won on the player to
+    /// UI_PvP_LoseMessage: where the message's close leads to the paid gift (a store at its castle
+    /// level's cap, or none of parameter 210's counters), which tells the server nothing (013_002,
+    /// which would, has no caller), they are no longer new, so the next login no longer brings the
+    /// message back; the client keeps its own copy for the session. Where it leads to the retrieve
+    /// they stay new until its step 2 (Rcv_003_011).
+    /// </summary>
+    void EndPaidGiftLosses(World.Player p)
+    {
+        RNet_MainInfo m = p.MainInfo;
+        LevelData castle = _World.Levels[CastleLv(m)];
+        RParm counters = _World.Parm(210);
+        if (m.Food < castle.foodmax && m.Stone < castle.stonemax
+            && (_World.Progress(p, (ushort)counters.N1) != 0 || _World.Progress(p, (ushort)counters.N2) != 0 || _World.Progress(p, (ushort)counters.N3) != 0))
+            return;
+        foreach (RDBBattleRecord r in m.Mail.RevengeRecord)
+            if (r.Def_ID == p.ID && r.AtkIsWin)
+                r.IsNew = false;
+    }
 }

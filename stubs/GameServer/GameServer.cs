@@ -394,7 +394,8 @@ public partial class GameServer
     }
 
     /// <summary>
-    /// Main city data (SendMsg_002_002) -> RcvMsg_002_002: RNet_MainInfo.
+    /// Main city data (SendMsg_002_002) -> RcvMsg_002_002: RNet_MainInfo; then the raids whose loss
+    /// message leads to the paid gift are no longer new (EndPaidGiftLosses).
     /// </summary>
     void Rcv_002_002(Connection c, ByteArrayBuffer msg)
     {
@@ -407,6 +408,7 @@ public partial class GameServer
         reply.WriteByte(0);
         m.Serialize(reply);
         Send(c, 2, 2, reply, string.Format("result 0, lv {0} food {1} stone {2} gold {3} buildings {4}", m.Lv, m.Food, m.Stone, m.Gold, m.Map.BuildSCount));
+        EndPaidGiftLosses(c.Player);
     }
 
     /// <summary>

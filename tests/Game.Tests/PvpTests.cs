@@ -357,6 +357,24 @@ public class PvpTests
         }
         LogsInWithoutTheLossMessage(player);
     }
+
+    /// <summary>A raid on a player who has upgraded no building: the loss message leads to the paid gift.</summary>
+    [Fact]
+    public void ARaidWhoseLossMessageLeadsToThePaidGiftIsNotBroughtBackAtTheNextLogin()
+    {
+        World.Player player, raider = null;
+        using (PlayerSession game = PlayerSession.Returning(out player, p => raider = Raided(p, 700, 1400, 300, 600, 0)))
+        {
+            game.ShowUntil("UI_PvP_LoseMessage", raider.Info.GameName);
+            game.Send("tap Sprite_BG_1");
+            game.ShowUntil("UI_PaidGift");
+            // The login carried the raid; the paid gift tells the server nothing.
+            lock (GameServers.World)
+                Assert.False(player.MainInfo.Mail.RevengeRecord[0].IsNew);
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+        LogsInWithoutTheLossMessage(player);
+    }
 }
 
 /// <summary>Runs alone: every other player of the world is shielded for it, then unshielded again.</summary>
