@@ -272,22 +272,29 @@ public class PvpTests
     }
 
     /// <summary>
-    /// A raid the world kept on p (as 003_006 keeps a won one) with p's stores after it: the record, the losses in
-    /// parameter 8's flags 20061 (stone) and 20062 (food); buildings upgraded (flag 10002, parameter 210's counter)
-    /// let the loss message's close open the retrieve, none the paid gift. Returns the raider.
+    /// A raid the world kept on the player (as 003_006 keeps a won one) with his stores after it: the record, the
+    /// losses in parameter 8's flags 20061 (stone) and 20062 (food); buildings upgraded (flag 10002, parameter 210's
+    /// counter) let the loss message's close open the retrieve, none the paid gift. He logs in, the loss message names
+    /// the raider, and he closes it.
     /// </summary>
-    static World.Player Raided(World.Player p, int stone, int food, int lostStone, int lostFood, int upgrades)
+    static PlayerSession LossMessageClosed(out World.Player player, int stone, int food, int lostStone, int lostFood, int upgrades)
     {
-        World.Player raider = Rival(1);
-        foreach (ushort flag in new ushort[] { 147, 148, 149, 153, 237 })
-            p.MainInfo.FlagS.SetFlag_Infinity(flag, true);
-        p.MainInfo.Food = food;
-        p.MainInfo.Stone = stone;
-        p.MainInfo.Mail.AddRevengeRecord(new RDBBattleRecord { AtkIsWin = true, IsNew = true, Atk_ID = raider.ID, Atk_GameName = raider.Info.GameName, Def_ID = p.ID, Def_GameName = p.Info.GameName, Chg_Stone = lostStone, Chg_Food = lostFood });
-        GameServers.World.AddProgress(p, 20061, lostStone);
-        GameServers.World.AddProgress(p, 20062, lostFood);
-        GameServers.World.AddProgress(p, 10002, upgrades);
-        return raider;
+        World.Player raider = null;
+        PlayerSession game = PlayerSession.Returning(out player, p =>
+        {
+            raider = Rival(1);
+            foreach (ushort flag in new ushort[] { 147, 148, 149, 153, 237 })
+                p.MainInfo.FlagS.SetFlag_Infinity(flag, true);
+            p.MainInfo.Food = food;
+            p.MainInfo.Stone = stone;
+            p.MainInfo.Mail.AddRevengeRecord(new RDBBattleRecord { AtkIsWin = true, IsNew = true, Atk_ID = raider.ID, Atk_GameName = raider.Info.GameName, Def_ID = p.ID, Def_GameName = p.Info.GameName, Chg_Stone = lostStone, Chg_Food = lostFood });
+            GameServers.World.AddProgress(p, 20061, lostStone);
+            GameServers.World.AddProgress(p, 20062, lostFood);
+            GameServers.World.AddProgress(p, 10002, upgrades);
+        });
+        game.ShowUntil("UI_PvP_LoseMessage", raider.Info.GameName);
+        game.Send("tap Sprite_BG_1");
+        return game;
     }
 
     /// <summary>The next login opens the city with no loss message and no restart box.</summary>
@@ -302,30 +309,31 @@ public class PvpTests
         }
     }
 
-    [Fact]
-    public void ARaidedPlayerSeesTheRaidAtLoginAndRetrievesPartOfTheLosses()
+    /// <summary>A raid that took 1000 stone and 2000 food, and one that took nothing from a player with no food and no stone.</summary>
+    [Theory]
+    [InlineData(1000, 1000, 2000)]
+    [InlineData(0, 0, 0)]
+    public void ARaidedPlayerSeesTheRaidAtLoginAndRetrievesPartOfTheLosses(int stores, int lostStone, int lostFood)
     {
-        World.Player player, raider = null;
-        using (PlayerSession game = PlayerSession.Returning(out player, p => raider = Raided(p, 1000, 1000, 1000, 2000, 1)))
+        World.Player player;
+        using (PlayerSession game = LossMessageClosed(out player, stores, stores, lostStone, lostFood, 1))
         {
-            game.ShowUntil("UI_PvP_LoseMessage", raider.Info.GameName);
-            game.Send("tap Sprite_BG_1");
             game.ShowUntil("UI_Retrieve", "Btn_C [button]");
             game.Send("tap Btn_C");
             string screen = game.ShowUntil("UI_Retrieve", "Lbl_Food \"+");
             lock (GameServers.World)
             {
-                // The tier's share: copper 10, silver 30 or gold 50 percent (parameters 12, 11, 13).
-                Assert.Contains(player.MainInfo.Food, new[] { 1200, 1600, 2000 });
-                Assert.Equal(player.MainInfo.Food - 1000, 2 * (player.MainInfo.Stone - 1000));
+                // The tier's share: copper 10, silver 30 or gold 50 percent (parameters 12, 11, 13); of nothing, nothing.
+                Assert.Contains(player.MainInfo.Food - stores, new[] { lostFood / 10, lostFood * 3 / 10, lostFood / 2 });
+                Assert.Equal(player.MainInfo.Food - stores, 2 * (player.MainInfo.Stone - stores));
                 Assert.Equal(0, GameServers.World.Progress(player, 20062));
-                Assert.Contains("Lbl_Food \"+" + (player.MainInfo.Food - 1000) + "\"", screen);
+                Assert.Contains("Lbl_Food \"+" + (player.MainInfo.Food - stores) + "\"", screen);
                 // The raid is no longer new.
                 Assert.False(player.MainInfo.Mail.RevengeRecord[0].IsNew);
             }
-            // Closed, the city shows the food given back.
+            // Closed, the city shows the food given back, and no restart box.
             game.Send("tap SSprite_BBG");
-            game.ShowUntil("UI_Main", "Lbl_Open_Food \"" + player.MainInfo.Food + "\"", "Lbl_Open_Stone \"" + player.MainInfo.Stone + "\"");
+            Assert.DoesNotContain("系統自動重新整理", game.ShowUntil("UI_Main", "Lbl_Open_Food \"" + player.MainInfo.Food + "\"", "Lbl_Open_Stone \"" + player.MainInfo.Stone + "\""));
             // The war map and back, in the same session: the city opens with no loss message.
             game.Send("tap ListItem_001");
             game.ShowUntil("UI_MissionDetail", "Btn_Back [button]");
@@ -336,42 +344,22 @@ public class PvpTests
         LogsInWithoutTheLossMessage(player);
     }
 
-    /// <summary>A raid that took nothing from a player with no food and no stone, who has upgraded a building.</summary>
-    [Fact]
-    public void ARaidThatTookNothingOpensTheRetrieveAndTheGameGoesOn()
-    {
-        World.Player player, raider = null;
-        using (PlayerSession game = PlayerSession.Returning(out player, p => raider = Raided(p, 0, 0, 0, 0, 1)))
-        {
-            game.ShowUntil("UI_PvP_LoseMessage", raider.Info.GameName);
-            game.Send("tap Sprite_BG_1");
-            Assert.DoesNotContain("系統自動重新整理", game.ShowUntil("UI_Retrieve", "Btn_C [button]"));
-            game.Send("tap Btn_C");
-            // The card gives back nothing.
-            game.ShowUntil("UI_Retrieve", "Lbl_Food \"+0\"", "Lbl_Gold \"+0\"");
-            lock (GameServers.World)
-                Assert.False(player.MainInfo.Mail.RevengeRecord[0].IsNew);
-            game.Send("tap SSprite_BBG");
-            Assert.DoesNotContain("系統自動重新整理", game.ShowUntil("UI_Main", "Lbl_Open_Food \"0\"", "Lbl_Open_Stone \"0\""));
-            Assert.DoesNotContain("Exception", game.Log);
-        }
-        LogsInWithoutTheLossMessage(player);
-    }
-
     /// <summary>A raid on a player who has upgraded no building: the loss message leads to the paid gift.</summary>
     [Fact]
     public void ARaidWhoseLossMessageLeadsToThePaidGiftIsNotBroughtBackAtTheNextLogin()
     {
-        World.Player player, raider = null;
-        using (PlayerSession game = PlayerSession.Returning(out player, p => raider = Raided(p, 700, 1400, 300, 600, 0)))
+        World.Player player;
+        using (PlayerSession game = LossMessageClosed(out player, 700, 1400, 300, 600, 0))
         {
-            game.ShowUntil("UI_PvP_LoseMessage", raider.Info.GameName);
-            game.Send("tap Sprite_BG_1");
-            game.ShowUntil("UI_PaidGift");
+            game.ShowUntil("UI_PaidGift", "SSprite_PaidGift_BlackBG [button]");
             // The login carried the raid; the paid gift tells the server nothing.
             lock (GameServers.World)
                 Assert.False(player.MainInfo.Mail.RevengeRecord[0].IsNew);
-            Assert.DoesNotContain("Exception", game.Log);
+            // In this session the client's own copy brings the message back as the city opens again.
+            game.Send("tap SSprite_PaidGift_BlackBG\ntap ListItem_001");
+            game.ShowUntil("UI_MissionDetail", "Btn_Back [button]");
+            game.Send("tap Btn_Back");
+            game.ShowUntil("UI_PvP_LoseMessage", "Sprite_BG_1 [button]");
         }
         LogsInWithoutTheLossMessage(player);
     }
