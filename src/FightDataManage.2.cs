@@ -753,13 +753,16 @@ public partial class FightDataManage : IGameReStart
     }
 
     /// <summary>
-    /// 其他：the units' skills run on (BattleUnit.DataUpdate); the units that died outside a hit
+    /// 其他：the skills' cooldowns run (the dragon's, and the guild and coin skills'), so a cast
+    /// skill comes back in the list; the units' skills run on (BattleUnit.DataUpdate); the units that died outside a hit
     /// (DeadingList, already scored by AddDeadingList) leave the field: an attacker through Die,
     /// which counts it off the live troops, a building through Die, which leaves its ruin, any
     /// other unit through FlyDie, which scores nothing more; then the units that changed sides
     /// change lists (DoRebel_Again).
     /// </summary>
     void updateFrame_Other() {
+        Run_SkillColdDown();
+        _DragonSkillS.Run_SkillColdDown();
         System.Collections.Generic.List<BattleUnit> units = new System.Collections.Generic.List<BattleUnit>(Main.SceneManager.AttackerList.Values);
         units.AddRange(Main.SceneManager.DefancerList.Values);
         for (int i = 0; i < units.Count; i++) {

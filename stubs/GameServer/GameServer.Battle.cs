@@ -99,10 +99,12 @@ public partial class GameServer
     }
 
     /// <summary>
-    /// A battle ended: the troops it lost leave the camp, less those 007_010 already took.
+    /// A battle ended: the troops it lost leave the camp, less those 007_010 already took, and the
+    /// magic bottles it spent (MagicBottleUseNum) leave the bag (item 14).
     /// </summary>
     static void TroopsLost(World.Player p, RNet_FightResult result)
     {
+        p.MainInfo.ItemS.Quant[14] = (byte)Math.Max(0, p.MainInfo.ItemS.Quant[14] - result.MagicBottleUseNum);
         RDBTroopS_Quant quant = p.MainInfo.TroopS.Quant;
         foreach (RNet_DecTroop t in result.TotalDecTroopS)
         {

@@ -13,10 +13,10 @@ public class BattleTests
         p.MainInfo.TroopS.Quant[troopID] = count;
     }
 
-    /// <summary>The war entry of the main menu, then the first mission: its field opens.</summary>
+    /// <summary>The war entry of the main menu, then the first mission: its field opens. The player holds three magic bottles.</summary>
     static PlayerSession OpenFirstMission(out World.Player p)
     {
-        PlayerSession game = PlayerSession.Returning(out p, pl => PastTheTutorial(pl, 1, 20));
+        PlayerSession game = PlayerSession.Returning(out p, pl => { PastTheTutorial(pl, 1, 20); pl.MainInfo.ItemS.Quant[14] = 3; });
         game.ShowUntil("ListItem_001 [button]", "\"戰鬥\"");
         game.Send("tap ListItem_001");
         game.ShowUntil("UI_MissionDetail", "MissionObj000 [button]");
@@ -39,12 +39,26 @@ public class BattleTests
             game.ShowUntil("UI_BattleTime", "Lbel_ListItem_Num_1 \"20\"", "Lbl_EndBattle_Text \"放棄\"");
             // Troops go out once the battle's opening is over; they walk the road to the dragon.
             game.Send("wait 12");
+            // The dragon's breath aimed at the road, twice: the battle's first cast is free, the second,
+            // once the skill's cooldown has run, costs parameter 67's one bottle of the three.
+            game.Send("tap IBTN_Magic");
+            game.ShowUntil("Lbel_ListItem_Num_0 \"免費\"", "Label_Magic \"0/4\"", "Lbl_S03 \"3\"");
+            game.Send("tap ListItem_000\nwait 1\ntap Ground 11 5");
+            game.ShowUntil("Lbel_ListItem_Num_0 \"1\"", "Label_Magic \"1/4\"", "Lbl_S03 \"3\"");
+            game.Send("wait 1\ntap ListItem_000\nwait 1\ntap Ground 11 5");
+            game.ShowUntil("Label_Magic \"2/4\"", "Lbl_S03 \"2\"");
+            game.Send("tap IBTN_ALL");
             for (int i = 0; i < 3; i++)
                 game.Send("tap ListItem_001\nwait 2");
             game.ShowUntil("UI_BattleCount", "Lbl_Result \"勝利\"");
+            // The spent bottle stays spent: the mission's next battle shows two.
+            game.ShowUntil("UI_MissionDetail", "MissionObj000 [button]");
+            game.Send("tap MissionObj000");
+            game.ShowUntil("UI_BattleTime", "Lbl_EndBattle_Text \"放棄\"", "Lbl_S03 \"2\"");
         }
         lock (GameServers.World)
         {
+            Assert.Equal(2, p.MainInfo.ItemS.Quant[14]);
             Assert.True(p.MainInfo.Mission.Pass(1));
             // The row's food and stone, and one of its drop (drop.dat row 1: a crystal, item 1, or 500 ore, item 20002).
             MissionData mission = GameServers.World.Missions[1];
