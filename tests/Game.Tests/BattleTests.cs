@@ -38,15 +38,15 @@ public class BattleTests
             }
             game.ShowUntil("UI_BattleTime", "Lbel_ListItem_Num_1 \"20\"", "Lbl_EndBattle_Text \"放棄\"");
             // Troops go out once the battle's opening is over; they walk the road to the dragon.
-            game.Send("wait 12");
-            // The dragon's breath aimed at the road, twice: the battle's first cast is free, the second,
-            // once the skill's cooldown has run, costs parameter 67's one bottle of the three.
-            game.Send("tap IBTN_Magic");
+            // Before them, the dragon's breath aimed at the road, twice: the battle's first cast is free,
+            // the second, once the skill's cooldown has run, costs parameter 67's one bottle of the three.
+            game.Send("wait 12\ntap IBTN_Magic");
             game.ShowUntil("Lbel_ListItem_Num_0 \"免費\"", "Label_Magic \"0/4\"", "Lbl_S03 \"3\"");
-            game.Send("tap ListItem_000\nwait 1\ntap Ground 11 5");
-            game.ShowUntil("Lbel_ListItem_Num_0 \"1\"", "Label_Magic \"1/4\"", "Lbl_S03 \"3\"");
-            game.Send("wait 1\ntap ListItem_000\nwait 1\ntap Ground 11 5");
-            game.ShowUntil("Label_Magic \"2/4\"", "Lbl_S03 \"2\"");
+            for (int cast = 1; cast <= 2; cast++)
+            {
+                game.Send("wait 1\ntap ListItem_000\nwait 1\ntap Ground 11 5");
+                game.ShowUntil("Lbel_ListItem_Num_0 \"1\"", "Label_Magic \"" + cast + "/4\"", "Lbl_S03 \"" + (cast == 1 ? 3 : 2) + "\"");
+            }
             game.Send("tap IBTN_ALL");
             for (int i = 0; i < 3; i++)
                 game.Send("tap ListItem_001\nwait 2");
