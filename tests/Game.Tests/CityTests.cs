@@ -52,11 +52,32 @@ public class CityTests
         return null;
     }
 
+    /// <summary>
+    /// Taps until the screen shows what the tap does. The game drops a tap while it waits for a reply
+    /// (ContralManage.EventContral), and some replies show nothing to wait for (5.13's after build
+    /// mode's 5.7, 4.8's after a collect or a speed-up, 5.5's after a guard is set, 5.2's after an
+    /// upgrade ends on its own): as a player would, the test taps again when five looks (a second
+    /// each) show nothing of the tap, where a second tap does no more than the first (selects the
+    /// same building, taps the same empty cell).
+    /// </summary>
+    static string TapUntil(PlayerSession game, string tap, Predicate<string> shown)
+    {
+        string screen = string.Empty;
+        for (int i = 0; i < 120; i++)
+        {
+            if (i % 5 == 0)
+                game.Send(tap);
+            screen = game.ShowUntil("Lbl_Open_Food");
+            if (shown(screen))
+                return screen;
+        }
+        throw new TimeoutException("the screen never showed what " + tap + " does:\n" + screen);
+    }
+
     /// <summary>Taps the gold mine at (16, 6), its upgrade button, and the upgrade's OK (1200 stone, lvinfo.dat).</summary>
     static void UpgradeTheMine(PlayerSession game)
     {
-        game.Send("tap Ground 16 6");
-        game.ShowUntil("UI_Hint", "Lbl_Level \"LV 1\"");
+        TapUntil(game, "tap Ground 16 6", s => s.Contains("UI_Hint") && s.Contains("Lbl_Level \"LV 1\""));
         game.Send("tap Btn_L");
         game.ShowUntil("UI_LvupDetail", "Lbl_Stone \"1200\"");
         game.Send("tap Btn_OK");
@@ -116,6 +137,8 @@ public class CityTests
                 Assert.Equal(2800, p.MainInfo.Stone);
                 before = p.MainInfo.Gold;
             }
+            // The speed-up's reply is followed by 4.8's: the mine's hint closes once the game takes taps again.
+            TapUntil(game, "tap Ground 20 20", s => !s.Contains("UI_Hint"));
 
             // Build a farm at (12, 5): 100 food and 300 stone (datainfo.dat), under construction at level 0;
             // placing it gives build mode's coin, a gold (counted on flag 10027).
@@ -125,8 +148,7 @@ public class CityTests
             game.ShowUntil("Lbl_Open_Money \"" + (before + 1) + "\"");
             game.Send("tap Btn_Build");
             game.ShowUntil("Lbl_Open_Food \"2900\"", "Lbl_Open_Stone \"2500\"", "Lbl_Open_Money \"" + (before + 1) + "\"");
-            game.Send("tap Ground 12 5");
-            game.ShowUntil("Lbl_Level \"LV 0\"", "Lbl_TimeBar \"時間:");
+            TapUntil(game, "tap Ground 12 5", s => s.Contains("Lbl_Level \"LV 0\"") && s.Contains("Lbl_TimeBar \"時間:"));
             lock (GameServers.World)
             {
                 RDBBuild farm = At(p, 12, 5);
@@ -139,11 +161,8 @@ public class CityTests
             }
 
             // Both upgrade slots busy (the lair, the farm): the mine's next level is bought at once with gold.
-            // The first tap collects what the mine made meanwhile (its bubble), the second selects it.
-            game.Send("tap Ground 16 6");
-            System.Threading.Thread.Sleep(2000);
-            game.Send("tap Ground 16 6");
-            game.ShowUntil("UI_Hint", "Lbl_Level \"LV 2\"");
+            // A tap collects what the mine made meanwhile (its bubble), the next (once the collect's 4.8 is answered) selects it.
+            TapUntil(game, "tap Ground 16 6", s => s.Contains("UI_Hint") && s.Contains("Lbl_Level \"LV 2\""));
             game.Send("tap Btn_L");
             string screen = game.ShowUntil("UI_LvupDetail", "Lbl_Money \"");
             int price = int.Parse(System.Text.RegularExpressions.Regex.Match(screen, "Lbl_Money \"(\\d+)\"").Groups[1].Value), gold;
@@ -211,8 +230,7 @@ public class CityTests
             game.Send("tap Sprite_BG_Delegate");
             game.ShowUntil("UI_MenuList", "Sprite_ListItem_0 P001");
             game.Send("tap ListItem_000");
-            System.Threading.Thread.Sleep(2000);
-            game.Send("tap Ground 20 20");
+            TapUntil(game, "tap Ground 20 20", s => !s.Contains("UI_Hint"));
             for (int i = 0; i < 10 && At(p, 10, 10).TroopIDS[0] == 0; i++)
                 System.Threading.Thread.Sleep(1000);
             lock (GameServers.World)
@@ -250,14 +268,12 @@ public class CityTests
         }))
         {
             // Five hours of a level 1 farm: 100 food an hour (lvdetail.dat).
-            game.Send("tap Ground 6 6");
-            game.ShowUntil("Lbl_Open_Food \"3500\"");
+            TapUntil(game, "tap Ground 6 6", s => s.Contains("Lbl_Open_Food \"3500\""));
             // The mine's ended boost is collected (5.10), then a new one bought with gems (5.9, base.dat parameter 206).
             int gold;
             lock (GameServers.World)
                 gold = p.MainInfo.Gold;
-            game.Send("tap Ground 16 6");
-            game.ShowUntil("UI_Hint", "Btn_B [button]");
+            TapUntil(game, "tap Ground 16 6", s => s.Contains("UI_Hint") && s.Contains("Lbl_Level \"LV 2\"") && s.Contains("Btn_B [button]"));
             game.Send("tap Btn_B");
             game.ShowUntil("UI_Strengthen", "NBtn [button]");
             game.Send("tap NBtn");
@@ -267,6 +283,7 @@ public class CityTests
             game.Send("tap Btn_B");
             game.ShowUntil("UI_Strengthen", "NBtn [button]");
             game.Send("tap NBtn");
+            game.ShowUntil("Lbl_Open_Money \"" + (gold - boost.N3) + "\"");
             game.Send("tap Ground 16 6");
             game.ShowUntil("UI_Hint");
             game.Send("tap ListItem_000");
@@ -293,8 +310,7 @@ public class CityTests
                 Assert.Equal(3700, p.MainInfo.Food);
             }
             // The camp's upgrade slot went with it: the farm's upgrade takes a slot, one of two in use.
-            game.Send("tap Ground 6 6");
-            game.ShowUntil("UI_Hint", "Lbl_Level \"LV 1\"");
+            TapUntil(game, "tap Ground 6 6", s => s.Contains("UI_Hint") && s.Contains("Lbl_Level \"LV 1\""));
             game.Send("tap Btn_L");
             game.ShowUntil("UI_LvupDetail", "Btn_OK [button]");
             game.Send("tap Btn_OK");
