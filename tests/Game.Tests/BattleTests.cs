@@ -24,17 +24,40 @@ public class BattleTests
         return game;
     }
 
+    /// <summary>
+    /// The player's raid opponent (the same points, no shield) whose castle stands at (6, 1), on road,
+    /// with a Recruit Rider (troop 15) kept at its origin.
+    /// </summary>
+    static World.Player Rival(World.Player p)
+    {
+        World.Player rival = GameServers.World.Login(new RNet_AccountLogin { Account = "rival-" + System.Guid.NewGuid().ToString("N") });
+        rival.MainInfo.ShieldTime = System.DateTime.Now.AddHours(-1);
+        rival.MainInfo.PointS = p.MainInfo.PointS = 37;
+        foreach (RDBBuild b in rival.MainInfo.Map.BuildS)
+            if (b.ID == 101)
+            {
+                b.X = 6;
+                b.Y = 1;
+                b.TroopIDS[0] = 15;
+            }
+        for (int x = 6; x < 10; x++)
+            for (int y = 1; y < 5; y++)
+                rival.MainInfo.Map.RoadS[x, y] = 1;
+        return rival;
+    }
+
     [Fact]
     public void AMissionWonByTroopsThatSlayTheDragonGivesItsReward()
     {
-        World.Player p;
-        int food, stone;
+        World.Player p, rival;
+        int food, stone, left;
         using (PlayerSession game = OpenFirstMission(out p))
         {
             lock (GameServers.World)
             {
                 food = p.MainInfo.Food;
                 stone = p.MainInfo.Stone;
+                rival = Rival(p);
             }
             game.ShowUntil("UI_BattleTime", "Lbel_ListItem_Num_1 \"20\"", "Lbl_EndBattle_Text \"放棄\"");
             // Troops go out once the battle's opening is over; they walk the road to the dragon.
@@ -55,6 +78,24 @@ public class BattleTests
             game.ShowUntil("UI_MissionDetail", "MissionObj000 [button]");
             game.Send("tap MissionObj000");
             game.ShowUntil("UI_BattleTime", "Lbl_EndBattle_Text \"放棄\"", "Lbl_S03 \"2\"");
+            // The breath hurts the enemy soldiers on the tile it is aimed at and the four around it: left,
+            // a raid on a rival whose castle (on its road, at (6, 1)) keeps a Recruit Rider at its origin,
+            // the breath aimed at the castle's (7, 1); the rider's health bar shows a third gone.
+            game.Send("tap Btn_EndBattle");
+            game.ShowUntil("確定放棄戰鬥?");
+            game.Send("tap Btn_OK");
+            game.ShowUntil("UI_MissionDetail", "Btn_PVP [button]");
+            lock (GameServers.World)
+                left = p.MainInfo.Food + p.MainInfo.Stone;
+            game.Send("tap Btn_PVP");
+            game.ShowUntil("UI_BattleSelect", "Lbl_DefName \"" + rival.Info.GameName + "\"");
+            game.Send("tap Btn_BattleStart");
+            game.ShowUntil("UI_BattleTime", "Lbl_EndBattle_Text");
+            game.Send("wait 12\ntap IBTN_Magic");
+            game.ShowUntil("Lbel_ListItem_Num_0 \"免費\"");
+            Assert.DoesNotContain("HPBarObject", game.ShowUntil("UI_BattleTime"));
+            game.Send("wait 1\ntap ListItem_000\nwait 1\ntap Ground 7 1");
+            game.ShowUntil("Label_Magic \"1/4\"", "HPBarObject slider 0.67");
         }
         lock (GameServers.World)
         {
@@ -62,7 +103,7 @@ public class BattleTests
             Assert.True(p.MainInfo.Mission.Pass(1));
             // The row's food and stone, and one of its drop (drop.dat row 1: a crystal, item 1, or 500 ore, item 20002).
             MissionData mission = GameServers.World.Missions[1];
-            Assert.Equal(food + stone + mission.Food + mission.Stone + (p.MainInfo.ItemS.Quant[1] == 1 ? 0 : 500), p.MainInfo.Food + p.MainInfo.Stone);
+            Assert.Equal(food + stone + mission.Food + mission.Stone + (p.MainInfo.ItemS.Quant[1] == 1 ? 0 : 500), left);
             Assert.Equal(1, GameServers.World.Progress(p, 10001));
             Assert.Equal(17, p.MainInfo.TroopS.Quant[1]);
         }
