@@ -24,6 +24,15 @@ public class BattleTests
         return game;
     }
 
+    /// <summary>A battle left before it starts, as the box asks: the mission map's screen, shown.</summary>
+    static string LeaveBattle(PlayerSession game)
+    {
+        game.Send("tap Btn_EndBattle");
+        game.ShowUntil("確定放棄戰鬥?");
+        game.Send("tap Btn_OK");
+        return game.ShowUntil("UI_MissionDetail", "MissionObj000 [button]", "Btn_PVP [button]");
+    }
+
     /// <summary>
     /// The player's raid opponent (the same points, no shield) whose castle stands at (6, 1), on road,
     /// with a Recruit Rider (troop 15) kept at its origin.
@@ -81,10 +90,7 @@ public class BattleTests
             // The breath hurts the enemy soldiers on the tile it is aimed at and the four around it: left,
             // a raid on a rival whose castle (on its road, at (6, 1)) keeps a Recruit Rider at its origin,
             // the breath aimed at the castle's (7, 1); the rider's health bar shows a third gone.
-            game.Send("tap Btn_EndBattle");
-            game.ShowUntil("確定放棄戰鬥?");
-            game.Send("tap Btn_OK");
-            game.ShowUntil("UI_MissionDetail", "Btn_PVP [button]");
+            LeaveBattle(game);
             lock (GameServers.World)
                 left = p.MainInfo.Food + p.MainInfo.Stone;
             game.Send("tap Btn_PVP");
@@ -117,10 +123,7 @@ public class BattleTests
         {
             // While the field is viewed, before the battle starts.
             game.ShowUntil("UI_BattleTime", "Btn_EndBattle [button]");
-            game.Send("tap Btn_EndBattle");
-            game.ShowUntil("確定放棄戰鬥?");
-            game.Send("tap Btn_OK");
-            Assert.DoesNotContain("UI_BattleInfo", game.ShowUntil("UI_MissionDetail", "MissionObj000 [button]"));
+            Assert.DoesNotContain("UI_BattleInfo", LeaveBattle(game));
         }
         lock (GameServers.World)
         {
