@@ -673,9 +673,7 @@ public partial class GameServer
                 _World.AddProgress(c.Player, (ushort)lost[i + 1], -loss[i]);
         }
         _World.RetrieveTiers.Remove(c.Player.ID);
-        foreach (RDBBattleRecord r in c.Player.MainInfo.Mail.RevengeRecord)
-            if (r.Def_ID == c.Player.ID && r.AtkIsWin)
-                r.IsNew = false;
+        EndLosses(c.Player);
         RNet_MainInfo m = c.Player.MainInfo;
         m.Stone += back[0];
         m.Food += back[1];
@@ -703,7 +701,13 @@ public partial class GameServer
         if (m.Food < castle.foodmax && m.Stone < castle.stonemax
             && (_World.Progress(p, (ushort)counters.N1) != 0 || _World.Progress(p, (ushort)counters.N2) != 0 || _World.Progress(p, (ushort)counters.N3) != 0))
             return;
-        foreach (RDBBattleRecord r in m.Mail.RevengeRecord)
+        EndLosses(p);
+    }
+
+    /// <summary>The raids won on the player are no longer new: no loss message names them at the next login or mailbox.</summary>
+    static void EndLosses(World.Player p)
+    {
+        foreach (RDBBattleRecord r in p.MainInfo.Mail.RevengeRecord)
             if (r.Def_ID == p.ID && r.AtkIsWin)
                 r.IsNew = false;
     }

@@ -39,9 +39,8 @@ public class BattleTests
     /// </summary>
     static World.Player Rival(World.Player p)
     {
-        World.Player rival = GameServers.World.Login(new RNet_AccountLogin { Account = "rival-" + System.Guid.NewGuid().ToString("N") });
+        World.Player rival = PvpTests.Rival(p.MainInfo.PointS = 37);
         rival.MainInfo.ShieldTime = System.DateTime.Now.AddHours(-1);
-        rival.MainInfo.PointS = p.MainInfo.PointS = 37;
         foreach (RDBBuild b in rival.MainInfo.Map.BuildS)
             if (b.ID == 101)
             {

@@ -4,7 +4,7 @@ using Xunit;
 public class PvpTests
 {
     /// <summary>A second player in the world, ahead of the test's player on points.</summary>
-    static World.Player Rival(int points)
+    internal static World.Player Rival(int points)
     {
         World.Player rival = GameServers.World.Login(new RNet_AccountLogin { Account = "rival-" + Guid.NewGuid().ToString("N") });
         rival.MainInfo.PointS = points;
