@@ -876,7 +876,9 @@ public class MainSceneManager : IGameReStart
 
     /// <summary>
     /// The server has no list: the global list holds only the player, unranked; the friends list
-    /// only the player, first.
+    /// only the player, first. An open rank screen shows it as the lists' replies do (the global
+    /// one redraws its table: RefreshTab would ask for the global list again while the friends list
+    /// is missing).
     /// </summary>
     public void CatchRankDataFromServerNodata(UI_Rank.UnitTypes Type = UI_Rank.UnitTypes.Global)
     {
@@ -896,7 +898,12 @@ public class MainSceneManager : IGameReStart
         }
 
         if (Main.UIManager.UIRank != null && Main.UIManager.UIRank.Opened)
-            Main.UIManager.UIRank.RefreshTab();
+        {
+            if (Type == UI_Rank.UnitTypes.Facebook)
+                Main.UIManager.UIRank.RefreshTab();
+            else if (UI_Rank.CurrentUnitList <= UI_Rank.UnitTypes.Global)
+                Main.UIManager.UIRank.TabUnitTable(UI_Rank.UnitTypes.Global);
+        }
     }
 
     /// <summary>

@@ -39,14 +39,20 @@ public class PvpTests
     /// <summary>The rank list from the "..." menu, its first row the rival (the world's most points), then the rival's city.</summary>
     static string VisitFromRank(PlayerSession game, World.Player rival)
     {
-        game.ShowUntil("UI_MenuList", "ListItem_004");
-        game.Send("tap ListItem_004");
-        game.ShowUntil("UI_OtherBtnPanel", "Btn_Rank [button]");
-        game.Send("tap Btn_Rank");
+        OpenRank(game);
         string screen = game.ShowUntil("UI_Rank", "UnitCell_000", "UnitInfo1PlayerName_Lbl \"" + rival.Info.GameName + "\"");
         Assert.Contains("UnitInfo3Score_Lbl \"" + rival.MainInfo.PointS + "\"", screen);
         game.Send("tap UnitCell_000/VisitButton");
         return game.ShowUntil("UI_BackHome", "Lbl_PlayerName \"" + rival.Info.GameName + "\"");
+    }
+
+    /// <summary>The rank screen from the "..." menu.</summary>
+    internal static void OpenRank(PlayerSession game)
+    {
+        game.ShowUntil("UI_MenuList", "ListItem_004");
+        game.Send("tap ListItem_004");
+        game.ShowUntil("UI_OtherBtnPanel", "Btn_Rank [button]");
+        game.Send("tap Btn_Rank");
     }
 
     [Fact]
@@ -365,7 +371,7 @@ public class PvpTests
     }
 }
 
-/// <summary>Runs alone: every other player of the world is shielded for it, then unshielded again.</summary>
+/// <summary>Runs alone: every other player of the world is shielded, or has no points, for a test, then is as before again.</summary>
 [Collection("Player")]
 public class PvpAloneTests
 {
@@ -405,6 +411,47 @@ public class PvpAloneTests
             for (DateTime end = DateTime.Now.AddSeconds(120); game.Log.Split("RcvMsg_001_001").Length < 3 && DateTime.Now < end; )
                 System.Threading.Thread.Sleep(1000);
             Assert.DoesNotContain("UI_MissionDetail", game.ShowUntil("UI_Main", "Lbl_Open_Food"));
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+    }
+
+    [Fact]
+    public void TheRankListOfAWorldWithNoPointsShowsThePlayerUnrankedAfterOneRequest()
+    {
+        World.Player player;
+        System.Collections.Generic.Dictionary<World.Player, int> points = new System.Collections.Generic.Dictionary<World.Player, int>();
+        using (PlayerSession game = PlayerSession.Returning(out player, p =>
+        {
+            foreach (World.Player q in GameServers.World.Players)
+                if (q.MainInfo.PointS > 0)
+                {
+                    points[q] = q.MainInfo.PointS;
+                    q.MainInfo.PointS = 0;
+                }
+        }))
+        {
+            try
+            {
+                // The server's list is empty: no rows, the player's own row unranked.
+                PvpTests.OpenRank(game);
+                game.ShowUntil("UI_Rank", "NoAvailableHint \"目前沒有排名\"", "UnitLocalInfo1PlayerName_Lbl \"" + player.Info.GameName + "\"", "UnitLocalRank_Lbl \"0\"");
+                game.Send("tap Tab4_Rule");
+                game.ShowUntil("Tab1_GlobalBG BTN_003_U", "Tab4_RuleBG BTN_003_N", "RankLevelGrid");
+            }
+            finally
+            {
+                lock (GameServers.World)
+                    foreach (System.Collections.Generic.KeyValuePair<World.Player, int> q in points)
+                        q.Key.MainInfo.PointS = q.Value;
+            }
+            // One opening, one request: each asks for the friends' list too, which a guest has not.
+            Assert.Equal(2, game.Log.Split("can't get InApp Friends").Length);
+            // Back: the screen closes as its animation ends.
+            game.Send("tap BackButton");
+            string city = game.ShowUntil("UI_Main", "Lbl_Open_Food");
+            for (DateTime end = DateTime.Now.AddSeconds(60); city.Contains("UI_Rank") && DateTime.Now < end; )
+                city = game.ShowUntil("UI_Main", "Lbl_Open_Food");
+            Assert.DoesNotContain("UI_Rank", city);
             Assert.DoesNotContain("Exception", game.Log);
         }
     }
