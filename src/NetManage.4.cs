@@ -162,6 +162,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 // This is set before validation, so the finally block must undo it on failure.
                 Main.SystemFile.CommunityBind = (eLoginType)BType;
                 PlayerID = msg.ReadInt();
+                Main.SaveData.UserID = PlayerID;
                 accout_id_temp = PlayerID;
 
                 string temptAcc = msg.ReadStringByByte();

@@ -614,7 +614,8 @@ public partial class GameServer
     /// <summary>
     /// A guild story stage's battle (SendMsg_003_025: the stage id, the field's map as the client
     /// builds it from the stage's FieldID) -> RcvMsg_003_025: 0 and RNet_Pvpinfo (UserID the stage,
-    /// whose name the client takes from guildmap.dat; the map sent; the guild's passive skills);
+    /// whose name the client takes from guildmap.dat; castle level 1, as PlayerData.CastleLv reads a
+    /// city without a castle, whose room the replay's info bars divide by; the map sent; the guild's passive skills);
     /// 1 without a guild, for a stage guildmap.dat doesn't have, one whose stage before it isn't
     /// cleared, or when the member's attempts (parameter 85's N2) are used.
     /// </summary>
@@ -637,7 +638,7 @@ public partial class GameServer
         }
         RNet_Pvpinfo info = new RNet_Pvpinfo();
         info.clear();
-        info.Info = new RDBPvpUser { UserID = id, GameName = stage.MissionName, TroopSLv = c.Player.MainInfo.Tech_Tree.TroopSLv };
+        info.Info = new RDBPvpUser { UserID = id, GameName = stage.MissionName, TroopSLv = c.Player.MainInfo.Tech_Tree.TroopSLv, CastleLv = 1 };
         info.Map = map;
         info.BattleSeed = Random.Shared.Next();
         info.NowFood = c.Player.MainInfo.Food;

@@ -246,7 +246,10 @@ public class PvpTests
             game.Send("tap BattleReplay");
             // The battle plays again from its record: the troop goes out again (its node is no dragon skill, which
             // would spend magic bottles), up to the attacker's giving up, and its count shows.
-            game.ShowUntil("UI_BattleTime", "Lbl_ALive \"1\"");
+            // The viewer's own side (the raid's defender) is labelled "Attacker" (in his colour and place), the raider's "Defender".
+            string replay = game.ShowUntil("UI_BattleTime", "Lbl_ALive \"1\"", "Lbl_Def_1");
+            Assert.Contains("Lbl_Def_1 \"Attacker\"", replay);
+            Assert.Contains("Lbl_Atk_1 \"Defender\"", replay);
             game.ShowUntil("UI_ReplayCount", "Lbl_AtkName \"" + player.Info.GameName + "\"", "Lbl_DefName \"" + rival.Info.GameName + "\"");
             // Then back in the city by itself, as after a live battle: the battle's info closed, the chat there.
             string city = game.ShowUntil("UI_MenuList", "UI_MailShop", "UI_Main");
