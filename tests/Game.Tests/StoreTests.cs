@@ -146,7 +146,7 @@ public class StoreTests
         using (PlayerSession game = SignedInWithFacebook(out player, p =>
         {
             p.MainInfo.FlagS.SetFlag_Infinity(410, false);
-            p.MainInfo.ItemS.Quant[6] = 0;
+            p.MainInfo.ItemS.Quant[14] = 0;
         }))
         {
             game.Send("tap Sprite_Open_Money");
@@ -168,7 +168,7 @@ public class StoreTests
                 Assert.Equal(150, player.MainInfo.Gold);
                 Assert.Contains(GameServers.World.PaidOrders, order => order.StartsWith("TEST.ORDER."));
                 Assert.True(player.MainInfo.FlagS.GetFlag_Infinity(410));
-                Assert.Equal(2, player.MainInfo.ItemS.Quant[6]);
+                Assert.Equal(2, player.MainInfo.ItemS.Quant[14]);
             }
         }
     }
@@ -220,6 +220,9 @@ public class StoreTests
             game.ShowUntil("Btn_PlayerInventory");
             game.Send("tap Btn_PlayerInventory");
             game.ShowUntil("UI_PlayerInventory");
+            // The bag's item 14 is the magic bottles (PlayerData.MagicBottleNum's slot), with their text.
+            game.Send("tap Item14/CellButton");
+            game.ShowUntil("Description \"Pays for the dragon's and the guild's skills in battle.\"");
             // The fragments' tab: parameter 233's ten fragments make one Bronze Blade (020_003), twice in the tab.
             game.Send("tap Btn_Tab4");
             foreach (string left in new[] { "12", "2" })
@@ -408,7 +411,7 @@ public class StoreTests
             lock (GameServers.World)
             {
                 int generals = System.Array.FindAll(player.MainInfo.GeneralBag.GeneralS, g => g.HasGeneral).Length;
-                Assert.Equal(1, generals + player.MainInfo.ItemS.Quant[6]);
+                Assert.Equal(1, generals + player.MainInfo.ItemS.Quant[14]);
                 Assert.True(player.MainInfo.FreeDrawTime > System.DateTime.Now.AddHours(23));
             }
             // Ten draws cost parameter 246's N2 gems: with none, UI_OnlineStore refuses before asking the server.
