@@ -636,8 +636,9 @@ public partial class GameServer
     /// food and points totals, as UI_Retrieve.CalcRes reckons the tier's share (parameters 12, 11,
     /// 13) of the losses kept in parameter 8's flags, which then clear, and the raids won on the
     /// player are no longer new (UI_PvP_LoseMessage, which leads here, names none of them at the
-    /// next login or mailbox). 1 when no raid won on the player is new (UI_PvP_LoseMessage, whose
-    /// close opens the retrieve for any such raid, also one that took nothing) or no tier was drawn.
+    /// next login or mailbox). 1 when no raid was won on the player (UI_PvP_LoseMessage, whose
+    /// close opens the retrieve for any such raid, also one that took nothing, as long as the client's
+    /// copy holds it new: the whole session, also after EndPaidGiftLosses ended it here) or no tier was drawn.
     /// </summary>
     void Rcv_003_011(Connection c, ByteArrayBuffer msg)
     {
@@ -648,7 +649,7 @@ public partial class GameServer
         RParm lost = _World.Parm(8);
         int[] loss = { _World.Progress(c.Player, (ushort)lost.N1), _World.Progress(c.Player, (ushort)lost.N2), _World.Progress(c.Player, (ushort)lost.N3) };
         ByteArrayBuffer reply = new ByteArrayBuffer();
-        if (!Array.Exists(c.Player.MainInfo.Mail.RevengeRecord, r => r.Def_ID == c.Player.ID && r.AtkIsWin && r.IsNew) || (kind == 2 && tier == 0))
+        if (!Array.Exists(c.Player.MainInfo.Mail.RevengeRecord, r => r.Def_ID == c.Player.ID && r.AtkIsWin) || (kind == 2 && tier == 0))
         {
             reply.WriteByte(1);
             Send(c, 3, 11, reply, "result 1, nothing to retrieve");
@@ -690,7 +691,8 @@ public partial class GameServer
     /// UI_PvP_LoseMessage: where the message's close leads to the paid gift (a store at its castle
     /// level's cap, or none of parameter 210's counters), which tells the server nothing (013_002,
     /// which would, has no caller), they are no longer new, so the next login no longer brings the
-    /// message back; the client keeps its own copy for the session. Where it leads to the retrieve
+    /// message back; the client keeps its own copy for the session, where a store falling under its
+    /// cap turns the close to the retrieve, which needs no newness. Where it leads to the retrieve
     /// they stay new until its step 2 (Rcv_003_011).
     /// </summary>
     void EndPaidGiftLosses(World.Player p)

@@ -25,7 +25,7 @@ public class BattleTests
     }
 
     /// <summary>A battle left before it starts, as the box asks: the mission map's screen, shown.</summary>
-    static string LeaveBattle(PlayerSession game)
+    internal static string LeaveBattle(PlayerSession game)
     {
         game.Send("tap Btn_EndBattle");
         game.ShowUntil("確定放棄戰鬥?");

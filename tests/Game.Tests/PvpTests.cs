@@ -309,25 +309,44 @@ public class PvpTests
         }
     }
 
-    /// <summary>A raid that took 1000 stone and 2000 food, and one that took nothing from a player with no food and no stone.</summary>
+    /// <summary>
+    /// A raid that took 1000 stone and 2000 food; one that took nothing from a player with no food and no stone; and the
+    /// first on a player whose food stood over its castle's cap (5000) at login, so the message led to the paid gift, until
+    /// a raid search took the food under the cap and the message, back in the city, led to the retrieve.
+    /// </summary>
     [Theory]
-    [InlineData(1000, 1000, 2000)]
-    [InlineData(0, 0, 0)]
-    public void ARaidedPlayerSeesTheRaidAtLoginAndRetrievesPartOfTheLosses(int stores, int lostStone, int lostFood)
+    [InlineData(1000, 1000, 1000, 2000)]
+    [InlineData(0, 0, 0, 0)]
+    [InlineData(1000, 5010, 1000, 2000)]
+    public void ARaidedPlayerSeesTheRaidAtLoginAndRetrievesPartOfTheLosses(int stone, int food, int lostStone, int lostFood)
     {
         World.Player player;
-        using (PlayerSession game = LossMessageClosed(out player, stores, stores, lostStone, lostFood, 1))
+        using (PlayerSession game = LossMessageClosed(out player, stone, food, lostStone, lostFood, 1))
         {
+            if (food > 5000)
+            {
+                game.ShowUntil("UI_PaidGift", "SSprite_PaidGift_BlackBG [button]");
+                game.Send("tap SSprite_PaidGift_BlackBG");
+                lock (GameServers.World)
+                    Rival(0).MainInfo.ShieldTime = DateTime.Now.AddHours(-1);
+                OpenRaid(game);
+                BattleTests.LeaveBattle(game);
+                game.Send("tap Btn_Back");
+                game.ShowUntil("UI_PvP_LoseMessage", "Sprite_BG_1 [button]");
+                game.Send("tap Sprite_BG_1");
+                lock (GameServers.World)
+                    food = player.MainInfo.Food;
+            }
             game.ShowUntil("UI_Retrieve", "Btn_C [button]");
             game.Send("tap Btn_C");
             string screen = game.ShowUntil("UI_Retrieve", "Lbl_Food \"+");
             lock (GameServers.World)
             {
                 // The tier's share: copper 10, silver 30 or gold 50 percent (parameters 12, 11, 13); of nothing, nothing.
-                Assert.Contains(player.MainInfo.Food - stores, new[] { lostFood / 10, lostFood * 3 / 10, lostFood / 2 });
-                Assert.Equal(player.MainInfo.Food - stores, 2 * (player.MainInfo.Stone - stores));
+                Assert.Contains(player.MainInfo.Food - food, new[] { lostFood / 10, lostFood * 3 / 10, lostFood / 2 });
+                Assert.Equal(player.MainInfo.Food - food, 2 * (player.MainInfo.Stone - stone));
                 Assert.Equal(0, GameServers.World.Progress(player, 20062));
-                Assert.Contains("Lbl_Food \"+" + (player.MainInfo.Food - stores) + "\"", screen);
+                Assert.Contains("Lbl_Food \"+" + (player.MainInfo.Food - food) + "\"", screen);
                 // The raid is no longer new.
                 Assert.False(player.MainInfo.Mail.RevengeRecord[0].IsNew);
             }
