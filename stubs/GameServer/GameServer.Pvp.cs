@@ -176,6 +176,9 @@ public partial class GameServer
         info.CanGetStone = info.CanGetWareStone;
         info.NowFood = me.MainInfo.Food;
         info.MapRoleID = def.ID;
+        // The hero that guards the defender's city (its defence skill cast as the raid starts, its passive on the defenders).
+        info.DragonCoinID = def.MainInfo.CoinBag.DefCoinIdx;
+        info.DragonCoinLV = def.MainInfo.CoinBag.CoinS[def.MainInfo.CoinBag.DefCoinIdx].Lv;
         info.PvpEqiInfoAy = new RNet_PvpEqiInfo[0];
         info.CombatGuildPassive = new byte[10];
         info.BattleContinueData = new RNet_PvpDefMapState[0];
@@ -417,6 +420,8 @@ public partial class GameServer
             ReplayVersion = 1000000000,
             AtkGeneralInfo = new RNet_PvpGeneralInfo { SkillS = new ushort[4] },
             DefGeneralInfo = result.DefGeneral,
+            DragonCoinID = raid.DragonCoinID,
+            DragonCoinLV = raid.DragonCoinLV,
         };
     }
 

@@ -24,7 +24,9 @@ public class EventTests
             // The hero's own skills (hero.dat's effect_ID1/effect_ID2, effect.dat's rows of its level) and their texts.
             game.ShowUntil("Lbl_Hero_Name \"Silver Dragon\"", "Lbl_Ribbon \"裝備中\"",
                 "Lbl_Skill_Attack_Intro \"The Silver Dragon rains frost: each enemy soldier and building takes damage for a while.\"",
-                "Lbl_Skill_Defend_Intro \"The Silver Dragon guards the city: its soldiers and buildings regain health for a while.\"");
+                "Lbl_Skill_Defend_Intro \"The Silver Dragon guards the city: its soldiers and buildings regain health for a while.\"",
+                // Its passive (hero.dat's Passive, effect.dat's row of its level, the text mail.dat's).
+                "Lbl_Hero_Skill \"The Silver Dragon's blessing: each Lancer's health +20 ", "Sprite_Hero_Skill PR002");
             game.Send("tap Btn_GoIntensify");
             game.Send("tap Btn_AddSource");
             game.ShowUntil("Lbl_Intensify_Percent \"下一個等級 [00999D]5\"");
@@ -41,6 +43,45 @@ public class EventTests
             Assert.Equal(5, bag.CoinS[2].Exp);
             Assert.Equal(0, bag.CoinS[2].CopperCoin);
             Assert.Equal(0, bag.CoinS[1].CopperCoin);
+        }
+    }
+
+    /// <summary>
+    /// A raid on a rival whose Silver Dragon (level 1) guards the city: the hero casts its defence as the
+    /// raid starts; the raid given up, its record keeps the guard for the replay.
+    /// </summary>
+    [Fact]
+    public void AGuardingHeroDefendsItsOwnersCityInARaid()
+    {
+        World.Player player, rival = null;
+        using (PlayerSession game = PlayerSession.Returning(out player, p =>
+        {
+            foreach (ushort flag in new ushort[] { 147, 148, 149, 153, 237 })
+                p.MainInfo.FlagS.SetFlag_Infinity(flag, true);
+            p.MainInfo.TroopS.Quant[1] = 100;
+            rival = PvpTests.Rival(p.MainInfo.PointS = 5656);
+            rival.MainInfo.ShieldTime = DateTime.Now.AddHours(-1);
+            rival.MainInfo.CoinBag.CoinS[2].Lv = 1;
+            rival.MainInfo.CoinBag.DefCoinIdx = 2;
+        }))
+        {
+            game.ShowUntil("ListItem_001 [button]", "\"戰鬥\"");
+            game.Send("tap ListItem_001");
+            game.ShowUntil("UI_MissionDetail", "Btn_PVP [button]");
+            game.Send("tap Btn_PVP");
+            game.ShowUntil("UI_BattleSelect", "Lbl_DefName \"" + rival.Info.GameName + "\"");
+            game.Send("tap Btn_BattleStart");
+            game.ShowUntil("UI_HeroCoinBattle", "Lbl_EA_Caption \"Silver Dragon\"", "Sprite_Hero_Photo HERO_02");
+            game.Send("tap Btn_EndBattle");
+            game.ShowUntil("確定放棄戰鬥");
+            game.Send("tap Btn_OK");
+            game.ShowUntil("UI_BattleCount");
+        }
+        lock (GameServers.World)
+        {
+            RDBReplay replay = GameServers.World.Replays[player.MainInfo.Mail.BattleRecord[0].Replay_Serial];
+            Assert.Equal(2, replay.DragonCoinID);
+            Assert.Equal(1, replay.DragonCoinLV);
         }
     }
 
