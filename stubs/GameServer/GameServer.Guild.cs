@@ -614,7 +614,8 @@ public partial class GameServer
     /// <summary>
     /// A guild story stage's battle (SendMsg_003_025: the stage id, the field's map as the client
     /// builds it from the stage's FieldID) -> RcvMsg_003_025: 0 and RNet_Pvpinfo (UserID the stage,
-    /// whose name the client takes from guildmap.dat; the map sent; the guild's passive skills);
+    /// whose name the client takes from guildmap.dat; the map sent; the guild's passive skills, the
+    /// level of passive n, skills.dat row 15 + n, at index n, 1-9, as the battle's buffs read them);
     /// 1 without a guild, for a stage guildmap.dat doesn't have, one whose stage before it isn't
     /// cleared, or when the member's attempts (parameter 85's N2) are used.
     /// </summary>
@@ -643,8 +644,8 @@ public partial class GameServer
         info.NowFood = c.Player.MainInfo.Food;
         info.PvpEqiInfoAy = new RNet_PvpEqiInfo[0];
         info.CombatGuildPassive = new byte[10];
-        for (int i = 0; i < 10; i++)
-            info.CombatGuildPassive[i] = g.Info.Base.PassiveSkill[i].Lv;
+        for (int i = 1; i < 10; i++)
+            info.CombatGuildPassive[i] = g.Info.Base.PassiveSkill[i - 1].Lv;
         info.BattleContinueData = new RNet_PvpDefMapState[0];
         g.StoryFights[c.Player.ID] = info;
         ByteArrayBuffer reply = new ByteArrayBuffer();
