@@ -21,6 +21,19 @@ public partial class GameServer
         return g;
     }
 
+    /// <summary>
+    /// The guild's passive skills as a battle reads them (CombatGuildPassive): the level of passive n,
+    /// skills.dat row 15 + n, at index n, 1-9; none without a guild.
+    /// </summary>
+    byte[] CombatGuildPassive(World.Player p)
+    {
+        byte[] levels = new byte[10];
+        World.Guild g = GuildOf(p);
+        for (int i = 1; g != null && i < 10; i++)
+            levels[i] = g.Info.Base.PassiveSkill[i - 1].Lv;
+        return levels;
+    }
+
     static string NameOf(World.Player p)
     {
         return p.Info.GameName.TrimEnd('\0');
@@ -644,9 +657,7 @@ public partial class GameServer
         info.BattleSeed = Random.Shared.Next();
         info.NowFood = c.Player.MainInfo.Food;
         info.PvpEqiInfoAy = new RNet_PvpEqiInfo[0];
-        info.CombatGuildPassive = new byte[10];
-        for (int i = 1; i < 10; i++)
-            info.CombatGuildPassive[i] = g.Info.Base.PassiveSkill[i - 1].Lv;
+        info.CombatGuildPassive = CombatGuildPassive(c.Player);
         info.BattleContinueData = new RNet_PvpDefMapState[0];
         g.StoryFights[c.Player.ID] = info;
         ByteArrayBuffer reply = new ByteArrayBuffer();

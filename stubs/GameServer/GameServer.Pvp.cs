@@ -180,7 +180,7 @@ public partial class GameServer
         info.DragonCoinID = def.MainInfo.CoinBag.DefCoinIdx;
         info.DragonCoinLV = def.MainInfo.CoinBag.CoinS[def.MainInfo.CoinBag.DefCoinIdx].Lv;
         info.PvpEqiInfoAy = new RNet_PvpEqiInfo[0];
-        info.CombatGuildPassive = new byte[10];
+        info.CombatGuildPassive = CombatGuildPassive(me);
         info.BattleContinueData = new RNet_PvpDefMapState[0];
         _World.Raids[me.ID] = new KeyValuePair<int, RNet_Pvpinfo>(def.ID, info);
         return info;

@@ -394,7 +394,8 @@ public partial class GameServer
     }
 
     /// <summary>
-    /// Main city data (SendMsg_002_002) -> RcvMsg_002_002: RNet_MainInfo; then the raids whose loss
+    /// Main city data (SendMsg_002_002) -> RcvMsg_002_002: RNet_MainInfo (with the guild's passive
+    /// skills as they stand); then the raids whose loss
     /// message leads to the paid gift are no longer new (EndPaidGiftLosses).
     /// </summary>
     void Rcv_002_002(Connection c, ByteArrayBuffer msg)
@@ -404,6 +405,7 @@ public partial class GameServer
         Log(c, string.Format("in  (2,2) main info page {0}{1}", page, PlayerText(c)));
         ExploreToday(c.Player);
         RNet_MainInfo m = c.Player.MainInfo;
+        m.CombatGuildPassive = CombatGuildPassive(c.Player);
         ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(0);
         m.Serialize(reply);
