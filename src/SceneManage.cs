@@ -927,8 +927,8 @@ public class SceneManage : IGameReStart, IProgress
                     tempNPCUnit = new NPCUnit();
 
                 // In this method the buff is applied only for Normal and later versions, and
-                // before Init runs.
-                tempNPCUnit.SetBuff(Main.FightDataManager.GetNpcBuff(tempNPCUnit.Data.ID, false));
+                // before Init runs, so it is looked up by NPCID (Init sets Data.ID).
+                tempNPCUnit.SetBuff(Main.FightDataManager.GetNpcBuff(NPCID, false));
                 break;
         }
 
@@ -1140,7 +1140,7 @@ public class SceneManage : IGameReStart, IProgress
                 else
                     tempNPCUnit = new NPCUnit();
 
-                tempNPCUnit.SetBuff(Main.FightDataManager.GetNpcBuff(tempNPCUnit.Data.ID, false));
+                tempNPCUnit.SetBuff(Main.FightDataManager.GetNpcBuff(tempGeneral.NpcID, aIsAttacker));
                 break;
         }
 

@@ -48,7 +48,8 @@ public class EventTests
 
     /// <summary>
     /// A raid on a rival whose Silver Dragon (level 1) guards the city: the hero casts its defence as the
-    /// raid starts; the raid given up, its record keeps the guard for the replay.
+    /// raid starts, and its passive reaches the castle's Lancer; the raid given up, its record keeps the
+    /// guard for the replay.
     /// </summary>
     [Fact]
     public void AGuardingHeroDefendsItsOwnersCityInARaid()
@@ -63,6 +64,18 @@ public class EventTests
             rival.MainInfo.ShieldTime = DateTime.Now.AddHours(-1);
             rival.MainInfo.CoinBag.CoinS[2].Lv = 1;
             rival.MainInfo.CoinBag.DefCoinIdx = 2;
+            // The castle, on road at (6, 1), keeps a Recruit Lancer (troop 10, 260 health) at its origin.
+            rival.MainInfo.Tech_Tree.TroopSLv[10] = 1;
+            foreach (RDBBuild b in rival.MainInfo.Map.BuildS)
+                if (b.ID == 101)
+                {
+                    b.X = 6;
+                    b.Y = 1;
+                    b.TroopIDS[0] = 10;
+                }
+            for (int x = 6; x < 10; x++)
+                for (int y = 1; y < 5; y++)
+                    rival.MainInfo.Map.RoadS[x, y] = 1;
         }))
         {
             game.ShowUntil("ListItem_001 [button]", "\"戰鬥\"");
@@ -72,6 +85,12 @@ public class EventTests
             game.ShowUntil("UI_BattleSelect", "Lbl_DefName \"" + rival.Info.GameName + "\"");
             game.Send("tap Btn_BattleStart");
             game.ShowUntil("UI_HeroCoinBattle", "Lbl_EA_Caption \"Silver Dragon\"", "Sprite_Hero_Photo HERO_02");
+            // The dragon's breath (100) on the castle's Lancer: the guard's passive (+20 health) takes the
+            // first 20, so its bar shows 180 of 260.
+            game.Send("wait 12\ntap IBTN_Magic");
+            game.ShowUntil("Lbel_ListItem_Num_0 \"免費\"");
+            game.Send("wait 1\ntap ListItem_000\nwait 1\ntap Ground 7 1");
+            game.ShowUntil("Label_Magic \"1/4\"", "HPBarObject slider 0.69");
             game.Send("tap Btn_EndBattle");
             game.ShowUntil("確定放棄戰鬥");
             game.Send("tap Btn_OK");
