@@ -890,10 +890,12 @@ public partial class GameServer
     /// Dragon soul put into a guild skill (mSkill_Shell's upgrade, SendMsg_017_018: the skill id,
     /// 1-15 active and 16-25 passive as RDBGuild.UpdateSkillInfo counts them, and the soul, one a
     /// point of experience) -> RcvMsg_017_018: 162 and the soul when the player holds less; 150
-    /// (nothing shown) without a guild, for a skill skills.dat doesn't have or one above the guild's
-    /// level; else the soul is taken, the skill gains a level each time its experience reaches
+    /// (nothing shown) without a guild or for a skill skills.dat doesn't have; else the soul is
+    /// taken, the skill gains a level each time its experience reaches
     /// skills.dat's Exp at that level, and 0, the skill's cooldown, id and RDBSkillInfo, the
-    /// member's contribution and the soul follow.
+    /// member's contribution and the soul follow. A skill above the guild's level takes it too:
+    /// mSkill_Shell offers it (its button shows once out of cooldown) and has spent the soul on
+    /// the screen, and RcvMsg_017_018 reads no refusal but 162, the soul short.
     /// </summary>
     void Rcv_017_018(Connection c, ByteArrayBuffer msg)
     {
@@ -902,9 +904,9 @@ public partial class GameServer
         Log(c, string.Format("in  (17,18) guild skill {0}, {1} soul{2}", id, times, PlayerText(c)));
         World.Guild g = GuildOf(c.Player);
         GuildSkillData data;
-        if (g == null || id < 1 || id > 25 || times < 1 || !_World.GuildSkills.TryGetValue((ushort)id, out data) || data.GLv > g.Info.Base.LV)
+        if (g == null || id < 1 || id > 25 || times < 1 || !_World.GuildSkills.TryGetValue((ushort)id, out data))
         {
-            SendResult(c, 18, 150, "no guild, or no such skill at the guild's level");
+            SendResult(c, 18, 150, "no guild, or no such skill");
             return;
         }
         ByteArrayBuffer reply = new ByteArrayBuffer();
