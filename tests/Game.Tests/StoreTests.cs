@@ -149,7 +149,14 @@ public class StoreTests
             p.MainInfo.ItemS.Quant[14] = 0;
         }))
         {
-            game.Send("tap Sprite_Open_Money");
+            string screen;
+            // UI_Main's paid prize opens UI_PaidGift: drop 1512's third entry is the general Robin (item 17), his hint a general's.
+            game.Send("tap Btn_PaidPrize");
+            game.ShowUntil("UI_PaidGift", "Label_PaidGift3_Name \"Robin\"");
+            game.Send("tap Btn_PaidGift3");
+            screen = game.ShowUntil("Btn_PaidGiftHint_1", "Lbl_GeneralHint_Skill_0 \"Troop HP +10%\"");
+            Assert.DoesNotContain("Btn_PaidGiftHint_2", screen);
+            game.Send("tap Btn_PaidGift_Buy");
             game.ShowUntil("ItemName \"50 Rubies\"", "PurchasePrice \"₩1,200\"");
             // Product 1 (50 rubies) is cell Product_006; the billing stand-in answers unpaid.
             game.Send("tap Product_006/Purchase");
@@ -161,7 +168,7 @@ public class StoreTests
             GoogleIAB.PayNextPurchaseForTest(game.Persistent);
             game.Send("tap Product_006/Purchase");
             // The first top-up also brings UI_PaidGift's gift (drop 1512) and hides UI_Main's paid prize (flag 410).
-            string screen = game.ShowUntil("RubyNumber \"150\"", "Lbl_Open_Money \"150\"", "Lbl_Treasure \"Magic Bottle x2\"");
+            screen = game.ShowUntil("RubyNumber \"150\"", "Lbl_Open_Money \"150\"", "Lbl_Treasure \"Magic Bottle x2\"", "Label_GachaGeneralName \"Robin\"");
             Assert.DoesNotContain("Btn_PaidPrize", screen);
             lock (GameServers.World)
             {
@@ -169,6 +176,7 @@ public class StoreTests
                 Assert.Contains(GameServers.World.PaidOrders, order => order.StartsWith("TEST.ORDER."));
                 Assert.True(player.MainInfo.FlagS.GetFlag_Infinity(410));
                 Assert.Equal(2, player.MainInfo.ItemS.Quant[14]);
+                Assert.Contains(player.MainInfo.GeneralBag.GeneralS, g => g.ID == 17);
             }
         }
     }
