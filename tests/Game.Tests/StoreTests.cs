@@ -152,7 +152,7 @@ public class StoreTests
             string screen;
             // UI_Main's paid prize opens UI_PaidGift: drop 1512's third entry is the general Robin (item 17), his hint a general's.
             game.Send("tap Btn_PaidPrize");
-            game.ShowUntil("UI_PaidGift", "Label_PaidGift3_Name \"Robin\"");
+            Assert.DoesNotContain("Btn_PaidGiftHint", game.ShowUntil("UI_PaidGift", "Label_PaidGift3_Name \"Robin\""));
             game.Send("tap Btn_PaidGift3");
             screen = game.ShowUntil("Btn_PaidGiftHint_1", "Lbl_GeneralHint_Skill_0 \"Troop HP +10%\"");
             Assert.DoesNotContain("Btn_PaidGiftHint_2", screen);
