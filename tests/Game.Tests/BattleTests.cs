@@ -195,7 +195,7 @@ public class BattleTests
         }
         lock (GameServers.World)
         {
-            Assert.Equal(2, p.MainInfo.ItemS.Quant[4]);
+            Assert.Equal(2, p.MainInfo.ItemS.Quant[9]);
             // The treasure paid with food: 1 % (Parm 219) of the castle's 5000 food room, the 20 short for
             // sale.dat's FoodFull share (1 gem); bombs pay stone.
             Assert.Equal(0, p.MainInfo.Food);

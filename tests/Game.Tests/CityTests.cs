@@ -74,6 +74,14 @@ public class CityTests
         throw new TimeoutException("the screen never showed what " + tap + " does:\n" + screen);
     }
 
+    /// <summary>The seconds the hint's upgrade timer (Lbl_TimeBar, under an hour) shows.</summary>
+    static int TimerSeconds(string screen)
+    {
+        System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(screen, "Lbl_TimeBar \"時間:(\\d+)分 (\\d+)秒\"");
+        Assert.True(m.Success, screen);
+        return int.Parse(m.Groups[1].Value) * 60 + int.Parse(m.Groups[2].Value);
+    }
+
     /// <summary>Taps the gold mine at (16, 6), its upgrade button, and the upgrade's OK (1200 stone, lvinfo.dat).</summary>
     static void UpgradeTheMine(PlayerSession game)
     {
@@ -118,8 +126,24 @@ public class CityTests
     public void UpgradingAMineAndBuildingAFarmTakeStoneAndFoodAndShowTheirLevels()
     {
         World.Player p;
-        using (PlayerSession game = PlayerSession.Returning(out p, pl => { PastTheTutorial(pl, 3000, 4000); LairUpgrading(pl, DateTime.Now.AddHours(1)); }))
+        using (PlayerSession game = PlayerSession.Returning(out p, pl => { PastTheTutorial(pl, 3000, 4000); LairUpgrading(pl, DateTime.Now.AddHours(1)); pl.MainInfo.ItemS.Quant[9] = 3; }))
         {
+            // The lair's hint counts the Speed Scrolls (item 9); a tap spends one (5.12) and moves the upgrade's
+            // end item.dat's Parm3 (30) minutes sooner, on the hint's timer and on the server.
+            string timer = TapUntil(game, "tap Ground 15 10", s => s.Contains("UI_Hint") && s.Contains("Lbl_Count \"x 3\""));
+            DateTime end;
+            lock (GameServers.World)
+                end = p.MainInfo.Map.LvUpInfoS[1].EndTime;
+            game.Send("tap Btn_Item");
+            string after = game.ShowUntil("Lbl_Count \"x 2\"", "Lbl_DecTime \"-30m\"");
+            Assert.InRange(TimerSeconds(timer) - TimerSeconds(after), 1800, 1830);
+            lock (GameServers.World)
+            {
+                Assert.Equal(end.AddMinutes(-30), p.MainInfo.Map.LvUpInfoS[1].EndTime);
+                Assert.Equal(2, p.MainInfo.ItemS.Quant[9]);
+            }
+            TapUntil(game, "tap Ground 20 20", s => !s.Contains("UI_Hint"));
+
             // Upgrade the gold mine, then finish it with gold.
             UpgradeTheMine(game);
             game.ShowUntil("Lbl_Open_Stone \"2800\"");

@@ -350,7 +350,7 @@ public class StoreTests
             lock (GameServers.World)
             {
                 Assert.Equal(1, GameServers.World.Progress(player, 10048));
-                Assert.Equal(2, player.MainInfo.ItemS.Quant[4]);
+                Assert.Equal(2, player.MainInfo.ItemS.Quant[9]);
             }
             // Claimed: a second tap only shows the reward, nothing is asked of the server.
             game.Send("tap GiftIcon_1");
@@ -359,7 +359,7 @@ public class StoreTests
             lock (GameServers.World)
             {
                 Assert.Equal(1, GameServers.World.Progress(player, 10048));
-                Assert.Equal(2, player.MainInfo.ItemS.Quant[4]);
+                Assert.Equal(2, player.MainInfo.ItemS.Quant[9]);
             }
             Assert.DoesNotContain("Exception", game.Log);
         }
