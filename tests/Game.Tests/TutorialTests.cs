@@ -48,7 +48,7 @@ public class TutorialTests
             game.ShowUntil("Input_Name [button] input \"\"", "Btn_Submit [button]");
             string name = "Tutor";
             game.Send("type Input_Name " + name + "\ntap Btn_Submit");
-            game.ShowUntil("Lbl_Name \"" + name + "\"", "Lbl_Info_1 \"Message 78.\"", "ListItem_001 [button]", "Lbl_ListItem_1 \"戰鬥\"");
+            game.ShowUntil("Lbl_Name \"" + name + "\"", "Lbl_Info_1 \"Tap Battle to lead your first attack.\"", "ListItem_001 [button]", "Lbl_ListItem_1 \"戰鬥\"");
             World.Player player;
             lock (GameServers.World)
             {
@@ -59,17 +59,17 @@ public class TutorialTests
 
             // Mission 1 from the war entry.
             game.Send("tap ListItem_001");
-            game.ShowUntil("Lbl_Info_1 \"Message 60.\"");
+            game.ShowUntil("Lbl_Info_1 \"Your first battle! Your troops march down the road to the enemy.\"");
             game.Send("tap Sprite_BG_1");
-            game.ShowUntil("Lbl_Info_1 \"Message 61.\"", "Lbel_ListItem_Num_1 \"3\"");
+            game.ShowUntil("Lbl_Info_1 \"Tap your troops to send them into battle.\"", "Lbel_ListItem_Num_1 \"3\"");
             game.Send("tap ListItem_001");
-            game.ShowUntil("Lbl_Info_1 \"Message 5.\"");
+            game.ShowUntil("Lbl_Info_1 \"The dragon waits at the end of the road. Slay it to win the battle!\"");
             game.Send("tap Sprite_BG_1\nwait 1\ntap ListItem_001\nwait 1\ntap ListItem_001");
             game.ShowUntil("UI_MissionDetail", "MissionObj001 [button]");
 
             // Mission 2: the dragon's skill, the troops.
             game.Send("tap MissionObj001");
-            game.ShowUntil("Lbl_Info_1 \"Message 65.\"");
+            game.ShowUntil("Lbl_Info_1 \"Enemy riders hold this field. Your dragon can help.\"");
             int food = 2000 + GameServers.World.Missions[1].Food, stone = 2000 + GameServers.World.Missions[1].Stone;
             lock (GameServers.World)
             {
@@ -77,7 +77,7 @@ public class TutorialTests
                 Assert.Equal(food, player.MainInfo.Food);
             }
             game.Send("tap Sprite_BG_1");
-            game.ShowUntil("Lbl_Info_14 \"Message 66.\\n\\nMessage 67.\"", "Sprite_ListItem_0 GS_014", "Lbel_ListItem_Num_0 \"免費\"");
+            game.ShowUntil("Lbl_Info_14 \"Tap your dragon's skill.\\n\\nThen tap the road near the enemy riders to cast it there.\"", "Sprite_ListItem_0 GS_014", "Lbel_ListItem_Num_0 \"免費\"");
             game.Send("tap ListItem_000");
             game.Send("wait 1\ntap Ground 11 6");
             game.ShowUntil("Lbel_ListItem_Num_0 \"1\"");
@@ -87,21 +87,21 @@ public class TutorialTests
 
             // Mission 3: the hero's skill, the troops, back to the city.
             game.Send("tap MissionObj002");
-            game.ShowUntil("Lbl_Info_1 \"Message 68.\"");
+            game.ShowUntil("Lbl_Info_1 \"A hard fight lies ahead. Your hero fights at your side.\"");
             game.Send("tap Sprite_BG_1");
-            game.ShowUntil("Lbl_Info_1 \"Message 102.\"", "Sprite_ListItem_0 HERO_03");
+            game.ShowUntil("Lbl_Info_1 \"Tap your hero to cast its skill.\"", "Sprite_ListItem_0 HERO_03");
             game.Send("tap ListItem_000");
-            game.ShowUntil("Lbl_Info_1 \"Message 103.\"");
+            game.ShowUntil("Lbl_Info_1 \"Well done! Now send your troops to finish the fight.\"");
             game.Send("tap Sprite_BG_1");
             game.Send("wait 1\ntap ListItem_004\nwait 1\ntap ListItem_004\nwait 1\ntap ListItem_003\nwait 1\ntap ListItem_005");
             game.ShowUntil("Lbl_Result \"勝利\"");
-            game.ShowUntil("Lbl_Info_1 \"Message 104.\"");
+            game.ShowUntil("Lbl_Info_1 \"Victory! Your first three missions are won.\"");
             game.Send("tap Sprite_BG_1");
-            game.ShowUntil("Lbl_Info_1 \"Message 71.\"", "Btn_Back [button]");
+            game.ShowUntil("Lbl_Info_1 \"Tap Back to leave the map and return to your city.\"", "Btn_Back [button]");
             game.Send("tap Btn_Back");
             food += GameServers.World.Missions[2].Food + GameServers.World.Missions[3].Food;
             stone += GameServers.World.Missions[2].Stone + GameServers.World.Missions[3].Stone;
-            game.ShowUntil("Lbl_Info_1 \"Message 6.\"", "Lbl_Open_Food \"" + food + "\"", "Lbl_Open_Stone \"" + stone + "\"");
+            game.ShowUntil("Lbl_Info_1 \"Tap your Dragon Lair to upgrade it.\"", "Lbl_Open_Food \"" + food + "\"", "Lbl_Open_Stone \"" + stone + "\"");
             lock (GameServers.World)
             {
                 RNet_MainInfo m = player.MainInfo;
@@ -119,27 +119,28 @@ public class TutorialTests
             game.ShowUntil("UI_LvupDetail", "Lbl_Stone \"" + lair.dlvupstone + "\"", "Lbl_Item \"" + lair.dlvupcrystal + "\"");
             game.Send("tap Btn_OK");
             stone -= lair.dlvupstone;
-            game.ShowUntil("Lbl_Info_1 \"Message 7.\\nMessage 77.\"", "Btn_Finish [button]", "Lbl_Open_Stone \"" + stone + "\"");
+            game.ShowUntil("Lbl_Info_1 \"The upgrade has begun.\\nTap Finish to complete it at once with gems.\"", "Btn_Finish [button]", "Lbl_Open_Stone \"" + stone + "\"");
             game.Send("tap Btn_Finish");
             game.ShowUntil("Lbl_Level \"LV 2\"");
             lock (GameServers.World)
                 Assert.Equal(2, Array.Find(player.MainInfo.Map.BuildS, b => b.ID == 103).LV);
 
             // The build steps: the road extended, the arrow tower.
-            game.ShowUntil("Lbl_Info_1 \"Message 13.\"", "ListItem_000 [button]");
+            game.ShowUntil("Lbl_Info_1 \"Tap Build to arrange your city.\"", "ListItem_000 [button]");
             game.Send("tap ListItem_000");
-            game.ShowUntil("UI_EndBuilding", "Lbl_Info_1 \"Message 14.\"", "Lbel_ListItem_Num_0 \"36 / 40\"");
+            game.ShowUntil("UI_EndBuilding", "Lbl_Info_1 \"Tap the lit road, then the tile beside it, to lay a new road.\"", "Lbel_ListItem_Num_0 \"36 / 40\"");
             game.Send("tap Ground 10 2\nwait 1\ntap Ground 9 2");
-            game.ShowUntil("Lbl_Info_4 \"Message 15.\"", "Lbel_ListItem_Num_0 \"37 / 40\"");
+            game.ShowUntil("Lbl_Info_4 \"Drag the Arrow Tower from the list onto the marked spot by the road.\"", "Lbel_ListItem_Num_0 \"37 / 40\"");
             game.Send("drag ListItem_003 9 3");
-            game.ShowUntil("Lbl_Info_5_1 \"Message 20.\"", "Sprite_Quant1 P107");
+            game.ShowUntil("Lbl_Info_5_1 \"Your Arrow Tower stands by the road, ready to shoot passing enemies.\"",
+                "Lbl_Info_5_2 \"This is how many troops you can send to battle; camps raise it.", "Sprite_Quant1 P107");
             game.Send("tap Sprite_BG_5");
-            game.ShowUntil("Lbl_Info_7 \"Message 25.\"");
+            game.ShowUntil("Lbl_Info_7 \"Tap Build to keep your new city layout.\"");
             game.Send("tap Sprite_BG_7\nwait 1\ntap Btn_Build");
             DataInfo arrowTower = GameServers.World.GetDataInfo(107);
             food -= arrowTower.Build_NeedFood;
             stone -= arrowTower.Build_NeedStone;
-            game.ShowUntil("Lbl_Info_1 \"Message 8.\"", "Lbl_Open_Food \"" + food + "\"", "Lbl_Open_Stone \"" + stone + "\"");
+            game.ShowUntil("Lbl_Info_1 \"Tap the ... button, then Technology, to research a new unit.\"", "Lbl_Open_Food \"" + food + "\"", "Lbl_Open_Stone \"" + stone + "\"");
             lock (GameServers.World)
             {
                 RDBBuild tower = Array.Find(player.MainInfo.Map.BuildS, b => b.ID == 107);
@@ -155,7 +156,7 @@ public class TutorialTests
             game.ShowUntil("UI_OtherBtnPanel", "Btn_Technology [button]");
             game.Send("tap Btn_Technology");
             // Node 25 is datainfo.dat's tech 26: dragon level 2.
-            Assert.DoesNotContain("Message 8.", game.ShowUntil("UI_Technology", "Lbl_LV_25 \"2\""));
+            Assert.DoesNotContain("Tap the ... button, then Technology, to research a new unit.", game.ShowUntil("UI_Technology", "Lbl_LV_25 \"2\""));
             game.Send("tap Technology_25");
             int tech = GameServers.World.GetDataInfo(26).Technology_NeedStone;
             game.ShowUntil("UI_LvupDetail", "Lbl_Stone \"" + tech + "\"", "Btn_OK [button]");
@@ -164,18 +165,18 @@ public class TutorialTests
             game.ShowUntil("UI_Technology", "Lbl_Stone \"" + stone + "\"");
             game.Send("tap Btn_Back");
             // No achievement is reached, so no achievement message opens after the research.
-            Assert.DoesNotContain("UI_AchievementMessage", game.ShowUntil("Lbl_Info_1 \"Message 9.\"", "Lbl_ListItem_2 \"部隊\""));
+            Assert.DoesNotContain("UI_AchievementMessage", game.ShowUntil("Lbl_Info_1 \"Tap Troops to train your new unit.\"", "Lbl_ListItem_2 \"部隊\""));
             game.Send("tap ListItem_002");
             game.ShowUntil("UI_Troop", "Tab3_Support [button]");
             game.Send("tap Tab3_Support");
             game.ShowUntil("UnitIcon P026");
             game.Send("tap UnitCell_000/UnitButton");
             food -= GameServers.World.NpcLevels[26].Level[0].produceFood;
-            game.ShowUntil("TrainingSlotIcon P026", "Lbl_Info_6 \"Message 21.\"", "FoodNumber \"" + food + "\"");
+            game.ShowUntil("TrainingSlotIcon P026", "Lbl_Info_6 \"Your unit is in training. Tap Finish Now to have it at once.\"", "FoodNumber \"" + food + "\"");
             game.Send("tap ImmediateTrainingButton");
             game.ShowUntil("Lbl_TroopCamp \"31/42\"");
             game.Send("tap BackButton");
-            game.ShowUntil("Lbl_Info_13_Message \"Message 79.\"", "Sprite_BG_13 [button]");
+            game.ShowUntil("Lbl_Info_13_Message \"A gift waits for you in the mailbox. Tap to open it.\"", "Sprite_BG_13 [button]");
             lock (GameServers.World)
             {
                 RNet_MainInfo m = player.MainInfo;
@@ -192,7 +193,7 @@ public class TutorialTests
             game.Send("tap Sprite_BG_13");
             game.ShowUntil("UI_MailBox", "Get [button]", "GetLabel \"領取\"");
             game.Send("tap Get");
-            game.ShowUntil("Lbl_Info_13_Message \"Message 80.\\nMessage 81.\"", "Label_GachaGeneralName \"Arthur\"");
+            game.ShowUntil("Lbl_Info_13_Message \"You have your first general!\\nGenerals lead your troops into battle.\"", "Label_GachaGeneralName \"Arthur\"");
             lock (GameServers.World)
                 Assert.Equal(GameServers.World.Gifts[0].ItemID, player.MainInfo.GeneralBag.GeneralS[1].ID);
             game.Send("tap Sprite_BG_13");
@@ -204,17 +205,17 @@ public class TutorialTests
             game.Send("tap Tab2_BattleRecord");
             game.ShowUntil("Tab2_BattleRecordSprite BTN_003_N");
             game.Send("tap BackButton");
-            game.ShowUntil("Lbl_Info_1 \"Message 84.\"");
+            game.ShowUntil("Lbl_Info_1 \"Tap the ... button, then Generals, to meet your general.\"");
             game.Send("tap ListItem_004");
             game.ShowUntil("UI_OtherBtnPanel", "Btn_General [button]");
             game.Send("tap Btn_General");
-            game.ShowUntil("UI_General", "Lbl_Info_1 \"Message 85.\"");
+            game.ShowUntil("UI_General", "Lbl_Info_1 \"Tap your general.\"");
             game.Send("tap GeneralContent_000/Btn_General");
-            game.ShowUntil("Lbl_Info_1 \"Message 86.\"", "Label_GeneralInfo_Right \"出戰\"");
+            game.ShowUntil("Lbl_Info_1 \"Tap Fight to put him in your attack team.\"", "Label_GeneralInfo_Right \"出戰\"");
             game.Send("tap Btn_GeneralInfo_Right");
-            game.ShowUntil("Lbl_Info_1 \"Message 87.\"");
+            game.ShowUntil("Lbl_Info_1 \"He now leads your attack team.\"");
             game.Send("tap Sprite_BG_1");
-            game.ShowUntil("Lbl_Info_1 \"Message 88.\"");
+            game.ShowUntil("Lbl_Info_1 \"Tap Back to return to your city.\"");
             game.Send("tap BackButton\nwait 2\ntap ListItem_001");
             game.ShowUntil("UI_MissionDetail", "Btn_Back [button]");
             game.Send("tap Btn_Back");
@@ -260,8 +261,8 @@ public class TutorialTests
                 pl.MainInfo.FlagS.SetFlag_Infinity(flag, true);
         }))
         {
-            // Step 18's panel ("Message 10."), then step 30's, each at an opening of the mission map.
-            foreach (string panel in new[] { "Lbl_Info_1 \"Message 10.\"", "UI_Beginer" })
+            // Step 18's panel (mail 10), then step 30's, each at an opening of the mission map.
+            foreach (string panel in new[] { "Lbl_Info_1 \"New missions wait on the map. Tap one to attack.\"", "UI_Beginer" })
             {
                 game.Send("tap ListItem_001");
                 game.ShowUntil("UI_MissionDetail", panel);
