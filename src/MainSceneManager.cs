@@ -330,6 +330,8 @@ public class MainSceneManager : IGameReStart
         // A battle's info closes as the city opens (the mission field closes it too), and the chat that a
         // menu list of no style closed (a replay's) comes back with that list and the home bar, before the main screen.
         Main.UIManager.CloseGameUI((int)UI_NUM.UI_BATTLE_INFO);
+        // A lost battle's hint, closed, goes too: while it is kept, the mission field (MissionManage) turns back to the city.
+        Main.UIManager.ReleaseUI<UI_BattleFinishHint>((int)UI_NUM.UI_BATTLE_FINISH_HINT, ref Main.UIManager.UIBattleFinishHint);
         Main.UIManager.ShowGameUI((int)UI_NUM.UI_CHAT, true, false);
         Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true, false);
         // The city's menu list opens on its main list (a list with no style closes itself).

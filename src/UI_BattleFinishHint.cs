@@ -243,8 +243,10 @@ public sealed class UI_BattleFinishHint : UIBase
 
 	private void OnCloseClick(object sender, object e)
 	{
-		// Closes the BuildTech UI, not this panel, then resumes the battle-end sequence.
+		// Closes the BuildTech UI and this panel through the UI manager (here, as the manager's close
+		// calls Close), then resumes the battle-end sequence.
 		Main.UIManager.CloseGameUI((int)UI_NUM.UI_TECHNOLOGY);
+		Main.UIManager.CloseGameUI((int)UI_NUM.UI_BATTLE_FINISH_HINT);
 		UI_BattleCount.PeformFinishCountDelegate();
 	}
 

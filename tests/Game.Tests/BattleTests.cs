@@ -131,6 +131,35 @@ public class BattleTests
         }
     }
 
+    /// <summary>
+    /// A battle given up once it runs is lost: the hint on growing stronger, whose OK (then, lost again,
+    /// whose background) leads to the city without it, where the missions open again.
+    /// </summary>
+    [Fact]
+    public void AMissionLostShowsTheHintThatLeadsBackToTheCity()
+    {
+        World.Player p;
+        using (PlayerSession game = OpenFirstMission(out p))
+        {
+            foreach (string close in new[] { "Btn_OK", "Sprite_BBG" })
+            {
+                game.Send("wait 21\ntap Btn_EndBattle");
+                game.ShowUntil("確定放棄戰鬥?");
+                game.Send("tap Btn_OK");
+                game.ShowUntil("UI_BattleCount", "Lbl_Result \"失敗\"");
+                game.Send("wait 1\ntap SSprite_BG");
+                game.ShowUntil("UI_BattleFinishHint", "Lbl_Title \"增強能力的提示\"");
+                game.Send("tap " + close);
+                Assert.DoesNotContain("UI_BattleFinishHint", game.ShowUntil("UI_Main", "ListItem_001 [button]"));
+                game.Send("tap ListItem_001");
+                game.ShowUntil("UI_MissionDetail", "MissionObj000 [button]");
+                game.Send("tap MissionObj000");
+                game.ShowUntil("UI_BattleTime", "Lbel_ListItem_Num_1 \"20\"");
+            }
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+    }
+
     [Fact]
     public void AMissionWithoutTroopsShowsTheGamesMessage()
     {
