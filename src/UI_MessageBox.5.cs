@@ -210,8 +210,9 @@ public partial class UI_MessageBox : UIBase
     private void InstantiateTreasureObj(MsgBox_TreasureTypes aType)
     {
         GameObject template = TScale_TreasureObj.gameObject;
-        // Copies left by an earlier box go first; the prefab's own slot is reused as slot 0.
-        for (int i = 1; i < TreasureAry.Length; i++)
+        // Copies left by an earlier box go first; the prefab's own slot stays hidden, as it was made,
+        // so no slot takes over what an earlier reward hid in it (a general's hidden text).
+        for (int i = 0; i < TreasureAry.Length; i++)
         {
             if (TreasureAry[i].TScaleObj != null)
                 Destroy(TreasureAry[i].TScaleObj.gameObject);
@@ -220,7 +221,7 @@ public partial class UI_MessageBox : UIBase
         TreasureAry = new Treasure[_treasure.Length];
         for (int i = 0; i < _treasure.Length; i++)
         {
-            GameObject obj = i == 0 ? template : Instantiate(template) as GameObject;
+            GameObject obj = Instantiate(template) as GameObject;
             obj.transform.parent = template.transform.parent;
             obj.transform.localScale = template.transform.localScale;
             Vector3 pos = template.transform.localPosition;
@@ -230,7 +231,7 @@ public partial class UI_MessageBox : UIBase
             LinkTreasure(obj, ref TreasureAry[i]);
             SetTreasureChest(ref _treasure[i], ref TreasureAry[i]);
         }
-        GlobalFunction.SetActiveCarefully(template, _treasure.Length > 0);
+        GlobalFunction.SetActiveCarefully(template, false);
 
         NeedFlower(_treasure);
         GlobalFunction.TweenTargetEvent(TScale_Treasure.gameObject, true);

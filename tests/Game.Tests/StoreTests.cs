@@ -135,6 +135,13 @@ public class StoreTests
             game.ShowUntil("Lbl_Open_Food \"2500\"");
             lock (GameServers.World)
                 Assert.Equal(1, player.GiftDays);
+            // A later reward box (the 30-day track's first) shows its item's text after the general's box.
+            game.Send("tap Btn_Mail");
+            game.ShowUntil("UI_MailBox");
+            game.Send("tap Tab3_Gift");
+            game.ShowUntil("GiftIcon_1 ICON_004");
+            game.Send("tap GiftIcon_1");
+            game.ShowUntil("Lbl_Treasure \"Speed Scroll x2\"");
         }
     }
 
