@@ -414,7 +414,7 @@ public partial class GameServer
     /// The gems after a purchase the payment service answered (SendMsg_001_080, nothing to read)
     /// -> RcvMsg_001_080: 0 and the player's gems. After the first top-up the paid gift follows
     /// once: the (0,3) push of kind 2 sets flag 410 (UI_Main hides its paid prize) and the (1,103)
-    /// push gives drop 1512's items (a general card to the bag, as the daily gift's).
+    /// push gives drop 1512's items (World.AddItem: a general card to the bag).
     /// </summary>
     void Rcv_001_080(Connection c, ByteArrayBuffer msg)
     {
@@ -439,10 +439,7 @@ public partial class GameServer
         {
             if (info.ContentID == 0)
                 continue;
-            if (_World.Items[info.ContentID].Species == 17)
-                m.GeneralBag.AddGeneral(info.ContentID);
-            else
-                m.ItemS.Quant[info.ContentID] = (byte)Math.Min(m.ItemS.Quant[info.ContentID] + info.Value, 255);
+            _World.AddItem(c.Player, info.ContentID, info.Value);
             items.Add(new RNet_Reward_Treasure { ChestKind = 4, Kind = 1, ID = info.ContentID, Num = info.Value });
         }
         RNet_StruggleReward reward = new RNet_StruggleReward { Food = m.Food, Stone = m.Stone, Money = m.Gold, TreasureS = items.ToArray() };
