@@ -34,9 +34,15 @@ public sealed partial class UI_General : UIBase
 		UpdateContent(CurrentTab);
 	}
 
-	/// Switches to one tab and rebuilds it, as a reply that changed the general asks.
+	/// Switches to one tab and rebuilds it, as a reply that changed the general asks: the grids
+	/// show the bag again (an evolution took the materials and changed the general), the
+	/// selection staying on the same bag index.
 	public void SpecifyUpdateContent(ETabType tabType)
 	{
+		ushort index = SelectedGeneralContentView.Index;
+		RefreshContent(EContentType.General);
+		RefreshContent(EContentType.GeneralLeader);
+		SelectedGeneralContentView = GetGeneralsContent(index);
 		On_TabClick(tabType);
 	}
 

@@ -669,7 +669,7 @@ public partial class GameServer
 
     /// <summary>
     /// A general operation (SendMsg_016_002_00N: the kind first) -> RcvMsg_016_002. Kind 2 with
-    /// its way 1 strengthens (TrainGeneral). Kind 3 sells:
+    /// its way 1 strengthens (TrainGeneral), with way 2 evolves (EvolveGeneral). Kind 3 sells:
     /// a count and the server indexes; each general resting in the bag gives its SellGold
     /// (parameter 44 by general.dat's class, parameter 45 by level and skills) as stone; the reply
     /// is 0, 3, the count, the indexes and the stone. A general on duty or an empty slot: 1. The
@@ -683,6 +683,11 @@ public partial class GameServer
         if (kind == 2 && way == 1)
         {
             TrainGeneral(c, msg);
+            return;
+        }
+        if (kind == 2 && way == 2)
+        {
+            EvolveGeneral(c, msg);
             return;
         }
         if (kind != 3)
@@ -785,6 +790,70 @@ public partial class GameServer
         reply.WriteInt(m.Stone);
         reply.WriteInt(m.Gold);
         Send(c, 16, 2, reply, string.Format("result 0, general {0} +{1} exp: lv {2} exp {3}, {4} stone spent", index, exp, g.Lv, g.Exp, stone));
+    }
+
+    /// <summary>
+    /// Evolve (SendMsg_016_002_002 way 2: index, a count, the materials' indexes), as UI_General's
+    /// Upgrade tab allows it (RDBGeneralSpace.CanEvolution, EvolutionNeedLv, EvolutionNeedNum:
+    /// parameter 31's N1, N2 for class 1, N3, N4 for class 2) -> the general becomes one of the two
+    /// the tab shows (GlobalFunction.SetGeneralUpgradeNPC: NpcID + 1 or + 2, + 2 or + 3 for the
+    /// second of five, one class up; the card whose general.dat row that is), at level 1 with his
+    /// skills and points; the materials leave the bag and their CostGold is paid in stone, as the
+    /// tab shows it. Reply 0, 2, the index, the materials, the general, stone, gold; 1 for a general
+    /// that can't evolve, on duty or below the level, materials not as many as needed, one missing,
+    /// on duty, below the level, of another class or given twice, or too little stone.
+    /// </summary>
+    void EvolveGeneral(Connection c, ByteArrayBuffer msg)
+    {
+        ushort index = msg.ReadUShort();
+        ushort[] materials = new ushort[msg.ReadByte()];
+        for (int i = 0; i < materials.Length; i++)
+            materials[i] = msg.ReadUShort();
+        RNet_MainInfo m = c.Player.MainInfo;
+        RDBGeneralBag bag = m.GeneralBag;
+        GeneralData data = index < bag.GeneralS.Length && bag.HasGeneral(index) ? _World.GeneralOf(bag.GeneralS[index].ID) : new GeneralData();
+        RParm parm = _World.Parm(31);
+        int needLv = data.GeneralClass == 1 ? parm.N1 : parm.N3, tech = data.NpcID % 5;
+        bool ok = (data.GeneralClass == 1 || data.GeneralClass == 2) && tech >= 1 && tech <= 3 && bag.GetGeneralStatus(index) == EGeneralStatus.Rest
+            && bag.GeneralS[index].Lv >= needLv && materials.Length == (data.GeneralClass == 1 ? parm.N2 : parm.N4);
+        int stone = 0;
+        for (int i = 0; i < materials.Length && ok; i++)
+        {
+            ushort at = materials[i];
+            ok = at != index && at < bag.GeneralS.Length && bag.HasGeneral(at) && bag.GetGeneralStatus(at) == EGeneralStatus.Rest && Array.IndexOf(materials, at) == i
+                && bag.GeneralS[at].Lv >= needLv && _World.GeneralOf(bag.GeneralS[at].ID).GeneralClass == data.GeneralClass;
+            if (ok)
+                stone += _World.GeneralOf(bag.GeneralS[at].ID).BaseGold + _World.GeneralOf(bag.GeneralS[at].ID).BaseGoldVar * 100 * bag.GeneralS[at].Lv;
+        }
+        int npc = data.NpcID + (tech == 2 ? 2 : 1) + Random.Shared.Next(2);
+        ItemData card = new ItemData();
+        foreach (ItemData item in _World.Items.Values)
+            if (item.Species == 17 && _World.GeneralDataS.TryGetValue(item.Parm2, out GeneralData to) && to.NpcID == npc && to.GeneralClass == data.GeneralClass + 1)
+                card = item;
+        if (!ok || card.ID == 0 || m.Stone < stone)
+        {
+            Fail(c, 16, 2, string.Format("evolve {0} with {1}: {2}", index, string.Join(" ", materials), !ok ? "a general can't evolve, is on duty, too low or of another class" : card.ID == 0 ? "no general of NpcID " + npc : stone + " stone needed"));
+            return;
+        }
+        RDBGeneralSpace g = bag.GeneralS[index];
+        g.ID = card.ID;
+        g.Lv = 1;
+        g.Exp = 0;
+        foreach (ushort at in materials)
+            bag.GeneralS[at] = new RDBGeneralSpace(at);
+        m.Stone -= stone;
+        c.Player.MainInfo = m;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteByte(2);
+        reply.WriteUShort(index);
+        reply.WriteByte((byte)materials.Length);
+        foreach (ushort at in materials)
+            reply.WriteUShort(at);
+        g.Serialize(reply);
+        reply.WriteInt(m.Stone);
+        reply.WriteInt(m.Gold);
+        Send(c, 16, 2, reply, string.Format("result 0, general {0} evolved to item {1} ({2}), {3} stone spent", index, card.ID, card.Name, stone));
     }
 
     /// <summary>RDBGeneralSpace.MaxLv: 1 for class 5, else parameter 43's N1.</summary>
