@@ -973,6 +973,8 @@ public class RDBGeneralBag : IByteArraySerialize
 		for (int i = 1; i < GeneralS.Length; i++)
 		{
 			GeneralS[i].Deserialize(iData);
+			// The learn slots are not in the stream: they are rebuilt from the skill ids.
+			GeneralS[i] = GeneralS[i].CopySelf(false);
 		}
 	}
 	

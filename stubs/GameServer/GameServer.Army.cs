@@ -669,7 +669,8 @@ public partial class GameServer
 
     /// <summary>
     /// A general operation (SendMsg_016_002_00N: the kind first) -> RcvMsg_016_002. Kind 2 with
-    /// its way 1 strengthens (TrainGeneral), with way 2 evolves (EvolveGeneral). Kind 3 sells:
+    /// its way 1 strengthens (TrainGeneral), with way 2 evolves (EvolveGeneral); kind 6 passes
+    /// skills on (InheritSkill). Kind 3 sells:
     /// a count and the server indexes; each general resting in the bag gives its SellGold
     /// (parameter 44 by general.dat's class, parameter 45 by level and skills) as stone; the reply
     /// is 0, 3, the count, the indexes and the stone. A general on duty or an empty slot: 1. The
@@ -688,6 +689,11 @@ public partial class GameServer
         if (kind == 2 && way == 2)
         {
             EvolveGeneral(c, msg);
+            return;
+        }
+        if (kind == 6)
+        {
+            InheritSkill(c, msg);
             return;
         }
         if (kind != 3)
@@ -730,7 +736,9 @@ public partial class GameServer
     /// <summary>
     /// Strengthen (SendMsg_016_002_002 way 1: index, a count, the materials' indexes) -> the
     /// general takes the materials' GainExp and levels as RDBGeneralSpace.GetLvAfterStrengthen
-    /// counts it (GeneralEXP.dat by class, up to MaxLv); the materials leave the bag. After the
+    /// counts it (GeneralEXP.dat by class, up to MaxLv); reaching parameter 76's N2 he learns
+    /// general.dat's LearnSkillID in a free skill slot, as the client gives it (FightDataManage,
+    /// BeginerManage); the materials leave the bag. After the
     /// strengthen tutorial (flag 270) it costs their CostGold in stone, as UI_General shows it.
     /// Reply 0, 1, the index, the materials, the general, stone, gold; 1 for a general missing or
     /// at the top, a material missing, not resting or given twice, or too little stone.
@@ -773,6 +781,10 @@ public partial class GameServer
                 break;
             have -= need;
         }
+        ushort learn = _World.GeneralOf(g.ID).LearnSkillID;
+        int free = Array.IndexOf(g.SkillS, (ushort)0);
+        if (g.Lv < _World.Parm(76).N2 && lv >= _World.Parm(76).N2 && learn != 0 && free >= 0 && Array.IndexOf(g.SkillS, learn) < 0)
+            g.SkillS[free] = learn;
         g.Lv = (byte)lv;
         g.Exp = lv >= MaxLv(g) ? 0 : have;
         foreach (ushort at in materials)
@@ -854,6 +866,62 @@ public partial class GameServer
         reply.WriteInt(m.Stone);
         reply.WriteInt(m.Gold);
         Send(c, 16, 2, reply, string.Format("result 0, general {0} evolved to item {1} ({2}), {3} stone spent", index, card.ID, card.Name, stone));
+    }
+
+    /// <summary>
+    /// Pass skills on (SendMsg_016_002_006: the way, the giver's index, the taker's, then the
+    /// skills the taker keeps), as the Info tab's skill chooser allows it (the taker at parameter
+    /// 76's N2) -> the taker keeps those of the skills sent that he or the giver has, and learns
+    /// the giver's others in the free slots of his general.dat LearnSpaceNum; the giver leaves
+    /// the bag. Reply 0, 6, the giver's index, the taker's, the taker, stone, gold; 1 for a
+    /// general missing or the same, the giver on duty, the taker too low, a skill sent that
+    /// neither has, or no skill of the giver's that fits.
+    /// </summary>
+    void InheritSkill(Connection c, ByteArrayBuffer msg)
+    {
+        msg.ReadByte();
+        ushort from = msg.ReadUShort(), to = msg.ReadUShort();
+        ushort[] keep = new ushort[msg.Available / 2];
+        for (int i = 0; i < keep.Length; i++)
+            keep[i] = msg.ReadUShort();
+        RNet_MainInfo m = c.Player.MainInfo;
+        RDBGeneralBag bag = m.GeneralBag;
+        bool ok = from != to && from < bag.GeneralS.Length && to < bag.GeneralS.Length && bag.HasGeneral(from) && bag.HasGeneral(to)
+            && bag.GetGeneralStatus(from) == EGeneralStatus.Rest && bag.GeneralS[to].Lv >= _World.Parm(76).N2;
+        List<ushort> skills = new List<ushort>();
+        foreach (ushort s in keep)
+        {
+            if (s == 0 || skills.Contains(s))
+                continue;
+            ok = ok && (Array.IndexOf(bag.GeneralS[to].SkillS, s) >= 0 || Array.IndexOf(bag.GeneralS[from].SkillS, s) >= 0);
+            skills.Add(s);
+        }
+        int space = ok ? Math.Min(bag.GeneralS[to].SkillS.Length, _World.GeneralOf(bag.GeneralS[to].ID).LearnSpaceNum) : 0;
+        for (int i = 0; ok && i < bag.GeneralS[from].SkillS.Length; i++)
+        {
+            ushort s = bag.GeneralS[from].SkillS[i];
+            if (s != 0 && !skills.Contains(s) && skills.Count < space)
+                skills.Add(s);
+        }
+        if (!ok || !skills.Exists(s => Array.IndexOf(bag.GeneralS[to].SkillS, s) < 0))
+        {
+            Fail(c, 16, 2, string.Format("skills of {0} to {1}: a general missing, on duty or too low, or no skill to pass on", from, to));
+            return;
+        }
+        RDBGeneralSpace g = bag.GeneralS[to];
+        for (int i = 0; i < g.SkillS.Length; i++)
+            g.SkillS[i] = i < skills.Count ? skills[i] : (ushort)0;
+        bag.GeneralS[from] = new RDBGeneralSpace(from);
+        c.Player.MainInfo = m;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteByte(6);
+        reply.WriteUShort(from);
+        reply.WriteUShort(to);
+        g.Serialize(reply);
+        reply.WriteInt(m.Stone);
+        reply.WriteInt(m.Gold);
+        Send(c, 16, 2, reply, string.Format("result 0, general {0}'s skills to {1}: {2}", from, to, string.Join(" ", g.SkillS)));
     }
 
     /// <summary>RDBGeneralSpace.MaxLv: 1 for class 5, else parameter 43's N1.</summary>

@@ -63,4 +63,45 @@ public class GeneralTests
             }
         }
     }
+
+    /// <summary>
+    /// A Lv9 Arthur strengthened to Lv10 (parameter 76's N2) learns general.dat's LearnSkillID 2, then takes
+    /// Robin's skill 3 from the chooser, which lists Robin by the skill the login gave him.
+    /// </summary>
+    [Fact]
+    public void AGeneralReachingLevelTenLearnsHisSkillAndInheritsAnothers()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, pl =>
+        {
+            WithGenerals(new ushort[] { 16, 16, 17 }, new byte[] { 9, 1, 10 })(pl);
+            pl.MainInfo.GeneralBag.GeneralS[1].Exp = 4990;
+            pl.MainInfo.GeneralBag.GeneralS[3].SkillS[0] = 3;
+        }))
+        {
+            OpenGenerals(game, "UI_General", "Label_BagCount \"3/10\"");
+            game.Send("tap GeneralContent_001/Btn_General");
+            game.ShowUntil("Label_GeneralInfo_Name \"Arthur\"", "Label_GeneralInfo_LV \"Lv9");
+            game.Send("tap Btn_TabMixture\nwait 1\ntap Btn_Mixture_Material1");
+            game.ShowUntil("UI_GeneralCommon", "ChooseContent001");
+            game.Send("tap ChooseContent000/Btn_Choose\ntap Btn_Sell_Ok");
+            game.ShowUntil("Label_Mixture_NewLV \"10\"");
+            game.Send("tap Btn_Mixture_R");
+            game.ShowUntil("Label_BagCount \"2/10\"", "Label_Mixture_LV \"Lv10");
+            game.Send("tap Btn_TabInfo");
+            string screen = game.ShowUntil("Label_GeneralInfo_Skill \"Troop HP +10%");
+            Assert.DoesNotContain("未解鎖", screen);
+            lock (GameServers.World)
+                Assert.Equal(new ushort[] { 2, 0, 0, 0 }, p.MainInfo.GeneralBag.GeneralS[1].SkillS);
+            game.Send("tap GeneralInfo_SkillContent_001/Btn_GeneralInfo_Skill");
+            game.ShowUntil("UI_GeneralCommon", "Lbl_Name \"Robin\"");
+            game.Send("tap SkillContent000/Btn_Skill\ntap Btn_Skill_Ok");
+            game.ShowUntil("Label_BagCount \"1/10\"", "Label_GeneralInfo_Skill \"Build attack +10%");
+            lock (GameServers.World)
+            {
+                Assert.Equal(new ushort[] { 2, 3, 0, 0 }, p.MainInfo.GeneralBag.GeneralS[1].SkillS);
+                Assert.False(p.MainInfo.GeneralBag.HasGeneral(3));
+            }
+        }
+    }
 }
