@@ -86,6 +86,11 @@ public partial class UI_MessageBox : UIBase
         BtnAskOkDelegate.OnClick_Event = OnOKClick;
         BtnAskCancelDelegate.OnClick_Event = OnCancelClick;
         BtnKakuseiBackDelegate.OnClick_Event = OnCloseClick;
+        BtnHpDelegate.OnClick_Event = OnKakuseiPlusClick;
+        BtnUDDelegate.OnClick_Event = OnKakuseiPlusClick;
+        BtnBDDelegate.OnClick_Event = OnKakuseiPlusClick;
+        BtnKakuseiOkDelegate.OnClick_Event = OnKakuseiOkClick;
+        BtnShuffleDelegate.OnClick_Event = OnKakuseiShuffleClick;
         Btn_SkillSetting_Back_Delegate.OnClick_Event = OnCloseClick;
     }
 
@@ -173,6 +178,50 @@ public partial class UI_MessageBox : UIBase
             FinishTreasurePlay();
         }
         Close();
+    }
+
+    /// <summary>
+    /// An awakening stat button (Tag2 1 while SetupKakuseiUI allows it): one point on the trial copy,
+    /// paid with a reset point or parameter 82's N3 stones, as the panel prices it; OK sends it.
+    /// </summary>
+    private void OnKakuseiPlusClick(object sender, object e)
+    {
+        UIButtonDelegate btn = sender as UIButtonDelegate;
+        if (btn == null || btn.Tag2 == 0)
+            return;
+        if (CurKCT == KakuseiCostType.Point)
+            KakuseiGeneral.ResetPlusVal--;
+        else
+            KakuseiItemNums -= (byte)Main.TableManager.GetParm(82).N3;
+        if (btn == BtnHpDelegate)
+            KakuseiGeneral.HpPlus++;
+        else if (btn == BtnUDDelegate)
+            KakuseiGeneral.HumanPlus++;
+        else
+            KakuseiGeneral.BuildingPlus++;
+        BtnKakuseiOkDelegate.Tag2 = 1;
+        SetupKakuseiUI(KakuseiGeneral);
+    }
+
+    /// <summary>
+    /// The awakening's OK: sends the trial's points once a point was added (RcvMsg_016_002 case 4).
+    /// </summary>
+    private void OnKakuseiOkClick(object sender, object e)
+    {
+        if (BtnKakuseiOkDelegate.Tag2 == 0)
+            return;
+        Main.NetManage.SendMsg_016_002_004(KakuseiGeneral);
+    }
+
+    /// <summary>
+    /// The reshuffle: for a general with points (Tag2 1) and parameter 82's N4 gold, it sends the
+    /// general's server index (Tag) to take his points back (RcvMsg_016_002 case 5).
+    /// </summary>
+    private void OnKakuseiShuffleClick(object sender, object e)
+    {
+        if (BtnShuffleDelegate.Tag2 == 0 || Main.SaveData.Gold < Main.TableManager.GetParm(82).N4)
+            return;
+        Main.NetManage.SendMsg_016_002_005((ushort)BtnShuffleDelegate.Tag);
     }
 
     /// <summary>

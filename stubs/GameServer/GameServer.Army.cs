@@ -669,7 +669,8 @@ public partial class GameServer
 
     /// <summary>
     /// A general operation (SendMsg_016_002_00N: the kind first) -> RcvMsg_016_002. Kind 2 with
-    /// its way 1 strengthens (TrainGeneral). Kind 3 sells:
+    /// its way 1 strengthens (TrainGeneral), kind 4 awakens (AwakenGeneral), kind 5 reshuffles the
+    /// awakening's points (ReshuffleGeneral). Kind 3 sells:
     /// a count and the server indexes; each general resting in the bag gives its SellGold
     /// (parameter 44 by general.dat's class, parameter 45 by level and skills) as stone; the reply
     /// is 0, 3, the count, the indexes and the stone. A general on duty or an empty slot: 1. The
@@ -683,6 +684,16 @@ public partial class GameServer
         if (kind == 2 && way == 1)
         {
             TrainGeneral(c, msg);
+            return;
+        }
+        if (kind == 4)
+        {
+            AwakenGeneral(c, msg);
+            return;
+        }
+        if (kind == 5)
+        {
+            ReshuffleGeneral(c, msg);
             return;
         }
         if (kind != 3)
@@ -785,6 +796,71 @@ public partial class GameServer
         reply.WriteInt(m.Stone);
         reply.WriteInt(m.Gold);
         Send(c, 16, 2, reply, string.Format("result 0, general {0} +{1} exp: lv {2} exp {3}, {4} stone spent", index, exp, g.Lv, g.Exp, stone));
+    }
+
+    /// <summary>
+    /// Awaken (SendMsg_016_002_004: index and the general's new HpPlus, HumanPlus, BuildingPlus) ->
+    /// the points added are paid first from his reset points, the rest with parameter 82's N3
+    /// stones (item N2) a point, up to N1 points in all, as UI_MessageBox.SetupKakuseiUI prices
+    /// them. Reply 0, 4, the index, the general, the stones left; 1 for a general missing, a point
+    /// taken away or none added, past the cap or too few stones.
+    /// </summary>
+    void AwakenGeneral(Connection c, ByteArrayBuffer msg)
+    {
+        ushort index = msg.ReadUShort();
+        byte hp = msg.ReadByte(), human = msg.ReadByte(), building = msg.ReadByte();
+        RNet_MainInfo m = c.Player.MainInfo;
+        RParm parm = _World.Parm(82);
+        RDBGeneralSpace g = index < m.GeneralBag.GeneralS.Length && m.GeneralBag.HasGeneral(index) ? m.GeneralBag.GeneralS[index] : null;
+        int added = hp + human + building - (g == null ? 0 : g.TotalPlus);
+        int stones = g == null ? 0 : Math.Max(0, added - g.ResetPlusVal) * parm.N3;
+        if (g == null || hp < g.HpPlus || human < g.HumanPlus || building < g.BuildingPlus || added <= 0
+            || hp + human + building > parm.N1 || m.ItemS.Quant[parm.N2] < stones)
+        {
+            Fail(c, 16, 2, string.Format("awaken {0} to {1}/{2}/{3}: a general missing, no point added, past {4} or {5} stones needed", index, hp, human, building, parm.N1, stones));
+            return;
+        }
+        g.ResetPlusVal = (byte)Math.Max(0, g.ResetPlusVal - added);
+        g.HpPlus = hp;
+        g.HumanPlus = human;
+        g.BuildingPlus = building;
+        m.ItemS.Quant[parm.N2] -= (byte)stones;
+        c.Player.MainInfo = m;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteByte(4);
+        reply.WriteUShort(index);
+        g.Serialize(reply);
+        reply.WriteByte(m.ItemS.Quant[parm.N2]);
+        Send(c, 16, 2, reply, string.Format("result 0, general {0} points {1}/{2}/{3} for {4} stones, {5} left", index, hp, human, building, stones, m.ItemS.Quant[parm.N2]));
+    }
+
+    /// <summary>
+    /// Reshuffle (SendMsg_016_002_005: index) -> the general's points become reset points to place
+    /// again, for parameter 82's N4 gold, which RcvMsg_016_002 case 5 takes itself. Reply 0, 5, the
+    /// index, the general; 1 for a general missing or without points, or too little gold.
+    /// </summary>
+    void ReshuffleGeneral(Connection c, ByteArrayBuffer msg)
+    {
+        ushort index = msg.ReadUShort();
+        RNet_MainInfo m = c.Player.MainInfo;
+        int gold = _World.Parm(82).N4;
+        RDBGeneralSpace g = index < m.GeneralBag.GeneralS.Length && m.GeneralBag.HasGeneral(index) ? m.GeneralBag.GeneralS[index] : null;
+        if (g == null || g.TotalPlus <= 0 || m.Gold < gold)
+        {
+            Fail(c, 16, 2, string.Format("reshuffle {0}: a general missing or without points, or {1} gold needed", index, gold));
+            return;
+        }
+        g.ResetPlusVal = (byte)(g.ResetPlusVal + g.TotalPlus);
+        g.HpPlus = g.HumanPlus = g.BuildingPlus = 0;
+        m.Gold -= gold;
+        c.Player.MainInfo = m;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteByte(5);
+        reply.WriteUShort(index);
+        g.Serialize(reply);
+        Send(c, 16, 2, reply, string.Format("result 0, general {0} reshuffled: {1} reset points for {2} gold, gold {3}", index, g.ResetPlusVal, gold, m.Gold));
     }
 
     /// <summary>RDBGeneralSpace.MaxLv: 1 for class 5, else parameter 43's N1.</summary>

@@ -321,4 +321,38 @@ public class ArmyTests
             }
         }
     }
+
+    /// <summary>Parameter 82: a point costs 1 Awakening Stone (item 12), the reshuffle 100 gold.</summary>
+    [Fact]
+    public void AwakeningAGeneralSpendsStonesAndTheReshuffleGivesThePointsBackForGold()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, pl => { WithGenerals(16)(pl); pl.MainInfo.ItemS.Quant[12] = 2; pl.MainInfo.Gold = 150; }))
+        {
+            OpenGenerals(game, "UI_General", "Label_BagCount \"1/10\"");
+            game.Send("tap GeneralContent_000/Btn_General");
+            game.ShowUntil("Label_GeneralInfo_Name \"Arthur\"");
+            game.Send("tap Btn_GeneralInfo_Awoken");
+            game.ShowUntil("Label_Collocation \"已分配：0/30\"", "Label_CostItem \": 2\"");
+            game.Send("tap Btn_Hp\ntap Btn_UD");
+            game.ShowUntil("Label_HpCollocation \"目前配點:1\"", "Label_UDCollocation \"目前配點:1\"", "Label_CostItem \": 0\"");
+            // No stone left: the panel refuses a third point.
+            game.Send("tap Btn_BD\ntap Btn_KakuseiOK");
+            game.ShowUntil("Label_Collocation \"已分配：2/30\"", "Label_BDCollocation \"目前配點:0\"");
+            lock (GameServers.World)
+            {
+                RDBGeneralSpace g = p.MainInfo.GeneralBag.GeneralS[1];
+                Assert.Equal(new[] { 1, 1, 0 }, new int[] { g.HpPlus, g.HumanPlus, g.BuildingPlus });
+                Assert.Equal(0, p.MainInfo.ItemS.Quant[12]);
+            }
+            game.Send("tap Btn_Shuffle");
+            game.ShowUntil("Label_Collocation \"已分配：0/30\"", "Label_CostItem \"點數 : 2\"");
+            lock (GameServers.World)
+            {
+                Assert.Equal(0, p.MainInfo.GeneralBag.GeneralS[1].TotalPlus);
+                Assert.Equal(2, p.MainInfo.GeneralBag.GeneralS[1].ResetPlusVal);
+                Assert.Equal(50, p.MainInfo.Gold);
+            }
+        }
+    }
 }
