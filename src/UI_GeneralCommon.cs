@@ -167,6 +167,9 @@ public class UI_GeneralCommon : UIBase
             // The general the chooser is for is never its own material or source.
             if (_ContentType != EContentType.Sell && i == _GeneralIndex)
                 continue;
+            // The server sells resting generals only.
+            if (_ContentType == EContentType.Sell && Main.SaveData.GeneralBag.GetGeneralStatus((ushort)i) != EGeneralStatus.Rest)
+                continue;
 
             GeneralData data = generals[i].ReadTable();
             if (skill)

@@ -146,18 +146,18 @@ public class ArmyTests
     public void SellingAGeneralFromTheCampsGeneralScreenGivesItsPriceInStone()
     {
         World.Player p;
-        // Four general cards (item.dat 16 Arthur, 17 Robin, 18 Merlin, 16 Arthur) resting in the bag.
-        using (PlayerSession game = PlayerSession.Returning(out p, WithGenerals(16, 17, 18, 16)))
+        // Four general cards (item.dat 16 Arthur, 17 Robin, 18 Merlin, 16 Arthur), the last on duty, which the list doesn't offer.
+        using (PlayerSession game = PlayerSession.Returning(out p, pl => { WithGenerals(16, 17, 18, 16)(pl); pl.MainInfo.GeneralBag.AtkGeneral[0] = 4; }))
         {
             OpenGenerals(game, "UI_General", "Label_BagCount \"4/10\"");
             game.Send("tap Btn_MainInfo_Sell");
             game.ShowUntil("UI_GeneralCommon", "Lbl_Name \"Robin\"");
             game.Send("tap ChooseContent001/Btn_Choose");
             game.Send("tap Btn_Sell_Ok");
-            // Robin, class 2 at level 1: parameter 44's N2 plus parameter 45's N1. The three left stay listed.
+            // Robin, class 2 at level 1: parameter 44's N2 plus parameter 45's N1. The two resting left stay listed.
             string screen = game.ShowUntil("Lbl_ResChgObj(Clone) \"210\"");
             Assert.DoesNotContain("Robin", screen);
-            Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(screen, "ChooseContent00\\d").Count);
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(screen, "ChooseContent00\\d").Count);
             Assert.Contains("Lbl_Name \"Merlin\"", screen);
             lock (GameServers.World)
             {
@@ -280,7 +280,10 @@ public class ArmyTests
             game.ShowUntil("Label_GeneralInfo_Name \"Arthur\"");
             game.Send("tap Btn_TabMixture\nwait 1\ntap Btn_Mixture_L");
             // Robin at level 5 gives GeneralEXP.dat's class-2 exp of levels 1-5 (parameter 34's share).
-            game.ShowUntil("Label_Mixture_Exp \"2640\"", "Label_Mixture_NewLV \"4\"");
+            string screen = game.ShowUntil("Label_Mixture_Exp \"2640\"", "Label_Mixture_NewLV \"4\"");
+            // The strengthen tab hides the info and upgrade panels.
+            Assert.DoesNotContain("Label_GeneralInfo_Name", screen);
+            Assert.DoesNotContain("Btn_Upgrade_Strengthen", screen);
             game.Send("tap Btn_Mixture_R");
             game.ShowUntil("Label_BagCount \"1/10\"", "Label_Mixture_LV \"Lv4");
             lock (GameServers.World)
