@@ -146,18 +146,18 @@ public class ArmyTests
     public void SellingAGeneralFromTheCampsGeneralScreenGivesItsPriceInStone()
     {
         World.Player p;
-        // Four general cards (item.dat 16 Arthur, 17 Robin, 18 Merlin, 16 Arthur) resting in the bag.
-        using (PlayerSession game = PlayerSession.Returning(out p, WithGenerals(16, 17, 18, 16)))
+        // Four general cards (item.dat 16 Arthur, 17 Robin, 18 Merlin, 16 Arthur), the last on duty, which the list doesn't offer.
+        using (PlayerSession game = PlayerSession.Returning(out p, pl => { WithGenerals(16, 17, 18, 16)(pl); pl.MainInfo.GeneralBag.AtkGeneral[0] = 4; }))
         {
             OpenGenerals(game, "UI_General", "Label_BagCount \"4/10\"");
             game.Send("tap Btn_MainInfo_Sell");
             game.ShowUntil("UI_GeneralCommon", "Lbl_Name \"Robin\"");
             game.Send("tap ChooseContent001/Btn_Choose");
             game.Send("tap Btn_Sell_Ok");
-            // Robin, class 2 at level 1: parameter 44's N2 plus parameter 45's N1. The three left stay listed.
+            // Robin, class 2 at level 1: parameter 44's N2 plus parameter 45's N1. The two resting left stay listed.
             string screen = game.ShowUntil("Lbl_ResChgObj(Clone) \"210\"");
             Assert.DoesNotContain("Robin", screen);
-            Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(screen, "ChooseContent00\\d").Count);
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(screen, "ChooseContent00\\d").Count);
             Assert.Contains("Lbl_Name \"Merlin\"", screen);
             lock (GameServers.World)
             {
@@ -280,7 +280,10 @@ public class ArmyTests
             game.ShowUntil("Label_GeneralInfo_Name \"Arthur\"");
             game.Send("tap Btn_TabMixture\nwait 1\ntap Btn_Mixture_L");
             // Robin at level 5 gives GeneralEXP.dat's class-2 exp of levels 1-5 (parameter 34's share).
-            game.ShowUntil("Label_Mixture_Exp \"2640\"", "Label_Mixture_NewLV \"4\"");
+            string screen = game.ShowUntil("Label_Mixture_Exp \"2640\"", "Label_Mixture_NewLV \"4\"");
+            // The strengthen tab hides the info and upgrade panels.
+            Assert.DoesNotContain("Label_GeneralInfo_Name", screen);
+            Assert.DoesNotContain("Btn_Upgrade_Strengthen", screen);
             game.Send("tap Btn_Mixture_R");
             game.ShowUntil("Label_BagCount \"1/10\"", "Label_Mixture_LV \"Lv4");
             lock (GameServers.World)
@@ -318,6 +321,40 @@ public class ArmyTests
                 Assert.Equal(3, p.MainInfo.GeneralBag.Morale);
                 Assert.Equal(1, p.MainInfo.GeneralBag.BagPlusTimes);
                 Assert.Equal(60, p.MainInfo.Gold);
+            }
+        }
+    }
+
+    /// <summary>Parameter 82: a point costs 1 Awakening Stone (item 12), the reshuffle 100 gold.</summary>
+    [Fact]
+    public void AwakeningAGeneralSpendsStonesAndTheReshuffleGivesThePointsBackForGold()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, pl => { WithGenerals(16)(pl); pl.MainInfo.ItemS.Quant[12] = 2; pl.MainInfo.Gold = 150; }))
+        {
+            OpenGenerals(game, "UI_General", "Label_BagCount \"1/10\"");
+            game.Send("tap GeneralContent_000/Btn_General");
+            game.ShowUntil("Label_GeneralInfo_Name \"Arthur\"");
+            game.Send("tap Btn_GeneralInfo_Awoken");
+            game.ShowUntil("Label_Collocation \"已分配：0/30\"", "Label_CostItem \": 2\"");
+            game.Send("tap Btn_Hp\ntap Btn_UD");
+            game.ShowUntil("Label_HpCollocation \"目前配點:1\"", "Label_UDCollocation \"目前配點:1\"", "Label_CostItem \": 0\"");
+            // No stone left: the panel refuses a third point.
+            game.Send("tap Btn_BD\ntap Btn_KakuseiOK");
+            game.ShowUntil("Label_Collocation \"已分配：2/30\"", "Label_BDCollocation \"目前配點:0\"");
+            lock (GameServers.World)
+            {
+                RDBGeneralSpace g = p.MainInfo.GeneralBag.GeneralS[1];
+                Assert.Equal(new[] { 1, 1, 0 }, new int[] { g.HpPlus, g.HumanPlus, g.BuildingPlus });
+                Assert.Equal(0, p.MainInfo.ItemS.Quant[12]);
+            }
+            game.Send("tap Btn_Shuffle");
+            game.ShowUntil("Label_Collocation \"已分配：0/30\"", "Label_CostItem \"點數 : 2\"");
+            lock (GameServers.World)
+            {
+                Assert.Equal(0, p.MainInfo.GeneralBag.GeneralS[1].TotalPlus);
+                Assert.Equal(2, p.MainInfo.GeneralBag.GeneralS[1].ResetPlusVal);
+                Assert.Equal(50, p.MainInfo.Gold);
             }
         }
     }
