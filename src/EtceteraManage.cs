@@ -255,19 +255,17 @@ public class EtceteraManage
         //[通知] 建築升級
         if (Main.SaveData != null)
         {
-            BuildEditUnit mEditBuild;
             for (int i = 0; i < Main.SaveData.Build_LvUpS.Length; i++)
             {
                 mTmpGapSecond = 0;
                 mTmpGapSecond = GlobalFunction.DateTimeToTimeGapSecond(GlobalFunction.ServerDateTime, Main.SaveData.Build_LvUpS[i].EndTime);
                 if (mTmpGapSecond > 0)
                 {
-                    mEditBuild = Main.SceneManager.GetBuildUnitBySerial(Main.SaveData.Build_LvUpS[i].Serial) as BuildEditUnit;
                     var battlemap = Main.SaveData.Map;
                     RDBBuild buildData = battlemap.BuildS[Main.SaveData.Build_LvUpS[i].Index];
 
                     var message = string.Format("您的建築已經完成升級！",
-                        mEditBuild.TableData.ComponentName,
+                        Main.TableManager.GetDataInfo(buildData.ID).ComponentName,
                         buildData.LV + 1
                     );
 

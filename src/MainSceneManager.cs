@@ -331,6 +331,9 @@ public class MainSceneManager : IGameReStart
         // menu list of no style closed (a replay's) comes back with that list and the home bar, before the main screen.
         Main.UIManager.CloseGameUI((int)UI_NUM.UI_BATTLE_INFO);
         // A lost battle's hint, closed, goes too: while it is kept, the mission field (MissionManage) turns back to the city.
+        // Its 升級部隊 choice, which the troop screen read from it, is kept as the troop screen's one-time upgrade page.
+        if (Main.UIManager.UIBattleFinishHint != null && Main.UIManager.UIBattleFinishHint.CurCloseMode == UI_BattleFinishHint.CloseMode.UpgradeTroop)
+            UI_Troop.openToUpgrade = true;
         Main.UIManager.ReleaseUI<UI_BattleFinishHint>((int)UI_NUM.UI_BATTLE_FINISH_HINT, ref Main.UIManager.UIBattleFinishHint);
         Main.UIManager.ShowGameUI((int)UI_NUM.UI_CHAT, true, false);
         Main.UIManager.ShowGameUI((int)UI_NUM.UI_MAIN, true, false);

@@ -91,6 +91,7 @@ public class TasksTests
         string log;
         using (PlayerSession game = PlayerSession.Returning(out player, p =>
         {
+            BattleTests.PastTheTutorial(p, 1, 20);
             // The farm (third building) finishes its upgrade in an hour.
             RDBBuild_LvUp lvup = p.MainInfo.Map.LvUpInfoS[0];
             lvup.Index = 2;
@@ -98,6 +99,13 @@ public class TasksTests
             lvup.EndTime = DateTime.Now.AddHours(1);
         }))
         {
+            // Quit on a mission's battlefield, a troop sent onto it.
+            game.ShowUntil("ListItem_001 [button]", "\"戰鬥\"");
+            game.Send("tap ListItem_001");
+            game.ShowUntil("UI_MissionDetail", "MissionObj000 [button]");
+            game.Send("tap MissionObj000");
+            game.ShowUntil("UI_BattleTime", "Lbel_ListItem_Num_1 \"20\"");
+            game.Send("wait 12\ntap IBTN_ALL\ntap ListItem_001\nwait 2");
             game.Send("quit");
             for (DateTime end = DateTime.Now.AddSeconds(20); DateTime.Now < end && !game.Log.Contains("scheduleNotification"); )
                 System.Threading.Thread.Sleep(500);
@@ -106,5 +114,8 @@ public class TasksTests
         Match notice = Regex.Match(log, @"scheduleNotification: \d+ in (\d+) s: 您的建築已經完成升級！");
         Assert.True(notice.Success, log);
         Assert.InRange(int.Parse(notice.Groups[1].Value), 3500, 3600);
+        // The troop on the field is reported (007_010) as the game goes on to quit.
+        lock (GameServers.World)
+            Assert.Equal(19, player.MainInfo.TroopS.Quant[1]);
     }
 }
