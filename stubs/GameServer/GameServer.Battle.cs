@@ -117,12 +117,14 @@ public partial class GameServer
 
     /// <summary>
     /// A battle on a mission's map ended: the troops it sent leave the camp (less those 007_010
-    /// took); a win adds the row's food, stone and gold and its drop.dat row's treasures and counts
+    /// took), and the quick shop's purchases (TroopNumsPlus, UI_BattleMutual) cost parameter 69's N1
+    /// gems each; a win adds the row's food, stone and gold and its drop.dat row's treasures and counts
     /// a battle won (achievement kind 1). The totals after it, with the treasures.
     /// </summary>
     RNet_Reward BattleReward(World.Player p, RNet_FightResult result, MissionData mission)
     {
         TroopsLost(p, result);
+        p.MainInfo.Gold -= result.TroopNumsPlus * _World.Parm(69).N1;
         List<RNet_Reward_Treasure> drops = new List<RNet_Reward_Treasure>();
         if (result.Win)
         {

@@ -66,7 +66,8 @@ public partial class GameServer
     /// glory battle and treasure lists. A resource pack adds its amount; a builder (kind 3,
     /// products 21..23) sets its flag 66..68, the next one GlobalFunction.GetCanBuildSData offers;
     /// a shield (kind 8, product 11, UI_OnlineStore.RefreshColdDownTime's first cooldown) adds its
-    /// item's Parm4 hours of shield and starts the product's cooldown (hours). 2 for any other
+    /// item's Parm4 hours of shield and starts the product's cooldown (hours); a training slot (kind 3,
+    /// products 24 and 25, UI_Troop's locked slots) sets its flag 69 or 70. 2 for any other
     /// product, a shield still cooling down, or a price or amount that isn't the table's, 1 for
     /// too few gems.
     /// </summary>
@@ -83,12 +84,13 @@ public partial class GameServer
         bool builder = _World.SaleProducts.TryGetValue(req.Item_id, out product) && product.Kind == 3 && req.Item_id >= 21 && req.Item_id <= 23
             && !m.FlagS.GetFlag_Infinity(66 + req.Item_id - 21) && (req.Item_id == 21 || m.FlagS.GetFlag_Infinity(65 + req.Item_id - 21));
         bool shield = req.Item_id == 11 && product.Kind == 8 && m.ShieldInfo.CooldownTime1 < DateTime.Now;
-        if (builder || shield)
+        bool slot = (req.Item_id == 24 || req.Item_id == 25) && product.Kind == 3 && !m.FlagS.GetFlag_Infinity(45 + req.Item_id);
+        if (builder || shield || slot)
         {
             price = product.Ruby;
             quantity = 1;
         }
-        if ((!builder && !shield && !ResourcePack(m, req.Item_id, out price, out quantity, out food)) || price != req.price || quantity != req.quantity)
+        if ((!builder && !shield && !slot && !ResourcePack(m, req.Item_id, out price, out quantity, out food)) || price != req.price || quantity != req.quantity)
         {
             reply.WriteByte(2);
             Send(c, 12, 1, reply, string.Format("result 2, product {0} is no resource pack at {1} gems for {2}", req.Item_id, req.price, req.quantity));
@@ -104,6 +106,8 @@ public partial class GameServer
         m.Gold -= price;
         if (builder)
             m.FlagS.SetFlag_Infinity(66 + req.Item_id - 21, true);
+        else if (slot)
+            m.FlagS.SetFlag_Infinity(45 + req.Item_id, true);
         else if (shield)
         {
             DateTime now = DateTime.Now;

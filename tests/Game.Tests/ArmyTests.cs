@@ -81,6 +81,7 @@ public class ArmyTests
             PastTutorial(pl);
             SetDragonLv(pl, 5);
             pl.MainInfo.Gold = 0;
+            pl.MainInfo.FlagS.SetFlag_Infinity(237, true);
         }))
         {
             game.Send("tap ListItem_002");
@@ -89,10 +90,14 @@ public class ArmyTests
             game.ShowUntil("FoodNumber \"1980\"", "TrainingSlotNumber \"1/35\"");
             game.Send("tap ImmediateTrainingButton");
             game.ShowUntil("鑽石不足");
+            // The fourth training slot costs sale.dat product 24's gems: refused, nothing sent.
+            game.Send("tap Btn_OK\ntap TrainingSlot_003");
+            game.ShowUntil("Lbl_Title \"購買產兵格\"", "Lbl_Message \"鑽石不足\"");
             lock (GameServers.World)
             {
                 Assert.Equal(0, p.MainInfo.Gold);
                 Assert.Equal(20, p.MainInfo.TroopS.Quant[5]);
+                Assert.False(p.MainInfo.FlagS.GetFlag_Infinity(69));
             }
         }
     }

@@ -4,7 +4,7 @@ using Xunit;
 public class BattleTests
 {
     /// <summary>A player past the tutorial (the flags its steps leave set) holding only these troops.</summary>
-    static void PastTheTutorial(World.Player p, byte troopID, byte count)
+    internal static void PastTheTutorial(World.Player p, byte troopID, byte count)
     {
         foreach (ushort flag in new ushort[] { 147, 148, 149, 150, 151, 153, 235, 237 })
             p.MainInfo.FlagS.SetFlag_Infinity(flag, true);
@@ -132,18 +132,23 @@ public class BattleTests
     }
 
     /// <summary>
-    /// A battle given up once it runs is lost: the hint on growing stronger, whose OK (then, lost again,
-    /// whose background) leads to the city without it, where the missions open again.
+    /// A battle given up once it runs is lost: the hint on growing stronger, whose 升級部隊 (then, lost
+    /// again, whose OK, then whose background) leads to the city without it, where the missions open
+    /// again; after 升級部隊 the troop screen opens once on its upgrade page. Each battle buys the quick
+    /// shop's extra troops, parameter 69's gems, which the server charges.
     /// </summary>
     [Fact]
     public void AMissionLostShowsTheHintThatLeadsBackToTheCity()
     {
         World.Player p;
+        int gold;
         using (PlayerSession game = OpenFirstMission(out p))
         {
-            foreach (string close in new[] { "Btn_OK", "Sprite_BBG" })
+            lock (GameServers.World)
+                gold = p.MainInfo.Gold;
+            foreach (string close in new[] { "Btn_UpgradeTroop", "Btn_OK", "Sprite_BBG" })
             {
-                game.Send("wait 21\ntap Btn_EndBattle");
+                game.Send("wait 15\ntap S02\nwait 1\ntap SHOP_Sprite_bb\nwait 5\ntap Btn_EndBattle");
                 game.ShowUntil("確定放棄戰鬥?");
                 game.Send("tap Btn_OK");
                 game.ShowUntil("UI_BattleCount", "Lbl_Result \"失敗\"");
@@ -151,6 +156,12 @@ public class BattleTests
                 game.ShowUntil("UI_BattleFinishHint", "Lbl_Title \"增強能力的提示\"");
                 game.Send("tap " + close);
                 Assert.DoesNotContain("UI_BattleFinishHint", game.ShowUntil("UI_Main", "ListItem_001 [button]"));
+                if (close == "Btn_UpgradeTroop")
+                {
+                    game.Send("tap ListItem_002");
+                    game.ShowUntil("UI_Troop", "Lbl_Title \"部隊-升級\"");
+                    game.Send("tap BackButton");
+                }
                 game.Send("tap ListItem_001");
                 game.ShowUntil("UI_MissionDetail", "MissionObj000 [button]");
                 game.Send("tap MissionObj000");
@@ -158,6 +169,8 @@ public class BattleTests
             }
             Assert.DoesNotContain("Exception", game.Log);
         }
+        lock (GameServers.World)
+            Assert.Equal(gold - 3 * GameServers.World.Parm(69).N1, p.MainInfo.Gold);
     }
 
     [Fact]

@@ -272,10 +272,10 @@ public class CityTests
         {
             PastTheTutorial(pl, 3000, 4000);
             boost = GameServers.World.Parm(206);
-            boosted = GameServers.World.Levels[2].soutput;
+            boosted = boost.N2 * (boost.N1 / 60) * GameServers.World.Levels[2].soutput / 100;
             // The lair's upgrade ends on its own in a few seconds; the mine is at level 2, just
-            // collected (no bubble), with a normal boost of 100% for an hour that has ended (one
-            // level 2 hour's stone more, lvdetail.dat); the camp is still under construction (level 0).
+            // collected (no bubble), with a normal boost bought (parameter 206's percent for its
+            // minutes) that has ended (its hours of level 2 stone, lvdetail.dat); the camp is still under construction (level 0).
             LairUpgrading(pl, DateTime.Now.AddSeconds(5));
             RNet_MainInfo m = pl.MainInfo;
             m.Map.BuildS[4].LV = 0;
@@ -285,8 +285,8 @@ public class CityTests
             RDBBuild_Buff buff = m.Map.BuffInfoS[0];
             buff.Index = 3;
             buff.Serial = 4;
-            buff.Effect = 100;
-            buff.EffectTime = 60;
+            buff.Effect = (ushort)boost.N2;
+            buff.EffectTime = (ushort)boost.N1;
             buff.N_Buff_EndTime = DateTime.Now.AddMinutes(-1);
             pl.MainInfo = m;
         }))
