@@ -607,8 +607,8 @@ public partial class GameServer
     /// The player's look in the rank lists (SendMsg_004_005: the icon, 1 to UI_Rank's 42) ->
     /// RcvMsg_004_005: the icon and the gold left. The first change is free (flag 79, which the
     /// client sets as it takes the reply); later ones cost sale.dat's product 31 in gold (none without
-    /// that row, as UI_Rank prices it). 1 for an
-    /// icon out of range, 2 for too little gold.
+    /// that row, as UI_Rank prices it). OK with no icon chosen sends the picker's first index, 0:
+    /// the look stays as it is, for nothing. 1 for an icon out of range, 2 for too little gold.
     /// </summary>
     void Rcv_004_005(Connection c, ByteArrayBuffer msg)
     {
@@ -617,8 +617,10 @@ public partial class GameServer
         RNet_MainInfo m = c.Player.MainInfo;
         SaleProductData sale;
         _World.SaleProducts.TryGetValue(31, out sale);
-        int cost = m.FlagS.GetFlag_Infinity(79) ? sale.Ruby : 0;
-        byte result = icon < 1 || icon > 42 ? (byte)1 : m.Gold < cost ? (byte)2 : (byte)0;
+        int cost = m.FlagS.GetFlag_Infinity(79) && icon != 0 ? sale.Ruby : 0;
+        if (icon == 0)
+            icon = m.Local_Npc_ICON_ID;
+        byte result = icon > 42 ? (byte)1 : m.Gold < cost ? (byte)2 : (byte)0;
         ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(result);
         if (result != 0)

@@ -1,6 +1,7 @@
 // Stands in for the Unity player, the host program: creates Main, runs the engine stand-in's player loop
 // paced to the wall clock, and takes typed commands (show, tap, drag, type, key escape, wait, quit) from stdin.
-// Touches on the world (tap Ground X Y, drag NAME X Y) hit the grid cell's centre, as Unity's camera raycast would.
+// Touches on the world (tap Ground X Y, drag NAME X Y) hit the grid cell's centre, as Unity's camera raycast would;
+// drag NAME OTHER moves a touch from one widget onto another.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -63,8 +64,9 @@ static class Program
                         if (parts.Length < 2 || !done) output.WriteLine("no such object");
                         break;
                     case "drag":
-                        if (!Cell(line.Trim().Substring(4).Trim(), out name, out x, out y)) { output.WriteLine("drag NAME X Y"); break; }
-                        Drag(name, x, y);
+                        if (Cell(line.Trim().Substring(4).Trim(), out name, out x, out y)) Drag(name, x, y);
+                        else if (parts.Length == 3) DragOnto(parts[1], parts[2]);
+                        else output.WriteLine("drag NAME X Y, drag NAME OTHER");
                         break;
                     case "type":
                         if (parts.Length < 2 || !UIStandIn.Type(parts[1], parts.Length > 2 ? parts[2] : string.Empty)) output.WriteLine("no such input");
@@ -79,7 +81,7 @@ static class Program
                         Application.Quit();
                         break;
                     default:
-                        output.WriteLine("commands: show, tap NAME, tap Ground X Y, drag NAME X Y, type NAME [TEXT], key escape, wait SECONDS, quit");
+                        output.WriteLine("commands: show, tap NAME, tap Ground X Y, drag NAME X Y, drag NAME OTHER, type NAME [TEXT], key escape, wait SECONDS, quit");
                         break;
                 }
                 output.Flush();
@@ -134,6 +136,14 @@ static class Program
         });
         Touch.Enqueue(() => UIStandIn.DragTo("Ground", near, ScreenPoint(near)));
         Touch.Enqueue(() => UIStandIn.DragTo("Ground", to, ScreenPoint(to)));
+        Touch.Enqueue(UIStandIn.Release);
+    }
+
+    // Press on NAME (a widget), move onto where the widget OTHER is, release.
+    static void DragOnto(string name, string other)
+    {
+        Touch.Enqueue(() => UIStandIn.Press(name, null, null));
+        Touch.Enqueue(() => UIStandIn.DragTo(other, null, null));
         Touch.Enqueue(UIStandIn.Release);
     }
 }

@@ -165,7 +165,7 @@ public class SocialTests
     public void TheRankScreensFriendsListShowsTheLocalUsersFriendsWhoPlayInTheWorldAndInvitingTheOthersCountsThem()
     {
         GameServers.Start();
-        World.Player p;
+        World.Player p, friend;
         lock (GameServers.World)
         {
             p = GameServers.World.FindByAccount("100000000000001@fb") ?? GameServers.World.Login(new RNet_AccountLogin { Account = "100000000000001@fb" });
@@ -175,7 +175,7 @@ public class SocialTests
             // Flag 409: the home bar shows the invite button (UI_MailShop) instead of the community one.
             p.MainInfo.FlagS.SetFlag_Infinity(409, true);
             p.MainInfo.PointS = 300;
-            World.Player friend = GameServers.World.FindByAccount("100000000000002@fb") ?? GameServers.World.Login(new RNet_AccountLogin { Account = "100000000000002@fb" });
+            friend = GameServers.World.FindByAccount("100000000000002@fb") ?? GameServers.World.Login(new RNet_AccountLogin { Account = "100000000000002@fb" });
             friend.Info.GameName = "FriendTwo";
             friend.MainInfo.PointS = 500;
         }
@@ -210,7 +210,41 @@ public class SocialTests
             game.Send("tap Tab2_Facebook");
             // The player's 300 points rank below the friend's 500: second among them.
             game.ShowUntil("UnitInfo1PlayerName_Lbl \"FriendTwo\"", "UnitInfo3Score_Lbl \"500\"", "UnitLocalInfo3Score_Lbl \"300\"", "UnitLocalTopIconRank WORD_2nd");
+            // The friend's row invites him to the research team (014_024): each is the other's member.
+            game.Send("tap Btn_Research");
+            game.ShowUntil("Lbl_Message \"確認是否加入這個研發團隊\"");
+            game.Send("tap Btn_OK");
+            System.Threading.Thread.Sleep(2000);
+            lock (GameServers.World)
+                Assert.Contains(p.MainInfo.Mail.AllianceMember, m => m.MemberID == friend.ID);
 
+            Assert.DoesNotContain("Exception:", game.Log);
+        }
+    }
+
+    [Fact]
+    public void DraggingTheIconPickerChoosesAnIconThatOkSetsOnTheScreenAndTheServer()
+    {
+        World.Player p;
+        // Points rank the player in the global list, whose tab the picker opens from.
+        using (PlayerSession game = Returning(out p, pl => { pl.MainInfo.Local_Npc_ICON_ID = 3; pl.MainInfo.PointS = 100; }))
+        {
+            PvpTests.OpenRank(game);
+            // OK with no icon chosen (the picker's first index, 0) keeps the look: the first change (flag 79) is done.
+            game.ShowUntil("UnitLocalIcon ICON_056 [button]");
+            game.Send("tap UnitLocalIcon");
+            game.ShowUntil("UnitLocalChangeIconOK [button]");
+            game.Send("tap UnitLocalChangeIconOK");
+            game.ShowUntil("UnitLocalIcon P003");
+            // Icon 5 dragged to where the centred one (cell 0) is.
+            game.Send("tap UnitLocalIcon");
+            game.ShowUntil("UnitLocalChangeIconOK [button]");
+            game.Send("drag ChangeIconUnitCell_005 ChangeIconUnitCell_000");
+            game.ShowUntil("UnitLocalChangeIconMassage \"Recruit Swordsman\"");
+            game.Send("tap UnitLocalChangeIconOK");
+            game.ShowUntil("UnitLocalIcon P005");
+            lock (GameServers.World)
+                Assert.Equal(5, p.MainInfo.Local_Npc_ICON_ID);
             Assert.DoesNotContain("Exception:", game.Log);
         }
     }
@@ -219,7 +253,7 @@ public class SocialTests
     public void SharingAnAchievementOnFacebookPostsItAndTheWorldKeepsTheFirstPostsFlag()
     {
         GameServers.Start();
-        World.Player p;
+        World.Player p, friend;
         lock (GameServers.World)
         {
             p = GameServers.World.FindByAccount("100000000000001@fb") ?? GameServers.World.Login(new RNet_AccountLogin { Account = "100000000000001@fb" });

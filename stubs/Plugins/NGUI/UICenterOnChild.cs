@@ -1,16 +1,23 @@
-// Stands in for NGUI's UICenterOnChild: when enabled, moves the draggable panel so that the
-// child nearest the clip centre sits in it (at once, no spring).
+// Stands in for NGUI's UICenterOnChild: when enabled and as a drag ends, moves the draggable
+// panel so that the child nearest the clip centre sits in it (at once, no spring).
 using UnityEngine;
 
 public class UICenterOnChild : MonoBehaviour
 {
     void OnEnable()
     {
+        Recenter();
+    }
+
+    /// <summary>Centres the active child nearest the clip centre and returns it (null for none).</summary>
+    public Transform Recenter()
+    {
         UIDraggablePanel drag = NGUITools.FindInParents<UIDraggablePanel>(gameObject);
         UIPanel panel = drag != null ? drag.GetComponent<UIPanel>() : null;
-        if (panel == null) return;
+        if (panel == null) return null;
         Vector3 center = new Vector3(panel.clipRange.x, panel.clipRange.y, 0f);
         Vector3 best = Vector3.zero;
+        Transform centred = null;
         float min = float.MaxValue;
         for (int i = 0; i < transform.childCount; ++i)
         {
@@ -23,8 +30,10 @@ public class UICenterOnChild : MonoBehaviour
             {
                 min = d;
                 best = p;
+                centred = t;
             }
         }
-        if (min != float.MaxValue) drag.MoveRelative(center - best);
+        if (centred != null) drag.MoveRelative(center - best);
+        return centred;
     }
 }

@@ -1,6 +1,7 @@
 // Stands in for NGUI's UIDraggablePanel: moves a clipped panel over its contents (the panel's
-// transform one way, its clip range the other). Nothing is dragged by touch in the stand-in,
-// so the game's drag-state callbacks are kept but never fire.
+// transform one way, its clip range the other), dragged by the touches its UIDragPanelContents
+// hand on; at a drag's end it centres a UICenterOnChild's nearest child and reports that child's
+// index (the game's onDragIndex). The game's drag-state callback is kept but never fires.
 using UnityEngine;
 
 public class UIDraggablePanel : MonoBehaviour
@@ -68,6 +69,28 @@ public class UIDraggablePanel : MonoBehaviour
         cr.x = ox;
         cr.y = oy;
         panel.clipRange = cr;
+    }
+
+    /// <summary>
+    /// A touch on the contents comes up: the UICenterOnChild beneath centres the child nearest the
+    /// clip's centre, and onDragIndex gets that child's index among its parent's children.
+    /// </summary>
+    public void Press(bool pressed)
+    {
+        UICenterOnChild center = pressed ? null : GetComponentInChildren<UICenterOnChild>();
+        Transform t = center != null ? center.Recenter() : null;
+        if (t == null || onDragIndex == null) return;
+        for (int i = 0; i < t.parent.childCount; ++i)
+            if (t.parent.GetChild(i) == t) onDragIndex(i);
+    }
+
+    /// <summary>
+    /// The touch moves by delta on the screen: the contents move with it.
+    /// </summary>
+    public void Drag(Vector2 delta)
+    {
+        Vector3 to = transform.position + new Vector3(delta.x, delta.y, 0f);
+        MoveRelative((transform.parent != null ? transform.parent.InverseTransformPoint(to) : to) - transform.localPosition);
     }
 
     /// <summary>

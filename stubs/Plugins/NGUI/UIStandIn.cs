@@ -128,16 +128,18 @@ public static class UIStandIn
     }
 
     /// <summary>
-    /// The pressed touch moves over the object found by name at point (seen at screen): the raycast's
-    /// hit is that object, and the pressed object gets OnDrag(delta), as NGUI sends it.
+    /// The pressed touch moves over the object found by name at point (seen at screen), or else at the
+    /// object's own position: the raycast's hit is that object, and the pressed object gets
+    /// OnDrag(delta), as NGUI sends it.
     /// </summary>
-    public static bool DragTo(string nameOrPath, Vector3 point, Vector2 screen)
+    public static bool DragTo(string nameOrPath, Vector3? point, Vector2? screen)
     {
         GameObject go = Find(nameOrPath, null);
         if (s_Pressed == null || go == null) return false;
-        Vector2 delta = screen - UICamera.lastTouchPosition;
+        Vector2 from = UICamera.lastTouchPosition;
         Hit(go, point, screen);
-        s_Moved = Mathf.Max(s_Moved, (screen - s_PressedAt).magnitude);
+        Vector2 delta = UICamera.lastTouchPosition - from;
+        s_Moved = Mathf.Max(s_Moved, (UICamera.lastTouchPosition - s_PressedAt).magnitude);
         if (delta != Vector2.zero) UICamera.Notify(s_Pressed, "OnDrag", delta);
         return true;
     }
