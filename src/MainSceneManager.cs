@@ -947,6 +947,7 @@ public class MainSceneManager : IGameReStart
         Main.UIManager.CloseGameUI((int)UI_NUM.UI_RANK);
         Main.UIManager.CloseGameUI((int)UI_NUM.UI_KAKAO);
         Main.UIManager.CloseGameUI((int)UI_NUM.UI_EventRank);
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_EVENT_MENU);
 
         Main.GameStatus = EGameStatus.VisitCity;
         _FrameCount = 0;

@@ -1434,8 +1434,9 @@ public class UIManage : IGameReStart, IProgress {
     }
 
     /// <summary>
-    /// The numbers that mission and battle code of another version uses for a screen this version
-    /// has: 81 the challenge's reward choice (UI_Challenge), 90 the boss's prize box (UI_Fudai), 91
+    /// The numbers that mission, battle and event code of another version uses for a screen this version
+    /// has: 81 the challenge's reward choice (UI_Challenge), 84 and 85 the Trojan team's generals
+    /// and troops (UI_General, UI_Troop; RUIType), 90 the boss's prize box (UI_Fudai), 91
     /// the mail tooltip (UI_MessageBox's SetupTipS), 92 the battle's top, closed as the mission
     /// field opens (UI_BattleInfo), 93 the guild hall, closed as the guild story's field opens
     /// (UI_GuildInfo), 100 the replay's count (UI_ReplayCount, after its SetCountData), 104 the
@@ -1446,6 +1447,8 @@ public class UIManage : IGameReStart, IProgress {
     {
         switch (UINumber) {
             case 81: return (int)UI_NUM.UI_CHALLENGE;
+            case 84: return (int)UI_NUM.UI_GENERAL;
+            case 85: return (int)UI_NUM.UI_TROOP;
             case 90: return (int)UI_NUM.UI_FUDAI;
             case 91: return (int)UI_NUM.UI_MESSAGE_BOX;
             case 92: return (int)UI_NUM.UI_BATTLE_INFO;

@@ -788,7 +788,7 @@ public partial class GameServer
 
     /// <summary>
     /// The Hall of Glory's rank list (SendMsg_030_004) -> RcvMsg_030_004: the count, RNet_Rank of
-    /// each player by glory score (at most a hundred), then the player's own place (index).
+    /// each player by glory score (at most a hundred), then the player's own place (1 the first).
     /// </summary>
     void Rcv_030_004(Connection c, ByteArrayBuffer msg)
     {
@@ -804,7 +804,7 @@ public partial class GameServer
             new RNet_Rank { UserID = r.ID, GameName = r.Info.GameName, Rank = (ushort)(i + 1), PointS = (int)r.MainInfo.GloryScore, Lv = r.MainInfo.Lv, DragonLv = DragonLv(r.MainInfo), NPC_ID = r.MainInfo.Local_Npc_ICON_ID }.Serialize(reply);
         }
         if (count > 0)
-            reply.WriteInt(ranked.IndexOf(c.Player));
+            reply.WriteInt(ranked.IndexOf(c.Player) + 1);
         Send(c, 30, 4, reply, string.Format("result 0, {0} ranked, own place {1}", count, ranked.IndexOf(c.Player) + 1));
     }
 

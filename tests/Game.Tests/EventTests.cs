@@ -268,6 +268,57 @@ public class EventTests
         }
     }
 
+    [Fact]
+    public void TheHallOfGlorysRankListShowsEachPlayersRowAndTheOwnPlaceAndAVisitClosesTheEventMenu()
+    {
+        World.Player player, rival = null;
+        using (PlayerSession game = PlayerSession.Returning(out player, p =>
+        {
+            foreach (ushort flag in new ushort[] { 147, 148, 149, 153, 237, 529, 408 })
+                p.MainInfo.FlagS.SetFlag_Infinity(flag, true);
+            p.MainInfo.Lv = 15;
+            p.MainInfo.GloryScore = 900000;
+            rival = GameServers.World.Login(new RNet_AccountLogin { Account = "glory-" + Guid.NewGuid().ToString("N") });
+            rival.Info.GameName = "Glory" + rival.ID;
+            rival.MainInfo.GloryScore = 900001;
+        }))
+        {
+            game.ShowUntil("Btn_Event [button]");
+            game.Send("tap Btn_Event");
+            game.ShowUntil("UI_EventMenu", "Tab1_GloriousBattle [button]");
+            game.Send("tap Tab1_GloriousBattle");
+            game.ShowUntil("Btn_Rank [button]");
+            game.Send("tap Btn_Rank");
+            // Each row shows its player; the player's own place is second.
+            game.ShowUntil("UnitCell_000", "UnitInfo1PlayerName_Lbl \"" + rival.Info.GameName + "\"", "UnitInfo3Score_Lbl \"900001\"", "UnitLocalTopIconRank WORD_2nd");
+            game.Send("tap UnitCell_000/VisitButton");
+            string visit = game.ShowUntil("UI_BackHome", "Lbl_PlayerName \"" + rival.Info.GameName + "\"");
+            Assert.DoesNotContain("UI_EventMenu", visit);
+        }
+    }
+
+    [Fact]
+    public void TheTrojanTeamsGeneralAndTroopButtonsOpenThoseScreensAndComeBackToTheTrojanTab()
+    {
+        World.Player player;
+        using (PlayerSession game = PlayerSession.Returning(out player, p => TrojanPlayer(p, 0)))
+        {
+            game.ShowUntil("Btn_Event [button]");
+            game.Send("tap Btn_Event");
+            game.ShowUntil("UI_EventMenu", "Btn_T_Team [button]");
+            game.Send("tap Btn_T_Team");
+            game.ShowUntil("Btn_General [button]");
+            game.Send("tap Btn_General");
+            game.ShowUntil("UI_General(Clone)", "Label_BagCount");
+            game.Send("tap UI_General(Clone)/BackButton");
+            // Back on the Trojan tab's team (Sprite_Tab4_BG lit), whose troop button opens the troops.
+            game.ShowUntil("UI_EventMenu", "Sprite_Tab4_BG BTN_003_N", "Btn_Troop [button]");
+            game.Send("tap Btn_Troop");
+            game.ShowUntil("UI_Troop(Clone)");
+            Assert.DoesNotContain("無介面編號", game.Log);
+        }
+    }
+
     /// <summary>A Trojan formation of three troops (front, middle, back), each opened.</summary>
     static void Formation(World.Player p, byte front, byte middle, byte back)
     {
