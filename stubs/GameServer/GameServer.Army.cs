@@ -93,7 +93,8 @@ public partial class GameServer
     /// <summary>
     /// Train troops (SendMsg_007_001: troop id, count, row, events 1 and 4) -> RcvMsg_007_001:
     /// RNet_TroopCreateResult, then the food spent. 1 too little food, 2 no open troop or no slot in
-    /// the row (UI_Troop.CheckTraining's room); a failure carries the row's first slot as it is.
+    /// the row (UI_Troop.CheckTraining's room: the dragon level's slots and those bought, flags 69 and 70);
+    /// a failure carries the row's first slot as it is.
     /// </summary>
     void Rcv_007_001(Connection c, ByteArrayBuffer msg)
     {
@@ -113,7 +114,8 @@ public partial class GameServer
         {
             RDBTroopS_RowInfo row = m.TroopS.CreateRowInfo[rowNo];
             LevelData lv = _World.Levels[DragonLv(m)];
-            for (int i = 0; i < row.CreateInfo.Length && i < lv.trainslot; i++)
+            int bought = (m.FlagS.GetFlag_Infinity(69) ? 1 : 0) + (m.FlagS.GetFlag_Infinity(70) ? 1 : 0);
+            for (int i = 0; i < row.CreateInfo.Length && i < lv.trainslot + bought; i++)
             {
                 if (row.CreateInfo[i].ID == 0 || (row.CreateInfo[i].ID == id && row.CreateInfo[i].Quant + num <= lv.trainmax))
                 {
