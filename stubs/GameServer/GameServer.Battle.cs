@@ -87,6 +87,58 @@ public partial class GameServer
         Send(c, 3, 1, reply, string.Format("result 0, mission {0} {1}, food {2} stone {3} gold {4}, {5} treasures", id, result.Win ? "passed" : "lost", m.Food, m.Stone, m.Gold, totals.TreasureS.Length));
     }
 
+    /// <summary>
+    /// A tech's practice battle ended (UI_LvupDetail's 教學關卡, missions 112-119; SendMsg_003_024:
+    /// mission id, defence points, RNet_FightResult) -> RcvMsg_003_024: 1 for a mission mission.dat
+    /// doesn't have; else the mission, passed when won, the totals (RNet_Reward: a first win adds the
+    /// row's food, stone, gold and drop, as the battle's loot shows only before a pass), the tech it
+    /// teaches (GlobalFunction.GetEducationNPCID) open after a win, and its training flag
+    /// (GetTechEducationFlag), 3 after a win: past the states 0-2 the tech tree badges. The practice's
+    /// troops are lent by the client (none sent with 007_010), so none leave the camp.
+    /// </summary>
+    void Rcv_003_024(Connection c, ByteArrayBuffer msg)
+    {
+        byte id = msg.ReadByte();
+        int defPoint = msg.ReadInt();
+        RNet_FightResult result = new RNet_FightResult();
+        result.Deserialize(msg);
+        Log(c, string.Format("in  (3,24) practice {0} result win {1}, defence {2}{3}", id, result.Win, defPoint, PlayerText(c)));
+        MissionData mission;
+        if (NoMission(c, 24, id, out mission))
+            return;
+        World.Player p = c.Player;
+        ushort tech = GlobalFunction.GetEducationNPCID(id);
+        ushort flag = (ushort)Math.Max(GlobalFunction.GetTechEducationFlag(tech), 0);
+        List<RNet_Reward_Treasure> drops = new List<RNet_Reward_Treasure>();
+        if (result.Win)
+        {
+            if (!p.MainInfo.Mission.Pass(id))
+            {
+                p.MainInfo.Food += mission.Food;
+                p.MainInfo.Stone += mission.Stone;
+                p.MainInfo.Gold += mission.Money;
+                drops = Drop(p, mission.DropID);
+            }
+            p.MainInfo.Mission.SetPass(id);
+            p.MainInfo.Tech_Tree.SetOpen(tech, true);
+            if (tech <= 100 && p.MainInfo.Tech_Tree.TroopSLv[tech] == 0)
+                p.MainInfo.Tech_Tree.TroopSLv[tech] = 1;
+            _World.AddProgress(p, flag, 3 - _World.Progress(p, flag));
+        }
+        RNet_Reward totals = Totals(p.MainInfo);
+        totals.TreasureS = drops.ToArray();
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteByte(id);
+        reply.WriteBool(result.Win);
+        totals.Serialize(reply);
+        reply.WriteUShort(tech);
+        reply.WriteBool(p.MainInfo.Tech_Tree.Opened(tech));
+        reply.WriteUShort(flag);
+        reply.WriteInt(_World.Progress(p, flag));
+        Send(c, 3, 24, reply, string.Format("result 0, practice {0} {1}, tech {2} open {3}, flag {4} = {5}, food {6} stone {7}", id, result.Win ? "passed" : "lost", tech, p.MainInfo.Tech_Tree.Opened(tech), flag, _World.Progress(p, flag), p.MainInfo.Food, p.MainInfo.Stone));
+    }
+
     /// <summary>A battle's mission that mission.dat doesn't have: the reply's 1, sent.</summary>
     bool NoMission(Connection c, byte subno, byte id, out MissionData mission)
     {

@@ -126,6 +126,7 @@ public partial class GameServer
             case 2 << 8 | 1: Rcv_002_001(c, msg); break;
             case 2 << 8 | 2: Rcv_002_002(c, msg); break;
             case 3 << 8 | 1: Rcv_003_001(c, msg); break;
+            case 3 << 8 | 24: Rcv_003_024(c, msg); break;
             case 3 << 8 | 3: Rcv_003_003(c, msg); break;
             case 3 << 8 | 2: Rcv_003_002(c, msg); break;
             case 3 << 8 | 4: Rcv_003_004(c, msg); break;
@@ -164,6 +165,7 @@ public partial class GameServer
             case 5 << 8 | 5: Rcv_005_005(c, msg); break;
             case 5 << 8 | 6: Rcv_005_006(c, msg); break;
             case 5 << 8 | 7: Rcv_005_007(c, msg); break;
+            case 5 << 8 | 8: Rcv_005_008(c, msg); break;
             case 5 << 8 | 9: Rcv_005_009(c, msg); break;
             case 5 << 8 | 10: Rcv_005_010(c, msg); break;
             case 5 << 8 | 11: Rcv_005_011(c, msg); break;

@@ -160,6 +160,45 @@ public class BattleTests
         }
     }
 
+    /// <summary>
+    /// Tech 26's practice (the tree's Champion Worker, its 教學關卡): mission 113's field with the
+    /// practice's lent troops; the dragon slain, 003_024 passes it with the row's reward, and the
+    /// city comes back, the own troops kept and the training flag past the badge's states 0-2.
+    /// </summary>
+    [Fact]
+    public void ATechsPracticeBattleIsWonAndLeadsBackToTheCity()
+    {
+        World.Player p;
+        int food;
+        using (PlayerSession game = PlayerSession.Returning(out p, pl => { PastTheTutorial(pl, 5, 7); pl.MainInfo.Tech_Tree.SetOpen(26, true); }))
+        {
+            lock (GameServers.World)
+                food = p.MainInfo.Food;
+            game.Send("tap ListItem_004");
+            game.ShowUntil("UI_OtherBtnPanel", "Btn_Technology [button]");
+            game.Send("tap Btn_Technology");
+            game.ShowUntil("UI_Technology", "Sprite_IconB_25 ICON_A");
+            game.Send("tap Technology_25");
+            game.ShowUntil("UI_LvupDetail", "Lbl_Info \"教學關卡\"");
+            game.Send("tap Btn_OK");
+            game.ShowUntil("UI_BattleTime", "Lbl_VS_Text_Left \"Practice: Champion Worker.\"", "Lbel_ListItem_Num_2 \"10\"");
+            // The practice's two panels (steps 200, 201), then the lent troops go out.
+            game.Send("wait 16\ntap Sprite_BG_1\nwait 2\ntap Sprite_BG_1\nwait 2\ntap IBTN_ALL");
+            foreach (string item in new[] { "ListItem_001", "ListItem_001", "ListItem_002", "ListItem_002" })
+                game.Send("tap " + item + "\nwait 2");
+            game.ShowUntil("UI_BattleCount", "Lbl_Result \"勝利\"");
+            game.ShowUntil("UI_Main", "Lbl_Open_Food \"" + (food + 100) + "\"");
+            Assert.DoesNotContain("UI_BattleTime", game.ShowUntil("UI_Main"));
+        }
+        lock (GameServers.World)
+        {
+            Assert.True(p.MainInfo.Mission.Pass(113));
+            Assert.Equal(food + GameServers.World.Missions[113].Food, p.MainInfo.Food);
+            Assert.Equal(3, GameServers.World.Progress(p, 20035));
+            Assert.Equal(7, p.MainInfo.TroopS.Quant[5]);
+        }
+    }
+
     [Fact]
     public void AMissionWithoutTroopsShowsTheGamesMessage()
     {
