@@ -256,6 +256,49 @@ public partial class GameServer
     }
 
     /// <summary>
+    /// A building strengthened (騎士訓練: the hint's Btn_R, UI_LvupDetail.CheckHPPlus; SendMsg_005_008:
+    /// index, serial, kind 1 stone / 2 gold for the missing stone) -> RcvMsg_005_008: the building
+    /// (RNet_BuildChange) with HP_Plus at its level's cap (GlobalFunction.GetMaxHPPlus: BaseHP plus
+    /// BaseHP x (level - 1) x lvinfo.dat's strengthFactor / 10000), food, stone, gold, 1 when gold paid.
+    /// It costs the level's produceFood and produceMatel. 1 for a building without datainfo.dat's
+    /// Flags bit 0 or a cost, at its cap, below dragon lair 5 (UI_Hint), or too little food, stone or gold.
+    /// </summary>
+    void Rcv_005_008(Connection c, ByteArrayBuffer msg)
+    {
+        ushort index = msg.ReadUShort();
+        int serial = msg.ReadInt();
+        byte kind = msg.ReadByte();
+        Log(c, string.Format("in  (5,8) strengthen index {0} serial {1} kind {2}{3}", index, serial, kind, PlayerText(c)));
+        ref RNet_MainInfo m = ref c.Player.MainInfo;
+        RDBBuild b = BuildAt(m, index, serial);
+        DataInfo d = _World.GetDataInfo(b == null ? (byte)0 : b.ID);
+        NpcLevelData rows;
+        NpcLevelTableData row = b != null && _World.NpcLevels.TryGetValue(b.ID, out rows) ? rows.Level[Math.Max((int)b.LV, 1) - 1] : default(NpcLevelTableData);
+        ushort cap = (ushort)(d.BaseHP + (ushort)(d.BaseHP * (float)(b == null ? 0 : b.LV - 1) * (row.strengthFactor / 10000f)));
+        if (b == null || (d.Flags & 1) == 0 || (row.produceFood == 0 && row.produceMatel == 0) || b.HP_Plus >= cap || DragonLv(m) < 5)
+        {
+            Fail(c, 5, 8, "no building to strengthen there, or at its cap");
+            return;
+        }
+        if (m.Food < row.produceFood || kind < 1 || kind > 2 || !CanPayStone(m, kind, row.produceMatel))
+        {
+            Fail(c, 5, 8, string.Format("kind {0}, food {1} of {2}, stone {3} of {4}, gold {5}", kind, m.Food, row.produceFood, m.Stone, row.produceMatel, m.Gold));
+            return;
+        }
+        m.Food -= row.produceFood;
+        int gold = PayStone(ref m, row.produceMatel);
+        b.HP_Plus = cap;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        new RNet_BuildChange { Index = index, Build = b }.Serialize(reply);
+        reply.WriteInt(m.Food);
+        reply.WriteInt(m.Stone);
+        reply.WriteInt(m.Gold);
+        reply.WriteByte((byte)(gold > 0 ? 1 : 0));
+        Send(c, 5, 8, reply, string.Format("result 0, building {0} lv {1} HP plus {2}, food {3} stone {4} gold -{5} = {6}", b.ID, b.LV, cap, m.Food, m.Stone, gold, m.Gold));
+    }
+
+    /// <summary>
     /// A farm's or mine's output boost bought (SendMsg_005_009: kind 0 normal / 1 the other, index,
     /// serial, an event row) -> RcvMsg_005_009: RDBBuild_BuffS, gold left. Its price, minutes and
     /// percent are base.dat parameter 206 (normal) or 207's N3, N1 and N2, as UI_Strengthen reads
