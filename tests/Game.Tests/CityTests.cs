@@ -344,4 +344,38 @@ public class CityTests
             Assert.DoesNotContain("Exception", game.Log);
         }
     }
+
+    /// <summary>
+    /// 騎士訓練: a catapult where the camp stood (6, 12), its hint's Btn_R; with 40 stone of the 100
+    /// the strengthen asks, the game's offer of the missing stone for gems, paid (005_008 kind 2): the
+    /// catapult's HP plus is at its cap, and its hint offers Btn_R no more.
+    /// </summary>
+    [Fact]
+    public void StrengtheningACatapultTakesFoodAndStoneAndTheMissingStoneIsPaidWithGems()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, pl => { PastTheTutorial(pl, 1000, 40); pl.MainInfo.Map.BuildS[4].ID = 108; }))
+        {
+            TapUntil(game, "tap Ground 6 12", s => s.Contains("UI_Hint") && s.Contains("Btn_R [button]"));
+            game.Send("tap Btn_R");
+            game.ShowUntil("UI_LvupDetail", "Lbl_Stone \"100\"");
+            game.Send("tap Btn_OK");
+            string screen = game.ShowUntil("UI_MessageBox", CONSTSTRING.UPGRADEMODE_ERROR_DIAMONDS, "Btn_Boost_Num \"");
+            int price = int.Parse(System.Text.RegularExpressions.Regex.Match(screen, "Btn_Boost_Num \"(\\d+)\"").Groups[1].Value), gold;
+            lock (GameServers.World)
+            {
+                Assert.Equal(0, At(p, 6, 12).HP_Plus);
+                gold = p.MainInfo.Gold;
+            }
+            game.Send("tap Btn_Boost");
+            game.ShowUntil("Lbl_Open_Food \"900\"", "Lbl_Open_Stone \"0\"");
+            lock (GameServers.World)
+            {
+                Assert.Equal(1800, At(p, 6, 12).HP_Plus);
+                Assert.Equal(gold - price, p.MainInfo.Gold);
+            }
+            TapUntil(game, "tap Ground 6 12", s => s.Contains("UI_Hint") && s.Contains("Btn_L [button]"));
+            Assert.DoesNotContain("Btn_R [button]", game.ShowUntil("UI_Hint"));
+        }
+    }
 }
