@@ -948,6 +948,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
                             break;
                         }
                     }
+                    Main.SaveData.DragonSoul = soulNow;
                     GlobalFunction.MessageBox(rewardData.TreasureS, false, true, false, () =>
 					{
 						GlobalFunction.GuildActEventCallback();

@@ -887,6 +887,70 @@ public partial class GameServer
     }
 
     /// <summary>
+    /// The soul alchemy (SendMsg_017_030: 1 or 10 times, 0 paid with stone, 1 the missing stone
+    /// bought with gems as UI_GuildInfo prices it) -> RcvMsg_017_030: the code, gems, stone, dragon
+    /// soul, whether the alchemy level broke, the level (temporary flag 10049). Each time costs
+    /// Parm 234's N1 percent of the castle's stone room and raises the level by one (ten times only
+    /// from level 0, as the screen offers it); at 10 the level breaks back to 0 and activities.dat
+    /// row 1's items follow as RNet_StruggleReward (its 20018 the dragon soul). Today's count is
+    /// flag 20023 (at most Parm 242's N2). 1 without a guild, below the row's guild or dragon
+    /// level, outside its window or past today's count; 2 too little stone or gems.
+    /// </summary>
+    void Rcv_017_030(Connection c, ByteArrayBuffer msg)
+    {
+        int times = msg.ReadInt();
+        int type = msg.ReadInt();
+        Log(c, string.Format("in  (17,30) soul alchemy {0} times, paid with {1}{2}", times, type == 0 ? "stone" : "gems", PlayerText(c)));
+        World.Player p = c.Player;
+        World.Guild g = GuildOf(p);
+        ActivityData act = _World.Activities[1];
+        int lv = _World.Progress(p, 10049), count = _World.Progress(p, 20023);
+        double now = DateTime.Now.ToOADate();
+        int cost = _World.Levels[CastleLv(p.MainInfo)].stonemax * _World.Parm(234).N1 / 100 * times;
+        int gems = type == 0 ? 0 : MissingStoneGold(p.MainInfo, cost);
+        byte code = 0;
+        if (g == null || (times != 1 && (times != 10 || lv != 0)) || DragonLv(p.MainInfo) < act.DragonLevel || g.Info.Base.LV < act.GuildLevel
+            || now < act.Start_Time || now > act.End_Time || count + times > _World.Parm(242).N2)
+            code = 1;
+        else if (type == 0 ? p.MainInfo.Stone <= cost : p.MainInfo.Gold < gems)
+            code = 2;
+        List<RNet_Reward_Treasure> items = new List<RNet_Reward_Treasure>();
+        if (code == 0)
+        {
+            p.MainInfo.Gold -= gems;
+            p.MainInfo.Stone = Math.Max(0, p.MainInfo.Stone - cost);
+            _World.AddProgress(p, 20023, times);
+            lv += times;
+            if (lv >= 10)
+            {
+                lv = 0;
+                foreach (ushort[] item in new ushort[][] { new[] { act.ItemID_1, act.ItemNums_1 }, new[] { act.ItemID_2, act.ItemNums_2 } })
+                {
+                    if (item[0] == 0)
+                        continue;
+                    if (item[0] == 20018)
+                        p.MainInfo.DragonSoul += item[1];
+                    else
+                        _World.AddItem(p, item[0], item[1]);
+                    items.Add(new RNet_Reward_Treasure { ChestKind = 2, Kind = 1, ID = item[0], Num = item[1] });
+                }
+            }
+            _World.AddProgress(p, 10049, lv - _World.Progress(p, 10049));
+        }
+        RNet_MainInfo m = p.MainInfo;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(code);
+        reply.WriteInt(m.Gold);
+        reply.WriteInt(m.Stone);
+        reply.WriteUShort(m.DragonSoul);
+        reply.WriteBool(items.Count > 0);
+        reply.WriteInt(lv);
+        if (items.Count > 0)
+            new RNet_StruggleReward { Food = m.Food, Stone = m.Stone, Money = m.Gold, TreasureNum = (byte)items.Count, TreasureS = items.ToArray() }.Serialize(reply);
+        Send(c, 17, 30, reply, string.Format("result {0}, level {1}{2}, gems {3} stone {4} soul {5}, today {6}", code, lv, items.Count > 0 ? " (broke)" : "", m.Gold, m.Stone, m.DragonSoul, _World.Progress(p, 20023)));
+    }
+
+    /// <summary>
     /// Dragon soul put into a guild skill (mSkill_Shell's upgrade, SendMsg_017_018: the skill id,
     /// 1-15 active and 16-25 passive as RDBGuild.UpdateSkillInfo counts them, and the soul, one a
     /// point of experience) -> RcvMsg_017_018: 162 and the soul when the player holds less; 150

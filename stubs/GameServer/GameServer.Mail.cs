@@ -576,4 +576,58 @@ public partial class GameServer
         Log(c, "in  (14,23) alliance mail" + PlayerText(c));
         SendMailbox(c, 14, 23);
     }
+
+    /// <summary>
+    /// An award of Award.dat claimed from the mailbox (SendMsg_004_006: the award id, after
+    /// UI_MailBox.Message_OnOKClick added its items on the screen) -> RcvMsg_004_006: 0 and
+    /// RNet_Award (the totals, the award's MarkID flag now set, its items' counts). 1 for an award
+    /// the mailbox wouldn't list (no such row, outside its window, its JudgeMarkID flag not set), 2
+    /// when its MarkID flag is set already (claimed).
+    /// </summary>
+    void Rcv_004_006(Connection c, ByteArrayBuffer msg)
+    {
+        ushort id = msg.ReadUShort();
+        Log(c, string.Format("in  (4,6) award {0}{1}", id, PlayerText(c)));
+        RNet_MainInfo m = c.Player.MainInfo;
+        AwardData row;
+        double now = DateTime.Now.ToOADate();
+        byte result = 0;
+        if (!_World.Awards.TryGetValue(id, out row) || now < row.Start_Time || now > row.End_Time
+            || (row.JudgeMarkID != 0 && (row.JudgeMarkID < 10000 ? !m.FlagS.GetFlag_Infinity(row.JudgeMarkID) : _World.Progress(c.Player, row.JudgeMarkID) == 0)))
+            result = 1;
+        else if (row.MarkID < 10000 ? m.FlagS.GetFlag_Infinity(row.MarkID) : _World.Progress(c.Player, row.MarkID) != 0)
+            result = 2;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(result);
+        if (result != 0)
+        {
+            Send(c, 4, 6, reply, result == 1 ? "result 1, no such award now" : "result 2, claimed already");
+            return;
+        }
+        if (row.MarkID < 10000)
+            m.FlagS.SetFlag_Infinity(row.MarkID, true);
+        else
+            _World.AddProgress(c.Player, row.MarkID, 1);
+        RNet_Award award = new RNet_Award();
+        award.Init();
+        for (int i = 0; i < row.Items.Length && i < award.Items.Length; i++)
+        {
+            if (row.Items[i].ItemId == 0)
+                continue;
+            award.Items[i].ItemId = row.Items[i].ItemId;
+            award.Items[i].Number = (ushort)_World.AddItem(c.Player, row.Items[i].ItemId, row.Items[i].Number);
+        }
+        m = c.Player.MainInfo;
+        award.Food = m.Food;
+        award.Stone = m.Stone;
+        award.Gold = m.Gold;
+        award.Lv = m.Lv;
+        award.Exp = m.Exp;
+        award.ShieldTime = m.ShieldTime.CSharpToDelphiTime();
+        award.ReceiveFlag = row.MarkID;
+        award.ReceiveFlagStatus = 1;
+        award.PVPPoint = m.PointS;
+        award.Serialize(reply);
+        Send(c, 4, 6, reply, string.Format("result 0, flag {0}, gold {1} food {2} stone {3}", row.MarkID, m.Gold, m.Food, m.Stone));
+    }
 }

@@ -144,6 +144,7 @@ public partial class GameServer
             case 3 << 8 | 13: Rcv_003_013(c, msg); break;
             case 4 << 8 | 4: Rcv_004_004(c, msg); break;
             case 4 << 8 | 5: Rcv_004_005(c, msg); break;
+            case 4 << 8 | 6: Rcv_004_006(c, msg); break;
             case 4 << 8 | 7: Rcv_004_007(c, msg); break;
             case 4 << 8 | 8: Rcv_004_008(c, msg); break;
             case 3 << 8 | 28: Rcv_003_028(c, msg); break;
@@ -198,6 +199,7 @@ public partial class GameServer
             case 17 << 8 | 17: Rcv_017_017(c, msg); break;
             case 17 << 8 | 18: Rcv_017_018(c, msg); break;
             case 17 << 8 | 19: Rcv_017_019(c, msg); break;
+            case 17 << 8 | 30: Rcv_017_030(c, msg); break;
             case 17 << 8 | 31: Rcv_017_031(c, msg); break;
             case 17 << 8 | 32: Rcv_017_032(c, msg); break;
             case 17 << 8 | 33: Rcv_017_033(c, msg); break;

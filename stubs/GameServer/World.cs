@@ -129,6 +129,8 @@ public partial class World
     public List<int> TrojanRanks = new List<int>();
     /// <summary>Events: the Trojan rank list's rewards (trojanaward.dat) and when they are paid next.</summary>
     public Dictionary<ushort, TrojanAwardData> TrojanAward;
+    public Dictionary<ushort, AwardData> Awards;
+    public Dictionary<byte, ActivityData> Activities;
     public DateTime TrojanReset = DateTime.Today.AddDays(1);
     /// <summary>Events: the Hall of Glory's rows (gloriousbattle.dat, as the client keys them).</summary>
     public Dictionary<byte, GloriousBattleData> Glory;
@@ -217,6 +219,8 @@ public partial class World
         Heroes = Load<byte, HeroData>(tables, "hero.dat", row => row.ID);
         TrojanShop = Load<ushort, TrojanShopData>(tables, "trojanshop.dat", row => row.ID);
         TrojanAward = Load<ushort, TrojanAwardData>(tables, "trojanaward.dat", row => row.ID);
+        Awards = Load<ushort, AwardData>(tables, "Award.dat", row => row.ID);
+        Activities = Load<byte, ActivityData>(tables, "activities.dat", row => row.ID);
         Glory = Load<byte, GloriousBattleData>(tables, "gloriousbattle.dat", row => row.id);
         Merges = Load<ushort, MergeData>(tables, "merge.dat", row => row.ID);
 

@@ -15,8 +15,9 @@ public class MailTests
 
     static World.Player Prepare(World.Player q)
     {
-        // Past the tutorial: the home bar's mail button is open.
+        // Past the tutorial: the home bar's mail button is open; Award.dat's launch gift claimed (its flag 1200).
         q.MainInfo.FlagS.SetFlag_Infinity(153, true);
+        q.MainInfo.FlagS.SetFlag_Infinity(1200, true);
         return q;
     }
 
@@ -68,6 +69,26 @@ public class MailTests
             OpenMessages(game);
             string screen = game.ShowUntil("EmptyHint \"");
             Assert.DoesNotContain("Player9 raided your city", screen);
+        }
+    }
+
+    /// <summary>Award.dat's launch gift, listed while its window holds today, is claimed once (004_006).</summary>
+    [Fact]
+    public void TheLaunchGiftIsListedAndClaimedOnce()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, q => q.MainInfo.FlagS.SetFlag_Infinity(153, true)))
+        {
+            OpenMessages(game);
+            game.ShowUntil("Mail000", "MessageLabel \"Launch gift: 50 rubies.\"");
+            game.Send("tap Mail000/MessageContent/MessageBtn");
+            game.ShowUntil("RubyNumber \"150\"", "EmptyHint \"");
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+        lock (GameServers.World)
+        {
+            Assert.Equal(150, p.MainInfo.Gold);
+            Assert.True(p.MainInfo.FlagS.GetFlag_Infinity(1200));
         }
     }
 
