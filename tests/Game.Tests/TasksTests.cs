@@ -47,7 +47,12 @@ public class TasksTests
     public void ATaskDoneGivesItsReward()
     {
         World.Player player;
-        using (PlayerSession game = PlayerSession.Returning(out player, p => GameServers.World.AddProgress(p, GameServers.World.Tasks[1].FlagID, 1)))
+        using (PlayerSession game = PlayerSession.Returning(out player, p =>
+        {
+            GameServers.World.AddProgress(p, GameServers.World.Tasks[1].FlagID, 1);
+            // A Steel Blade once made (its "ever gained" flag 1101) leaves the tasks' award flags alone.
+            p.MainInfo.FlagS.SetFlag_Infinity(1101, true);
+        }))
         {
             game.Send("tap ListItem_003");
             // The daily tab: task 10 first, then every daily task; a task's food is its share of the castle's food room.
