@@ -720,8 +720,9 @@ public partial class FightDataManage : IGameReStart
         Main.UIManager.ShowGameUI((int)UI_NUM.UI_MENU_LIST, true, false);
         Main.UIManager.ShowGameUI((int)UI_NUM.UI_BATTLE_TIME, true, false);
         Main.UIManager.UIBattleTime.ModeTrojanWar(Attacker, Defender);
-        // UI_BattleInfo shows the sides SetBattleInfo gave it: here the Trojan sides' names and forces.
-        UI_BattleInfo.SetBattleInfo(new RDBPvpUser { UserID = Attacker.RankInfo.ID, GameName = Attacker.RankInfo.GameName, PointS = Attacker.GetForceValue() }, new RDBPvpUser { UserID = Defender.RankInfo.ID, GameName = Defender.RankInfo.GameName, PointS = Defender.GetForceValue() }, false, new RClient_CanGetRes(0, 0, 0, 0));
+        // UI_BattleInfo shows the sides SetBattleInfo gave it: here the Trojan sides' names and forces, and the
+        // attacker's (the player's) stores, castle and dragon levels that its bars and labels read.
+        UI_BattleInfo.SetBattleInfo(new RDBPvpUser { UserID = Attacker.RankInfo.ID, GameName = Attacker.RankInfo.GameName, PointS = Attacker.GetForceValue(), CastleLv = Main.SaveData.CastleLv, Food = Main.SaveData.Food, Stone = Main.SaveData.Stone, DragonLv = Main.SaveData.DrogenLv }, new RDBPvpUser { UserID = Defender.RankInfo.ID, GameName = Defender.RankInfo.GameName, PointS = Defender.GetForceValue() }, false, new RClient_CanGetRes(0, 0, 0, 0));
         Main.UIManager.ShowGameUI((int)UI_NUM.UI_BATTLE_INFO, true, false);
         Main.UIManager.ShowGameUI(UIType.BattleInfo, true, false);
         Main.UIManager.CloseGameUI(UIType.BattleBuff);

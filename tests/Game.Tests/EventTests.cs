@@ -192,6 +192,8 @@ public class EventTests
             game.ShowUntil("UI_EventMenu", "Label_T_ChallengerName \"Horse" + rival.ID);
             // No apple: a fight for gold, at the Trojan event's price.
             game.Send("tap Btn_T_Money");
+            // The battle info's bars divide by the player's castle level's room: none is NaN.
+            Assert.DoesNotContain("slider NaN", game.ShowUntil("UI_BattleInfo", "PBar_AtkFood slider"));
             // The fight is won: the player takes the rival's place, and the event points it paid
             // are in the event shop.
             game.ShowUntil("UI_BattleCount", "Lbl_Result \"勝利\"", "Lbl_Info \"1 : 2");
