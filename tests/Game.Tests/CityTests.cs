@@ -318,7 +318,8 @@ public class CityTests
             game.Send("tap Ground 16 6");
             game.Send("drag Ground 12 5");
             game.Send("tap Btn_Build");
-            game.ShowUntil("UI_Build_OK_Message", "Btn_OK [button]");
+            // The confirm box says what it asks (mail.dat 501).
+            game.ShowUntil("UI_Build_OK_Message", "Btn_OK [button]", "The buildings you marked will be torn down. Keep the new layout?");
             game.Send("tap UI_Build_OK_Message(Clone)/Btn_OK");
             // The camp gives back its 200 food and 200 stone (datainfo.dat).
             game.ShowUntil("Lbl_Open_Food \"3700\"", "Lbl_Open_Stone \"" + (4200 + boosted) + "\"");
