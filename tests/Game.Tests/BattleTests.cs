@@ -196,7 +196,9 @@ public class BattleTests
             game.Send("tap Btn_OK");
             game.ShowUntil("UI_BattleTime", "Lbl_VS_Text_Left \"Practice: Champion Worker.\"", "Lbel_ListItem_Num_2 \"10\"");
             // The practice's two panels (steps 200, 201), then the lent troops go out.
-            game.Send("wait 16\ntap Sprite_BG_1\nwait 2\ntap Sprite_BG_1\nwait 2\ntap IBTN_ALL");
+            game.Send("wait 16");
+            game.ShowUntil("Lbl_Info_1 \"Champion Workers tear down buildings while your Champion Swordsmen fight the guards.\"");
+            game.Send("tap Sprite_BG_1\nwait 2\ntap Sprite_BG_1\nwait 2\ntap IBTN_ALL");
             foreach (string item in new[] { "ListItem_001", "ListItem_001", "ListItem_002", "ListItem_002" })
                 game.Send("tap " + item + "\nwait 2");
             game.ShowUntil("UI_BattleCount", "Lbl_Result \"勝利\"");
