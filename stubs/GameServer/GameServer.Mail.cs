@@ -173,8 +173,8 @@ public partial class GameServer
     /// <summary>
     /// Claiming server mails (SendMsg_013_011: ushort count, int serial each) -> RcvMsg_013_011:
     /// byte camp full, ushort count, (serial, state) each: 0 claimed, 2 gone (no such mail, already
-    /// claimed or out of time); then ushort count, (item id, count) each of what was given. Food,
-    /// stone and gold items (item.dat species 1, 2, 3) are added to the player.
+    /// claimed or out of time); then ushort count, (item id, count) each of what was given, every one
+    /// through World.AddItem.
     /// </summary>
     void Rcv_013_011(Connection c, ByteArrayBuffer msg)
     {
@@ -206,12 +206,7 @@ public partial class GameServer
             {
                 if (item.ID <= 0 || item.Nums <= 0)
                     continue;
-                switch (_World.Items[(ushort)item.ID].Species)
-                {
-                    case 1: p.MainInfo.Food += item.Nums; break;
-                    case 2: p.MainInfo.Stone += item.Nums; break;
-                    case 3: p.MainInfo.Gold += item.Nums; break;
-                }
+                _World.AddItem(p, (ushort)item.ID, item.Nums);
                 items.WriteInt(item.ID);
                 items.WriteInt(item.Nums);
                 given++;

@@ -72,6 +72,21 @@ public class MailTests
     }
 
     [Fact]
+    public void AMailsItemsOtherThanResourcesReachTheBag()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, q => { Prepare(q).MainInfo.ItemS.Quant[14] = 0; GameServers.World.SendMail(q, "Bottles for you", null, "GM", 14, 2); }))
+        {
+            OpenMessages(game);
+            game.ShowUntil("MessageLabel \"Bottles for you\"");
+            game.Send("tap MessageBtn");
+            game.ShowUntil("Lbl_Treasure \"Magic Bottle x2\"");
+            lock (GameServers.World)
+                Assert.Equal(2, p.MainInfo.ItemS.Quant[14]);
+        }
+    }
+
+    [Fact]
     public void ClaimingAMailThatIsAlreadyGoneShowsTheGamesMessage()
     {
         World.Player p;
