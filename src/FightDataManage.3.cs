@@ -578,9 +578,7 @@ public partial class FightDataManage : IGameReStart
                         DataInfo Info = Main.TableManager.GetDataInfo(Data.NPCID);
                         Data.ArmyType = Info.ArmyType;
 
-                        // The defender's guild skill loop starts at 1, so index 0 of
-                        // DefGuildDefSkill is never applied here.
-                        for (byte b = 1; b < Main.FightDataManager.TmpPvPinfo.DefGuildDefSkillNum; b++)
+                        for (byte b = 0; b < Main.FightDataManager.TmpPvPinfo.DefGuildDefSkillNum; b++)
                         {
                             SID = Main.FightDataManager.TmpPvPinfo.DefGuildDefSkill[b];
                             Data.AddSkill(2, SID);

@@ -58,6 +58,64 @@ public partial class GameServer
         Send(c, 10, 1, reply, string.Format("result 0, {0} players, own rank {1}", list.Count, own));
     }
 
+    /// <summary>The rank screen's gifts: drop.dat's row 1801 the daily gift, 1800 + N rank level N's reward (2-6).</summary>
+    const ushort RankGiftDrop = 1801;
+
+    /// <summary>
+    /// The rank screen's daily gift (UI_Rank.OnDallyRewardClick, SendMsg_010_003) -> RcvMsg_010_003: 0,
+    /// RNet_StruggleReward (the totals and the gift's items, drop.dat's row 1801) and the flag set with
+    /// flag 533 (taken); 1 when it was taken already or the player is not among the rank list's first 100.
+    /// </summary>
+    void Rcv_010_003(Connection c, ByteArrayBuffer msg)
+    {
+        Log(c, "in  (10,3) rank daily gift" + PlayerText(c));
+        RNet_MainInfo m = c.Player.MainInfo;
+        int rank = RankOrder().IndexOf(c.Player) + 1;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (m.FlagS.GetFlag_Infinity(533) || rank < 1 || rank > 100)
+        {
+            reply.WriteByte(1);
+            Send(c, 10, 3, reply, string.Format("result 1, {0}", rank < 1 || rank > 100 ? "not among the first 100" : "taken already"));
+            return;
+        }
+        RankGift(c, 10, 3, reply, RankGiftDrop, 533);
+    }
+
+    /// <summary>
+    /// A rank level's reward (UI_Rank.OnRankLevelRewardClick, SendMsg_010_004: the level N, 2-6) ->
+    /// RcvMsg_010_004: 0, a result byte, RNet_StruggleReward (the totals and drop.dat's row 1800 + N) and the
+    /// flag set with flag 84 + N (claimed); 1 when the level's flag 79 + N (reached) is unset or it was claimed.
+    /// </summary>
+    void Rcv_010_004(Connection c, ByteArrayBuffer msg)
+    {
+        byte level = msg.ReadByte();
+        Log(c, string.Format("in  (10,4) rank level {0} reward{1}", level, PlayerText(c)));
+        RNet_MainInfo m = c.Player.MainInfo;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        if (level < 2 || level > 6 || !m.FlagS.GetFlag_Infinity((ushort)(79 + level)) || m.FlagS.GetFlag_Infinity((ushort)(84 + level)))
+        {
+            reply.WriteByte(1);
+            Send(c, 10, 4, reply, "result 1, not reached or claimed already");
+            return;
+        }
+        reply.WriteByte(0);
+        RankGift(c, 10, 4, reply, (ushort)(RankGiftDrop - 1 + level), (ushort)(84 + level));
+    }
+
+    /// <summary>A rank gift given: its drop row's items, the flag set, then the reward and the flags written.</summary>
+    void RankGift(Connection c, byte main, byte subno, ByteArrayBuffer reply, ushort drop, ushort flag)
+    {
+        RNet_Reward_Treasure[] items = Drop(c.Player, drop).ToArray();
+        for (int i = 0; i < items.Length; i++)
+            items[i].ChestKind = 4;
+        RNet_MainInfo m = c.Player.MainInfo;
+        m.FlagS.SetFlag_Infinity(flag, true);
+        reply.WriteByte(0);
+        new RNet_StruggleReward { Food = m.Food, Stone = m.Stone, Money = m.Gold, TreasureS = items }.Serialize(reply);
+        m.FlagS.Serialize(reply);
+        Send(c, main, subno, reply, string.Format("result 0, drop {0}: {1} items, flag {2}", drop, items.Length, flag));
+    }
+
     /// <summary>
     /// Visit a player's city from a rank list or the Kakao list (SendMsg_011_001: the player id) ->
     /// RcvMsg_011_001: RNet_Friend (the id and the city map); 1 for a player the world doesn't know.
@@ -174,6 +232,8 @@ public partial class GameServer
         info.CanGetWareStone = def.MainInfo.Stone;
         info.CanGetFood = info.CanGetWareFood;
         info.CanGetStone = info.CanGetWareStone;
+        // The points a win takes: the defender's above his dragon level's safe medal (GlobalFunction.CalSafeMedel).
+        info.CanGetPointS = Math.Max(0, def.MainInfo.PointS - _World.Levels[DragonLv(def.MainInfo)].safemedal);
         info.NowFood = me.MainInfo.Food;
         info.MapRoleID = def.ID;
         // The hero that guards the defender's city (its defence skill cast as the raid starts, its passive on the defenders).
@@ -181,6 +241,15 @@ public partial class GameServer
         info.DragonCoinLV = def.MainInfo.CoinBag.CoinS[def.MainInfo.CoinBag.DefCoinIdx].Lv;
         info.PvpEqiInfoAy = new RNet_PvpEqiInfo[0];
         info.CombatGuildPassive = CombatGuildPassive(me);
+        // The defender's general at the castle, and his guild's passives on the defenders (skills.dat row 15 + n at its level).
+        info.General = def.MainInfo.GeneralBag.GetDefGeneral();
+        List<ushort> guildSkills = new List<ushort>();
+        byte[] defPassive = CombatGuildPassive(def);
+        for (ushort n = 1; n < 10; n++)
+            if (defPassive[n] > 0)
+                guildSkills.Add((ushort)(_World.GuildSkills[(ushort)(n + 15)].SkillID + defPassive[n] - 1));
+        info.DefGuildDefSkill = guildSkills.ToArray();
+        info.DefGuildDefSkillNum = (byte)guildSkills.Count;
         info.BattleContinueData = new RNet_PvpDefMapState[0];
         _World.Raids[me.ID] = new KeyValuePair<int, RNet_Pvpinfo>(def.ID, info);
         return info;
@@ -237,7 +306,8 @@ public partial class GameServer
     /// A raid's result (SendMsg_003_006: the defender's id, RNet_FightResult, RNet_Replay, troops and
     /// buildings lost, defence points, 107) -> RcvMsg_003_006: 1 when the attacker is on no raid on
     /// that player. A win takes what UI_BattleInfo shows (parameter 9's N4 percent of the stores
-    /// offered) from the defender, kept as its losses, and counts a won battle; the record goes to both mailboxes and the
+    /// offered) and the points offered (RNet_Pvpinfo.CanGetPointS) from the defender, kept as its losses (the points
+    /// also in the record), sets the rank level the attacker's points reach and counts a won battle; the record goes to both mailboxes and the
     /// replay is kept. The reply: RNet_Reward (the totals), no retry, the win count's flag, the
     /// troops' state, the defender's name, the plunder state and record, the troops held, no fixed flags, the
     /// dragon style, the magic bottles, no general's reward and the morale.
@@ -250,24 +320,35 @@ public partial class GameServer
             return;
         ByteArrayBuffer reply = new ByteArrayBuffer();
         RNet_MainInfo m = me.MainInfo;
-        int food = 0, stone = 0;
+        int food = 0, stone = 0, points = 0;
         if (result.Win)
         {
             float share = _World.Parm(9).N4 / 100f;
             food = Math.Min(def.MainInfo.Food, (int)Math.Ceiling(raid.CanGetWareFood * share));
             stone = Math.Min(def.MainInfo.Stone, (int)Math.Ceiling(raid.CanGetWareStone * share));
+            points = Math.Min(raid.CanGetPointS, Math.Max(0, def.MainInfo.PointS - _World.Levels[DragonLv(def.MainInfo)].safemedal));
             def.MainInfo.Food -= food;
             def.MainInfo.Stone -= stone;
+            def.MainInfo.PointS -= points;
             // The defender's losses, which UI_Retrieve gives back a share of (parameter 8's flags).
             RParm lost = _World.Parm(8);
             _World.AddProgress(def, (ushort)lost.N1, stone);
             _World.AddProgress(def, (ushort)lost.N2, food);
+            _World.AddProgress(def, (ushort)lost.N3, points);
             m.Food += food;
             m.Stone += stone;
+            m.PointS += points;
+            // The rank level reached (flags 81-85, parameters 113-117), as PlayerData.Points sets it.
+            for (byte n = 5; n >= 1; n--)
+                if (m.PointS > _World.Parm((byte)(112 + n)).N1)
+                {
+                    m.FlagS.SetFlag_Infinity((ushort)(80 + n), true);
+                    break;
+                }
             me.MainInfo = m;
             _World.AddProgress(me, 10001, 1);
         }
-        KeepRecord(me, def, raid, result, replay, food, stone);
+        KeepRecord(me, def, raid, result, replay, food, stone, points);
 
         WriteResultHead(reply, me, def);
         m.Struggle.Serialize(reply);
@@ -280,8 +361,8 @@ public partial class GameServer
             reply.WriteInt(0);
         }
         WriteMorale(reply, m);
-        Send(c, 3, 6, reply, string.Format("result 0, {0}: took food {1} stone {2}; attacker food {3} stone {4}, defender food {5} stone {6}",
-            result.Win ? "won" : "lost", food, stone, m.Food, m.Stone, def.MainInfo.Food, def.MainInfo.Stone));
+        Send(c, 3, 6, reply, string.Format("result 0, {0}: took food {1} stone {2} points {7}; attacker food {3} stone {4}, defender food {5} stone {6}",
+            result.Win ? "won" : "lost", food, stone, m.Food, m.Stone, def.MainInfo.Food, def.MainInfo.Stone, points));
     }
 
     /// <summary>
@@ -360,7 +441,7 @@ public partial class GameServer
     /// The battle record for both sides (the attacker's battle list; the defender's raid mail, and
     /// to a defender online the 001_021 push of the record) and the replay it names.
     /// </summary>
-    void KeepRecord(World.Player atk, World.Player def, RNet_Pvpinfo raid, RNet_FightResult result, RNet_Replay replay, int food, int stone)
+    void KeepRecord(World.Player atk, World.Player def, RNet_Pvpinfo raid, RNet_FightResult result, RNet_Replay replay, int food, int stone, int points)
     {
         long serial = _World.Replays.Count + 1;
         RDBBattleRecord record = new RDBBattleRecord
@@ -377,6 +458,7 @@ public partial class GameServer
             Def_Dragon_Lv = DragonLv(def.MainInfo),
             Def_Rank_Icon = def.MainInfo.Local_Npc_ICON_ID,
             Star = result.Star,
+            Chg_Point = points,
             Chg_Food = food,
             Chg_Stone = stone,
             IsNew = true,
@@ -405,8 +487,10 @@ public partial class GameServer
             Troop = result.Score_Troop,
             Build = result.Score_Build,
             Star = result.Star,
+            Chg_Point = points,
             Chg_Food = food,
             Chg_Stone = stone,
+            Dec_Point = -points,
             Dec_Food = food,
             Dec_Stone = stone,
             // The replay sends up to this many troops (FightDataManage.StartBattle): the attacker's cap, as its client clamps it.
@@ -420,6 +504,8 @@ public partial class GameServer
             ReplayVersion = 1000000000,
             AtkGeneralInfo = new RNet_PvpGeneralInfo { SkillS = new ushort[4] },
             DefGeneralInfo = result.DefGeneral,
+            DefGuildDefSkillNum = raid.DefGuildDefSkillNum,
+            DefGuildDefSkill = raid.DefGuildDefSkill,
             DragonCoinID = raid.DragonCoinID,
             DragonCoinLV = raid.DragonCoinLV,
         };
@@ -483,7 +569,9 @@ public partial class GameServer
         w.WriteByte(r.DefIsboss);
         w.WriteByte(r.DragonStyle);
         w.WriteByte(0);
-        w.WriteByte(0);
+        w.WriteByte(r.DefGuildDefSkillNum);
+        for (int i = 0; i < r.DefGuildDefSkillNum; i++)
+            w.WriteUShort(r.DefGuildDefSkill[i]);
         w.WriteUShort(0);
         w.WriteByte(r.AtkIcon);
         w.WriteByte(r.DefIcon);
@@ -593,7 +681,7 @@ public partial class GameServer
             return;
         if (result.Win)
             _World.AddProgress(me, 10001, 1);
-        KeepRecord(me, def, raid, result, replay, 0, 0);
+        KeepRecord(me, def, raid, result, replay, 0, 0, 0);
         RNet_MainInfo m = me.MainInfo;
         ByteArrayBuffer reply = new ByteArrayBuffer();
         WriteResultHead(reply, me, def);

@@ -174,6 +174,8 @@ public partial class GameServer
             case 9 << 8 | 3: Rcv_009_003(c, msg); break;
             case 9 << 8 | 4: Rcv_009_004(c, msg); break;
             case 10 << 8 | 1: Rcv_010_001(c, msg); break;
+            case 10 << 8 | 3: Rcv_010_003(c, msg); break;
+            case 10 << 8 | 4: Rcv_010_004(c, msg); break;
             case 11 << 8 | 1: Rcv_011_001(c, msg); break;
             case 11 << 8 | 2: Rcv_011_002(c, msg); break;
             case 3 << 8 | 25: Rcv_003_025(c, msg); break;

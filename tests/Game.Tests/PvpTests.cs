@@ -391,6 +391,120 @@ public class PvpTests
         }
         LogsInWithoutTheLossMessage(player);
     }
+
+    /// <summary>The rank screen's 規則 tab holds the daily gift (drop.dat's row 1801, a Speed Scroll), given once.</summary>
+    [Fact]
+    public void TheRankScreensDailyGiftIsGivenOnceOnItsRuleTab()
+    {
+        World.Player player;
+        using (PlayerSession game = PlayerSession.Returning(out player, p => { p.MainInfo.PointS = TopPoints(); p.MainInfo.ItemS.Quant[9] = 0; }))
+        {
+            OpenRank(game);
+            Assert.DoesNotContain("Btn_RankDallyReward", game.ShowUntil("UI_Rank", "UnitCell_000"));
+            game.Send("tap Tab4_Rule");
+            game.ShowUntil("Btn_RankDallyReward [button]");
+            game.Send("tap Btn_RankDallyReward");
+            game.ShowUntil("UI_MessageBox", "Speed Scroll");
+            Assert.DoesNotContain("Btn_RankDallyReward", game.ShowUntil("UI_Rank", "RankLevelGrid"));
+            lock (GameServers.World)
+            {
+                Assert.Equal(1, player.MainInfo.ItemS.Quant[9]);
+                Assert.True(player.MainInfo.FlagS.GetFlag_Infinity(533));
+            }
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+    }
+
+    /// <summary>
+    /// A raid won on a rival of 150 points (dragon level 1, safe medal 100) takes his 50 over the medal: the player
+    /// passes parameter 113's 500, and the 規則 tab's level 2 reward (drop.dat's row 1802, a Magic Bottle) is claimed once.
+    /// </summary>
+    [Fact]
+    public void ARaidWonMovesTheOfferedPointsAndTheRankLevelRewardIsClaimedOnce()
+    {
+        World.Player player, rival = null;
+        using (PlayerSession game = PlayerSession.Returning(out player, p => { rival = Raid(p, 460, 5000, 4000); rival.MainInfo.PointS = 150; }))
+        {
+            OpenRaid(game, "Lbl_DefName \"" + rival.Info.GameName + "\"", "Lbl_DefScore \"+50\"");
+            game.Send("tap Btn_BattleStart");
+            for (int i = 0; i < 15; i++)
+                game.Send("wait 1\ntap ListItem_001");
+            game.ShowUntil("UI_BattleCount", "Lbl_Result \"勝利\"", "Lbl_Point \"50\"");
+            game.Send("wait 3\ntap SSprite_BG\nwait 3\ntap SSprite_BG");
+            game.ShowUntil("UI_MissionDetail", "Btn_Back [button]");
+            game.Send("tap Btn_Back");
+            game.ShowUntil("UI_Main", "Lbl_Open_Score \"510\"");
+            OpenRank(game);
+            game.ShowUntil("UI_Rank", "UnitLocalInfo1PlayerName_Lbl");
+            game.Send("tap Tab4_Rule");
+            game.ShowUntil("RankLevelGrid");
+            game.Send("tap UnitRankLevel_2/Btn_RankLevelReward");
+            game.ShowUntil("UI_MessageBox", "Magic Bottle");
+            lock (GameServers.World)
+            {
+                Assert.Equal(510, player.MainInfo.PointS);
+                Assert.Equal(100, rival.MainInfo.PointS);
+                Assert.Equal(50, rival.MainInfo.Mail.RevengeRecord[0].Chg_Point);
+                Assert.Equal(50, GameServers.World.Progress(rival, 20063));
+                Assert.True(player.MainInfo.FlagS.GetFlag_Infinity(86));
+            }
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+    }
+
+    /// <summary>
+    /// A raid on a rival who set Robin (item 17) to defend and whose guild learnt Iron Wall (skills.dat row 16, effect
+    /// 340 at level 1): Robin holds the castle, and the guild's skill reaches its defenders; the raid given up, the record
+    /// keeps both for the replay.
+    /// </summary>
+    [Fact]
+    public void ARaidMeetsTheDefendersGeneralAndHisGuildsDefenceSkills()
+    {
+        World.Player player, rival = null;
+        using (PlayerSession game = PlayerSession.Returning(out player, p =>
+        {
+            rival = Raid(p, 5757, 5000, 4000);
+            rival.MainInfo.GeneralBag.GeneralS[1].ID = 17;
+            rival.MainInfo.GeneralBag.GeneralS[1].Lv = 1;
+            rival.MainInfo.GeneralBag.DefGeneral = 1;
+            World.Guild g = new World.Guild { Info = GameServer.NewGuildInfo(GameServers.World.NextGuildID++, "Walls", "We hold") };
+            g.Info.Base.Member[0].ID = rival.ID;
+            g.Info.Base.PassiveSkill[0].Lv = 1;
+            GameServers.World.Guilds[g.Info.Base.ID] = g;
+            rival.MainInfo.GuildID = g.Info.Base.ID;
+            // The castle, on road at (6, 1), keeps a Recruit Lancer (troop 10) at its origin.
+            rival.MainInfo.Tech_Tree.TroopSLv[10] = 1;
+            foreach (RDBBuild b in rival.MainInfo.Map.BuildS)
+                if (b.ID == 101)
+                {
+                    b.X = 6;
+                    b.Y = 1;
+                    b.TroopIDS[0] = 10;
+                }
+            for (int x = 6; x < 10; x++)
+                for (int y = 1; y < 5; y++)
+                    rival.MainInfo.Map.RoadS[x, y] = 1;
+        }))
+        {
+            OpenRaid(game, "Lbl_DefName \"" + rival.Info.GameName + "\"");
+            game.Send("tap Btn_BattleStart");
+            game.Send("wait 12\ntap IBTN_Magic");
+            game.ShowUntil("Lbel_ListItem_Num_0 \"免費\"");
+            // The dragon's breath on the castle's Lancer: Iron Wall keeps its bar at 0.69 (0.62 with no buff).
+            game.Send("wait 1\ntap ListItem_000\nwait 1\ntap Ground 7 1");
+            game.ShowUntil("Label_Magic \"1/4\"", "HPBarObject slider 0.69");
+            game.Send("tap Btn_EndBattle");
+            game.ShowUntil("確定放棄戰鬥");
+            game.Send("tap Btn_OK");
+            game.ShowUntil("UI_BattleCount");
+        }
+        lock (GameServers.World)
+        {
+            RDBReplay replay = GameServers.World.Replays[player.MainInfo.Mail.BattleRecord[0].Replay_Serial];
+            Assert.Equal(17, replay.DefGeneralInfo.ID);
+            Assert.Equal(new ushort[] { 340 }, replay.DefGuildDefSkill);
+        }
+    }
 }
 
 /// <summary>Runs alone: every other player of the world is shielded, or has no points, for a test, then is as before again.</summary>
