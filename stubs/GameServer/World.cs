@@ -68,8 +68,8 @@ public partial class World
 
     /// <summary>
     /// A guild as the client reads it (RNet_GuildInfo: members, applications, skills, story) and its
-    /// message board, newest last. Guild ids start past 1000: the client takes a GuildID below 1000
-    /// for no guild.
+    /// message board, newest last. Guild ids start at 10000: the client takes a GuildID below 1000
+    /// for no guild, and offers leaving, handing over and disbanding from 10000 (UI_GuildInfo.RefreshResourceBar).
     /// </summary>
     public class Guild
     {
@@ -80,7 +80,7 @@ public partial class World
         public Dictionary<int, RNet_Pvpinfo> StoryFights = new Dictionary<int, RNet_Pvpinfo>();
     }
     public Dictionary<int, Guild> Guilds = new Dictionary<int, Guild>();
-    public int NextGuildID = 1001;
+    public int NextGuildID = 10000;
     /// <summary>guildmap.dat's guild story stages, by id.</summary>
     public Dictionary<byte, GuildMapData> GuildMaps = new Dictionary<byte, GuildMapData>();
     /// <summary>skills.dat's guild skills (their levels' experience), by id.</summary>
