@@ -1896,7 +1896,6 @@ public class UI_GuildStory : UIBase
 
     void OnClick_Gold_Treasure(object Sender, object e)
     {
-        Main.UIManager.CloseGameUI((int)UI_NUM.UI_ALLIANCESTORY);
         UIButtonDelegate tDelegate = Sender as UIButtonDelegate;
         if (tDelegate == null)
         {
@@ -1908,7 +1907,6 @@ public class UI_GuildStory : UIBase
         }
         if (Main.SaveData.GeneralBag.IsOverflow)
         {
-            Main.UIManager.ShowGameUI((int)UI_NUM.UI_ALLIANCESTORY, true);
             Main.UIManager.UIMessageBox.SetupGeneralBtn();
             return;
         }
@@ -2470,8 +2468,6 @@ public class UI_GuildStory : UIBase
 
     void OnClick_Open_TreasureBox(object Sender, object e)
     {
-        //關掉活動的UI
-        Main.UIManager.CloseGameUI((int)UI_NUM.UI_ALLIANCESTORY);
         UIButtonDelegate tDelegate = Sender as UIButtonDelegate;
         if (tDelegate == null)
         {

@@ -5,6 +5,7 @@
 // guildmap.dat's stages; their results are kept in the guild.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using LanmeLor.Memory;
 
 public partial class GameServer
@@ -611,7 +612,8 @@ public partial class GameServer
     /// <summary>
     /// Sets or clears bit id % 8 of byte offset + id / 8 of a record whose bits are private: a
     /// stage's clear bit in RDBGuildStory (offset 104, after the points and the 100 survive bytes),
-    /// a stage's treasure in RDBGuildStory_Reward (offset 0), as their getters read them.
+    /// a stage's treasure in RDBGuildStory_Reward (offset 0) and a chapter's gold treasure (offset 13,
+    /// after the 13 stage bytes), as their getters read them.
     /// </summary>
     static void SetBit(IByteArraySerialize record, int offset, int id, bool flag)
     {
@@ -934,10 +936,13 @@ public partial class GameServer
 
     /// <summary>
     /// Open a guild story treasure (SendMsg_017_035: the kind, 1 a chapter's gold treasure, 2 a
-    /// stage's treasure, 3 a challenge card; the treasure's id) -> RcvMsg_017_035: 1 when the member
-    /// has no such treasure (this world gives stage treasures only, one a stage won); else the
-    /// treasure is taken, guildmap.dat's DropID row of drop.dat is given, and 0, the kind, the id,
-    /// RNet_StruggleReward (the totals and the items) and the guild follow.
+    /// stage's treasure, 3 a challenge card; the treasure's id: the chapter, whose stages are 11 a
+    /// chapter, the stage, or the card 1-6) -> RcvMsg_017_035: 1 when the member has no such
+    /// treasure (no gold or stage treasure bit, no draw left); else the treasure is taken (a card
+    /// takes a draw) and guildmap.dat's DropID rows of drop.dat are given: the stage's, the
+    /// chapter's stages', or for a card one item of every stage's, picked by Rate; then 0, the kind,
+    /// the id, RNet_StruggleReward (the totals and the items; food, ore and gems as their kinds 2-4)
+    /// and the guild follow.
     /// </summary>
     void Rcv_017_035(Connection c, ByteArrayBuffer msg)
     {
@@ -946,21 +951,31 @@ public partial class GameServer
         Log(c, string.Format("in  (17,35) guild story treasure kind {0} id {1}{2}", kind, id, PlayerText(c)));
         World.Guild g = GuildOf(c.Player);
         int slot = MemberSlot(g, c.Player);
-        GuildMapData stage;
+        RDBGuildMember member = slot < 0 ? null : g.Info.Base.Member[slot];
+        List<RDropItemInfo> pool = new List<RDropItemInfo>();
         RDropItemData drop;
-        if (slot < 0 || kind != 2 || !g.Info.Base.Member[slot].StoryRewardData.GetNormalReward(id) || !_World.GuildMaps.TryGetValue(id, out stage) || !_World.DropItems.TryGetValue(stage.DropID, out drop))
+        foreach (GuildMapData stage in _World.GuildMaps.Values)
+            if ((kind == 3 || stage.ID == id && kind == 2 || (stage.ID + 10) / 11 == id && kind == 1) && _World.DropItems.TryGetValue(stage.DropID, out drop))
+                pool.AddRange(Array.FindAll(drop.DropItemInfo, info => info.ContentID != 0));
+        if (member == null || pool.Count == 0 || !(kind == 1 ? member.StoryRewardData.GetGoldReward(id) : kind == 2 ? member.StoryRewardData.GetNormalReward(id) : kind == 3 && id >= 1 && id <= 6 && member.DrawTreasureTimes > 0))
         {
             SendResult(c, 35, 1, "the member has no such treasure");
             return;
         }
-        SetBit(g.Info.Base.Member[slot].StoryRewardData, 0, id, false);
-        List<RNet_Reward_Treasure> items = new List<RNet_Reward_Treasure>();
-        foreach (RDropItemInfo info in drop.DropItemInfo)
+        if (kind == 3)
         {
-            if (info.ContentID == 0)
-                continue;
+            member.DrawTreasureTimes--;
+            int roll = Random.Shared.Next(pool.Sum(info => info.Rate));
+            pool = new List<RDropItemInfo> { pool.First(info => (roll -= info.Rate) < 0) };
+        }
+        else
+            SetBit(member.StoryRewardData, kind == 1 ? 13 : 0, id, false);
+        List<RNet_Reward_Treasure> items = new List<RNet_Reward_Treasure>();
+        foreach (RDropItemInfo info in pool)
+        {
             _World.AddItem(c.Player, info.ContentID, info.Value);
-            items.Add(new RNet_Reward_Treasure { ChestKind = 2, Kind = 1, ID = info.ContentID, Num = info.Value });
+            byte species = _World.Items[info.ContentID].Species;
+            items.Add(new RNet_Reward_Treasure { ChestKind = kind, Kind = species >= 1 && species <= 3 ? (byte)(species + 1) : (byte)1, ID = info.ContentID, Num = info.Value });
         }
         RNet_MainInfo m = c.Player.MainInfo;
         ByteArrayBuffer reply = new ByteArrayBuffer();
@@ -969,6 +984,6 @@ public partial class GameServer
         reply.WriteByte(id);
         new RNet_StruggleReward { Food = m.Food, Stone = m.Stone, Money = m.Gold, TreasureNum = (byte)items.Count, TreasureS = items.ToArray() }.Serialize(reply);
         WriteGuild(reply, g);
-        Send(c, 17, 35, reply, string.Format("result 0, stage {0}'s treasure: {1} items of drop {2}", id, items.Count, stage.DropID));
+        Send(c, 17, 35, reply, string.Format("result 0, treasure kind {0} id {1}: {2} items, {3} draws left", kind, id, items.Count, member.DrawTreasureTimes));
     }
 }
