@@ -66,7 +66,9 @@ public partial class GameServer
     /// glory battle and treasure lists. A resource pack adds its amount; a builder (kind 3,
     /// products 21..23) sets its flag 66..68, the next one GlobalFunction.GetCanBuildSData offers;
     /// a shield (kind 8, product 11, UI_OnlineStore.RefreshColdDownTime's first cooldown) adds its
-    /// item's Parm4 hours of shield and starts the product's cooldown (hours). 2 for any other
+    /// item's Parm4 hours of shield and starts the product's cooldown (hours); the Hall of Glory's
+    /// reset (kind 18, product 14) clears the day's challenges (temporary flag 20001) and its paid
+    /// refresh (product 45) draws new challengers, which the lists carry. 2 for any other
     /// product, a shield still cooling down, or a price or amount that isn't the table's, 1 for
     /// too few gems.
     /// </summary>
@@ -83,12 +85,13 @@ public partial class GameServer
         bool builder = _World.SaleProducts.TryGetValue(req.Item_id, out product) && product.Kind == 3 && req.Item_id >= 21 && req.Item_id <= 23
             && !m.FlagS.GetFlag_Infinity(66 + req.Item_id - 21) && (req.Item_id == 21 || m.FlagS.GetFlag_Infinity(65 + req.Item_id - 21));
         bool shield = req.Item_id == 11 && product.Kind == 8 && m.ShieldInfo.CooldownTime1 < DateTime.Now;
-        if (builder || shield)
+        bool glory = (req.Item_id == 14 || req.Item_id == 45) && product.Kind == 18;
+        if (builder || shield || glory)
         {
             price = product.Ruby;
             quantity = 1;
         }
-        if ((!builder && !shield && !ResourcePack(m, req.Item_id, out price, out quantity, out food)) || price != req.price || quantity != req.quantity)
+        if ((!builder && !shield && !glory && !ResourcePack(m, req.Item_id, out price, out quantity, out food)) || price != req.price || quantity != req.quantity)
         {
             reply.WriteByte(2);
             Send(c, 12, 1, reply, string.Format("result 2, product {0} is no resource pack at {1} gems for {2}", req.Item_id, req.price, req.quantity));
@@ -110,6 +113,13 @@ public partial class GameServer
             m.ShieldTime = (m.ShieldTime > now ? m.ShieldTime : now).AddHours(_World.Items[product.ItemID].Parm4);
             m.ShieldInfo.CooldownTime1 = now.AddHours(product.Cooldown);
         }
+        else if (req.Item_id == 14)
+            _World.AddProgress(c.Player, 20001, -_World.Progress(c.Player, 20001));
+        else if (glory)
+        {
+            Array.Clear(m.GloryBattleID.ID);
+            ChooseChallengers(c.Player);
+        }
         else if (food)
             m.Food = Math.Min(m.Food + quantity, level.foodmax);
         else
@@ -130,8 +140,7 @@ public partial class GameServer
         reply.WriteInt(0);
         reply.WriteUShort(0);
         reply.WriteInt(0);
-        new RNet_GloryBattleS { Info = new RNet_GloryBattle[5] }.Serialize(reply);
-        new RNet_GloryTreasureS { Ary_GloryRewardID = new ushort[5] }.Serialize(reply);
+        WriteChallengers(reply, c.Player);
         Send(c, 12, 1, reply, string.Format("result 0, gems {0} food {1} ore {2} shield until {3}", m.Gold, m.Food, m.Stone, m.ShieldTime));
     }
 
