@@ -268,6 +268,46 @@ public class EventTests
         }
     }
 
+    /// <summary>Before the free time the Hall of Glory's refresh costs sale.dat product 45's gems and draws the
+    /// challengers again; with the day's challenges used, Btn_Retry buys product 14 and gives them back; with
+    /// the gems spent, the refresh is refused with the game's message.</summary>
+    [Fact]
+    public void TheHallOfGlorysRefreshAndResetAreBoughtAndTooFewGemsRefused()
+    {
+        World.Player player;
+        int refresh = 0, reset = 0;
+        using (PlayerSession game = PlayerSession.Returning(out player, p =>
+        {
+            refresh = GameServers.World.SaleProducts[45].Ruby;
+            reset = GameServers.World.SaleProducts[14].Ruby;
+            foreach (ushort flag in new ushort[] { 147, 148, 149, 153, 237, 529, 408 })
+                p.MainInfo.FlagS.SetFlag_Infinity(flag, true);
+            p.MainInfo.Lv = 15;
+            p.MainInfo.Gold = refresh + reset;
+            p.MainInfo.GloriousFreeTime = DateTime.Now.AddHours(1);
+            GameServers.World.AddProgress(p, 20001, 3);
+        }))
+        {
+            game.ShowUntil("Btn_Event [button]");
+            game.Send("tap Btn_Event");
+            game.ShowUntil("UI_EventMenu", "Tab1_GloriousBattle [button]");
+            game.Send("tap Tab1_GloriousBattle");
+            game.ShowUntil("ChallengerSlot0 [button]", "Lbl_Btn_Refresh_RubyNumber \"" + refresh + "\"", "Lbl_Btn_Retry_RubyNumber \"" + reset + "\"");
+            game.Send("tap Btn_Refresh");
+            game.ShowUntil("Lbl_Open_Money \"" + reset + "\"");
+            game.Send("tap Btn_Retry");
+            game.ShowUntil("Lbl_Open_Money \"0\"");
+            game.Send("wait 1\ntap Btn_Refresh");
+            game.ShowUntil("鑽石不足");
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+        lock (GameServers.World)
+        {
+            Assert.Equal(0, player.MainInfo.Gold);
+            Assert.Equal(0, GameServers.World.Progress(player, 20001));
+        }
+    }
+
     /// <summary>A Trojan formation of three troops (front, middle, back), each opened.</summary>
     static void Formation(World.Player p, byte front, byte middle, byte back)
     {
