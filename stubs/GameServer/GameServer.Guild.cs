@@ -675,7 +675,8 @@ public partial class GameServer
     /// The attempt counts (RDBGuildMember.StoryChallengeLimit), the troops sent leave the camp, the
     /// stage keeps its survive percent and the record is kept; a win clears the stage, adds
     /// guildmap.dat's food, stone and gold and the field's defence points to the guild's story
-    /// points and gives the member the stage's treasure (017_035); the replay, with the member's troop cap that it sends up to, is kept for 017_033. The reply: RNet_Reward (the totals), the camp's fullness, no troop rows, the troops
+    /// points, gives the member a challenge draw for each base.dat parameter 84's N1 of
+    /// those points and the stage's treasure (017_035); the replay, with the member's troop cap that it sends up to, is kept for 017_033. The reply: RNet_Reward (the totals), the camp's fullness, no troop rows, the troops
     /// held, the magic bottles, no general's reward, the morale, the battle's counts (DefPoint the
     /// points added), the guild and the dragon soul.
     /// </summary>
@@ -719,6 +720,7 @@ public partial class GameServer
             GuildMapData stage = _World.GuildMaps[(byte)id];
             SetBit(story, 104, id, true);
             SetBit(g.Info.Base.Member[MemberSlot(g, p)].StoryRewardData, 0, id, true);
+            g.Info.Base.Member[MemberSlot(g, p)].DrawTreasureTimes += (ushort)(count.DefPoint / _World.Parm(84).N1);
             story.stroypoint += count.DefPoint;
             m.Food += stage.Food;
             m.Stone += stage.Stone;
