@@ -630,7 +630,7 @@ public partial class GameServer
     /// A guild story stage's battle (SendMsg_003_025: the stage id, the field's map as the client
     /// builds it from the stage's FieldID) -> RcvMsg_003_025: 0 and RNet_Pvpinfo (UserID the stage,
     /// whose name the client takes from guildmap.dat; castle level 1, as PlayerData.CastleLv reads a
-    /// city without a castle, whose room the replay's info bars divide by; the map sent; the guild's passive skills, the
+    /// city without a castle, whose room the replay's info bars divide by; the map sent, with its DefPoint; the guild's passive skills, the
     /// level of passive n, skills.dat row 15 + n, at index n, 1-9, as the battle's buffs read them);
     /// 1 without a guild, for a stage guildmap.dat doesn't have, one whose stage before it isn't
     /// cleared, or when the member's attempts (parameter 85's N2) are used.
@@ -656,6 +656,17 @@ public partial class GameServer
         info.clear();
         info.Info = new RDBPvpUser { UserID = id, GameName = stage.MissionName, TroopSLv = c.Player.MainInfo.Tech_Tree.TroopSLv, CastleLv = 1 };
         info.Map = map;
+        // The field's defence points, as GlobalFunction.GetDefPointformMap counts them with the levels sent: each building's, its troops'
+        // (ids up to 100) and the dragon's (71, DragonLv) datainfo.dat Evaluate + (LV - 1) x lvinfo.dat's score at GlobalFunction.GetLVGap.
+        Func<byte, int, int> score = (n, lv) => { DataInfo d = _World.GetDataInfo(n); int l = Math.Max(lv, 1); int gap = d.Kind == 6 || d.ArmyType == 11 || d.ArmyType == 13 ? (l % 3 == 0 ? l / 3 - 1 : l / 3) : l - 1;
+            return d.ID == 0 ? 0 : d.Evaluate + (lv - 1) * (_World.NpcLevels.TryGetValue(n, out NpcLevelData row) ? row.Level[gap < 10 ? gap : 0].score : 0); };
+        map.DefPoint = score(71, info.Info.DragonLv);
+        for (int i = 0; i < map.BuildS.Length && map.BuildS[i].ID != 0; i++)
+        {
+            map.DefPoint += score(map.BuildS[i].ID, map.BuildS[i].LV);
+            for (int j = 0; j < map.BuildS[i].TroopIDS.Length && map.BuildS[i].TroopIDS[j] > 0 && map.BuildS[i].TroopIDS[j] <= 100; j++)
+                map.DefPoint += score(map.BuildS[i].TroopIDS[j], info.Info.TroopSLv[map.BuildS[i].TroopIDS[j]]);
+        }
         info.BattleSeed = Random.Shared.Next();
         info.NowFood = c.Player.MainInfo.Food;
         info.PvpEqiInfoAy = new RNet_PvpEqiInfo[0];
