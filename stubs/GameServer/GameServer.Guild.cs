@@ -5,6 +5,7 @@
 // guildmap.dat's stages; their results are kept in the guild.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using LanmeLor.Memory;
 
 public partial class GameServer
@@ -611,7 +612,8 @@ public partial class GameServer
     /// <summary>
     /// Sets or clears bit id % 8 of byte offset + id / 8 of a record whose bits are private: a
     /// stage's clear bit in RDBGuildStory (offset 104, after the points and the 100 survive bytes),
-    /// a stage's treasure in RDBGuildStory_Reward (offset 0), as their getters read them.
+    /// a stage's treasure in RDBGuildStory_Reward (offset 0) and a chapter's gold treasure (offset 13,
+    /// after the 13 stage bytes), as their getters read them.
     /// </summary>
     static void SetBit(IByteArraySerialize record, int offset, int id, bool flag)
     {
@@ -628,7 +630,7 @@ public partial class GameServer
     /// A guild story stage's battle (SendMsg_003_025: the stage id, the field's map as the client
     /// builds it from the stage's FieldID) -> RcvMsg_003_025: 0 and RNet_Pvpinfo (UserID the stage,
     /// whose name the client takes from guildmap.dat; castle level 1, as PlayerData.CastleLv reads a
-    /// city without a castle, whose room the replay's info bars divide by; the map sent; the guild's passive skills, the
+    /// city without a castle, whose room the replay's info bars divide by; the map sent, with its DefPoint; the guild's passive skills, the
     /// level of passive n, skills.dat row 15 + n, at index n, 1-9, as the battle's buffs read them);
     /// 1 without a guild, for a stage guildmap.dat doesn't have, one whose stage before it isn't
     /// cleared, or when the member's attempts (parameter 85's N2) are used.
@@ -654,6 +656,17 @@ public partial class GameServer
         info.clear();
         info.Info = new RDBPvpUser { UserID = id, GameName = stage.MissionName, TroopSLv = c.Player.MainInfo.Tech_Tree.TroopSLv, CastleLv = 1 };
         info.Map = map;
+        // The field's defence points, as GlobalFunction.GetDefPointformMap counts them with the levels sent: each building's, its troops'
+        // (ids up to 100) and the dragon's (71, DragonLv) datainfo.dat Evaluate + (LV - 1) x lvinfo.dat's score at GlobalFunction.GetLVGap.
+        Func<byte, int, int> score = (n, lv) => { DataInfo d = _World.GetDataInfo(n); int l = Math.Max(lv, 1); int gap = d.Kind == 6 || d.ArmyType == 11 || d.ArmyType == 13 ? (l % 3 == 0 ? l / 3 - 1 : l / 3) : l - 1;
+            return d.ID == 0 ? 0 : d.Evaluate + (lv - 1) * (_World.NpcLevels.TryGetValue(n, out NpcLevelData row) ? row.Level[gap < 10 ? gap : 0].score : 0); };
+        map.DefPoint = score(71, info.Info.DragonLv);
+        for (int i = 0; i < map.BuildS.Length && map.BuildS[i].ID != 0; i++)
+        {
+            map.DefPoint += score(map.BuildS[i].ID, map.BuildS[i].LV);
+            for (int j = 0; j < map.BuildS[i].TroopIDS.Length && map.BuildS[i].TroopIDS[j] > 0 && map.BuildS[i].TroopIDS[j] <= 100; j++)
+                map.DefPoint += score(map.BuildS[i].TroopIDS[j], info.Info.TroopSLv[map.BuildS[i].TroopIDS[j]]);
+        }
         info.BattleSeed = Random.Shared.Next();
         info.NowFood = c.Player.MainInfo.Food;
         info.PvpEqiInfoAy = new RNet_PvpEqiInfo[0];
@@ -673,7 +686,8 @@ public partial class GameServer
     /// The attempt counts (RDBGuildMember.StoryChallengeLimit), the troops sent leave the camp, the
     /// stage keeps its survive percent and the record is kept; a win clears the stage, adds
     /// guildmap.dat's food, stone and gold and the field's defence points to the guild's story
-    /// points and gives the member the stage's treasure (017_035); the replay, with the member's troop cap that it sends up to, is kept for 017_033. The reply: RNet_Reward (the totals), the camp's fullness, no troop rows, the troops
+    /// points, gives the member a challenge draw for each multiple of base.dat parameter 84's N1
+    /// that those points pass, and the stage's treasure (017_035); the replay, with the member's troop cap that it sends up to, is kept for 017_033. The reply: RNet_Reward (the totals), the camp's fullness, no troop rows, the troops
     /// held, the magic bottles, no general's reward, the morale, the battle's counts (DefPoint the
     /// points added), the guild and the dragon soul.
     /// </summary>
@@ -717,6 +731,7 @@ public partial class GameServer
             GuildMapData stage = _World.GuildMaps[(byte)id];
             SetBit(story, 104, id, true);
             SetBit(g.Info.Base.Member[MemberSlot(g, p)].StoryRewardData, 0, id, true);
+            g.Info.Base.Member[MemberSlot(g, p)].DrawTreasureTimes += (ushort)((story.stroypoint + count.DefPoint) / _World.Parm(84).N1 - story.stroypoint / _World.Parm(84).N1);
             story.stroypoint += count.DefPoint;
             m.Food += stage.Food;
             m.Stone += stage.Stone;
@@ -998,10 +1013,13 @@ public partial class GameServer
 
     /// <summary>
     /// Open a guild story treasure (SendMsg_017_035: the kind, 1 a chapter's gold treasure, 2 a
-    /// stage's treasure, 3 a challenge card; the treasure's id) -> RcvMsg_017_035: 1 when the member
-    /// has no such treasure (this world gives stage treasures only, one a stage won); else the
-    /// treasure is taken, guildmap.dat's DropID row of drop.dat is given, and 0, the kind, the id,
-    /// RNet_StruggleReward (the totals and the items) and the guild follow.
+    /// stage's treasure, 3 a challenge card; the treasure's id: the chapter, whose stages are 11 a
+    /// chapter, the stage, or the card 1-6) -> RcvMsg_017_035: 1 when the member has no such
+    /// treasure (no gold or stage treasure bit, no draw left); else the treasure is taken (a card
+    /// takes a draw) and guildmap.dat's DropID rows of drop.dat are given: the stage's, the
+    /// chapter's stages', or for a card one item of every stage's, picked by Rate; then 0, the kind,
+    /// the id, RNet_StruggleReward (the totals and the items; food, ore and gems as their kinds 2-4)
+    /// and the guild follow.
     /// </summary>
     void Rcv_017_035(Connection c, ByteArrayBuffer msg)
     {
@@ -1010,21 +1028,31 @@ public partial class GameServer
         Log(c, string.Format("in  (17,35) guild story treasure kind {0} id {1}{2}", kind, id, PlayerText(c)));
         World.Guild g = GuildOf(c.Player);
         int slot = MemberSlot(g, c.Player);
-        GuildMapData stage;
+        RDBGuildMember member = slot < 0 ? null : g.Info.Base.Member[slot];
+        List<RDropItemInfo> pool = new List<RDropItemInfo>();
         RDropItemData drop;
-        if (slot < 0 || kind != 2 || !g.Info.Base.Member[slot].StoryRewardData.GetNormalReward(id) || !_World.GuildMaps.TryGetValue(id, out stage) || !_World.DropItems.TryGetValue(stage.DropID, out drop))
+        foreach (GuildMapData stage in _World.GuildMaps.Values)
+            if ((kind == 3 || stage.ID == id && kind == 2 || (stage.ID + 10) / 11 == id && kind == 1) && _World.DropItems.TryGetValue(stage.DropID, out drop))
+                pool.AddRange(Array.FindAll(drop.DropItemInfo, info => info.ContentID != 0));
+        if (member == null || pool.Count == 0 || !(kind == 1 ? member.StoryRewardData.GetGoldReward(id) : kind == 2 ? member.StoryRewardData.GetNormalReward(id) : kind == 3 && id >= 1 && id <= 6 && member.DrawTreasureTimes > 0))
         {
             SendResult(c, 35, 1, "the member has no such treasure");
             return;
         }
-        SetBit(g.Info.Base.Member[slot].StoryRewardData, 0, id, false);
-        List<RNet_Reward_Treasure> items = new List<RNet_Reward_Treasure>();
-        foreach (RDropItemInfo info in drop.DropItemInfo)
+        if (kind == 3)
         {
-            if (info.ContentID == 0)
-                continue;
+            member.DrawTreasureTimes--;
+            int roll = Random.Shared.Next(pool.Sum(info => info.Rate));
+            pool = new List<RDropItemInfo> { pool.First(info => (roll -= info.Rate) < 0) };
+        }
+        else
+            SetBit(member.StoryRewardData, kind == 1 ? 13 : 0, id, false);
+        List<RNet_Reward_Treasure> items = new List<RNet_Reward_Treasure>();
+        foreach (RDropItemInfo info in pool)
+        {
             _World.AddItem(c.Player, info.ContentID, info.Value);
-            items.Add(new RNet_Reward_Treasure { ChestKind = 2, Kind = 1, ID = info.ContentID, Num = info.Value });
+            byte species = _World.Items[info.ContentID].Species;
+            items.Add(new RNet_Reward_Treasure { ChestKind = kind, Kind = species >= 1 && species <= 3 ? (byte)(species + 1) : (byte)1, ID = info.ContentID, Num = info.Value });
         }
         RNet_MainInfo m = c.Player.MainInfo;
         ByteArrayBuffer reply = new ByteArrayBuffer();
@@ -1033,6 +1061,6 @@ public partial class GameServer
         reply.WriteByte(id);
         new RNet_StruggleReward { Food = m.Food, Stone = m.Stone, Money = m.Gold, TreasureNum = (byte)items.Count, TreasureS = items.ToArray() }.Serialize(reply);
         WriteGuild(reply, g);
-        Send(c, 17, 35, reply, string.Format("result 0, stage {0}'s treasure: {1} items of drop {2}", id, items.Count, stage.DropID));
+        Send(c, 17, 35, reply, string.Format("result 0, treasure kind {0} id {1}: {2} items, {3} draws left", kind, id, items.Count, member.DrawTreasureTimes));
     }
 }
