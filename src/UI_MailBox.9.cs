@@ -198,6 +198,7 @@ public partial class UI_MailBox : UIBase
                     mail.message.SetActive(true);
                     mail.gift.SetActive(false);
                     mail.fcaebook.SetActive(false);
+                    mail.mpContent.SetActive(false);
                     mail.SetLabelColorForAll(DefaultFontColor);
                     // With no pass and 2 server mails, the first award (lastIndex 0) is named
                     // "Mail002".
