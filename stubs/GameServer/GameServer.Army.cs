@@ -773,8 +773,7 @@ public partial class GameServer
             if (ok)
             {
                 exp += GainExp(bag.GeneralS[at]);
-                GeneralData data = _World.GeneralOf(bag.GeneralS[at].ID);
-                stone += data.BaseGold + data.BaseGoldVar * 100 * bag.GeneralS[at].Lv;
+                stone += MaterialStone(bag.GeneralS[at]);
             }
         }
         if (!m.FlagS.GetFlag_Infinity(270))
@@ -800,21 +799,38 @@ public partial class GameServer
             g.SkillS[free] = learn;
         g.Lv = (byte)lv;
         g.Exp = lv >= MaxLv(g) ? 0 : have;
+        UseMaterials(c, 1, index, materials, stone, string.Format("general {0} +{1} exp: lv {2} exp {3}, {4} stone spent", index, exp, g.Lv, g.Exp, stone));
+    }
+
+    /// <summary>
+    /// A strengthen's or an evolution's end (way 1 or 2): the materials leave the bag and the stone is
+    /// paid; the reply is 0, the way, the index, the materials, the general, stone, gold.
+    /// </summary>
+    void UseMaterials(Connection c, byte way, ushort index, ushort[] materials, int stone, string note)
+    {
+        RNet_MainInfo m = c.Player.MainInfo;
         foreach (ushort at in materials)
-            bag.GeneralS[at] = new RDBGeneralSpace(at);
+            m.GeneralBag.GeneralS[at] = new RDBGeneralSpace(at);
         m.Stone -= stone;
         c.Player.MainInfo = m;
         ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(0);
-        reply.WriteByte(1);
+        reply.WriteByte(way);
         reply.WriteUShort(index);
         reply.WriteByte((byte)materials.Length);
         foreach (ushort at in materials)
             reply.WriteUShort(at);
-        g.Serialize(reply);
+        m.GeneralBag.GeneralS[index].Serialize(reply);
         reply.WriteInt(m.Stone);
         reply.WriteInt(m.Gold);
-        Send(c, 16, 2, reply, string.Format("result 0, general {0} +{1} exp: lv {2} exp {3}, {4} stone spent", index, exp, g.Lv, g.Exp, stone));
+        Send(c, 16, 2, reply, "result 0, " + note);
+    }
+
+    /// <summary>A material general's price in stone, as UI_General's tabs show it (general.dat's CostGold).</summary>
+    int MaterialStone(RDBGeneralSpace g)
+    {
+        GeneralData data = _World.GeneralOf(g.ID);
+        return data.BaseGold + data.BaseGoldVar * 100 * g.Lv;
     }
 
     /// <summary>
@@ -848,7 +864,7 @@ public partial class GameServer
             ok = at != index && at < bag.GeneralS.Length && bag.HasGeneral(at) && bag.GetGeneralStatus(at) == EGeneralStatus.Rest && Array.IndexOf(materials, at) == i
                 && bag.GeneralS[at].Lv >= needLv && _World.GeneralOf(bag.GeneralS[at].ID).GeneralClass == data.GeneralClass;
             if (ok)
-                stone += _World.GeneralOf(bag.GeneralS[at].ID).BaseGold + _World.GeneralOf(bag.GeneralS[at].ID).BaseGoldVar * 100 * bag.GeneralS[at].Lv;
+                stone += MaterialStone(bag.GeneralS[at]);
         }
         int npc = data.NpcID + (tech == 2 ? 2 : 1) + Random.Shared.Next(2);
         ItemData card = new ItemData();
@@ -864,21 +880,7 @@ public partial class GameServer
         g.ID = card.ID;
         g.Lv = 1;
         g.Exp = 0;
-        foreach (ushort at in materials)
-            bag.GeneralS[at] = new RDBGeneralSpace(at);
-        m.Stone -= stone;
-        c.Player.MainInfo = m;
-        ByteArrayBuffer reply = new ByteArrayBuffer();
-        reply.WriteByte(0);
-        reply.WriteByte(2);
-        reply.WriteUShort(index);
-        reply.WriteByte((byte)materials.Length);
-        foreach (ushort at in materials)
-            reply.WriteUShort(at);
-        g.Serialize(reply);
-        reply.WriteInt(m.Stone);
-        reply.WriteInt(m.Gold);
-        Send(c, 16, 2, reply, string.Format("result 0, general {0} evolved to item {1} ({2}), {3} stone spent", index, card.ID, card.Name, stone));
+        UseMaterials(c, 2, index, materials, stone, string.Format("general {0} evolved to item {1} ({2}), {3} stone spent", index, card.ID, card.Name, stone));
     }
 
     /// <summary>
