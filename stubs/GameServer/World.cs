@@ -420,6 +420,16 @@ public partial class World
         return null;
     }
 
+    Player FindByCode(string code)
+    {
+        foreach (Player p in _Players.Values)
+        {
+            if (p.MainInfo.Mail.Alliance.InvitationCode == code)
+                return p;
+        }
+        return null;
+    }
+
     public Player FindByFBName(string name)
     {
         foreach (Player p in _Players.Values)
@@ -517,6 +527,11 @@ public partial class World
         for (int y = 0; y < 6; y++)
             m.Map.RoadS[11, y] = 1;
         m.Map.RoadS[10, 2] = 1;
+        // The switch code (UI_Option's "Code:", checked by 001_032): 8 letters and digits no other
+        // player has, none read for another (0/O, 1/I/L); RDBAlliance keeps up to 10 chars.
+        do
+            m.Mail.Alliance.InvitationCode = System.Security.Cryptography.RandomNumberGenerator.GetString("ABCDEFGHJKMNPQRSTUVWXYZ23456789", 8);
+        while (FindByCode(m.Mail.Alliance.InvitationCode) != null);
         p.MainInfo = m;
 
         _Players[p.ID] = p;

@@ -77,12 +77,13 @@ public class SocialTests
     public void MutedMusicAndNotificationsAreKeptAcrossARestartAndSwitchingLoadsTheOtherPlayersCity()
     {
         World.Player other;
+        string code;
         GameServers.Start();
         lock (GameServers.World)
         {
             other = GameServers.World.Login(new RNet_AccountLogin { Account = "test-" + Guid.NewGuid().ToString("N") });
             other.Info.GameName = "SwitchTarget";
-            other.MainInfo.Mail.Alliance.InvitationCode = "K7Q2M9";
+            code = other.MainInfo.Mail.Alliance.InvitationCode;
             for (int id = 1; id <= 50; id++)
                 other.MainInfo.Beginer.SetPass(id);
             other.MainInfo.FlagS.SetFlag_Infinity(153, true);
@@ -110,9 +111,11 @@ public class SocialTests
             game.Send("tap Btn_SwitchAccount");
             game.ShowUntil("UI_SwitchLogin", "Btn_Submit");
             game.Send("type Input_Account " + other.ID);
-            game.Send("type Input_Code K7Q2M9");
+            game.Send("type Input_Code " + code);
             game.Send("tap Btn_Submit");
             game.ShowUntil("UI_Main", "Lbl_Name \"SwitchTarget\"");
+            OpenOptions(game);
+            game.ShowUntil("Lbl_Game_Code \"Code: " + code + "\"");
         }
     }
 
