@@ -411,6 +411,9 @@ public class PvpTests
                 Assert.Equal(1, player.MainInfo.ItemS.Quant[9]);
                 Assert.True(player.MainInfo.FlagS.GetFlag_Infinity(533));
             }
+            // The tab's event button lists the rank rewards, each cell its own range and prize.
+            game.Send("tap BtnRankEvent");
+            Assert.Contains("UnitCellReward_ItemRank_Lbl \"排行榜第 2~5名獎勵\"", game.ShowUntil("UnitCell_002", "UnitCellRewardIcon P074"));
             Assert.DoesNotContain("Exception", game.Log);
         }
     }
