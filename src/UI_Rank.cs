@@ -4014,8 +4014,7 @@ public partial class UI_Rank : UIBase
         
         UnitLocalChangeIcon_Panel.gameObject.SetActive(false);
         // A request is sent only when the chosen icon differs from the current one, or while flag
-        // 79 is unset. The price comes from the sale product with ID 31, and when no such entry
-        // exists it is 0.
+        // 79 is unset. The price comes from the sale product with ID 31.
         if (Main.SaveData.Local_Npc_ICON_ID != (byte)iFocChangeIconeDragindex || (Main.SaveData.FlagS.GetFlag_Infinity(79) == false)) {
             int needRuby = 0;
             foreach (KeyValuePair<byte, SaleProductData> tmpPrdData in Main.TableManager.SaleProductDataTable) {

@@ -694,8 +694,8 @@ public partial class GameServer
     /// <summary>
     /// The player's look in the rank lists (SendMsg_004_005: the icon, 1 to UI_Rank's 42) ->
     /// RcvMsg_004_005: the icon and the gold left. The first change is free (flag 79, which the
-    /// client sets as it takes the reply); later ones cost sale.dat's product 31 in gold (none without
-    /// that row, as UI_Rank prices it). OK with no icon chosen sends the picker's first index, 0:
+    /// client sets as it takes the reply); later ones cost sale.dat's product 31 in gold, as UI_Rank
+    /// prices it. OK with no icon chosen sends the picker's first index, 0:
     /// the look stays as it is, for nothing. 1 for an icon out of range, 2 for too little gold.
     /// </summary>
     void Rcv_004_005(Connection c, ByteArrayBuffer msg)

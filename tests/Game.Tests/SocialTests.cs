@@ -227,7 +227,7 @@ public class SocialTests
     {
         World.Player p;
         // Points rank the player in the global list, whose tab the picker opens from.
-        using (PlayerSession game = Returning(out p, pl => { pl.MainInfo.Local_Npc_ICON_ID = 3; pl.MainInfo.PointS = 100; }))
+        using (PlayerSession game = Returning(out p, pl => { pl.MainInfo.Local_Npc_ICON_ID = 3; pl.MainInfo.PointS = 100; pl.MainInfo.Gold = 60; }))
         {
             PvpTests.OpenRank(game);
             // OK with no icon chosen (the picker's first index, 0) keeps the look: the first change (flag 79) is done.
@@ -236,15 +236,17 @@ public class SocialTests
             game.ShowUntil("UnitLocalChangeIconOK [button]");
             game.Send("tap UnitLocalChangeIconOK");
             game.ShowUntil("UnitLocalIcon P003");
-            // Icon 5 dragged to where the centred one (cell 0) is.
+            // Icon 5 dragged to where the centred one (cell 0) is: a later change costs sale.dat's product 31, 50 gems.
             game.Send("tap UnitLocalIcon");
-            game.ShowUntil("UnitLocalChangeIconOK [button]");
+            game.ShowUntil("UnitLocalChangeIconOK [button]", "UnitLocalChangeIconOKLabel \"50\"");
             game.Send("drag ChangeIconUnitCell_005 ChangeIconUnitCell_000");
             game.ShowUntil("UnitLocalChangeIconMassage \"Recruit Swordsman\"");
             game.Send("tap UnitLocalChangeIconOK");
             game.ShowUntil("UnitLocalIcon P005");
             lock (GameServers.World)
                 Assert.Equal(5, p.MainInfo.Local_Npc_ICON_ID);
+            lock (GameServers.World)
+                Assert.Equal(10, p.MainInfo.Gold);
             Assert.DoesNotContain("Exception:", game.Log);
         }
     }
