@@ -305,9 +305,7 @@ public partial class GameServer
     /// <summary>
     /// A raid's result (SendMsg_003_006: the defender's id, RNet_FightResult, RNet_Replay, troops and
     /// buildings lost, defence points, 107) -> RcvMsg_003_006: 1 when the attacker is on no raid on
-    /// that player. A win takes what UI_BattleInfo shows (parameter 9's N4 percent of the stores
-    /// offered) and the points offered (RNet_Pvpinfo.CanGetPointS) from the defender, kept as its losses (the points
-    /// also in the record), sets the rank level the attacker's points reach and counts a won battle; the record goes to both mailboxes and the
+    /// that player. A win takes what its offer shows (Won, the points also in the record); the record goes to both mailboxes and the
     /// replay is kept. The reply: RNet_Reward (the totals), no retry, the win count's flag, the
     /// troops' state, the defender's name, the plunder state and record, the troops held, no fixed flags, the
     /// dragon style, the magic bottles, no general's reward and the morale.
@@ -319,35 +317,10 @@ public partial class GameServer
         if (def == null)
             return;
         ByteArrayBuffer reply = new ByteArrayBuffer();
-        RNet_MainInfo m = me.MainInfo;
         int food = 0, stone = 0, points = 0;
         if (result.Win)
-        {
-            float share = _World.Parm(9).N4 / 100f;
-            food = Math.Min(def.MainInfo.Food, (int)Math.Ceiling(raid.CanGetWareFood * share));
-            stone = Math.Min(def.MainInfo.Stone, (int)Math.Ceiling(raid.CanGetWareStone * share));
-            points = Math.Min(raid.CanGetPointS, Math.Max(0, def.MainInfo.PointS - _World.Levels[DragonLv(def.MainInfo)].safemedal));
-            def.MainInfo.Food -= food;
-            def.MainInfo.Stone -= stone;
-            def.MainInfo.PointS -= points;
-            // The defender's losses, which UI_Retrieve gives back a share of (parameter 8's flags).
-            RParm lost = _World.Parm(8);
-            _World.AddProgress(def, (ushort)lost.N1, stone);
-            _World.AddProgress(def, (ushort)lost.N2, food);
-            _World.AddProgress(def, (ushort)lost.N3, points);
-            m.Food += food;
-            m.Stone += stone;
-            m.PointS += points;
-            // The rank level reached (flags 81-85, parameters 113-117), as PlayerData.Points sets it.
-            for (byte n = 5; n >= 1; n--)
-                if (m.PointS > _World.Parm((byte)(112 + n)).N1)
-                {
-                    m.FlagS.SetFlag_Infinity((ushort)(80 + n), true);
-                    break;
-                }
-            me.MainInfo = m;
-            _World.AddProgress(me, 10001, 1);
-        }
+            Won(me, def, raid, out food, out stone, out points);
+        RNet_MainInfo m = me.MainInfo;
         KeepRecord(me, def, raid, result, replay, food, stone, points);
 
         WriteResultHead(reply, me, def);
@@ -363,6 +336,45 @@ public partial class GameServer
         WriteMorale(reply, m);
         Send(c, 3, 6, reply, string.Format("result 0, {0}: took food {1} stone {2} points {7}; attacker food {3} stone {4}, defender food {5} stone {6}",
             result.Win ? "won" : "lost", food, stone, m.Food, m.Stone, def.MainInfo.Food, def.MainInfo.Stone, points));
+    }
+
+    /// <summary>
+    /// A won raid or challenge takes what UI_BattleInfo shows (parameter 9's N4 percent of the stores
+    /// offered) and the points offered (RNet_Pvpinfo.CanGetPointS) from the defender, kept as its
+    /// losses, sets the rank level the attacker's points reach and counts a won battle.
+    /// </summary>
+    void Won(World.Player me, World.Player def, RNet_Pvpinfo raid, out int food, out int stone, out int points)
+    {
+        RNet_MainInfo m = me.MainInfo;
+        float share = _World.Parm(9).N4 / 100f;
+        food = Math.Min(def.MainInfo.Food, (int)Math.Ceiling(raid.CanGetWareFood * share));
+        stone = Math.Min(def.MainInfo.Stone, (int)Math.Ceiling(raid.CanGetWareStone * share));
+        points = Math.Min(raid.CanGetPointS, Math.Max(0, def.MainInfo.PointS - _World.Levels[DragonLv(def.MainInfo)].safemedal));
+        def.MainInfo.Food -= food;
+        def.MainInfo.Stone -= stone;
+        def.MainInfo.PointS -= points;
+        // The defender's losses, which UI_Retrieve gives back a share of (parameter 8's flags).
+        RParm lost = _World.Parm(8);
+        _World.AddProgress(def, (ushort)lost.N1, stone);
+        _World.AddProgress(def, (ushort)lost.N2, food);
+        _World.AddProgress(def, (ushort)lost.N3, points);
+        m.Food += food;
+        m.Stone += stone;
+        m.PointS += points;
+        RankLevel(m);
+        me.MainInfo = m;
+        _World.AddProgress(me, 10001, 1);
+    }
+
+    /// <summary>The rank level the player's points reach (flags 81-85, parameters 113-117), as PlayerData.Points sets it.</summary>
+    void RankLevel(RNet_MainInfo m)
+    {
+        for (byte n = 5; n >= 1; n--)
+            if (m.PointS > _World.Parm((byte)(112 + n)).N1)
+            {
+                m.FlagS.SetFlag_Infinity((ushort)(80 + n), true);
+                break;
+            }
     }
 
     /// <summary>
@@ -667,9 +679,9 @@ public partial class GameServer
     /// <summary>
     /// A challenge's result (SendMsg_003_013: the target's id, RNet_FightResult, RNet_Replay,
     /// troops and buildings lost, defence points, from, 107) -> RcvMsg_003_013: 1 when the player
-    /// is on no challenge of that player. The record goes to both sides as a raid's does; a win
-    /// counts a won battle and takes nothing (a challenge's prize is the reward its choice
-    /// offered, none on this path). The reply: RNet_Reward (the totals), the defender's troops
+    /// is on no challenge of that player. The record goes to both sides and a win takes what its
+    /// offer shows (UI_BattleInfo's "+" stores and points; the client reads the new totals), as a
+    /// raid's do (Won); the reward its choice offered is none on this path. The reply: RNet_Reward (the totals), the defender's troops
     /// (none), the win count's flag, the troops' state, no training rows, the defender's name, the
     /// plunder record, the troops held, the dragon style, the magic bottles, no general's reward and the morale.
     /// </summary>
@@ -679,16 +691,17 @@ public partial class GameServer
         World.Player def = EndRaid(c, 13, msg, out RNet_FightResult result, out RNet_Replay replay, out RNet_Pvpinfo raid);
         if (def == null)
             return;
+        int food = 0, stone = 0, points = 0;
         if (result.Win)
-            _World.AddProgress(me, 10001, 1);
-        KeepRecord(me, def, raid, result, replay, 0, 0, 0);
+            Won(me, def, raid, out food, out stone, out points);
+        KeepRecord(me, def, raid, result, replay, food, stone, points);
         RNet_MainInfo m = me.MainInfo;
         ByteArrayBuffer reply = new ByteArrayBuffer();
         WriteResultHead(reply, me, def);
         Plunder(m).Serialize(reply);
         WriteNowTroop(reply, m.TroopS.Quant);
         WriteMorale(reply, m);
-        Send(c, 3, 13, reply, string.Format("result 0, {0} on player {1} '{2}'", result.Win ? "won" : "lost", def.ID, def.Info.GameName));
+        Send(c, 3, 13, reply, string.Format("result 0, {0} on player {1} '{2}': took food {3} stone {4} points {5}", result.Win ? "won" : "lost", def.ID, def.Info.GameName, food, stone, points));
     }
 
     /// <summary>
@@ -729,7 +742,8 @@ public partial class GameServer
     /// Retrieving raid losses (UI_Retrieve, SendMsg_003_011: 1 draw the tier, 2 take it) ->
     /// RcvMsg_003_011: 1 and the tier drawn (1 copper, 2 silver, 3 gold), or 2 and the new stone,
     /// food and points totals, as UI_Retrieve.CalcRes reckons the tier's share (parameters 12, 11,
-    /// 13) of the losses kept in parameter 8's flags, which then clear, and the raids won on the
+    /// 13) of the losses kept in parameter 8's flags, which then clear; the points given back set the
+    /// rank level they reach, as a raid's do (RankLevel); and the raids won on the
     /// player are no longer new (UI_PvP_LoseMessage, which leads here, names none of them at the
     /// next login or mailbox). 1 when no raid was won on the player (UI_PvP_LoseMessage, whose
     /// close opens the retrieve for any such raid, also one that took nothing, as long as the client's
@@ -774,6 +788,7 @@ public partial class GameServer
         m.Stone += back[0];
         m.Food += back[1];
         m.PointS += back[2];
+        RankLevel(m);
         c.Player.MainInfo = m;
         reply.WriteInt(m.Stone);
         reply.WriteInt(m.Food);

@@ -155,7 +155,7 @@ public class PvpTests
     }
 
     /// <summary>
-    /// A raid's record in the player's mail (revenged already or not) and 7 of item 3; its revenge from the
+    /// A raid's record in the player's mail (revenged already or not), both on 150 points, and 7 of item 3; its revenge from the
     /// mail, the choice of parameters 35 and 36's rewards, then the careful attack (parameter 37's 5 of item 3).
     /// </summary>
     static PlayerSession Revenge(bool revenged, out World.Player player, out World.Player raider)
@@ -163,7 +163,7 @@ public class PvpTests
         World.Player atk = null;
         PlayerSession game = PlayerSession.Returning(out player, p =>
         {
-            atk = Raid(p, 1, 5000, 4000);
+            atk = Raid(p, 150, 5000, 4000);
             p.MainInfo.ItemS.Quant[3] = 7;
             p.MainInfo.Mail.AddRevengeRecord(new RDBBattleRecord { AtkIsWin = true, IsRevenge = revenged, Atk_ID = atk.ID, Atk_GameName = atk.Info.GameName, Def_ID = p.ID, Def_GameName = p.Info.GameName });
         });
@@ -185,12 +185,17 @@ public class PvpTests
         World.Player player, raider;
         using (PlayerSession game = Revenge(false, out player, out raider))
         {
-            game.ShowUntil("UI_BattleInfo", "Lbl_DefName \"" + raider.Info.GameName + "\"");
+            game.ShowUntil("UI_BattleInfo", "Lbl_DefName \"" + raider.Info.GameName + "\"", "Lbl_DefScore \"+50\"");
             lock (GameServers.World)
             {
                 Assert.Equal(2, player.MainInfo.ItemS.Quant[3]);
                 Assert.True(player.MainInfo.Mail.RevengeRecord[0].IsRevenge);
             }
+            // Won, the challenge gives the 50 points its offer showed (the raider's 150 over his safe medal).
+            game.Send("tap Btn_BattleStart");
+            for (int i = 0; i < 15; i++)
+                game.Send("wait 1\ntap ListItem_001");
+            game.ShowUntil("UI_BattleCount", "Lbl_Result \"勝利\"", "Lbl_Point \"50\"");
             Assert.DoesNotContain("Exception", game.Log);
         }
     }
@@ -282,7 +287,7 @@ public class PvpTests
 
     /// <summary>
     /// A raid the world kept on the player (as 003_006 keeps a won one) with his stores after it: the record, the
-    /// losses in parameter 8's flags 20061 (stone) and 20062 (food); buildings upgraded (flag 10002, parameter 210's
+    /// losses in parameter 8's flags 20061 (stone), 20062 (food) and 20063 (points, as many as the food, of his 500); buildings upgraded (flag 10002, parameter 210's
     /// counter) let the loss message's close open the retrieve, none the paid gift. He logs in, the loss message names
     /// the raider, and he closes it.
     /// </summary>
@@ -299,6 +304,8 @@ public class PvpTests
             p.MainInfo.Mail.AddRevengeRecord(new RDBBattleRecord { AtkIsWin = true, IsNew = true, Atk_ID = raider.ID, Atk_GameName = raider.Info.GameName, Def_ID = p.ID, Def_GameName = p.Info.GameName, Chg_Stone = lostStone, Chg_Food = lostFood });
             GameServers.World.AddProgress(p, 20061, lostStone);
             GameServers.World.AddProgress(p, 20062, lostFood);
+            GameServers.World.AddProgress(p, 20063, lostFood);
+            p.MainInfo.PointS = 500;
             GameServers.World.AddProgress(p, 10002, upgrades);
         });
         game.ShowUntil("UI_PvP_LoseMessage", raider.Info.GameName);
@@ -358,6 +365,8 @@ public class PvpTests
                 Assert.Contains("Lbl_Food \"+" + (player.MainInfo.Food - food) + "\"", screen);
                 // The raid is no longer new.
                 Assert.False(player.MainInfo.Mail.RevengeRecord[0].IsNew);
+                // The points given back (10 to 50 percent of 2000) pass parameter 113's 500: rank level 2 is reached.
+                Assert.Equal(lostFood > 0, player.MainInfo.FlagS.GetFlag_Infinity(81));
             }
             // Closed, the city shows the food given back, and no restart box.
             game.Send("tap SSprite_BBG");
