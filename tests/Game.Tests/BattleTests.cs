@@ -285,6 +285,8 @@ public class BattleTests
             Assert.Equal(119, p.MainInfo.Gold);
             Assert.Equal(1, GameServers.World.Progress(p, 10030));
             Assert.Equal(GameServers.World.Progress(p, 1) * 10, p.MainInfo.Explore_Lucky);
+            // An enemy tile's kind is parameter 222-225; each names the tile's unit and the mission its battle is on.
+            Assert.True(GameServers.World.Parm(225).N1 > 0 && GameServers.World.Missions.ContainsKey((byte)GameServers.World.Parm(225).N2));
         }
     }
 }
