@@ -1448,7 +1448,7 @@ public class UI_Explore : UIBase
         return randV;
     }
     /// <summary>
-    /// Picks one of the NPC parameter rows from a roll in 1..MAX_NPC_NUM. Any value outside the
+    /// Picks one of the NPC rows 222-225 from a roll in 1..MAX_NPC_NUM + 1 (max included). Any value outside the
     /// cases falls back to 222.
     /// </summary>
     private byte GetRandRPamNPC_Index()
