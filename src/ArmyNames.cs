@@ -34,7 +34,7 @@ public enum EArmyType
     Stone = 14,
     Food = 15,
     Flag = 31,
-    Castle = 32,
+    Castle = 11,
     PowerPodium = 33,
     Traps = 34,
 }

@@ -205,7 +205,20 @@ public class ArmyTests
     {
         World.Player p;
         string folder;
-        using (PlayerSession game = PlayerSession.Returning(out p, WithGenerals(16)))
+        using (PlayerSession game = PlayerSession.Returning(out p, pl =>
+        {
+            WithGenerals(16)(pl);
+            // The castle on screen, on road at (6, 1).
+            foreach (RDBBuild b in pl.MainInfo.Map.BuildS)
+                if (b.ID == 101)
+                {
+                    b.X = 6;
+                    b.Y = 1;
+                }
+            for (int x = 6; x < 10; x++)
+                for (int y = 1; y < 5; y++)
+                    pl.MainInfo.Map.RoadS[x, y] = 1;
+        }))
         {
             OpenGenerals(game, "UI_General", "Label_BagCount \"1/10\"");
             game.Send("tap GeneralContent_000/Btn_General");
@@ -214,9 +227,10 @@ public class ArmyTests
             game.ShowUntil("Label_GeneralInfo_Right \"休息\"");
             lock (GameServers.World)
                 Assert.Equal(new ushort[] { 1, 0, 0, 0 }, p.MainInfo.GeneralBag.AtkGeneral);
-            // The left button moves him from the attack team to the defence slot.
+            // The left button moves him from the attack team to the defence slot: he guards the castle, his own general's
+            // ground light (107) there.
             game.Send("tap Btn_GeneralInfo_Left");
-            game.ShowUntil("Label_GeneralInfo_Left \"休息\"", "Label_GeneralInfo_Right \"出戰\"");
+            game.ShowUntil("Label_GeneralInfo_Left \"休息\"", "Label_GeneralInfo_Right \"出戰\"", "RenderObject LT107_RB_");
             lock (GameServers.World)
             {
                 Assert.Equal(new ushort[] { 0, 0, 0, 0 }, p.MainInfo.GeneralBag.AtkGeneral);

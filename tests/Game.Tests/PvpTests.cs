@@ -472,26 +472,28 @@ public class PvpTests
             g.Info.Base.PassiveSkill[0].Lv = 1;
             GameServers.World.Guilds[g.Info.Base.ID] = g;
             rival.MainInfo.GuildID = g.Info.Base.ID;
-            // The castle, on road at (6, 1), keeps a Recruit Lancer (troop 10) at its origin.
+            // The castle, on road at (6, 1), and the small camp below it, at (6, 5), each keep a Recruit Lancer (troop 10)
+            // at their origin: the castle's is Robin's.
             rival.MainInfo.Tech_Tree.TroopSLv[10] = 1;
             foreach (RDBBuild b in rival.MainInfo.Map.BuildS)
-                if (b.ID == 101)
+                if (b.ID == 101 || b.ID == 110)
                 {
                     b.X = 6;
-                    b.Y = 1;
+                    b.Y = (byte)(b.ID == 101 ? 1 : 5);
                     b.TroopIDS[0] = 10;
                 }
             for (int x = 6; x < 10; x++)
-                for (int y = 1; y < 5; y++)
+                for (int y = 1; y < 7; y++)
                     rival.MainInfo.Map.RoadS[x, y] = 1;
         }))
         {
             OpenRaid(game, "Lbl_DefName \"" + rival.Info.GameName + "\"");
             game.Send("tap Btn_BattleStart");
             game.Send("wait 12\ntap IBTN_Magic");
-            game.ShowUntil("Lbel_ListItem_Num_0 \"免費\"");
-            // The dragon's breath on the castle's Lancer: Iron Wall keeps its bar at 0.69 (0.62 with no buff).
-            game.Send("wait 1\ntap ListItem_000\nwait 1\ntap Ground 7 1");
+            // Robin at the castle: an enemy general's ground light (111).
+            game.ShowUntil("Lbel_ListItem_Num_0 \"免費\"", "RenderObject LT111_RB_");
+            // The dragon's breath on the camp's Lancer (a general takes none): Iron Wall keeps its bar at 0.69 (0.62 with no buff).
+            game.Send("wait 1\ntap ListItem_000\nwait 1\ntap Ground 7 5");
             game.ShowUntil("Label_Magic \"1/4\"", "HPBarObject slider 0.69");
             game.Send("tap Btn_EndBattle");
             game.ShowUntil("確定放棄戰鬥");
