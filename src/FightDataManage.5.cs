@@ -462,14 +462,16 @@ public partial class FightDataManage : IGameReStart
         // through the fixed kind-to-ArmyType pairs 26-1, 27-2, 28-3, 29-6, 29-7, 30-4 and 31-5.
         for (int index1 = 0; index1 < this.AtkBuff.Count; ++index1)
         {
+            BuffNPCData buff = this.AtkBuff[index1];
             for (int index2 = 0; index2 < vGeneralSpace.SkillS.Length; ++index2)
             {
                 GeneralSkillData generalSkillData = Main.TableManager.GetGeneralSkillData(vGeneralSpace.SkillS[index2]);
                 if ((int)generalSkillData.TargetKind == (int)this.AtkBuff[index1].NPCID)
-                    this.AtkBuff[index1].AddSkill((byte)3, vGeneralSpace.SkillS[index2]);
+                    buff.AddSkill((byte)3, vGeneralSpace.SkillS[index2]);
                 else if ((int)generalSkillData.TargetKind == 26 && (int)this.AtkBuff[index1].ArmyType == 1 || (int)generalSkillData.TargetKind == 27 && (int)this.AtkBuff[index1].ArmyType == 2 || ((int)generalSkillData.TargetKind == 28 && (int)this.AtkBuff[index1].ArmyType == 3 || (int)generalSkillData.TargetKind == 29 && (int)this.AtkBuff[index1].ArmyType == 6 || ((int)generalSkillData.TargetKind == 29 && (int)this.AtkBuff[index1].ArmyType == 7 || (int)generalSkillData.TargetKind == 30 && (int)this.AtkBuff[index1].ArmyType == 4) || (int)generalSkillData.TargetKind == 31 && (int)this.AtkBuff[index1].ArmyType == 5))
-                    this.AtkBuff[index1].AddSkill((byte)3, vGeneralSpace.SkillS[index2]);
+                    buff.AddSkill((byte)3, vGeneralSpace.SkillS[index2]);
             }
+            this.AtkBuff[index1] = buff;
         }
         if (this._ColdDown <= 0)
         {
