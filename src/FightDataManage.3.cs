@@ -622,6 +622,7 @@ public partial class FightDataManage : IGameReStart
     {
         if (_ManageStatus != status.WaitData) return; //檢查狀態
         ClearBattleData();
+        TmpPvPinfo.clear();
 
         //載入關卡資料
         MissionData MData = Main.TableManager.GetMissionData(MissionID);
@@ -661,6 +662,7 @@ public partial class FightDataManage : IGameReStart
         Defender.GameName = MData.MissionInfo;
         Defender.TroopSLv = _DefenceTroopLv.Clone();
         Defender.DragonLv = MData.BossLv;
+        TmpPvPinfo.Info = Defender;
         //只有第一次破關有獎勵
         if (!(Main.SaveData.MissionPassed(MissionID)))
         {
@@ -697,6 +699,7 @@ public partial class FightDataManage : IGameReStart
 
         // Mission loot counts as warehouse food and stone only; building loot is 0.
         canGetResData = new RClient_CanGetRes(Defender.Food, Defender.Stone, 0, 0);
+        SetBattleBuff();
         ShowBattleCity(Attacker, Defender, MData.FieldStyle);
     }
 
