@@ -478,21 +478,22 @@ public class PvpTests
             rival = Raid(p, 5757, 5000, 4000);
             rival.MainInfo.GeneralBag.GeneralS[1].ID = 17;
             rival.MainInfo.GeneralBag.GeneralS[1].Lv = 1;
+            rival.MainInfo.GeneralBag.GeneralS[1].SkillS[0] = 2;
             rival.MainInfo.GeneralBag.DefGeneral = 1;
             World.Guild g = new World.Guild { Info = GameServer.NewGuildInfo(GameServers.World.NextGuildID++, "Walls", "We hold") };
             g.Info.Base.Member[0].ID = rival.ID;
             g.Info.Base.PassiveSkill[0].Lv = 1;
             GameServers.World.Guilds[g.Info.Base.ID] = g;
             rival.MainInfo.GuildID = g.Info.Base.ID;
-            // The castle, on road at (6, 1), and the small camp below it, at (6, 5), each keep a Recruit Lancer (troop 10)
-            // at their origin: the castle's is Robin's.
-            rival.MainInfo.Tech_Tree.TroopSLv[10] = 1;
+            // The castle, on road at (6, 1), and the small camp below it, at (6, 5), each keep a Champion Swordsman (troop 1,
+            // whom Robin's skill 2 "Troop HP +10%" targets) at their origin: the castle's is Robin's.
+            rival.MainInfo.Tech_Tree.TroopSLv[1] = 1;
             foreach (RDBBuild b in rival.MainInfo.Map.BuildS)
                 if (b.ID == 101 || b.ID == 110)
                 {
                     b.X = 6;
                     b.Y = (byte)(b.ID == 101 ? 1 : 5);
-                    b.TroopIDS[0] = 10;
+                    b.TroopIDS[0] = 1;
                 }
             for (int x = 6; x < 10; x++)
                 for (int y = 1; y < 7; y++)
@@ -504,9 +505,10 @@ public class PvpTests
             game.Send("wait 12\ntap IBTN_Magic");
             // Robin at the castle: an enemy general's ground light (111).
             game.ShowUntil("Lbel_ListItem_Num_0 \"免費\"", "RenderObject LT111_RB_");
-            // The dragon's breath on the camp's Lancer (a general takes none): Iron Wall keeps its bar at 0.69 (0.62 with no buff).
+            // The dragon's breath on the camp's Swordsman (a general takes none): Iron Wall and Robin's +10% HP keep its bar
+            // at 0.93 (0.83 with Iron Wall alone).
             game.Send("wait 1\ntap ListItem_000\nwait 1\ntap Ground 7 5");
-            game.ShowUntil("Label_Magic \"1/4\"", "HPBarObject slider 0.69");
+            game.ShowUntil("Label_Magic \"1/4\"", "HPBarObject slider 0.93");
             game.Send("tap Btn_EndBattle");
             game.ShowUntil("確定放棄戰鬥");
             game.Send("tap Btn_OK");
