@@ -155,7 +155,7 @@ public class PvpTests
     }
 
     /// <summary>
-    /// A raid's record in the player's mail (revenged already or not), both on 150 points, and 7 of item 3; its revenge from the
+    /// A raid's record in the player's mail (revenged already or not), the raider on 2150 points (none near another test's raid), and 7 of item 3; its revenge from the
     /// mail, the choice of parameters 35 and 36's rewards, then the careful attack (parameter 37's 5 of item 3).
     /// </summary>
     static PlayerSession Revenge(bool revenged, out World.Player player, out World.Player raider)
@@ -163,7 +163,8 @@ public class PvpTests
         World.Player atk = null;
         PlayerSession game = PlayerSession.Returning(out player, p =>
         {
-            atk = Raid(p, 150, 5000, 4000);
+            atk = Raid(p, 1, 5000, 4000);
+            atk.MainInfo.PointS = 2150;
             p.MainInfo.ItemS.Quant[3] = 7;
             p.MainInfo.Mail.AddRevengeRecord(new RDBBattleRecord { AtkIsWin = true, IsRevenge = revenged, Atk_ID = atk.ID, Atk_GameName = atk.Info.GameName, Def_ID = p.ID, Def_GameName = p.Info.GameName });
         });
@@ -185,17 +186,17 @@ public class PvpTests
         World.Player player, raider;
         using (PlayerSession game = Revenge(false, out player, out raider))
         {
-            game.ShowUntil("UI_BattleInfo", "Lbl_DefName \"" + raider.Info.GameName + "\"", "Lbl_DefScore \"+50\"");
+            game.ShowUntil("UI_BattleInfo", "Lbl_DefName \"" + raider.Info.GameName + "\"", "Lbl_DefScore \"+2050\"");
             lock (GameServers.World)
             {
                 Assert.Equal(2, player.MainInfo.ItemS.Quant[3]);
                 Assert.True(player.MainInfo.Mail.RevengeRecord[0].IsRevenge);
             }
-            // Won, the challenge gives the 50 points its offer showed (the raider's 150 over his safe medal).
+            // Won, the challenge gives the 2050 points its offer showed (the raider's 2150 over his safe medal).
             game.Send("tap Btn_BattleStart");
             for (int i = 0; i < 15; i++)
                 game.Send("wait 1\ntap ListItem_001");
-            game.ShowUntil("UI_BattleCount", "Lbl_Result \"勝利\"", "Lbl_Point \"50\"");
+            game.ShowUntil("UI_BattleCount", "Lbl_Result \"勝利\"", "Lbl_Point \"2050\"");
             Assert.DoesNotContain("Exception", game.Log);
         }
     }
