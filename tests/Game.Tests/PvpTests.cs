@@ -429,20 +429,20 @@ public class PvpTests
     }
 
     /// <summary>
-    /// A raid won on a rival of 150 points (dragon level 1, safe medal 100) takes his 50 over the medal: the player
-    /// passes parameter 113's 500, and the 規則 tab's level 2 reward (drop.dat's row 1802, a Magic Bottle) is claimed once.
+    /// A raid won on a rival of 305 points, the player's own (dragon level 1, safe medal 100), takes his 205 over the medal:
+    /// the player passes parameter 113's 500, and the 規則 tab's level 2 reward (drop.dat's row 1802, a Magic Bottle) is claimed once.
     /// </summary>
     [Fact]
     public void ARaidWonMovesTheOfferedPointsAndTheRankLevelRewardIsClaimedOnce()
     {
         World.Player player, rival = null;
-        using (PlayerSession game = PlayerSession.Returning(out player, p => { rival = Raid(p, 460, 5000, 4000); rival.MainInfo.PointS = 150; }))
+        using (PlayerSession game = PlayerSession.Returning(out player, p => { rival = Raid(p, 305, 5000, 4000); }))
         {
-            OpenRaid(game, "Lbl_DefName \"" + rival.Info.GameName + "\"", "Lbl_DefScore \"+50\"");
+            OpenRaid(game, "Lbl_DefName \"" + rival.Info.GameName + "\"", "Lbl_DefScore \"+205\"");
             game.Send("tap Btn_BattleStart");
             for (int i = 0; i < 15; i++)
                 game.Send("wait 1\ntap ListItem_001");
-            game.ShowUntil("UI_BattleCount", "Lbl_Result \"勝利\"", "Lbl_Point \"50\"");
+            game.ShowUntil("UI_BattleCount", "Lbl_Result \"勝利\"", "Lbl_Point \"205\"");
             game.Send("wait 3\ntap SSprite_BG\nwait 3\ntap SSprite_BG");
             game.ShowUntil("UI_MissionDetail", "Btn_Back [button]");
             game.Send("tap Btn_Back");
@@ -457,8 +457,8 @@ public class PvpTests
             {
                 Assert.Equal(510, player.MainInfo.PointS);
                 Assert.Equal(100, rival.MainInfo.PointS);
-                Assert.Equal(50, rival.MainInfo.Mail.RevengeRecord[0].Chg_Point);
-                Assert.Equal(50, GameServers.World.Progress(rival, 20063));
+                Assert.Equal(205, rival.MainInfo.Mail.RevengeRecord[0].Chg_Point);
+                Assert.Equal(205, GameServers.World.Progress(rival, 20063));
                 Assert.True(player.MainInfo.FlagS.GetFlag_Infinity(86));
             }
             Assert.DoesNotContain("Exception", game.Log);
