@@ -375,6 +375,7 @@ public partial class GameServer
         }
         p.Token = Guid.NewGuid().ToString("N");
         c.Player = p;
+        SetPush(c, p);
         reply.WriteByte(0);
         reply.WriteInt(p.ID);
         reply.WriteStringByByte(p.Token);

@@ -30,7 +30,7 @@ public partial class World
         public int PaidGems;
         /// <summary>
         /// Store: the last day whose login was counted in the 30-day login flag 10047 (and that
-        /// cleared the monthly pass's claimed flag 532).
+        /// cleared the day's claims and counts, as the monthly pass's flag 532).
         /// </summary>
         public DateTime LoginDay;
         // Mail (the mailbox itself is MainInfo.Mail): the server mails with items, and the online
@@ -459,6 +459,16 @@ public partial class World
             p.LoginDay = DateTime.Today;
             AddProgress(p, 10047, 1);
             p.MainInfo.FlagS.SetFlag_Infinity(532, false);
+            // The day's counts come back: the rank gift (533), the daily gifts (20033), the glory
+            // challenges (20001) and the guild story's attempts and resets.
+            p.MainInfo.FlagS.SetFlag_Infinity(533, false);
+            AddProgress(p, 20033, -Progress(p, 20033));
+            AddProgress(p, 20001, -Progress(p, 20001));
+            Guild g;
+            if (Guilds.TryGetValue(p.MainInfo.GuildID, out g))
+                foreach (RDBGuildMember member in g.Info.Base.Member)
+                    if (member.ID == p.ID)
+                        member.StoryChallengeLimit = member.ResetTimes = 0;
         }
         return p;
     }
