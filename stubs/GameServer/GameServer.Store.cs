@@ -615,7 +615,8 @@ public partial class GameServer
     /// temporary flag 10048 (rewards claimed) and the RNet_StruggleReward of the next milestone's
     /// drop: parameters 238..240 give each two milestones (N1/N3 the login days, flag 10047, and
     /// N2/N4 the drop), claimed in order, as UI_MailBox.Refresh_30DayLoginInfo draws them. With
-    /// nothing to claim (all six taken, or too few days) the reward's treasure count is 0xFF.
+    /// nothing to claim (all six taken, or too few days) the reward's treasure count is 0xFF, its
+    /// 255 blank treasures and kind following as RNet_StruggleReward.Deserialize reads them.
     /// </summary>
     void Rcv_004_010(Connection c, ByteArrayBuffer msg)
     {
@@ -636,6 +637,9 @@ public partial class GameServer
             reply.WriteInt(p.MainInfo.Stone);
             reply.WriteInt(p.MainInfo.Gold);
             reply.WriteByte(0xFF);
+            for (int i = 0; i < 0xFF; i++)
+                new RNet_Reward_Treasure().Serialize(reply);
+            reply.WriteByte(0);
             Send(c, 4, 10, reply, string.Format("result 0, nothing to claim: {0} days, {1} rewards taken", days, given));
             return;
         }
