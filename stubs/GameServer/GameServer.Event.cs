@@ -394,7 +394,8 @@ public partial class GameServer
     /// Quick team (SendMsg_022_004: kind; kind 1 then rDb_EventControl_Info) -> RcvMsg_022_004: the
     /// kind, the gold left, then kind 1's RDBTrojanItem (apples refilled to parameter 89's N1 for
     /// (N1 - apples) * N3 / N1 gold) or kind 2's next battle time (the wait cleared for parameter
-    /// 90's N2 gold). 1 for nothing to buy (apples full, no wait), 3 for too little gold.
+    /// 90's N2 gold; free when it has already ended, as the client's box, asked on its own clock,
+    /// waits for the reply). 1 for nothing to buy (apples full), 3 for too little gold.
     /// </summary>
     void Rcv_022_004(Connection c, ByteArrayBuffer msg)
     {
@@ -406,10 +407,10 @@ public partial class GameServer
         RDBTrojan trojan = p.MainInfo.Trojan;
         RParm parm = _World.Parm(89);
         int apples = Apples(trojan.Item);
-        int cost = kind == 1 ? (parm.N1 - apples) * parm.N3 / parm.N1 : _World.Parm(90).N2;
         bool waiting = EngineTools.DelphiToCSharpTime(trojan.Battle.NextBattleTime) > DateTime.Now;
+        int cost = kind == 1 ? (parm.N1 - apples) * parm.N3 / parm.N1 : waiting ? _World.Parm(90).N2 : 0;
         byte result = 0;
-        if (kind == 1 ? apples >= parm.N1 : kind != 2 || !waiting)
+        if (kind == 1 ? apples >= parm.N1 : kind != 2)
             result = 1;
         else if (p.MainInfo.Gold < cost)
             result = 3;
