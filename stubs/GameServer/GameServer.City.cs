@@ -340,7 +340,7 @@ public partial class GameServer
     /// A finished boost collected (SendMsg_005_010: index, serial) -> RcvMsg_005_010: RDBBuild_BuffS
     /// without it, food and stone. It gives percent x its hours x the level's hourly output
     /// (lvdetail.dat) / 100, as UI_Strengthen.Cal_TotalOutput counts it; refused while the boost runs
-    /// or the store is full.
+    /// (by more than the 5 seconds 5.2 allows the client's clock) or the store is full.
     /// </summary>
     void Rcv_005_010(Connection c, ByteArrayBuffer msg)
     {
@@ -357,7 +357,7 @@ public partial class GameServer
         _World.Levels.TryGetValue(b == null ? (byte)0 : b.LV, out level);
         _World.Levels.TryGetValue(CastleLv(m), out castle);
         bool food = army == 15;
-        if ((army != 14 && !food) || buff.Serial != serial || end <= 0 || end > DateTime.Now.CSharpToDelphiTime()
+        if ((army != 14 && !food) || buff.Serial != serial || end <= 0 || end > DateTime.Now.AddSeconds(5).CSharpToDelphiTime()
             || (food ? m.Food >= castle.foodmax : m.Stone >= castle.stonemax))
         {
             Fail(c, 5, 10, "no finished boost there, or the store is full");
@@ -379,7 +379,8 @@ public partial class GameServer
     /// An upgrade finished at once (SendMsg_005_011: index, serial, three event rows; the client sends
     /// it when no upgrade slot is free) -> RcvMsg_005_011: the raised building, gold left
     /// (RNet_BuildSpeed), troop caps, flag, the stone item count. The price is UI_LvupDetail's: the
-    /// stone's gems (Translate_MetalToMoney) and the time's (SecondToMoney).
+    /// stone's gems (Translate_MetalToMoney) and the time's (SecondToMoney); the dragon lair's crystals
+    /// are taken as 5.1 takes them.
     /// </summary>
     void Rcv_005_011(Connection c, ByteArrayBuffer msg)
     {
@@ -396,12 +397,13 @@ public partial class GameServer
             return;
         }
         gold = ResourceGold(m, stone, false) + SecondToMoney(seconds);
-        if (m.Gold < gold || DragonLv(m) < dragonLv)
+        if (m.Gold < gold || DragonLv(m) < dragonLv || m.ItemS.Quant[1] < Crystal(b))
         {
-            Fail(c, 5, 11, string.Format("gold {0} of {1}, dragon lair {2} of {3}", m.Gold, gold, DragonLv(m), dragonLv));
+            Fail(c, 5, 11, string.Format("gold {0} of {1}, dragon lair {2} of {3}, crystals {4} of {5}", m.Gold, gold, DragonLv(m), dragonLv, m.ItemS.Quant[1], Crystal(b)));
             return;
         }
         m.Gold -= gold;
+        m.ItemS.Quant[1] -= Crystal(b);
         b.LV++;
         _World.AddProgress(c.Player, 10002, 1);
         _World.AddProgress(c.Player, 10012, 1);
