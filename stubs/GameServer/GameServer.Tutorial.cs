@@ -96,12 +96,18 @@ public partial class GameServer
 
     /// <summary>
     /// The tutorial skipped (SendMsg_009_005, no payload; the client has sent flag 153 and its marks
-    /// already) -> RcvMsg_009_005: 0 once the world holds the skip flag 153, else 1.
+    /// already) -> RcvMsg_009_005: 0 once the world holds the skip flag 153, else 1. The world then
+    /// holds what UI_Beginer's skip set on the client: missions 1-5 passed, the dragon lair at level 2.
     /// </summary>
     void Rcv_009_005(Connection c, ByteArrayBuffer msg)
     {
         Log(c, "in  (9,5) tutorial skipped" + PlayerText(c));
         byte result = c.Player.MainInfo.FlagS.GetFlag_Infinity(153) ? (byte)0 : (byte)1;
+        for (int i = 1; result == 0 && i <= 5; i++)
+            c.Player.MainInfo.Mission.SetPass(i, true);
+        foreach (RDBBuild b in c.Player.MainInfo.Map.BuildS)
+            if (result == 0 && b.ID == 103)
+                b.LV = 2;
         ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(result);
         Send(c, 9, 5, reply, "result " + result + ", flag 153 " + (result == 0 ? "set" : "not set"));
