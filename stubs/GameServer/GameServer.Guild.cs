@@ -108,9 +108,10 @@ public partial class GameServer
     /// <summary>
     /// Create a guild (SendMsg_017_001: RNet_CreateGuild, a kind byte) -> RcvMsg_017_001: 5 when the
     /// player has a guild, 104 when another guild has the name, 2 (the client asks for its guild
-    /// again) when the player is below parameter 132's level, food, stone or gold, or asks to buy the
-    /// missing food and stone with gold (kind 2), which this world doesn't price; else the costs are
-    /// taken and RNet_NowResources and the new RNet_GuildInfo follow.
+    /// again) when the player is below parameter 132's level, food, stone or gold; kind 2 buys the
+    /// missing food and stone with gold, priced as UI_GuildInfo.NeedCostMoney does (Translate_FoodToMoney
+    /// and Translate_MetalToMoney, at least a gem each). Else the costs are taken and RNet_NowResources
+    /// and the new RNet_GuildInfo follow.
     /// </summary>
     void Rcv_017_001(Connection c, ByteArrayBuffer msg)
     {
@@ -134,15 +135,17 @@ public partial class GameServer
                 return;
             }
         }
-        if (kind != 1 || m.Lv < cost.N1 || m.Food < cost.N2 || m.Stone < cost.N3 || m.Gold < cost.N4)
+        int foodBuy = kind == 2 ? Math.Max(cost.N2 - m.Food, 0) : 0, stoneBuy = kind == 2 ? Math.Max(cost.N3 - m.Stone, 0) : 0;
+        int gold = cost.N4 + (kind == 2 ? ResourceGold(m, foodBuy, true) + ResourceGold(m, stoneBuy, false) : 0);
+        if (kind < 1 || kind > 2 || m.Lv < cost.N1 || m.Food + foodBuy < cost.N2 || m.Stone + stoneBuy < cost.N3 || m.Gold < gold)
         {
             SendResult(c, 1, 2, string.Format("kind {0}, lv {1} food {2} stone {3} gold {4} against {5} {6} {7} {8}",
-                kind, m.Lv, m.Food, m.Stone, m.Gold, cost.N1, cost.N2, cost.N3, cost.N4));
+                kind, m.Lv, m.Food, m.Stone, m.Gold, cost.N1, cost.N2, cost.N3, gold));
             return;
         }
-        p.MainInfo.Food -= cost.N2;
-        p.MainInfo.Stone -= cost.N3;
-        p.MainInfo.Gold -= cost.N4;
+        p.MainInfo.Food -= cost.N2 - foodBuy;
+        p.MainInfo.Stone -= cost.N3 - stoneBuy;
+        p.MainInfo.Gold -= gold;
         DropApplications(p);
 
         World.Guild g = new World.Guild();
@@ -293,7 +296,8 @@ public partial class GameServer
 
     /// <summary>
     /// Leave the guild (SendMsg_017_006) -> RcvMsg_017_006: 150 when the player has no guild or
-    /// leads it (the leader hands over or disbands through 017_014), else 0.
+    /// leads it (the leader hands over or disbands through 017_014), else 0; the dragon soul becomes
+    /// zero, as the confirm says (so on a kick and a disband).
     /// </summary>
     void Rcv_017_006(Connection c, ByteArrayBuffer msg)
     {
@@ -306,6 +310,7 @@ public partial class GameServer
         }
         g.Info.KickMemberByName(NameOf(c.Player));
         c.Player.MainInfo.GuildID = 0;
+        c.Player.MainInfo.DragonSoul = 0;
         SendResult(c, 6, 0, string.Format("left guild {0}", g.Info.Base.ID));
     }
 
@@ -326,6 +331,7 @@ public partial class GameServer
         }
         g.Info.KickMemberByName(NameOf(member));
         member.MainInfo.GuildID = 0;
+        member.MainInfo.DragonSoul = 0;
         ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(0);
         reply.WriteInt(c.Player.MainInfo.Gold);
@@ -479,6 +485,7 @@ public partial class GameServer
         {
             _World.Guilds.Remove(g.Info.Base.ID);
             c.Player.MainInfo.GuildID = 0;
+            c.Player.MainInfo.DragonSoul = 0;
             SendResult(c, 14, 1, string.Format("guild {0} disbanded", g.Info.Base.ID));
             return;
         }
@@ -686,7 +693,8 @@ public partial class GameServer
     /// The attempt counts (RDBGuildMember.StoryChallengeLimit), the troops sent leave the camp, the
     /// stage keeps its survive percent and the record is kept; a win clears the stage, adds
     /// guildmap.dat's food, stone and gold and the field's defence points to the guild's story
-    /// points, gives the member a challenge draw for each multiple of base.dat parameter 84's N1
+    /// points and to the member's contribution (the record's aAddStoryPoint and aAddContribution,
+    /// "關卡積分-地下勢力" and "關卡積分-貢獻值": the stage's points counted to both), gives the member a challenge draw for each multiple of base.dat parameter 84's N1
     /// that those points pass, and the stage's treasure (017_035); the replay, with the member's troop cap that it sends up to, is kept for 017_033. The reply: RNet_Reward (the totals), the camp's fullness, no troop rows, the troops
     /// held, the magic bottles, no general's reward, the morale, the battle's counts (DefPoint the
     /// points added), the guild and the dragon soul.
@@ -733,6 +741,7 @@ public partial class GameServer
             SetBit(g.Info.Base.Member[MemberSlot(g, p)].StoryRewardData, 0, id, true);
             g.Info.Base.Member[MemberSlot(g, p)].DrawTreasureTimes += (ushort)((story.stroypoint + count.DefPoint) / _World.Parm(84).N1 - story.stroypoint / _World.Parm(84).N1);
             story.stroypoint += count.DefPoint;
+            g.Info.Base.Member[MemberSlot(g, p)].Contribution += count.DefPoint;
             m.Food += stage.Food;
             m.Stone += stage.Stone;
             m.Gold += stage.Money;
@@ -751,7 +760,7 @@ public partial class GameServer
         g.StoryRecords.Add(new RNet_GuildStoryReplaySerial
         {
             SerialNo = g.StoryRecords.Count + 1, WarID = 1, PlayerID = p.ID, GameName = NameOf(p), MissionID = (byte)id,
-            aAddStoryPoint = count.DefPoint, TotalDamage = count.TotalDamage, BattleUsingTime = count.BattleUsingTime,
+            aAddStoryPoint = count.DefPoint, aAddContribution = count.DefPoint, TotalDamage = count.TotalDamage, BattleUsingTime = count.BattleUsingTime,
             KillTroop = count.DieArmyNums, KillBuilding = count.DieBuildingNums, CreateTime = DateTime.Now,
             ReplaySerial = new rGuildBattleDataSerial { CurDate = (int)DateTime.Now.ToOADate(), Serial = (int)serial },
         });
@@ -972,7 +981,7 @@ public partial class GameServer
     /// (nothing shown) without a guild or for a skill skills.dat doesn't have; else the soul is
     /// taken, the skill gains a level each time its experience reaches
     /// skills.dat's Exp at that level, and 0, the skill's cooldown, id and RDBSkillInfo, the
-    /// member's contribution and the soul follow. A skill above the guild's level takes it too:
+    /// member's contribution (raised by the soul given, as the skill's experience is) and the soul follow. A skill above the guild's level takes it too:
     /// mSkill_Shell offers it (its button shows once out of cooldown) and has spent the soul on
     /// the screen, and RcvMsg_017_018 reads no refusal but 162, the soul short.
     /// </summary>
@@ -997,6 +1006,7 @@ public partial class GameServer
             return;
         }
         c.Player.MainInfo.DragonSoul -= (ushort)times;
+        g.Info.Base.Member[MemberSlot(g, c.Player)].Contribution += times;
         RDBSkillInfo skill = id <= 15 ? g.Info.Base.ActiveSkill[id - 1] : g.Info.Base.PassiveSkill[id - 16];
         int exp = skill.Exp + times;
         while (skill.Lv < data.Exp.Length && data.Exp[skill.Lv] > 0 && exp >= data.Exp[skill.Lv])
