@@ -257,8 +257,9 @@ public partial class GameServer
     }
 
     /// <summary>
-    /// Removing a member (SendMsg_014_005: int member) -> RcvMsg_014_005: the member's id. 1 for a
-    /// member the alliance doesn't hold.
+    /// Removing a member (SendMsg_014_005: int member) -> RcvMsg_014_005: the member's id; the
+    /// remover leaves the member's list too, as 014_024 kept each as the other's. 1 for a member the
+    /// alliance doesn't hold.
     /// </summary>
     void Rcv_014_005(Connection c, ByteArrayBuffer msg)
     {
@@ -271,6 +272,9 @@ public partial class GameServer
             Send(c, 14, 5, reply, "result 1, no such member");
             return;
         }
+        World.Player member = _World.FindByID(id);
+        if (member != null)
+            member.MainInfo.Mail.DelAllianceMemberByID(c.Player.ID);
         reply.WriteByte(0);
         reply.WriteInt(id);
         Send(c, 14, 5, reply, "result 0, member removed");
@@ -424,7 +428,8 @@ public partial class GameServer
 
     /// <summary>
     /// The tavern's table: a research chosen (SendMsg_014_017: byte slot 1..6) -> RcvMsg_014_017:
-    /// RDBResearchID. 1 for an empty or unknown slot.
+    /// RDBResearchID. A won research's empty slot (ID 0), which the list still offers, is answered
+    /// with none chosen; 1 for an unknown slot.
     /// </summary>
     void Rcv_014_017(Connection c, ByteArrayBuffer msg)
     {
@@ -432,16 +437,17 @@ public partial class GameServer
         Log(c, string.Format("in  (14,17) research slot {0}{1}", slot, PlayerText(c)));
         RDBResearchID research = c.Player.MainInfo.ResearchID;
         ByteArrayBuffer reply = new ByteArrayBuffer();
-        if (slot < 1 || slot > research.ID.Length || research.ID[slot - 1] == 0)
+        if (slot < 1 || slot > research.ID.Length)
         {
             reply.WriteByte(1);
             Send(c, 14, 17, reply, "result 1, no research in that slot");
             return;
         }
-        research.SelectIndex = slot;
+        if (research.ID[slot - 1] != 0)
+            research.SelectIndex = slot;
         reply.WriteByte(0);
         research.Serialize(reply);
-        Send(c, 14, 17, reply, string.Format("result 0, research {0} chosen", research.ID[slot - 1]));
+        Send(c, 14, 17, reply, research.SelectIndex == slot ? string.Format("result 0, research {0} chosen", research.ID[slot - 1]) : "result 0, the slot is empty: nothing chosen from it");
     }
 
     /// <summary>
@@ -449,7 +455,8 @@ public partial class GameServer
     /// (SendMsg_014_018, sent at more than 80% of the goal) -> RcvMsg_014_018: RDBResearchID, the
     /// warehouse emptied either way. It succeeds with the chance of the goal's share reached
     /// (always at 100%): 0, the slot's item (item.dat species as the client's GetResearchItem
-    /// counts it) is given and the slot's ID left 0; else 100 (the game's "research failed"),
+    /// counts it) is given and the slot's ID left 0, an earlier won slot's count cleared (the
+    /// client credits each ID-0 slot's count); else 100 (the game's "research failed"),
     /// none chosen. 1 when nothing is chosen or 80% isn't reached.
     /// </summary>
     void Rcv_014_018(Connection c, ByteArrayBuffer msg)
@@ -476,6 +483,9 @@ public partial class GameServer
         if (result == 0)
         {
             ushort id = research.ID[slot];
+            for (int i = 0; i < research.ID.Length; i++)
+                if (research.ID[i] == 0)
+                    research.Num[i] = 0;
             research.ID[slot] = 0;
             text = string.Format("item {0} x{1} given", id, research.Num[slot]);
             if (_World.Items[id].Species == 8)

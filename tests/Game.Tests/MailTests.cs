@@ -217,6 +217,8 @@ public class MailTests
             q.MainInfo.ResearchID.Num[0] = 500;
             q.MainInfo.ResearchID.CastleLv[0] = 1;
             q.MainInfo.ResearchID.SelectIndex = 1;
+            // An earlier won research's slot: its count is not given again.
+            q.MainInfo.ResearchID.Num[1] = 300;
             q.MainInfo.Mail.Alliance.WFood = 1500;
             q.MainInfo.Mail.Alliance.WStone = 1500;
         }))
@@ -237,6 +239,7 @@ public class MailTests
             {
                 Assert.Equal(food + 500, p.MainInfo.Food);
                 Assert.Equal(0, p.MainInfo.ResearchID.ID[0]);
+                Assert.Equal(0, p.MainInfo.ResearchID.Num[1]);
                 Assert.Equal(0, p.MainInfo.Mail.Alliance.WFood);
             }
             game.Send("tap Btn_OK");
