@@ -241,6 +241,9 @@ public class EventTests
             rival.Info.GameName = "Glory" + rival.ID;
             // The challengers the player was given last time: the rival first.
             p.MainInfo.GloryBattleID.ID[0] = rival.ID;
+            // Yesterday's three challenges used (temporary flag 20001): the day's first login gives them back.
+            GameServers.World.AddProgress(p, 20001, 3);
+            p.LoginDay = System.DateTime.MinValue;
         }))
         {
             game.ShowUntil("Btn_Event [button]");

@@ -407,7 +407,14 @@ public class PvpTests
     public void TheRankScreensDailyGiftIsGivenOnceOnItsRuleTab()
     {
         World.Player player;
-        using (PlayerSession game = PlayerSession.Returning(out player, p => { p.MainInfo.PointS = TopPoints(); p.MainInfo.ItemS.Quant[9] = 0; }))
+        // Yesterday's gift taken (flag 533): the day's first login offers it again.
+        using (PlayerSession game = PlayerSession.Returning(out player, p =>
+        {
+            p.MainInfo.PointS = TopPoints();
+            p.MainInfo.ItemS.Quant[9] = 0;
+            p.MainInfo.FlagS.SetFlag_Infinity(533, true);
+            p.LoginDay = System.DateTime.MinValue;
+        }))
         {
             OpenRank(game);
             Assert.DoesNotContain("Btn_RankDallyReward", game.ShowUntil("UI_Rank", "UnitCell_000"));

@@ -268,10 +268,11 @@ public class SocialTests
             p.MainInfo.FlagS.SetFlag_Infinity(405, false);
             p.MainInfo.FlagS.SetFlag_Infinity(535, false);
             p.MainInfo.Lv = 5;
-            // Today's daily gift not yet claimed (its count, temporary flag 20033).
+            // The daily gifts of an earlier day claimed: the day's first login counts them again
+            // (temporary flag 20033).
             p.MainInfo.DailyGiftTime = System.DateTime.MinValue;
-            foreach (RDBFlagTmpType t in p.MainInfo.FlagS.FlagS_Temporary)
-                t.EvntStatus = t.EvntID == 20033 ? 0 : t.EvntStatus;
+            GameServers.World.AddProgress(p, 20033, GameServers.World.Parm(251).N2);
+            p.LoginDay = System.DateTime.MinValue;
         }
         string folder = Directory.CreateTempSubdirectory("game-").FullName;
         File.WriteAllText(Path.Combine(folder, "SystemFile.xml"), string.Format(
