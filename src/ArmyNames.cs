@@ -36,7 +36,7 @@ public enum EArmyType
     Flag = 31,
     Castle = 11,
     PowerPodium = 33,
-    Traps = 34,
+    Traps = 20,
 }
 
 /// <summary>
@@ -46,9 +46,9 @@ public enum ArmyType
 {
     STONE_WAREHOUSE = 14,
     FOOD_WAREHOUSE = 15,
-    SMALL_CAMP = 19,
-    MIDDLE_CAMP = 20,
-    BIG_CAMP = 21,
+    SMALL_CAMP = 21,
+    MIDDLE_CAMP = 22,
+    BIG_CAMP = 23,
 }
 
 /// <summary>
@@ -56,10 +56,10 @@ public enum ArmyType
 /// </summary>
 public enum BuilType
 {
-    SMALLCAMP = 19,
-    MIDCAMP = 20,
-    BIGCAMP = 21,
-    TOWER = 22,
+    SMALLCAMP = 21,
+    MIDCAMP = 22,
+    BIGCAMP = 23,
+    TOWER = 19,
 }
 
 /// <summary>
@@ -69,9 +69,9 @@ public enum BuildingType
 {
     ARMYSTORAGE_ARMY = 14,
     FOODSTORAGE_ARMY = 15,
-    SMALL_ARMY = 19,
-    MID_ARMY = 20,
-    BIG_ARMY = 21,
+    SMALL_ARMY = 21,
+    MID_ARMY = 22,
+    BIG_ARMY = 23,
 }
 
 /// <summary>
