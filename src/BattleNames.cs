@@ -22,7 +22,7 @@ public enum FightResultKind
 /// </summary>
 public enum BattleRecordType
 {
-    defense = 1,
+    defense = 2,
 }
 
 /// <summary>
@@ -30,7 +30,7 @@ public enum BattleRecordType
 /// </summary>
 public enum JsonAtkDef
 {
-    defender = 1,
+    defender = 2,
 }
 
 /// <summary>
@@ -38,7 +38,7 @@ public enum JsonAtkDef
 /// </summary>
 public enum ATTACKTYPE_ENUM
 {
-    PLAYER = 1,
+    PLAYER = 0,
 }
 
 /// <summary>
@@ -80,5 +80,5 @@ public static class NGUICommon
 /// </summary>
 public enum AchievementKind
 {
-    ArenaPK = 90,
+    ArenaPK = 12,
 }
