@@ -50,7 +50,7 @@ public enum FLAGSINFINITY
 /// </summary>
 public enum FlagVal
 {
-    INGAME_FIRSTSHAREPOST = 405,
+    INGAME_FIRSTSHAREPOST = 535,
 }
 
 /// <summary>

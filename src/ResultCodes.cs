@@ -34,5 +34,5 @@ public enum eGuildResultCode
 {
     SucceedCrtCaption = 1,
     SucceedCrtCurrency = 2,
-    KickSelf = 163,
+    KickSelf = 1,
 }
