@@ -725,7 +725,7 @@ public partial class FightDataManage : IGameReStart
         // attacker's (the player's) stores, castle and dragon levels that its bars and labels read.
         UI_BattleInfo.SetBattleInfo(new RDBPvpUser { UserID = Attacker.RankInfo.ID, GameName = Attacker.RankInfo.GameName, PointS = Attacker.GetForceValue(), CastleLv = Main.SaveData.CastleLv, Food = Main.SaveData.Food, Stone = Main.SaveData.Stone, DragonLv = Main.SaveData.DrogenLv }, new RDBPvpUser { UserID = Defender.RankInfo.ID, GameName = Defender.RankInfo.GameName, PointS = Defender.GetForceValue() }, false, new RClient_CanGetRes(0, 0, 0, 0));
         Main.UIManager.ShowGameUI((int)UI_NUM.UI_BATTLE_INFO, true, false);
-        Main.UIManager.ShowGameUI(UIType.BattleInfo, true, false);
+        Main.UIManager.ShowGameUI(UIType.BattleUI1, true, false);
         Main.UIManager.CloseGameUI(UIType.BattleBuff);
 
         Main.SceneManager.ShowBattleCity(0/*GroundType*/);
@@ -824,7 +824,7 @@ public partial class FightDataManage : IGameReStart
             Main.UIManager.ShowGameUI((int)UI_NUM.UI_MENU_LIST, true, false);
         }
         Main.UIManager.ShowGameUI((int)UI_NUM.UI_BATTLE_INFO, true, false);
-        Main.UIManager.ShowGameUI(UIType.BattleInfo, true, false);
+        Main.UIManager.ShowGameUI(UIType.BattleUI1, true, false);
         Main.UIManager.CloseGameUI(UIType.BattleBuff);
 
         //因為戰鬥重播時看不到，對話會有問題，暫時隱藏戰場快捷鈕

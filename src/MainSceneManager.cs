@@ -327,9 +327,10 @@ public class MainSceneManager : IGameReStart
         Main.SceneManager.LoadMainCity();
         UpdateCollectTalk();
 
-        // A battle's info closes as the city opens (the mission field closes it too), and the chat that a
+        // A battle's info and its combo and talk close as the city opens (the mission field closes the info too), and the chat that a
         // menu list of no style closed (a replay's) comes back with that list and the home bar, before the main screen.
         Main.UIManager.CloseGameUI((int)UI_NUM.UI_BATTLE_INFO);
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_COMBO);
         // A lost battle's hint, closed, goes too: while it is kept, the mission field (MissionManage) turns back to the city.
         // Its 升級部隊 choice, which the troop screen read from it, is kept as the troop screen's one-time upgrade page.
         if (Main.UIManager.UIBattleFinishHint != null && Main.UIManager.UIBattleFinishHint.CurCloseMode == UI_BattleFinishHint.CloseMode.UpgradeTroop)
