@@ -67,8 +67,10 @@ public class PvpTests
         }))
         {
             VisitFromRank(game, rival);
-            // The careful attack: parameter 37's 5 of item 3.
+            // The choice first, as a revenge's; then the careful attack: parameter 37's 5 of item 3.
             game.Send("tap Btn_BattleStart");
+            game.ShowUntil("UI_Challenge", "SSprite_Careful_Reward ICON_001", "SSprite_Brave_Reward ICON_002");
+            game.Send("tap SSprite_Btn_BG");
             Assert.DoesNotContain("UI_BackHome", game.ShowUntil("UI_BattleInfo", "Lbl_DefName \"" + rival.Info.GameName + "\""));
             lock (GameServers.World)
                 Assert.Equal(2, player.MainInfo.ItemS.Quant[3]);
@@ -266,6 +268,7 @@ public class PvpTests
             // Then back in the city by itself, as after a live battle: the battle's info closed, the chat there.
             string city = game.ShowUntil("UI_MenuList", "UI_MailShop", "UI_Main");
             Assert.DoesNotContain("UI_BattleInfo", city);
+            Assert.DoesNotContain("UI_Combo", city);
             Assert.Contains("UI_Chat", city);
             Assert.DoesNotContain("水瓶不足", game.Log);
             Assert.DoesNotContain("Exception", game.Log);

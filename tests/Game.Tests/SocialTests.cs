@@ -265,7 +265,8 @@ public class SocialTests
             for (int id = 1; id <= 50; id++)
                 p.MainInfo.Beginer.SetPass(id);
             p.MainInfo.FlagS.SetFlag_Infinity(153, true);
-            p.MainInfo.FlagS.SetFlag_Infinity(405, false);
+            // Flag 405, which no share reads, set: Facebook's first post reads and sets 535, as Kakao's and Twitter's.
+            p.MainInfo.FlagS.SetFlag_Infinity(405, true);
             p.MainInfo.FlagS.SetFlag_Infinity(535, false);
             p.MainInfo.Lv = 5;
             // Today's daily gift not yet claimed (its count, temporary flag 20033).
