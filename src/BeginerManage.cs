@@ -1473,13 +1473,13 @@ public class BeginerManage : IGameReStart
                 }
                 break;
             case (ushort)BeginerStepIDType.STEP_69:
-                // STEP_69 requires STEP_70's conditions as well as the main scene with the castle
-                // upgrade window open.
+                // STEP_69 requires STEP_70's conditions as well as the main scene with the main screen
+                // open.
                 if (!this.BeginerCheck((ushort)BeginerStepIDType.STEP_70))
                 {
                     return false;
                 }
-                if (Main.GameStatus != EGameStatus.Main || Main.UIManager.CurOpenUI_ID != (int)UI_NUM.UI_LVUP_DETAIL)
+                if (Main.GameStatus != EGameStatus.Main || Main.UIManager.CurOpenUI_ID != (int)UI_NUM.UI_MAIN)
                 {
                     return false;
                 }

@@ -97,8 +97,8 @@ public static class ManagementCore
     {
         public enum BeginnerStep
         {
-            openbattle = 334,
-            openaccident = 335,
+            openbattle = 99,
+            openaccident = 103,
         }
     }
 }

@@ -1621,7 +1621,7 @@ public class CONSTSTRING
     public static string[] UI_Guild_LeftSide_Boss = { "公會訊息", "公會成員（50）","入會請求","公會簡介" };
     public static string[] UI_Guild_LeftSide_Rank = { "積分", "公會等級", "人數" };
     public static string[] UI_Guild_LeftSide_Member = { "公會訊息", "公會成員（50）"};
-    public static string[] UI_Guild_LeftSide_Skill = { "主動技能", "被動技能"};
+    public static string[] UI_Guild_LeftSide_Skill = { "主動技能"};
     public static string[] UI_Guild_LeftSide_Activity = { "鍊金龍魂", "史詩之戰"};
     public const string UI_Guild_Member_CheckRemove = "是否要剔除 {0}?";
     public const string UI_Guild_CreateGuild_CheckName = "名稱檢查";

@@ -1150,7 +1150,7 @@ public class FbManage : IGameReStart, SocialInterface
 
         if (Main.UIManager.UIBeginer != null)
         {
-            Main.UIManager.ShowGameUI((int)UI_NUM.UI_INVITE, true);
+            Main.UIManager.ShowGameUI((int)UI_NUM.UI_BEIGINER, true);
             Main.UIManager.UIBeginer.NextWhoInvitedPerson();
         }
 
@@ -1213,7 +1213,7 @@ public class FbManage : IGameReStart, SocialInterface
     {
         switch (sourceUI)
         {
-            case (int)UI_NUM.UI_ACHIEVEMENT:
+            case (int)UI_NUM.UI_ACHIEVEMENT_MESSAGE:
                 PostWithAchMsg((string)parms[0], (string)parms[1]);
                 break;
             case (int)UI_NUM.UI_BATTLE_COUNT:

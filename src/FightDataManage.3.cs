@@ -552,15 +552,14 @@ public partial class FightDataManage : IGameReStart
                         Data.NPCID = (byte)a;
                         DataInfo Info = Main.TableManager.GetDataInfo(Data.NPCID);
                         Data.ArmyType = Info.ArmyType;
-                        // Guild passives 1 to 9 apply only when the player is in a guild. Passive b is
-                        // skills.dat row 15 + b, as the guild's skill screen reads the passives.
+                        // Guild passives 1 to 9 apply only when the player is in a guild.
                         if (Main.SaveData.GuildID > 0)
                         {
                             for (byte b = 1; b < 10; b++)
                             {
                                 if (Main.SaveData.Get_CombatGuildPassive(b) > 0)
                                 {
-                                    SID = (ushort)(Main.TableManager.GetGuildSkillData((ushort)(b + 15)).SkillID + Main.SaveData.Get_CombatGuildPassive(b) - 1);
+                                    SID = (ushort)(Main.TableManager.GetGuildSkillData(b).SkillID + Main.SaveData.Get_CombatGuildPassive(b) - 1);
                                     Data.AddSkill(2, SID);
                                 }
                             }

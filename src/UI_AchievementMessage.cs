@@ -221,7 +221,7 @@ public class UI_AchievementMessage : UIBase
 	public void OnOKClick()
 	{
 		Close();
-		Main.ISocial.IPost((int)UI_NUM.UI_ACHIEVEMENT, Lbl_Message_Title.text, Lbl_Message_Description.text);
+		Main.ISocial.IPost((int)UI_NUM.UI_ACHIEVEMENT_MESSAGE, Lbl_Message_Title.text, Lbl_Message_Description.text);
 		MainSceneManager.onShow  = true;
 		Btn_FBShare.gameObject.SetActive(false);
 	}

@@ -54,6 +54,8 @@ public sealed partial class UI_General : UIBase
 		CurMixtureAni.CurWorkType = true;
 		CurMixtureAni.CurGeneral = org.CopySelf(false);
 		CurMixtureAni.DestGeneral = dest.CopySelf(false);
+		// The general after it keeps the slot of the one before, as a strengthen's reply gives it.
+		CurMixtureAni.DestGeneral.SetServerIdx(org.ServerIndex);
 	}
 
 	private void UpdateResources()

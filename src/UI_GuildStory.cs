@@ -1896,6 +1896,7 @@ public class UI_GuildStory : UIBase
 
     void OnClick_Gold_Treasure(object Sender, object e)
     {
+        Main.UIManager.CloseGameUI((int)UI_NUM.UI_ALLIANCESTORY);
         UIButtonDelegate tDelegate = Sender as UIButtonDelegate;
         if (tDelegate == null)
         {
@@ -1907,6 +1908,7 @@ public class UI_GuildStory : UIBase
         }
         if (Main.SaveData.GeneralBag.IsOverflow)
         {
+            Main.UIManager.ShowGameUI((int)UI_NUM.UI_ALLIANCESTORY, true);
             Main.UIManager.UIMessageBox.SetupGeneralBtn();
             return;
         }

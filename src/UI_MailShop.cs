@@ -647,7 +647,7 @@ public class UI_MailShop : UIBase
 			Btn_Shop.gameObject.SetActive(true);
 		} 
 		
-		if(Main.SwitchInfo.GlorySwitch == 1 || Main.SaveData.Lv < 15 || !Main.SaveData.FlagS.GetFlag_Infinity(408) || !Open)
+		if(Main.SwitchInfo.GlorySwitch == 1 || Main.SaveData.Lv < 15 || !Main.SaveData.FlagS.GetFlag_Infinity(529) || !Open)
 			Btn_Event.gameObject.SetActive(false);
 		else
 			Btn_Event.gameObject.SetActive(true);
@@ -736,7 +736,7 @@ public class UI_MailShop : UIBase
 		
 		// Feedback needs no feedback or trial flag set, at least param 109 N1 battle wins, and
 		// Open.
-		if(Main.SaveData.FlagS.GetFlag_Infinity(406) || Main.SaveData.FlagS.GetFlag_Infinity(407) || (Main.BeginerManager.BattleWinCount < Main.TableManager.GetParm(109).N1 || !Open))
+		if(Main.SaveData.FlagS.GetFlag_Infinity(61) || Main.SaveData.FlagS.GetFlag_Infinity(49) || (Main.BeginerManager.BattleWinCount < Main.TableManager.GetParm(109).N1 || !Open))
         {
 			Btn_FeedBack.gameObject.SetActive(false); 	
 		}
@@ -784,7 +784,7 @@ public class UI_MailShop : UIBase
 	{
 		// IsClose0 mirrors the event-button gate in OpenCheck, but uses IsFinishBeginer in place
 		// of Open.
-		bool IsClose0 = Main.SwitchInfo.GlorySwitch == 1 || Main.SaveData.Lv < 15 || !Main.SaveData.FlagS.GetFlag_Infinity(408) || !Main.BeginerManager.IsFinishBeginer();
+		bool IsClose0 = Main.SwitchInfo.GlorySwitch == 1 || Main.SaveData.Lv < 15 || !Main.SaveData.FlagS.GetFlag_Infinity(529) || !Main.BeginerManager.IsFinishBeginer();
 		bool IsClose1 = !(Main.UIManager.UIEventMenu && Main.UIManager.UIEventMenu.fightStatus());
 		bool IsClose2;
 		if(Main.SwitchInfo.Trojan == 0)

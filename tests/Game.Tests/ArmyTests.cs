@@ -367,6 +367,9 @@ public class ArmyTests
                 Assert.Equal(new[] { 1, 1, 0 }, new int[] { g.HpPlus, g.HumanPlus, g.BuildingPlus });
                 Assert.Equal(0, p.MainInfo.ItemS.Quant[12]);
             }
+            // Once the awakening's animation has run, the bag holds the general once.
+            game.Send("wait 5");
+            Assert.DoesNotContain("Label_BagCount \"2/10\"", game.ShowUntil("Label_BagCount \"1/10\""));
             game.Send("tap Btn_Shuffle");
             game.ShowUntil("Label_Collocation \"已分配：0/30\"", "Label_CostItem \"點數 : 2\"");
             lock (GameServers.World)

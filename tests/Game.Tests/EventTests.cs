@@ -232,8 +232,8 @@ public class EventTests
         {
             lose = GameServers.World.Glory[1].loseScore;
             // Past the tutorial (flags 147-149, 153, 237); the Hall of Glory is open from level 15
-            // with flag 529 (and 408 on the home bar).
-            foreach (ushort flag in new ushort[] { 147, 148, 149, 153, 237, 529, 408 })
+            // with flag 529, on the home bar too.
+            foreach (ushort flag in new ushort[] { 147, 148, 149, 153, 237, 529 })
                 p.MainInfo.FlagS.SetFlag_Infinity(flag, true);
             p.MainInfo.Lv = 15;
             p.MainInfo.TroopS.Quant[1] = 100;
@@ -276,7 +276,7 @@ public class EventTests
         World.Player player, rival = null;
         using (PlayerSession game = PlayerSession.Returning(out player, p =>
         {
-            foreach (ushort flag in new ushort[] { 147, 148, 149, 153, 237, 529, 408 })
+            foreach (ushort flag in new ushort[] { 147, 148, 149, 153, 237, 529 })
                 p.MainInfo.FlagS.SetFlag_Infinity(flag, true);
             p.MainInfo.Lv = 15;
             p.MainInfo.GloryScore = 900000;
@@ -333,7 +333,7 @@ public class EventTests
         {
             refresh = GameServers.World.SaleProducts[45].Ruby;
             reset = GameServers.World.SaleProducts[14].Ruby;
-            foreach (ushort flag in new ushort[] { 147, 148, 149, 153, 237, 529, 408 })
+            foreach (ushort flag in new ushort[] { 147, 148, 149, 153, 237, 529 })
                 p.MainInfo.FlagS.SetFlag_Infinity(flag, true);
             p.MainInfo.Lv = 15;
             p.MainInfo.Gold = refresh + reset;

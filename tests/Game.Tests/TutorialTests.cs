@@ -240,7 +240,10 @@ public class TutorialTests
             game.Send("tap Btn_LoginGen");
             game.ShowUntil("UI_Main", "Lbl_Open_Food");
             game.Send("wait 3");
-            Assert.DoesNotContain("Btn_feedBack_NoThankQ", game.ShowUntil("Lbl_ListItem_0 \"建設\"", "Btn_Mail [button]"));
+            string city = game.ShowUntil("Lbl_ListItem_0 \"建設\"", "Btn_Mail [button]");
+            Assert.DoesNotContain("Btn_feedBack_NoThankQ", city);
+            // Put off, the home bar's feedback button stays hidden too.
+            Assert.DoesNotContain("Btn_FeedBack", city);
         }
     }
 
