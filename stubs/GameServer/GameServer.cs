@@ -402,7 +402,7 @@ public partial class GameServer
 
     /// <summary>
     /// Main city data (SendMsg_002_002) -> RcvMsg_002_002: RNet_MainInfo (with the guild's passive
-    /// skills as they stand); then the raids whose loss
+    /// skills and the troops sent as they stand); then the raids whose loss
     /// message leads to the paid gift are no longer new (EndPaidGiftLosses).
     /// </summary>
     void Rcv_002_002(Connection c, ByteArrayBuffer msg)
@@ -413,6 +413,7 @@ public partial class GameServer
         ExploreToday(c.Player);
         RNet_MainInfo m = c.Player.MainInfo;
         m.CombatGuildPassive = CombatGuildPassive(c.Player);
+        m.TroopS.Max_TroopAttack = _World.TroopAttackMax(m);
         ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(0);
         m.Serialize(reply);

@@ -200,6 +200,11 @@ public partial class World
         parms.Deserialize(baseStream);
         foreach (RParm parm in parms.Parm)
             _Parms.TryAdd(parm.No, parm);
+        // The game's RDBTroopS clamps the troops sent by the client's parameter 1 (Main.TableManager): it reads these.
+        Dictionary<byte, RParm> clientParms = (Dictionary<byte, RParm>)typeof(GlobalTable)
+            .GetField("_ParmSIndex", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(GlobalTable.Inst);
+        foreach (KeyValuePair<byte, RParm> parm in _Parms)
+            clientParms.TryAdd(parm.Key, parm.Value);
         streamCutter sale = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "sale.dat")));
         ReadRows<SaleTimeMoney>(sale, sale.getByte(), row => { if (TimeMoney.UnitTime == 0) TimeMoney = row; });
         ReadRows<SaleProductData>(sale, sale.getByte(), row => SaleProducts[row.ID] = row);
@@ -383,6 +388,24 @@ public partial class World
         return max;
     }
 
+    /// <summary>
+    /// The troops a player may send: Parm 1's N1, plus smallcamp, midcamp and bigcamp of each ArmyType 21, 22 and
+    /// 23 building at its level; RDBTroopS's setter keeps it to Parm 1's N2 (UI_Main.Count_MaxTroopAttack).
+    /// </summary>
+    public int TroopAttackMax(RNet_MainInfo m)
+    {
+        int max = Parm(1).N1;
+        foreach (RDBBuild b in m.Map.BuildS)
+        {
+            DataInfo info;
+            LevelData lv;
+            if (b.ID == 0 || !DataInfoS.TryGetValue(b.ID, out info) || !Levels.TryGetValue((byte)b.LV, out lv))
+                continue;
+            max += info.ArmyType == 21 ? lv.smallcamp : info.ArmyType == 22 ? lv.midcamp : info.ArmyType == 23 ? lv.bigcamp : 0;
+        }
+        return max;
+    }
+
     /// <summary>A general card's general.dat row: its item.dat row's Parm2 (RDBGeneralSpace.GeneralID).</summary>
     public GeneralData GeneralOf(ushort item)
     {
@@ -521,8 +544,8 @@ public partial class World
                     m.Map.RoadS[b.X + x, b.Y + y] = 1;
         }
         // base.dat's open technology and troops; the camp holds Parm 3's N1 plus what the gold mines
-        // (ArmyType 14) and farms (15) store at their level, as UI_Main counts it. The attack cap
-        // stays as a new RDBTroopS has it (its setter clamps by the client's table; the client does).
+        // (ArmyType 14) and farms (15) store at their level, as UI_Main counts it; the troops sent are
+        // counted at each main city data (002_002).
         foreach (byte tech in _OpenTech)
             m.Tech_Tree.SetOpen(tech, true);
         for (int i = 0; i < m.TroopS.Quant.Length; i++)

@@ -165,9 +165,11 @@ public class CityTests
             TapUntil(game, "tap Ground 20 20", s => !s.Contains("UI_Hint"));
 
             // Build a farm at (12, 5): 100 food and 300 stone (datainfo.dat), under construction at level 0;
-            // placing it gives build mode's coin, a gold (counted on flag 10027).
+            // placing it gives build mode's coin, a gold (counted on flag 10027). The troops sent, as the login
+            // gave them: parameter 1's 20 and the small camp's 3 (lvdetail.dat).
+            Assert.Contains("Lbl_Open_TroopAtk \"23\"", timer);
             game.Send("tap ListItem_000");
-            game.ShowUntil("UI_EndBuilding", "Btn_Build [button]", "Sprite_ListItem_2 P105");
+            game.ShowUntil("UI_EndBuilding", "Btn_Build [button]", "Sprite_ListItem_2 P105", "Lbl_Open_TroopAtk \"23\"");
             game.Send("drag ListItem_002 12 5");
             game.ShowUntil("Lbl_Open_Money \"" + (before + 1) + "\"");
             game.Send("tap Btn_Build");
