@@ -320,12 +320,16 @@ public partial class GameServer
         int food = 0, stone = 0, points = 0;
         if (result.Win)
             Won(me, def, raid, out food, out stone, out points);
+        RNet_Reward_Treasure[] prize = result.Win ? TakeFort(me) : new RNet_Reward_Treasure[0];
         RNet_MainInfo m = me.MainInfo;
         KeepRecord(me, def, raid, result, replay, food, stone, points);
 
         WriteResultHead(reply, me, def);
         m.Struggle.Serialize(reply);
-        Plunder(m).Serialize(reply);
+        RNet_StruggleReward plunder = Plunder(m);
+        plunder.TreasureS = prize;
+        plunder.Kind = (byte)(prize.Length == 0 ? 0 : 1);
+        plunder.Serialize(reply);
         m.LimitChest.Serialize(reply);
         WriteNowTroop(reply, m.TroopS.Quant);
         for (int i = 0; i < 2; i++)
@@ -334,8 +338,48 @@ public partial class GameServer
             reply.WriteInt(0);
         }
         WriteMorale(reply, m);
-        Send(c, 3, 6, reply, string.Format("result 0, {0}: took food {1} stone {2} points {7}; attacker food {3} stone {4}, defender food {5} stone {6}",
-            result.Win ? "won" : "lost", food, stone, m.Food, m.Stone, def.MainInfo.Food, def.MainInfo.Stone, points));
+        Send(c, 3, 6, reply, string.Format("result 0, {0}: took food {1} stone {2} points {7}; attacker food {3} stone {4}, defender food {5} stone {6}; area map level {8} stage {9}, {10} boss treasures",
+            result.Win ? "won" : "lost", food, stone, m.Food, m.Stone, def.MainInfo.Food, def.MainInfo.Stone, points, m.Struggle.MapLevel, m.Struggle.NowMapStage, prize.Length));
+    }
+
+    /// <summary>
+    /// A won raid takes the area map's next fort (RDBStruggle: NowMapStage up by one, OldMapStage the stage before,
+    /// which UI_MissionDetail.CheckStruggle animates). The raid from stage 18 was the boss fight (FightDataManage's
+    /// CheckAmbush): the map level rises, the forts start again, and the boss's treasure is given, the items of the
+    /// drop row (dragonID) of the pvpmap.dat item row UI_MissionDetail.CheckShowBossFudai shows for the level
+    /// (parameter 14's N3, or below its mapFirst the first whose mapLast covers the level); food, ore and gems as their kinds 2-4.
+    /// </summary>
+    RNet_Reward_Treasure[] TakeFort(World.Player p)
+    {
+        RDBStruggle s = p.MainInfo.Struggle;
+        List<RNet_Reward_Treasure> items = new List<RNet_Reward_Treasure>();
+        if (s.NowMapStage < 18)
+        {
+            s.OldMapStage = s.NowMapStage++;
+            return items.ToArray();
+        }
+        int index = _World.Parm(14).N3;
+        if (s.MapLevel < _World.PVPMapItems.GetValueOrDefault((byte)index).mapFirst)
+            for (int i = 1; i < index; i++)
+                if (s.MapLevel <= _World.PVPMapItems.GetValueOrDefault((byte)i).mapLast)
+                {
+                    index = i;
+                    break;
+                }
+        RDropItemData drop;
+        if (_World.DropItems.TryGetValue(_World.PVPMapItems.GetValueOrDefault((byte)index).dragonID, out drop))
+            foreach (RDropItemInfo info in drop.DropItemInfo)
+            {
+                if (info.ContentID == 0)
+                    continue;
+                _World.AddItem(p, info.ContentID, info.Value);
+                byte species = _World.Items[info.ContentID].Species;
+                items.Add(new RNet_Reward_Treasure { Kind = species >= 1 && species <= 3 ? (byte)(species + 1) : (byte)1, ID = info.ContentID, Num = info.Value });
+            }
+        s.MapLevel++;
+        s.NowMapStage = 0;
+        s.OldMapStage = 0;
+        return items.ToArray();
     }
 
     /// <summary>

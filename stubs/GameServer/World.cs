@@ -148,6 +148,8 @@ public partial class World
     Dictionary<byte, RParm> _Parms = new Dictionary<byte, RParm>();
     public HashSet<string> PaidOrders = new HashSet<string>();
     public Dictionary<ushort, MergeData> Merges;
+    /// <summary>PvP: pvpmap.dat's item rows (the area map's boss prize by map level), by id.</summary>
+    public Dictionary<byte, PVPMapItemData> PVPMapItems = new Dictionary<byte, PVPMapItemData>();
 
     /// <summary>
     /// PvP: the raid each attacker is on (by attacker id: the opponent's id and what was offered), the
@@ -209,6 +211,8 @@ public partial class World
         streamCutter drop = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "drop.dat")));
         ReadRows<RDropData>(drop, drop.getByte(), row => { });
         ReadRows<RDropItemData>(drop, -1, row => DropItems[row.ID] = row);
+        streamCutter pvpmap = new streamCutter(File.ReadAllBytes(Path.Combine(tables, "pvpmap.dat")));
+        ReadRows<PVPMapItemData>(pvpmap, pvpmap.getByte(), row => PVPMapItems[row.ID] = row);
 
         DataInfoS = Load<byte, DataInfo>(tables, "datainfo.dat", row => row.ID);
         GeneralDataS = Load<ushort, GeneralData>(tables, "general.dat", row => row.ID);
@@ -488,6 +492,10 @@ public partial class World
         // from Parm 67's N3 at level 1 (level 0 names no skill to cast).
         m.DragonSkillLv = 1;
         m.ShieldTime = now.AddHours(init.Shield);
+        // The war screen's area map: pvpmap.dat's entry 1 at map level 1, its boss in style 1 (the style rows start at 1).
+        m.Struggle.ID = 1;
+        m.Struggle.MapLevel = 1;
+        m.DragonStyle = 1;
         m.TokenTime = now;
         m.RoleCreateTime = now;
         // Serialize writes every equipment slot and the 30-char attacker name of the last attack.

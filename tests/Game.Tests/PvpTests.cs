@@ -466,6 +466,45 @@ public class PvpTests
     }
 
     /// <summary>
+    /// The war screen's area map (戰場): the player's forts on pvpmap.dat's entry 1, his map level, the boss with its
+    /// level's talk (mail.dat 3001-3005) and its prize (parameter 14's pvpmap.dat row: drop row 1); back on the
+    /// missions, a won raid brings the area map up to take the next fort.
+    /// </summary>
+    [Fact]
+    public void TheAreaMapShowsTheFortsAndTheBossAndAWonRaidTakesTheNextFort()
+    {
+        World.Player player, rival = null;
+        using (PlayerSession game = PlayerSession.Returning(out player, p => rival = Raid(p, 6161, 5000, 4000)))
+        {
+            game.ShowUntil("ListItem_001 [button]", "\"戰鬥\"");
+            game.Send("tap ListItem_001");
+            game.ShowUntil("UI_MissionDetail", "Lbl_ChangeMap \"戰場\"");
+            game.Send("tap Btn_ChangeMap");
+            string map = game.ShowUntil("Lbl_ChangeMap \"任務\"", "PVPMapFort_1 PVP01", "PVPMapFort_18 PVP01", "PVPMapFort_19 DRA01", "Lbl_Level \"001\"");
+            Assert.Matches("Label \"(So, a new challenger|These forts are mine|I have eaten|Go home, little lord|Every fort you take)", map);
+            game.Send("tap BossBlock");
+            game.ShowUntil("UI_Fudai", "Crystal", "x 500");
+            game.Send("tap UI_Fudai(Clone)/Btn_Back\ntap Btn_ChangeMap");
+            game.ShowUntil("Lbl_ChangeMap \"戰場\"");
+            game.Send("tap Btn_PVP");
+            game.ShowUntil("UI_BattleSelect", "Lbl_DefName \"" + rival.Info.GameName + "\"");
+            game.Send("tap Btn_BattleStart");
+            for (int i = 0; i < 15; i++)
+                game.Send("wait 1\ntap ListItem_001");
+            game.ShowUntil("UI_BattleCount", "Lbl_Result \"勝利\"");
+            game.Send("wait 3\ntap SSprite_BG\nwait 3\ntap SSprite_BG");
+            // Back from the raid, the screen turns to the area map by itself to take fort 1.
+            game.ShowUntil("UI_MissionDetail", "Lbl_ChangeMap \"任務\"", "Lbl_Level \"001\"");
+            lock (GameServers.World)
+            {
+                Assert.Equal(1, player.MainInfo.Struggle.NowMapStage);
+                Assert.Equal(0, player.MainInfo.Struggle.OldMapStage);
+            }
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+    }
+
+    /// <summary>
     /// A raid on a rival who set Robin (item 17) to defend and whose guild learnt Iron Wall (skills.dat row 16, effect
     /// 340 at level 1): Robin holds the castle, and the guild's skill reaches its defenders; the raid given up, the record
     /// keeps both for the replay.
