@@ -326,6 +326,8 @@ public partial class GameServer
 
         WriteResultHead(reply, me, def);
         m.Struggle.Serialize(reply);
+        // Sent, the fort taken is the world's record too (a later Now above Old is CheckStruggle's "not synced").
+        m.Struggle.OldMapStage = m.Struggle.NowMapStage;
         RNet_StruggleReward plunder = Plunder(m);
         plunder.TreasureS = prize;
         plunder.Kind = (byte)(prize.Length == 0 ? 0 : 1);

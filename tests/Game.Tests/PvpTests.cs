@@ -508,7 +508,7 @@ public class PvpTests
             lock (GameServers.World)
             {
                 Assert.Equal(1, player.MainInfo.Struggle.NowMapStage);
-                Assert.Equal(0, player.MainInfo.Struggle.OldMapStage);
+                Assert.Equal(1, player.MainInfo.Struggle.OldMapStage);
             }
             Assert.DoesNotContain("Exception", game.Log);
         }
