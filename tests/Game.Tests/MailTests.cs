@@ -72,23 +72,29 @@ public class MailTests
         }
     }
 
-    /// <summary>Award.dat's launch gift, listed while its window holds today, is claimed once (004_006).</summary>
+    /// <summary>Award.dat's launch gift, listed while its window holds today, is claimed once (004_006); on the
+    /// second login day (flag 10047) the new player's first day gift is listed too; the Hall of Glory's season
+    /// (no items) is claimed at once.</summary>
     [Fact]
     public void TheLaunchGiftIsListedAndClaimedOnce()
     {
         World.Player p;
-        using (PlayerSession game = PlayerSession.Returning(out p, q => q.MainInfo.FlagS.SetFlag_Infinity(153, true)))
+        using (PlayerSession game = PlayerSession.Returning(out p, q => { q.MainInfo.FlagS.SetFlag_Infinity(153, true); GameServers.World.AddProgress(q, 10047, 1); }))
         {
             OpenMessages(game);
-            game.ShowUntil("Mail000", "MessageLabel \"Launch gift: 50 rubies.\"");
+            game.ShowUntil("Mail000", "MessageLabel \"New player gift, day 1: 20 Awakening Stones.\"", "Mail001", "MessageLabel \"Launch gift: 50 rubies.\"");
+            game.Send("tap Mail001/MessageContent/MessageBtn");
+            game.ShowUntil("RubyNumber \"150\"");
             game.Send("tap Mail000/MessageContent/MessageBtn");
-            game.ShowUntil("RubyNumber \"150\"", "EmptyHint \"");
+            game.ShowUntil("EmptyHint \"");
             Assert.DoesNotContain("Exception", game.Log);
         }
         lock (GameServers.World)
         {
             Assert.Equal(150, p.MainInfo.Gold);
             Assert.True(p.MainInfo.FlagS.GetFlag_Infinity(1200));
+            Assert.True(p.MainInfo.FlagS.GetFlag_Infinity(122) && p.MainInfo.ItemS.Quant[12] == 20);
+            Assert.True(p.MainInfo.FlagS.GetFlag_Infinity(529));
         }
     }
 
