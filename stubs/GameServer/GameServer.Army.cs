@@ -93,7 +93,8 @@ public partial class GameServer
     /// <summary>
     /// Train troops (SendMsg_007_001: troop id, count, row, events 1 and 4) -> RcvMsg_007_001:
     /// RNet_TroopCreateResult, then the food spent. 1 too little food, 2 no open troop or no slot in
-    /// the row (UI_Troop.CheckTraining's room: the dragon level's slots and those bought, flags 69 and 70);
+    /// the row (UI_Troop.CheckTraining's room: the first row the dragon level's slots and those bought,
+    /// flags 69 and 70, the second page's row only those bought, flags 71 to 75);
     /// a failure carries the row's first slot as it is.
     /// </summary>
     void Rcv_007_001(Connection c, ByteArrayBuffer msg)
@@ -114,8 +115,10 @@ public partial class GameServer
         {
             RDBTroopS_RowInfo row = m.TroopS.CreateRowInfo[rowNo];
             LevelData lv = _World.Levels[DragonLv(m)];
-            int bought = (m.FlagS.GetFlag_Infinity(69) ? 1 : 0) + (m.FlagS.GetFlag_Infinity(70) ? 1 : 0);
-            for (int i = 0; i < row.CreateInfo.Length && i < lv.trainslot + bought; i++)
+            int bought = 0;
+            for (int flag = rowNo == 0 ? 69 : 71; flag <= (rowNo == 0 ? 70 : 75); flag++)
+                bought += m.FlagS.GetFlag_Infinity(flag) ? 1 : 0;
+            for (int i = 0; i < row.CreateInfo.Length && i < (rowNo == 0 ? lv.trainslot : 0) + bought; i++)
             {
                 if (row.CreateInfo[i].ID == 0 || (row.CreateInfo[i].ID == id && row.CreateInfo[i].Quant + num <= lv.trainmax))
                 {

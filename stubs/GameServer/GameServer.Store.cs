@@ -67,7 +67,7 @@ public partial class GameServer
     /// products 21..23) sets its flag 66..68, the next one GlobalFunction.GetCanBuildSData offers;
     /// a shield (kind 8, product 11, UI_OnlineStore.RefreshColdDownTime's first cooldown) adds its
     /// item's Parm4 hours of shield and starts the product's cooldown (hours); a training slot (kind 3,
-    /// products 24 and 25, UI_Troop's locked slots) sets its flag 69 or 70; the Hall of Glory's
+    /// products 24 to 30, UI_Troop's locked slots, 26 the second page) sets its flag 69 to 75; the Hall of Glory's
     /// reset (kind 18, product 14) clears the day's challenges (temporary flag 20001) and its paid
     /// refresh (product 45) draws new challengers, which the lists carry. 2 for any other
     /// product, a shield still cooling down, or a price or amount that isn't the table's, 1 for
@@ -86,7 +86,7 @@ public partial class GameServer
         bool builder = _World.SaleProducts.TryGetValue(req.Item_id, out product) && product.Kind == 3 && req.Item_id >= 21 && req.Item_id <= 23
             && !m.FlagS.GetFlag_Infinity(66 + req.Item_id - 21) && (req.Item_id == 21 || m.FlagS.GetFlag_Infinity(65 + req.Item_id - 21));
         bool shield = req.Item_id == 11 && product.Kind == 8 && m.ShieldInfo.CooldownTime1 < DateTime.Now;
-        bool slot = (req.Item_id == 24 || req.Item_id == 25) && product.Kind == 3 && !m.FlagS.GetFlag_Infinity(45 + req.Item_id);
+        bool slot = req.Item_id >= 24 && req.Item_id <= 30 && product.Kind == 3 && !m.FlagS.GetFlag_Infinity(45 + req.Item_id);
         bool glory = (req.Item_id == 14 || req.Item_id == 45) && product.Kind == 18;
         if (builder || shield || slot || glory)
         {

@@ -93,6 +93,9 @@ public class ArmyTests
             // The fourth training slot costs sale.dat product 24's gems: refused, nothing sent.
             game.Send("tap Btn_OK\ntap TrainingSlot_003");
             game.ShowUntil("Lbl_Title \"購買產兵格\"", "Lbl_Message \"鑽石不足\"");
+            // The second page's unlock is sale.dat product 26.
+            game.Send("tap Btn_OK\ntap ChangeTroopButton");
+            game.ShowUntil("ChangeTroopBuyButtonDiamondLB \"600\"");
             lock (GameServers.World)
             {
                 Assert.Equal(0, p.MainInfo.Gold);
