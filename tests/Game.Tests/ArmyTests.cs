@@ -139,13 +139,14 @@ public class ArmyTests
             game.ShowUntil("UI_Hint", "Btn_DSkill [button]");
             game.Send("tap Btn_DSkill");
             // effect.dat's row of the level points at mail.dat's text of the skill (42).
-            game.ShowUntil("UI_DSkill", "Lbl_DSkillTitle \"燄之龍息 LV1\"", "Lbl_DLvMoney \"1\"", "Lbl_DSkillInfo \"The dragon breathes fire on a tile");
+            // Level 1 costs N2 + 1^3 * N3 / 100 stone.
+            game.ShowUntil("UI_DSkill", "Lbl_DSkillTitle \"燄之龍息 LV1\"", "Lbl_DLvMoney \"1010\"", "Lbl_DSkillInfo \"The dragon breathes fire on a tile");
             game.Send("tap Sprite_DSkill");
-            game.ShowUntil("Lbl_DSkillTitle \"燄之龍息 LV2\"", "Lbl_Open_Stone \"1999\"");
+            game.ShowUntil("Lbl_DSkillTitle \"燄之龍息 LV2\"", "Lbl_Open_Stone \"990\"");
             lock (GameServers.World)
             {
                 Assert.Equal(2, p.MainInfo.DragonSkillLv);
-                Assert.Equal(1999, p.MainInfo.Stone);
+                Assert.Equal(990, p.MainInfo.Stone);
             }
         }
     }
