@@ -155,8 +155,8 @@ public class ArmyTests
     public void SellingAGeneralFromTheCampsGeneralScreenGivesItsPriceInStone()
     {
         World.Player p;
-        // Four general cards (item.dat 16 Arthur, 17 Robin, 18 Merlin, 16 Arthur), the last on duty, which the list doesn't offer.
-        using (PlayerSession game = PlayerSession.Returning(out p, pl => { WithGenerals(16, 17, 18, 16)(pl); pl.MainInfo.GeneralBag.AtkGeneral[0] = 4; }))
+        // Four general cards (item.dat 24 Arthur, 17 Robin, 18 Merlin, 24 Arthur), the last on duty, which the list doesn't offer.
+        using (PlayerSession game = PlayerSession.Returning(out p, pl => { WithGenerals(24, 17, 18, 24)(pl); pl.MainInfo.GeneralBag.AtkGeneral[0] = 4; }))
         {
             OpenGenerals(game, "UI_General", "Label_BagCount \"4/10\"");
             game.Send("tap Btn_MainInfo_Sell");
@@ -211,7 +211,7 @@ public class ArmyTests
         string folder;
         using (PlayerSession game = PlayerSession.Returning(out p, pl =>
         {
-            WithGenerals(16)(pl);
+            WithGenerals(24)(pl);
             // The castle on screen, on road at (6, 1).
             foreach (RDBBuild b in pl.MainInfo.Map.BuildS)
                 if (b.ID == 101)
@@ -296,7 +296,7 @@ public class ArmyTests
     public void StrengtheningAGeneralWithAnotherRaisesHisLevel()
     {
         World.Player p;
-        using (PlayerSession game = PlayerSession.Returning(out p, pl => { WithGenerals(16, 17)(pl); pl.MainInfo.GeneralBag.GeneralS[2].Lv = 5; }))
+        using (PlayerSession game = PlayerSession.Returning(out p, pl => { WithGenerals(24, 17)(pl); pl.MainInfo.GeneralBag.GeneralS[2].Lv = 5; }))
         {
             OpenGenerals(game, "UI_General", "Label_BagCount \"2/10\"");
             game.Send("tap GeneralContent_001/Btn_General");
@@ -325,7 +325,7 @@ public class ArmyTests
         World.Player p;
         using (PlayerSession game = PlayerSession.Returning(out p, pl =>
         {
-            WithGenerals(16)(pl);
+            WithGenerals(24)(pl);
             pl.MainInfo.GeneralBag.Morale = 1;
             pl.MainInfo.GeneralBag.AddMoraleTime = DateTime.Now;
         }))
@@ -353,7 +353,7 @@ public class ArmyTests
     public void AwakeningAGeneralSpendsStonesAndTheReshuffleGivesThePointsBackForGold()
     {
         World.Player p;
-        using (PlayerSession game = PlayerSession.Returning(out p, pl => { WithGenerals(16)(pl); pl.MainInfo.ItemS.Quant[12] = 2; pl.MainInfo.Gold = 150; }))
+        using (PlayerSession game = PlayerSession.Returning(out p, pl => { WithGenerals(24)(pl); pl.MainInfo.ItemS.Quant[12] = 2; pl.MainInfo.Gold = 150; }))
         {
             OpenGenerals(game, "UI_General", "Label_BagCount \"1/10\"");
             game.Send("tap GeneralContent_000/Btn_General");

@@ -40,7 +40,7 @@ public class GeneralTests
     public void EvolvingALevelTenGeneralWithTwoOthersMakesTheNextClassGeneral()
     {
         World.Player p;
-        using (PlayerSession game = PlayerSession.Returning(out p, WithGenerals(new ushort[] { 16, 16, 16 }, new byte[] { 10, 10, 10 })))
+        using (PlayerSession game = PlayerSession.Returning(out p, WithGenerals(new ushort[] { 24, 24, 24 }, new byte[] { 10, 10, 10 })))
         {
             OpenGenerals(game, "UI_General", "Label_BagCount \"3/10\"");
             game.Send("tap GeneralContent_000/Btn_General");
@@ -74,7 +74,7 @@ public class GeneralTests
         World.Player p;
         using (PlayerSession game = PlayerSession.Returning(out p, pl =>
         {
-            WithGenerals(new ushort[] { 16, 16, 17 }, new byte[] { 9, 1, 10 })(pl);
+            WithGenerals(new ushort[] { 24, 24, 17 }, new byte[] { 9, 1, 10 })(pl);
             pl.MainInfo.GeneralBag.GeneralS[1].Exp = 4990;
             pl.MainInfo.GeneralBag.GeneralS[3].SkillS[0] = 3;
         }))

@@ -122,11 +122,11 @@ public class StoreTests
         {
             game.ShowUntil("Lbl_DailyGift \"領取\"");
             game.Send("tap Btn_DailyGift");
-            // gift.dat day 1: food and ore 10% of the castle's caps, the general Arthur (item 16).
+            // gift.dat day 1: food and ore 10% of the castle's caps, the general Arthur (item 24).
             string screen = game.ShowUntil("Label_GachaGeneralName \"Arthur\"", "Lbl_Open_Food \"2500\"", "Lbl_Open_Stone \"2500\"");
             lock (GameServers.World)
             {
-                Assert.Equal(16, player.MainInfo.GeneralBag.GeneralS[1].ID);
+                Assert.Equal(24, player.MainInfo.GeneralBag.GeneralS[1].ID);
                 Assert.Equal(1, player.GiftDays);
             }
             // Parameter 251 allows one gift a day: the button is gone and a second tap reaches nothing.
@@ -331,14 +331,14 @@ public class StoreTests
             game.Send("tap Btn_Mail");
             game.ShowUntil("UI_MailBox");
             game.Send("tap Tab3_Gift");
-            // gift.dat day 1: 10% of the castle's food and ore caps and the general Arthur (item 16).
+            // gift.dat day 1: 10% of the castle's food and ore caps and the general Arthur (item 24).
             game.ShowUntil("GiftDayNumber \"1\"", "GetLabel \"領取\"");
             game.Send("tap Mail0/GiftContent/Get");
             string screen = game.ShowUntil("FoodNumber \"2500\"", "StoneNumber \"2500\"");
             Assert.DoesNotContain("GetLabel \"領取\"", screen);
             lock (GameServers.World)
             {
-                Assert.Equal(16, player.MainInfo.GeneralBag.GeneralS[1].ID);
+                Assert.Equal(24, player.MainInfo.GeneralBag.GeneralS[1].ID);
                 Assert.Equal(2500, player.MainInfo.Food);
                 Assert.Equal(2500, player.MainInfo.Stone);
                 Assert.Equal(1, player.MainInfo.OnlineReward.Mark);
@@ -414,7 +414,7 @@ public class StoreTests
     public void TheGachasFreeDrawGivesOneFromItsPoolAndTenDrawsWithoutGemsGetTheGamesMessage()
     {
         World.Player player;
-        using (PlayerSession game = Returning(out player, 0))
+        using (PlayerSession game = PlayerSession.Returning(out player, p => { p.MainInfo.Gold = 0; p.MainInfo.FlagS.SetFlag_Infinity(153, true); p.MainInfo.ItemS.Quant[16] = 1; }))
         {
             game.Send("tap Sprite_Open_Money");
             game.ShowUntil("UI_OnlineStore");
@@ -429,6 +429,13 @@ public class StoreTests
                 Assert.Equal(1, generals + player.MainInfo.ItemS.Quant[14]);
                 Assert.True(player.MainInfo.FreeDrawTime > System.DateTime.Now.AddHours(23));
             }
+            // The summon feather (item 16) pays the next draw, its icon on the button; then parameter 246's gems do.
+            game.Send("tap Btn_TweenControl");
+            game.ShowUntil("Sprite_A ICON_017");
+            game.Send("tap ONE");
+            game.ShowUntil("Sprite_A ICON_016");
+            lock (GameServers.World)
+                Assert.Equal(0, player.MainInfo.ItemS.Quant[16]);
             // Ten draws cost parameter 246's N2 gems: with none, UI_OnlineStore refuses before asking the server.
             game.Send("tap Btn_TweenControl");
             game.Send("tap TEN");
