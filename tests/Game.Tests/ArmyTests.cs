@@ -93,6 +93,9 @@ public class ArmyTests
             // The fourth training slot costs sale.dat product 24's gems: refused, nothing sent.
             game.Send("tap Btn_OK\ntap TrainingSlot_003");
             game.ShowUntil("Lbl_Title \"購買產兵格\"", "Lbl_Message \"鑽石不足\"");
+            // The second page's unlock is sale.dat product 26.
+            game.Send("tap Btn_OK\ntap ChangeTroopButton");
+            game.ShowUntil("ChangeTroopBuyButtonDiamondLB \"600\"");
             lock (GameServers.World)
             {
                 Assert.Equal(0, p.MainInfo.Gold);
@@ -136,13 +139,14 @@ public class ArmyTests
             game.ShowUntil("UI_Hint", "Btn_DSkill [button]");
             game.Send("tap Btn_DSkill");
             // effect.dat's row of the level points at mail.dat's text of the skill (42).
-            game.ShowUntil("UI_DSkill", "Lbl_DSkillTitle \"燄之龍息 LV1\"", "Lbl_DLvMoney \"1\"", "Lbl_DSkillInfo \"The dragon breathes fire on a tile");
+            // Level 1 costs N2 + 1^3 * N3 / 100 stone.
+            game.ShowUntil("UI_DSkill", "Lbl_DSkillTitle \"燄之龍息 LV1\"", "Lbl_DLvMoney \"1010\"", "Lbl_DSkillInfo \"The dragon breathes fire on a tile");
             game.Send("tap Sprite_DSkill");
-            game.ShowUntil("Lbl_DSkillTitle \"燄之龍息 LV2\"", "Lbl_Open_Stone \"1999\"");
+            game.ShowUntil("Lbl_DSkillTitle \"燄之龍息 LV2\"", "Lbl_Open_Stone \"990\"");
             lock (GameServers.World)
             {
                 Assert.Equal(2, p.MainInfo.DragonSkillLv);
-                Assert.Equal(1999, p.MainInfo.Stone);
+                Assert.Equal(990, p.MainInfo.Stone);
             }
         }
     }
@@ -151,8 +155,8 @@ public class ArmyTests
     public void SellingAGeneralFromTheCampsGeneralScreenGivesItsPriceInStone()
     {
         World.Player p;
-        // Four general cards (item.dat 16 Arthur, 17 Robin, 18 Merlin, 16 Arthur), the last on duty, which the list doesn't offer.
-        using (PlayerSession game = PlayerSession.Returning(out p, pl => { WithGenerals(16, 17, 18, 16)(pl); pl.MainInfo.GeneralBag.AtkGeneral[0] = 4; }))
+        // Four general cards (item.dat 24 Arthur, 17 Robin, 18 Merlin, 24 Arthur), the last on duty, which the list doesn't offer.
+        using (PlayerSession game = PlayerSession.Returning(out p, pl => { WithGenerals(24, 17, 18, 24)(pl); pl.MainInfo.GeneralBag.AtkGeneral[0] = 4; }))
         {
             OpenGenerals(game, "UI_General", "Label_BagCount \"4/10\"");
             game.Send("tap Btn_MainInfo_Sell");
@@ -207,7 +211,7 @@ public class ArmyTests
         string folder;
         using (PlayerSession game = PlayerSession.Returning(out p, pl =>
         {
-            WithGenerals(16)(pl);
+            WithGenerals(24)(pl);
             // The castle on screen, on road at (6, 1).
             foreach (RDBBuild b in pl.MainInfo.Map.BuildS)
                 if (b.ID == 101)
@@ -292,7 +296,7 @@ public class ArmyTests
     public void StrengtheningAGeneralWithAnotherRaisesHisLevel()
     {
         World.Player p;
-        using (PlayerSession game = PlayerSession.Returning(out p, pl => { WithGenerals(16, 17)(pl); pl.MainInfo.GeneralBag.GeneralS[2].Lv = 5; }))
+        using (PlayerSession game = PlayerSession.Returning(out p, pl => { WithGenerals(24, 17)(pl); pl.MainInfo.GeneralBag.GeneralS[2].Lv = 5; }))
         {
             OpenGenerals(game, "UI_General", "Label_BagCount \"2/10\"");
             game.Send("tap GeneralContent_001/Btn_General");
@@ -321,7 +325,7 @@ public class ArmyTests
         World.Player p;
         using (PlayerSession game = PlayerSession.Returning(out p, pl =>
         {
-            WithGenerals(16)(pl);
+            WithGenerals(24)(pl);
             pl.MainInfo.GeneralBag.Morale = 1;
             pl.MainInfo.GeneralBag.AddMoraleTime = DateTime.Now;
         }))
@@ -349,7 +353,7 @@ public class ArmyTests
     public void AwakeningAGeneralSpendsStonesAndTheReshuffleGivesThePointsBackForGold()
     {
         World.Player p;
-        using (PlayerSession game = PlayerSession.Returning(out p, pl => { WithGenerals(16)(pl); pl.MainInfo.ItemS.Quant[12] = 2; pl.MainInfo.Gold = 150; }))
+        using (PlayerSession game = PlayerSession.Returning(out p, pl => { WithGenerals(24)(pl); pl.MainInfo.ItemS.Quant[12] = 2; pl.MainInfo.Gold = 150; }))
         {
             OpenGenerals(game, "UI_General", "Label_BagCount \"1/10\"");
             game.Send("tap GeneralContent_000/Btn_General");
