@@ -57,7 +57,8 @@ public class ArmyTests
         using (PlayerSession game = PlayerSession.Returning(out p, PastTutorial))
         {
             game.Send("tap ListItem_002");
-            game.ShowUntil("UI_Troop", "Lbl_TroopCamp \"30/42\"", "Lbl_Number \"20\"");
+            // The change-troop panel's texts stay hidden with it.
+            Assert.DoesNotContain("ChangeTroopTitle", game.ShowUntil("UI_Troop", "Lbl_TroopCamp \"30/42\"", "Lbl_Number \"20\""));
             game.Send("tap UnitButton");
             game.ShowUntil("TrainingSlotNumber \"1/15\"", "FoodNumber \"1980\"");
             lock (GameServers.World)

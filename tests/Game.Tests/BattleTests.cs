@@ -93,7 +93,8 @@ public class BattleTests
             lock (GameServers.World)
                 left = p.MainInfo.Food + p.MainInfo.Stone;
             game.Send("tap Btn_PVP");
-            game.ShowUntil("UI_BattleSelect", "Lbl_DefName \"" + rival.Info.GameName + "\"");
+            // The "no next rival" panel stays hidden, its text with it.
+            Assert.DoesNotContain("Lbl_NoFind_Next_Text", game.ShowUntil("UI_BattleSelect", "Lbl_DefName \"" + rival.Info.GameName + "\""));
             game.Send("tap Btn_BattleStart");
             game.ShowUntil("UI_BattleTime", "Lbl_EndBattle_Text");
             game.Send("wait 12\ntap IBTN_Magic");

@@ -17,7 +17,10 @@ public class EventTests
             game.Send("tap ListItem_004");
             game.ShowUntil("Btn_HeroCoin [button]");
             game.Send("tap Btn_HeroCoin");
-            game.ShowUntil("UI_HeroCoin", "UI_Select [button]");
+            string open = game.ShowUntil("UI_HeroCoin", "UI_Select [button]");
+            // The intensify page's buttons wait for it: its coins are laid out when it opens.
+            Assert.DoesNotContain("Btn_Intensify", open);
+            Assert.DoesNotContain("Btn_AddSource", open);
             // A short turn of the coin wheel stops on the hero in its window: with thirty copper
             // coins the screen asks for the summon, then sets the hero to guard the city.
             game.Send("drag UI_Select 10 10");
@@ -84,7 +87,8 @@ public class EventTests
             game.Send("tap Btn_PVP");
             game.ShowUntil("UI_BattleSelect", "Lbl_DefName \"" + rival.Info.GameName + "\"");
             game.Send("tap Btn_BattleStart");
-            game.ShowUntil("UI_HeroCoinBattle", "Lbl_EA_Caption \"Silver Dragon\"", "Sprite_Hero_Photo HERO_02");
+            // The cast's page alone: the level-up page's caption stays hidden with it.
+            Assert.DoesNotContain("Lbl_GE_Caption", game.ShowUntil("UI_HeroCoinBattle", "Lbl_EA_Caption \"Silver Dragon\"", "Sprite_Hero_Photo HERO_02"));
             // The dragon's breath (100) on the castle's Lancer: the guard's passive (+20 health) takes the
             // first 20, so its bar shows 180 of 260.
             game.Send("wait 12\ntap IBTN_Magic");
@@ -111,7 +115,8 @@ public class EventTests
         using (PlayerSession game = OpenEventShop(out player, 25))
         {
             // trojanshop.dat's row 1: a Food Crate (200 food, item 20001) for 20 points, the first of its three exchanges.
-            game.ShowUntil("Label_Get \"兌換(0/3)\"");
+            // The shop's page alone: the team chooser's shortcut stays hidden with its page.
+            Assert.DoesNotContain("Btn_Shortcut", game.ShowUntil("Label_Get \"兌換(0/3)\""));
             game.Send("tap ListItem_003/Btn_Get");
             game.ShowUntil("Lbl_Message \"兌換成功\"", "Label_coin \"X5\"", "Label_Get \"兌換(1/3)\"");
         }
@@ -153,7 +158,8 @@ public class EventTests
         {
             game.ShowUntil("Btn_Event [button]");
             game.Send("tap Btn_Event");
-            game.ShowUntil("UI_EventMenu", "Label_T_Apple \"3/10\"", "Sprite_T_Info_Icon");
+            // The Trojan tab alone: the Hall of Glory's rank button stays hidden with its tab.
+            Assert.DoesNotContain("Btn_Rank", game.ShowUntil("UI_EventMenu", "Label_T_Apple \"3/10\"", "Sprite_T_Info_Icon"));
             // Seven apples for (10 - 3) * 50 / 10 gold (parameter 89).
             game.Send("tap Btn_T_AddApple");
             game.ShowUntil("Lbl_Message \"是否回滿金蘋果\"", "Btn_Boost_Num \"35\"");
@@ -248,14 +254,16 @@ public class EventTests
             game.ShowUntil("UI_EventMenu", "Tab1_GloriousBattle [button]");
             game.Send("tap Tab1_GloriousBattle");
             // Each challenger's treasure: gloriousbattle.dat's Glory Chest.
-            game.ShowUntil("ChallengerSlot0 [button]", "Lbl_AwardName \"Glory Chest\"");
+            // The Fight tab (hidden in this version) keeps its medal buttons: none can be tapped here.
+            Assert.DoesNotContain("Fight_MedalGet", game.ShowUntil("ChallengerSlot0 [button]", "Lbl_AwardName \"Glory Chest\""));
             game.Send("tap ChallengerSlot0");
             game.Send("tap Btn_OK");
             game.ShowUntil("UI_BattleSelect", "Lbl_DefName \"" + rival.Info.GameName + "\"");
             game.Send("tap Btn_BattleStart");
             game.Send("wait 2");
             game.Send("tap ListItem_001");
-            game.ShowUntil("Lbl_ALive \"1\"");
+            // A battle that isn't the Trojan horse's: its speed-up button stays hidden with its page.
+            Assert.DoesNotContain("Btn_Skip", game.ShowUntil("Lbl_ALive \"1\""));
             game.Send("tap Btn_EndBattle");
             game.ShowUntil("確定放棄戰鬥");
             game.Send("tap Pnl_MB/Btn_OK");
@@ -309,6 +317,11 @@ public class EventTests
             game.Send("tap Btn_Event");
             game.ShowUntil("UI_EventMenu", "Btn_T_Team [button]");
             game.Send("tap Btn_T_Team");
+            game.ShowUntil("Btn_General [button]");
+            // The front row's troop chooser lists the troops, each row with its own name and numbers.
+            game.Send("tap Btn_Front_Troop");
+            game.ShowUntil("UI_EventShop", "Btn_Choose_000 [button]", "Label_Choose_Name \"Champion Swordsman ");
+            game.Send("tap UI_EventShop(Clone)/Btn_Back");
             game.ShowUntil("Btn_General [button]");
             game.Send("tap Btn_General");
             game.ShowUntil("UI_General(Clone)", "Label_BagCount");
