@@ -21,6 +21,10 @@ public class EventTests
             // The intensify page's buttons wait for it: its coins are laid out when it opens.
             Assert.DoesNotContain("Btn_Intensify", open);
             Assert.DoesNotContain("Btn_AddSource", open);
+            // The backpack page lists the coins held, each with its count.
+            game.Send("tap Btn_HeroCoinSwitch");
+            game.ShowUntil("Lbl_20 \"33\"", "Lbl_20 \"2\"");
+            game.Send("tap Btn_HeroCoinSwitch");
             // A short turn of the coin wheel stops on the hero in its window: with thirty copper
             // coins the screen asks for the summon, then sets the hero to guard the city.
             game.Send("drag UI_Select 10 10");
