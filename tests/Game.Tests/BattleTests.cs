@@ -183,7 +183,14 @@ public class BattleTests
     {
         World.Player p;
         int food;
-        using (PlayerSession game = PlayerSession.Returning(out p, pl => { PastTheTutorial(pl, 5, 7); pl.MainInfo.Tech_Tree.SetOpen(26, true); }))
+        using (PlayerSession game = PlayerSession.Returning(out p, pl =>
+        {
+            PastTheTutorial(pl, 5, 7);
+            pl.MainInfo.Tech_Tree.SetOpen(26, true);
+            pl.MainInfo.Tech_Tree.SetOpen(14, true);
+            foreach (RDBBuild b in pl.MainInfo.Map.BuildS)
+                if (b.ID == 103) b.LV = 5;
+        }))
         {
             lock (GameServers.World)
                 food = p.MainInfo.Food;
@@ -204,9 +211,19 @@ public class BattleTests
             game.ShowUntil("UI_BattleCount", "Lbl_Result \"勝利\"");
             game.ShowUntil("UI_Main", "Lbl_Open_Food \"" + (food + 100) + "\"");
             Assert.DoesNotContain("UI_BattleTime", game.ShowUntil("UI_Main"));
+            // Troop 36's node (the ninth class, after the Rider at dragon level 5): bought, its practice 119 starts.
+            game.Send("tap ListItem_004");
+            game.ShowUntil("UI_OtherBtnPanel", "Btn_Technology [button]");
+            game.Send("tap Btn_Technology");
+            game.ShowUntil("UI_Technology", "Sprite_Icon_35 P036", "Sprite_IconB_35 ICON_032");
+            game.Send("tap Technology_35");
+            game.ShowUntil("UI_LvupDetail", "Lbl_Title \"Champion Knight\"");
+            game.Send("tap Btn_OK");
+            game.ShowUntil("Lbl_Info_1 \"One Champion Knight leads this practice against the enemy city.\"");
         }
         lock (GameServers.World)
         {
+            Assert.Equal(1, GameServers.World.Progress(p, 20041));
             Assert.True(p.MainInfo.Mission.Pass(113));
             Assert.Equal(food + GameServers.World.Missions[113].Food, p.MainInfo.Food);
             Assert.Equal(3, GameServers.World.Progress(p, 20035));
