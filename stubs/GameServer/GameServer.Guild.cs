@@ -741,12 +741,14 @@ public partial class GameServer
         p.MainInfo = m;
         g.Info.Base.Member[MemberSlot(g, p)].StoryChallengeLimit++;
         long serial = _World.Replays.Count + 1;
+        RNet_PvpGeneralInfo general = new RNet_PvpGeneralInfo();
+        general.SetGeneralSpace(p.MainInfo.GeneralBag.GeneralS[result.AtkerGeneralID]);
         _World.Replays[serial] = new RDBReplay
         {
             Serial = serial, NodeNum = (ushort)replay.Node.Length, Node = replay.Node, DefMap = fought.Map, Atk = PvpUser(p), Def = fought.Info,
             BattleSeed = fought.BattleSeed, AtkIsWin = result.Win, Time = result.Score_Time, Troop = result.Score_Troop, Build = result.Score_Build,
             Star = result.Star, Max_TroopAttack = Math.Min(p.MainInfo.TroopS.Max_TroopAttack, _World.Parm(1).N2), AtkPvpEqiInfoAy = new RNet_PvpEqiInfo[0], DefPvpEqiInfoAy = new RNet_PvpEqiInfo[0], BattleContinueData = new RNet_PvpDefMapState[0],
-            ReplayVersion = 1000000000, AtkGeneralInfo = new RNet_PvpGeneralInfo { SkillS = new ushort[4] }, DefGeneralInfo = result.DefGeneral,
+            ReplayVersion = 1000000000, AtkGeneralInfo = general, DefGeneralInfo = result.DefGeneral,
         };
         g.StoryRecords.Add(new RNet_GuildStoryReplaySerial
         {

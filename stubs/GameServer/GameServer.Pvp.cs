@@ -485,6 +485,9 @@ public partial class GameServer
             record.Serialize(push);
             def.Push(1, 21, push);
         }
+        // The general the attacker sent (RNet_FightResult.AtkerGeneralID, his bag slot; 0 for none), as the replay sends him.
+        RNet_PvpGeneralInfo general = new RNet_PvpGeneralInfo();
+        general.SetGeneralSpace(atk.MainInfo.GeneralBag.GeneralS[result.AtkerGeneralID]);
         _World.Replays[serial] = new RDBReplay
         {
             Serial = serial,
@@ -514,7 +517,7 @@ public partial class GameServer
             AtkIcon = atk.MainInfo.Local_Npc_ICON_ID,
             DefIcon = def.MainInfo.Local_Npc_ICON_ID,
             ReplayVersion = 1000000000,
-            AtkGeneralInfo = new RNet_PvpGeneralInfo { SkillS = new ushort[4] },
+            AtkGeneralInfo = general,
             DefGeneralInfo = result.DefGeneral,
             DefGuildDefSkillNum = raid.DefGuildDefSkillNum,
             DefGuildDefSkill = raid.DefGuildDefSkill,

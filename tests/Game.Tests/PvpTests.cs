@@ -232,18 +232,28 @@ public class PvpTests
         return game;
     }
 
-    /// <summary>A raid given up after one troop (kept for both sides, as a won one), then the defender's mail: its replay.</summary>
+    /// <summary>A raid given up after one troop and the raider's general Arthur (kept for both sides, as a won one), then the defender's mail: its replay.</summary>
     [Fact]
     public void TheRaidedPlayerReplaysTheRaidFromTheMail()
     {
         World.Player player, rival = null;
-        using (PlayerSession game = PlayerSession.Returning(out player, p => rival = Raid(p, 2345, 5000, 4000)))
+        using (PlayerSession game = PlayerSession.Returning(out player, p =>
+        {
+            rival = Raid(p, 2345, 5000, 4000);
+            p.MainInfo.GeneralBag.GeneralS[1].ID = 16;
+            p.MainInfo.GeneralBag.GeneralS[1].Lv = 3;
+            p.MainInfo.GeneralBag.GeneralS[1].SkillS[0] = 2;
+            p.MainInfo.GeneralBag.AtkGeneral[0] = 1;
+            p.MainInfo.GeneralBag.Morale = 3;
+        }))
         {
             OpenRaid(game, "Lbl_DefName \"" + rival.Info.GameName + "\"");
             game.Send("tap Btn_BattleStart");
             game.Send("wait 2");
             game.Send("tap ListItem_001");
             game.ShowUntil("Lbl_ALive \"1\"");
+            game.Send("tap IBTN_Legend\nwait 1\ntap ListItem_000");
+            game.ShowUntil("Lbl_ALive \"2\"", "Label_Legend \"1/3\"");
             game.Send("tap Btn_EndBattle");
             game.ShowUntil("確定放棄戰鬥");
             game.Send("tap Btn_OK");
@@ -256,10 +266,11 @@ public class PvpTests
             game.Send("tap Tab1_RevengeRecord");
             game.ShowUntil("BattleEnemyName \"" + player.Info.GameName + "\"");
             game.Send("tap BattleReplay");
-            // The battle plays again from its record: the troop goes out again (its node is no dragon skill, which
-            // would spend magic bottles), up to the attacker's giving up, and its count shows.
+            // The battle plays again from its record: the troop and the general go out again (the troop's node is no dragon
+            // skill, which would spend magic bottles; the general is the one the result named), up to the attacker's giving up,
+            // and their count shows.
             // The viewer's own side (the raid's defender) is labelled "Attacker" (in his colour and place), the raider's "Defender".
-            string replay = game.ShowUntil("UI_BattleTime", "Lbl_ALive \"1\"", "Lbl_Def_1");
+            string replay = game.ShowUntil("UI_BattleTime", "Lbl_ALive \"2\"", "Lbl_Def_1");
             Assert.Contains("Lbl_Def_1 \"Attacker\"", replay);
             Assert.Contains("Lbl_Atk_1 \"Defender\"", replay);
             game.ShowUntil("UI_ReplayCount", "Lbl_AtkName \"" + player.Info.GameName + "\"", "Lbl_DefName \"" + rival.Info.GameName + "\"");
