@@ -670,6 +670,7 @@ public partial class GameServer
         if (from == 0)
             records[target].IsRevenge = true;
         c.Player.MainInfo = m;
+        _World.Challenges[c.Player.ID] = type;
         reply.WriteByte(0);
         reply.WriteByte(from);
         reply.WriteByte(type);
@@ -684,9 +685,10 @@ public partial class GameServer
     /// troops and buildings lost, defence points, from, 107) -> RcvMsg_003_013: 1 when the player
     /// is on no challenge of that player. The record goes to both sides and a win takes what its
     /// offer shows (UI_BattleInfo's "+" stores and points; the client reads the new totals), as a
-    /// raid's do (Won); the reward its choice offered is none on this path. The reply: RNet_Reward (the totals), the defender's troops
+    /// raid's do (Won), and the reward its choice offered: all of drop.dat's row of the attack's item
+    /// (parameter 35's N1 careful, 36's bold, as UI_Fudai lists it). The reply: RNet_Reward (the totals), the defender's troops
     /// (none), the win count's flag, the troops' state, no training rows, the defender's name, the
-    /// plunder record, the troops held, the dragon style, the magic bottles, no general's reward and the morale.
+    /// plunder record (with that reward, kind 2, which the city takes as the war screen closes), the troops held, the dragon style, the magic bottles, no general's reward and the morale.
     /// </summary>
     void Rcv_003_013(Connection c, ByteArrayBuffer msg)
     {
@@ -701,10 +703,25 @@ public partial class GameServer
         RNet_MainInfo m = me.MainInfo;
         ByteArrayBuffer reply = new ByteArrayBuffer();
         WriteResultHead(reply, me, def);
-        Plunder(m).Serialize(reply);
+        List<RNet_Reward_Treasure> chosen = new List<RNet_Reward_Treasure>();
+        RDropItemData drop;
+        if (_World.Challenges.Remove(me.ID, out byte type) && result.Win && _World.DropItems.TryGetValue((ushort)_World.Parm((byte)(34 + type)).N1, out drop))
+            foreach (RDropItemInfo info in drop.DropItemInfo)
+            {
+                if (info.ContentID == 0)
+                    continue;
+                _World.AddItem(me, info.ContentID, info.Value);
+                byte species = _World.Items[info.ContentID].Species;
+                chosen.Add(new RNet_Reward_Treasure { Kind = species >= 1 && species <= 3 ? (byte)(species + 1) : (byte)1, ID = info.ContentID, Num = info.Value });
+            }
+        RNet_StruggleReward chest = Plunder(me.MainInfo);
+        chest.TreasureS = chosen.ToArray();
+        chest.Kind = (byte)(chosen.Count > 0 ? 2 : 0);
+        chest.Serialize(reply);
         WriteNowTroop(reply, m.TroopS.Quant);
         WriteMorale(reply, m);
-        Send(c, 3, 13, reply, string.Format("result 0, {0} on player {1} '{2}': took food {3} stone {4} points {5}", result.Win ? "won" : "lost", def.ID, def.Info.GameName, food, stone, points));
+        Send(c, 3, 13, reply, string.Format("result 0, {0} on player {1} '{2}': took food {3} stone {4} points {5}, reward {6}", result.Win ? "won" : "lost", def.ID, def.Info.GameName, food, stone, points,
+            string.Join(" ", chosen.ConvertAll(t => t.ID + "x" + t.Num))));
     }
 
     /// <summary>

@@ -151,11 +151,13 @@ public partial class World
 
     /// <summary>
     /// PvP: the raid each attacker is on (by attacker id: the opponent's id and what was offered), the
-    /// battles' replays by serial, and the retrieve tier each player drew.
+    /// battles' replays by serial, the retrieve tier each player drew and the attack of each challenge
+    /// under way (1 careful, 2 bold: the reward its win gives).
     /// </summary>
     public Dictionary<int, KeyValuePair<int, RNet_Pvpinfo>> Raids = new Dictionary<int, KeyValuePair<int, RNet_Pvpinfo>>();
     public Dictionary<long, RDBReplay> Replays = new Dictionary<long, RDBReplay>();
     public Dictionary<int, byte> RetrieveTiers = new Dictionary<int, byte>();
+    public Dictionary<int, byte> Challenges = new Dictionary<int, byte>();
 
     RCreateRoleInit_Base _Base;
     /// <summary>base.dat's OpenTech ids and TroopSet rows (troop id, level, count).</summary>

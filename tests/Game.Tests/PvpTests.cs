@@ -84,6 +84,8 @@ public class PvpTests
                 Assert.Equal(player.ID, rival.MainInfo.Mail.RevengeRecord[0].Atk_ID);
                 // The troop sent fell: it leaves the camp.
                 Assert.Equal(99, player.MainInfo.TroopS.Quant[1]);
+                // Lost: no reward of the careful attack.
+                Assert.Equal(0, player.MainInfo.ItemS.Quant[1]);
             }
             Assert.DoesNotContain("Exception", game.Log);
         }
@@ -197,6 +199,9 @@ public class PvpTests
             for (int i = 0; i < 15; i++)
                 game.Send("wait 1\ntap ListItem_001");
             game.ShowUntil("UI_BattleCount", "Lbl_Result \"勝利\"", "Lbl_Point \"2050\"");
+            // And the careful attack's reward (drop.dat row 1: a Crystal and 500 gold ore).
+            lock (GameServers.World)
+                Assert.Equal(1, player.MainInfo.ItemS.Quant[1]);
             Assert.DoesNotContain("Exception", game.Log);
         }
     }
