@@ -462,6 +462,11 @@ public partial class World
             AddProgress(p, 10047, 1);
             p.MainInfo.FlagS.SetFlag_Infinity(532, false);
         }
+        // The guild's member list shows his last login (Shell_Member: offline after 60 minutes).
+        Guild guild;
+        int slot = Guilds.TryGetValue(p.MainInfo.GuildID, out guild) ? Array.FindIndex(guild.Info.Base.Member, m => m.ID == p.ID) : -1;
+        if (slot >= 0)
+            guild.Info.ExtendMember[slot].LoginTime = DateTime.Now;
         return p;
     }
 
