@@ -41,7 +41,9 @@ public class MailTests
             game.ShowUntil("BattleEnemyName \"Player9\"");
             game.Send("tap Tab2_Message");
             // The world's mails come first, then the messages.
-            game.ShowUntil("Mail000", "MessageLabel \"Rubies for you\"", "MessageLabel \"Player9 raided your city\"", "Sprite_MsgItem1 ICON_008", "Lbl_MsgItem1 \"300\"", "Sprite_MsgItem2 ICON_009", "Sprite_MsgItem3 ICON_016");
+            string messages = game.ShowUntil("Mail000", "MessageLabel \"Rubies for you\"", "MessageLabel \"Player9 raided your city\"", "Sprite_MsgItem1 ICON_008", "Lbl_MsgItem1 \"300\"", "Sprite_MsgItem2 ICON_009", "Sprite_MsgItem3 ICON_016");
+            // The alliance tab's page stays hidden behind the messages.
+            Assert.DoesNotContain("AllianceReserchNotChooseBG", messages);
             // The server mail's claim button reads the view's caption (the message's reads 確認).
             game.ShowUntil("MessageBtnLabel \"領取\"", "MessageBtnLabel \"確認\"");
             game.Send("tap Mail000/MessageContent/MessageBtn");
