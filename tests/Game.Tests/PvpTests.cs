@@ -423,7 +423,10 @@ public class PvpTests
             }
             // The tab's event button lists the rank rewards, each cell its own range and prize.
             game.Send("tap BtnRankEvent");
-            Assert.Contains("UnitCellReward_ItemRank_Lbl \"排行榜第 2~5名獎勵\"", game.ShowUntil("UnitCell_002", "UnitCellRewardIcon P074"));
+            string rewards = game.ShowUntil("UnitCell_002", "UnitCellRewardIcon P074");
+            Assert.Contains("UnitCellReward_ItemRank_Lbl \"排行榜第 2~5名獎勵\"", rewards);
+            // The rank level cells' template stays hidden under the list.
+            Assert.DoesNotContain("Lbl_RankLevel \"\"", rewards);
             Assert.DoesNotContain("Exception", game.Log);
         }
     }
