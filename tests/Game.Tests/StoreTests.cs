@@ -417,7 +417,8 @@ public class StoreTests
         using (PlayerSession game = Returning(out player, 0))
         {
             game.Send("tap Sprite_Open_Money");
-            game.ShowUntil("UI_OnlineStore");
+            // The gacha's page shows on its own tab only.
+            Assert.DoesNotContain("Lbl_ONE", game.ShowUntil("UI_OnlineStore", "Btn_Tab5 [button]"));
             game.Send("tap Btn_Tab5");
             game.ShowUntil("Lbl_ONE \"免費\"");
             // drop.dat row 1701: Robin or Merlin (general cards) or a Magic Bottle; the next free draw a day later.
