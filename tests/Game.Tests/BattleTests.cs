@@ -89,7 +89,8 @@ public class BattleTests
             // The breath hurts the enemy soldiers on the tile it is aimed at and the four around it: left,
             // a raid on a rival whose castle (on its road, at (6, 1)) keeps a Recruit Rider at its origin,
             // the breath aimed at the castle's (7, 1); the rider's health bar shows a third gone.
-            LeaveBattle(game);
+            // The map's drop info panel stays closed with its labels.
+            Assert.DoesNotContain("Lbl_SBI_Name", LeaveBattle(game));
             lock (GameServers.World)
                 left = p.MainInfo.Food + p.MainInfo.Stone;
             game.Send("tap Btn_PVP");
