@@ -101,7 +101,8 @@ public class CityTests
             game.Send("tap ListItem_004");
             game.ShowUntil("Btn_Achievement [button]");
             game.Send("tap Btn_Achievement");
-            game.ShowUntil("UI_Achievement", "Btn_Get [button]", "Lbl_Description \"Reach player level 5.\"");
+            // The claim button holds its caption.
+            Assert.Matches("Btn_Get \\[button\\]\n +Lbl_Get_Text \"取得\"", game.ShowUntil("UI_Achievement", "Btn_Get [button]", "Lbl_Description \"Reach player level 5.\""));
             game.Send("tap Btn_Get");
             game.ShowUntil("Lbl_Description \"Reach player level 10.\"");
             game.Send("tap Btn_Get");
@@ -167,7 +168,8 @@ public class CityTests
             // Build a farm at (12, 5): 100 food and 300 stone (datainfo.dat), under construction at level 0;
             // placing it gives build mode's coin, a gold (counted on flag 10027).
             game.Send("tap ListItem_000");
-            game.ShowUntil("UI_EndBuilding", "Btn_Build [button]", "Sprite_ListItem_2 P105");
+            // Build mode's help page stays closed with its buttons.
+            Assert.DoesNotContain("Btn_Pnl_Next", game.ShowUntil("UI_EndBuilding", "Btn_Build [button]", "Sprite_ListItem_2 P105"));
             game.Send("drag ListItem_002 12 5");
             game.ShowUntil("Lbl_Open_Money \"" + (before + 1) + "\"");
             game.Send("tap Btn_Build");
