@@ -276,7 +276,8 @@ public class ArmyTests
             // The first tap ends the count's playback, the second offers the troops back.
             game.Send("wait 3\ntap SSprite_BG\nwait 3\ntap SSprite_BG");
             // Twelve lv 1 swordsmen: SecondToMoney(12 x 30 s), 7 at the float 1/60 a second, plus sale.dat's food share.
-            game.ShowUntil("UI_RecoverTroop", "Lbl_Troops \"X12\"", "Lbl_Money \"8\"");
+            // The row template stays in the list, hidden: no empty row shows.
+            Assert.DoesNotContain(" Cell [button]", game.ShowUntil("UI_RecoverTroop", "Lbl_Troops \"X12\"", "Lbl_Money \"8\""));
             game.Send("tap Btn_Get");
             game.ShowUntil("UI_MissionDetail", "Lbl_TroopCamp \"16/42\"");
             lock (GameServers.World)

@@ -102,6 +102,10 @@ public class MailTests
         {
             OpenMessages(game);
             game.ShowUntil("MessageLabel \"Bottles for you\"");
+            // The mail's item opens its preview (UI_Fudai): the bottles' row and no empty one.
+            game.Send("tap Sprite_MsgItem1");
+            Assert.DoesNotContain(" Cell [button]", game.ShowUntil("UI_Fudai", "Lbl_ItemDesr \"[f4e056]x 2[-]\""));
+            game.Send("tap UI_Fudai(Clone)/Btn_Back");
             game.Send("tap MessageBtn");
             game.ShowUntil("Lbl_Treasure \"Magic Bottle x2\"");
             lock (GameServers.World)

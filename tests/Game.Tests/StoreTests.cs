@@ -58,7 +58,8 @@ public class StoreTests
         using (PlayerSession game = Returning(out player, 200))
         {
             game.Send("tap Sprite_Open_Money");
-            game.ShowUntil("UI_OnlineStore", "ItemName \"10% Food\"", "FoodNumber \"2000\"", "RubyNumber \"200\"");
+            // The row template stands in the list, whose children the store hides: no empty row shows.
+            Assert.DoesNotContain(" Cell [button]", game.ShowUntil("UI_OnlineStore", "ItemName \"10% Food\"", "FoodNumber \"2000\"", "RubyNumber \"200\""));
             // Product 5's cell (UI_OnlineStore.SortedItem_Customize names it Product_003): 1 gem at castle level 1.
             game.Send("tap Product_003/Purchase");
             string screen = game.ShowUntil("Lbl_Message \"購買成功\"", "FoodNumber \"2500\"");
@@ -262,7 +263,8 @@ public class StoreTests
             game.Send("tap Equip701/Btn_Equip");
             game.Send("tap Btn_Merge");
             // merge.dat row 3's cost: 500 ore (item 20002).
-            game.ShowUntil("Lbl_RI_Name \"[0033CC]Steel Blade\"", "Lbl_MI6_Number \"2/1\"", "Lbl_DoBtnDesr \"500\"");
+            // The fragment list's row template stays in the hidden list.
+            Assert.DoesNotContain(" Cell [button]", game.ShowUntil("Lbl_RI_Name \"[0033CC]Steel Blade\"", "Lbl_MI6_Number \"2/1\"", "Lbl_DoBtnDesr \"500\""));
             game.Send("tap Btn_DO");
             game.ShowUntil("消耗 [FF0000]500 金礦[-] 和一些物品來合成 [FF0000]Steel Blade");
             game.Send("tap Btn_OK");
@@ -447,7 +449,8 @@ public class StoreTests
             game.Send("tap ListItem_002");
             game.ShowUntil("UnitCell_000");
             game.Send("tap UnitCell_000/UnitButton_Equip1");
-            game.ShowUntil("Lbl_ItemName \"Bronze Blade\"", "Lbl_CellBtnName \"裝上\"");
+            // The item and no-item row templates stay in the list, hidden: only the blade's and the no-item rows show.
+            Assert.DoesNotContain("Cell_NoItem", game.ShowUntil("Lbl_ItemName \"Bronze Blade\"", "Lbl_CellBtnName \"裝上\""));
             game.Send("tap 0 : Equipment_701/Btn_Cell");
             game.ShowUntil("Lbl_CellBtnName \"卸下\"");
             // UI_Troop sends the changes (020_001) when it closes.
