@@ -44,6 +44,8 @@ public class MailTests
             string messages = game.ShowUntil("Mail000", "MessageLabel \"Rubies for you\"", "MessageLabel \"Player9 raided your city\"", "Sprite_MsgItem1 ICON_008", "Lbl_MsgItem1 \"300\"", "Sprite_MsgItem2 ICON_009", "Sprite_MsgItem3 ICON_016");
             // The alliance tab's page stays hidden behind the messages.
             Assert.DoesNotContain("AllianceReserchNotChooseBG", messages);
+            // No gift button stands outside the rows.
+            Assert.DoesNotContain("Button_GET", messages);
             // The server mail's claim button reads the view's caption (the message's reads 確認).
             game.ShowUntil("MessageBtnLabel \"領取\"", "MessageBtnLabel \"確認\"");
             game.Send("tap Mail000/MessageContent/MessageBtn");
