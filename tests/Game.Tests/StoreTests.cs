@@ -421,6 +421,9 @@ public class StoreTests
             game.Send("tap Sprite_Open_Money");
             // The gacha's page shows on its own tab only.
             Assert.DoesNotContain("Lbl_ONE", game.ShowUntil("UI_OnlineStore", "Btn_Tab5 [button]"));
+            // The gacha general's detail window closes on its own back button; the store stays open.
+            game.Send("tap GeneralDetail_Back_Btn");
+            Assert.DoesNotContain("Lbl_Skill_Title", game.ShowUntil("UI_OnlineStore", "Btn_Tab5 [button]"));
             game.Send("tap Btn_Tab5");
             game.ShowUntil("Lbl_ONE \"免費\"");
             // drop.dat row 1701: Robin or Merlin (general cards) or a Magic Bottle; the next free draw a day later.
