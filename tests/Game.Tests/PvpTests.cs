@@ -354,7 +354,8 @@ public class PvpTests
                 lock (GameServers.World)
                     food = player.MainInfo.Food;
             }
-            game.ShowUntil("UI_Retrieve", "Btn_C [button]");
+            // Each card's cross holds its caption.
+            Assert.Matches(@"Pnl_Cross\s+Lbl_Card", game.ShowUntil("UI_Retrieve", "Btn_C [button]"));
             game.Send("tap Btn_C");
             string screen = game.ShowUntil("UI_Retrieve", "Lbl_Food \"+");
             lock (GameServers.World)

@@ -198,7 +198,8 @@ public class SocialTests
                 invited = GameServers.World.Progress(p, 10019);
             game.Send("tap Btn_Invite");
             game.ShowUntil("UI_Invite", "Btn_InviteAll [button]");
-            game.ShowUntil("Lbl_Name \"Friend Six\"");
+            // The new player's first invitation stage: its deadline and money show in their page.
+            Assert.Matches(@"Pnl_Money\s+Lbl_DeadLine", game.ShowUntil("Lbl_Name \"Friend Six\""));
             game.Send("tap Btn_InviteAll");
             game.ShowUntil("Lbl_Invite \"[0A2D06]完成\"");
             System.Threading.Thread.Sleep(2000);

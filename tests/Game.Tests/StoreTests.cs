@@ -238,7 +238,8 @@ public class StoreTests
             game.ShowUntil("UI_PlayerInventory");
             // The bag's item 14 is the magic bottles (PlayerData.MagicBottleNum's slot), with their text.
             game.Send("tap Item14/CellButton");
-            game.ShowUntil("Description \"Pays for the dragon's and the guild's skills in battle.\"");
+            // The equipment page's row template stays in its hidden list.
+            Assert.DoesNotContain("CellBtnEquip", game.ShowUntil("Description \"Pays for the dragon's and the guild's skills in battle.\""));
             // The fragments' tab: parameter 233's ten fragments make one Bronze Blade (020_003), twice in the tab.
             game.Send("tap Btn_Tab4");
             foreach (string left in new[] { "12", "2" })
