@@ -41,7 +41,11 @@ public class MailTests
             game.ShowUntil("BattleEnemyName \"Player9\"");
             game.Send("tap Tab2_Message");
             // The world's mails come first, then the messages.
-            game.ShowUntil("Mail000", "MessageLabel \"Rubies for you\"", "MessageLabel \"Player9 raided your city\"", "Sprite_MsgItem1 ICON_008", "Lbl_MsgItem1 \"300\"", "Sprite_MsgItem2 ICON_009", "Sprite_MsgItem3 ICON_016");
+            string messages = game.ShowUntil("Mail000", "MessageLabel \"Rubies for you\"", "MessageLabel \"Player9 raided your city\"", "Sprite_MsgItem1 ICON_008", "Lbl_MsgItem1 \"300\"", "Sprite_MsgItem2 ICON_009", "Sprite_MsgItem3 ICON_016");
+            // The alliance tab's page stays hidden behind the messages.
+            Assert.DoesNotContain("AllianceReserchNotChooseBG", messages);
+            // No gift button stands outside the rows.
+            Assert.DoesNotContain("Button_GET", messages);
             // The server mail's claim button reads the view's caption (the message's reads 確認).
             game.ShowUntil("MessageBtnLabel \"領取\"", "MessageBtnLabel \"確認\"");
             game.Send("tap Mail000/MessageContent/MessageBtn");
@@ -106,6 +110,10 @@ public class MailTests
         {
             OpenMessages(game);
             game.ShowUntil("MessageLabel \"Bottles for you\"");
+            // The mail's item opens its preview (UI_Fudai): the bottles' row and no empty one.
+            game.Send("tap Sprite_MsgItem1");
+            Assert.DoesNotContain(" Cell [button]", game.ShowUntil("UI_Fudai", "Lbl_ItemDesr \"[f4e056]x 2[-]\""));
+            game.Send("tap UI_Fudai(Clone)/Btn_Back");
             game.Send("tap MessageBtn");
             game.ShowUntil("Lbl_Treasure \"Magic Bottle x2\"");
             lock (GameServers.World)

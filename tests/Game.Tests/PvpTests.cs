@@ -373,7 +373,8 @@ public class PvpTests
                 lock (GameServers.World)
                     food = player.MainInfo.Food;
             }
-            game.ShowUntil("UI_Retrieve", "Btn_C [button]");
+            // Each card's cross holds its caption.
+            Assert.Matches(@"Pnl_Cross\s+Lbl_Card", game.ShowUntil("UI_Retrieve", "Btn_C [button]"));
             game.Send("tap Btn_C");
             string screen = game.ShowUntil("UI_Retrieve", "Lbl_Food \"+");
             lock (GameServers.World)
@@ -449,7 +450,10 @@ public class PvpTests
             }
             // The tab's event button lists the rank rewards, each cell its own range and prize.
             game.Send("tap BtnRankEvent");
-            Assert.Contains("UnitCellReward_ItemRank_Lbl \"排行榜第 2~5名獎勵\"", game.ShowUntil("UnitCell_002", "UnitCellRewardIcon P074"));
+            string rewards = game.ShowUntil("UnitCell_002", "UnitCellRewardIcon P074");
+            Assert.Contains("UnitCellReward_ItemRank_Lbl \"排行榜第 2~5名獎勵\"", rewards);
+            // The rank level cells' template stays hidden under the list.
+            Assert.DoesNotContain("Lbl_RankLevel \"\"", rewards);
             Assert.DoesNotContain("Exception", game.Log);
         }
     }

@@ -58,7 +58,8 @@ public class StoreTests
         using (PlayerSession game = Returning(out player, 200))
         {
             game.Send("tap Sprite_Open_Money");
-            game.ShowUntil("UI_OnlineStore", "ItemName \"10% Food\"", "FoodNumber \"2000\"", "RubyNumber \"200\"");
+            // The row template stands in the list, whose children the store hides: no empty row shows.
+            Assert.DoesNotContain(" Cell [button]", game.ShowUntil("UI_OnlineStore", "ItemName \"10% Food\"", "FoodNumber \"2000\"", "RubyNumber \"200\""));
             // Product 5's cell (UI_OnlineStore.SortedItem_Customize names it Product_003): 1 gem at castle level 1.
             game.Send("tap Product_003/Purchase");
             string screen = game.ShowUntil("Lbl_Message \"購買成功\"", "FoodNumber \"2500\"");
@@ -237,7 +238,8 @@ public class StoreTests
             game.ShowUntil("UI_PlayerInventory");
             // The bag's item 14 is the magic bottles (PlayerData.MagicBottleNum's slot), with their text.
             game.Send("tap Item14/CellButton");
-            game.ShowUntil("Description \"Pays for the dragon's and the guild's skills in battle.\"");
+            // The equipment page's row template stays in its hidden list.
+            Assert.DoesNotContain("CellBtnEquip", game.ShowUntil("Description \"Pays for the dragon's and the guild's skills in battle.\""));
             // The fragments' tab: parameter 233's ten fragments make one Bronze Blade (020_003), twice in the tab.
             game.Send("tap Btn_Tab4");
             foreach (string left in new[] { "12", "2" })
@@ -262,7 +264,8 @@ public class StoreTests
             game.Send("tap Equip701/Btn_Equip");
             game.Send("tap Btn_Merge");
             // merge.dat row 3's cost: 500 ore (item 20002).
-            game.ShowUntil("Lbl_RI_Name \"[0033CC]Steel Blade\"", "Lbl_MI6_Number \"2/1\"", "Lbl_DoBtnDesr \"500\"");
+            // The fragment list's row template stays in the hidden list.
+            Assert.DoesNotContain(" Cell [button]", game.ShowUntil("Lbl_RI_Name \"[0033CC]Steel Blade\"", "Lbl_MI6_Number \"2/1\"", "Lbl_DoBtnDesr \"500\""));
             game.Send("tap Btn_DO");
             game.ShowUntil("消耗 [FF0000]500 金礦[-] 和一些物品來合成 [FF0000]Steel Blade");
             game.Send("tap Btn_OK");
@@ -417,7 +420,11 @@ public class StoreTests
         using (PlayerSession game = PlayerSession.Returning(out player, p => { p.MainInfo.Gold = 0; p.MainInfo.FlagS.SetFlag_Infinity(153, true); p.MainInfo.ItemS.Quant[16] = 1; }))
         {
             game.Send("tap Sprite_Open_Money");
-            game.ShowUntil("UI_OnlineStore");
+            // The gacha's page shows on its own tab only.
+            Assert.DoesNotContain("Lbl_ONE", game.ShowUntil("UI_OnlineStore", "Btn_Tab5 [button]"));
+            // The gacha general's detail window closes on its own back button; the store stays open.
+            game.Send("tap GeneralDetail_Back_Btn");
+            Assert.DoesNotContain("Lbl_Skill_Title", game.ShowUntil("UI_OnlineStore", "Btn_Tab5 [button]"));
             game.Send("tap Btn_Tab5");
             game.ShowUntil("Lbl_ONE \"免費\"");
             // drop.dat row 1701: Robin or Merlin (general cards) or a Magic Bottle; the next free draw a day later.
@@ -453,7 +460,8 @@ public class StoreTests
             game.Send("tap ListItem_002");
             game.ShowUntil("UnitCell_000");
             game.Send("tap UnitCell_000/UnitButton_Equip1");
-            game.ShowUntil("Lbl_ItemName \"Bronze Blade\"", "Lbl_CellBtnName \"裝上\"");
+            // The item and no-item row templates stay in the list, hidden: only the blade's and the no-item rows show.
+            Assert.DoesNotContain("Cell_NoItem", game.ShowUntil("Lbl_ItemName \"Bronze Blade\"", "Lbl_CellBtnName \"裝上\""));
             game.Send("tap 0 : Equipment_701/Btn_Cell");
             game.ShowUntil("Lbl_CellBtnName \"卸下\"");
             // UI_Troop sends the changes (020_001) when it closes.
