@@ -247,7 +247,7 @@ public class PvpTests
         using (PlayerSession game = PlayerSession.Returning(out player, p =>
         {
             rival = Raid(p, 2345, 5000, 4000);
-            p.MainInfo.GeneralBag.GeneralS[1].ID = 16;
+            p.MainInfo.GeneralBag.GeneralS[1].ID = 24;
             p.MainInfo.GeneralBag.GeneralS[1].Lv = 3;
             p.MainInfo.GeneralBag.GeneralS[1].SkillS[0] = 2;
             p.MainInfo.GeneralBag.AtkGeneral[0] = 1;
