@@ -420,11 +420,10 @@ public class StoreTests
         using (PlayerSession game = PlayerSession.Returning(out player, p => { p.MainInfo.Gold = 0; p.MainInfo.FlagS.SetFlag_Infinity(153, true); p.MainInfo.ItemS.Quant[16] = 1; }))
         {
             game.Send("tap Sprite_Open_Money");
-            // The gacha's page shows on its own tab only.
-            Assert.DoesNotContain("Lbl_ONE", game.ShowUntil("UI_OnlineStore", "Btn_Tab5 [button]"));
-            // The gacha general's detail window closes on its own back button; the store stays open.
-            game.Send("tap GeneralDetail_Back_Btn");
-            Assert.DoesNotContain("Lbl_Skill_Title", game.ShowUntil("UI_OnlineStore", "Btn_Tab5 [button]"));
+            // The gacha's page shows on its own tab only; the detail windows wait for a gacha item's tap.
+            string store = game.ShowUntil("UI_OnlineStore", "Btn_Tab5 [button]");
+            Assert.DoesNotContain("Lbl_ONE", store);
+            Assert.DoesNotContain("GeneralDetail_Back_Btn", store);
             game.Send("tap Btn_Tab5");
             game.ShowUntil("Lbl_ONE \"免費\"");
             // drop.dat row 1701: Robin or Merlin (general cards) or a Magic Bottle; the next free draw a day later.
