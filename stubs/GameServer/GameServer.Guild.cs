@@ -1059,20 +1059,32 @@ public partial class GameServer
         }
         else
             SetBit(member.StoryRewardData, kind == 1 ? 13 : 0, id, false);
-        List<RNet_Reward_Treasure> items = new List<RNet_Reward_Treasure>();
-        foreach (RDropItemInfo info in pool)
-        {
-            _World.AddItem(c.Player, info.ContentID, info.Value);
-            byte species = _World.Items[info.ContentID].Species;
-            items.Add(new RNet_Reward_Treasure { ChestKind = kind, Kind = species >= 1 && species <= 3 ? (byte)(species + 1) : (byte)1, ID = info.ContentID, Num = info.Value });
-        }
+        RNet_Reward_Treasure[] items = Give(c.Player, pool, kind);
         RNet_MainInfo m = c.Player.MainInfo;
         ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(0);
         reply.WriteByte(kind);
         reply.WriteByte(id);
-        new RNet_StruggleReward { Food = m.Food, Stone = m.Stone, Money = m.Gold, TreasureNum = (byte)items.Count, TreasureS = items.ToArray() }.Serialize(reply);
+        new RNet_StruggleReward { Food = m.Food, Stone = m.Stone, Money = m.Gold, TreasureNum = (byte)items.Length, TreasureS = items }.Serialize(reply);
         WriteGuild(reply, g);
-        Send(c, 17, 35, reply, string.Format("result 0, treasure kind {0} id {1}: {2} items, {3} draws left", kind, id, items.Count, member.DrawTreasureTimes));
+        Send(c, 17, 35, reply, string.Format("result 0, treasure kind {0} id {1}: {2} items, {3} draws left", kind, id, items.Length, member.DrawTreasureTimes));
+    }
+
+    /// <summary>
+    /// The drop rows' items given (those with an item), as a reward's treasures in that chest kind: food, ore and gems
+    /// (item.dat species 1-3) as their kinds 2-4, the rest kind 1.
+    /// </summary>
+    RNet_Reward_Treasure[] Give(World.Player p, IEnumerable<RDropItemInfo> infos, byte chestKind)
+    {
+        List<RNet_Reward_Treasure> items = new List<RNet_Reward_Treasure>();
+        foreach (RDropItemInfo info in infos)
+        {
+            if (info.ContentID == 0)
+                continue;
+            _World.AddItem(p, info.ContentID, info.Value);
+            byte species = _World.Items[info.ContentID].Species;
+            items.Add(new RNet_Reward_Treasure { ChestKind = chestKind, Kind = species >= 1 && species <= 3 ? (byte)(species + 1) : (byte)1, ID = info.ContentID, Num = info.Value });
+        }
+        return items.ToArray();
     }
 }

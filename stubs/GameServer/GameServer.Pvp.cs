@@ -354,11 +354,11 @@ public partial class GameServer
     RNet_Reward_Treasure[] TakeFort(World.Player p)
     {
         RDBStruggle s = p.MainInfo.Struggle;
-        List<RNet_Reward_Treasure> items = new List<RNet_Reward_Treasure>();
+        RNet_Reward_Treasure[] items = new RNet_Reward_Treasure[0];
         if (s.NowMapStage < 18)
         {
             s.OldMapStage = s.NowMapStage++;
-            return items.ToArray();
+            return items;
         }
         int index = _World.Parm(14).N3;
         if (s.MapLevel < _World.PVPMapItems.GetValueOrDefault((byte)index).mapFirst)
@@ -370,18 +370,11 @@ public partial class GameServer
                 }
         RDropItemData drop;
         if (_World.DropItems.TryGetValue(_World.PVPMapItems.GetValueOrDefault((byte)index).dragonID, out drop))
-            foreach (RDropItemInfo info in drop.DropItemInfo)
-            {
-                if (info.ContentID == 0)
-                    continue;
-                _World.AddItem(p, info.ContentID, info.Value);
-                byte species = _World.Items[info.ContentID].Species;
-                items.Add(new RNet_Reward_Treasure { Kind = species >= 1 && species <= 3 ? (byte)(species + 1) : (byte)1, ID = info.ContentID, Num = info.Value });
-            }
+            items = Give(p, drop.DropItemInfo, 0);
         s.MapLevel++;
         s.NowMapStage = 0;
         s.OldMapStage = 0;
-        return items.ToArray();
+        return items;
     }
 
     /// <summary>
@@ -749,25 +742,18 @@ public partial class GameServer
         RNet_MainInfo m = me.MainInfo;
         ByteArrayBuffer reply = new ByteArrayBuffer();
         WriteResultHead(reply, me, def);
-        List<RNet_Reward_Treasure> chosen = new List<RNet_Reward_Treasure>();
+        RNet_Reward_Treasure[] chosen = new RNet_Reward_Treasure[0];
         RDropItemData drop;
         if (_World.Challenges.Remove(me.ID, out byte type) && result.Win && _World.DropItems.TryGetValue((ushort)_World.Parm((byte)(34 + type)).N1, out drop))
-            foreach (RDropItemInfo info in drop.DropItemInfo)
-            {
-                if (info.ContentID == 0)
-                    continue;
-                _World.AddItem(me, info.ContentID, info.Value);
-                byte species = _World.Items[info.ContentID].Species;
-                chosen.Add(new RNet_Reward_Treasure { Kind = species >= 1 && species <= 3 ? (byte)(species + 1) : (byte)1, ID = info.ContentID, Num = info.Value });
-            }
+            chosen = Give(me, drop.DropItemInfo, 0);
         RNet_StruggleReward chest = Plunder(me.MainInfo);
-        chest.TreasureS = chosen.ToArray();
-        chest.Kind = (byte)(chosen.Count > 0 ? 2 : 0);
+        chest.TreasureS = chosen;
+        chest.Kind = (byte)(chosen.Length > 0 ? 2 : 0);
         chest.Serialize(reply);
         WriteNowTroop(reply, m.TroopS.Quant);
         WriteMorale(reply, m);
         Send(c, 3, 13, reply, string.Format("result 0, {0} on player {1} '{2}': took food {3} stone {4} points {5}, reward {6}", result.Win ? "won" : "lost", def.ID, def.Info.GameName, food, stone, points,
-            string.Join(" ", chosen.ConvertAll(t => t.ID + "x" + t.Num))));
+            string.Join(" ", Array.ConvertAll(chosen, t => t.ID + "x" + t.Num))));
     }
 
     /// <summary>
