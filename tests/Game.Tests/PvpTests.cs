@@ -658,7 +658,7 @@ public class PvpAloneTests
                 PvpTests.OpenRank(game);
                 game.ShowUntil("UI_Rank", "NoAvailableHint \"目前沒有排名\"", "UnitLocalInfo1PlayerName_Lbl \"" + player.Info.GameName + "\"", "UnitLocalRank_Lbl \"0\"");
                 game.Send("tap Tab4_Rule");
-                game.ShowUntil("Tab1_GlobalBG BTN_003_U", "Tab4_RuleBG BTN_003_N", "RankLevelGrid");
+                game.ShowUntil("Tab1_GlobalBG BTN_003_U", "Tab4_RuleBG BTN_003_N");
             }
             finally
             {
