@@ -20,7 +20,6 @@ public static class UIType
 {
     public const int BattleBuff = 101;
     public const int BattleQuick = 102;
-    public const int BattleInfo = 103;
     public const int BattleUI1 = 25;
     public const int GameScene = 104;
     public const int Gacha = 105;

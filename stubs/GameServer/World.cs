@@ -379,19 +379,7 @@ public partial class World
     /// </summary>
     public int CampMax(RNet_MainInfo m)
     {
-        int max = Parm(3).N1;
-        foreach (RDBBuild b in m.Map.BuildS)
-        {
-            DataInfo info;
-            LevelData lv;
-            if (b.ID == 0 || !DataInfoS.TryGetValue(b.ID, out info) || !Levels.TryGetValue((byte)b.LV, out lv))
-                continue;
-            if (info.ArmyType == 14)
-                max += lv.sarmystore;
-            else if (info.ArmyType == 15)
-                max += lv.farmystore;
-        }
-        return max;
+        return Parm(3).N1 + BuildingSum(m, (info, lv) => info.ArmyType == 14 ? lv.sarmystore : info.ArmyType == 15 ? lv.farmystore : 0);
     }
 
     /// <summary>
@@ -400,16 +388,21 @@ public partial class World
     /// </summary>
     public int TroopAttackMax(RNet_MainInfo m)
     {
-        int max = Parm(1).N1;
+        return Parm(1).N1 + BuildingSum(m, (info, lv) => info.ArmyType == 21 ? lv.smallcamp : info.ArmyType == 22 ? lv.midcamp : info.ArmyType == 23 ? lv.bigcamp : 0);
+    }
+
+    /// <summary>What each building of the city gives at its level (its datainfo.dat and lvdetail.dat rows), summed.</summary>
+    int BuildingSum(RNet_MainInfo m, Func<DataInfo, LevelData, int> value)
+    {
+        int sum = 0;
         foreach (RDBBuild b in m.Map.BuildS)
         {
             DataInfo info;
             LevelData lv;
-            if (b.ID == 0 || !DataInfoS.TryGetValue(b.ID, out info) || !Levels.TryGetValue((byte)b.LV, out lv))
-                continue;
-            max += info.ArmyType == 21 ? lv.smallcamp : info.ArmyType == 22 ? lv.midcamp : info.ArmyType == 23 ? lv.bigcamp : 0;
+            if (b.ID != 0 && DataInfoS.TryGetValue(b.ID, out info) && Levels.TryGetValue((byte)b.LV, out lv))
+                sum += value(info, lv);
         }
-        return max;
+        return sum;
     }
 
     /// <summary>A general card's general.dat row: its item.dat row's Parm2 (RDBGeneralSpace.GeneralID).</summary>
@@ -483,6 +476,8 @@ public partial class World
             _Accounts.TryGetValue(req.Account, out p);
         if (p == null)
             p = NewPlayer(req.Kind == (byte)eLoginType.LoginType_RoleID ? string.Empty : req.Account, req.FBName);
+        Guild guild;
+        int slot = Guilds.TryGetValue(p.MainInfo.GuildID, out guild) ? Array.FindIndex(guild.Info.Base.Member, m => m.ID == p.ID) : -1;
         if (p.LoginDay != DateTime.Today)
         {
             p.LoginDay = DateTime.Today;
@@ -493,15 +488,10 @@ public partial class World
             p.MainInfo.FlagS.SetFlag_Infinity(533, false);
             AddProgress(p, 20033, -Progress(p, 20033));
             AddProgress(p, 20001, -Progress(p, 20001));
-            Guild g;
-            if (Guilds.TryGetValue(p.MainInfo.GuildID, out g))
-                foreach (RDBGuildMember member in g.Info.Base.Member)
-                    if (member.ID == p.ID)
-                        member.StoryChallengeLimit = member.ResetTimes = 0;
+            if (slot >= 0)
+                guild.Info.Base.Member[slot].StoryChallengeLimit = guild.Info.Base.Member[slot].ResetTimes = 0;
         }
         // The guild's member list shows his last login (Shell_Member: offline after 60 minutes).
-        Guild guild;
-        int slot = Guilds.TryGetValue(p.MainInfo.GuildID, out guild) ? Array.FindIndex(guild.Info.Base.Member, m => m.ID == p.ID) : -1;
         if (slot >= 0)
             guild.Info.ExtendMember[slot].LoginTime = DateTime.Now;
         return p;
