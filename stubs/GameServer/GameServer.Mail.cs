@@ -90,6 +90,7 @@ public partial class GameServer
     /// <summary>The reply of result 0 and the player's RDBMail.</summary>
     void SendMailbox(Connection c, byte mainno, byte subno)
     {
+        HelperWorks(c.Player);
         ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(0);
         c.Player.MainInfo.Mail.Serialize(reply);
@@ -227,12 +228,45 @@ public partial class GameServer
     const int HelperID = 40;
 
     /// <summary>
+    /// The helper's research points as the hours pass (UI_MailBox: "每小時生產 {0} 研發點數", base.dat
+    /// parameter 167's N3 an hour for its N1 hours from the hire), kept as its food for the levy.
+    /// </summary>
+    void HelperWorks(World.Player p)
+    {
+        RDBAllianceMember helper = Array.Find(p.MainInfo.Mail.AllianceMember, x => x.MemberID == HelperID);
+        if (helper == null)
+            return;
+        RParm parm = _World.Parm(167);
+        int hours = (int)Math.Min(parm.N1, (DateTime.Now - EngineTools.DelphiToCSharpTime(helper.AddTime)).TotalHours);
+        helper.DFood += (hours - p.HelperHours) * parm.N3;
+        p.HelperHours = hours;
+    }
+
+    /// <summary>
+    /// A won raid or challenge brings the winner's partners research points ("研發點數取決於盟友在PVP的勝場狀況"):
+    /// the food and stone taken go to the winner's record in each partner's alliance, for the levy.
+    /// </summary>
+    void AllyWon(World.Player me, int food, int stone)
+    {
+        foreach (RDBAllianceMember x in me.MainInfo.Mail.AllianceMember)
+        {
+            World.Player partner = x.MemberID > 0 ? _World.FindByID(x.MemberID) : null;
+            RDBAllianceMember record = partner == null ? null : Array.Find(partner.MainInfo.Mail.AllianceMember, y => y.MemberID == me.ID);
+            if (record == null)
+                continue;
+            record.DFood += food;
+            record.DStone += stone;
+        }
+    }
+
+    /// <summary>
     /// The alliance (SendMsg_014_001) -> RcvMsg_014_001: warehouse food and stone, member count,
     /// master id and name, int count, then each member (id, food, stone, count, lv, dragon lv, name).
     /// </summary>
     void Rcv_014_001(Connection c, ByteArrayBuffer msg)
     {
         Log(c, "in  (14,1) alliance" + PlayerText(c));
+        HelperWorks(c.Player);
         RDBMail mail = c.Player.MainInfo.Mail;
         RDBAllianceMember[] members = Array.FindAll(mail.AllianceMember, x => x.MemberID > 0);
         ByteArrayBuffer reply = new ByteArrayBuffer();
@@ -344,6 +378,7 @@ public partial class GameServer
     {
         int id = msg.ReadInt();
         Log(c, string.Format("in  (14,15) contribution of member {0}{1}", id, PlayerText(c)));
+        HelperWorks(c.Player);
         RDBMail mail = c.Player.MainInfo.Mail;
         RDBAllianceMember member = Array.Find(mail.AllianceMember, x => x.MemberID == id && id > 0);
         ByteArrayBuffer reply = new ByteArrayBuffer();
@@ -546,6 +581,7 @@ public partial class GameServer
         helper.MemberID = HelperID;
         helper.AddTime = DateTime.Now.CSharpToDelphiTime();
         p.MainInfo.Mail.AddAllianceMember(helper);
+        p.HelperHours = 0;
         reply.WriteByte(0);
         reply.WriteInt(p.MainInfo.Gold);
         helper.Serialize(reply);

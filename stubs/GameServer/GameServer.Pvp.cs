@@ -380,7 +380,8 @@ public partial class GameServer
     /// <summary>
     /// A won raid or challenge takes what UI_BattleInfo shows (parameter 9's N4 percent of the stores
     /// offered) and the points offered (RNet_Pvpinfo.CanGetPointS) from the defender, kept as its
-    /// losses, sets the rank level the attacker's points reach and counts a won battle.
+    /// losses, sets the rank level the attacker's points reach, counts a won battle and brings the
+    /// attacker's research partners the food and stone taken (AllyWon).
     /// </summary>
     void Won(World.Player me, World.Player def, RNet_Pvpinfo raid, out int food, out int stone, out int points)
     {
@@ -403,6 +404,7 @@ public partial class GameServer
         RankLevel(m);
         me.MainInfo = m;
         _World.AddProgress(me, 10001, 1);
+        AllyWon(me, food, stone);
     }
 
     /// <summary>The rank level the player's points reach (flags 81-85, parameters 113-117), as PlayerData.Points sets it.</summary>

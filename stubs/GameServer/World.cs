@@ -49,6 +49,8 @@ public partial class World
         public List<RTrojan_BattleHistoryInfo> TrojanHistory = new List<RTrojan_BattleHistoryInfo>();
         // The Hall of Glory challenger attacked, until the battle's result.
         public int GloryTarget;
+        /// <summary>Mail: the hours of the research helper's work already credited (GameServer.HelperWorks).</summary>
+        public int HelperHours;
     }
 
     /// <summary>

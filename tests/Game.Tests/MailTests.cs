@@ -1,3 +1,4 @@
+using System;
 using LanmeLor.Memory;
 using Xunit;
 
@@ -193,11 +194,20 @@ public class MailTests
                 Assert.Equal(3, p.MainInfo.ResearchID.SelectIndex);
                 Assert.Equal(90, p.MainInfo.Gold);
                 Assert.Contains(p.MainInfo.Mail.AllianceMember, m => m.MemberID == 40);
+                // Two hours of the helper's work: parameter 167's 100 points an hour.
+                Array.Find(p.MainInfo.Mail.AllianceMember, m => m.MemberID == 40).AddTime = DateTime.Now.AddHours(-2).CSharpToDelphiTime();
             }
+            game.Send("tap BackButton");
+            game.Send("tap Btn_Mail");
+            game.ShowUntil("UI_MailBox", "Tab5_Alliance [button]");
+            game.Send("tap Tab5_Alliance");
+            game.ShowUntil("AllianceHelperGoalNum \"200\"");
+            game.Send("tap AllianceLevyBtn");
+            game.ShowUntil("AllianceHelperGoalNum \"0\"");
             game.Send("tap Sprite_ARMP_BtnBG");
             game.ShowUntil("Label_ARMP_Nums \"0\"");
             lock (world)
-                Assert.Equal(50, p.MainInfo.Mail.Alliance.WFood);
+                Assert.Equal(200 + 50, p.MainInfo.Mail.Alliance.WFood);
             game.Send("tap AllianceEditButton");
             game.Send("tap AllianceGetButton");
             game.ShowUntil("Btn_OK [button]");

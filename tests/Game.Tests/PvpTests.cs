@@ -126,7 +126,13 @@ public class PvpTests
     public void ARaidWonOnTheWorldsOtherPlayerTakesTheirStoresAndIsKeptForBothSides()
     {
         World.Player player, rival = null;
-        using (PlayerSession game = PlayerSession.Returning(out player, p => rival = Raid(p, 4321, 5000, 4000)))
+        using (PlayerSession game = PlayerSession.Returning(out player, p =>
+        {
+            rival = Raid(p, 4321, 5000, 4000);
+            // Research partners too: the raider's win brings the rival's record of him its spoils.
+            p.MainInfo.Mail.AddAllianceMember(new RDBAllianceMember { MemberID = rival.ID });
+            rival.MainInfo.Mail.AddAllianceMember(new RDBAllianceMember { MemberID = p.ID });
+        }))
         {
             // The defender's stores offered: parameter 9's 30 percent of them.
             OpenRaid(game, "Lbl_DefName \"" + rival.Info.GameName + "\"", "Lbl_DefFood \"+1500\"", "Lbl_DefStone \"+1200\"", "Lbl_AtkFood \"1985\"");
@@ -153,6 +159,8 @@ public class PvpTests
                 Assert.Equal(player.ID, rival.MainInfo.Mail.RevengeRecord[0].Atk_ID);
                 Assert.True(rival.MainInfo.Mail.RevengeRecord[0].AtkIsWin);
                 Assert.Equal(1500, rival.MainInfo.Mail.RevengeRecord[0].Chg_Food);
+                RDBAllianceMember partner = Array.Find(rival.MainInfo.Mail.AllianceMember, m => m.MemberID == player.ID);
+                Assert.Equal(1500 + 1200, partner.DFood + partner.DStone);
             }
             Assert.DoesNotContain("Exception", game.Log);
         }
