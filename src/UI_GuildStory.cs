@@ -1909,6 +1909,7 @@ public class UI_GuildStory : UIBase
         if (Main.SaveData.GeneralBag.IsOverflow)
         {
             Main.UIManager.ShowGameUI((int)UI_NUM.UI_ALLIANCESTORY, true);
+            Main.UIManager.ShowGameUI(14, true);
             Main.UIManager.UIMessageBox.SetupGeneralBtn();
             return;
         }
@@ -1930,6 +1931,7 @@ public class UI_GuildStory : UIBase
         if (Main.SaveData.GeneralBag.IsOverflow)
         {
             Main.UIManager.ShowGameUI((int)UI_NUM.UI_ALLIANCESTORY, true);
+            Main.UIManager.ShowGameUI(14, true);
             Main.UIManager.UIMessageBox.SetupGeneralBtn();
             return;
         }
