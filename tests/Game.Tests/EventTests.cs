@@ -263,6 +263,8 @@ public class EventTests
             // Each challenger's treasure: gloriousbattle.dat's Glory Chest.
             // The Fight tab (hidden in this version) keeps its medal buttons: none can be tapped here.
             Assert.DoesNotContain("Fight_MedalGet", game.ShowUntil("ChallengerSlot0 [button]", "Lbl_AwardName \"Glory Chest\""));
+            // No challenger chosen yet: the OK button is hidden, caption and all.
+            Assert.DoesNotContain("Lbl_Btn_OK", game.ShowUntil("ChallengerSlot0 [button]"));
             game.Send("tap ChallengerSlot0");
             game.Send("tap Btn_OK");
             game.ShowUntil("UI_BattleSelect", "Lbl_DefName \"" + rival.Info.GameName + "\"");

@@ -42,6 +42,8 @@ public class PvpTests
         OpenRank(game);
         string screen = game.ShowUntil("UI_Rank", "UnitCell_000", "UnitInfo1PlayerName_Lbl \"" + rival.Info.GameName + "\"");
         Assert.Contains("UnitInfo3Score_Lbl \"" + rival.MainInfo.PointS + "\"", screen);
+        // No Facebook sign-in: its tab is hidden, caption and all.
+        Assert.DoesNotContain("Tab2_Facebook", screen);
         game.Send("tap UnitCell_000/VisitButton");
         return game.ShowUntil("UI_BackHome", "Lbl_PlayerName \"" + rival.Info.GameName + "\"");
     }

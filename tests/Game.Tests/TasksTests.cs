@@ -59,6 +59,8 @@ public class TasksTests
             string tasks = game.ShowUntil("UI_Task", "TaskTitle \"Daily tasks\"", "TaskTitle \"Win a battle\"", "TaskTitle \"Train troops\"", "TaskFoodNumber \"50\"", "OK [button]");
             // No task is claimed yet: no row shows "完成" (done), not even the one with OK.
             Assert.DoesNotContain("TaskCompleteLable \"完成\"", tasks);
+            // No limited-time task runs: its tab is hidden, caption and all.
+            Assert.DoesNotContain("Tab3_BattleRecord", tasks);
             game.Send("tap OK");
             tasks = game.ShowUntil("Lbl_Open_Food \"2050\"", "(1/3)", "Lbl_Treasure \"+50\"", "Sprite_Treasure SALE006", "TaskCompleteLable \"完成\"");
             // The claimed task's row alone shows it.
