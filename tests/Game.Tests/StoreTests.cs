@@ -266,6 +266,8 @@ public class StoreTests
             // merge.dat row 3's cost: 500 ore (item 20002).
             // The fragment list's row template stays in the hidden list.
             Assert.DoesNotContain(" Cell [button]", game.ShowUntil("Lbl_RI_Name \"[0033CC]Steel Blade\"", "Lbl_MI6_Number \"2/1\"", "Lbl_DoBtnDesr \"500\""));
+            // The fragment picker waits for the fragment slot's tap, its title and back button with it.
+            Assert.DoesNotContain("Btn_DebrisBack", game.ShowUntil("Lbl_DoBtnDesr \"500\""));
             game.Send("tap Btn_DO");
             game.ShowUntil("消耗 [FF0000]500 金礦[-] 和一些物品來合成 [FF0000]Steel Blade");
             game.Send("tap Btn_OK");
@@ -426,6 +428,9 @@ public class StoreTests
             Assert.DoesNotContain("GeneralDetail_Back_Btn", store);
             game.Send("tap Btn_Tab5");
             game.ShowUntil("Lbl_ONE \"免費\"");
+            // Its prize list (drop.dat row 1701's pool): a general's prize opens the general's detail window.
+            game.Send("tap Contents01");
+            game.ShowUntil("GeneralDetail_Lbl_Window_Title \"Robin");
             // drop.dat row 1701: Robin or Merlin (general cards) or a Magic Bottle; the next free draw a day later.
             game.Send("tap ONE");
             game.ShowUntil("TScale_TreasureObj", "後免費");
