@@ -28,6 +28,12 @@ public partial class GameServer
         return (int)Math.Ceiling(seconds * SaleMoneyRate());
     }
 
+    /// <summary>A price or time as the client takes it while event slot <paramref name="id"/> runs: times its factor, rounded up.</summary>
+    int WithEvent(int value, int id)
+    {
+        return (int)Math.Ceiling(value * EventFactor(id));
+    }
+
     /// <summary>Kind 1 pays stone alone; kind 2 pays the stone missing in gold (MissingStoneGold).</summary>
     bool CanPayStone(RNet_MainInfo m, byte kind, int stone)
     {
@@ -261,8 +267,8 @@ public partial class GameServer
     /// <summary>
     /// Finish a row at once (SendMsg_007_004: gold, row, events 4 and 10) -> RcvMsg_007_004:
     /// RNet_CalcTroopCreateResult, gold, camp full, gold spent. The row's troops that the camp
-    /// holds are trained for the gold of their remaining time (free up to dragon level 4, as
-    /// UI_Troop takes none then); 1 when the gold is short.
+    /// holds are trained for the gold of their remaining time, times event 10's factor while it runs
+    /// (free up to dragon level 4, as UI_Troop takes none then); 1 when the gold is short.
     /// </summary>
     void Rcv_007_004(Connection c, ByteArrayBuffer msg)
     {
@@ -288,7 +294,7 @@ public partial class GameServer
             seconds += n * TroopLevel(slot.ID, m.Tech_Tree.TroopSLv[slot.ID]).traintime;
             room -= n;
         }
-        int cost = DragonLv(m) <= 4 ? 0 : SecondToMoney(seconds);
+        int cost = DragonLv(m) <= 4 ? 0 : WithEvent(SecondToMoney(seconds), 10);
 
         ByteArrayBuffer reply = new ByteArrayBuffer();
         if (m.Gold < cost)
@@ -447,8 +453,8 @@ public partial class GameServer
 
     /// <summary>
     /// Finish the level up at once (SendMsg_007_008: gold, event 10) -> RcvMsg_007_008: a count of
-    /// RNet_TroopLvResult, gold, gold spent, an event flag (0, 0). The gold of the remaining time;
-    /// 1 when nothing levels up, 2 when the gold is short.
+    /// RNet_TroopLvResult, gold, gold spent, an event flag (0, 0). The gold of the remaining time,
+    /// times event 10's factor while it runs (UI_Troop); 1 when nothing levels up, 2 when the gold is short.
     /// </summary>
     void Rcv_007_008(Connection c, ByteArrayBuffer msg)
     {
@@ -457,7 +463,7 @@ public partial class GameServer
         Log(c, string.Format("in  (7,8) finish level up for {0} gold{1}", gold, PlayerText(c)));
         RNet_MainInfo m = c.Player.MainInfo;
         RDBTroopS_LvUp up = m.TroopS.LvUpInfo[0];
-        int cost = SecondToMoney((int)Math.Ceiling((up.Time - DateTime.Now).TotalSeconds));
+        int cost = WithEvent(SecondToMoney((int)Math.Ceiling((up.Time - DateTime.Now).TotalSeconds)), 10);
         ByteArrayBuffer reply = new ByteArrayBuffer();
         byte result = up.ID == 0 ? (byte)1 : m.Gold < cost ? (byte)2 : (byte)0;
         if (result != 0)

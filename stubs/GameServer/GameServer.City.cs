@@ -55,10 +55,12 @@ public partial class GameServer
         return _World.GetDataInfo(b.ID).ArmyType == 13 && _World.Levels.TryGetValue((byte)(b.LV + 1), out LevelData level) ? level.dlvupcrystal : (byte)0;
     }
 
-    /// <summary>What 5.2, 5.4, 5.7 and 5.11 replies carry after the buildings: troop caps, build mode's coin flag 10027, no troop rows.</summary>
+    /// <summary>What 5.2, 5.4, 5.7 and 5.11 replies carry after the buildings: troop caps (counted from the city they leave, and kept), build mode's coin flag 10027, no troop rows.</summary>
     void WriteCampAndFlag(ByteArrayBuffer reply, World.Player p)
     {
         RNet_Troop_Atk_Camp camp = new RNet_Troop_Atk_Camp();
+        p.MainInfo.TroopS.Max_TroopAttack = _World.TroopAttackMax(p.MainInfo);
+        p.MainInfo.TroopS.Max_TroopCamp = _World.CampMax(p.MainInfo);
         camp.Max_TroopAttack = p.MainInfo.TroopS.Max_TroopAttack;
         camp.Max_TroopCamp = p.MainInfo.TroopS.Max_TroopCamp;
         camp.Serialize(reply);
@@ -208,7 +210,8 @@ public partial class GameServer
     /// <summary>
     /// A running upgrade finished with gold (SendMsg_005_004: index, serial) -> RcvMsg_005_004: the
     /// building, RDBBuild_LvUpS, gold left (RNet_BuildSpeed), troop caps, flag, the gold spent. The
-    /// price is the seconds left at sale.dat's rate, as GlobalFunction.SecondToMoney counts it.
+    /// price is the seconds left at sale.dat's rate, as GlobalFunction.SecondToMoney counts it, times
+    /// event 10's factor while it runs (UI_Hint).
     /// </summary>
     void Rcv_005_004(Connection c, ByteArrayBuffer msg)
     {
@@ -223,7 +226,7 @@ public partial class GameServer
             return;
         }
         int seconds = (int)(m.Map.LvUpInfoS[slot].EndTime - DateTime.Now).TotalSeconds;
-        int gold = SecondToMoney(seconds);
+        int gold = WithEvent(SecondToMoney(seconds), 10);
         if (m.Gold < gold)
         {
             Fail(c, 5, 4, string.Format("gold {0} of {1}", m.Gold, gold));
@@ -379,8 +382,9 @@ public partial class GameServer
     /// An upgrade finished at once (SendMsg_005_011: index, serial, three event rows; the client sends
     /// it when no upgrade slot is free) -> RcvMsg_005_011: the raised building, gold left
     /// (RNet_BuildSpeed), troop caps, flag, the stone item count. The price is UI_LvupDetail's: the
-    /// stone's gems (Translate_MetalToMoney) and the time's (SecondToMoney); the dragon lair's crystals
-    /// are taken as 5.1 takes them.
+    /// stone's gems (Translate_MetalToMoney) and the time's (SecondToMoney), with the running events'
+    /// factors (6 the stone, 5 the time, 10 the time's gems); the dragon lair's crystals are taken as
+    /// 5.1 takes them.
     /// </summary>
     void Rcv_005_011(Connection c, ByteArrayBuffer msg)
     {
@@ -396,7 +400,7 @@ public partial class GameServer
             Fail(c, 5, 11, "no such building, at its top level or upgrading");
             return;
         }
-        gold = ResourceGold(m, stone, false) + SecondToMoney(seconds);
+        gold = ResourceGold(m, WithEvent(stone, 6), false) + WithEvent(SecondToMoney(WithEvent(seconds, 5)), 10);
         if (m.Gold < gold || DragonLv(m) < dragonLv || m.ItemS.Quant[1] < Crystal(b))
         {
             Fail(c, 5, 11, string.Format("gold {0} of {1}, dragon lair {2} of {3}, crystals {4} of {5}", m.Gold, gold, DragonLv(m), dragonLv, m.ItemS.Quant[1], Crystal(b)));

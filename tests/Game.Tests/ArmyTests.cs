@@ -6,12 +6,12 @@ using Xunit;
 public class ArmyTests
 {
     /// <summary>Past the tutorial's end (flag 153), so the menu list offers every job.</summary>
-    static void PastTutorial(World.Player p)
+    internal static void PastTutorial(World.Player p)
     {
         p.MainInfo.FlagS.SetFlag_Infinity(153, true);
     }
 
-    static void SetDragonLv(World.Player p, byte lv)
+    internal static void SetDragonLv(World.Player p, byte lv)
     {
         foreach (RDBBuild b in p.MainInfo.Map.BuildS)
             if (b.ID == 103) b.LV = lv;
@@ -57,8 +57,11 @@ public class ArmyTests
         using (PlayerSession game = PlayerSession.Returning(out p, PastTutorial))
         {
             game.Send("tap ListItem_002");
-            // The change-troop panel's texts stay hidden with it.
-            Assert.DoesNotContain("ChangeTroopTitle", game.ShowUntil("UI_Troop", "Lbl_TroopCamp \"30/42\"", "Lbl_Number \"20\""));
+            // The change-troop panel's texts, its back and buy buttons and its price stay hidden with it.
+            string troops = game.ShowUntil("UI_Troop", "Lbl_TroopCamp \"30/42\"", "Lbl_Number \"20\"");
+            Assert.DoesNotContain("ChangeTroopTitle", troops);
+            Assert.DoesNotContain("ChangeTroopBackButton", troops);
+            Assert.DoesNotContain("ChangeTroopBuyButton", troops);
             game.Send("tap UnitButton");
             game.ShowUntil("TrainingSlotNumber \"1/15\"", "FoodNumber \"1980\"");
             lock (GameServers.World)
@@ -127,6 +130,14 @@ public class ArmyTests
                 Assert.Equal(1, p.MainInfo.Tech_Tree.TroopSLv[4]);
                 Assert.Equal(1200, p.MainInfo.Stone);
             }
+            // Opened, the swordsman trains in the same session (base.dat starts it at level 1).
+            game.Send("tap Btn_Back");
+            game.Send("tap ListItem_002");
+            game.ShowUntil("UI_Troop", "UnitInfo1_ADD2 \"[ffd58c]Swordsman[-]");
+            game.Send("tap UnitCell_001/UnitButton");
+            game.ShowUntil("Lbl_TroopCamp \"31/42\"");
+            game.Send("tap BackButton");
+            WorldUntil(() => p.MainInfo.TroopS.Quant[4] == 1);
         }
     }
 
@@ -174,32 +185,6 @@ public class ArmyTests
                 Assert.False(p.MainInfo.GeneralBag.HasGeneral(2));
                 Assert.True(p.MainInfo.GeneralBag.HasGeneral(1));
                 Assert.Equal(2210, p.MainInfo.Stone);
-            }
-        }
-    }
-
-    [Fact]
-    public void LevellingRecruitsAndFinishingAtOnceRaisesTheirLevel()
-    {
-        World.Player p;
-        using (PlayerSession game = PlayerSession.Returning(out p, pl => { PastTutorial(pl); SetDragonLv(pl, 3); }))
-        {
-            game.Send("tap ListItem_002");
-            game.ShowUntil("UI_Troop", "UpgradeButton [button]");
-            game.Send("tap UpgradeButton");
-            game.ShowUntil("RequirementStoneNumber \"800\"");
-            game.Send("tap UnitButton");
-            // lvinfo.dat's level 2: 800 food, 800 stone, 10 minutes.
-            game.ShowUntil("FoodNumber \"1200\"", "StoneNumber \"1200\"", "ImmediateUpgradeButtonRubyNumber \"10\"");
-            lock (GameServers.World)
-                Assert.Equal(5, p.MainInfo.TroopS.LvUpInfo[0].ID);
-            game.Send("tap ImmediateUpgradeButton");
-            game.ShowUntil("RubyNumber \"90\"", "等級：2 → [00569D]3[-]");
-            lock (GameServers.World)
-            {
-                Assert.Equal(2, p.MainInfo.Tech_Tree.TroopSLv[5]);
-                Assert.Equal(0, p.MainInfo.TroopS.LvUpInfo[0].ID);
-                Assert.Equal(90, p.MainInfo.Gold);
             }
         }
     }
@@ -383,6 +368,72 @@ public class ArmyTests
                 Assert.Equal(0, p.MainInfo.GeneralBag.GeneralS[1].TotalPlus);
                 Assert.Equal(2, p.MainInfo.GeneralBag.GeneralS[1].ResetPlusVal);
                 Assert.Equal(50, p.MainInfo.Gold);
+            }
+        }
+    }
+}
+
+/// <summary>The army's jobs at the prices of the world's running events, which every player sees: run alone.</summary>
+[Collection("Player")]
+public class ArmyEventTests
+{
+    /// <summary>Event slot 10 (the finish at once's gems) runs at <paramref name="factor"/> from now, or none with 0.</summary>
+    static void FinishAtOnceEvent(double factor)
+    {
+        lock (GameServers.World)
+        {
+            ref rDb_EventControl_Info slot = ref GameServers.World.Event_Info[10];
+            DateTime[] start = slot.StartTime, end = slot.EndTime;
+            start[0] = factor > 0 ? DateTime.Now.AddMinutes(-1) : LanmeLor.Memory.EngineTools.DelphiToCSharpTime(0);
+            end[0] = factor > 0 ? DateTime.Now.AddHours(1) : LanmeLor.Memory.EngineTools.DelphiToCSharpTime(0);
+            slot.StartTime = start;
+            slot.EndTime = end;
+            slot.CountryID[0] = 255;
+            slot.Discount[0] = factor;
+            slot.IsChecked = true;
+        }
+    }
+
+    [Fact]
+    public void LevellingRecruitsAndFinishingAtOnceRaisesTheirLevel()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, pl => { ArmyTests.PastTutorial(pl); ArmyTests.SetDragonLv(pl, 3); pl.MainInfo.Food = pl.MainInfo.Stone = 4000; }))
+        {
+            game.Send("tap ListItem_002");
+            game.ShowUntil("UI_Troop", "UpgradeButton [button]");
+            game.Send("tap UpgradeButton");
+            game.ShowUntil("RequirementStoneNumber \"800\"");
+            game.Send("tap UnitButton");
+            // lvinfo.dat's level 2: 800 food, 800 stone, 10 minutes.
+            game.ShowUntil("FoodNumber \"3200\"", "StoneNumber \"3200\"", "ImmediateUpgradeButtonRubyNumber \"10\"");
+            lock (GameServers.World)
+                Assert.Equal(5, p.MainInfo.TroopS.LvUpInfo[0].ID);
+            game.Send("tap ImmediateUpgradeButton");
+            game.ShowUntil("RubyNumber \"90\"", "等級：2 → [00569D]3[-]");
+            lock (GameServers.World)
+            {
+                Assert.Equal(2, p.MainInfo.Tech_Tree.TroopSLv[5]);
+                Assert.Equal(0, p.MainInfo.TroopS.LvUpInfo[0].ID);
+                Assert.Equal(90, p.MainInfo.Gold);
+            }
+            // Level 3 (1800 food and stone, 15 minutes: 15 gems) while event 10 runs at 0.8: 12 gems, shown and taken.
+            try
+            {
+                FinishAtOnceEvent(0.8);
+                game.Send("tap UnitButton");
+                game.ShowUntil("FoodNumber \"1400\"", "ImmediateUpgradeButtonRubyNumber \"12\"");
+                game.Send("tap ImmediateUpgradeButton");
+                game.ShowUntil("RubyNumber \"78\"", "等級：3 → [00569D]4[-]");
+                lock (GameServers.World)
+                {
+                    Assert.Equal(3, p.MainInfo.Tech_Tree.TroopSLv[5]);
+                    Assert.Equal(78, p.MainInfo.Gold);
+                }
+            }
+            finally
+            {
+                FinishAtOnceEvent(0);
             }
         }
     }

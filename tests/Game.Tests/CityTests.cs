@@ -160,6 +160,8 @@ public class CityTests
             {
                 Assert.Equal(2, At(p, 16, 6).LV);
                 Assert.Equal(2800, p.MainInfo.Stone);
+                // The camp's room counts the mine's level 2 (lvdetail.dat's sarmystore).
+                Assert.Equal(GameServers.World.CampMax(p.MainInfo), p.MainInfo.TroopS.Max_TroopCamp);
                 before = p.MainInfo.Gold;
             }
             // The speed-up's reply is followed by 4.8's: the mine's hint closes once the game takes taps again.
@@ -203,6 +205,7 @@ public class CityTests
                 Assert.Equal(3, At(p, 16, 6).LV);
                 Assert.True(price > 0);
                 Assert.Equal(gold - price, p.MainInfo.Gold);
+                Assert.Equal(GameServers.World.CampMax(p.MainInfo), p.MainInfo.TroopS.Max_TroopCamp);
             }
         }
     }
@@ -279,10 +282,9 @@ public class CityTests
             boosted = boost.N2 * (boost.N1 / 60) * GameServers.World.Levels[2].soutput / 100;
             // The lair's upgrade ends on its own in a few seconds; the mine is at level 2, just
             // collected (no bubble), with a normal boost bought (parameter 206's percent for its
-            // minutes) that has ended (its hours of level 2 stone, lvdetail.dat); the camp is still under construction (level 0).
+            // minutes) that has ended (its hours of level 2 stone, lvdetail.dat); the camp (level 1) is upgrading.
             LairUpgrading(pl, DateTime.Now.AddSeconds(5));
             RNet_MainInfo m = pl.MainInfo;
-            m.Map.BuildS[4].LV = 0;
             m.Map.LvUpInfoS[0] = new RDBBuild_LvUp { Index = 4, Serial = m.Map.BuildS[4].Serial, EndTime = DateTime.Now.AddHours(1) };
             m.Map.BuildS[3].LV = 2;
             m.Map.BuildS[3].GetResTime = DateTime.Now.AddHours(1);
@@ -296,7 +298,7 @@ public class CityTests
         }))
         {
             // Five hours of a level 1 farm: 100 food an hour (lvdetail.dat).
-            TapUntil(game, "tap Ground 6 6", s => s.Contains("Lbl_Open_Food \"3500\""));
+            TapUntil(game, "tap Ground 6 6", s => s.Contains("Lbl_Open_Food \"3500\"") && s.Contains("Lbl_Open_TroopAtk \"23\""));
             // The mine's ended boost is collected (5.10), then a new one bought with gems (5.9, base.dat parameter 206).
             int gold;
             lock (GameServers.World)
@@ -325,8 +327,8 @@ public class CityTests
             // The confirm box says what it asks (mail.dat 501).
             game.ShowUntil("UI_Build_OK_Message", "Btn_OK [button]", "The buildings you marked will be torn down. Keep the new layout?");
             game.Send("tap UI_Build_OK_Message(Clone)/Btn_OK");
-            // The camp gives back its 200 food and 200 stone (datainfo.dat).
-            game.ShowUntil("Lbl_Open_Food \"3700\"", "Lbl_Open_Stone \"" + (4200 + boosted) + "\"");
+            // The camp gives back its 200 food and 200 stone (datainfo.dat); the troops sent are parameter 1's 20 without its 3.
+            game.ShowUntil("Lbl_Open_Food \"3700\"", "Lbl_Open_Stone \"" + (4200 + boosted) + "\"", "Lbl_Open_TroopAtk \"20\"");
             lock (GameServers.World)
             {
                 Assert.Equal(7, p.MainInfo.Map.BuildS[1].LV);
