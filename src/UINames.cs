@@ -19,7 +19,7 @@ public static class UIID
 public static class UIType
 {
     public const int BattleBuff = 101;
-    public const int BattleQuick = 102;
+    public const int BattleQuick = (int)UI_NUM.UI_SKILL_LAUNCH;
     public const int BattleUI1 = 25;
     public const int GameScene = 104;
     public const int Gacha = 105;

@@ -305,8 +305,8 @@ public partial class GameServer
     /// <summary>
     /// A raid's result (SendMsg_003_006: the defender's id, RNet_FightResult, RNet_Replay, troops and
     /// buildings lost, defence points, 107) -> RcvMsg_003_006: 1 when the attacker is on no raid on
-    /// that player. A win takes what its offer shows (Won, the points also in the record); the record goes to both mailboxes and the
-    /// replay is kept. The reply: RNet_Reward (the totals), no retry, the win count's flag, the
+    /// that player. A win takes what its offer shows (Won, the points also in the record); the quick shop's purchases cost
+    /// parameter 69's gems each, as a mission's (BattleReward); the record goes to both mailboxes and the replay is kept. The reply: RNet_Reward (the totals), no retry, the win count's flag, the
     /// troops' state, the defender's name, the plunder state and record, the troops held, no fixed flags, the
     /// dragon style, the magic bottles, no general's reward and the morale.
     /// </summary>
@@ -321,6 +321,7 @@ public partial class GameServer
         if (result.Win)
             Won(me, def, raid, out food, out stone, out points);
         RNet_Reward_Treasure[] prize = result.Win ? TakeFort(me) : new RNet_Reward_Treasure[0];
+        me.MainInfo.Gold -= result.TroopNumsPlus * _World.Parm(69).N1;
         RNet_MainInfo m = me.MainInfo;
         KeepRecord(me, def, raid, result, replay, food, stone, points);
 
@@ -332,6 +333,9 @@ public partial class GameServer
         plunder.TreasureS = prize;
         plunder.Kind = (byte)(prize.Length == 0 ? 0 : 1);
         plunder.Serialize(reply);
+        // The chest type in force, which the client stamps on the next raid's boss treasures (UI_MessageBox shows no slot of
+        // type 0): the blue chest (picture 224) that the area map shows on the boss fort (UI_MissionDetail.StruggleTreasureMap).
+        m.LimitChest.ChestType = (byte)RCOST_CHEST_TYPES.RCCT_HERO_BLUE_CHEST;
         m.LimitChest.Serialize(reply);
         WriteNowTroop(reply, m.TroopS.Quant);
         for (int i = 0; i < 2; i++)

@@ -1,3 +1,5 @@
+using System.IO;
+using System.Xml.Linq;
 using Xunit;
 
 /// <summary>Missions: the war menu, a mission's battlefield, troops sent onto it, its end.</summary>
@@ -13,10 +15,33 @@ public class BattleTests
         p.MainInfo.TroopS.Quant[troopID] = count;
     }
 
-    /// <summary>The war entry of the main menu, then the first mission: its field opens. The player holds three magic bottles.</summary>
-    static PlayerSession OpenFirstMission(out World.Player p)
+    /// <summary>A player past the tutorial with 20 Champion Swordsmen and three magic bottles, in the city.</summary>
+    static PlayerSession FirstMissionPlayer(out World.Player p)
     {
-        PlayerSession game = PlayerSession.Returning(out p, pl => { PastTheTutorial(pl, 1, 20); pl.MainInfo.ItemS.Quant[14] = 3; });
+        return PlayerSession.Returning(out p, pl => { PastTheTutorial(pl, 1, 20); pl.MainInfo.ItemS.Quant[14] = 3; });
+    }
+
+    /// <summary>
+    /// The game quit, its settings file (SystemFile.xml) keeping the dragon's breath (kind 1, base.dat's parameter 67
+    /// numbers it at level 1) in the skill bar's first slot, as the player's slots are kept; started again, logged in.
+    /// </summary>
+    static PlayerSession BreathInFirstSlot(PlayerSession game)
+    {
+        string file = Path.Combine(game.Persistent, "SystemFile.xml");
+        game.Dispose();
+        XDocument settings = XDocument.Load(file);
+        settings.Root.SetElementValue("Slot1_SkillKind", 1);
+        settings.Root.SetElementValue("Slot1_SkillID", GameServers.World.Parm(67).N3);
+        settings.Save(file);
+        game = new PlayerSession(Path.GetDirectoryName(file));
+        game.ShowUntil("Btn_LoginGen [button]");
+        game.Send("tap Btn_LoginGen");
+        return game;
+    }
+
+    /// <summary>The war entry of the main menu, then the first mission: its field opens.</summary>
+    static PlayerSession OpenFirstMission(PlayerSession game)
+    {
         game.ShowUntil("ListItem_001 [button]", "\"戰鬥\"");
         game.Send("tap ListItem_001");
         game.ShowUntil("UI_MissionDetail", "MissionObj000 [button]");
@@ -59,7 +84,7 @@ public class BattleTests
     {
         World.Player p, rival;
         int food, stone, left;
-        using (PlayerSession game = OpenFirstMission(out p))
+        using (PlayerSession game = OpenFirstMission(BreathInFirstSlot(FirstMissionPlayer(out p))))
         {
             lock (GameServers.World)
             {
@@ -70,12 +95,18 @@ public class BattleTests
             game.ShowUntil("UI_BattleTime", "Lbel_ListItem_Num_1 \"20\"", "Lbl_EndBattle_Text \"放棄\"");
             // Troops go out once the battle's opening is over; they walk the road to the dragon.
             // Before them, the dragon's breath aimed at the road, twice: the battle's first cast is free,
-            // the second, once the skill's cooldown has run, costs parameter 67's one bottle of the three.
+            // the second, once the skill's cooldown has run, costs parameter 67's one bottle of the three. The second is cast
+            // from the skill bar (戰場快捷鈕), whose first slot shows the breath the settings keep there; its switch folds the
+            // slots away and back.
             game.Send("wait 12\ntap IBTN_Magic");
-            game.ShowUntil("Lbel_ListItem_Num_0 \"免費\"", "Label_Magic \"0/4\"", "Lbl_S03 \"3\"");
+            game.ShowUntil("Lbel_ListItem_Num_0 \"免費\"", "Label_Magic \"0/4\"", "Lbl_S03 \"3\"", "Skill1 [button]", "Sprite_Skill1_icon ICON_079");
+            game.Send("tap Btn_Switch");
+            Assert.DoesNotContain("Sprite_Skill1_icon", game.ShowUntil("UI_SkillLaunch", "Btn_Switch [button]"));
+            game.Send("tap Btn_Switch");
+            game.ShowUntil("Skill1 [button]", "Sprite_Skill1_icon ICON_079");
             for (int cast = 1; cast <= 2; cast++)
             {
-                game.Send("wait 1\ntap ListItem_000\nwait 1\ntap Ground 11 5");
+                game.Send("wait 1\ntap " + (cast == 1 ? "ListItem_000" : "Skill1") + "\nwait 1\ntap Ground 11 5");
                 game.ShowUntil("Lbel_ListItem_Num_0 \"1\"", "Label_Magic \"" + cast + "/4\"", "Lbl_S03 \"" + (cast == 1 ? 3 : 2) + "\"");
             }
             game.Send("tap IBTN_ALL");
@@ -120,7 +151,7 @@ public class BattleTests
     public void AMissionLeftBeforeItsBattleTakesNoTroopsAndPassesNothing()
     {
         World.Player p;
-        using (PlayerSession game = OpenFirstMission(out p))
+        using (PlayerSession game = OpenFirstMission(FirstMissionPlayer(out p)))
         {
             // While the field is viewed, before the battle starts.
             game.ShowUntil("UI_BattleTime", "Btn_EndBattle [button]");
@@ -144,13 +175,21 @@ public class BattleTests
     {
         World.Player p;
         int gold;
-        using (PlayerSession game = OpenFirstMission(out p))
+        using (PlayerSession game = OpenFirstMission(FirstMissionPlayer(out p)))
         {
             lock (GameServers.World)
                 gold = p.MainInfo.Gold;
             foreach (string close in new[] { "Btn_UpgradeTroop", "Btn_OK", "Sprite_BBG" })
             {
-                game.Send("wait 15\ntap S02\nwait 1\ntap SHOP_Sprite_bb\nwait 5\ntap Btn_EndBattle");
+                // The counter chart, the quick shop and the hidden hero button's picture stay closed until code opens them.
+                game.Send("wait 15");
+                string battle = game.ShowUntil("UI_BattleMutual", "Btn_Allelopathy_Label_word");
+                Assert.DoesNotContain("BIG_Label_word", battle);
+                Assert.DoesNotContain("SHOP_Label_aa", battle);
+                Assert.DoesNotContain("SSprite_Btn_Photo", battle);
+                game.Send("tap S02");
+                game.ShowUntil("SHOP_Label_aa \"+" + GameServers.World.Parm(69).N2 + "\"", "SHOP_Label_bb \"" + GameServers.World.Parm(69).N1 + "\"");
+                game.Send("tap SHOP_Sprite_bb\nwait 5\ntap Btn_EndBattle");
                 game.ShowUntil("確定放棄戰鬥?");
                 game.Send("tap Btn_OK");
                 game.ShowUntil("UI_BattleCount", "Lbl_Result \"失敗\"");

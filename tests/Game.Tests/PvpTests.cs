@@ -126,9 +126,11 @@ public class PvpTests
     public void ARaidWonOnTheWorldsOtherPlayerTakesTheirStoresAndIsKeptForBothSides()
     {
         World.Player player, rival = null;
+        int gold = 0;
         using (PlayerSession game = PlayerSession.Returning(out player, p =>
         {
             rival = Raid(p, 4321, 5000, 4000);
+            gold = p.MainInfo.Gold;
             // Research partners too: the raider's win brings the rival's record of him its spoils.
             p.MainInfo.Mail.AddAllianceMember(new RDBAllianceMember { MemberID = rival.ID });
             rival.MainInfo.Mail.AddAllianceMember(new RDBAllianceMember { MemberID = p.ID });
@@ -136,7 +138,8 @@ public class PvpTests
         {
             // The defender's stores offered: parameter 9's 30 percent of them.
             OpenRaid(game, "Lbl_DefName \"" + rival.Info.GameName + "\"", "Lbl_DefFood \"+1500\"", "Lbl_DefStone \"+1200\"", "Lbl_AtkFood \"1985\"");
-            game.Send("tap Btn_BattleStart");
+            // Once the battle runs, the quick shop's extra troops, bought for parameter 69's gems.
+            game.Send("tap Btn_BattleStart\nwait 13\ntap S02\nwait 1\ntap SHOP_Sprite_bb");
             // Troops walk the road from the gate to the podium and slay the dragon there.
             for (int i = 0; i < 15; i++)
                 game.Send("wait 1\ntap ListItem_001");
@@ -153,6 +156,7 @@ public class PvpTests
             {
                 Assert.Equal(1985 + 1500, player.MainInfo.Food);
                 Assert.Equal(2000 + 1200, player.MainInfo.Stone);
+                Assert.Equal(gold - GameServers.World.Parm(69).N1, player.MainInfo.Gold);
                 Assert.Equal(3500, rival.MainInfo.Food);
                 Assert.Equal(2800, rival.MainInfo.Stone);
                 Assert.Equal(rival.ID, player.MainInfo.Mail.BattleRecord[0].Def_ID);
@@ -506,13 +510,18 @@ public class PvpTests
     /// <summary>
     /// The war screen's area map (戰場): the player's forts on pvpmap.dat's entry 1, his map level, the boss with its
     /// level's talk (mail.dat 3001-3005) and its prize (parameter 14's pvpmap.dat row: drop row 1); back on the
-    /// missions, a won raid brings the area map up to take the next fort.
+    /// missions, a won raid brings the area map up to take the next fort, the last (18) of the 17 taken; the next won
+    /// raid, on the boss's fort, opens the boss's chest on its prize.
     /// </summary>
     [Fact]
     public void TheAreaMapShowsTheFortsAndTheBossAndAWonRaidTakesTheNextFort()
     {
         World.Player player, rival = null;
-        using (PlayerSession game = PlayerSession.Returning(out player, p => rival = Raid(p, 6161, 5000, 4000)))
+        using (PlayerSession game = PlayerSession.Returning(out player, p =>
+        {
+            rival = Raid(p, 6161, 5000, 4000);
+            p.MainInfo.Struggle.NowMapStage = p.MainInfo.Struggle.OldMapStage = 17;
+        }))
         {
             game.ShowUntil("ListItem_001 [button]", "\"戰鬥\"");
             game.Send("tap ListItem_001");
@@ -524,22 +533,36 @@ public class PvpTests
             game.ShowUntil("UI_Fudai", "Crystal", "x 500");
             game.Send("tap UI_Fudai(Clone)/Btn_Back\ntap Btn_ChangeMap");
             game.ShowUntil("Lbl_ChangeMap \"戰場\"");
-            game.Send("tap Btn_PVP");
-            game.ShowUntil("UI_BattleSelect", "Lbl_DefName \"" + rival.Info.GameName + "\"");
-            game.Send("tap Btn_BattleStart");
-            for (int i = 0; i < 15; i++)
-                game.Send("wait 1\ntap ListItem_001");
-            game.ShowUntil("UI_BattleCount", "Lbl_Result \"勝利\"");
-            game.Send("wait 3\ntap SSprite_BG\nwait 3\ntap SSprite_BG");
-            // Back from the raid, the screen turns to the area map by itself to take fort 1.
+            WinRaid(game, rival, 15);
+            // Back from the raid, the screen turns to the area map by itself to take fort 18.
             game.ShowUntil("UI_MissionDetail", "Lbl_ChangeMap \"任務\"", "Lbl_Level \"001\"");
             lock (GameServers.World)
             {
-                Assert.Equal(1, player.MainInfo.Struggle.NowMapStage);
-                Assert.Equal(1, player.MainInfo.Struggle.OldMapStage);
+                Assert.Equal(18, player.MainInfo.Struggle.NowMapStage);
+                Assert.Equal(18, player.MainInfo.Struggle.OldMapStage);
             }
+            // The boss's fort: its chest shows each of the prize's items (a crystal, or 500 ore) with its picture and caption.
+            WinRaid(game, rival, 20);
+            game.ShowUntil("Pnl_Chest", "Sprite_Treasure P224");
+            game.Send("tap Btn_TweenControl\nwait 3");
+            string chest = game.ShowUntil("Pnl_Chest");
+            Assert.Matches("Lbl_Treasure \"(Crystal x1|\\+500)\"\\n *Sprite_Treasure (ICON_001|SALE009)", chest);
+            lock (GameServers.World)
+                Assert.Equal(2, player.MainInfo.Struggle.MapLevel);
             Assert.DoesNotContain("Exception", game.Log);
         }
+    }
+
+    /// <summary>The raid from the PvP entry on the rival, troops sent a second apart (taps times) until it is won, its result closed.</summary>
+    static void WinRaid(PlayerSession game, World.Player rival, int taps)
+    {
+        game.Send("tap Btn_PVP");
+        game.ShowUntil("UI_BattleSelect", "Lbl_DefName \"" + rival.Info.GameName + "\"");
+        game.Send("tap Btn_BattleStart");
+        for (int i = 0; i < taps; i++)
+            game.Send("wait 1\ntap ListItem_001");
+        game.ShowUntil("UI_BattleCount", "Lbl_Result \"勝利\"");
+        game.Send("wait 3\ntap SSprite_BG\nwait 3\ntap SSprite_BG");
     }
 
     /// <summary>
