@@ -333,9 +333,6 @@ public partial class GameServer
         plunder.TreasureS = prize;
         plunder.Kind = (byte)(prize.Length == 0 ? 0 : 1);
         plunder.Serialize(reply);
-        // The chest type in force, which the client stamps on the next raid's boss treasures (UI_MessageBox shows no slot of
-        // type 0): the blue chest (picture 224) that the area map shows on the boss fort (UI_MissionDetail.StruggleTreasureMap).
-        m.LimitChest.ChestType = (byte)RCOST_CHEST_TYPES.RCCT_HERO_BLUE_CHEST;
         m.LimitChest.Serialize(reply);
         WriteNowTroop(reply, m.TroopS.Quant);
         for (int i = 0; i < 2; i++)

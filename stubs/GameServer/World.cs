@@ -563,6 +563,9 @@ public partial class World
             m.TroopS.Quant[troop[0]] = troop[2];
         }
         m.TroopS.Max_TroopCamp = CampMax(m);
+        // The chest type in force, which the client stamps on a raid's boss treasures (UI_MessageBox shows no slot of type 0):
+        // the blue chest (picture 224) that the area map shows on the boss fort (UI_MissionDetail.StruggleTreasureMap).
+        m.LimitChest.ChestType = (byte)RCOST_CHEST_TYPES.RCCT_HERO_BLUE_CHEST;
         // The gate road, and the road the tutorial's build step (BeginerManage STEP_22) points at and extends.
         for (int y = 0; y < 6; y++)
             m.Map.RoadS[11, y] = 1;
