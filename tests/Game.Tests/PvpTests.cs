@@ -542,6 +542,8 @@ public class PvpTests
             {
                 Assert.Equal(18, player.MainInfo.Struggle.NowMapStage);
                 Assert.Equal(18, player.MainInfo.Struggle.OldMapStage);
+                // The win moved both players' points: the same rival stays the nearest among the other tests' players.
+                player.MainInfo.PointS = rival.MainInfo.PointS;
             }
             // The boss's fort: its chest shows each of the prize's items (a crystal, or 500 ore) with its picture and caption.
             WinRaid(game, rival, 20);
