@@ -138,7 +138,8 @@ public class MailTests
             lock (world)
                 p.SqlMails[0].MailState = 1;
             game.Send("tap MessageBtn");
-            game.ShowUntil("領取失敗, 信件已失效");
+            // The message box shows its text alone: none of its buttons' captions, no ruby button, no empty skill row.
+            Assert.DoesNotMatch("Btn_(OK|Cancel|Ruby)|UnitCell", game.ShowUntil("領取失敗, 信件已失效"));
             lock (world)
                 Assert.Equal(2000, p.MainInfo.Stone);
         }
@@ -185,8 +186,10 @@ public class MailTests
             game.Send("tap AllianceHelperBtn");
             game.ShowUntil("HelperTimeLabel");
             game.Send("tap AllianceReserchNotChooseBG");
-            game.ShowUntil("Lbl_ItemName \"Rubies\"");
+            // The confirm button waits for a choice.
+            Assert.DoesNotContain("Btn_ChooseOk", game.ShowUntil("Lbl_ItemName \"Rubies\""));
             game.Send("tap Research3/Btn_Cell");
+            game.ShowUntil("Btn_ChooseOk [button]");
             game.Send("tap Btn_ChooseOk");
             game.ShowUntil("AllianceReserchItemNum");
             lock (world)

@@ -133,7 +133,7 @@ public class StoreTests
             // Parameter 251 allows one gift a day: the button is gone and a second tap reaches nothing.
             game.Send("tap Btn_DailyGift");
             game.Send("wait 2");
-            game.ShowUntil("Lbl_Open_Food \"2500\"");
+            Assert.DoesNotContain("Lbl_DailyGift", game.ShowUntil("Lbl_Open_Food \"2500\""));
             lock (GameServers.World)
                 Assert.Equal(1, player.GiftDays);
             // A later reward box (the 30-day track's first) shows its item's text after the general's box.
@@ -177,7 +177,7 @@ public class StoreTests
             game.Send("tap Product_006/Purchase");
             // The first top-up also brings UI_PaidGift's gift (drop 1512) and hides UI_Main's paid prize (flag 410).
             screen = game.ShowUntil("RubyNumber \"150\"", "Lbl_Open_Money \"150\"", "Lbl_Treasure \"Magic Bottle x2\"", "Label_GachaGeneralName \"Robin\"");
-            Assert.DoesNotContain("Btn_PaidPrize", screen);
+            Assert.DoesNotContain("PaidPrize", screen);
             lock (GameServers.World)
             {
                 Assert.Equal(150, player.MainInfo.Gold);
@@ -386,13 +386,14 @@ public class StoreTests
     [Fact]
     public void ASubscriberClaimsTheMonthlyPasssRewardOnceADay()
     {
-        // A subscriber as the world keeps one: the pass's flag 91 and its due date ten days on.
+        // A subscriber as the world keeps one: the pass's flag 91 and its due date ten days on; a message below the pass.
         World.Player player;
         using (PlayerSession game = PlayerSession.Returning(out player, p =>
         {
             p.MainInfo.FlagS.SetFlag_Infinity(153, true);
             p.MainInfo.FlagS.SetFlag_Infinity(91, true);
             p.MainInfo.MonthlyPass_DueDate = System.DateTime.Now.AddDays(10);
+            GameServers.World.SendMail(p, "Player9 raided your city");
         }))
         {
             game.Send("tap Btn_Mail");
@@ -401,7 +402,8 @@ public class StoreTests
             // Parameter 220: 1000 food (item 20001) and 1000 ore (item 20002) a day.
             game.ShowUntil("Mail000", "Btn_MPOK [button]", "Lbl_MP_Item1Msg \"[052d7a]x1000[-]\"", "Lbl_MP_Item2Msg \"[052d7a]x1000[-]\"");
             game.Send("tap Btn_MPOK");
-            string screen = game.ShowUntil("Lbl_Done \"已領取\"", "FoodNumber \"3000\"", "StoneNumber \"3000\"");
+            // The pass's button is gone, and the message's row never had one.
+            string screen = game.ShowUntil("Lbl_Done \"已領取\"", "FoodNumber \"3000\"", "StoneNumber \"3000\"", "MessageLabel \"Player9 raided your city\"");
             Assert.DoesNotContain("Btn_MPOK", screen);
             lock (GameServers.World)
             {
