@@ -325,9 +325,9 @@ public class EventTests
             game.ShowUntil("UI_EventMenu", "Btn_T_Team [button]");
             game.Send("tap Btn_T_Team");
             game.ShowUntil("Btn_General [button]");
-            // The front row's troop chooser lists the troops, each row with its own name and numbers.
+            // The front row's troop chooser lists the troops, each row with its own name and numbers, under parameter 92's N2 (a row without a general).
             game.Send("tap Btn_Front_Troop");
-            game.ShowUntil("UI_EventShop", "Btn_Choose_000 [button]", "Label_Choose_Name \"Champion Swordsman ");
+            game.ShowUntil("UI_EventShop", "Btn_Choose_000 [button]", "Label_Choose_Name \"Champion Swordsman ", "Label_ChooseTeam_Explan \"A row with no general holds 10 troops.\"");
             game.Send("tap UI_EventShop(Clone)/Btn_Back");
             game.ShowUntil("Btn_General [button]");
             game.Send("tap Btn_General");

@@ -64,12 +64,13 @@ public class PvpTests
             rival = Raid(p, 1, 5000, 4000);
             rival.MainInfo.PointS = TopPoints();
             p.MainInfo.ItemS.Quant[3] = 7;
+            p.MainInfo.ItemS.Quant[10] = 45;
         }))
         {
             VisitFromRank(game, rival);
-            // The choice first, as a revenge's; then the careful attack: parameter 37's 5 of item 3.
+            // The choice first, as a revenge's, the bold cost counting the bag's item 10; then the careful attack: parameter 37's 5 of item 3.
             game.Send("tap Btn_BattleStart");
-            game.ShowUntil("UI_Challenge", "SSprite_Careful_Reward ICON_001", "SSprite_Brave_Reward ICON_002");
+            game.ShowUntil("UI_Challenge", "SSprite_Careful_Reward ICON_001", "SSprite_Brave_Reward ICON_002", "Lbl_Brave_Cost_Num \"45/20\"");
             game.Send("tap SSprite_Btn_BG");
             Assert.DoesNotContain("UI_BackHome", game.ShowUntil("UI_BattleInfo", "Lbl_DefName \"" + rival.Info.GameName + "\""));
             lock (GameServers.World)
