@@ -28,9 +28,13 @@ public sealed partial class UI_General : UIBase
 		On_TabClick(ETabType.Mixture);
 	}
 
-	/// Rebuilds the current tab.
+	/// Rebuilds the general list and the current tab, the selection staying on the same bag index.
 	public void UpdateContent()
 	{
+		ushort index = SelectedGeneralContentView != null ? SelectedGeneralContentView.Index : (ushort)0;
+		RefreshContent(EContentType.General);
+		if (SelectedGeneralContentView != null)
+			SelectedGeneralContentView = GetGeneralsContent(index);
 		UpdateContent(CurrentTab);
 	}
 

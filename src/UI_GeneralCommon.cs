@@ -239,9 +239,9 @@ public class UI_GeneralCommon : UIBase
 
     private static bool HasLearnedSkill(RDBGeneralSpace general)
     {
-        for (int i = 0; i < general.LearnSkillBuffAy.Length; i++)
+        for (int i = 0; i < general.SkillS.Length; i++)
         {
-            if (general.LearnSkillBuffAy[i].SkillID != 0)
+            if (general.SkillS[i] != 0)
                 return true;
         }
         return false;

@@ -278,4 +278,38 @@ public class TutorialTests
                 Assert.True(p.MainInfo.Beginer.Pass(10) && p.MainInfo.Beginer.Pass(18));
         }
     }
+
+    /// <summary>
+    /// A player past the general tutorial's strengthen steps (flags 270-274, not 276) taps his Lv10 (parameter
+    /// 76's N2) Arthur: step 131's panel, then 132's, whose tap adds the practice general (item.dat 30101,
+    /// Percival) with his learnable skill: his card shows in the list at once, and the skill slot step 133
+    /// points at opens the chooser, which lists him.
+    /// </summary>
+    [Fact]
+    public void TheSkillLessonsPracticeGeneralShowsInTheListAndTheChooser()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, pl =>
+        {
+            foreach (ushort flag in new ushort[] { 146, 147, 148, 149, 152, 237, 238, 239, 262, 268, 270, 271, 272, 273, 274, 280, 351 })
+                pl.MainInfo.FlagS.SetFlag_Infinity(flag, true);
+            pl.MainInfo.GeneralBag.GeneralS[1].ID = 24;
+            pl.MainInfo.GeneralBag.GeneralS[1].Lv = 10;
+        }))
+        {
+            game.Send("tap ListItem_004");
+            game.ShowUntil("UI_OtherBtnPanel", "Btn_General [button]");
+            game.Send("tap Btn_General");
+            game.ShowUntil("UI_General", "Label_BagCount \"1/10\"");
+            game.Send("tap GeneralContent_000/Btn_General");
+            game.ShowUntil("Lbl_Info_1 \"Your general is strong enough to learn a skill.\"");
+            game.Send("tap Sprite_BG_1");
+            game.ShowUntil("Lbl_Info_1 \"Tap a skill slot to teach him one.\"");
+            game.Send("tap Sprite_BG_1");
+            game.ShowUntil("Label_BagCount \"2/10\"", "Sprite_General P005");
+            game.Send("tap GeneralInfo_SkillContent_000/Btn_GeneralInfo_Skill");
+            game.ShowUntil("UI_GeneralCommon", "SkillContent000", "Lbl_Name \"Percival\"");
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+    }
 }
