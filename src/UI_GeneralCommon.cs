@@ -8,8 +8,9 @@ using UnityEngine;
 ///   general in UI_General.Materials or takes it out again. For Sell the OK button asks the server
 ///   to sell them (its answer takes them out of the bag and calls UpdateContent); for Upgrade and
 ///   Mixture it goes back to the general screen, which uses the materials.
-/// - Skill: the generals that have learned skills are listed (SkillContentView); one is chosen as
-///   the one whose skills the selected general inherits, and the skill OK button asks for it.
+/// - Skill: the generals that have learned skills are listed (ChooseContentView); a tap chooses
+///   the one whose skills the selected general inherits and lists them (SkillContentView), and the
+///   skill OK button asks for it in the message box's ask panel (the tutorial's steps 134-139).
 /// The cells are copies of the templates ChooseContent and SkillContent under Grid_Content; the
 /// tap area of a cell is its child button, so the tutorial finds a cell by its root.
 /// </summary>
@@ -47,7 +48,7 @@ public class UI_GeneralCommon : UIBase
     }
 
     /// <summary>
-    /// A general whose skills can be inherited.
+    /// A skill of the chosen general, to be inherited.
     /// </summary>
     public class SkillContentView
     {
@@ -56,7 +57,7 @@ public class UI_GeneralCommon : UIBase
         public UISprite Icon;
         public UILabel Name;
         public UISprite Check;
-        /// <summary>The general's index in the bag (GeneralBag.GeneralS).</summary>
+        /// <summary>The skill's ID.</summary>
         public ushort Index;
 
         public SkillContentView(GameObject root)
@@ -133,6 +134,9 @@ public class UI_GeneralCommon : UIBase
         base.Open();
         _SkillFrom = -1;
         UpdateContent();
+        // The skill lesson goes on from here (step 134).
+        if (_ContentType == EContentType.Skill)
+            Main.BeginerManager.UiOpenCheck((int)UI_NUM.UI_GENERAL_COMMON);
     }
 
     public override void Open(UIButtonPlayAnimation AniPlayer)
@@ -140,6 +144,9 @@ public class UI_GeneralCommon : UIBase
         base.Open(AniPlayer);
         _SkillFrom = -1;
         UpdateContent();
+        // The skill lesson goes on from here (step 134).
+        if (_ContentType == EContentType.Skill)
+            Main.BeginerManager.UiOpenCheck((int)UI_NUM.UI_GENERAL_COMMON);
     }
 
     /// <summary>
@@ -151,9 +158,6 @@ public class UI_GeneralCommon : UIBase
         for (int i = 0; i < _ChooseContents.Count; i++)
             DestroyImmediate(_ChooseContents[i].root);
         _ChooseContents.Clear();
-        for (int i = 0; i < _SkillContents.Count; i++)
-            DestroyImmediate(_SkillContents[i].root);
-        _SkillContents.Clear();
 
         bool skill = _ContentType == EContentType.Skill;
         GlobalFunction.SetActiveCarefully(Btn_Sell_OkDelegate.gameObject, !skill);
@@ -172,28 +176,41 @@ public class UI_GeneralCommon : UIBase
                 continue;
 
             GeneralData data = generals[i].ReadTable();
-            if (skill)
-            {
-                if (!HasLearnedSkill(generals[i]))
-                    continue;
-                SkillContentView view = new SkillContentView(NewCell(SkillContent, _SkillContents.Count));
-                view.Index = (ushort)i;
-                SetCell(view.Icon, view.Name, data);
-                view.Delegate.Tag = i;
-                view.Delegate.OnClick_Event = OnSkillClick;
-                GlobalFunction.SetActiveCarefully(view.Check.gameObject, i == _SkillFrom);
-                _SkillContents.Add(view);
-            }
-            else
-            {
-                ChooseContentView view = new ChooseContentView(NewCell(ChooseContent, _ChooseContents.Count));
-                view.Index = (ushort)i;
-                SetCell(view.Icon, view.Name, data);
-                view.Delegate.Tag = i;
-                view.Delegate.OnClick_Event = OnChooseClick;
-                GlobalFunction.SetActiveCarefully(view.Check.gameObject, Main.UIManager.UIGeneral.Materials.Contains((ushort)i));
-                _ChooseContents.Add(view);
-            }
+            if (skill && !HasLearnedSkill(generals[i]))
+                continue;
+            ChooseContentView view = new ChooseContentView(NewCell(ChooseContent, _ChooseContents.Count));
+            view.Index = (ushort)i;
+            SetCell(view.Icon, view.Name, data);
+            view.Delegate.Tag = i;
+            view.Delegate.OnClick_Event = OnChooseClick;
+            GlobalFunction.SetActiveCarefully(view.Check.gameObject, skill ? i == _SkillFrom : Main.UIManager.UIGeneral.Materials.Contains((ushort)i));
+            _ChooseContents.Add(view);
+        }
+        UpdateSkillContent();
+    }
+
+    /// <summary>
+    /// Lists the skills of the general chosen as skill source after the generals.
+    /// </summary>
+    private void UpdateSkillContent()
+    {
+        for (int i = 0; i < _SkillContents.Count; i++)
+            DestroyImmediate(_SkillContents[i].root);
+        _SkillContents.Clear();
+        ushort[] skills = _SkillFrom < 0 ? new ushort[0] : Main.SaveData.GeneralBag.GeneralS[_SkillFrom].SkillS;
+        for (int i = 0; i < skills.Length; i++)
+        {
+            if (skills[i] == 0)
+                continue;
+            GeneralSkillData data = Main.TableManager.GetGeneralSkillData(skills[i]);
+            SkillContentView view = new SkillContentView(NewCell(SkillContent, _ChooseContents.Count + _SkillContents.Count));
+            view.Index = skills[i];
+            GlobalFunction.SetSprite(view.Icon, data.IconName, string.Empty);
+            view.Name.text = string.Format(data.Explain, data.Parameter_1);
+            view.Delegate.Tag = skills[i];
+            view.Delegate.OnClick_Event = OnSkillClick;
+            GlobalFunction.SetActiveCarefully(view.Check.gameObject, false);
+            _SkillContents.Add(view);
         }
         Grid_Content.Reposition();
     }
@@ -255,6 +272,16 @@ public class UI_GeneralCommon : UIBase
         Main.SoundManager.PlaySound(7);
 
         ushort index = (ushort)button.Tag;
+        if (_ContentType == EContentType.Skill)
+        {
+            _SkillFrom = index;
+            for (int i = 0; i < _ChooseContents.Count; i++)
+                GlobalFunction.SetActiveCarefully(_ChooseContents[i].Check.gameObject, _ChooseContents[i].Index == index);
+            UpdateSkillContent();
+            if (Main.BeginerManager.BeginerCheck(136))
+                Main.BeginerManager.BeginerDo(136, true);
+            return;
+        }
         List<ushort> materials = Main.UIManager.UIGeneral.Materials;
         if (materials.Contains(index))
             materials.Remove(index);
@@ -275,9 +302,10 @@ public class UI_GeneralCommon : UIBase
             return;
         Main.SoundManager.PlaySound(7);
 
-        _SkillFrom = button.Tag;
         for (int i = 0; i < _SkillContents.Count; i++)
-            GlobalFunction.SetActiveCarefully(_SkillContents[i].Check.gameObject, _SkillContents[i].Index == _SkillFrom);
+            GlobalFunction.SetActiveCarefully(_SkillContents[i].Check.gameObject, _SkillContents[i].Index == button.Tag);
+        if (Main.BeginerManager.BeginerCheck(138))
+            Main.BeginerManager.BeginerDo(138, true);
     }
 
     private void OnSellOkClick(object sender, object e)
@@ -307,9 +335,25 @@ public class UI_GeneralCommon : UIBase
         if (_SkillFrom < 0)
             return;
 
-        RDBGeneralSpace from = Main.SaveData.GeneralBag.GeneralS[_SkillFrom];
-        Main.NetManage.SendMsg_016_002_006(0, (ushort)from.ServerIndex, Main.SaveData.GeneralBag.GeneralS[_GeneralIndex]);
+        RDBGeneralSpace from = Main.SaveData.GeneralBag.GeneralS[_SkillFrom], to = Main.SaveData.GeneralBag.GeneralS[_GeneralIndex];
+        // The tutorial's practice general (step 132) is the client's alone: 008 asks the server
+        // to teach his skill, and the ask's OK ends the lesson (step 139).
+        bool practice = _SkillFrom == Main.BeginerManager.TempGeneralIdx;
         Main.UIManager.CloseGameUI((int)UI_NUM.UI_GENERAL_COMMON);
+        GlobalFunction.MessageBox(null, null, () =>
+        {
+            if (!practice)
+            {
+                Main.NetManage.SendMsg_016_002_006(0, (ushort)from.ServerIndex, to);
+                return;
+            }
+            Main.NetManage.SendMsg_016_002_008(to);
+            if (Main.BeginerManager.BeginerCheck(139))
+                Main.BeginerManager.BeginerFinish(139);
+        });
+        Main.UIManager.UIMessageBox.SetAskUI(_GeneralIndex);
+        if (Main.BeginerManager.BeginerCheck(139))
+            Main.BeginerManager.BeginerDo(139, true);
     }
 
     private void OnCloseClick(object sender, object e)

@@ -676,7 +676,7 @@ public partial class GameServer
     /// A general operation (SendMsg_016_002_00N: the kind first) -> RcvMsg_016_002. Kind 2 with
     /// its way 1 strengthens (TrainGeneral), with way 2 evolves (EvolveGeneral); kind 4 awakens
     /// (AwakenGeneral), kind 5 reshuffles the awakening's points (ReshuffleGeneral), kind 6 passes
-    /// skills on (InheritSkill). Kind 3 sells:
+    /// skills on (InheritSkill), kind 8 the skill lesson's (TeachPracticeSkill). Kind 3 sells:
     /// a count and the server indexes; each general resting in the bag gives its SellGold
     /// (parameter 44 by general.dat's class, parameter 45 by level and skills) as stone; the reply
     /// is 0, 3, the count, the indexes and the stone. A general on duty or an empty slot: 1. The
@@ -700,6 +700,11 @@ public partial class GameServer
         if (kind == 6)
         {
             InheritSkill(c, msg);
+            return;
+        }
+        if (kind == 8)
+        {
+            TeachPracticeSkill(c, msg);
             return;
         }
         if (kind == 4)
@@ -940,6 +945,38 @@ public partial class GameServer
         reply.WriteInt(m.Stone);
         reply.WriteInt(m.Gold);
         Send(c, 16, 2, reply, string.Format("result 0, general {0}'s skills to {1}: {2}", from, to, string.Join(" ", g.SkillS)));
+    }
+
+    /// <summary>
+    /// The skill lesson's inherit (SendMsg_016_002_008: the taker's index), whose giver, item
+    /// 30101 that step 132 adds, is the client's alone -> the taker learns that general's
+    /// LearnSkillID in his first free slot, nothing taken from the bag. Reply 0, 8, the taker's
+    /// index, the taker, stone, gold (RcvMsg_016_002 case 8); 1 for a taker missing, below
+    /// parameter 76's N2, knowing the skill or with no free slot.
+    /// </summary>
+    void TeachPracticeSkill(Connection c, ByteArrayBuffer msg)
+    {
+        ushort to = msg.ReadUShort();
+        ushort skill = _World.GeneralOf(30101).LearnSkillID;
+        RNet_MainInfo m = c.Player.MainInfo;
+        RDBGeneralBag bag = m.GeneralBag;
+        RDBGeneralSpace g = to < bag.GeneralS.Length && bag.HasGeneral(to) ? bag.GeneralS[to] : null;
+        int slot = g == null || g.Lv < _World.Parm(76).N2 || Array.IndexOf(g.SkillS, skill) >= 0 ? -1 : Array.IndexOf(g.SkillS, (ushort)0);
+        if (slot < 0)
+        {
+            Fail(c, 16, 2, string.Format("practice skill {0} to {1}: the taker missing, too low, knowing it or full", skill, to));
+            return;
+        }
+        g.SkillS[slot] = skill;
+        c.Player.MainInfo = m;
+        ByteArrayBuffer reply = new ByteArrayBuffer();
+        reply.WriteByte(0);
+        reply.WriteByte(8);
+        reply.WriteUShort(to);
+        g.Serialize(reply);
+        reply.WriteInt(m.Stone);
+        reply.WriteInt(m.Gold);
+        Send(c, 16, 2, reply, string.Format("result 0, general {0} learns the practice skill {1}", to, skill));
     }
 
     /// <summary>

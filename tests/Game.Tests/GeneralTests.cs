@@ -95,7 +95,7 @@ public class GeneralTests
                 Assert.Equal(new ushort[] { 2, 0, 0, 0 }, p.MainInfo.GeneralBag.GeneralS[1].SkillS);
             game.Send("tap GeneralInfo_SkillContent_001/Btn_GeneralInfo_Skill");
             game.ShowUntil("UI_GeneralCommon", "Lbl_Name \"Robin\"");
-            game.Send("tap SkillContent000/Btn_Skill\ntap Btn_Skill_Ok");
+            game.Send("tap ChooseContent000/Btn_Choose\ntap SkillContent001/Btn_Skill\ntap Btn_Skill_Ok\ntap Sprite_AskOk");
             game.ShowUntil("Label_BagCount \"1/10\"", "Label_GeneralInfo_Skill \"Build attack +10%");
             lock (GameServers.World)
             {

@@ -308,8 +308,17 @@ public class TutorialTests
             game.Send("tap Sprite_BG_1");
             game.ShowUntil("Label_BagCount \"2/10\"", "Sprite_General P005");
             game.Send("tap GeneralInfo_SkillContent_000/Btn_GeneralInfo_Skill");
-            game.ShowUntil("UI_GeneralCommon", "SkillContent000", "Lbl_Name \"Percival\"");
+            game.ShowUntil("UI_GeneralCommon", "ChooseContent000", "Lbl_Name \"Percival\"");
+            game.Send("tap ChooseContent000/Btn_Choose");
+            game.ShowUntil("SkillContent001");
+            game.Send("tap Sprite_BG_1\ntap SkillContent001/Btn_Skill\ntap Btn_Skill_Ok\ntap Sprite_AskOk");
+            game.ShowUntil("Label_BagCount \"1/10\"");
             Assert.DoesNotContain("Exception", game.Log);
+            lock (GameServers.World)
+            {
+                Assert.Equal(3, p.MainInfo.GeneralBag.GeneralS[1].SkillS[0]);
+                Assert.True(p.MainInfo.FlagS.GetFlag_Infinity(276));
+            }
         }
     }
 }
