@@ -337,8 +337,9 @@ public class UI_GeneralCommon : UIBase
 
         RDBGeneralSpace from = Main.SaveData.GeneralBag.GeneralS[_SkillFrom], to = Main.SaveData.GeneralBag.GeneralS[_GeneralIndex];
         // The tutorial's practice general (step 132) is the client's alone: 008 asks the server
-        // to teach his skill, and the ask's OK ends the lesson (step 139).
-        bool practice = _SkillFrom == Main.BeginerManager.TempGeneralIdx;
+        // to teach his skill, and the ask's OK ends the lesson (step 139, flag 276), after which
+        // the bag slot he held may take another general.
+        bool practice = _SkillFrom == Main.BeginerManager.TempGeneralIdx && !Main.SaveData.FlagS.GetFlag_Infinity(276);
         Main.UIManager.CloseGameUI((int)UI_NUM.UI_GENERAL_COMMON);
         GlobalFunction.MessageBox(null, null, () =>
         {
