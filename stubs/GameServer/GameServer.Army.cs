@@ -28,12 +28,6 @@ public partial class GameServer
         return (int)Math.Ceiling(seconds * SaleMoneyRate());
     }
 
-    /// <summary>A price or time as the client takes it while event slot <paramref name="id"/> runs: times its factor, rounded up.</summary>
-    int WithEvent(int value, int id)
-    {
-        return (int)Math.Ceiling(value * EventFactor(id));
-    }
-
     /// <summary>Kind 1 pays stone alone; kind 2 pays the stone missing in gold (MissingStoneGold).</summary>
     bool CanPayStone(RNet_MainInfo m, byte kind, int stone)
     {
@@ -974,7 +968,6 @@ public partial class GameServer
             return;
         }
         g.SkillS[slot] = skill;
-        c.Player.MainInfo = m;
         ByteArrayBuffer reply = new ByteArrayBuffer();
         reply.WriteByte(0);
         reply.WriteByte(8);

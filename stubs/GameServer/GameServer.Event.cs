@@ -133,6 +133,12 @@ public partial class GameServer
         return 1;
     }
 
+    /// <summary>A price or time as the client takes it while event slot <paramref name="id"/> runs: times its factor, rounded up.</summary>
+    int WithEvent(int value, int id)
+    {
+        return (int)Math.Ceiling(value * EventFactor(id));
+    }
+
     /// <summary>
     /// The client's answer to 001_255 (SendMsg_001_255, no body): nothing to reply.
     /// </summary>
@@ -570,7 +576,7 @@ public partial class GameServer
     /// </summary>
     int TrojanFightGold()
     {
-        return (int)Math.Ceiling(_World.Parm(89).N3 / _World.Parm(89).N1 * EventFactor(15));
+        return WithEvent(_World.Parm(89).N3 / _World.Parm(89).N1, 15);
     }
 
     /// <summary>
