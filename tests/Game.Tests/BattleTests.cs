@@ -154,7 +154,10 @@ public class BattleTests
         using (PlayerSession game = OpenFirstMission(FirstMissionPlayer(out p)))
         {
             // While the field is viewed, before the battle starts.
-            game.ShowUntil("UI_BattleTime", "Btn_EndBattle [button]");
+            string field = game.ShowUntil("UI_BattleTime", "Btn_EndBattle [button]", "Lbl_RepeatBattle_Text \"進攻\"");
+            // The mission's free run: the next-rival search and the plain start are hidden, captions and art too.
+            Assert.DoesNotContain("Lbl_Find_Next_Text", field);
+            Assert.DoesNotContain("Lbl_BattleStart_Text", field);
             Assert.DoesNotContain("UI_BattleInfo", LeaveBattle(game));
         }
         lock (GameServers.World)

@@ -80,7 +80,9 @@ public class BootTests
             folder = game.Persistent;
             game.ShowUntil("UI_Beginer", "Sprite_BG_1 [button]");
             game.Send("tap Sprite_BG_1");
-            game.ShowUntil("Btn_EndBattle [button]");
+            // The tutorial's replay battle hides the play-again buttons: no "O.K" nor "重新播放" caption.
+            Assert.DoesNotContain("Lbl_Back_Text", game.ShowUntil("Btn_EndBattle [button]"));
+            Assert.DoesNotContain("Lbl_PlayAgain_Text", game.ShowUntil("Btn_EndBattle [button]"));
             game.Send("tap Btn_EndBattle");
             Match input = Regex.Match(game.ShowUntil("Input_Name [button] input \""), "Input_Name \\[button\\] input \"([^\"]+)\"");
             name = input.Groups[1].Value;

@@ -309,7 +309,10 @@ public class EventTests
             game.ShowUntil("Btn_Rank [button]");
             game.Send("tap Btn_Rank");
             // Each row shows its player; the player's own place is second.
-            game.ShowUntil("UnitCell_000", "UnitInfo1PlayerName_Lbl \"" + rival.Info.GameName + "\"", "UnitInfo3Score_Lbl \"900001\"", "UnitLocalTopIconRank WORD_2nd");
+            string rank = game.ShowUntil("UnitCell_000", "UnitInfo1PlayerName_Lbl \"" + rival.Info.GameName + "\"", "UnitInfo3Score_Lbl \"900001\"", "UnitLocalTopIconRank WORD_2nd");
+            // The hidden preset tab and the own row's hidden visit button leave no caption: each 拜訪 stands in a button.
+            Assert.DoesNotContain("Tab2_PreSet", rank);
+            Assert.Equal(rank.Split("VisitButton [button]").Length, rank.Split("VisitButtonLabel").Length);
             game.Send("tap UnitCell_000/VisitButton");
             string visit = game.ShowUntil("UI_BackHome", "Lbl_PlayerName \"" + rival.Info.GameName + "\"");
             Assert.DoesNotContain("UI_EventMenu", visit);

@@ -182,7 +182,8 @@ public class MailTests
             game.Send("tap Btn_Mail");
             game.ShowUntil("UI_MailBox", "Tab5_Alliance [button]");
             game.Send("tap Tab5_Alliance");
-            game.ShowUntil("AllianceHelperBtnLabel \"10\"");
+            // No research chosen yet: the take button is hidden, caption and all.
+            Assert.DoesNotContain("AllianceGetButtonLabel", game.ShowUntil("AllianceHelperBtnLabel \"10\""));
             game.Send("tap AllianceHelperBtn");
             game.ShowUntil("HelperTimeLabel");
             game.Send("tap AllianceReserchNotChooseBG");

@@ -45,7 +45,10 @@ public class SocialTests
         game.Send("tap ListItem_004");
         game.ShowUntil("UI_OtherBtnPanel", "Btn_Option [button]");
         game.Send("tap Btn_Option");
-        game.ShowUntil("UI_Option", "Lbl_BGM_IO");
+        string options = game.ShowUntil("UI_Option", "Lbl_BGM_IO");
+        // The buttons the options hide (Facebook binding, feedback, logout, deregistering) leave no caption.
+        foreach (string hidden in new[] { "Lbl_BindFB", "Lbl_FeedBack", "Lbl_Social_" })
+            Assert.DoesNotContain(hidden, options);
     }
 
     [Fact]

@@ -57,6 +57,8 @@ public class StoreTests
         World.Player player;
         using (PlayerSession game = Returning(out player, 200))
         {
+            // The city's menu list hides its battle tabs, the general and magic counts with them.
+            Assert.DoesNotContain("Label_Legend", game.ShowUntil("UI_MenuList", "Lbl_Open_Food"));
             game.Send("tap Sprite_Open_Money");
             // The row template stands in the list, whose children the store hides: no empty row shows.
             Assert.DoesNotContain(" Cell [button]", game.ShowUntil("UI_OnlineStore", "ItemName \"10% Food\"", "FoodNumber \"2000\"", "RubyNumber \"200\""));
