@@ -431,7 +431,8 @@ public class StoreTests
             Assert.DoesNotContain("Lbl_ONE", store);
             Assert.DoesNotContain("GeneralDetail_Back_Btn", store);
             game.Send("tap Btn_Tab5");
-            game.ShowUntil("Lbl_ONE \"免費\"");
+            // Each prize shows its name, the Magic Bottle (item 14, no kind the store names) too.
+            Assert.Contains("Contents03_Lbl_Name \"Magic Bottle\"", game.ShowUntil("Lbl_ONE \"免費\"", "Contents01_Lbl_Name \"Robin\""));
             // Its prize list (drop.dat row 1701's pool): a general's prize opens the general's detail window.
             game.Send("tap Contents01");
             game.ShowUntil("GeneralDetail_Lbl_Window_Title \"Robin");
