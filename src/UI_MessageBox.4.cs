@@ -339,9 +339,9 @@ public partial class UI_MessageBox : UIBase
     #region 複製Unitcell
 
     /// <summary>
-    /// Makes Datalength copies of the template cell under the grid. Each copy is named from
-    /// Name_UnitCell_Root with a three-digit index, for example "_007" for the eighth, which keeps
-    /// the names in order for the sorted grid.
+    /// Adds Datalength copies of the template cell under the grid. Each copy is named from
+    /// Name_UnitCell_Root with its three-digit place in the list, for example "_007" for the
+    /// eighth, which keeps the names in order for the sorted grid.
     /// </summary>
     private void CreateUnitcell(int Datalength)
     {
@@ -354,7 +354,7 @@ public partial class UI_MessageBox : UIBase
             // A z of -3 places each copy in front of the grid's own depth.
             newPackItemObj.transform.localPosition = new Vector3(0, 0, -3);
             newPackItemObj.transform.localScale = Vector3.one;
-            newPackItemObj.name = string.Format("{0}_{1:000}", Name_UnitCell_Root, i);
+            newPackItemObj.name = string.Format("{0}_{1:000}", Name_UnitCell_Root, UnitCell_List.Count);
 
             //拜Name_UnitCell_Root的賜，這邊可以用Name.Contain來區別，主得物件跟複製出來的物件        
             UnitCell_List.Add(newPackItemObj);

@@ -110,6 +110,7 @@ public partial class UI_MessageBox : UIBase
         vx = null;
         RefreshBoost = BoostKind.None;
         _Status = UIStatus.None;
+        GlobalFunction.SetActiveCarefully(Pnl_ChooseSkill.gameObject, false);
     }
 
     // Each button closes the box before its handler runs, so a handler may open the box again.
@@ -422,8 +423,12 @@ public partial class UI_MessageBox : UIBase
         Obj_TipS.Play(true);
     }
 
+    // The slot (1 to 3) whose skill the choose-skill list sets.
+    private byte SkillSettingSlot;
+
     /// <summary>
-    /// The skill-slot panel; its back button closes the box.
+    /// The skill-slot panel: each slot shows the picture and level of the skill the battle's bar
+    /// holds there; a slot's tap lists the player's skills; its back button closes the box.
     /// </summary>
     public void SetupSkillSetting()
     {
@@ -442,7 +447,113 @@ public partial class UI_MessageBox : UIBase
         Pnl_GuildSKill.gameObject.SetActive(false);
         Pnl_GeneralSkill.gameObject.SetActive(false);
         GlobalFunction.SetActiveCarefully(Pnl_SkillSetting.gameObject, true);
+        GlobalFunction.SetActiveCarefully(Pnl_ChooseSkill.gameObject, false);
 
         SSprite_BG_Delegate.OnClick_Event = OnCloseClick;
+        Label_SkillSetting_Title.text = CONSTSTRING.UI_SKILLLAUNCH_ONLAUNCH;
+        Btn_SkillSetting1_Delegate.Tag = 1;
+        Btn_SkillSetting2_Delegate.Tag = 2;
+        Btn_SkillSetting3_Delegate.Tag = 3;
+        Btn_SkillSetting1_Delegate.OnClick_Event = OnSkillSettingClick;
+        Btn_SkillSetting2_Delegate.OnClick_Event = OnSkillSettingClick;
+        Btn_SkillSetting3_Delegate.OnClick_Event = OnSkillSettingClick;
+        SetSkillSettingSlot(1, Sprite_SkillSetting1, Label_SkillSetting1_Lv);
+        SetSkillSettingSlot(2, Sprite_SkillSetting2, Label_SkillSetting2_Lv);
+        SetSkillSettingSlot(3, Sprite_SkillSetting3, Label_SkillSetting3_Lv);
+    }
+
+    private void SetSkillSettingSlot(byte slot, UISprite icon, UILabel lv)
+    {
+        MainSceneManager.SkillLaunch skill = null;
+        for (int i = 0; MainSceneManager.SkillLaunchData != null && i < MainSceneManager.SkillLaunchData.Length; i++)
+        {
+            if (MainSceneManager.SkillLaunchData[i].Index == slot)
+                skill = MainSceneManager.SkillLaunchData[i];
+        }
+        GlobalFunction.SetActiveCarefully(icon.gameObject, skill != null);
+        lv.text = (skill != null) ? string.Format(CONSTSTRING.UI_GENERAL_FORMAT_LV, skill.LV) : string.Empty;
+        if (skill != null)
+            GlobalFunction.SetSprite(icon, skill.PicName);
+    }
+
+    /// <summary>
+    /// A slot's tap: the choose-skill list shows the player's skills (dragon, guild, hero coin), one
+    /// cell each, the skill of the tapped slot checked.
+    /// </summary>
+    private void OnSkillSettingClick(object sender, object e)
+    {
+        MainSceneManager.SkillLaunch[] skills = MainSceneManager.SkillLaunchData;
+        if (skills == null || skills.Length == 0)
+            return;
+        SkillSettingSlot = (byte)(sender as UIButtonDelegate).Tag;
+        GlobalFunction.SetActiveCarefully(Pnl_ChooseSkill.gameObject, true);
+        if (UnitCell_List.Count < skills.Length)
+            CreateUnitcell(skills.Length - UnitCell_List.Count);
+        for (int i = 0; i < UnitCell_List.Count; i++)
+        {
+            UnitCell_List[i].SetActive(i < skills.Length);
+            if (i >= skills.Length)
+                continue;
+            string name;
+            ushort effect;
+            if (skills[i].Kind == UI_SkillLaunch.KIND_DRAGONSKILL)
+            {
+                name = CONSTSTRING.UI_LVUP_DSKILL_NAME;
+                effect = skills[i].ID;
+            }
+            else if (skills[i].Kind == UI_SkillLaunch.KIND_GUILDSKILL)
+            {
+                GuildSkillData guildSkill = Main.TableManager.GetGuildSkillData((ushort)(skills[i].ID + 1));
+                name = guildSkill.SkillName;
+                effect = (ushort)(guildSkill.SkillID + skills[i].LV - 1);
+            }
+            else
+            {
+                HeroData hero = Main.TableManager.GetHeroData((byte)skills[i].ID);
+                name = hero.HeroName;
+                effect = (ushort)(hero.effect_ID1 + skills[i].LV - 1);
+            }
+            // Cell i's components are UnitcellOneCount long from i * UnitcellOneCount (CreateUnitcell).
+            for (int k = i * UnitcellOneCount; k < (i + 1) * UnitcellOneCount; k++)
+            {
+                MonoBehaviour part = UnityRankcomponents[k];
+                if (part is UIButtonDelegate)
+                {
+                    (part as UIButtonDelegate).Tag = i;
+                    (part as UIButtonDelegate).OnClick_Event = OnChooseSkillClick;
+                }
+                else if (part.name == "Sprite_ChooseSkill_Icon")
+                    GlobalFunction.SetSprite(part as UISprite, skills[i].PicName);
+                else if (part.name == "Label_ChooseSkill_Name")
+                    (part as UILabel).text = name;
+                else if (part.name == "Label_ChooseSkill_artical")
+                    (part as UILabel).text = Main.TableManager.GetMailData(Main.TableManager.GetEffectData(effect).explain).message;
+                else if (part.name == "Sprite_ChooseSkill_Check")
+                    GlobalFunction.SetActiveCarefully(part.gameObject, skills[i].Index == SkillSettingSlot);
+            }
+        }
+    }
+
+    /// <summary>
+    /// A cell's tap puts its skill in the slot being set: the skill leaves any other slot and the
+    /// skill that stood there leaves it, in the battle's bar and in the saved slots, which are kept
+    /// in the settings file; the panel shows the slots again.
+    /// </summary>
+    private void OnChooseSkillClick(object sender, object e)
+    {
+        MainSceneManager.SkillLaunch chosen = MainSceneManager.SkillLaunchData[(sender as UIButtonDelegate).Tag];
+        foreach (MainSceneManager.SkillLaunch[] data in new MainSceneManager.SkillLaunch[][] { MainSceneManager.SkillLaunchData, MainSceneManager.OldSkillLaunchData })
+        {
+            for (int i = 0; data != null && i < data.Length; i++)
+            {
+                if (data[i].Kind == chosen.Kind && data[i].ID == chosen.ID)
+                    data[i].Index = SkillSettingSlot;
+                else if (data[i].Index == SkillSettingSlot)
+                    data[i].Index = 0;
+            }
+        }
+        GlobalFunction.SaveSkillSlot();
+        Main.SystemFile.SaveXML();
+        SetupSkillSetting();
     }
 }

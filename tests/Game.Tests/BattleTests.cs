@@ -22,29 +22,27 @@ public class BattleTests
     }
 
     /// <summary>
-    /// The game quit, its settings file (SystemFile.xml) keeping the dragon's breath (kind 1, base.dat's parameter 67
-    /// numbers it at level 1) in the skill bar's first slot, as the player's slots are kept; started again, logged in.
+    /// On the war screen the skill bar's setting (技能快捷設定): its first slot's tap lists the player's skills, the dragon's
+    /// breath's cell puts it there; the slot shows its picture and level, and the settings file (SystemFile.xml) keeps it.
     /// </summary>
-    static PlayerSession BreathInFirstSlot(PlayerSession game)
+    static void BreathInFirstSlot(PlayerSession game)
     {
-        string file = Path.Combine(game.Persistent, "SystemFile.xml");
-        game.Dispose();
-        XDocument settings = XDocument.Load(file);
-        settings.Root.SetElementValue("Slot1_SkillKind", 1);
-        settings.Root.SetElementValue("Slot1_SkillID", GameServers.World.Parm(67).N3);
-        settings.Save(file);
-        game = new PlayerSession(Path.GetDirectoryName(file));
-        game.ShowUntil("Btn_LoginGen [button]");
-        game.Send("tap Btn_LoginGen");
-        return game;
+        game.Send("tap Btn_SkillLaunch\ntap Btn_SkillSetting1");
+        game.ShowUntil("Label_SkillSetting_Title \"技能快捷設定\"", "UnitCell_000", "Label_ChooseSkill_Name \"燄之龍息\"");
+        game.Send("tap UnitCell_000/Sprite_ChooseSkill_BG");
+        game.ShowUntil("Sprite_SkillSetting1 ICON_079", "Label_SkillSetting1_Lv \"Lv.1\"");
+        game.Send("tap Btn_SkillSetting_Back");
+        Assert.Equal("1", (string)XDocument.Load(Path.Combine(game.Persistent, "SystemFile.xml")).Root.Element("Slot1_SkillKind"));
     }
 
     /// <summary>The war entry of the main menu, then the first mission: its field opens.</summary>
-    static PlayerSession OpenFirstMission(PlayerSession game)
+    static PlayerSession OpenFirstMission(PlayerSession game, bool breathInFirstSlot = false)
     {
         game.ShowUntil("ListItem_001 [button]", "\"戰鬥\"");
         game.Send("tap ListItem_001");
         game.ShowUntil("UI_MissionDetail", "MissionObj000 [button]");
+        if (breathInFirstSlot)
+            BreathInFirstSlot(game);
         game.Send("tap MissionObj000");
         return game;
     }
@@ -84,7 +82,7 @@ public class BattleTests
     {
         World.Player p, rival;
         int food, stone, left;
-        using (PlayerSession game = OpenFirstMission(BreathInFirstSlot(FirstMissionPlayer(out p))))
+        using (PlayerSession game = OpenFirstMission(FirstMissionPlayer(out p), true))
         {
             lock (GameServers.World)
             {
@@ -96,7 +94,7 @@ public class BattleTests
             // Troops go out once the battle's opening is over; they walk the road to the dragon.
             // Before them, the dragon's breath aimed at the road, twice: the battle's first cast is free,
             // the second, once the skill's cooldown has run, costs parameter 67's one bottle of the three. The second is cast
-            // from the skill bar (戰場快捷鈕), whose first slot shows the breath the settings keep there; its switch folds the
+            // from the skill bar (戰場快捷鈕), whose first slot shows the breath set there on the war screen; its switch folds the
             // slots away and back.
             game.Send("wait 12\ntap IBTN_Magic");
             game.ShowUntil("Lbel_ListItem_Num_0 \"免費\"", "Label_Magic \"0/4\"", "Lbl_S03 \"3\"", "Skill1 [button]", "Sprite_Skill1_icon ICON_079");
