@@ -67,6 +67,9 @@ public partial class UI_MessageBox : UIBase
     private void Init()
     {
         GeneralBtn = Btn_GeneralSellDelegate.transform.parent.gameObject;
+        Btn_GeneralSellDelegate.OnClick_Event = OnGeneralBagClick;
+        Btn_GeneralMixtureDelegate.OnClick_Event = OnGeneralBagClick;
+        Btn_ExpandG_BagDelegate.OnClick_Event = OnGeneralBagClick;
 
         Btn_OK_Delegate.OnClick_Event = OnOKClick;
         Btn_OK_Delegate2.OnClick_Event = OnOKClick;
@@ -166,6 +169,24 @@ public partial class UI_MessageBox : UIBase
         Close();
         if (btn != null && handler != null)
             handler((ushort)btn.Tag);
+    }
+
+    /// <summary>
+    /// The full bag's buttons (SetupGeneralBtn): each closes the box and opens the general screen, sell on its
+    /// sell chooser, mixture on its strengthen tab, expand with the bag's offer while the bag can grow (Tag2 1).
+    /// </summary>
+    private void OnGeneralBagClick(object sender, object e)
+    {
+        if (sender == Btn_ExpandG_BagDelegate && Btn_ExpandG_BagDelegate.Tag2 == 0)
+            return;
+        Close();
+        Main.UIManager.ShowGameUI(74, true, false);
+        if (sender == Btn_GeneralSellDelegate)
+            Main.UIManager.UIGeneral.OnSellClick(sender, e);
+        else if (sender == Btn_GeneralMixtureDelegate)
+            Main.UIManager.UIGeneral.OpenMixtureTab();
+        else
+            Main.UIManager.UIGeneral.OnBagPlusClick(sender, e);
     }
 
     /// <summary>

@@ -189,6 +189,41 @@ public class ArmyTests
         }
     }
 
+    /// <summary>
+    /// Ten generals fill the bag of ten, so the war button shows the full bag's box: its buttons lead to the bag's
+    /// offer (parameter 74), the strengthen tab and the sell chooser, and once one is sold the war screen opens.
+    /// </summary>
+    [Fact]
+    public void TheFullBagsBoxLeadsToTheGeneralScreenWhereSellingOneOpensTheWar()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, WithGenerals(24, 24, 24, 24, 24, 24, 24, 24, 24, 17)))
+        {
+            game.ShowUntil("ListItem_001 [button]", "\"戰鬥\"");
+            game.Send("tap ListItem_001");
+            game.ShowUntil("Lbl_Message \"將領背包已滿\"", "Lbl_ExpandG_Bag \"擴增背包\"");
+            game.Send("tap Btn_ExpandG_Bag");
+            game.ShowUntil("UI_General", "Btn_Boost_Num \"20\"");
+            game.Send("tap Btn_Back\ntap BackButton\nwait 2\ntap ListItem_001");
+            game.ShowUntil("Lbl_GeneralMixture \"強化\"");
+            game.Send("tap Btn_GeneralMixture");
+            game.ShowUntil("MixturePanel", "Label_Mixture_NoGeneral");
+            game.Send("tap BackButton\nwait 2\ntap ListItem_001");
+            game.ShowUntil("Lbl_GeneralSell \"販賣將領\"");
+            game.Send("tap Btn_GeneralSell");
+            game.ShowUntil("UI_GeneralCommon", "ChooseContent000");
+            game.Send("tap ChooseContent000/Btn_Choose\ntap Btn_Sell_Ok");
+            game.ShowUntil("Lbl_ResChgObj(Clone) \"110\"");
+            game.Send("tap Btn_Back\nwait 2\ntap BackButton\nwait 2\ntap ListItem_001");
+            game.ShowUntil("UI_MissionDetail", "MissionObj000 [button]");
+            lock (GameServers.World)
+            {
+                Assert.False(p.MainInfo.GeneralBag.HasGeneral(1));
+                Assert.Equal(9, p.MainInfo.GeneralBag.TotalGeneralNums);
+            }
+        }
+    }
+
     /// <summary>The (16,3) team is kept in World: the next login shows Arthur in it.</summary>
     [Fact]
     public void AssigningARestingGeneralPutsHimInTheAttackTeam()
