@@ -171,8 +171,8 @@ public class UI_GeneralCommon : UIBase
             // The general the chooser is for is never its own material or source.
             if (_ContentType != EContentType.Sell && i == _GeneralIndex)
                 continue;
-            // The server sells resting generals only.
-            if (_ContentType == EContentType.Sell && Main.SaveData.GeneralBag.GetGeneralStatus((ushort)i) != EGeneralStatus.Rest)
+            // The server sells resting generals only, and takes skills from resting givers only.
+            if ((_ContentType == EContentType.Sell || skill) && Main.SaveData.GeneralBag.GetGeneralStatus((ushort)i) != EGeneralStatus.Rest)
                 continue;
 
             GeneralData data = generals[i].ReadTable();
@@ -250,7 +250,7 @@ public class UI_GeneralCommon : UIBase
 
     private void SetCell(UISprite icon, UILabel name, GeneralData data)
     {
-        GlobalFunction.SetSprite(icon, "ICON_0" + data.NpcID);
+        GlobalFunction.SetSprite(icon, string.Format("P{0:000}", data.NpcID));
         name.text = data.Name;
     }
 

@@ -66,7 +66,8 @@ public class GeneralTests
 
     /// <summary>
     /// A Lv9 Arthur strengthened to Lv10 (parameter 76's N2) learns general.dat's LearnSkillID 2, then takes
-    /// Robin's skill 3 from the chooser, which lists Robin by the skill the login gave him.
+    /// Robin's skill 3 from the chooser, which lists Robin by the skill the login gave him, with his portrait, and not
+    /// Merlin, who has a skill too but is on duty, so the server would refuse him as giver.
     /// </summary>
     [Fact]
     public void AGeneralReachingLevelTenLearnsHisSkillAndInheritsAnothers()
@@ -74,29 +75,33 @@ public class GeneralTests
         World.Player p;
         using (PlayerSession game = PlayerSession.Returning(out p, pl =>
         {
-            WithGenerals(new ushort[] { 24, 24, 17 }, new byte[] { 9, 1, 10 })(pl);
+            WithGenerals(new ushort[] { 24, 24, 17, 18 }, new byte[] { 9, 1, 10, 10 })(pl);
             pl.MainInfo.GeneralBag.GeneralS[1].Exp = 4990;
             pl.MainInfo.GeneralBag.GeneralS[3].SkillS[0] = 3;
+            pl.MainInfo.GeneralBag.GeneralS[4].SkillS[0] = 3;
+            pl.MainInfo.GeneralBag.AtkGeneral[0] = 4;
         }))
         {
-            OpenGenerals(game, "UI_General", "Label_BagCount \"3/10\"");
-            game.Send("tap GeneralContent_001/Btn_General");
+            OpenGenerals(game, "UI_General", "Label_BagCount \"4/10\"");
+            game.Send("tap GeneralContent_002/Btn_General");
             game.ShowUntil("Label_GeneralInfo_Name \"Arthur\"", "Label_GeneralInfo_LV \"Lv9");
             game.Send("tap Btn_TabMixture\nwait 1\ntap Btn_Mixture_Material1");
             game.ShowUntil("UI_GeneralCommon", "ChooseContent001");
             game.Send("tap ChooseContent000/Btn_Choose\ntap Btn_Sell_Ok");
             game.ShowUntil("Label_Mixture_NewLV \"10\"");
             game.Send("tap Btn_Mixture_R");
-            game.ShowUntil("Label_BagCount \"2/10\"", "Label_Mixture_LV \"Lv10");
+            game.ShowUntil("Label_BagCount \"3/10\"", "Label_Mixture_LV \"Lv10");
             game.Send("tap Btn_TabInfo");
             string screen = game.ShowUntil("Label_GeneralInfo_Skill \"Troop HP +10%");
             Assert.DoesNotContain("未解鎖", screen);
             lock (GameServers.World)
                 Assert.Equal(new ushort[] { 2, 0, 0, 0 }, p.MainInfo.GeneralBag.GeneralS[1].SkillS);
             game.Send("tap GeneralInfo_SkillContent_001/Btn_GeneralInfo_Skill");
-            game.ShowUntil("UI_GeneralCommon", "Lbl_Name \"Robin\"");
+            screen = game.ShowUntil("UI_GeneralCommon", "Lbl_Name \"Robin\"");
+            Assert.Contains("Sprite_Icon P016", screen);
+            Assert.DoesNotContain("Merlin", screen);
             game.Send("tap ChooseContent000/Btn_Choose\ntap SkillContent001/Btn_Skill\ntap Btn_Skill_Ok\ntap Sprite_AskOk");
-            game.ShowUntil("Label_BagCount \"1/10\"", "Label_GeneralInfo_Skill \"Build attack +10%");
+            game.ShowUntil("Label_BagCount \"2/10\"", "Label_GeneralInfo_Skill \"Build attack +10%");
             lock (GameServers.World)
             {
                 Assert.Equal(new ushort[] { 2, 3, 0, 0 }, p.MainInfo.GeneralBag.GeneralS[1].SkillS);
