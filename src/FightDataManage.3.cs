@@ -105,7 +105,7 @@ public partial class FightDataManage : IGameReStart
             case Kind.Challenge:
                 Main.UIManager.CloseGameUI((int)UI_NUM.UI_MISSION_DETAIL);
                 Main.UIManager.CloseGameUI((int)UI_NUM.UI_MESSAGE_BOX);
-                Main.UIManager.CloseGameUI(105);
+                Main.UIManager.CloseGameUI(UIType.MenuL2);
                 Main.UIManager.CloseGameUI(UIType.PlayerPvPInfo);
                 Main.MainSceneManager.ClearMainMode();
                 RNet_Pvpinfo Ctmp = (RNet_Pvpinfo)O;
@@ -157,7 +157,7 @@ public partial class FightDataManage : IGameReStart
                 Main.UIManager.CloseGameUI((int)UI_NUM.UI_FUDAI);
                 Main.UIManager.CloseGameUI((int)UI_NUM.UI_MISSION_DETAIL);
                 Main.UIManager.CloseGameUI((int)UI_NUM.UI_MESSAGE_BOX);
-                Main.UIManager.CloseGameUI(UIType.Gacha);
+                Main.UIManager.CloseGameUI(UIType.MenuL2);
                 Main.UIManager.CloseGameUI(UIType.PlayerPvPInfo);
                 Main.MainSceneManager.ClearMainMode();
                 // Trojan war skips LoadBattleCityData and ShowBattleCity; ShowTrojanWar handles

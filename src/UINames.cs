@@ -22,7 +22,7 @@ public static class UIType
     public const int BattleQuick = (int)UI_NUM.UI_SKILL_LAUNCH;
     public const int BattleUI1 = 25;
     public const int GameScene = 104;
-    public const int Gacha = 105;
+    public const int MenuL2 = (int)UI_NUM.UI_CHALLENGE;
     public const int MessageBoxGetItem = 106;
     public const int PlayerPvPInfo = 106;
 }

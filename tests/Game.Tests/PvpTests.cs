@@ -74,7 +74,10 @@ public class PvpTests
             game.Send("tap Btn_BattleStart");
             game.ShowUntil("UI_Challenge", "SSprite_Careful_Reward ICON_001", "SSprite_Brave_Reward ICON_002", "Lbl_Brave_Cost_Num \"45/20\"");
             game.Send("tap SSprite_Btn_BG");
-            Assert.DoesNotContain("UI_BackHome", game.ShowUntil("UI_BattleInfo", "Lbl_DefName \"" + rival.Info.GameName + "\""));
+            string battle = game.ShowUntil("UI_BattleInfo", "Lbl_DefName \"" + rival.Info.GameName + "\"");
+            // The battle closes the visited city's info and the choice (UIType.MenuL2).
+            Assert.DoesNotContain("UI_BackHome", battle);
+            Assert.DoesNotContain("UI_Challenge", battle);
             lock (GameServers.World)
                 Assert.Equal(2, player.MainInfo.ItemS.Quant[3]);
             // One troop, then given up: the result is kept for both sides.
