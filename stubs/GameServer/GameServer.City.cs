@@ -86,7 +86,8 @@ public partial class GameServer
     /// <summary>
     /// An upgrade (SendMsg_005_001: index, serial, kind 1) -> RcvMsg_005_001: RDBBuild_LvUpS, the crystals
     /// (item slot 1), stone, the stone spent, gold, 0 (no diamonds). The stone (and the lair's crystals) is taken and the building
-    /// put in a free upgrade slot until now plus its time.
+    /// put in a free upgrade slot until now plus its time; stone and time as UI_LvupDetail shows them, with the running events'
+    /// factors (6 the stone, 5 the time), and kind 2's gems for the stone missing from that price.
     /// </summary>
     void Rcv_005_001(Connection c, ByteArrayBuffer msg)
     {
@@ -99,8 +100,13 @@ public partial class GameServer
         int stone, seconds, slot = FreeLvUpSlot(m);
         byte dragonLv;
         if (b == null || !LvUpCost(b.ID, b.LV, out stone, out seconds, out dragonLv))
+        {
             Fail(c, 5, 1, "no such building or at its top level");
-        else if (m.Map.Find_BuildLvUpInfoS(serial) >= 0 || slot < 0)
+            return;
+        }
+        stone = WithEvent(stone, 6);
+        seconds = WithEvent(seconds, 5);
+        if (m.Map.Find_BuildLvUpInfoS(serial) >= 0 || slot < 0)
             Fail(c, 5, 1, "already upgrading or no free upgrade slot");
         else if ((kind == 1 ? m.Stone < stone : m.Gold < MissingStoneGold(m, stone)) || kind > 2 || DragonLv(m) < dragonLv || m.ItemS.Quant[1] < Crystal(b))
             Fail(c, 5, 1, string.Format("kind {0}, stone {1} of {2}, gold {3}, dragon lair {4} of {5}, crystals {6} of {7}", kind, m.Stone, stone, m.Gold, DragonLv(m), dragonLv, m.ItemS.Quant[1], Crystal(b)));

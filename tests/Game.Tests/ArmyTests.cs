@@ -377,12 +377,12 @@ public class ArmyTests
 [Collection("Player")]
 public class ArmyEventTests
 {
-    /// <summary>Event slot 10 (the finish at once's gems) runs at <paramref name="factor"/> from now, or none with 0.</summary>
-    static void FinishAtOnceEvent(double factor)
+    /// <summary>Event slot <paramref name="id"/> (10 the finish at once's gems, 6 the upgrade's stone, 5 its time) runs at <paramref name="factor"/> from now, or none with 0.</summary>
+    static void RunEvent(int id, double factor)
     {
         lock (GameServers.World)
         {
-            ref rDb_EventControl_Info slot = ref GameServers.World.Event_Info[10];
+            ref rDb_EventControl_Info slot = ref GameServers.World.Event_Info[id];
             DateTime[] start = slot.StartTime, end = slot.EndTime;
             start[0] = factor > 0 ? DateTime.Now.AddMinutes(-1) : LanmeLor.Memory.EngineTools.DelphiToCSharpTime(0);
             end[0] = factor > 0 ? DateTime.Now.AddHours(1) : LanmeLor.Memory.EngineTools.DelphiToCSharpTime(0);
@@ -420,7 +420,7 @@ public class ArmyEventTests
             // Level 3 (1800 food and stone, 15 minutes: 15 gems) while event 10 runs at 0.8: 12 gems, shown and taken.
             try
             {
-                FinishAtOnceEvent(0.8);
+                RunEvent(10, 0.8);
                 game.Send("tap UnitButton");
                 game.ShowUntil("FoodNumber \"1400\"", "ImmediateUpgradeButtonRubyNumber \"12\"");
                 game.Send("tap ImmediateUpgradeButton");
@@ -433,8 +433,59 @@ public class ArmyEventTests
             }
             finally
             {
-                FinishAtOnceEvent(0);
+                RunEvent(10, 0);
             }
+        }
+    }
+
+    /// <summary>
+    /// While events 6 (the upgrade's stone) and 5 (its time) run at 0.8 and 0.5, the gold mine's next level
+    /// (1200 stone, 20 minutes) shows 960 stone and 10 minutes, and the server takes those: with 1000 stone it runs;
+    /// the stone missing for the castle's is priced in gems on the event's price too.
+    /// </summary>
+    [Fact]
+    public void AnUpgradeWhileTheStoneAndTimeEventsRunTakesTheirPrices()
+    {
+        World.Player p;
+        GameServers.Start();
+        try
+        {
+            RunEvent(6, 0.8);
+            RunEvent(5, 0.5);
+            using (PlayerSession game = PlayerSession.Returning(out p, pl => CityTests.PastTheTutorial(pl, 3000, 1000)))
+            {
+                CityTests.UpgradeTheMine(game, "960", "時間:10分");
+                game.ShowUntil("Lbl_Open_Stone \"40\"");
+                lock (GameServers.World)
+                {
+                    RNet_MainInfo m = p.MainInfo;
+                    int slot = m.Map.Find_BuildLvUpInfoS(m.Map.BuildS[3].Serial);
+                    Assert.True(slot >= 0);
+                    Assert.Equal(40, m.Stone);
+                    Assert.InRange((m.Map.LvUpInfoS[slot].EndTime - DateTime.Now).TotalSeconds, 590, 600);
+                }
+                // The castle's next level (6000 stone, 4800 at the event's price): the 4760 missing are bought with the gems the box asks.
+                game.Send("tap Ground 10 10");
+                game.ShowUntil("UI_Hint", "Sprite_BG_Delegate [button]");
+                game.Send("tap Btn_L");
+                game.ShowUntil("UI_LvupDetail", "Lbl_Stone \"4800\"");
+                game.Send("tap Btn_OK");
+                string box = game.ShowUntil("UI_MessageBox", "Btn_Boost_Num \"");
+                int price = int.Parse(System.Text.RegularExpressions.Regex.Match(box, "Btn_Boost_Num \"(\\d+)\"").Groups[1].Value);
+                game.Send("tap Btn_Boost");
+                game.ShowUntil("Lbl_Open_Stone \"0\"");
+                lock (GameServers.World)
+                {
+                    Assert.True(p.MainInfo.Map.Find_BuildLvUpInfoS(p.MainInfo.Map.BuildS[0].Serial) >= 0);
+                    Assert.Equal(100 - price, p.MainInfo.Gold);
+                }
+                Assert.DoesNotContain("Exception", game.Log);
+            }
+        }
+        finally
+        {
+            RunEvent(6, 0);
+            RunEvent(5, 0);
         }
     }
 }

@@ -82,12 +82,13 @@ public class CityTests
         return int.Parse(m.Groups[1].Value) * 60 + int.Parse(m.Groups[2].Value);
     }
 
-    /// <summary>Taps the gold mine at (16, 6), its upgrade button, and the upgrade's OK (1200 stone, lvinfo.dat).</summary>
-    static void UpgradeTheMine(PlayerSession game)
+    /// <summary>Taps the gold mine at (16, 6), its upgrade button, and the upgrade's OK (1200 stone, lvinfo.dat, or the
+    /// <paramref name="stone"/> and the time beginning <paramref name="time"/> that its screen shows while events run).</summary>
+    internal static void UpgradeTheMine(PlayerSession game, string stone = "1200", string time = "時間:")
     {
         TapUntil(game, "tap Ground 16 6", s => s.Contains("UI_Hint") && s.Contains("Lbl_Level \"LV 1\""));
         game.Send("tap Btn_L");
-        game.ShowUntil("UI_LvupDetail", "Lbl_Stone \"1200\"");
+        game.ShowUntil("UI_LvupDetail", "Lbl_Stone \"" + stone + "\"", "Lbl_Time \"" + time);
         game.Send("tap Btn_OK");
     }
 
