@@ -632,7 +632,7 @@ public partial class GameServer
 
     /// <summary>
     /// A Trojan rank row: the player's id, name, icon, place in the rank list and formation (troop,
-    /// its level and general of each row); an empty row (id 0) for no player.
+    /// its level and the general of each row's bag slot: his item id, level, skills and awakening); an empty row (id 0) for no player.
     /// </summary>
     RRankInfo RankInfo(World.Player p)
     {
@@ -646,7 +646,13 @@ public partial class GameServer
             net[i].TroopEqis = new ushort[2];
             if (rows[i] == null)
                 continue;
-            net[i].GeneralSId = rows[i].GeneralSId;
+            RDBGeneralSpace general = p.MainInfo.GeneralBag.HasGeneral(rows[i].GeneralSId) ? p.MainInfo.GeneralBag.GeneralS[rows[i].GeneralSId] : new RDBGeneralSpace();
+            net[i].GeneralSId = general.ID;
+            net[i].GeneralLv = general.Lv;
+            Array.Copy(general.SkillS, net[i].GeneralSkills, Math.Min(4, general.SkillS.Length));
+            net[i].GeneralHpPlus = general.HpPlus;
+            net[i].GeneralHumanPlus = general.HumanPlus;
+            net[i].GeneralBuildingPlus = general.BuildingPlus;
             net[i].TroopId = rows[i].TroopId;
             net[i].TroopLV = (byte)(rows[i].TroopId == 0 ? 0 : Math.Max(1, (int)p.MainInfo.Tech_Tree.TroopSLv[rows[i].TroopId]));
         }

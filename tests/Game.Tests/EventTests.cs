@@ -320,13 +320,14 @@ public class EventTests
     public void TheTrojanTeamsGeneralAndTroopButtonsOpenThoseScreensAndComeBackToTheTrojanTab()
     {
         World.Player player;
-        using (PlayerSession game = PlayerSession.Returning(out player, p => TrojanPlayer(p, 0)))
+        // Arthur (bag slot 1, Lv10) leads the front row: the team shows him (the server sends his item id and level).
+        using (PlayerSession game = PlayerSession.Returning(out player, p => { TrojanPlayer(p, 0); Formation(p, 1, 2, 3); p.MainInfo.Trojan.Battle.BattleArray.Front.GeneralSId = 1; p.MainInfo.GeneralBag.GeneralS[1].ID = 24; p.MainInfo.GeneralBag.GeneralS[1].Lv = 10; }))
         {
             game.ShowUntil("Btn_Event [button]");
             game.Send("tap Btn_Event");
             game.ShowUntil("UI_EventMenu", "Btn_T_Team [button]");
             game.Send("tap Btn_T_Team");
-            game.ShowUntil("Btn_General [button]");
+            game.ShowUntil("Btn_General [button]", "Label_Front_Call \"Arthur", "Label_Front_GeneralLV \"Lv10\"", "Sprite_Front_GeneralIcon P001");
             // The front row's troop chooser lists the troops, each row with its own name and numbers, under parameter 92's N2 (a row without a general).
             game.Send("tap Btn_Front_Troop");
             game.ShowUntil("UI_EventShop", "Btn_Choose_000 [button]", "Label_Choose_Name \"Champion Swordsman ", "Label_ChooseTeam_Explan \"A row with no general holds 10 troops.\"");
