@@ -308,9 +308,10 @@ public class TutorialTests
             game.Send("tap Sprite_BG_1");
             game.ShowUntil("Label_BagCount \"2/10\"", "Sprite_General P005");
             game.Send("tap GeneralInfo_SkillContent_000/Btn_GeneralInfo_Skill");
-            game.ShowUntil("UI_GeneralCommon", "ChooseContent000", "Lbl_Name \"Percival\"");
+            // Step 134's panel over the givers, 136's over the chosen one's skills (mail.dat 99, 100).
+            game.ShowUntil("UI_GeneralCommon", "ChooseContent000", "Lbl_Name \"Percival\"", "Lbl_Info_1 \"Choose the general who will pass a skill on.\"");
             game.Send("tap ChooseContent000/Btn_Choose");
-            game.ShowUntil("SkillContent001");
+            game.ShowUntil("SkillContent001", "Lbl_Info_1 \"These are the skills he can pass on: tap one.\"");
             game.Send("tap Sprite_BG_1\ntap SkillContent001/Btn_Skill\ntap Btn_Skill_Ok\ntap Sprite_AskOk");
             game.ShowUntil("Label_BagCount \"1/10\"");
             Assert.DoesNotContain("Exception", game.Log);
