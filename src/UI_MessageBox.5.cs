@@ -530,9 +530,8 @@ public partial class UI_MessageBox : UIBase
             }
             else
             {
-                HeroData hero = Main.TableManager.GetHeroData((byte)skills[i].ID);
-                name = hero.HeroName;
-                effect = (ushort)(hero.effect_ID1 + skills[i].LV - 1);
+                name = Main.TableManager.GetHeroData((byte)skills[i].ID).HeroName;
+                effect = GlobalFunction.GetCoinAtkSkill((byte)skills[i].ID, skills[i].LV);
             }
             // Cell i's components are UnitcellOneCount long from i * UnitcellOneCount (CreateUnitcell).
             for (int k = i * UnitcellOneCount; k < (i + 1) * UnitcellOneCount; k++)
