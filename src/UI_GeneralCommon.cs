@@ -171,8 +171,8 @@ public class UI_GeneralCommon : UIBase
             // The general the chooser is for is never its own material or source.
             if (_ContentType != EContentType.Sell && i == _GeneralIndex)
                 continue;
-            // The server sells resting generals only, and takes skills from resting givers only.
-            if ((_ContentType == EContentType.Sell || skill) && Main.SaveData.GeneralBag.GetGeneralStatus((ushort)i) != EGeneralStatus.Rest)
+            // The server sells, spends as material and takes skills from resting generals only.
+            if (Main.SaveData.GeneralBag.GetGeneralStatus((ushort)i) != EGeneralStatus.Rest)
                 continue;
 
             GeneralData data = generals[i].ReadTable();

@@ -65,7 +65,8 @@ public class GeneralTests
     }
 
     /// <summary>
-    /// A Lv9 Arthur strengthened to Lv10 (parameter 76's N2) learns general.dat's LearnSkillID 2, then takes
+    /// A Lv9 Arthur strengthened to Lv10 (parameter 76's N2) by a resting Arthur, the material chooser leaving out
+    /// Merlin on duty, learns general.dat's LearnSkillID 2, then takes
     /// Robin's skill 3 from the chooser, which lists Robin by the skill the login gave him, with his portrait, and not
     /// Merlin, who has a skill too but is on duty, so the server would refuse him as giver.
     /// </summary>
@@ -86,7 +87,7 @@ public class GeneralTests
             game.Send("tap GeneralContent_002/Btn_General");
             game.ShowUntil("Label_GeneralInfo_Name \"Arthur\"", "Label_GeneralInfo_LV \"Lv9");
             game.Send("tap Btn_TabMixture\nwait 1\ntap Btn_Mixture_Material1");
-            game.ShowUntil("UI_GeneralCommon", "ChooseContent001");
+            Assert.DoesNotContain("Merlin", game.ShowUntil("UI_GeneralCommon", "ChooseContent001"));
             game.Send("tap ChooseContent000/Btn_Choose\ntap Btn_Sell_Ok");
             game.ShowUntil("Label_Mixture_NewLV \"10\"");
             game.Send("tap Btn_Mixture_R");
