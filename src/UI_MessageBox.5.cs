@@ -547,7 +547,7 @@ public partial class UI_MessageBox : UIBase
                 else if (part.name == "Label_ChooseSkill_Name")
                     (part as UILabel).text = name;
                 else if (part.name == "Label_ChooseSkill_artical")
-                    (part as UILabel).text = Main.TableManager.GetMailData(Main.TableManager.GetEffectData(effect).explain).message;
+                    (part as UILabel).text = GlobalFunction.FormatString(string.Format(Main.TableManager.GetMailData(Main.TableManager.GetEffectData(effect).explain).message, effect));
                 else if (part.name == "Sprite_ChooseSkill_Check")
                     GlobalFunction.SetActiveCarefully(part.gameObject, skills[i].Index == SkillSettingSlot);
             }
