@@ -156,6 +156,8 @@ public class BattleTests
             // The mission's free run: the next-rival search and the plain start are hidden, captions and art too.
             Assert.DoesNotContain("Lbl_Find_Next_Text", field);
             Assert.DoesNotContain("Lbl_BattleStart_Text", field);
+            // The troop bar's tabs stay hidden until the battle starts, the chosen tab's background too.
+            Assert.DoesNotContain("Sprite_ALL_BG", field);
             Assert.DoesNotContain("UI_BattleInfo", LeaveBattle(game));
         }
         lock (GameServers.World)

@@ -34,7 +34,10 @@ public class SocialTests
             second.Send("tap Msg00/Btn_MessageBG");
             second.ShowUntil("Btn_ViewCity [button]");
             second.Send("tap Btn_ViewCity");
-            second.ShowUntil("UI_BackHome", "Lbl_PlayerName \"" + a.Info.GameName + "\"");
+            // A visit from the chat room hides the ranking and battle buttons, captions and art too.
+            string visit = second.ShowUntil("UI_BackHome", "Lbl_PlayerName \"" + a.Info.GameName + "\"");
+            Assert.DoesNotContain("Lbl_Rank", visit);
+            Assert.DoesNotContain("Lbl_BattleStart_Text", visit);
         }
         lock (GameServers.World)
             Assert.Contains(GameServers.World.ChatLines, l => l.RoleID == b.ID && l.Text == "hi back");
