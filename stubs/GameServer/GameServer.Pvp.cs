@@ -184,14 +184,16 @@ public partial class GameServer
     }
 
     /// <summary>
-    /// An opponent for a raid: another player without a shield, not the one just raided, the
-    /// nearest in points; null when the world has none.
+    /// An opponent for a raid: another player without a shield, not the one just raided while
+    /// another is free, the nearest in points; null when the world has none.
     /// </summary>
     World.Player FindOpponent(World.Player attacker)
     {
         KeyValuePair<int, RNet_Pvpinfo> last;
         int skip = _World.Raids.TryGetValue(attacker.ID, out last) ? last.Key : 0;
-        List<World.Player> list = _World.Players.FindAll(x => x != attacker && x.ID != skip && x.MainInfo.ShieldTime <= DateTime.Now);
+        List<World.Player> list = _World.Players.FindAll(x => x != attacker && x.MainInfo.ShieldTime <= DateTime.Now);
+        if (list.Count > 1)
+            list.RemoveAll(x => x.ID == skip);
         list.Sort((a, b) => Math.Abs(a.MainInfo.PointS - attacker.MainInfo.PointS).CompareTo(Math.Abs(b.MainInfo.PointS - attacker.MainInfo.PointS)));
         return list.Count == 0 ? null : list[0];
     }

@@ -100,7 +100,7 @@ public class PvpTests
     }
 
     /// <summary>A raider past the tutorial (flags 147-149, 153 and 237) with 100 of troop 1, and a rival on the same points with no shield.</summary>
-    static World.Player Raid(World.Player p, int points, int food, int stone)
+    internal static World.Player Raid(World.Player p, int points, int food, int stone)
     {
         foreach (ushort flag in new ushort[] { 147, 148, 149, 153, 237 })
             p.MainInfo.FlagS.SetFlag_Infinity(flag, true);
@@ -639,18 +639,17 @@ public class PvpAloneTests
     [Fact]
     public void ARaidWithNoOpponentShowsTheGamesBoxAndRestartsIntoTheCity()
     {
-        World.Player player;
+        World.Player player, rival = null;
         System.Collections.Generic.List<World.Player> shielded = new System.Collections.Generic.List<World.Player>();
         using (PlayerSession game = PlayerSession.Returning(out player, p =>
         {
-            foreach (ushort flag in new ushort[] { 147, 148, 149, 153, 237 })
-                p.MainInfo.FlagS.SetFlag_Infinity(flag, true);
             foreach (World.Player q in GameServers.World.Players)
                 if (q != p && q.MainInfo.ShieldTime <= DateTime.Now)
                 {
                     q.MainInfo.ShieldTime = DateTime.Now.AddDays(1);
                     shielded.Add(q);
                 }
+            rival = PvpTests.Raid(p, 3170, 5000, 4000);
         }))
         {
             try
@@ -659,6 +658,13 @@ public class PvpAloneTests
                 game.Send("tap ListItem_001");
                 game.ShowUntil("UI_MissionDetail", "Btn_PVP [button]");
                 game.Send("tap Btn_PVP");
+                // The one free opponent is offered again by the next search; shielded, none is left.
+                game.ShowUntil("UI_BattleSelect", "Lbl_DefName \"" + rival.Info.GameName + "\"", "Lbl_AtkFood \"1985\"");
+                game.Send("tap Btn_Find_Next");
+                Assert.DoesNotContain("系統自動重新整理", game.ShowUntil("UI_BattleSelect", "Lbl_DefName \"" + rival.Info.GameName + "\"", "Lbl_AtkFood \"1970\""));
+                lock (GameServers.World)
+                    rival.MainInfo.ShieldTime = DateTime.Now.AddDays(1);
+                game.Send("tap Btn_Find_Next");
                 game.ShowUntil("UI_MessageBox", "系統自動重新整理");
             }
             finally
