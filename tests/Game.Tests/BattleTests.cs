@@ -99,7 +99,10 @@ public class BattleTests
             game.Send("wait 12\ntap IBTN_Magic");
             game.ShowUntil("Lbel_ListItem_Num_0 \"免費\"", "Label_Magic \"0/4\"", "Lbl_S03 \"3\"", "Skill1 [button]", "Sprite_Skill1_icon ICON_079");
             game.Send("tap Btn_Switch");
-            Assert.DoesNotContain("Sprite_Skill1_icon", game.ShowUntil("UI_SkillLaunch", "Btn_Switch [button]"));
+            string bar = game.ShowUntil("UI_SkillLaunch", "Btn_Switch [button]");
+            for (int i = 0; i < 10 && bar.Contains("Sprite_Skill1_icon"); i++)
+                bar = game.ShowUntil("UI_SkillLaunch", "Btn_Switch [button]");
+            Assert.DoesNotContain("Sprite_Skill1_icon", bar);
             game.Send("tap Btn_Switch");
             game.ShowUntil("Skill1 [button]", "Sprite_Skill1_icon ICON_079");
             for (int cast = 1; cast <= 2; cast++)

@@ -14,6 +14,9 @@ sealed class PlayerSession : IDisposable
     readonly Process _Process;
     readonly StringBuilder _Out = new StringBuilder();
     readonly StringBuilder _Log = new StringBuilder();
+    // ShowUntil's `show`s asked and answered, and what the Player printed up to the last answer.
+    int _Asked, _Answered;
+    string _Answer = string.Empty;
     public readonly string Persistent;
 
     public PlayerSession(string persistent = null)
@@ -30,7 +33,16 @@ sealed class PlayerSession : IDisposable
         info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Player.dll"));
         info.ArgumentList.Add(Persistent);
         _Process = Process.Start(info);
-        _Process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (_Out) _Out.AppendLine(e.Data); };
+        _Process.OutputDataReceived += (s, e) =>
+        {
+            if (e.Data == null) return;
+            lock (_Out)
+            {
+                // The line the Player answers an unknown command with ends the `show` ShowUntil sends before it.
+                if (!e.Data.StartsWith("commands: ")) _Out.AppendLine(e.Data);
+                else { _Answered++; _Answer = _Out.ToString(); _Out.Clear(); Monitor.PulseAll(_Out); }
+            }
+        };
         _Process.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (_Log) _Log.AppendLine(e.Data); };
         _Process.BeginOutputReadLine();
         _Process.BeginErrorReadLine();
@@ -70,16 +82,24 @@ sealed class PlayerSession : IDisposable
         _Process.StandardInput.Flush();
     }
 
-    /// <summary>Types `show` once a second until the screen holds every text given; returns that screen.</summary>
+    /// <summary>
+    /// Types `show` once a second until the screen holds every text given; returns that screen (with what the
+    /// commands sent since the last `show` printed). Each `show` is judged once the Player has answered it, a `wait` may hold it back.
+    /// </summary>
     public string ShowUntil(params string[] texts)
     {
         string screen = string.Empty;
         for (DateTime end = DateTime.Now.AddSeconds(120); DateTime.Now < end; )
         {
-            lock (_Out) _Out.Clear();
-            Send("show");
+            int asked = ++_Asked;
+            Send("show\nend");
             Thread.Sleep(1000);
-            lock (_Out) screen = _Out.ToString();
+            lock (_Out)
+            {
+                while (_Answered < asked && DateTime.Now < end) Monitor.Wait(_Out, 1000);
+                if (_Answered < asked) break;
+                screen = _Answer;
+            }
             if (Array.TrueForAll(texts, t => screen.Contains(t)))
                 return screen;
         }

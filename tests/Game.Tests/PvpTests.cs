@@ -554,6 +554,8 @@ public class PvpTests
             game.ShowUntil("Pnl_Chest", "Sprite_Treasure P224");
             game.Send("tap Btn_TweenControl\nwait 3");
             string chest = game.ShowUntil("Pnl_Chest");
+            for (int i = 0; i < 10 && chest.Contains("Lbl_Treasure \"\""); i++)
+                chest = game.ShowUntil("Pnl_Chest");
             Assert.Matches("Lbl_Treasure \"(Crystal x1|\\+500)\"\\n *Sprite_Treasure (ICON_001|SALE009)", chest);
             lock (GameServers.World)
                 Assert.Equal(2, player.MainInfo.Struggle.MapLevel);

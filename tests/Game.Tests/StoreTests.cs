@@ -341,7 +341,8 @@ public class StoreTests
             // gift.dat day 1: 10% of the castle's food and ore caps and the general Arthur (item 24).
             game.ShowUntil("GiftDayNumber \"1\"", "GetLabel \"領取\"");
             game.Send("tap Mail0/GiftContent/Get");
-            string screen = game.ShowUntil("FoodNumber \"2500\"", "StoneNumber \"2500\"");
+            // The mailbox's own counts (day 5's GiftFoodNumber "2500" showed before the claim).
+            string screen = game.ShowUntil(" FoodNumber \"2500\"", " StoneNumber \"2500\"");
             Assert.DoesNotContain("GetLabel \"領取\"", screen);
             lock (GameServers.World)
             {

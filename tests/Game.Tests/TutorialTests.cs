@@ -223,6 +223,8 @@ public class TutorialTests
             game.ShowUntil("UI_Beginer", "Btn_feedBack_NoThankQ [button]");
             game.Send("tap Btn_feedBack_NoThankQ\nwait 2");
             string city = game.ShowUntil("Lbl_ListItem_0 \"建設\"", "Btn_Mail [button]", "Lbl_Open_Food");
+            for (int i = 0; i < 10 && city.Contains("UI_Beginer"); i++)
+                city = game.ShowUntil("Lbl_Open_Food");
             Assert.DoesNotContain("UI_Beginer", city);
             lock (GameServers.World)
             {
