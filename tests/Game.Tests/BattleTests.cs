@@ -108,6 +108,25 @@ public class BattleTests
                 game.ShowUntil("Lbel_ListItem_Num_0 \"1\"", "Label_Magic \"" + cast + "/4\"", "Lbl_S03 \"" + (cast == 1 ? 3 : 2) + "\"");
             }
             game.Send("tap IBTN_ALL");
+            // A tapped tab shows itself chosen on its background, no other tab does, and no icon takes a
+            // background's picture; the melee and the all tabs list the troop, the others not.
+            string[] tabs = { "Melee", "Range", "Support", "Legend", "Magic", "ALL" };
+            string tabScreen = null;
+            foreach (string tab in tabs)
+            {
+                game.Send("tap IBTN_" + tab);
+                tabScreen = game.ShowUntil("Sprite_" + tab + "_BG BTN_002_N");
+                foreach (string other in tabs)
+                {
+                    Assert.DoesNotContain("Sprite_" + other + " BTN_002", tabScreen);
+                    if (other != tab)
+                        Assert.DoesNotContain("Sprite_" + other + "_BG BTN_002_N", tabScreen);
+                }
+                Assert.Equal(tab == "Melee" || tab == "ALL", tabScreen.Contains("ListItem_001 [button]"));
+            }
+            foreach (string other in tabs)
+                if (other != "ALL")
+                    Assert.Contains("Sprite_" + other + "_BG BTN_002_U", tabScreen);
             for (int i = 0; i < 3; i++)
                 game.Send("tap ListItem_001\nwait 2");
             game.ShowUntil("UI_BattleCount", "Lbl_Result \"勝利\"");
