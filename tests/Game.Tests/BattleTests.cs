@@ -99,10 +99,7 @@ public class BattleTests
             game.Send("wait 12\ntap IBTN_Magic");
             game.ShowUntil("Lbel_ListItem_Num_0 \"免費\"", "Label_Magic \"0/4\"", "Lbl_S03 \"3\"", "Skill1 [button]", "Sprite_Skill1_icon ICON_079");
             game.Send("tap Btn_Switch");
-            string bar = game.ShowUntil("UI_SkillLaunch", "Btn_Switch [button]");
-            for (int i = 0; i < 10 && bar.Contains("Sprite_Skill1_icon"); i++)
-                bar = game.ShowUntil("UI_SkillLaunch", "Btn_Switch [button]");
-            Assert.DoesNotContain("Sprite_Skill1_icon", bar);
+            Assert.DoesNotContain("Sprite_Skill1_icon", game.ShowUntilGone("Sprite_Skill1_icon", "UI_SkillLaunch", "Btn_Switch [button]"));
             game.Send("tap Btn_Switch");
             game.ShowUntil("Skill1 [button]", "Sprite_Skill1_icon ICON_079");
             for (int cast = 1; cast <= 2; cast++)
@@ -110,7 +107,6 @@ public class BattleTests
                 game.Send("wait 1\ntap " + (cast == 1 ? "ListItem_000" : "Skill1") + "\nwait 1\ntap Ground 11 5");
                 game.ShowUntil("Lbel_ListItem_Num_0 \"1\"", "Label_Magic \"" + cast + "/4\"", "Lbl_S03 \"" + (cast == 1 ? 3 : 2) + "\"");
             }
-            game.Send("tap IBTN_ALL");
             // A tapped tab shows itself chosen on its background, no other tab does, and no icon takes a
             // background's picture; the melee and the all tabs list the troop, the others not.
             string[] tabs = { "Melee", "Range", "Support", "Legend", "Magic", "ALL" };

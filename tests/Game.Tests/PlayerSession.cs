@@ -106,6 +106,15 @@ sealed class PlayerSession : IDisposable
         throw new TimeoutException("the screen never showed " + string.Join(", ", texts) + ":\n" + screen);
     }
 
+    /// <summary>ShowUntil, shown again (up to ten times) while the screen still holds <paramref name="gone"/>.</summary>
+    public string ShowUntilGone(string gone, params string[] texts)
+    {
+        string screen = ShowUntil(texts);
+        for (int i = 0; i < 10 && screen.Contains(gone); i++)
+            screen = ShowUntil(texts);
+        return screen;
+    }
+
     /// <summary>What the game has logged so far (the Player's stderr).</summary>
     public string Log
     {

@@ -553,9 +553,7 @@ public class PvpTests
             WinRaid(game, rival, 20);
             game.ShowUntil("Pnl_Chest", "Sprite_Treasure P224");
             game.Send("tap Btn_TweenControl\nwait 3");
-            string chest = game.ShowUntil("Pnl_Chest");
-            for (int i = 0; i < 10 && chest.Contains("Lbl_Treasure \"\""); i++)
-                chest = game.ShowUntil("Pnl_Chest");
+            string chest = game.ShowUntilGone("Lbl_Treasure \"\"", "Pnl_Chest");
             Assert.Matches("Lbl_Treasure \"(Crystal x1|\\+500)\"\\n *Sprite_Treasure (ICON_001|SALE009)", chest);
             lock (GameServers.World)
                 Assert.Equal(2, player.MainInfo.Struggle.MapLevel);

@@ -222,9 +222,7 @@ public class TutorialTests
             // The three battles won bring the game's feedback prompt (parameter 109); put off, the city is free.
             game.ShowUntil("UI_Beginer", "Btn_feedBack_NoThankQ [button]");
             game.Send("tap Btn_feedBack_NoThankQ\nwait 2");
-            string city = game.ShowUntil("Lbl_ListItem_0 \"建設\"", "Btn_Mail [button]", "Lbl_Open_Food");
-            for (int i = 0; i < 10 && city.Contains("UI_Beginer"); i++)
-                city = game.ShowUntil("Lbl_Open_Food");
+            string city = game.ShowUntilGone("UI_Beginer", "Lbl_ListItem_0 \"建設\"", "Btn_Mail [button]", "Lbl_Open_Food");
             Assert.DoesNotContain("UI_Beginer", city);
             lock (GameServers.World)
             {
