@@ -1920,6 +1920,7 @@ public class BattleUnit : ObjectInterface
                                         // but the method returns here, so FlyDie is what removes
                                         // the unit. The shared damage settlement below never runs.
                                         nowDamege = (ushort)(_Data.NowHP + 1);
+                                        _Data.NowHP = 0;
                                 UpdateHpBar();
                                 FlyDie(CurrentAttacker.Position);
                                 return;
@@ -3060,6 +3061,7 @@ public class BattleUnit : ObjectInterface
 		List<RBlockPos> TmpBlocks = new List<RBlockPos>();
 		List<RBlockPos> BackupBlocks = new List<RBlockPos>();
 		RBlockPos PreMapPos = new RBlockPos(Data.X,Data.Y);
+		FindBlocks.Add(PreMapPos);
 		
         // Seeds the first frontier with the cells linked to the current cell. The current cell
         // itself is never added to MoveBlocks.
