@@ -184,6 +184,7 @@ public struct BeCastData {
 
 			switch (SkillType1) {
 				case ESkillType1.Freeze:
+				case ESkillType1.Freeze_ALL:
 				case ESkillType1.NoAtack:
 					return true;
 			}
