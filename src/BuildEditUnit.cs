@@ -115,6 +115,10 @@ public class BuildEditUnit : BuildUnit
                 if (this.TalkObject.type == RenderTalk.TalkType.buildLegel)
                 {
                     this.TalkObject.TalkActive = false;
+                    if (Main.BuildingManager.LastBuWithRenderTalk != null && Main.BuildingManager.LastBuWithRenderTalk.UnitID == this.UnitID)
+                    {
+                        Main.BuildingManager.LastBuWithRenderTalk = null;
+                    }
                 }
                 this.RCObject.SetGrowColor(Color.red, Color.white, 1f);
                 this.SetSubObjGrowColor(Color.red, Color.white, 1f);
