@@ -367,7 +367,7 @@ public class CONSTSTRING
     /// zero-pad to six digits, so 42 renders "000042". The d specifier accepts only integral types;
     /// passing a float or double throws FormatException.
     /// </summary>
-    public const string UI_ACHIEVE_INFO = "{0} /n {1:}{2:d6}{3:d6}";
+    public const string UI_ACHIEVE_INFO = "{0} \n {1:}{2:d6}{3:d6}";
     public const string UI_ACHIEVE_GET = "取得";
     public const string UI_ACHIEVEMESSAGE_ACHIEVE_INFO = "獲得成就『{0}』. 歡迎進入巨龍守護者的世界.";
     public const string UI_ACHIEVEMESSAGE_CONGRATULATIONS = "恭喜";
