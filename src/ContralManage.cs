@@ -175,7 +175,7 @@ public class ContralManage:IGameReStart {
         if(Main.FightDataManager.Fight_OnDrag) return;
         if(_ShakingTimes <= Time.time)
         {
-            GlobalFunction.MainCamera.transform.position = GlobalFunction.CameraCheckPos(GlobalFunction.MainCamera.transform.position);
+            GlobalFunction.MainCamera.transform.position = GlobalFunction.CameraCheckPos(_CameraOldPos);
             IsShaking = false;
             return;
         }
