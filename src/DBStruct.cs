@@ -78,7 +78,10 @@ public class RDBBuild_LvUpS : IByteArraySerialize
     {
         RDBBuild_LvUpS result = new RDBBuild_LvUpS();
 
-        _Num.CopyTo(result._Num, 0);  
+        for (int i = 0; i < _Num.Length; ++i)
+        {
+            result._Num[i] = _Num[i].Clone();
+        }
       
         return result;
     }
@@ -284,7 +287,10 @@ public class RDBBuild_BuffS : IByteArraySerialize
     {
         RDBBuild_BuffS result = new RDBBuild_BuffS();
 
-        _Num.CopyTo(result._Num, 0);
+        for (int i = 0; i < _Num.Length; ++i)
+        {
+            result._Num[i] = _Num[i].Clone();
+        }
 
         return result;
     }
@@ -787,11 +793,13 @@ public class RDBBattleRecord : IByteArraySerialize
         _Atk_GameName.CopyTo(result._Atk_GameName, 0);
         result.Atk_Lv  = Atk_Lv ;
         result.Atk_Dragon_Lv  = Atk_Dragon_Lv;
+        result.Atk_Rank_Icon = Atk_Rank_Icon;
        
         result.Def_ID = Def_ID;
         _Def_GameName.CopyTo(result._Def_GameName, 0);
         result.Def_Lv  = Def_Lv ;
         result.Def_Dragon_Lv  = Def_Dragon_Lv;
+        result.Def_Rank_Icon = Def_Rank_Icon;
 
         result.Star = Star;
         
