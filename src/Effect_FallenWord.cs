@@ -76,13 +76,17 @@ public class Effect_FallenWord :MonoBehaviour {
         }
         //如果字數以載超過 就關閉多餘的lbl
         int cut = Content.Length - ListWordS.Count;
-        if (cut < 0)
+        if (cut <= 0)
         {
-            for (int i = 1; i < ListWordS.Count; ++i)
+            for (int i = 0; i < ListWordS.Count; ++i)
             {
                 if (i >= Content.Length)
                 {
                     GlobalFunction.SetActiveCarefully(ListWordS[i], false);
+                }
+                else
+                {
+                    GlobalFunction.SetActiveCarefully(ListWordS[i], true);
                 }
             }
         }
