@@ -17,6 +17,7 @@ public class FbManage : IGameReStart, SocialInterface
     const int Max_Coroutine = 5;     //同時間最多能下載幾個FB好友大頭貼
     int CoroutineCount;
     int CoroutineCount_ForInvited;
+    List<Coroutine> m_FriendsAvatarCoroutines = new List<Coroutine>();
 
     #region Instance
     private static FbManage s_Instance;
@@ -318,6 +319,7 @@ public class FbManage : IGameReStart, SocialInterface
             Debug.Log("[FbManage]GetSelfAvatar:有個人照");
         else
             Debug.Log("[FbManage]GetSelfAvatar:無個人照");
+        if (FB_SelfInfo == null) return;
         FB_SelfInfo.Avatar = response.Texture;
     }
 
@@ -333,6 +335,12 @@ public class FbManage : IGameReStart, SocialInterface
         }
     }
 
+    private static object DictValue(Dictionary<string, object> d, string key)
+    {
+        object v;
+        return d.TryGetValue(key, out v) ? v : null;
+    }
+
     void GetSelfInfo_Callback(FBResult response)
     {
         if (response.Text == string.Empty)
@@ -346,9 +354,9 @@ public class FbManage : IGameReStart, SocialInterface
         var dict = (Dictionary<string, object>)Json.Deserialize(response.Text);
         //在Console中輸出個人檔案
         Debug.Log(string.Format("[FbManage]SelfInfo: {0} : {1} : {2} : {3} : {4} : {5} : {6} : {7} : {8} : {9} : {10} : {11}",
-                                    dict["id"], dict["name"], dict["first_name"], dict["last_name"], dict["link"], 
-                                    dict["birthday"], dict["gender"],dict["email"], dict["timezone"], dict["locale"], 
-                                    dict["verified"], dict["updated_time"]));
+                                    DictValue(dict, "id"), DictValue(dict, "name"), DictValue(dict, "first_name"), DictValue(dict, "last_name"), DictValue(dict, "link"), 
+                                    DictValue(dict, "birthday"), DictValue(dict, "gender"), DictValue(dict, "email"), DictValue(dict, "timezone"), DictValue(dict, "locale"), 
+                                    DictValue(dict, "verified"), DictValue(dict, "updated_time")));
 
         // A new object is created on every /me response. The avatar request below then fills in
         // its Avatar when it arrives.
@@ -441,7 +449,7 @@ public class FbManage : IGameReStart, SocialInterface
     {
         if (FB.IsLoggedIn)
         {
-            Main.Instance.StartCoroutine(GetAllFriendsAvatar(kind, friendKind, callBack));
+            m_FriendsAvatarCoroutines.Add(Main.Instance.StartCoroutine(GetAllFriendsAvatar(kind, friendKind, callBack)));
         }
         else
         {
@@ -618,6 +626,9 @@ public class FbManage : IGameReStart, SocialInterface
             // Stopping by name only affects coroutines started with the string overload of
             // StartCoroutine.
             Main.Instance.StopCoroutine("GetAllFriendsAvatar");
+            foreach (Coroutine c in m_FriendsAvatarCoroutines)
+                if (c != null) Main.Instance.StopCoroutine(c);
+            m_FriendsAvatarCoroutines.Clear();
             FB.Logout();
         }
         else
@@ -653,6 +664,7 @@ public class FbManage : IGameReStart, SocialInterface
             tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
             tex.Apply();
             byte[] screenshot = tex.EncodeToPNG();
+            UnityEngine.Object.Destroy(tex);
 
             var wwwForm = new WWWForm();
             wwwForm.AddBinaryData("image", screenshot, "GoD.png");
@@ -967,11 +979,11 @@ public class FbManage : IGameReStart, SocialInterface
         FB_FriendInAppInfo = newList.ToArray();
         newList.Clear();
 
-        // Dictionary.Add throws on a key that is already present. The dictionary is never cleared
-        // here, so it must not already hold any of these IDs, including the player's own.
+        // The dictionary is never cleared here; an ID already present, including the player's own,
+        // is overwritten with the latest entry.
         for (i = 0; i < FB_FriendInAppInfo.Length; i++)
         {
-            FB_FriendInAppInfo_Dic.Add(FB_FriendInAppInfo[i].ID.ToLong(), FB_FriendInAppInfo[i]);
+            FB_FriendInAppInfo_Dic[FB_FriendInAppInfo[i].ID.ToLong()] = FB_FriendInAppInfo[i];
         }
     }
 
@@ -1031,9 +1043,9 @@ public class FbManage : IGameReStart, SocialInterface
         // The invite slots are allocated before the avatars download, so the downloads have slots
         // to refresh into. An opened window downloads in parallel and refreshes when done;
         // otherwise avatars load one at a time.
-        Main.UIManager.UIInvite.AllocateInviteSlot();
         if (Main.UIManager.UIInvite != null)
         {
+            Main.UIManager.UIInvite.AllocateInviteSlot();
             if (Main.UIManager.UIInvite.Opened)
             {
                 FB_GetAllFriendsAvatar(DownloadKind.Multiplex, FriendKind.NonApp,
