@@ -323,7 +323,7 @@ public partial class FightDataManage : IGameReStart
                             if (TempEqiAID == 0)
                             {
                                 TempEqiAID = _AtkPvpEqiInfoAy[i].EqiID;
-                                continue;
+                                if (i < _AtkPvpEqiInfoAy.Length - 1) { continue; }
                             }
                             else if (TempEqiBID == 0)
                             {
@@ -366,7 +366,7 @@ public partial class FightDataManage : IGameReStart
                             if (TempEqiAID == 0)
                             {
                                 TempEqiAID = _DefPvpEqiInfoAy[i].EqiID;
-                                continue;
+                                if (i < _DefPvpEqiInfoAy.Length - 1) { continue; }
                             }
                             else if (TempEqiBID == 0)
                             {
@@ -493,8 +493,8 @@ public partial class FightDataManage : IGameReStart
         }
     }
     /// <summary>
-    /// Collects every treasure on tile Pos. Only the last matching key is removed from _TreasureID,
-    /// after the loop, because the dictionary cannot be changed while it is being iterated. A key
+    /// Collects every treasure on tile Pos. Every matching key is removed from _TreasureID after
+    /// the loop, because the dictionary cannot be changed while it is being iterated. A key
     /// of 0 is treated as "nothing found".
     /// </summary>
     private bool CheckTreasure(RBlockPos Pos)
@@ -502,6 +502,7 @@ public partial class FightDataManage : IGameReStart
         bool Result = false;
 
         int DeathAgentTreasureID = 0;
+        List<int> TempFoundTreasureIDs = new List<int>();
         foreach (KeyValuePair<int, RBlockPos> Itmes in _TreasureID)
         {
             Vector3 TempViewPosition;
@@ -509,6 +510,7 @@ public partial class FightDataManage : IGameReStart
             if (Itmes.Value.Y != Pos.Y) { continue; }
 
             DeathAgentTreasureID = Itmes.Key;
+            TempFoundTreasureIDs.Add(DeathAgentTreasureID);
             TempViewPosition = GlobalFunction.GetSceneViewPosition(Pos.X, Pos.Y, 1);
             if (BattleKind != Kind.Replay)
             {
@@ -538,7 +540,10 @@ public partial class FightDataManage : IGameReStart
 
         if (DeathAgentTreasureID != 0)
         {
-            _TreasureID.Remove(DeathAgentTreasureID);
+            foreach (int TempFoundID in TempFoundTreasureIDs)
+            {
+                _TreasureID.Remove(TempFoundID);
+            }
             Result = true;
         }
 
