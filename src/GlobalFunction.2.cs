@@ -711,9 +711,9 @@ public static partial class GlobalFunction
                             //防方
                             if (BeAtkerKind == (byte)GameData.Fight_Army_Kind.Enemy || BeAtkerKind == (byte)GameData.Fight_Army_Kind.Building)
                             {
-                                // Result is still 0 at this point, so this scaling leaves 0; the
-                                // same holds for the Result*Set4 cases under types 3 and 4.
-                                Result = (ushort)(Result * vEffectData.Set5 / 10000);
+                                // The share is taken of the damage, as in the other percentage
+                                // cases.
+                                Result = (ushort)(Damege * vEffectData.Set5 / 10000);
                             }
                             break;
                         case 18:
@@ -747,7 +747,7 @@ public static partial class GlobalFunction
                             //自己
                             if (BeAtkerKind != (byte)GameData.Fight_Army_Kind.Coin)
                             {
-                                Result = (ushort)(Result + Result * vEffectData.Set4 / 100 * employmentEffect / 100f);
+                                Result = (ushort)(Result + Damege * vEffectData.Set4 / 100 * employmentEffect / 100f);
 
                             }
                             break;
@@ -755,14 +755,14 @@ public static partial class GlobalFunction
                             //攻方
                             if (BeAtkerKind == (byte)GameData.Fight_Army_Kind.Player || BeAtkerKind == (byte)GameData.Fight_Army_Kind.SmartAI)
                             {
-                                Result = (ushort)(Result + Result * vEffectData.Set4 / 100 * employmentEffect / 100f);
+                                Result = (ushort)(Result + Damege * vEffectData.Set4 / 100 * employmentEffect / 100f);
                             }
                             break;
                         case 17:
                             //防方
                             if (BeAtkerKind == (byte)GameData.Fight_Army_Kind.Enemy || BeAtkerKind == (byte)GameData.Fight_Army_Kind.Building)
                             {
-                                Result = (ushort)(Result + Result * vEffectData.Set4 / 100 * employmentEffect / 100f);
+                                Result = (ushort)(Result + Damege * vEffectData.Set4 / 100 * employmentEffect / 100f);
                             }
                             break;
                         case 14:
