@@ -987,7 +987,7 @@ public static partial class GlobalFunction
 			
 			// Stack counts are stored as bytes, so any total above 255 is refused. Drop-pack items
 			// (Parm1 == 2) skip this limit and only need valid drop data.
-			if( Main.SaveData.ItemS.Quant[ID] + Int_To_Byte( num ) > 255 )
+			if( Main.SaveData.ItemS.Quant[ID] + num > 255 )
 				return false;
 			break;
 		//部隊(ID 72~74 也是此類)
