@@ -29,8 +29,7 @@ public static partial class GlobalFunction
                     Main.SaveData.Gold = Nums;
                     isSuccess = true;
                     break;
-                // Parm2 indexes the coin slot and Parm3 == 2 picks copper over silver. isSuccess
-                // stays false on this path even when the store works.
+                // Parm2 indexes the coin slot and Parm3 == 2 picks copper over silver.
                 case (byte)GLOBALCONST.ECONOMIZE_TYPE.SILVER:
                     if (itemData.Parm3 == 2)
                     {
@@ -40,6 +39,7 @@ public static partial class GlobalFunction
                     {
                         Main.SaveData.CoinBag.CoinS[itemData.Parm2].SilverCoin = (byte)Nums;
                     }
+                    isSuccess = true;
                     break;
                 case (byte)GLOBALCONST.ECONOMIZE_TYPE.EQUIPS:
                     int equipBagOriNum = Main.SaveData.Equipment.GetEquipNumsByID(ItemID);
