@@ -512,7 +512,7 @@ public class GlobalTable : IProgress
                     return -1;
                 if (t1.ArmyType == 5)
                 {
-                    if (t2.ArmyType != 4 || t2.ArmyType != 2) 
+                    if (t2.ArmyType != 4 && t2.ArmyType != 2) 
                         return -1;
                 }
                 return +1;
@@ -525,7 +525,7 @@ public class GlobalTable : IProgress
                     return 1;
                 if (t2.ArmyType == 5)
                 {
-                    if (t1.ArmyType != 4 || t1.ArmyType != 2) 
+                    if (t1.ArmyType != 4 && t1.ArmyType != 2) 
                         return 1;
                 }
                 return -1;
