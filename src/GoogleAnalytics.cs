@@ -158,7 +158,7 @@ public class GoogleAnalytics : MonoBehaviour
             {
                 // Custom keys go into the same table. A key that matches a base or event key, such
                 // as "cd", throws ArgumentException and the hit is not sent.
-                requestParams.Add(key, dim[key]);
+                requestParams.Add(key, WWW.EscapeURL(System.Convert.ToString(dim[key])));
             }
         }
 
@@ -189,10 +189,10 @@ public class GoogleAnalytics : MonoBehaviour
         requestParams.Add("t", "exception");
 
         // detailed description of the event
-        requestParams.Add("exd", desc);
+        requestParams.Add("exd", WWW.EscapeURL(desc));
 
         // tell google if it crashed us or not
-        requestParams.Add("exf", isFatal ? 0 : 1);
+        requestParams.Add("exf", isFatal ? 1 : 0);
 
         // assemble all the variables
         ArrayList parameters = new ArrayList();
@@ -245,10 +245,10 @@ public class GoogleAnalytics : MonoBehaviour
         requestParams.Add("iq", quant);
 
         // sku code of the item
-        requestParams.Add("ic", sku);
+        requestParams.Add("ic", WWW.EscapeURL(sku));
 
         // category of the item
-        requestParams.Add("iv", category);
+        requestParams.Add("iv", WWW.EscapeURL(category));
 
         // currency code (TWD)
         requestParams.Add("cu", "TWD");
