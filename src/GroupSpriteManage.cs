@@ -40,13 +40,11 @@ public class GroupSpriteManage : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// The default "" for the atlas name fails the empty check, so calling without an atlas always
-	/// does nothing.
+	/// When no atlas name is given, GlobalFunction.SetSprite finds the atlas that holds the sprite.
 	/// </summary>
 	public void SetSpriteByIdx(int iIdx, string strSpriteName,string strAtlasName="")
 	{
-		if(iIdx <0 || iIdx >= m_SpriteArray.Length || strSpriteName == null || strSpriteName.Length == 0
-			|| strAtlasName == null || strAtlasName.Length == 0)
+		if(iIdx <0 || iIdx >= m_SpriteArray.Length || strSpriteName == null || strSpriteName.Length == 0)
 			return;
 		
 		GlobalFunction.SetSprite(m_SpriteArray[iIdx],strSpriteName,strAtlasName);
