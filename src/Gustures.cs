@@ -19,9 +19,9 @@ public class Gustures : MonoBehaviour {
 			
 			float f0f1Dist = Vector3.Distance(f0.position,f1.position);
 			// The distance is refreshed even on frames with no movement, so a new pinch is
-			// measured from where the fingers were put down. On the very first frame, though, the
-			// offset is measured from the stale stored value.
-			if(f0.phase == TouchPhase.Moved || f1.phase == TouchPhase.Moved) {
+			// measured from where the fingers were put down. On the frame a finger goes down, no
+			// offset is measured, as the stored value is stale.
+			if((f0.phase == TouchPhase.Moved || f1.phase == TouchPhase.Moved) && f0.phase != TouchPhase.Began && f1.phase != TouchPhase.Began) {
 				// Positive when the fingers spread apart, negative when they close; the sign
 				// matches the flag passed below.
 				float offsetf0f1Dist = f0f1Dist - lastf0f1Dist;
