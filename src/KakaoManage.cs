@@ -591,10 +591,10 @@ public class KakaoManage : IGameReStart, SocialInterface
 
         FriendInAppInfo = removeList.ToArray ();
         removeList.Clear ();
-        // FriendInAppInfo_Dic is never cleared here, so Add throws on any ID that is already
-        // present. This includes a second call with the same friends, or a duplicate kept above.
+        // FriendInAppInfo_Dic is rebuilt here, and a duplicate kept above maps to its last entry.
+        FriendInAppInfo_Dic.Clear();
         for (int i = 0; i < FriendInAppInfo.Length; i++)
-            FriendInAppInfo_Dic.Add(FriendInAppInfo[i].ID.ToLong(), FriendInAppInfo[i]);
+            FriendInAppInfo_Dic[FriendInAppInfo[i].ID.ToLong()] = FriendInAppInfo[i];
     }
 
     /// <summary>
@@ -956,7 +956,7 @@ public class KakaoManage : IGameReStart, SocialInterface
 
         // Buttons are disabled on failure as well, and only UpdateContent at the end redraws the
         // list.
-        for (int i = 0; i < tempKakaoIdAry.Length; i++)
+        for (int i = 0; tempKakaoIdAry != null && i < tempKakaoIdAry.Length; i++)
         {
             Main.UIManager.UIKakao.DisableBtn(tempKakaoIdAry[i]);
         }
@@ -1550,7 +1550,8 @@ public class KakaoManage : IGameReStart, SocialInterface
         Kakao.ShowAlertMessage("Completed accept message!");
         // tmpMsgID names the single message whose accept just completed. The method clears it
         // afterwards so a later callback cannot remove the same message.
-        GiftMessage_Dic.Remove(tmpMsgID);
+        if (tmpMsgID != null)
+            GiftMessage_Dic.Remove(tmpMsgID);
         tmpMsgID = null;
         if (Main.UIManager.UIMailBox != null)
             Main.UIManager.UIMailBox.onKKAcceptGameMessageComplete();
@@ -1783,6 +1784,7 @@ public class KakaoManage : IGameReStart, SocialInterface
                                 DebugLog("GetFriendAvatar", i.ToString() + "無個人照", LogType.Log);
 
                             mFriendInfo[i].Avatar = www.texture;
+                            www.Dispose();
                         }
                         // In Queue mode the open invite UI is refreshed after each friend, but
                         // only for NonApp friends.
@@ -1802,11 +1804,11 @@ public class KakaoManage : IGameReStart, SocialInterface
                         int j = temp;
                         while (j < mFriendInfo.Length)
                         {
-                            // Starting stops only when CoroutineCount is greater than
-                            // Max_Coroutine. The count is checked before it is incremented, so up
-                            // to Max_Coroutine + 1 downloads (6) can run at once. Each GetPic
+                            // Starting stops when CoroutineCount reaches Max_Coroutine. The count
+                            // is checked before it is incremented, so up to Max_Coroutine
+                            // downloads (5) can run at once. Each GetPic
                             // decrements the count when it ends.
-                            if (CoroutineCount > Max_Coroutine)
+                            if (CoroutineCount >= Max_Coroutine)
                                 break;
 
                             Main.Instance.StartCoroutine(GetPic(j, mFriendInfo));
@@ -1856,6 +1858,7 @@ public class KakaoManage : IGameReStart, SocialInterface
             yield return www;
 
             Kakao_FriendInfo [index].Avatar = www.texture;           //失敗也是NULL;
+            www.Dispose ();
         }
         // The decrement happens on both the empty-URL path and the download path. This keeps the
         // Multiplex limit in step with the number of running downloads.
