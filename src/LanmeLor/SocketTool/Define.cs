@@ -25,6 +25,7 @@ namespace LanmeLor.SocketTool
         public byte SubNo;
 
         //是否採用壓縮
+        [MarshalAs(UnmanagedType.U1)]
         public bool PackCompress;
     }
 
