@@ -357,7 +357,7 @@ public class Main : MonoBehaviour
                     // The back key asks to quit only on the main or fight screen. It does nothing
                     // while the chat panel is open in its closed-tween state or while the staff
                     // panel is open.
-                    if (Input.GetKeyUp(KeyCode.Escape))
+                    if (Input.GetKeyUp(KeyCode.Escape) && Event.current.type == EventType.Repaint)
                     {
                         switch (UIManager.CurOpenUI_ID)
                         {
@@ -417,9 +417,11 @@ public class Main : MonoBehaviour
     /// </summary>
     private void Callback_QuitOrPauseDoCloseSocket(object state)
     {
+        System.Threading.Timer timer = Interlocked.Exchange(ref _timer, null);
+        if (timer == null)
+            return;
+        timer.Dispose();
         NetManage.CloseSocket();
-        _timer.Dispose();
-        _timer = null;
     }
 
     /// <summary>
@@ -495,10 +497,10 @@ public class Main : MonoBehaviour
             }
             // Disposing the timer here stops the socket-close callback from firing after the app
             // has resumed.
-            if (_timer != null)
+            System.Threading.Timer timer = Interlocked.Exchange(ref _timer, null);
+            if (timer != null)
             {
-                _timer.Dispose();
-                _timer = null;
+                timer.Dispose();
             }
         }
     }

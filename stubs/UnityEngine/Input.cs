@@ -1,4 +1,4 @@
-// Stands in for Unity's engine (UnityEngine): Input, fed by the Player's typed keys; no touches, no mouse.
+// Stands in for Unity's engine (UnityEngine): Input, fed by the Player's typed keys (no touches, no mouse), and the OnGUI pass's Event.
 using System;
 using System.Collections.Generic;
 
@@ -23,6 +23,15 @@ namespace UnityEngine
         F1 = 282, F2 = 283, F3 = 284, F4 = 285, F5 = 286, F6 = 287, F7 = 288, F8 = 289, F9 = 290, F10 = 291, F11 = 292, F12 = 293,
         RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306, RightAlt = 307, LeftAlt = 308, Menu = 319,
         Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
+    }
+
+    public enum EventType { Repaint = 7 }
+
+    // OnGUI runs once a frame here, as the repaint pass.
+    public class Event
+    {
+        public static Event current { get; } = new Event();
+        public EventType type { get { return EventType.Repaint; } }
     }
 
     public static class Input
