@@ -17,7 +17,7 @@ public class MessageBox : MonoBehaviour
 		get
 		{
 			if (s_Instance == null)
-				s_Instance = new MessageBox ( );
+				s_Instance = new GameObject ("MessageBox").AddComponent<MessageBox> ();
 
 			return s_Instance;
 		}
