@@ -173,7 +173,6 @@ public class MissionManage : IGameReStart, IProgress
 		}
 
 		_progressData.PerformStep ();
-		_progressData.PerformStep ();
 	}
 
 
