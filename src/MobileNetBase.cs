@@ -256,6 +256,7 @@ public abstract class MobileNetBase
     {
         CloseSocket();        
         Status = NetStatus.ReStartConnect;                
+        _Timeout = DateTime.Now.AddSeconds(TIMEOUT_SECOND);
     }
 
     void CallAppReadyQuit()
@@ -283,7 +284,7 @@ public abstract class MobileNetBase
             case NetStatus.Conneting:
 
                 calc = _Timeout - DateTime.Now;
-                if (calc.Seconds < 0)
+                if (calc.TotalSeconds < 0)
                 {
                     if (_AutoRetryTimes > 0)
                     {
@@ -303,7 +304,7 @@ public abstract class MobileNetBase
                         ShowUI_ConnectTimeOutNeedReLogin();
                     }
                 }
-                else if (calc.Seconds < TIMEOUT_SHOWCONNECT_SECOND)
+                else if (calc.TotalSeconds < TIMEOUT_SHOWCONNECT_SECOND)
                 {
                     ShowUI_WaitConnect();
                 }
@@ -313,7 +314,7 @@ public abstract class MobileNetBase
             case NetStatus.Wait_Rcv:
 
                 calc = _Timeout - DateTime.Now;
-                if (calc.Seconds < 0 || Socket.IsConnected == false)
+                if (calc.TotalSeconds < 0 || Socket.IsConnected == false)
                 {
                     CloseSocket();
                     _AutoRetryTimes = RETRYTIMES_AUTO;
@@ -321,7 +322,7 @@ public abstract class MobileNetBase
                     _Status = NetStatus.TimeOut;
                     ShowUI_AskPlayerProroTimeOut(ReConnect);
                 }
-                else if (calc.Seconds < TIMEOUT_SHOWWAIT_SECOND)
+                else if (calc.TotalSeconds < TIMEOUT_SHOWWAIT_SECOND)
                 {
                     ShowUI_WaitConnect();
                 }
@@ -332,7 +333,7 @@ public abstract class MobileNetBase
 
             case NetStatus.ReStartConnect:
                 calc = _Timeout - DateTime.Now;
-                if (calc.Seconds < 0)
+                if (calc.TotalSeconds < 0)
                 {
                     CloseSocket();
                     _AutoRetryTimes = RETRYTIMES_AUTO;
@@ -340,7 +341,7 @@ public abstract class MobileNetBase
                     _Status = NetStatus.TimeOut;
                     ReConnect();
                 }
-                else if (calc.Seconds < TIMEOUT_SHOWWAIT_SECOND)
+                else if (calc.TotalSeconds < TIMEOUT_SHOWWAIT_SECOND)
                 {
                     ShowUI_WaitConnect();
                 }
@@ -350,7 +351,7 @@ public abstract class MobileNetBase
 
     void Update_DetectSendQuene()
     {        
-        if (_AppReadyQuit_watch.IsRunning == true && _AppReadyQuit_watch.ElapsedTicks > 10000 )
+        if (_AppReadyQuit_watch.IsRunning == true && _AppReadyQuit_watch.ElapsedMilliseconds > 10000 )
         {
             CallAppReadyQuit();
         }
@@ -434,6 +435,7 @@ public abstract class MobileNetBase
     public void ApplictionQuit(Action<MobileNetBase> obj)
     {           
         _AppReadyQuit = obj;
+        _AppReadyQuit_watch.Reset();
         _AppReadyQuit_watch.Start();
     }
 
