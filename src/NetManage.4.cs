@@ -745,11 +745,13 @@ public partial class NetManage : MobileNetBase, IGameReStart
                     switch (TableData.Kind)
                     {
                         // Kind 12 is a level achievement. It counts only when the level equals the
-                        // tier value exactly, and it compares against a default TempFlag whose
-                        // EvntStatus is never filled in.
+                        // tier value exactly, and the status is then set to that tier value.
                         case 12:
                             if (Main.SaveData.Lv == TableData.AchievedValue)
+                            {
                                 idx[j - 1] = TableData.AchievedValue;
+                                TempFlag.EvntStatus = TableData.AchievedValue;
+                            }
                             break;
                         default:
                             if (idxFlag > -1)
@@ -895,12 +897,11 @@ public partial class NetManage : MobileNetBase, IGameReStart
             for (int i = 0; i < data.TreasureS.Length; i++)
             {
 
-                // An id of 0 is first marked None, but the Species chain below still runs and
-                // overwrites ChestKind.
+                // An id of 0 is marked None, and the Species chain below is skipped for it.
                 if (data.TreasureS[i].ID == 0)
                     data.TreasureS[i].ChestKind = (byte)RNet_Reward_Treasure.ChestMark.None;
 
-                if (Main.TableManager.GetItemData(data.TreasureS[i].ID).Species == 8)
+                else if (Main.TableManager.GetItemData(data.TreasureS[i].ID).Species == 8)
                     data.TreasureS[i].ChestKind = (byte)RNet_Reward_Treasure.ChestMark.Equipment;
                 else if (Main.TableManager.GetItemData(data.TreasureS[i].ID).Species == 9)
                     data.TreasureS[i].ChestKind = (byte)RNet_Reward_Treasure.ChestMark.ItemHighLV;

@@ -562,7 +562,7 @@ public class PvpTests
     }
 
     /// <summary>The raid from the PvP entry on the rival, troops sent a second apart (taps times) until it is won, its result closed.</summary>
-    static void WinRaid(PlayerSession game, World.Player rival, int taps)
+    internal static void WinRaid(PlayerSession game, World.Player rival, int taps)
     {
         game.Send("tap Btn_PVP");
         game.ShowUntil("UI_BattleSelect", "Lbl_DefName \"" + rival.Info.GameName + "\"");

@@ -265,7 +265,7 @@ public class SocialTests
     public void SharingAnAchievementOnFacebookPostsItAndTheWorldKeepsTheFirstPostsFlag()
     {
         GameServers.Start();
-        World.Player p, friend;
+        World.Player p, rival;
         lock (GameServers.World)
         {
             p = GameServers.World.FindByAccount("100000000000001@fb") ?? GameServers.World.Login(new RNet_AccountLogin { Account = "100000000000001@fb" });
@@ -276,6 +276,9 @@ public class SocialTests
             p.MainInfo.FlagS.SetFlag_Infinity(405, true);
             p.MainInfo.FlagS.SetFlag_Infinity(535, false);
             p.MainInfo.Lv = 5;
+            // Nine battles won (achievement kind 1): the raid won below reaches Conqueror I's ten.
+            rival = PvpTests.Raid(p, 8642, 5000, 4000);
+            GameServers.World.AddProgress(p, 10001, 9 - GameServers.World.Progress(p, 10001));
             // The daily gifts of an earlier day claimed: the day's first login counts them again
             // (temporary flag 20033).
             p.MainInfo.DailyGiftTime = System.DateTime.MinValue;
@@ -291,11 +294,20 @@ public class SocialTests
             game.Send("tap Btn_LoginFB");
             game.ShowUntil("Btn_kakao_OK [button]");
             game.Send("tap Btn_kakao_OK");
-            // The daily gift's count (a temporary flag) brings the message of the achievement reached
-            // (level 5); signed in with Facebook, it offers its share (UI_AchievementMessage.SetCommunityUI).
+            // The daily gift's count (a temporary flag) looks for achievements reached: level 5, reached
+            // before this login, brings no message.
             game.ShowUntil("UI_Main", "Btn_DailyGift [button]");
             game.Send("tap Btn_DailyGift");
-            game.ShowUntil("Lbl_Message_Title \"Rising Lord I\"", "Btn_FBShare [button]", "Lbl_FB_Txt \"分享並領取\"");
+            game.ShowUntil("ListItem_001 [button]", "\"戰鬥\"");
+            game.Send("tap ListItem_001");
+            game.ShowUntil("UI_MissionDetail", "Btn_PVP [button]");
+            PvpTests.WinRaid(game, rival, 15);
+            game.ShowUntil("UI_MissionDetail", "Btn_Back [button]");
+            game.Send("tap Btn_Back");
+            // The raid's win count brings the message of the achievement reached (Conqueror I); signed in
+            // with Facebook, it offers its share (UI_AchievementMessage.SetCommunityUI).
+            string reached = game.ShowUntil("Lbl_Message_Title \"Conqueror I\"", "Btn_FBShare [button]", "Lbl_FB_Txt \"分享並領取\"");
+            Assert.DoesNotContain("Rising Lord I", reached);
             game.Send("tap Btn_FBShare");
             for (int i = 0; i < 10 && !p.MainInfo.FlagS.GetFlag_Infinity(535); i++)
                 System.Threading.Thread.Sleep(1000);
