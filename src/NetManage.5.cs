@@ -308,8 +308,8 @@ public partial class NetManage : MobileNetBase, IGameReStart {
             if (TmpReward.Stone > 0)
                 GoogleAnalytics.instance.LogEvent("War", "取得礦物", "PVE取得", "關卡取得礦物", TmpReward.Stone, parameters);
 
-            if (TmpReward.NewMoney > 0)
-                GoogleAnalytics.instance.LogEvent("War", "取得鑽石", "PVE取得", "關卡取得鑽石", TmpReward.NewMoney, parameters);
+            if (TmpReward.NewMoney - TmpReward.OldMoney > 0)
+                GoogleAnalytics.instance.LogEvent("War", "取得鑽石", "PVE取得", "關卡取得鑽石", TmpReward.NewMoney - TmpReward.OldMoney, parameters);
 
             // Score_Time is divided by 20 twice, which is dividing by 400. For example, 8000 gives
             // 20.
@@ -473,8 +473,7 @@ public partial class NetManage : MobileNetBase, IGameReStart {
     }
 
     /// <summary>
-    /// Replay reply. There is no branch for a nonzero Result, so a failed replay request is ignored
-    /// without any report.
+    /// Replay reply. A nonzero Result is passed to the failure handler.
     /// </summary>
     private void RcvMsg_003_023(ByteArrayBuffer msg) //Replay
     {
@@ -494,6 +493,7 @@ public partial class NetManage : MobileNetBase, IGameReStart {
             Main.MainSceneManager.ClearMainMode();
             Main.FightDataManager.ViewCity(FightDataManage.Kind.Replay, TmpRep);
         }
+        else NetFailResult(3, 23, Result, msg);
     }
 
     /// <summary>
