@@ -200,9 +200,9 @@ public partial class NetManage : MobileNetBase, IGameReStart {
                     Dictionary<string, object> fb_parameters = new Dictionary<string, object>();
                     fb_parameters.Add("fb_description", "Get award cause player lv changed");
                     if (FB.IsInitialized) {
-                        // Lv has not been assigned yet, so this logs the level held before the
+                        // Lv has not been assigned yet, so the new level is taken from the
                         // award.
-                        FB.AppEvents.LogEvent("Player Levels Achieved", (float)Main.SaveData.Lv, fb_parameters);
+                        FB.AppEvents.LogEvent("Player Levels Achieved", (float)award.Lv, fb_parameters);
                     }
                 }
                 Main.SaveData.Lv = award.Lv;
