@@ -262,8 +262,8 @@ public partial class NetManage : MobileNetBase, IGameReStart {
                 heroIndex, delegate()
             {
                 // Runs after the summon animation. With no hero set as default (index 0), slots 1
-                // to 10 are scanned. The loop does not break, so the last slot with Lv of 1 or
-                // more wins, and a 019_004 request is sent for each match. CoinS must have at
+                // to 10 are scanned. The loop stops at the first slot with Lv of 1 or more,
+                // and one 019_004 request is sent for that slot. CoinS must have at
                 // least 11 entries.
                 if (Main.SaveData.CoinBag.DefCoinIdx == 0)  //若設定欄為空，則自動帶入
                 {
@@ -277,6 +277,7 @@ public partial class NetManage : MobileNetBase, IGameReStart {
                             // CoinIndex 1.
                             Main.UIManager.UIHeroCoin.CoinIndex = i - 2;
                             Main.UIManager.UIHeroCoin.UpdateInfo();
+                            break;
                         }
                     }
                 }
