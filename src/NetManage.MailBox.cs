@@ -688,7 +688,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
         if (ret == 0)
         {
             #region 獲得獎勵
-            // Vouchers sizes the reward display array below.
+            // Vouchers is read to keep the wire order; the display array below is sized by generals plus items.
             int Vouchers = msg.ReadInt();//優惠卷數量
             //開出來的人
             byte GridNum = msg.ReadByte();//將領數
@@ -735,7 +735,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
 
             #region 訊息顯示
             RNet_StruggleReward _StruggleReward = new RNet_StruggleReward();
-            _StruggleReward.TreasureS = new RNet_Reward_Treasure[Vouchers];
+            _StruggleReward.TreasureS = new RNet_Reward_Treasure[GridNum + ItemNum];
             //ChestKind 0:invaild 1:Gr_Get 2:Tr_Get
             //ID 武將:TimeS得背包武將ID 物品:物品ID
             // Num 武將:TimeS得背包武將Lv 物品:物品數量
@@ -754,7 +754,7 @@ public partial class NetManage : MobileNetBase, IGameReStart
             {
                 // Items follow the generals in the display array. For example, with 2 generals and
                 // 3 items, the items fill slots 2, 3 and 4.
-                _StruggleReward.TreasureS[i + GridNum].ChestKind = 1;
+                _StruggleReward.TreasureS[i + GridNum].ChestKind = 2;
                 _StruggleReward.TreasureS[i + GridNum].ID = ItemIDs[i];
                 _StruggleReward.TreasureS[i + GridNum].Num = 1;
                 _StruggleReward.TreasureS[i + GridNum].Kind = (byte)1;
