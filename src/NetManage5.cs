@@ -719,7 +719,8 @@ public partial class NetManage : MobileNetBase, IGameReStart
                 }
                 else
                 {
-                    Main.UIManager.UIBeginer.Input_Name.defaultText = Msg;
+                    if (Main.UIManager.UIBeginer != null)
+                        Main.UIManager.UIBeginer.Input_Name.defaultText = Msg;
                     string a = CONSTSTRING.UI_MB_UNTITLED;
                     string b = Msg;
                     Action act = () =>
@@ -731,8 +732,11 @@ public partial class NetManage : MobileNetBase, IGameReStart
                     };
                     GlobalFunction.MessageBox(a, b, act);
                 }
-                Main.UIManager.UIBeginer.Sprite_btn_D_Submit2.gameObject.SetActive(false);
-                Main.UIManager.UIBeginer.Lbl_btn_Submit2.text = "提交";
+                if (Main.UIManager.UIBeginer != null)
+                {
+                    Main.UIManager.UIBeginer.Sprite_btn_D_Submit2.gameObject.SetActive(false);
+                    Main.UIManager.UIBeginer.Lbl_btn_Submit2.text = "提交";
+                }
             }
         }
         else if(_Res == (byte)ServerMsg.Cres_UNexistIvitationMessage ||
