@@ -539,10 +539,9 @@ public struct RNet_Replay : LanmeLor.Memory.IByteArraySerialize
     {
         NodeNum = iData.ReadUShort();
         int len = iData.ReadUShort();
-        // Existing nodes are reused when the array is long enough. Only the first len entries are
-        // filled, and any further entries keep old data. NodeNum is a separate field and is not
-        // tied to the array length.
-        if (this.Node == null || this.Node.Length < len)
+        // Existing nodes are reused when the array already holds exactly len entries. NodeNum is a
+        // separate field and is not tied to the array length.
+        if (this.Node == null || this.Node.Length != len)
         {
             RDBReplay_Node[] nodes = new RDBReplay_Node[len];
             for (int i = 0; i < len; i++)
@@ -900,9 +899,8 @@ public class RNet_CalcTroopCreateResult : LanmeLor.Memory.IByteArraySerialize
     public void Deserialize(LanmeLor.Memory.ByteArrayBuffer iData)
     {
         int len = iData.ReadUShort();
-        // Row records are reused when there are enough of them. Rows past len keep old data and
-        // are still written by Serialize.
-        if (this.TroopsRowInfo == null || this.TroopsRowInfo.Length < len)
+        // Row records are reused when there are exactly len of them.
+        if (this.TroopsRowInfo == null || this.TroopsRowInfo.Length != len)
         {
             RDBTroopS_RowInfo[] rows = new RDBTroopS_RowInfo[len];
             for (int i = 0; i < len; i++)
@@ -1178,6 +1176,8 @@ public struct RNet_GeneralReward : LanmeLor.Memory.IByteArraySerialize
     public RNet_GeneralReward Clone()
     {
         RNet_GeneralReward temp = new RNet_GeneralReward();
+        if (GeneralS == null)
+            return temp;
 
         temp.GeneralS = new RNet_GeneralExp[GeneralS.Length];
 
