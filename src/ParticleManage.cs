@@ -63,7 +63,7 @@ public class ParticleManage : IGameReStart, IProgress
     #region Update Progress
     public IEnumerator LoadAllParticle_FromLocal()
     {
-        AssetBundle tempbundle = null;
+        List<AssetBundle> tempbundle = new List<AssetBundle>();
 
         this._progressData.PrefixText = "載入中";
 
@@ -108,7 +108,7 @@ public class ParticleManage : IGameReStart, IProgress
             var Go = bundle.assetBundle.mainAsset as GameObject;
             // A bundle whose main asset is not a GameObject stays loaded in tempbundle until after
             // the loop.
-            if (Go == null) { tempbundle = bundle.assetBundle; _progressData.PerformStep(); continue; }
+            if (Go == null) { tempbundle.Add(bundle.assetBundle); _progressData.PerformStep(); continue; }
 
             // Unload(false) frees the bundle but keeps its loaded assets, so Go stays usable.
             bundle.assetBundle.Unload(false);
@@ -122,8 +122,8 @@ public class ParticleManage : IGameReStart, IProgress
                 Debug.LogError(Go.name + "Particle名稱重複");
             _progressData.PerformStep();
         }
-        if (tempbundle != null)
-            tempbundle.Unload(false);
+        foreach (var kept in tempbundle)
+            kept.Unload(false);
         // The path list is cleared, so CountProgress must run again before another load.
         this._fullPathNames = null;
 
