@@ -554,8 +554,9 @@ public partial class NetManage : MobileNetBase, IGameReStart
 
         if (result == (byte)Error.OK)
         {
-            // The gold value is consumed from the buffer but not applied to save data.
+            // The gold value is read from the buffer and applied to save data.
             int nowGold = msg.ReadInt();
+            Main.SaveData.Gold = nowGold;
             Main.UIManager.UIGuildInfo.RefreshResourceBar();
             Main.UIManager.UIGuildInfo.Act_RecMsg_017_007();
         }
@@ -862,14 +863,14 @@ public partial class NetManage : MobileNetBase, IGameReStart
                     RDBSkillInfo skillInfo = new RDBSkillInfo();
                     skillInfo.Deserialize(msg);
 
+                    int contribution = msg.ReadInt();
                     for (int i = 0; i < Main.SaveData.GuildInfo.Base.Member.Length; i++)
                     {
                         if (Main.SaveData.GuildInfo.Base.Member[i].ID == Main.SaveData.PlayerID)
                         {
-                            // A contribution int is read only when the player's ID is found among
-                            // the members. If it is not found, the following dragon soul read is
-                            // misaligned.
-                            Main.SaveData.GuildInfo.Base.Member[i].Contribution = msg.ReadInt();
+                            // The contribution int is always read, and it is stored only when the
+                            // player's ID is found among the members.
+                            Main.SaveData.GuildInfo.Base.Member[i].Contribution = contribution;
                         }
                     }
 
