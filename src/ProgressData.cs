@@ -63,11 +63,12 @@ public class ProgressData
         }
         set
         {
-            // Zero or less is ignored, so Normalized never divides by zero. Lowering Maximum does
-            // not re-clamp the current Value.
+            // Zero or less is ignored, so Normalized never divides by zero. Lowering Maximum
+            // re-clamps the current Value.
             if (value > 0)
             {
                 this._maximum = value;
+                this._value = Mathf.Min(this._value, this._maximum);
             }
         }
     }
@@ -134,10 +135,10 @@ public class ProgressData
     }
 
     [SerializeField]
-    private string _prefixText;
+    private string _prefixText = string.Empty;
 
     [SerializeField]
-    private string _progressText;
+    private string _progressText = string.Empty;
 
     [SerializeField]
     private int _value;
