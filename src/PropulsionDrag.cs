@@ -278,9 +278,9 @@ public class PropulsionDrag : IGameReStart
         if (Main.UIManager.UIMenuList != null && Main.UIManager.UIMenuList.bPanel_ClipPress) return;
 
         System.TimeSpan dt = System.DateTime.Now - LastMcMoveTime;
-        // Combines the Seconds and Milliseconds components of the elapsed time. Example: 1.25 s
-        // gives 1 × 1000 + 250 = 1250. Whole minutes are not included.
-        float _Delay = dt.Seconds * 1000 + (System.DateTime.Now - LastMcMoveTime).Milliseconds;
+        // Uses the whole elapsed time in milliseconds. Example: 1.25 s
+        // gives 1250, and whole minutes are included.
+        float _Delay = (float)dt.TotalMilliseconds;
 
         // Only releases between 1 and 300 ms after the touch began count as a flick. Slower drags
         // get no inertia.
