@@ -722,9 +722,8 @@ public class RDBGeneralBag : IByteArraySerialize
 	}
 	
 	/// <summary>
-	/// Class and level sort descending, then ArmyType ascending, except that ArmyType 10 on the
-	/// first item is moved the other way. The mirror case, where the second item has type 10, is
-	/// not checked.
+	/// Class and level sort descending, then ArmyType ascending, except that ArmyType 10 sorts
+	/// before every other type, whichever item has it.
 	/// </summary>
 	private int SortCompare6<T>(T i1, T i2) where T : RDBGeneralSpace
 	{
@@ -781,7 +780,7 @@ public class RDBGeneralBag : IByteArraySerialize
 				}
 				else if	(nNpcData1.ArmyType < nNpcData2.ArmyType)
 				{
-					if (nNpcData1.ArmyType == 10)
+					if (nNpcData2.ArmyType == 10)
 						return 1;
 					return -1;
 				}
@@ -1085,8 +1084,9 @@ public class RDBGeneralBag : IByteArraySerialize
 		byte Class = Main.TableManager.GetGeneralData(GeneralS[index].GeneralID).GeneralClass;
 		for (int _index = 0; _index < GeneralS.Length; _index++)
 		{
-			// ClassLevel of an empty slot can equal Class, so empty slots are only skipped if
-			// ClassLevel differs; index 0 is also scanned.
+			// ClassLevel of an empty slot can equal Class, so empty slots, index 0 included, are
+			// skipped first.
+			if (GeneralS[_index].HasGeneral == false) 	continue;
 			if (GeneralS[_index].ClassLevel != Class) 	continue;
 			if (_index == index) 						continue;
 			result++;
