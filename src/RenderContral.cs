@@ -438,8 +438,10 @@ public class RenderContral : ObjectInterface ,RenderInterface {
 			_UIUnit.MakePixelPerfect();
 			// MakePixelPerfect resets the scale to the sprite's native size, so the ratio is
 			// applied again on every frame change. Any scale set from outside, including the
-			// mirror, is lost when auto size is on.
+			// mirror, is reset here, so the mirror for directions 2 and 3 is applied again.
 			_UIUnit.cachedTransform.localScale = Vector3.Scale(_UIUnit.cachedTransform.localScale, _AutoSizeRatio);
+			if(_Direction == 2 || _Direction == 3)
+				_UIUnit.cachedTransform.localScale = new Vector3(-Mathf.Abs(_UIUnit.cachedTransform.localScale.x), _UIUnit.cachedTransform.localScale.y, _UIUnit.cachedTransform.localScale.z);
 		}
 	}
 	////////////////////////////
