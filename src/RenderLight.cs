@@ -192,7 +192,7 @@ public class RenderLight : RenderContral
 	/// </summary>
 	public void SetMovePosition(byte Direction,int MoveLength,Vector3 StartPos, int FlyFrame)
 	{
-		if(_LightKind != 1)
+		if(_LightKind == 0)
 		{
 			return;
 		}
