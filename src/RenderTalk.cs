@@ -460,10 +460,9 @@ public class RenderTalk : ObjectInterface, RenderInterface
             _UIBG.MakePixelPerfect();
             _UIBGArrow.MakePixelPerfect();
             _UILabel.text = NO_FIND_MSG;
-            _AppearTime = SetAppearTime();
-            // Stored as an offset, not Time.time plus an offset, the same way as _AppearTime on
-            // the line before.
-            _DisappearTime = Main.TableManager.GetParm(SOLDIER_LINE_WIDTH).N4;
+            _AppearTime = Time.time + SetAppearTime();
+            // Stored as Time.time plus an offset, the same way as _AppearTime on the line before.
+            _DisappearTime = Time.time + Main.TableManager.GetParm(SOLDIER_LINE_WIDTH).N4;
             Register();
         }
         else if (_type == TalkType.collectFood ||
@@ -551,6 +550,10 @@ public class RenderTalk : ObjectInterface, RenderInterface
     public void SetTalk(TalkType type, byte armyType)
     {
         _ArmyType = armyType;
+        // A unit whose soldierAtk bubble turns into the FoundDragon line gives its soldierAtk flag
+        // back here.
+        if (type == TalkType.FoundDragon && TalkActive && _type == TalkType.soldierAtk)
+            Main.RenderManager.IsShowingSoldierAtkTalk = false;
         _type = type;
         //正在顯示的string
         string text = string.Empty;
@@ -650,8 +653,7 @@ public class RenderTalk : ObjectInterface, RenderInterface
         {
             _UILabel.text = NO_FIND_MSG;
         }
-        // Both times are absolute here (Time.time plus an offset), while InitTalk stores them as
-        // plain offsets, so the first Update after InitTalk treats them as times already reached.
+        // Both times are absolute here (Time.time plus an offset), the same as in InitTalk.
         _AppearTime = Time.time + SetAppearTime();
         // The talk parameter row is read with SOLDIER_LINE_WIDTH (200) as its index; N4 is how
         // long a bubble stays up, and N1 to N3 are the choices for the wait before it appears.
@@ -854,8 +856,10 @@ public class RenderTalk : ObjectInterface, RenderInterface
                 if (BU.BattleStatus == BattleUnit.EBattleStatus.Attacking ||
                     BU.BattleStatus == BattleUnit.EBattleStatus.MoveAtking)
                 {
-                    // The type is switched back before the flags are cleared, so the soldierAtk or
-                    // soldierDef flag below matches the unit's new type.
+                    // The type is switched back before the flags are cleared; a unit that showed
+                    // the FoundDragon line took only that flag, so it leaves the soldierAtk and
+                    // soldierDef flags alone.
+                    bool wasFoundDragon = _type == TalkType.FoundDragon;
                     if (_type == TalkType.FoundDragon)
                     {
                         if (BU.IsAttacker)
@@ -870,11 +874,11 @@ public class RenderTalk : ObjectInterface, RenderInterface
                     }
                     TalkActive = false;
                     _AppearTime = Time.time + SetAppearTime();
-                    if (_type == TalkType.soldierAtk)
+                    if (!wasFoundDragon && _type == TalkType.soldierAtk)
                     {
                         Main.RenderManager.IsShowingSoldierAtkTalk = false;
                     }
-                    else if (_type == TalkType.soldierDef)
+                    else if (!wasFoundDragon && _type == TalkType.soldierDef)
                     {
                         Main.RenderManager.IsShowingSoldierDefTalk = false;
 
