@@ -441,6 +441,7 @@ public class RDBLastAtkRP : LanmeLor.Memory.IByteArraySerialize
     public int MapSeed;
     public RDBLastAtkRP()
     {
+        AtkerName = new char[30];
     }
     #region ISerializer 成员
 
@@ -1149,7 +1150,7 @@ public class RDBHeroCoin : IByteArraySerialize
     /// Cache of the last looked-up requirement, refreshed whenever Lv differs from the level it was
     /// computed for.
     /// </summary>
-    private Byte _Lv;
+    private Byte _Lv = Byte.MaxValue;
     private UInt16 _NextLvExp;
     public UInt16 NextLvExp 
     {
