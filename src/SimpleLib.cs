@@ -27,9 +27,9 @@ public class mAnimation : MonoBehaviour
     {
         AnimationEvent myEvent = new AnimationEvent(vTar, vMethod);
 
-        // AnimationEvent does not override Equals, so a new instance never matches an existing one
-        // and duplicates are still added.
-        if (!EventList.Contains(myEvent))
+        // AnimationEvent does not override Equals, so existing entries are matched on target and
+        // method.
+        if (!EventList.Exists(e => e.Target == myEvent.Target && e.Method == myEvent.Method))
             EventList.Add(new AnimationEvent(vTar, vMethod));
     }
 
@@ -148,6 +148,7 @@ public class mLoopOption : MonoBehaviour
             return;
         }
 
+        CellCount = ListShell.Count;
         mGrid.Reposition();
     }
 
