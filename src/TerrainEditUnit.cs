@@ -169,11 +169,13 @@ public class TerrainEditUnit : TerrainUnit
         if (_X < 0 || _X >= 24)
         {
             _onGround = false;
+            updateColor();
             return;
         }
         if (_Y < 0 || _Y >= 24)
         {
             _onGround = false;
+            updateColor();
             return;
         }
         // A cell counts as ground only when it has no road and no building.
