@@ -30,7 +30,7 @@ public class ToolTips : MonoBehaviour
     private void OnDrawGizmos()
     {
         Gizmos.color = GizmoxColor;
-        Gizmos.DrawCube( transform.position + ( GetComponent<BoxCollider>().center ), GetComponent<BoxCollider>().size );
+        Gizmos.DrawCube( transform.TransformPoint( GetComponent<BoxCollider>().center ), Vector3.Scale( GetComponent<BoxCollider>().size, transform.lossyScale ) );
     }
 #endif
 }
