@@ -382,7 +382,7 @@ public class TroopManage : IGameReStart
         int Add = 0;
         // Free camp space. Only units that fit are timed, walking pages and entries in order.
         // Example: 3 free, first entry 5 units at 10 s, gives 30 s and stops.
-        int canAdd = Main.SaveData.TroopS.Max_TroopCamp - Main.SaveData.TroopS.Quant.TotalQuant;
+        int canAdd = UnityEngine.Mathf.Max(Main.SaveData.TroopS.Max_TroopCamp - Main.SaveData.TroopS.Quant.TotalQuant, 0);
 
         for (int Page = 0; Page < Main.SaveData.TroopS.CreateRowInfo.Length; Page++)
         {
@@ -604,9 +604,9 @@ public class TroopManage : IGameReStart
             return;
         }
 
-        if (TotalUpgradeNeedSeconds > 0)
+        if (UpgradeNeedSecond(Main.SaveData.TroopS.LvUpInfo[INDEX_FIRST].ID) > 0)
         {
-            // Sends only after the summed remaining time of every upgrade has reached 0. The
+            // Sends only after the first entry's remaining time has reached 0. The
             // request carries only the first entry's ID.
             return;
         }
@@ -901,6 +901,11 @@ public class TroopManage : IGameReStart
                     Main.SaveData.TroopS.CreateRowInfo[(int)_CurrentChangeTroopPage].CreateInfo[i].Quant -= temp;
                 }
                 Main.SaveData.TroopS.Quant[tID] += temp;
+            }
+
+            if (temp < tQuant)
+            {
+                break;
             }
         }
 
