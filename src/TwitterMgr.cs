@@ -62,6 +62,7 @@ public class TwitterMgr : IGameReStart, SocialInterface
         {
             Debug.Log("TwitterMgr logout");
             TwitterAndroid.logout();
+            logined = false;
         }
     }
 
@@ -142,8 +143,12 @@ public class TwitterMgr : IGameReStart, SocialInterface
     private void Login(Action<string> onloginSucceeded, Action<string> onloginFailed)
     {
         Debug.Log("TwitterMgr login");
-        // Login success and failure handlers are added on every Login call and never removed in
-        // this class, so repeated logins make earlier handlers fire again.
+        // Handlers left by an earlier Login call are removed before the new ones are added, so
+        // each login fires its handlers once.
+        TwitterManager.loginSucceededEvent -= Login_Callback;
+        TwitterManager.loginSucceededEvent -= Bind_Callback;
+        TwitterManager.loginFailedEvent -= LoginFail_Callback;
+        TwitterManager.loginFailedEvent -= BindFail_Callback;
         TwitterManager.loginSucceededEvent += onloginSucceeded;
         TwitterManager.loginFailedEvent += onloginFailed;
         TwitterAndroid.showLoginDialog();
@@ -263,7 +268,21 @@ public class TwitterMgr : IGameReStart, SocialInterface
     {
         // requestDidFinishEvent is shared by every plugin request; while this handler is attached
         // it also sees the results of other requests, such as friend lists or posts.
-        TwitterManager.requestDidFinishEvent += callback;
+        Action<object> onFinish = null;
+        Action<string> onFail = null;
+        onFinish = r =>
+        {
+            TwitterManager.requestDidFinishEvent -= onFinish;
+            TwitterManager.requestDidFailEvent -= onFail;
+            callback(r);
+        };
+        onFail = e =>
+        {
+            TwitterManager.requestDidFinishEvent -= onFinish;
+            TwitterManager.requestDidFailEvent -= onFail;
+        };
+        TwitterManager.requestDidFinishEvent += onFinish;
+        TwitterManager.requestDidFailEvent += onFail;
         TwitterAndroid.performRequest("get", "/1.1/account/verify_credentials.json", null);
     }
 
@@ -496,9 +515,9 @@ public class TwitterMgr : IGameReStart, SocialInterface
                 json.users.RemoveAt(RandM);
             }
 
-            // UIInvite is used here before the null check on the next line, so that check does not
-            // guard this call.
-            Main.UIManager.UIInvite.AllocateInviteSlot();
+            // Slots are allocated only when UIInvite exists.
+            if (Main.UIManager.UIInvite != null)
+                Main.UIManager.UIInvite.AllocateInviteSlot();
             if (Main.UIManager.UIInvite != null && Main.UIManager.UIInvite.Opened)
             {
                 Twit_GetAllFriendsAvatar(DownloadKind.Multiplex, FriendKind.NonApp, Main.UIManager.UIInvite.RefreshInvite);
@@ -826,6 +845,7 @@ public class TwitterMgr : IGameReStart, SocialInterface
                     // on to the next entry.
                     Debug.Log((www.texture == null) ? i + "無個人照" : i + "有個人照");
                     Twit_FriendInfo[i].Avatar = www.texture;
+                    www.Dispose();
                     if (friendKind == FriendKind.NonApp && Main.UIManager.UIInvite != null && Main.UIManager.UIInvite.Opened)
                     {
                         Main.UIManager.UIInvite.RefreshInvite();
@@ -876,6 +896,7 @@ public class TwitterMgr : IGameReStart, SocialInterface
         Debug.Log("ID:" + Twit_FriendInfo[index].ID + ", Name:" + Twit_FriendInfo[index].Name + "-頭像下載成功");
         yield return www;
         Twit_FriendInfo[index].Avatar = www.texture;
+        www.Dispose();
         // Frees a slot in the shared count that GetAllFriendsAvatar's Multiplex loop waits on;
         // this runs only after the WWW yield returns, so a download that never finishes keeps its
         // slot.
