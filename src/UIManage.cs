@@ -547,6 +547,7 @@ public class UIManage : IGameReStart, IProgress {
 		
 		GameObject NewObj = NewResChgObj.Data;
 		NewObj.transform.name = "Prototype_ResChg(Clone)";
+		try{
 		
 		// The parent is taken from the panel in CurOpenUI_ID, two levels above that panel's
 		// indicator label. If the panel isn't instantiated, or the ID isn't handled, the method
@@ -930,6 +931,12 @@ public class UIManage : IGameReStart, IProgress {
 		NewSprite.transform.localPosition = UIMain.Sprite_ResChgObj.transform.localPosition - new Vector3( ( Length - 1 ) * 10, 0f, 0f );
 		NewSprite.transform.localScale = UIMain.Sprite_ResChgObj.transform.localScale;
 		ResChgObjList.Add(NewResChgObj);
+		}
+		finally{
+			if(!ResChgObjList.Contains(NewResChgObj)){
+				GameObject.Destroy(NewObj);
+			}
+		}
 	}	
 		
 	//接管理的View，讓這個加資源的東西可以產生及消失
@@ -2257,7 +2264,7 @@ public class UIManage : IGameReStart, IProgress {
 		// current panel to main. It also resets the stored player ID.
 		Main.SaveData.PlayerID = 0;
 		CurOpenUI_ID = (int)UI_NUM.UI_MAIN;
-		for( int i = 1; i < _UINumberLists.Count; i++ ){				
+		for( int i = 0; i < _UINumberLists.Count; i++ ){				
 			switch( ( int )( _UINumberLists[i] ) ){
 			case -6:
 			case -5:
@@ -2433,8 +2440,8 @@ public class UIManage : IGameReStart, IProgress {
     }
 
     /// <summary>
-    /// Rebuilds the stack without uiNumber. Pushing the ToArray order back reverses the stack, so
-    /// the pop order of the remaining entries flips.
+    /// Rebuilds the stack without uiNumber. The ToArray entries are pushed back from last to first,
+    /// so the pop order of the remaining entries is kept.
     /// </summary>
     private void Remove_uiNumber_In_AnimationUIOpenStack(int uiNumber)
     {
@@ -2444,7 +2451,7 @@ public class UIManage : IGameReStart, IProgress {
             if (arr != null)
             {
                 AnimationUIOpenStack.Clear();
-                for (int i = 0; i < arr.Length; i++)
+                for (int i = arr.Length - 1; i >= 0; i--)
                 {
                     if (arr[i] != uiNumber)
                     {
