@@ -137,7 +137,9 @@ public class UIRotation : UIBase
 		}
 		else
 		{
-			cachedTransform.localEulerAngles = to;
+			Vector3 localEulerAngles = to;
+			localEulerAngles.z = 360f - to.z;
+			cachedTransform.localEulerAngles = localEulerAngles;
 		}
 		base.enabled = true;
 		bReset = false;
