@@ -691,12 +691,12 @@ public class UI_Achievement : UIBase
             iGroupEx = iGroup;
         }
         // Groups before SHOW_IN_SCREEN stay at the top, and groups near the end jump to the
-        // bottom. A group equal to SHOW_IN_SCREEN is not above it, so it also falls through to 1.
+        // bottom. A group equal to SHOW_IN_SCREEN is placed by its share of the total.
         if (iGroup < SHOW_IN_SCREEN)
         {
             fPos = 0;
         }
-        else if (iGroup > SHOW_IN_SCREEN && iGroup <= (TATAL_ACHIEVEMENT_GROUP - SHOW_IN_SCREEN))
+        else if (iGroup >= SHOW_IN_SCREEN && iGroup <= (TATAL_ACHIEVEMENT_GROUP - SHOW_IN_SCREEN))
         {
             fPos = ((float)iGroupEx / (float)iTotalNum);
         }
