@@ -167,6 +167,7 @@ public class UI_AchievementMessage : UIBase
 		MainSceneManager.onShow  = true;
 		
 		if( !Main.SaveData.FlagS.GetFlag_Infinity(237)){
+			Main.BeginerManager.AndroiExitGame(false);
 			return;
 		}
 
