@@ -317,9 +317,9 @@ public class UI_BattleInfo : UIBase
 			UInt16 target_sequence = 0;
 			if (GlobalFunction.CheckHaveEvent(8, out target_sequence))
 			{
-				// The cast binds before the multiplication, so the fraction is dropped first: a
-				// discount of 0.25 shows "+0%", and 1.5 shows "+100%".
-				int eventvalue = (int)Main.Event_Info[8].Discount[target_sequence] * 100;
+				// The discount is scaled before rounding, so a discount of 0.25 shows "+25%", and
+				// 1.5 shows "+150%".
+				int eventvalue = Mathf.RoundToInt((float)(Main.Event_Info[8].Discount[target_sequence] * 100));
 				string StrEventvalue = string.Format("+{0}%", eventvalue);
 				Lbl_DefFoodBuff.text = StrEventvalue;
 				DefFoodBuff.gameObject.SetActive(true);
@@ -332,7 +332,7 @@ public class UI_BattleInfo : UIBase
 			// Event 7 drives the stone buff and event 8 drives the food buff.
 			if (GlobalFunction.CheckHaveEvent(7, out target_sequence))
 			{
-				int eventvalue = (int)Main.Event_Info[7].Discount[target_sequence] * 100;
+				int eventvalue = Mathf.RoundToInt((float)(Main.Event_Info[7].Discount[target_sequence] * 100));
 				string StrEventvalue = string.Format("+{0}%", eventvalue);
 				Lbl_DefStoneBuff.text = StrEventvalue;
 				DefStoneBuff.gameObject.SetActive(true);
