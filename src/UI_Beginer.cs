@@ -2181,8 +2181,8 @@ public class UI_Beginer : UIBase
                 if (Main.FightDataManager.BeginerAmbushReplay == 1)
                 {
                     FakeCameraFadOutSprite.SetActiveRecursively(false);
-                    // Checks UIPlayAgain but calls into UIReplayCount.
-                    if (Main.UIManager.UIPlayAgain != null)
+                    // Checks UIReplayCount before calling into it.
+                    if (Main.UIManager.UIReplayCount != null)
                     {
                         Main.UIManager.UIReplayCount.ClickOK(Main.UIManager.UIReplayCount.SSprite_BG2_Delegate, null);
                     }
