@@ -183,12 +183,12 @@ public class UI_Community : UIBase
 			// SelectIcon is read.
 			UI_Community.Name_Sprite_SelectIcon = (this.SSprite_BG_Select.gameObject).name;
 			this.SSprite_BG_Delegate.OnClick_Event = new UIButtonDelegate.eventHandler(this.OnCloseClick);
-			Transform transforms = ((Component)this.CellDragPanelContents).transform;
-			// Each child of the drag contents is registered under keys 0, 1, ...; every entry
-			// wraps the drag contents object itself, renamed and hidden.
+			Transform transforms = ((Component)this.Grid_List).transform;
+			// Each child already under the grid is registered under keys 0, 1, ...; every entry
+			// wraps its own child object, renamed and hidden.
 			for (int i = 0; i != transforms.childCount; i++)
 			{
-				UI_Community.__Cell componentLinks = new UI_Community.__Cell(transforms.gameObject);
+				UI_Community.__Cell componentLinks = new UI_Community.__Cell(transforms.GetChild(i).gameObject);
 				(componentLinks.Root).name = this.ToCellName(i);
 				(componentLinks.Root).SetActive(false);
 				this.DicObj.Add(i, componentLinks);
