@@ -532,10 +532,10 @@ public class UI_EndBuilding : UIBase
     private void RefreshPnlHelp()
     {
         Pnl_Help.gameObject.SetActive(true);
-        if (!bBuildingLegal) CurHelpType = HELP_TYPE.BUILD;
-        // The road check runs after the building check, so road help wins when both are invalid.
-        // CurHelpType is never reset here, so once a failure has switched it to ROAD, it stays
-        // ROAD on later opens even after both flags are legal again.
+        CurHelpType = HELP_TYPE.BUILD;
+        // The road check runs after the building reset, so road help wins when both are invalid.
+        // CurHelpType is reset to BUILD on each open, so road help only shows while the road
+        // flag is invalid.
         if (!bRoadLegal) CurHelpType = HELP_TYPE.ROAD;
         switch (CurHelpType)
         {
