@@ -1034,6 +1034,7 @@ public class UI_Equipment : UIBase
         }
         // The list is padded to at least six cells with placeholder cells keyed 1001 upward. For
         // example, 4 real items give placeholders 1001 and 1002, and CurNoItemCellNums becomes 2.
+        Grid_List.cellHeight = GridCellHeight;
         if ((availCnt) < 6)
         {
             for (UInt16 i = 0; i < 6 - availCnt; i++)
