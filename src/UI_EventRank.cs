@@ -1144,10 +1144,10 @@ public partial class UI_EventRank : UIBase
         this.UnitLocalTopIconKing.cachedGameObject.SetActive(true);
         this.UnitLocalTopIconRank.cachedGameObject.SetActive(true);
 
-        // The background slice and the bar are turned off here, and no case below turns them back
-        // on. The top-three cases only change their sprite and color.
-        this.UnitLocalTopRankBgSlice.cachedGameObject.SetActive(false);
-        this.UnitLocalTopRankSliceBar.cachedGameObject.SetActive(false);
+        // The background slice and the bar are turned on here, and the default case turns them
+        // off. The top-three cases change their sprite and color.
+        this.UnitLocalTopRankBgSlice.cachedGameObject.SetActive(true);
+        this.UnitLocalTopRankSliceBar.cachedGameObject.SetActive(true);
 
         // RankTop3 starts at 1, so ranks 1 to 3 get a medal and the text rank is hidden. Every
         // other value, including 0 or below, shows the number.
