@@ -1650,7 +1650,7 @@ public class UI_Explore : UIBase
     {
         if (treasureMap != null)
         {
-            Destroy(treasureMap);
+            Destroy(treasureMap.cachedGameObject);
         }
         treasureMap = NGUITools.
             AddChild<UISprite>(Grid_Map.gameObject);
@@ -1699,7 +1699,7 @@ public class UI_Explore : UIBase
         Btn_Back.isEnabled = true;
         if (treasureMap != null)
         {
-            Destroy(treasureMap);
+            Destroy(treasureMap.cachedGameObject);
         }
         treasureMap = null;
         // Food and stone take the totals returned by the server. Gold is taken from the server
@@ -2475,7 +2475,7 @@ public class UI_Explore : UIBase
                     if (rcvResult)
                     {
                         // A bomb or NPC result needs no walking animation. The NPC case ends in
-                        // None because ExploreBattle has already closed the window.
+                        // None when ExploreBattle closes the window, otherwise in WaitHit.
                         if (hitKind == 118) // 炸彈直接扣錢
                         {
                             FinishAnim();
@@ -2485,10 +2485,10 @@ public class UI_Explore : UIBase
                         }else if( hitKind == 222 || hitKind == 223 
                             || hitKind == 224 || hitKind == 225 ){
                             FinishAnim(true);
+                            _status = Status.WaitHit;
                             ExploreBattle();
                             RefreshReward();
                             RefreshRes();
-                            _status = Status.None;
                         }
                         else
                         {
@@ -2517,7 +2517,7 @@ public class UI_Explore : UIBase
                 break;
             case Status.Move:
                 {
-                    if (_frameCountNow < _frameCountToDo)
+                    if (_frameCountNow <= _frameCountToDo)
                     {
                         Vector3 startPos = Vector3.zero;
                         Vector3 finishPos = Vector3.zero;
