@@ -88,7 +88,7 @@ public class UI_FoundTreasure : UIBase {
 		{
 			CurrentOrder = AnimationOrderName.Wait;
 			this.gameObject.SetActive(false);
-			act();
+			if (act != null) act();
 		}
 		if(Test) {
 			CallStart();
