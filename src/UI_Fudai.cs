@@ -480,6 +480,11 @@ public class UI_Fudai : UIBase
         }
 
 
+        foreach (__Cell oldCell in DicObj.Values)
+        {
+            oldCell.Root.SetActive(false);
+        }
+
         // i starts at 1 and serves as the cell key and row name. The drop entry it reads is i - 1.
         for (int i = 1; i <= rdi_Data.DropItemInfo.Length; ++i)
         {
@@ -755,6 +760,11 @@ public class UI_Fudai : UIBase
         if (AryItemID.Length != AryItemnum.Length)
         {
             return false;
+        }
+
+        foreach (__Cell oldCell in DicObj.Values)
+        {
+            oldCell.Root.SetActive(false);
         }
 
         // Same keying as LoadData: cell key i, array index i - 1.
