@@ -58,7 +58,8 @@ public sealed partial class UI_General : UIBase
 				{
 					GlobalFunction.SetActiveCarefully(MainInfo_DFSkillPanel.cachedGameObject, false);
 					GlobalFunction.SetActiveCarefully(Label_MainInfo_DFSkill_None.cachedGameObject, true);
-					GlobalFunction.SetActiveCarefully(Label_MainInfo_AtkNone.cachedGameObject, true);
+					GlobalFunction.SetActiveCarefully(Label_MainInfo_None.cachedGameObject, true);
+					GlobalFunction.SetActiveCarefully(Label_MainInfo_LV.cachedGameObject, false);
 					GlobalFunction.SetActiveCarefully(Label_MainInfo_Name.cachedGameObject, false);
 					GlobalFunction.SetActiveCarefully(Sprite_MainInfo_IconClass.cachedGameObject, false);
 					GlobalFunction.SetActiveCarefully(Sprite_MainInfo_Icon.cachedGameObject, false);
@@ -98,7 +99,8 @@ public sealed partial class UI_General : UIBase
 				{
 					GlobalFunction.SetActiveCarefully(MainInfo_DFSkillPanel.cachedGameObject, false);
 					GlobalFunction.SetActiveCarefully(Label_MainInfo_DFSkill_None.cachedGameObject, true);
-					GlobalFunction.SetActiveCarefully(Label_MainInfo_AtkNone.cachedGameObject, true);
+					GlobalFunction.SetActiveCarefully(Label_MainInfo_None.cachedGameObject, true);
+					GlobalFunction.SetActiveCarefully(Label_MainInfo_LV.cachedGameObject, false);
 					GlobalFunction.SetActiveCarefully(Label_MainInfo_Name.cachedGameObject, false);
 					GlobalFunction.SetActiveCarefully(Sprite_MainInfo_IconClass.cachedGameObject, false);
 					GlobalFunction.SetActiveCarefully(Sprite_MainInfo_Icon.cachedGameObject, false);
