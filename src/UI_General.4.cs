@@ -640,17 +640,15 @@ private void LoadData(EContentType type)
             if (this.HidePartOfUI(EContentType.MixtureBase))
             {
                 this.Label_Mixture_BarLV.text = "Max";
-                this.Label_Mixture_MaxLv.text = string.Format("最大 Lv.{0}", 1);
+                this.Label_Mixture_MaxLv.text = string.Format("最大 Lv.{0}", Main.TableManager.GetGeneralData(this.SelectedGeneralContentView.Id).GeneralClass == 5 ? 1 : generalAwakenData.N1);
             }
             else
             {
                 this.Label_Mixture_BarLV.text = string.Format("{0}", tmpG.Lv);
                 this.Label_Mixture_MaxLv.text = string.Format("最大 Lv.{0}", generalAwakenData.N1);
+                // Written only when not maxed, so the 0 that HidePartOfUI sets is kept when maxed.
+                this.Label_Mixture_NextExp.text = string.Format("下一個等級 {0}", tmpG.NextExp);
             }
-
-            // This is written even when maxed, so it replaces the 0 that HidePartOfUI just set
-            // with tmpG.NextExp.
-            this.Label_Mixture_NextExp.text = string.Format("下一個等級 {0}", tmpG.NextExp);
 
             if (this.SelectedGeneralContentView != null)
             {
