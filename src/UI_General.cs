@@ -111,7 +111,7 @@ public sealed partial class UI_General : UIBase
 	/// <summary>
 	/// NGUI inline color tag placed in label text.
 	/// </summary>
-	private static readonly string RedColorHex = "[E9483B]";
+	private static readonly string RedColorHex = "[F9483B]";
 
 	private static readonly Color CrimsonColor = new Color(109f, 0f, 0f, 255f) / 255f;
 
