@@ -370,12 +370,10 @@ public class UI_GeneralDefend : UIBase
 		var SkillQueue = new Queue<ushort>();
 		SkillQueue.Clear();
 
-		// The ID check does not depend on i, so either every entry of SkillS is queued or none is.
-		// Zero entries are queued too and produce hidden slots, because the lookup for ID 0
-		// returns data with ID 0.
+		// Only non-zero skill IDs are queued, so empty entries do not take display slots.
 		for (var i = 0; i < general.SkillS.Length; i++)
 		{
-			if (general.ID != 0)
+			if (general.SkillS[i] != 0)
 			{
 				SkillQueue.Enqueue(general.SkillS[i]);
 			}
