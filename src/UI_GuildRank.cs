@@ -262,7 +262,7 @@ public class UI_GuildRank
 
 		// Requests below the first page or past the last are ignored, so pressing Previous on page
 		// 0 or Next on the last page leaves _PageNow and the labels unchanged.
-		if (vPage < 0) { return; }
+		if (vPage < 0 || _RankList == null) { return; }
 		
 		// The scroll position is reset before the range check, so an out-of-range page request
 		// still scrolls the list back.
