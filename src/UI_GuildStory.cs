@@ -2268,7 +2268,7 @@ public class UI_GuildStory : UIBase
             Transform tTransformSlider_FG;
             tTransformSlider_FG = tTransform.FindChild(NAME_SLIDER_FG_TEMPLET);
             tTransformSlider_FG.gameObject.name = NAME_SLIDER_FG + MissionList.Count;
-            TMission.Slider_FG = tTransformSlider_BG.gameObject.GetComponent<UISprite>();
+            TMission.Slider_FG = tTransformSlider_FG.gameObject.GetComponent<UISprite>();
 
             Transform tMissionName;
             tMissionName = tGameObject.FindChild(NAME_LBL_BTN_MISSION_NAME_TEMPLET);
