@@ -1306,9 +1306,9 @@ public partial class UI_HeroCoin : UIBase
         SetBtnIntensify(!canLevelUp);
         //--控制可否點擊功能選項鈕--
         var HaveSource = false;
-        // Only spaces 0..9 of CoinS are checked here, while hero ids run 1..10. This check
+        // Hero ids 1..10 of CoinS are checked here. This check
         // controls whether the level-up switch is turned on.
-        for (byte i = 0; i < CoinCount; i++)
+        for (byte i = 1; i <= CoinCount; i++)
         {
             if (Main.SaveData.CoinBag.CoinS[i].CopperCoin > 0 ||
                 Main.SaveData.CoinBag.CoinS[i].SilverCoin > 0)
@@ -1523,7 +1523,7 @@ public partial class UI_HeroCoin : UIBase
         }
 
         Lbl_Buff_Intro.text = string.Format("效果永久持續，目前收集數量：{0}", value);
-        Grid_Source.Reposition();
+        Grid_Buff.Reposition();
     }
     #endregion
 
