@@ -609,7 +609,7 @@ public class UI_HeroCoinBattle : UIBase
                         Main.SoundManager.PlaySound(137);
                     }
                     else
-                        lightGE.LocalPosition= new Vector3(20f + 600f * Slider_GE.sliderValue, 165f, -10f);
+                        lightGE.LocalPosition= new Vector3(20f + 330f * Slider_GE.sliderValue, 165f, -10f);
                     _NowFrame = 0;
                 }
                 else if (_NowFrame == 20)
