@@ -662,6 +662,28 @@ public class UI_Hint : UIBase
             if ( Main.BeginerManager.BeginerCheck( 29 ) )
                 Main.BeginerManager.BeginerFinish( 0 );
         }
+        else if ( UI_MenuList.Style == (int)UI_MenuList.StyleSet.GM_TroopSet )
+        {
+            if ( Main.GameStatus == EGameStatus.Build )
+                UI_MenuList.SetUIStyle( (int)UI_MenuList.StyleSet.Cancel_Select );
+            else
+                UI_MenuList.SetUIStyle( (int)UI_MenuList.StyleSet.Default );
+
+            //==補歸位動作==
+            if ( Main.UIManager.UIMenuList != null && Main.UIManager.UIMenuList.Opened )
+            {
+                Main.UIManager.UIMenuList.DoMove();
+            }
+
+            if ( Main.UIManager.UIGeneralDefend != null && Main.UIManager.UIGeneralDefend.Opened )
+            {
+                Main.UIManager.UIGeneralDefend.OnClick_Back( Main.UIManager.UIGeneralDefend.Back_Btn_UIButtonDelegate, null );
+            }
+
+            //新手教學的補正動作
+            if ( Main.BeginerManager.BeginerCheck( 127 ) )
+                Main.BeginerManager.BeginerFinish( 0 );
+        }
         SendSetTroop();
     }
 
@@ -1628,9 +1650,8 @@ public class UI_Hint : UIBase
         if ( GlobalFunction.CheckHaveEvent( EVENT_TYPE.SHORTEN_TIME, out idx ) )
             LvUpTotalSecond = (int)Math.Ceiling( LvUpTotalSecond * Main.Event_Info[ (int)EVENT_TYPE.SHORTEN_TIME ].Discount[ idx ] );
 
-        // Reads the remaining time through LvUpIndex, the index stored when the hint was last
-        // built.
-        LvUpNeedSecond = GlobalFunction.DateTimeToTimeGapSecond( GlobalFunction.ServerDateTime, Main.SaveData.Build_LvUpS[ LvUpIndex ].EndTime );
+        // Reads the remaining time through LvId, the record found for this building's serial.
+        LvUpNeedSecond = GlobalFunction.DateTimeToTimeGapSecond( GlobalFunction.ServerDateTime, Main.SaveData.Build_LvUpS[ LvId ].EndTime );
         LvUpPassSecond = Mathf.Max( LvUpTotalSecond - LvUpNeedSecond, 0 );
 
         Lbl_TimeBar.text = string.Format( "時間:{0}", GlobalFunction.SecondToTimeString( LvUpNeedSecond ) );
