@@ -761,10 +761,10 @@ public class UI_Invite : UIBase
 		RDBFlagTmpType flagInfo;
 		Main.SaveData.FlagS.GetFlag_Temporary(Main.SaveData.FlagS.FindFlagT_Idx(10014), out flagInfo);
 		
-		// Flag 10014's EvntStatus is compared with the cumulative people cap, so reaching the cap
-		// closes the reward early. For example, caps of 5, 5 and 10 in the third stage give 20,
-		// and a status of 20 or more turns the stage to none.
-		if(flagInfo.EvntStatus >= _StageMaxPeople) _Stage = EStage.none;
+		// Flag 10014's EvntStatus holds the reward money earned so far and is compared with the
+		// cumulative money cap, so reaching the cap closes the reward. With the example above, a
+		// status of 1500 or more in stage two turns the stage to none.
+		if(flagInfo.EvntStatus >= _StageMaxMoney) _Stage = EStage.none;
     }
 
     public void RefreshInvite()
