@@ -611,7 +611,7 @@ public class UI_Kakao : UIBase
 				Tab1_FriendLabel.color = Tab_LabelDefalt_Color;
 				// Clicking the tab that is already active only refreshes its look. Returning here
 				// avoids rebuilding the page and keeps the current scroll position.
-				if (CurTabType == TabTypes.Friend) { return; }
+				if (CurTabType == TabTypes.Friend && _currentTab == _friendTab) { return; }
 				_currentTab = _friendTab;
 				TabUnitTable(TabTypes.Friend);
 				// Reopening a tab returns it to its remembered page through forcePage, rather than
@@ -1477,6 +1477,7 @@ public class UI_Kakao : UIBase
 		UISprite _Sprite_Get_Money;
 		UISprite _SSprite_Get_BG;
 		UI_Kakao.__InviteTab _inviteTab;
+		Vector3 _Lbl_Name_DefaultScale;
 
 		/// <summary>
 		/// Registers the click handler once, when the cell is created. Rebinding invID on a page
@@ -1487,6 +1488,7 @@ public class UI_Kakao : UIBase
 			_Root = root;
 			_invID = invID;
 			_inviteTab = tab;
+			_Lbl_Name_DefaultScale = Lbl_Name.cachedTransform.localScale;
 			this.Btn_Get_Delegate.OnClick_Event += OnGetClick;
 		}
 
@@ -1637,6 +1639,7 @@ public class UI_Kakao : UIBase
 			string showName = Main.ISocial.IFriendInvite_Info[aIdx].Name;
 			// Names of 16 to 29 characters get a smaller label scale. Names of 30 or more are cut
 			// to 27 characters plus "...", which gives 30 characters, at normal scale.
+			Lbl_Name.cachedTransform.localScale = _Lbl_Name_DefaultScale;
 			if (showName.Length >= 16 && showName.Length < 30)
 			{
 				Lbl_Name.cachedTransform.localScale = new Vector3(22f, 22f, 1f);
@@ -2278,9 +2281,8 @@ public class UI_Kakao : UIBase
 
 			MainSceneManager.VisitCityPlayerDataBase data = Array.Find(Main.MainSceneManager.VisitCityPlayerFacebookData, x => x.fb_id == _friendID);
 			RDBFlagTmpType rdbFlaT;
-			// This reads the flag directly by 20022, while RefreshCellLocal resolves it through
-			// FindFlagT_Idx first.
-			Main.SaveData.FlagS.GetFlag_Temporary(20022, out rdbFlaT);
+			// This resolves flag 20022 through FindFlagT_Idx, the same way RefreshCellLocal does.
+			Main.SaveData.FlagS.GetFlag_Temporary(Main.SaveData.FlagS.FindFlagT_Idx(20022), out rdbFlaT);
 			// The limit is 30 gifts per counter period. The flag counter is checked first, and a
 			// full gift box is rejected separately even when the counter is lower, so both stores
 			// must have room.
