@@ -953,7 +953,14 @@ public class UI_LvupDetail : UIBase
                 // the shortfall was paid in premium currency.
                 if (Main.SaveData.Stone != 0)
                 {
-                    Main.SaveData.Stone -= TData.produceMatel;
+                    if (Main.SaveData.Stone < TData.produceMatel)
+                    {
+                        Main.SaveData.Stone = 0;
+                    }
+                    else
+                    {
+                        Main.SaveData.Stone -= TData.produceMatel;
+                    }
                 }
                 unit.IsHpPlus = true;
 
@@ -1902,9 +1909,9 @@ public class UI_LvupDetail : UIBase
         Lbl_Dragon.text = string.Format("{0}", Info.Technology_NeedFortLevel);
         Lbl_Dragon.color = DefColor;
 
-        // The button shows only while the held bonus is below the weighted maximum. Otherwise the
+        // The button shows only while the held bonus is below the maximum. Otherwise the
         // panel shrinks and offers no action.
-        if (Build.HP_Plus < HpPlus)
+        if (Build.HP_Plus < HpPlMax)
         {
             if (Main.SaveData.DrogenLv < Info.Technology_NeedFortLevel)
             {
