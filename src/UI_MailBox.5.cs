@@ -11,6 +11,9 @@ public partial class UI_MailBox : UIBase
 
 		Byte CastleLv = Main.SaveData.CastleLv;
 
+		if (CastleLv == 0)
+			CastleLv = 1;
+
 		LevelData cstleLv = Main.TableManager.GetLevelData(CastleLv);
 		byte date = (byte)(Main.SaveData.OnlineReward.RewardDate + 1);
 		GiftData data = Main.TableManager.GetGiftData(date);
@@ -168,6 +171,7 @@ public partial class UI_MailBox : UIBase
 		// The message id is kept until onKKAcceptGameMessageComplete clears it after the server
 		// replies.
 		TmpKKGiftMsgID = mail.fcaebook.messageId;
+		TmpKKGiftGameID = mail.fcaebook.GameID;
 		Main.NetManage.SendMsg_015_005(TmpKKGiftGameID);
 	
 	}
