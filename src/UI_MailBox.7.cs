@@ -162,8 +162,7 @@ public partial class UI_MailBox : UIBase {
                 // falls to the not-chosen branch.
                 if (Main.SaveData.ResearchID.SelectIndex > 0 && Main.SaveData.ResearchID.SelectIndex <= 6) {
                     // Unhooks the click that opens research selection once an item is chosen. The
-                    // else branch hooks it again, and each pass in that branch adds one more
-                    // subscription.
+                    // else branch hooks it again, keeping a single subscription.
                     _content.AllianceReserchNotChooseBGDelegate.OnClick_Event -= _content.Tab_OnClick;
                     ItemData itItemData = Main.TableManager.GetItemData(Main.SaveData.ResearchID.ID[Main.SaveData.ResearchID.SelectIndex-1]);
                     _content.AllianceReserchNotChooseInfo.cachedGameObject.SetActive(false);
@@ -215,6 +214,7 @@ public partial class UI_MailBox : UIBase {
                     ((UnityEngine.Component)_content.AllianceGetButton).gameObject.SetActive(true);
 
                 } else {
+                    _content.AllianceReserchNotChooseBGDelegate.OnClick_Event -= _content.Tab_OnClick;
                     _content.AllianceReserchNotChooseBGDelegate.OnClick_Event += _content.Tab_OnClick;
                     //黑色 加號
                     GlobalFunction.SetSprite(_content.AllianceReserchNotChooseBG, "BTN_029_2", string.Empty);
@@ -240,7 +240,7 @@ public partial class UI_MailBox : UIBase {
                     // Warehouse_N2*2. The percentage below uses integer division, so curMax must
                     // be non-zero; a zero value throws and is caught by the handler at the end.
                     int curMax = Main.SaveData.MaxFood* _content.Table_Aillace_Warehouse_N1 + Main.SaveData.MaxStone * _content.Table_Aillace_Warehouse_N1 / (_content.Table_Aillace_Warehouse_N2 * 2);
-                    _content.AllianceGetHint.text = string.Format(CONSTSTRING.UI_MAILBOX_ALLIANCE_GET_HINT, curWFood / curMax);
+                    _content.AllianceGetHint.text = string.Format(CONSTSTRING.UI_MAILBOX_ALLIANCE_GET_HINT, curWFood * 100 / curMax);
                     ((UnityEngine.Component)_content.AllianceGetButton).gameObject.SetActive(false);
                 }
 
@@ -268,16 +268,14 @@ public partial class UI_MailBox : UIBase {
                         UI_MailBox.buyHelperKind = UI_MailBox.buyKind.CannotBuy;
                     } else {
                         UI_MailBox.buyHelperKind = UI_MailBox.buyKind.NotBuy;
-                        // This loop always breaks after index 0, so only the first row is checked
-                        // for the helper ID 40.
+                        // This loop checks every row for the helper ID 40.
                         for (int index = 0; index < _content._alliaceMails.Count; index++) {
                             if (_content._alliaceMails[index].AlliaceMemberIndex != -1) {
                                 if (_content._alliaceMails[index].data.MemberID == 40) {
                                     UI_MailBox.buyHelperKind = UI_MailBox.buyKind.GetPoint;
-
+                                    break;
                                 }
                             }
-                            break;
                         }
                     }
                 } else {//倒數未結束
