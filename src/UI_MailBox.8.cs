@@ -509,8 +509,8 @@ public partial class UI_MailBox : UIBase
                     }
                     else
                     {
-                        ((Component)mail.message.Sprite_MsgItem1).transform.localPosition = UI_MailBox.MsgItemSpitePos_Res[1];
-                        ((Component)mail.message.Lbl_MsgItem1).transform.localPosition = UI_MailBox.MsgItemLblPos_Res[1];
+                        ((Component)mail.message.Sprite_MsgItem1).transform.localPosition = UI_MailBox.MsgItemSpitePos_Res1[0];
+                        ((Component)mail.message.Lbl_MsgItem1).transform.localPosition = UI_MailBox.MsgItemLblPos_Res1[0];
                         switch (tmpData.Items[0].ID)
                         {
                             case 20001:
@@ -543,8 +543,8 @@ public partial class UI_MailBox : UIBase
                     }
                     else
                     {
-                        ((Component)mail.message.Sprite_MsgItem2).transform.localPosition = UI_MailBox.MsgItemSpitePos_Res[0];
-                        ((Component)mail.message.Lbl_MsgItem2).transform.localPosition = UI_MailBox.MsgItemLblPos_Res[0];
+                        ((Component)mail.message.Sprite_MsgItem2).transform.localPosition = UI_MailBox.MsgItemSpitePos_Res1[1];
+                        ((Component)mail.message.Lbl_MsgItem2).transform.localPosition = UI_MailBox.MsgItemLblPos_Res1[1];
                         switch (tmpData.Items[1].ID)
                         {
                             case 20001:
@@ -577,8 +577,8 @@ public partial class UI_MailBox : UIBase
                     }
                     else
                     {
-                        ((Component)mail.message.Sprite_MsgItem3).transform.localPosition = UI_MailBox.MsgItemSpitePos_Res[1];
-                        ((Component)mail.message.Lbl_MsgItem3).transform.localPosition = UI_MailBox.MsgItemLblPos_Res[1];
+                        ((Component)mail.message.Sprite_MsgItem3).transform.localPosition = UI_MailBox.MsgItemSpitePos_Res1[2];
+                        ((Component)mail.message.Lbl_MsgItem3).transform.localPosition = UI_MailBox.MsgItemLblPos_Res1[2];
                         switch (tmpData.Items[2].ID)
                         {
                             case 20001:
