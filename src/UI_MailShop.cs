@@ -285,19 +285,19 @@ public class UI_MailShop : UIBase
 	        	{
 	        		case 11:
 	        		{
-	        			// Products 11 to 13 are skipped while their matching shield cooldown's
-	        			// TimeOfDay has a nonzero Days part.
-	        			if(Main.SaveData.ShieldInfo.CooldownTime1.TimeOfDay.Days != 0)
+	        			// Products 11 to 13 are skipped while their matching shield cooldown
+	        			// has not yet ended at server time.
+	        			if(Main.SaveData.ShieldInfo.CooldownTime1 > GlobalFunction.ServerDateTime)
 	        				continue;
 	        		} break;
 	        		case 12:
 	        		{
-	        			if(Main.SaveData.ShieldInfo.CooldownTime2.TimeOfDay.Days != 0)
+	        			if(Main.SaveData.ShieldInfo.CooldownTime2 > GlobalFunction.ServerDateTime)
 	        				continue;
 	        		} break;
 	        		case 13:
 	        		{
-	        			if(Main.SaveData.ShieldInfo.CooldownTime3.TimeOfDay.Days != 0)
+	        			if(Main.SaveData.ShieldInfo.CooldownTime3 > GlobalFunction.ServerDateTime)
 	        				continue;
 	        		} break;
 	        	}
