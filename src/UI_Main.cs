@@ -990,8 +990,6 @@ public class UI_Main : UIBase
         // The label is cleared before the empty check. A scan that finds no announcements
         // therefore also blanks any text left over from the previous pass.
         lbl_Rolling_Announcement.text = string.Empty;
-        if (Main.Rolling_Announcement_Info.Num <= 0)
-            return;
 
         for (int i = 0; i < Main.Rolling_Announcement_Info.Num; i++)
         {
