@@ -2090,9 +2090,9 @@ public class UI_MenuList : UIBase {
 				TroopNumber++;
 			}
 		}
-		// One slot is reserved for a skill in the size count; the troop loop below places troops
-		// at TroopIndex + 1.
-		int NowMagicNum = 1;
+		// Two slots are reserved in the size count, for the hero coin and the dragon skill that
+		// the beginner steps may place; the troop loop below places troops right after them.
+		int NowMagicNum = 2;
 		NowTroopNumber = NowMagicNum + TroopNumber;
 		if (NowTroopNumber > _Items.Count){
 			CreatNewItem(NowTroopNumber - _Items.Count);
@@ -2160,8 +2160,7 @@ public class UI_MenuList : UIBase {
 			}
 		}
 		
-		// Troop slots start at TroopIndex + NowMagicNum, one after any skill slot placed above.
-		// With no skill slot, slot 0 stays hidden.
+		// Troop slots start at TroopIndex, right after any skill slot placed above.
 		for(byte i=0 ; i<dataInfoList.Count ; i++){
 			if (Main.SaveData.TroopS.Quant[dataInfoList[i].ID] > 0) {
 				// SendTroopIdle picks the leadership badge; 5 and unknown values share ICON_041.
@@ -2183,7 +2182,7 @@ public class UI_MenuList : UIBase {
 					break;
 				}
 				ArmyTypePicName = GlobalFunction.GetUnit_Army_TYPE_PicName (dataInfoList[i].Kind, dataInfoList[i].ArmyType);
-				SetItem(TroopIndex + NowMagicNum,GlobalFunction.GetUnitPicName(dataInfoList[i].ID),LeaderShipPicName,ArmyTypePicName, dataInfoList[i].ID,string.Empty,(Main.SaveData.TroopS.Quant[dataInfoList[i].ID]).ToString(),0,0,TAG2_NONE);
+				SetItem(TroopIndex,GlobalFunction.GetUnitPicName(dataInfoList[i].ID),LeaderShipPicName,ArmyTypePicName, dataInfoList[i].ID,string.Empty,(Main.SaveData.TroopS.Quant[dataInfoList[i].ID]).ToString(),0,0,TAG2_NONE);
 				TroopIndex++;
 			}
 		}
@@ -2484,7 +2483,7 @@ public class UI_MenuList : UIBase {
 					// The event discount is a multiplier; the cost is rounded up. Example: cost
 					// 150 at 0.8 gives 120 and a +20% badge.
 					Number = (int)Math.Ceiling(Number*Main.Event_Info[3].Discount[EventIndex]);
-					Discount = (int)((1-Main.Event_Info[3].Discount[EventIndex])*100);
+					Discount = (int)Math.Round((1-Main.Event_Info[3].Discount[EventIndex])*100);
 				}
 				SetItem(NowQuantity,GlobalFunction.GetUnitPicName(Main.TableManager.DataTable[i].ID),"ICON_009",string.Empty,Main.TableManager.DataTable[i].ID,string.Empty,Number.ToString(),0,Discount,TAG2_NONE);
 			}

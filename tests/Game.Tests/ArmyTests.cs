@@ -296,7 +296,7 @@ public class ArmyTests
             game.ShowUntil("UI_BattleTime", "Lbl_EndBattle_Text \"放棄\"");
             game.Send("wait 12");
             for (int i = 0; i < 12; i++)
-                game.Send("tap ListItem_001\nwait 1");
+                game.Send("tap ListItem_000\nwait 1");
             game.ShowUntil("UI_BattleCount", "Lbl_Result \"勝利\"");
             // The first tap ends the count's playback, the second offers the troops back.
             game.Send("wait 3\ntap SSprite_BG\nwait 3\ntap SSprite_BG");

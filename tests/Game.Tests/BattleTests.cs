@@ -90,7 +90,7 @@ public class BattleTests
                 stone = p.MainInfo.Stone;
                 rival = Rival(p);
             }
-            game.ShowUntil("UI_BattleTime", "Lbel_ListItem_Num_1 \"20\"", "Lbl_EndBattle_Text \"放棄\"");
+            game.ShowUntil("UI_BattleTime", "Lbel_ListItem_Num_0 \"20\"", "Lbl_EndBattle_Text \"放棄\"");
             // Troops go out once the battle's opening is over; they walk the road to the dragon.
             // Before them, the dragon's breath aimed at the road, twice: the battle's first cast is free,
             // the second, once the skill's cooldown has run, costs parameter 67's one bottle of the three. The second is cast
@@ -121,13 +121,13 @@ public class BattleTests
                     if (other != tab)
                         Assert.DoesNotContain("Sprite_" + other + "_BG BTN_002_N", tabScreen);
                 }
-                Assert.Equal(tab == "Melee" || tab == "ALL", tabScreen.Contains("ListItem_001 [button]"));
+                Assert.Equal(tab == "Melee" || tab == "ALL", tabScreen.Contains("Lbel_ListItem_Num_0 \"20\""));
             }
             foreach (string other in tabs)
                 if (other != "ALL")
                     Assert.Contains("Sprite_" + other + "_BG BTN_002_U", tabScreen);
             for (int i = 0; i < 3; i++)
-                game.Send("tap ListItem_001\nwait 2");
+                game.Send("tap ListItem_000\nwait 2");
             game.ShowUntil("UI_BattleCount", "Lbl_Result \"勝利\"");
             // The spent bottle stays spent: the mission's next battle shows two.
             game.ShowUntil("UI_MissionDetail", "MissionObj000 [button]");
@@ -227,7 +227,7 @@ public class BattleTests
                 game.Send("tap ListItem_001");
                 game.ShowUntil("UI_MissionDetail", "MissionObj000 [button]");
                 game.Send("tap MissionObj000");
-                game.ShowUntil("UI_BattleTime", "Lbel_ListItem_Num_1 \"20\"");
+                game.ShowUntil("UI_BattleTime", "Lbel_ListItem_Num_0 \"20\"");
             }
             Assert.DoesNotContain("Exception", game.Log);
         }
@@ -263,12 +263,12 @@ public class BattleTests
             game.Send("tap Technology_25");
             game.ShowUntil("UI_LvupDetail", "Lbl_Info \"教學關卡\"");
             game.Send("tap Btn_OK");
-            game.ShowUntil("UI_BattleTime", "Lbl_VS_Text_Left \"Practice: Champion Worker.\"", "Lbel_ListItem_Num_2 \"10\"");
+            game.ShowUntil("UI_BattleTime", "Lbl_VS_Text_Left \"Practice: Champion Worker.\"", "Lbel_ListItem_Num_1 \"10\"");
             // The practice's two panels (steps 200, 201), then the lent troops go out.
             game.Send("wait 16");
             game.ShowUntil("Lbl_Info_1 \"Champion Workers tear down buildings while your Champion Swordsmen fight the guards.\"");
             game.Send("tap Sprite_BG_1\nwait 2\ntap Sprite_BG_1\nwait 2\ntap IBTN_ALL");
-            foreach (string item in new[] { "ListItem_001", "ListItem_001", "ListItem_002", "ListItem_002" })
+            foreach (string item in new[] { "ListItem_000", "ListItem_000", "ListItem_001", "ListItem_001" })
                 game.Send("tap " + item + "\nwait 2");
             game.ShowUntil("UI_BattleCount", "Lbl_Result \"勝利\"");
             game.ShowUntil("UI_Main", "Lbl_Open_Food \"" + (food + 100) + "\"");

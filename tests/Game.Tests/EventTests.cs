@@ -270,7 +270,7 @@ public class EventTests
             game.ShowUntil("UI_BattleSelect", "Lbl_DefName \"" + rival.Info.GameName + "\"");
             game.Send("tap Btn_BattleStart");
             game.Send("wait 2");
-            game.Send("tap ListItem_001");
+            game.Send("tap ListItem_000");
             // A battle that isn't the Trojan horse's: its speed-up button stays hidden with its page.
             Assert.DoesNotContain("Btn_Skip", game.ShowUntil("Lbl_ALive \"1\""));
             game.Send("tap Btn_EndBattle");

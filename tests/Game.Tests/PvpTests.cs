@@ -81,7 +81,7 @@ public class PvpTests
             lock (GameServers.World)
                 Assert.Equal(2, player.MainInfo.ItemS.Quant[3]);
             // One troop, then given up: the result is kept for both sides.
-            game.Send("tap Btn_BattleStart\nwait 2\ntap ListItem_001");
+            game.Send("tap Btn_BattleStart\nwait 2\ntap ListItem_000");
             game.ShowUntil("Lbl_ALive \"1\"");
             game.Send("tap Btn_EndBattle");
             game.ShowUntil("確定放棄戰鬥");
@@ -148,7 +148,7 @@ public class PvpTests
             game.Send("tap Btn_BattleStart\nwait 13\ntap S02\nwait 1\ntap SHOP_Sprite_bb");
             // Troops walk the road from the gate to the podium and slay the dragon there.
             for (int i = 0; i < 15; i++)
-                game.Send("wait 1\ntap ListItem_001");
+                game.Send("wait 1\ntap ListItem_000");
             game.ShowUntil("UI_BattleCount", "Lbl_Result \"勝利\"");
             // The war screen closed, the mission map's back: the city shows the stores the raid left.
             game.Send("wait 3\ntap SSprite_BG\nwait 3\ntap SSprite_BG");
@@ -217,7 +217,7 @@ public class PvpTests
             // Won, the challenge gives the 2050 points its offer showed (the raider's 2150 over his safe medal).
             game.Send("tap Btn_BattleStart");
             for (int i = 0; i < 15; i++)
-                game.Send("wait 1\ntap ListItem_001");
+                game.Send("wait 1\ntap ListItem_000");
             game.ShowUntil("UI_BattleCount", "Lbl_Result \"勝利\"", "Lbl_Point \"2050\"");
             // And the careful attack's reward (drop.dat row 1: a Crystal and 500 gold ore).
             lock (GameServers.World)
@@ -275,7 +275,7 @@ public class PvpTests
             OpenRaid(game, "Lbl_DefName \"" + rival.Info.GameName + "\"");
             game.Send("tap Btn_BattleStart");
             game.Send("wait 2");
-            game.Send("tap ListItem_001");
+            game.Send("tap ListItem_000");
             game.ShowUntil("Lbl_ALive \"1\"");
             game.Send("tap IBTN_Legend\nwait 1\ntap ListItem_000");
             game.ShowUntil("Lbl_ALive \"2\"", "Label_Legend \"1/3\"");
@@ -489,7 +489,7 @@ public class PvpTests
             OpenRaid(game, "Lbl_DefName \"" + rival.Info.GameName + "\"", "Lbl_DefScore \"+205\"");
             game.Send("tap Btn_BattleStart");
             for (int i = 0; i < 15; i++)
-                game.Send("wait 1\ntap ListItem_001");
+                game.Send("wait 1\ntap ListItem_000");
             game.ShowUntil("UI_BattleCount", "Lbl_Result \"勝利\"", "Lbl_Point \"205\"");
             game.Send("wait 3\ntap SSprite_BG\nwait 3\ntap SSprite_BG");
             game.ShowUntil("UI_MissionDetail", "Btn_Back [button]");
@@ -568,7 +568,7 @@ public class PvpTests
         game.ShowUntil("UI_BattleSelect", "Lbl_DefName \"" + rival.Info.GameName + "\"");
         game.Send("tap Btn_BattleStart");
         for (int i = 0; i < taps; i++)
-            game.Send("wait 1\ntap ListItem_001");
+            game.Send("wait 1\ntap ListItem_000");
         game.ShowUntil("UI_BattleCount", "Lbl_Result \"勝利\"");
         game.Send("wait 3\ntap SSprite_BG\nwait 3\ntap SSprite_BG");
     }

@@ -111,8 +111,8 @@ public class TasksTests
             game.Send("tap ListItem_001");
             game.ShowUntil("UI_MissionDetail", "MissionObj000 [button]");
             game.Send("tap MissionObj000");
-            game.ShowUntil("UI_BattleTime", "Lbel_ListItem_Num_1 \"20\"");
-            game.Send("wait 12\ntap IBTN_ALL\ntap ListItem_001\nwait 2");
+            game.ShowUntil("UI_BattleTime", "Lbel_ListItem_Num_0 \"20\"");
+            game.Send("wait 12\ntap IBTN_ALL\ntap ListItem_000\nwait 2");
             game.Send("quit");
             for (DateTime end = DateTime.Now.AddSeconds(20); DateTime.Now < end && !game.Log.Contains("scheduleNotification"); )
                 System.Threading.Thread.Sleep(500);

@@ -61,10 +61,10 @@ public class TutorialTests
             game.Send("tap ListItem_001");
             game.ShowUntil("Lbl_Info_1 \"Your first battle! Your troops march down the road to the enemy.\"");
             game.Send("tap Sprite_BG_1");
-            game.ShowUntil("Lbl_Info_1 \"Tap your troops to send them into battle.\"", "Lbel_ListItem_Num_1 \"3\"");
-            game.Send("tap ListItem_001");
+            game.ShowUntil("Lbl_Info_1 \"Tap your troops to send them into battle.\"", "Lbel_ListItem_Num_0 \"3\"");
+            game.Send("tap ListItem_000");
             game.ShowUntil("Lbl_Info_1 \"The dragon waits at the end of the road. Slay it to win the battle!\"");
-            game.Send("tap Sprite_BG_1\nwait 1\ntap ListItem_001\nwait 1\ntap ListItem_001");
+            game.Send("tap Sprite_BG_1\nwait 1\ntap ListItem_000\nwait 1\ntap ListItem_000");
             game.ShowUntil("UI_MissionDetail", "MissionObj001 [button]");
 
             // Mission 2: the dragon's skill, the troops.
@@ -81,7 +81,7 @@ public class TutorialTests
             game.Send("tap ListItem_000");
             game.Send("wait 1\ntap Ground 11 6");
             game.ShowUntil("Lbel_ListItem_Num_0 \"1\"");
-            game.Send("tap ListItem_003\nwait 1\ntap ListItem_003\nwait 1\ntap ListItem_002\nwait 1\ntap ListItem_004");
+            game.Send("tap ListItem_002\nwait 1\ntap ListItem_002\nwait 1\ntap ListItem_001\nwait 1\ntap ListItem_003");
             game.ShowUntil("Lbl_Result \"勝利\"");
             game.ShowUntil("UI_MissionDetail", "MissionObj002 [button]");
 
@@ -93,7 +93,7 @@ public class TutorialTests
             game.Send("tap ListItem_000");
             game.ShowUntil("Lbl_Info_1 \"Well done! Now send your troops to finish the fight.\"");
             game.Send("tap Sprite_BG_1");
-            game.Send("wait 1\ntap ListItem_004\nwait 1\ntap ListItem_004\nwait 1\ntap ListItem_003\nwait 1\ntap ListItem_005");
+            game.Send("wait 1\ntap ListItem_003\nwait 1\ntap ListItem_003\nwait 1\ntap ListItem_002\nwait 1\ntap ListItem_004");
             game.ShowUntil("Lbl_Result \"勝利\"");
             game.ShowUntil("Lbl_Info_1 \"Victory! Your first three missions are won.\"");
             game.Send("tap Sprite_BG_1");
