@@ -1034,7 +1034,7 @@ public class UI_Merge:UIBase
                     GlobalFunction.SetSprite(Sprite_DoBtnRes, "ICON_009", string.Empty); break;
             }
             if(!bEnough) {
-                bNeedMergeRes = tmpResNeedCount - Main.SaveData.Stone;
+                bNeedMergeRes = tmpResNeedCount - ((vMergeData.StuffID7 == 20001 || vMergeData.StuffID7 == 20005) ? Main.SaveData.Food : Main.SaveData.Stone);
                 Lbl_DoBtnDesr.color = Color.red;
             }
             else {
@@ -1186,6 +1186,7 @@ public class UI_Merge:UIBase
             // -1 means "a fragment must still be chosen". The setter switches to the not-selected
             // result panel, and the pulsing slot 6 prompts the player to pick.
             CurSeltDebrisID = -1;
+            MergeDataIdx = 0;
             bIsMI6_PingPong = true;
             Lbl_MI6_Plus.text = "[FF2626]+";
             Lbl_DoBtnDesr.text = "???";
