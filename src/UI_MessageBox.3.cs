@@ -139,6 +139,7 @@ public partial class UI_MessageBox : UIBase
         Obj.Texture.MakePixelPerfect();
 
         Obj.Text.text = GetTreasureInfo(Treasure);
+        Obj.Text.cachedGameObject.SetActive(true);
 
         //如果是装备，要另外设定图像
         SetEQInfo(Treasure, ref Obj);
