@@ -1843,7 +1843,7 @@ public class UI_MissionDetail : UIBase
                         // Each extra battle multiplies the cost by N2 percent, and the result is
                         // capped at N3. For example, a base of 100 with N2 = 150 gives 150, then
                         // 225, and so on until it reaches N3.
-                        pvpfoodtmp *= (Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N2 / 100);
+                        pvpfoodtmp *= (Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N2 / 100.0);
                         if (pvpfoodtmp >= Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N3)
                         {
                             pvpfoodtmp = Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N3;
@@ -2051,7 +2051,7 @@ public class UI_MissionDetail : UIBase
                     double pvpfoodtmp = LvData.pvpfood;
                     for (int i = 1; i <= overdeaths; ++i)
                     {
-                        pvpfoodtmp *= (Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N2 / 100);
+                        pvpfoodtmp *= (Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N2 / 100.0);
                         if (pvpfoodtmp >= Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N3)
                         {
                             pvpfoodtmp = Main.TableManager.GetParm(WEIRD_NUMBER._30_Each_Day_Repeat_PVP_Battle).N3;
