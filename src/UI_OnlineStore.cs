@@ -1565,6 +1565,7 @@ public class UI_OnlineStore : UI_OnlineStorebase
 				if (!value.Root.active)
 				{
 					flag = true;
+					flag2 = false;
 					value.Root.gameObject.SetActive(true);
 				}
 				else
@@ -1580,7 +1581,7 @@ public class UI_OnlineStore : UI_OnlineStorebase
 		}
 		foreach (__Product value2 in _products.Values)
 		{
-			if (value2.ProductData.MsgKind <= 0 || !GlobalFunction.IsProductBuyable(value2.ProductData.StartTime, value2.ProductData.EndTime) || value2.ProductData.TabNo >= array.Length)
+			if (value2.ID == 0 || value2.ProductData.MsgKind <= 0 || !GlobalFunction.IsProductBuyable(value2.ProductData.StartTime, value2.ProductData.EndTime) || value2.ProductData.TabNo >= array.Length)
 			{
 				continue;
 			}
@@ -1731,7 +1732,7 @@ public class UI_OnlineStore : UI_OnlineStorebase
 		LoadUI(0);
 		// Scrolls the list four cells along so the diamond products come into view, with the clip
 		// range and the panel position moved in opposite directions.
-		ListPanel.clipRange = new Vector4(InitListPnlPosX + 4f * UnitObjWidth, ListPanel.clipRange.y, ListPanel.clipRange.z, ListPanel.clipRange.w);
+		ListPanel.clipRange = new Vector4(InitListPnlClipRangeX + 4f * UnitObjWidth, ListPanel.clipRange.y, ListPanel.clipRange.z, ListPanel.clipRange.w);
 		Vector3 localPosition = ListPanel.cachedTransform.localPosition;
 		ListPanel.cachedTransform.localPosition = new Vector3(InitListPnlPosX - 4f * UnitObjWidth, localPosition.y, localPosition.z);
 	}
