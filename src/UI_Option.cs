@@ -893,10 +893,14 @@ public class UI_Option : UIBase
         string flow     = GLOBALCONST.DRAGON_FLOW;      //行動龍特約辨識
         string UrlPath = string.Empty;
 
-        // The values are inserted into the query string as they are, without URL encoding. A name
-        // containing "&", "=" or spaces changes the query that is sent.
-        UrlPath = string.Format("http://203.0.113.10/portal/Html/registermobile.php?Account={0}&Name={1}&GameClassID={2}&ServerID={3}&flow={4}", Account, Name, id, ServerID, flow);
+        // Each value is URL-encoded before it is inserted into the query string.
+        UrlPath = string.Format("http://203.0.113.10/portal/Html/registermobile.php?Account={0}&Name={1}&GameClassID={2}&ServerID={3}&flow={4}", EscapeQueryValue(Account), EscapeQueryValue(Name), EscapeQueryValue(id), EscapeQueryValue(ServerID), EscapeQueryValue(flow));
         return UrlPath;
+    }
+
+    private static string EscapeQueryValue(string value)
+    {
+        return System.Uri.EscapeDataString(value ?? string.Empty);
     }
 
     public void InitMessageLbl()
