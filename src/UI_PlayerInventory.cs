@@ -735,7 +735,7 @@ public class UI_PlayerInventory : UI_Inventory
         this.Btn_Tab2_MailBG.gameObject.SetActive(false);
         this.Btn_Tab2_MailLabel.gameObject.SetActive(false);
         // Index 0 (All) has no badge and is skipped by the null check below.
-        for (int i = 0; i < (int)EquipmentUIType.Legend; i++)
+        for (int i = 0; i <= (int)EquipmentUIType.Legend; i++)
         {
             UILabel updateEqiMailLabel = null;
             UISprite updateEqiMailBG = null;
@@ -1970,11 +1970,13 @@ public class UI_PlayerInventory : UI_Inventory
         Lbl_BtnSendSummon.text = GlobalFunction.CalcResCost(tmpData.StuffID7, tmpData.StuffCount7).ToString();
         bool isMatResOK = false;
         int needRes = GlobalFunction.CalcResCost(tmpData.StuffID7, tmpData.StuffCount7);
+        int hasRes = Main.SaveData.Stone;
         switch (tmpData.StuffID7)
         {
             case 20001:
             case 20005:
                 isMatResOK = (needRes <= Main.SaveData.Food);
+                hasRes = Main.SaveData.Food;
                 GlobalFunction.SetSprite(this.Sprite_SummonCost, "ICON_008");
                 break;
             case 20002:
@@ -1987,7 +1989,7 @@ public class UI_PlayerInventory : UI_Inventory
         // gives 200. Any nonzero value sends the player to the paid dialog.
         if (isMatResOK == false)
         {
-            bNeedMergeRes = needRes - Main.SaveData.Stone;
+            bNeedMergeRes = needRes - hasRes;
             Lbl_BtnSendSummon.color = Color.red;
         }
         else
