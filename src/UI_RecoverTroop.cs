@@ -246,7 +246,7 @@ public class UI_RecoverTroop : UIBase
 			InitText();
 			
 			Name_TroopIcon = SSprite_Icon.name;
-			Name_TroopBG = SSprite_Get_BG.name;
+			Name_TroopBG = SSprite_BG.name;
 			Name_Troops = Lbl_Troops.name;
 			Name_Money = Lbl_Money.name;
 			Name_Get = Lbl_Get.name;
