@@ -800,8 +800,8 @@ public class UI_Retrieve : UIBase
         }
         Quaternion quat = ReadyToRoateBtn.Btn.transform.rotation;
         // The front face is swapped for the reward face once the rotation's y component drops to
-        // 0.5 or below, so the swap happens partway through the flip rather than at the start.
-        if (quat.y <= 0.5)
+        // -0.5 or below, so the swap happens partway through the flip rather than at the start.
+        if (quat.y <= -0.5)
         {
             GlobalFunction.SetActiveCarefully(ReadyToRoateBtn.Pnl_Cross.gameObject, false);
             GlobalFunction.SetActiveCarefully(ReadyToRoateBtn.Pnl_Retrieve.gameObject, true);
@@ -874,7 +874,7 @@ public class UI_Retrieve : UIBase
         }
 
         Quaternion quat = ReadyToRoateBtn[(int)ButtonPos.Left].Btn.transform.rotation;
-        if (quat.y <= 0.5)
+        if (quat.y <= -0.5)
         {
             GlobalFunction.SetActiveCarefully(ReadyToRoateBtn[(int)ButtonPos.Left].Pnl_Cross.gameObject, false);
             GlobalFunction.SetActiveCarefully(ReadyToRoateBtn[(int)ButtonPos.Center].Pnl_Cross.gameObject, false);
