@@ -206,6 +206,10 @@ public class UI_SkillLaunch : UIBase
         FSprite_Skill1_ColdDown.fillAmount = 0;
         FSprite_Skill2_ColdDown.fillAmount = 0;
         FSprite_Skill3_ColdDown.fillAmount = 0;
+        // Bring the panel and arrow in line with the open or closed state kept from earlier.
+        Pnl_SkillLaunch.gameObject.SetActive(show);
+        if (!show)
+            SSprite_Switch_Arrow.transform.Rotate(0, 0, -180);
     }
 
     public override void Open()
