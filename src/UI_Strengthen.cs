@@ -639,7 +639,7 @@ public class UI_Strengthen : UIBase
     {
         try
         {
-            return (effect * (effectTime / 60) * Output / 100);
+            return (int)((long)effect * effectTime * Output / (60 * 100));
         }
         catch (Exception e)
         {
