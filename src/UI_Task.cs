@@ -833,9 +833,9 @@ public class UI_Task : UIBase
                 evtStatus = limitedTaskFlag.EvntStatus;
             }
 
-            // DateTime.Now is the device clock, while ResetTime comes from server time, so the
-            // countdown shifts when the two disagree.
-            TimeSpan resetTimeSpan = new TimeSpan(ResetTime.Ticks - DateTime.Now.Ticks);
+            // ResetTime comes from server time, so the countdown is measured against server time
+            // as well.
+            TimeSpan resetTimeSpan = new TimeSpan(ResetTime.Ticks - GlobalFunction.ServerDateTime.Ticks);
 
 
             DateTime end_time = Extension.ToDateTime(c.End_Time);
