@@ -472,8 +472,8 @@ public class UI_Technology : UIBase
 	
 	/// <summary>
 	/// Drag amounts are 0..1 fractions of the scrollable area. They are chosen per data kind and
-	/// army type. Any type not listed keeps 0,0, which is the top-left of the page that was just
-	/// selected.
+	/// army type. A troop type not listed keeps 0,0, the top-left of the troop page, and a building
+	/// type not listed keeps the position set by the build page switch.
 	/// </summary>
 	private void MoveByID(byte ID)
 	{
@@ -551,6 +551,8 @@ public class UI_Technology : UIBase
 				x = 1f;
 				y = 0.3f;
 				break;
+			default:
+				return;
 			}
 		}
 		// The page switch has already set a drag amount. This call overrides it with the position
@@ -927,9 +929,9 @@ public class UI_Technology : UIBase
 					}
 				}
 			}
-			// OBJ_Scale is taken from the last node processed, and the tweens use it on the next
-			// refresh.
-			OBJ_Scale = new Vector2(TechnologyList[a].Obj.transform.localScale.x, TechnologyList[a].Obj.transform.localScale.y);
+			// OBJ_Scale is the base node scale set in CreatTechnology, and the tweens use it on the
+			// next refresh.
+			OBJ_Scale = Vector2.one;
 		}
 	}
 	
