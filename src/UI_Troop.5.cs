@@ -359,7 +359,7 @@ public sealed partial class UI_Troop : UIBase
                         // gives 120 and the label "(20%off)". Ceiling makes a fractional cost
                         // round up, never down.
                         unitNedStone = (int)Math.Ceiling(npcLevelData.produceFood * Main.Event_Info[1].Discount[index]);
-                        var percentOff = (int)((1d - Main.Event_Info[1].Discount[index]) * 100d);
+                        var percentOff = (int)Math.Round((1d - Main.Event_Info[1].Discount[index]) * 100d);
                         var hint = string.Format("({0}%off)", percentOff);
                         cell.RequirementStoneBuffLabel.text = hint;
 
