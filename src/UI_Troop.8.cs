@@ -314,7 +314,7 @@ public sealed partial class UI_Troop : UIBase
             {
                 if (_UnitInfo4 == null)
                 {
-                    GlobalFunction.FetchComponent(this.buttonIcon.gameObject, ref _UnitInfo4, UI_Troop.Name_UnitCell_UnitInfoText);
+                    GlobalFunction.FetchComponent(this.buttonIcon.gameObject, ref _UnitInfo4, UI_Troop.Name_UnitCell_UnitInfo4);
                 }
                 return _UnitInfo4;
             }
