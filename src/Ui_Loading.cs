@@ -192,13 +192,14 @@ public class UI_Loading : UIBase
             // being closed afterwards.
             Main.UIManager.CloseGameUI((int)UI_NUM.UI_LOADING);
 
-            if (LoadingFinishEvent != null)
-            {
-                LoadingFinishEvent();
-            }
-            // Cleared after firing so each handler runs only once per load.
+            Action finishEvent = LoadingFinishEvent;
+            // Cleared before firing so each handler runs only once per load.
             LoadingFinishEvent = null;
             tempEvent.Release();
+            if (finishEvent != null)
+            {
+                finishEvent();
+            }
         }
     }
 
@@ -486,9 +487,8 @@ public class UI_LoadingCircle : UIProgressBase, IPreloadUI
             break;
         case ProgressBarStyle.RotativeCircle:
             {
-                // The rotation is built with an unnormalised quaternion whose z part is
-                // half-angle-like only for small steps; the sign spins the circle clockwise.
-                Quaternion rotQ = new Quaternion(0, 0, -_rotSpeedRad * Time.deltaTime, 1);
+                // The rotation is built about the z axis; the sign spins the circle clockwise.
+                Quaternion rotQ = Quaternion.AngleAxis(-_rotSpeedRad * Mathf.Rad2Deg * Time.deltaTime, Vector3.forward);
                 Sprite_LoadingCircle.cachedTransform.localRotation *= rotQ;
             }
             break;
