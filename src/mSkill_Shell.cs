@@ -219,8 +219,7 @@ public class mSkill_Shell
         GlobalFunction.SetActiveCarefully(Sprite_SS_NO_2.gameObject, !tempBoolean);
         GlobalFunction.SetActiveCarefully(Sprite_Exp_SS_Forward.gameObject, tempBoolean);
         GlobalFunction.SetActiveCarefully(Sprite_Exp_SS_Back.gameObject, tempBoolean);
-        // This visibility is overwritten below by the cooldown check, which decides the button's
-        // final state.
+        // The cooldown check below also hides the button while a cooldown is running.
         GlobalFunction.SetActiveCarefully(Btn_SS_up.gameObject, tempBoolean);
         GlobalFunction.SetActiveCarefully(Lbl_SS_lv.gameObject, tempBoolean);
 
@@ -251,7 +250,7 @@ public class mSkill_Shell
         bool tempCoolTime = tempData.CoolDown == 0;
         // A non-zero CoolDown is an absolute server time, not a length. The button shows again
         // when the countdown finishes.
-        GlobalFunction.SetActiveCarefully(Btn_SS_up.gameObject, tempCoolTime);
+        GlobalFunction.SetActiveCarefully(Btn_SS_up.gameObject, tempBoolean && tempCoolTime);
         Lbl_SS_Cooltime.gameObject.SetActive(!tempCoolTime);
         if (!tempCoolTime)
         {
