@@ -58,6 +58,7 @@ public class myLoopObj : MonoBehaviour
 		}
 		set
 		{
+			this.Initialization();
 			this._DataCount = value;
 			this.IsRepeat = (this.Obj_Option.Length < this._DataCount);
 			this.TmpBorder = this.BorderMax;
