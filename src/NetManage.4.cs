@@ -959,8 +959,8 @@ public partial class NetManage : MobileNetBase, IGameReStart
             if (clientReward.Stone > 0)
                 GoogleAnalytics.instance.LogEvent("War", "取得礦物", "PVE取得", "關卡取得礦物", clientReward.Stone, dimensions);
 
-            if (clientReward.NewMoney > 0)
-                GoogleAnalytics.instance.LogEvent("War", "取得鑽石", "PVE取得", "關卡取得鑽石", clientReward.NewMoney, dimensions);
+            if (clientReward.NewMoney - clientReward.OldMoney > 0)
+                GoogleAnalytics.instance.LogEvent("War", "取得鑽石", "PVE取得", "關卡取得鑽石", clientReward.NewMoney - clientReward.OldMoney, dimensions);
 
             if (isWin)
             {
