@@ -3559,8 +3559,8 @@ public partial class UI_Rank : UIBase
         UnitLocalDragonLv_label.text = Main.SaveData.DrogenLv.ToString();
         UnitLocalTopIconKing.cachedGameObject.SetActive(true);
         UnitLocalTopIconRank.cachedGameObject.SetActive(true);
-        UnitLocalTopRankBgSlice.cachedGameObject.SetActive(false);
-        UnitLocalTopRankSliceBar.cachedGameObject.SetActive(false);
+        UnitLocalTopRankBgSlice.cachedGameObject.SetActive(true);
+        UnitLocalTopRankSliceBar.cachedGameObject.SetActive(true);
 
 
 
