@@ -1879,9 +1879,9 @@ public class UI_MissionDetail : UIBase
 
         if(GlobalFunction.CheckHaveEvent(GLOBALCONST.EventType_Mission_PVP_Discount, out EventDiscountID))
         {
-            // Shows the percentage off. A multiplier of 0.8 displays "20%". The cast truncates, so
+            // Shows the percentage off. A multiplier of 0.8 displays "20%". It is rounded, so
             // 0.85 shows 15.
-            int DiscountNum = (int)((1 - Main.Event_Info[GLOBALCONST.EventType_Mission_PVP_Discount].Discount[EventDiscountID]) * 100);
+            int DiscountNum = (int)Math.Round((1 - Main.Event_Info[GLOBALCONST.EventType_Mission_PVP_Discount].Discount[EventDiscountID]) * 100);
             string Tmpstr = string.Format("{0}%", DiscountNum) + "折扣";
             Lbl_PVPBuff.text = Tmpstr;
             Lbl_RetryBuff.text = Tmpstr;
