@@ -507,9 +507,8 @@ public sealed partial class UI_Troop : UIBase
 		ushort index2;
 		if (GlobalFunction.CheckHaveEvent(10, out index2))
 		{
-			// A discount of 0.8 shows as "20%". The cast truncates the value rather than rounding
-			// it.
-			int num3 = (int)((1.0 - Main.Event_Info[10].Discount[(int)index2]) * 100.0);
+			// A discount of 0.8 shows as "20%", rounded to the nearest whole percent.
+			int num3 = (int)Math.Round((1.0 - Main.Event_Info[10].Discount[(int)index2]) * 100.0);
 			text = num3 + "%" + "縮短時間";
 		}
 		for (int k = 0; k < this._upgradeSlots.Count; k++)
@@ -689,7 +688,7 @@ public sealed partial class UI_Troop : UIBase
 		ushort index;
 		if (GlobalFunction.CheckHaveEvent(10, out index))
 		{
-			int num = (int)((1.0 - Main.Event_Info[10].Discount[(int)index]) * 100.0);
+			int num = (int)Math.Round((1.0 - Main.Event_Info[10].Discount[(int)index]) * 100.0);
 			string text = num + "%" + "縮短時間";
 			this.Lbl_ImmediateTrainingBuff.text = text;
 			this.ImmediateTrainingBuff.gameObject.SetActive(true);
