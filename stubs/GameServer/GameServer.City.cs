@@ -372,7 +372,7 @@ public partial class GameServer
             Fail(c, 5, 10, "no finished boost there, or the store is full");
             return;
         }
-        int total = buff.Effect * (buff.EffectTime / 60) * (food ? level.foutput : level.soutput) / 100;
+        int total = (int)((long)buff.Effect * buff.EffectTime * (food ? level.foutput : level.soutput) / (60 * 100));
         if (food) m.Food += total;
         else m.Stone += total;
         buff.Clear();
