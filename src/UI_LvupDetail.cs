@@ -1270,7 +1270,7 @@ public class UI_LvupDetail : UIBase
 	    {
 	        stone = (int)Math.Ceiling(stone * Main.Event_Info[11].Discount[EventID]);
 	        // The badge shows the saving, not the factor. Example: factor 0.75 shows "25%".
-	        int Discount = (int)((1.0 - Main.Event_Info[11].Discount[EventID])*100);
+	        int Discount = (int)Math.Round((1.0 - Main.Event_Info[11].Discount[EventID])*100);
 	        string Discount_Str = string.Format("{0}%", Discount) + "折扣";
 	        Lbl_BtnBuff.text = Discount_Str;
 	        BtnBuff.gameObject.SetActive(true);
@@ -2280,7 +2280,7 @@ public class UI_LvupDetail : UIBase
         if (GlobalFunction.CheckHaveEvent(6, out ID))
         {
             Stone = (int)Math.Ceiling(Stone * Main.Event_Info[6].Discount[ID]);
-            int Discount = (int)((1.0 - Main.Event_Info[6].Discount[ID]) * 100);
+            int Discount = (int)Math.Round((1.0 - Main.Event_Info[6].Discount[ID]) * 100);
             string Discount_Str = string.Format("{0}%", Discount) + "折扣";
             Lbl_BtnBuff.text = Discount_Str;
             BtnBuff.gameObject.SetActive(true);
