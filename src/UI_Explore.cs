@@ -1183,7 +1183,7 @@ public class UI_Explore : UIBase
             if (discountUsed)
             {
                 // Shows the discount as the part taken off, so a 0.7 multiplier reads as 30%.
-                int discountPP = (int)((1.0 -
+                int discountPP = (int)Math.Round((1.0 -
                     Main.Event_Info[2].Discount[discountProgramID]) * 100.0);
                 string discountResult = string.Format("{0}%", discountPP) +
                     "折扣";
