@@ -1294,10 +1294,10 @@ public class UI_OnlineStore : UI_OnlineStorebase
 			}
 			flag = RefreshProduct(value.ID);
 			// A product counts toward its tab's red mark only if it is in its sale window, its
-			// TabNo fits the 10-slot array, its cooldown time has no whole days in TimeOfDay
-			// (always zero, so this term never excludes), RefreshProduct reported it purchasable
+			// TabNo fits the 10-slot array, its shield cooldown has ended
+			// at server time, RefreshProduct reported it purchasable
 			// and MsgKind is positive.
-			if (GlobalFunction.IsProductBuyable(value.ProductData.StartTime, value.ProductData.EndTime) && value.ProductData.TabNo < array.Length && value.ShieldColdDownTime.TimeOfDay.Days == 0 && flag && value.ProductData.MsgKind > 0)
+			if (GlobalFunction.IsProductBuyable(value.ProductData.StartTime, value.ProductData.EndTime) && value.ProductData.TabNo < array.Length && value.ShieldColdDownTime <= GlobalFunction.ServerDateTime && flag && value.ProductData.MsgKind > 0)
 			{
 				array[value.ProductData.TabNo]++;
 			}
@@ -1589,13 +1589,13 @@ public class UI_OnlineStore : UI_OnlineStorebase
 			switch (value2.ID)
 			{
 			case 11:
-				num = Main.SaveData.ShieldInfo.CooldownTime1.TimeOfDay.Days;
+				num = Main.SaveData.ShieldInfo.CooldownTime1 > GlobalFunction.ServerDateTime ? 1 : 0;
 				break;
 			case 12:
-				num = Main.SaveData.ShieldInfo.CooldownTime2.TimeOfDay.Days;
+				num = Main.SaveData.ShieldInfo.CooldownTime2 > GlobalFunction.ServerDateTime ? 1 : 0;
 				break;
 			case 13:
-				num = Main.SaveData.ShieldInfo.CooldownTime3.TimeOfDay.Days;
+				num = Main.SaveData.ShieldInfo.CooldownTime3 > GlobalFunction.ServerDateTime ? 1 : 0;
 				break;
 			case 32:
 				// The monthly pass is left out of the red-mark count while its cooldown end is
