@@ -486,6 +486,7 @@ public class FbManage : IGameReStart, SocialInterface
                         else
                             Debug.Log(i + "[FbManage]無個人照");
                         FB_FriendInfo[i].Avatar = www.texture;
+                        www.Dispose();
 
                         if (friendKind == FriendKind.NonApp)
                             if (Main.UIManager.UIInvite != null)
@@ -495,17 +496,14 @@ public class FbManage : IGameReStart, SocialInterface
                     break;
                 case DownloadKind.Multiplex:
                     // Starts downloads in batches. The inner loop launches one GetPic per friend
-                    // while CoroutineCount is at most Max_Coroutine, so up to 6 downloads (counts
-                    // 0 to 5) can be running at once. It then waits 0.1 s and resumes from index
+                    // while CoroutineCount is below Max_Coroutine, so up to 5 downloads can be
+                    // running at once. It then waits 0.1 s and resumes from index
                     // k. GetPic decrements the count when its download ends, which frees a slot.
                     for (int k = 0; k < FB_FriendInfo.Length; )
                     {
                         for (int i = k; i < FB_FriendInfo.Length; i++)
                         {
-                            // The test is "greater than", not "greater or equal", so with
-                            // Max_Coroutine = 5 a sixth download still starts when the count is
-                            // exactly 5.
-                            if (CoroutineCount > Max_Coroutine) break;
+                            if (CoroutineCount >= Max_Coroutine) break;
                             Main.Instance.StartCoroutine(GetPic(i, FB_FriendInfo));
                             CoroutineCount++;
                             k++;
@@ -545,7 +543,7 @@ public class FbManage : IGameReStart, SocialInterface
                     {
                         for (int i = k; i < FB_WhoInvitedUInfo.Length; i++)
                         {
-                            if (CoroutineCount_ForInvited > Max_Coroutine) break;
+                            if (CoroutineCount_ForInvited >= Max_Coroutine) break;
                             Main.Instance.StartCoroutine(GetPic(i, FB_WhoInvitedUInfo));
                             CoroutineCount_ForInvited++;
                             k++;
@@ -581,6 +579,7 @@ public class FbManage : IGameReStart, SocialInterface
             Debug.Log("[FbManage]ID:" + aArray[index].FbData.ID + ", Name:" + aArray[index].FbData.Name + "-頭像下載成功");
         
         aArray[index].FbData.Avatar = www.texture;
+        www.Dispose();
 
         CoroutineCount_ForInvited--;
 
@@ -607,6 +606,7 @@ public class FbManage : IGameReStart, SocialInterface
 
         yield return www;
         FB_FriendInfo[index].Avatar = www.texture;
+        www.Dispose();
 
         CoroutineCount--;
 
