@@ -854,9 +854,9 @@ public class TwitterMgr : IGameReStart, SocialInterface
                 break;
             case DownloadKind.Multiplex:
                 int temp = 0;
-                // Each pass starts downloads from temp onward until CoroutineCount goes above
+                // Each pass starts downloads from temp onward until CoroutineCount reaches
                 // Max_Coroutine, then waits 0.1 s for GetPic to finish some; with Max_Coroutine =
-                // 5, about six downloads run at once. The callback fires once every download has
+                // 5, five downloads run at once. The callback fires once every download has
                 // started, not when all have finished.
                 while (temp < Twit_FriendInfo.Length)
                 {
@@ -865,7 +865,7 @@ public class TwitterMgr : IGameReStart, SocialInterface
                         // CoroutineCount is shared by every list being downloaded, so an in-app
                         // download and an invite download running together hold back each other's
                         // batches.
-                        if (CoroutineCount > Max_Coroutine)
+                        if (CoroutineCount >= Max_Coroutine)
                         {
                             break;
                         }
