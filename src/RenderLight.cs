@@ -670,6 +670,8 @@ public class RenderLight : RenderContral
 		string TextureName = string.Format("{0}_{1}_{2}", _TextureName, _DirectionName, _NowFrame);
 		_UIUnit.spriteName = TextureName;
 		_UIUnit.MakePixelPerfect();
+		if(_Direction == 2 || _Direction == 3)
+			_UIUnit.cachedTransform.localScale = new Vector3(-Mathf.Abs(_UIUnit.cachedTransform.localScale.x), _UIUnit.cachedTransform.localScale.y, _UIUnit.cachedTransform.localScale.z);
 	}
 
 	public override Vector3 Position
