@@ -107,10 +107,24 @@ public class MailTests
     public void AMailsItemsOtherThanResourcesReachTheBag()
     {
         World.Player p;
-        using (PlayerSession game = PlayerSession.Returning(out p, q => { Prepare(q).MainInfo.ItemS.Quant[14] = 0; GameServers.World.SendMail(q, "Bottles for you", null, "GM", 14, 2); }))
+        using (PlayerSession game = PlayerSession.Returning(out p, q =>
+        {
+            Prepare(q).MainInfo.ItemS.Quant[14] = 0;
+            GameServers.World.SendMail(q, "Bottles for you", null, "GM", 14, 2);
+            GameServers.World.SendMail(q, "A crate of bottles", null, "GM", 14, 300);
+        }))
         {
             OpenMessages(game);
-            game.ShowUntil("MessageLabel \"Bottles for you\"");
+            game.ShowUntil("MessageLabel \"Bottles for you\"", "MessageLabel \"A crate of bottles\"");
+            // 300 bottles pass the bag's 255: the claim is refused as a full bag's, and nothing is given.
+            game.Send("tap Mail001/MessageContent/MessageBtn");
+            game.ShowUntil("空間不足，無法領取");
+            game.Send("tap Btn_OK");
+            lock (GameServers.World)
+            {
+                Assert.Equal(0, p.MainInfo.ItemS.Quant[14]);
+                Assert.Equal(0, p.SqlMails[1].MailState);
+            }
             // The mail's item opens its preview (UI_Fudai): the bottles' row and no empty one.
             game.Send("tap Sprite_MsgItem1");
             Assert.DoesNotContain(" Cell [button]", game.ShowUntil("UI_Fudai", "Lbl_ItemDesr \"[f4e056]x 2[-]\""));
