@@ -527,11 +527,14 @@ public class PvpTests
         {
             rival = Raid(p, 6161, 5000, 4000);
             p.MainInfo.Struggle.NowMapStage = p.MainInfo.Struggle.OldMapStage = 17;
+            // Eleven raids today (flag 20008), past parameter 30's ten.
+            GameServers.World.AddProgress(p, 20008, 11);
         }))
         {
             game.ShowUntil("ListItem_001 [button]", "\"戰鬥\"");
             game.Send("tap ListItem_001");
-            game.ShowUntil("UI_MissionDetail", "Lbl_ChangeMap \"戰場\"");
+            // The next raid's food: the dragon lair's 15, raised twice by parameter 30's 150 percent (33.75), cut to 33.
+            game.ShowUntil("UI_MissionDetail", "Lbl_ChangeMap \"戰場\"", "Lbl_food_PVP \"33\"");
             game.Send("tap Btn_ChangeMap");
             string map = game.ShowUntil("Lbl_ChangeMap \"任務\"", "PVPMapFort_1 PVP01", "PVPMapFort_18 PVP01", "PVPMapFort_19 DRA01", "Lbl_Level \"001\"");
             Assert.Matches("Label \"(So, a new challenger|These forts are mine|I have eaten|Go home, little lord|Every fort you take)", map);
