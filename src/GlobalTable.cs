@@ -2289,7 +2289,7 @@ public class GlobalTable : IProgress
         yield return Main.Instance.StartCoroutine(this.LoadData<ushort, TrojanAwardData>("trojanaward", this._TrojanAwardIndex, new DataChecker<ushort, TrojanAwardData>(GlobalTable.CheckTrojanAwardData)));
         GlobalFunction.CopyValuesTo<ushort, TrojanAwardData>(this._TrojanAwardIndex, out this.Table_TrojanAwardData);
 
-        StreamHolder2 replayHolder = new StreamHolder2();
+        BufferHolder replayHolder = new BufferHolder();
         yield return Main.Instance.StartCoroutine(this.GetByteStream("BeginerReplay", replayHolder));
         try
         {
@@ -2383,7 +2383,7 @@ public class GlobalTable : IProgress
     /// Same as the streamCutter version, but the bytes are written into a ByteArrayBuffer for
     /// readers that need that type.
     /// </summary>
-    private IEnumerator GetByteStream(string dataName, StreamHolder2 holder)
+    private IEnumerator GetByteStream(string dataName, BufferHolder holder)
     {
         if (string.IsNullOrEmpty(dataName))
         {

@@ -3,7 +3,7 @@ using LanmeLor.Memory;
 /// <summary>
 /// Holds a single ByteArrayBuffer reference.
 /// </summary>
-public class StreamHolder2
+public class BufferHolder
 {
 	public ByteArrayBuffer stream;
 
