@@ -37,7 +37,7 @@ public enum BeginnerTalk
 }
 
 /// <summary>
-/// Tutorial steps finished by the first intro and the friends/alliance panels (NetManage5).
+/// Tutorial steps finished by the first intro and the friends/alliance panels (NetManage.RcvOrderMailAlliance).
 /// </summary>
 public static class BeginnerTutorial
 {

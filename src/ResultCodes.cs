@@ -17,7 +17,7 @@ public enum NetResultCategory
 }
 
 /// <summary>
-/// Result codes of the alliance invitation replies (NetManage5).
+/// Result codes of the alliance invitation replies (NetManage.RcvOrderMailAlliance).
 /// </summary>
 public enum ServerMsg
 {

@@ -50,7 +50,7 @@ public partial class UI_MailBox : UIBase
         }
 
         // A tap clears the tab shown (above), so it loads its tab even when shown; a selection
-        // from code, as the alliance content's own while it loads (UI_MailBox.7), loads only a
+        // from code, as the alliance content's own while it loads (UI_MailBox.AllianceAndRecordTabs), loads only a
         // change of tab.
         var before = _currentTab;
         switch (type)
