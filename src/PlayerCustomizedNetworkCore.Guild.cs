@@ -470,9 +470,8 @@ public partial class NetManage : MobileNetBase, IGameReStart
                     RNet_GuildList g = new RNet_GuildList();
                     for (int i = 0; i < listCount; i++)
                     {
-                        // The same RNet_GuildList instance is deserialized and added on every
-                        // pass, so the list holds listCount references to one object that carries
-                        // the last entry's data.
+                        // RNet_GuildList is a struct, so each pass adds a copy of the entry just
+                        // read.
                         g.Deserialize(msg);
                         guilds.Add(g);
                     }
