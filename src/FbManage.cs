@@ -623,9 +623,6 @@ public class FbManage : IGameReStart, SocialInterface
     {
         if (FB.IsLoggedIn)
         {
-            // Stopping by name only affects coroutines started with the string overload of
-            // StartCoroutine.
-            Main.Instance.StopCoroutine("GetAllFriendsAvatar");
             foreach (Coroutine c in m_FriendsAvatarCoroutines)
                 if (c != null) Main.Instance.StopCoroutine(c);
             m_FriendsAvatarCoroutines.Clear();
