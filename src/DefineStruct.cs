@@ -269,7 +269,6 @@ public class RDBReplay : IByteArraySerialize
         {
         case 100:
         case 101:
-        case 102:
             break;
         default:
             {
