@@ -564,7 +564,7 @@ public class PlayerData : IMobileNetInfo, IGameReStart
 
     public void SetTechTreeOpen(Int32 ID)
     {
-        _Save.Mission.SetPass(ID, true);
+        _Save.Tech_Tree.SetOpen(ID, true);
     }
 
     public Int32 FindEmty_BuildLvUpInfoS()
