@@ -97,7 +97,9 @@ public class RDBMail : IByteArraySerialize
 		iMail.LastMessageIndex	= LastMessageIndex;
 		iMail.LastAllianceIndex	= LastAllianceIndex;
 		
-		iMail.Alliance			= Alliance;
+		ByteArrayBuffer tepBuff = new ByteArrayBuffer();
+		Alliance.Serialize(tepBuff);
+		iMail.Alliance.Deserialize(tepBuff);
 		
 		return iMail;
 	}
