@@ -362,7 +362,7 @@ public partial class UI_MailBox : UIBase
                     int item1Id = Main.TableManager.GetParm(220).N1;
                     int item1Amount = Main.TableManager.GetParm(220).N2;
                     int item2Id = Main.TableManager.GetParm(220).N3;
-                    int item2Amount = Main.TableManager.GetParm(220).N3;
+                    int item2Amount = Main.TableManager.GetParm(220).N4;
 
                     if (item1Id > 0)
                     {
