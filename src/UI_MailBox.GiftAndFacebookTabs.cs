@@ -410,13 +410,13 @@ public partial class UI_MailBox : UIBase
                     mail.message.SetActive(true);
                     mail.gift.SetActive(false);
                     mail.SetLabelColorForAll(DefaultFontColor);
-                    mail.message.MessageBtn.gameObject.SetActive(Main.TableManager.GetAwardData(mailIndex).MarkID > 0);
+                    mail.message.MessageBtn.gameObject.SetActive(Main.TableManager.GetAwardData((ushort)(mailIndex - monthlyPassCount)).MarkID > 0);
 
                     mail.AwardClick -= _content.Message_OnOKClick;
                     mail.AwardClick += _content.Message_OnOKClick;
 
-                    mail.AwardRecordIndex = mailIndex;
-                    mail.message.MessageLabel.text = Main.TableManager.GetAwardData(mailIndex).Explain.Replace("\\n", "\n");
+                    mail.AwardRecordIndex = (ushort)(mailIndex - monthlyPassCount);
+                    mail.message.MessageLabel.text = Main.TableManager.GetAwardData((ushort)(mailIndex - monthlyPassCount)).Explain.Replace("\\n", "\n");
                     mail.message.MessageLabel.maxLineCount = 3;
                     // lastIndex ends at the last filled slot. It stays -1 only when there is no
                     // pass and no award.
