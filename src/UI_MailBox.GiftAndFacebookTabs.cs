@@ -301,6 +301,10 @@ public partial class UI_MailBox : UIBase
                 {
                     _content._mails[i].Root.SetActive(false);
                 }
+                for (int i = sqlMailCount; i < _content._Sqlmails.Count; i++)
+                {
+                    _content._Sqlmails[i].Root.SetActive(false);
+                }
                 // The empty hint shows only when no pool cell and no server mail is visible.
                 _content.EmptyHint.cachedGameObject.SetActive(lastIndex == -1 && sqlMailCount == 0);
                 _content.InviteHint.cachedGameObject.SetActive(false);

@@ -159,6 +159,26 @@ public class MailTests
         }
     }
 
+    /// <summary>The monthly pass ends while the messages are shown: the tab is drawn again without the pass's
+    /// cell, and a server mail that expired meanwhile leaves the list with it.</summary>
+    [Fact]
+    public void AServerMailThatExpiredLeavesTheListAsThePassEnds()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, q =>
+        {
+            Prepare(q).MainInfo.FlagS.SetFlag_Infinity(91, true);
+            q.MainInfo.MonthlyPass_DueDate = DateTime.Now.AddSeconds(70);
+            GameServers.World.SendMail(q, "Stones for you", null, "GM", 20002, 500);
+            q.SqlMails[0].DisableTime = DateTime.Now.AddSeconds(60);
+        }))
+        {
+            OpenMessages(game);
+            game.ShowUntil("Btn_MPOK [button]", "MessageLabel \"Stones for you\"");
+            Assert.DoesNotContain("Stones for you", game.ShowUntil("EmptyHint \""));
+        }
+    }
+
     [Fact]
     public void TheHomeBarsCommunityButtonBindsFacebook()
     {
