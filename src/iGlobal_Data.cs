@@ -461,9 +461,11 @@ public class RDBFlagS: IByteArraySerialize
     {
         RDBFlagS iData = new RDBFlagS();
         FlagS_Infinity.CopyTo(iData.FlagS_Infinity,0);
-        // Copies element references, so the clone shares the same RDBFlagTmpType objects with this
-        // instance.
-        FlagS_Temporary.CopyTo(iData.FlagS_Temporary, 0);
+        for (int i = 0; i < 200; i++)
+        {
+            iData.FlagS_Temporary[i].EvntID = FlagS_Temporary[i].EvntID;
+            iData.FlagS_Temporary[i].EvntStatus = FlagS_Temporary[i].EvntStatus;
+        }
         return iData;
     }
     #endregion
@@ -729,7 +731,11 @@ public class RDB_Event_T_FlagS : IByteArraySerialize
     public RDB_Event_T_FlagS Clone()
     {
         RDB_Event_T_FlagS iData = new RDB_Event_T_FlagS();
-        FlagS_Temporary.CopyTo(iData.FlagS_Temporary,0);
+        for (int i = 0; i < 21; i++)
+        {
+            iData.FlagS_Temporary[i].EvntID = FlagS_Temporary[i].EvntID;
+            iData.FlagS_Temporary[i].EvntStatus = FlagS_Temporary[i].EvntStatus;
+        }
         return iData;
     }
     #endregion
