@@ -34,6 +34,22 @@ public class BootTests
     }
 
     [Fact]
+    public void BootWithARecordNamingAFileTwiceDownloadsItAgainAndRecordsItOnce()
+    {
+        string folder = Directory.CreateTempSubdirectory("game-").FullName;
+        string record = Path.Combine(folder, "Android", "update2.dat");
+        Directory.CreateDirectory(Path.GetDirectoryName(record));
+        // The record of downloaded files (update2.dat) names base.dat twice, with an md5 the patch no longer has.
+        File.WriteAllText(record, "AVWSEN\nAssetbundle/Data/base.dat     0     0\nAssetbundle/Data/base.dat     0     0\n");
+        using (PlayerSession game = new PlayerSession(folder))
+        {
+            game.ShowUntil("UI_FTP", "Btn_LoginFast [button]");
+        }
+        Assert.True(File.Exists(Path.Combine(folder, "Android", "Assetbundle", "Data", "base.dat")));
+        Assert.Single(File.ReadAllLines(record), l => l.StartsWith("Assetbundle/Data/base.dat "));
+    }
+
+    [Fact]
     public void GuestLoginReachesTheMainCityWithTheServersPlayer()
     {
         string screen, folder;

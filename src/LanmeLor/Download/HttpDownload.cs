@@ -459,7 +459,7 @@ namespace LanmeLor.Download
             {
                 // 怕有相同的檔名在清單裡   所以ContainsKey 不得行   只好使用少次數的。
 
-                lookup_List2.Add(list[i].localfilename, i);
+                lookup_List2[list[i].localfilename] = i;
             }
 
             //比對
