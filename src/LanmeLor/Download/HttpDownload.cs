@@ -217,7 +217,11 @@ namespace LanmeLor.Download
                     }
                     else
                     {
-                        DownLoadFile(dl, ms);
+                        IEnumerator iterator = DownLoadFile(dl, ms);
+                        while (iterator.MoveNext())
+                        {
+                            yield return iterator.Current;
+                        }
                     }
 
                     if (dl.IsRight)
