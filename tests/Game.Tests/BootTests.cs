@@ -1,5 +1,7 @@
+using System.Collections;
 using System.IO;
 using System.Text.RegularExpressions;
+using LanmeLor.Download;
 using Xunit;
 
 /// <summary>The start of the game: the patch download, then the login to the main city.</summary>
@@ -31,6 +33,23 @@ public class BootTests
             Assert.True(File.Exists(Path.Combine(data, "base.dat")));
             Assert.True(File.Exists(Path.Combine(game.Persistent, "Android", "update2.dat")));
         }
+    }
+
+    [Fact]
+    public void ADownloaderWithNoCoroutineRunnerFetchesThePatchItself()
+    {
+        GameServers.Start();
+        string folder = Directory.CreateTempSubdirectory("patch-").FullName + "/";
+        HttpDownload patch = new HttpDownload(DownloadManage.GetFtpUrl("http://127.0.0.1:6061/"), folder, text => { });
+        bool end = false;
+        patch.OnGetDownloadListEnd += (sender, e) => end = true;
+        // DownloadManage.Update's steps, each iterator run to its end here, as no OnCoroutine is subscribed.
+        for (IEnumerator run = patch.DownloadUpdate3(); run.MoveNext(); ) System.Threading.Thread.Sleep(1);
+        patch.LoadLocalUpdate2();
+        patch.CompareListDownload();
+        for (IEnumerator run = patch.DownloadAddList(); run.MoveNext(); ) System.Threading.Thread.Sleep(1);
+        Assert.True(end);
+        Assert.True(File.Exists(Path.Combine(folder, "Assetbundle", "Data", "base.dat")));
     }
 
     [Fact]

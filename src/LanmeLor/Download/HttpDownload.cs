@@ -705,7 +705,11 @@ namespace LanmeLor.Download
                         }
                         else
                         {
-                            DownLoadFile(dl, ms);
+                            IEnumerator iterator = DownLoadFile(dl, ms);
+                            while (iterator.MoveNext())
+                            {
+                                yield return iterator.Current;
+                            }
                         }
 
                         this.SaveUpdateFile(ms, dl);
