@@ -2263,7 +2263,7 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_23:
                 {
                     Main.UIManager.UIEndBuilding.CloseRecycleButton();
-                    if (paramS[0] != null)
+                    if (paramS.Length > 0 && paramS[0] != null)
                     {
                         this.AvailableBuildingSpot = (paramS[0] as List<RBlockPos>);
                     }
@@ -2272,7 +2272,7 @@ public class BeginerManage : IGameReStart
             case BeginerStepIDType.STEP_24:
                 {
                     Main.UIManager.UIEndBuilding.CloseRecycleButton();
-                    if (paramS[0] != null)
+                    if (paramS.Length > 0 && paramS[0] != null)
                     {
                         this.AvailableBuildingSpot = (paramS[0] as List<RBlockPos>);
                     }

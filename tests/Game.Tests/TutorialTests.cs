@@ -248,6 +248,33 @@ public class TutorialTests
     }
 
     /// <summary>
+    /// A player who closed the game after tapping step 22's lit road (mark 11 passed, 12 not), then went on
+    /// past step 97 (flag 146, which opens the Build entry again), with the dragon lair at level 2, taps
+    /// Build: build mode takes up step 23 (BuildSceneCheck, which hands it no spots), and the road
+    /// extended from (10, 2) to (9, 2) brings step 25's panel.
+    /// </summary>
+    [Fact]
+    public void BuildModeTakesUpTheRoadStepWhereThePlayerLeftIt()
+    {
+        World.Player p;
+        using (PlayerSession game = PlayerSession.Returning(out p, pl =>
+        {
+            foreach (ushort mark in new ushort[] { 12, 13, 14, 15, 16, 24 })
+                pl.MainInfo.Beginer.MarkS[mark / 8] &= (byte)~(1 << (mark % 8));
+            foreach (ushort flag in new ushort[] { 146, 147, 148, 149, 152, 237, 238, 239, 262, 268, 280, 351 })
+                pl.MainInfo.FlagS.SetFlag_Infinity(flag, true);
+            pl.MainInfo.Map.BuildS[1].LV = 2;
+        }))
+        {
+            game.Send("tap ListItem_000");
+            game.ShowUntil("UI_EndBuilding", "Btn_Build [button]");
+            game.Send("wait 1\ntap Ground 10 2\nwait 1\ntap Ground 9 2");
+            game.ShowUntil("Lbl_Info_4 \"Drag the Arrow Tower from the list onto the marked spot by the road.\"");
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+    }
+
+    /// <summary>
     /// A player past the tutorial (its flags, mark 10 unset) opens the mission map: step 18's panel (mail 10);
     /// tapped, it is done (mark 10, kept by the world) and the map opens again without it.
     /// </summary>
