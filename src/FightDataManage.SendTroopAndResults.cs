@@ -699,9 +699,9 @@ public partial class FightDataManage : IGameReStart
                             TerrainUnit roadObject = Main.SceneManager.GetRoadObject(dataBlockPosition);
                             if (roadObject != null)
                             {
-                                // Hero-targeted skills play the hero cast only the first time in a
-                                // run of clicks, and the list is cleared right after adding;
-                                // otherwise the skill is used directly.
+                                // Hero-targeted skills play the hero cast only the first time the
+                                // hero casts in a battle, as CastBattleListCoinMagic does; later the
+                                // skill is used directly.
                                 if ((int)this._Target_HeroID > 0 && (int)this._Target_SkillID > 0)
                                 {
                                     Main.UIManager.UIMenuList.ReSetMagicList();
@@ -714,7 +714,6 @@ public partial class FightDataManage : IGameReStart
                                         {
                                             this.UseDragonSkill(this._Target_SkillID);
                                         }), false);
-                                        this._ShownHeroIDList.Clear();
                                     }
                                     else
                                         this.UseDragonSkillWithoutCoin(this._Target_SkillID);
