@@ -408,19 +408,20 @@ public partial class UI_MailBox : UIBase
                 for (ushort mailIndex = monthlyPassCount; mailIndex < Main.TableManager.GetAwardCount + monthlyPassCount; mailIndex++)
                 {
                     mail = _content._mails[mailIndex];
+                    ushort awardIndex = (ushort)(mailIndex - monthlyPassCount);
                     mail.SetBaseColor(DefaultBaseColor);
                     mail.Root.SetActive(true);
                     mail.battleRecord.SetActive(false);
                     mail.message.SetActive(true);
                     mail.gift.SetActive(false);
                     mail.SetLabelColorForAll(DefaultFontColor);
-                    mail.message.MessageBtn.gameObject.SetActive(Main.TableManager.GetAwardData((ushort)(mailIndex - monthlyPassCount)).MarkID > 0);
+                    mail.message.MessageBtn.gameObject.SetActive(Main.TableManager.GetAwardData(awardIndex).MarkID > 0);
 
                     mail.AwardClick -= _content.Message_OnOKClick;
                     mail.AwardClick += _content.Message_OnOKClick;
 
-                    mail.AwardRecordIndex = (ushort)(mailIndex - monthlyPassCount);
-                    mail.message.MessageLabel.text = Main.TableManager.GetAwardData((ushort)(mailIndex - monthlyPassCount)).Explain.Replace("\\n", "\n");
+                    mail.AwardRecordIndex = awardIndex;
+                    mail.message.MessageLabel.text = Main.TableManager.GetAwardData(awardIndex).Explain.Replace("\\n", "\n");
                     mail.message.MessageLabel.maxLineCount = 3;
                     // lastIndex ends at the last filled slot. It stays -1 only when there is no
                     // pass and no award.
